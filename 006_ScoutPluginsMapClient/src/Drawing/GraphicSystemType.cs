@@ -1,0 +1,15 @@
+namespace Scout.Plugins.Map.Client.Drawing
+{
+    /// <summary>
+    /// Графическая система карты.
+    /// </summary>
+    public enum GraphicSystemType
+    {
+        /// <summary>
+        /// Numeric values are explicit so stored or compared values stay stable.
+        /// </summary>
+        Wpf = 0,
+        Silverlight = 1,
+        Gdi = 2
+    }
+}

@@ -1,0 +1,18 @@
+namespace Scout.Infrastructure.Authorization
+{
+    /// <summary>
+    /// Plain value holder; both fields are fixed at construction and may be null.
+    /// </summary>
+    public class AccountAdditionalInfoDto
+    {
+        public string BlockingDescription { get; private set; }
+
+        public string PhoneNumber { get; private set; }
+
+        public AccountAdditionalInfoDto(string blockingDescription, string phoneNumber)
+        {
+            BlockingDescription = blockingDescription;
+            PhoneNumber = phoneNumber;
+        }
+    }
+}

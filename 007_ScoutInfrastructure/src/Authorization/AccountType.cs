@@ -1,0 +1,22 @@
+using System.Runtime.Serialization;
+
+namespace Scout.Infrastructure.Authorization
+{
+    /// <summary>
+    /// Byte-based, because the binary format writes it as one byte.
+    /// </summary>
+    [DataContract]
+    public enum AccountType : byte
+    {
+        [EnumMember]
+        User = 0,
+        [EnumMember]
+        Administrator = 1,
+        [EnumMember]
+        Gateway = 2,
+        [EnumMember]
+        Template = 3,
+        [EnumMember]
+        Virtual = 4
+    }
+}

@@ -1,0 +1,28 @@
+namespace Scout.Infrastructure
+{
+    /// <summary>
+    /// Formats for showing time spans.
+    /// </summary>
+    public enum TimeSpanFormat
+    {
+        /// <summary>
+        /// Available only "days and hours"
+        /// </summary>
+        Default,
+
+        /// <summary>
+        /// Time with minutes
+        /// </summary>
+        TimeMinutes,
+
+        /// <summary>
+        /// Time with seconds
+        /// </summary>
+        TimeSeconds,
+
+        /// <summary>
+        /// Total hours with minutes
+        /// </summary>
+        TotalHours
+    }
+}

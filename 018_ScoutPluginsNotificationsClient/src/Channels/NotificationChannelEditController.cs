@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+namespace Scout.Plugins.Notifications.Client.Channels
+{
+    /// <summary>
+    /// Process-wide registry mapping a type id to its channel editor. Readers see an immutable
+    /// snapshot that is swapped whole on each change.
+    /// </summary>
+    public class NotificationChannelEditController
+    {
+        private static readonly Lazy<NotificationChannelEditController> InstanceFactory = new Lazy<NotificationChannelEditController>(() => new NotificationChannelEditController());
+        public static NotificationChannelEditController Instance => InstanceFactory.Value;
+
+        /// <summary>
+        /// Replaced, never mutated. Readers take the current reference without locking and can't
+        /// see a half-written map.
+        /// </summary>
+        private ReadOnlyDictionary<Guid, INotificationChannelEditor> _editors;
+
+        private NotificationChannelEditController()
+        {
+            _editors = new ReadOnlyDictionary<Guid, INotificationChannelEditor>(new Dictionary<Guid, INotificationChannelEditor>());
+        }
+
+        /// <summary>
+        /// Registering a key that already exists replaces its editor rather than throwing.
+        /// </summary>
+        public void RegisterEditor(Guid triggerType, INotificationChannelEditor editor)
+        {
+            // The lock is taken on the current snapshot, and that object changes after each write.
+            // Two writers can end up holding locks on different objects.
+            lock (_editors)
+            {
+                var dictionary = new Dictionary<Guid, INotificationChannelEditor>(_editors)
+                {
+                    [triggerType] = editor
+                };
+                _editors = new ReadOnlyDictionary<Guid, INotificationChannelEditor>(dictionary);
+            }
+        }
+
+        /// <summary>
+        /// Unregistering an unknown type does nothing. The early check skips copying the map in
+        /// that case.
+        /// </summary>
+        public void UnregisterEditor(Guid triggerType)
+        {
+            if(!_editors.ContainsKey(triggerType))
+                return;
+            lock (_editors)
+            {
+                var dictionary = new Dictionary<Guid, INotificationChannelEditor>(_editors);
+                if (dictionary.ContainsKey(triggerType))
+                    dictionary.Remove(triggerType);
+                _editors = new ReadOnlyDictionary<Guid, INotificationChannelEditor>(dictionary);
+            }
+        }
+
+        /// <summary>
+        /// Returns null when no editor is registered for the type.
+        /// </summary>
+        public INotificationChannelEditor GetEditor(Guid triggerType)
+        {
+            return _editors.TryGetValue(triggerType, out var editor) ? editor : null;
+        }
+
+        /// <summary>
+        /// Returns a mutable copy, so callers can change it without touching the registry.
+        /// </summary>
+        public IDictionary<Guid, INotificationChannelEditor> GetAllEditors()
+        {
+            var dictionary = new Dictionary<Guid, INotificationChannelEditor>();
+            foreach (var item in _editors)
+                dictionary.Add(item.Key, item.Value);
+            return dictionary;
+        }
+    }
+}

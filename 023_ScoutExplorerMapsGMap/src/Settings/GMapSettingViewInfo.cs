@@ -1,0 +1,18 @@
+using Scout.Plugins.Map.Client.Settings;
+
+namespace Scout.Explorer.Maps.GMap.Settings
+{
+	public class GMapSettingViewInfo : Scout.Infrastructure.Client.Settings.SettingViewInfo, IMapSettingViewInfo
+	{
+		/// <summary>
+		/// The same resource name is used for every instance.
+		/// </summary>
+		public string Name
+		{
+			get
+			{
+				return Properties.Resources.MapName;
+			}
+		}
+	}
+}

@@ -1,0 +1,24 @@
+using System.Runtime.CompilerServices;
+using System.Windows;
+using Scout.Explorer.Modules.Map.MapSettings;
+using Scout.Infrastructure.Client.Settings;
+
+namespace Scout.Explorer.Modules.Map.MapSettings
+{
+	/// <summary>
+	/// Settings page entry for the map settings; saving is delegated to the page's view model
+	/// rather than done here.
+	/// </summary>
+	public class MapsSettingViewInfo : SettingViewInfo
+	{
+		/// <summary>
+		/// The callback is never invoked here; each map item clears its own busy flag when its save
+		/// completes.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void SaveSetting(System.Action<bool> callback)
+		{
+			((MapsSettingViewModel)GetSettingViewModel()).SaveSettings();
+		}
+	}
+}

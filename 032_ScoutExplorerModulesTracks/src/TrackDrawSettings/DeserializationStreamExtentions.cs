@@ -1,0 +1,33 @@
+using System.Runtime.CompilerServices;
+using System.Windows.Media;
+using Scout.Infrastructure.Serialization;
+
+namespace Scout.Explorer.Modules.Tracks.TrackDrawSettings
+{
+    using Color = System.Windows.Media.Color;
+
+    /// <summary>
+    /// Extension methods for the <see cref="DeserializationStream"/>
+    /// </summary>
+    public static class DeserializationStreamExtentions
+    {
+        #region Color
+        /// <summary>
+        /// Reads a <see cref="Color"/> from a <see cref="DeserializationStream"/>
+        /// </summary>
+        /// <param name="stream">The stream to read from</param>
+        /// <returns>The read color</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Color ReadColor(this DeserializationStream stream)
+        {
+            // Bytes are read in the order alpha, red, green, blue, which must match the order the
+            // Write extension emits them; changing either side alone corrupts every stored colour.
+            var a = stream.ReadByte();
+            var r = stream.ReadByte();
+            var g = stream.ReadByte();
+            var b = stream.ReadByte();
+            return Color.FromArgb(a, r, g, b);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,13 @@
+using Scout.Plugins.Core.Client.Manager.Statistics;
+using System.Windows.Controls;
+
+namespace Scout.Plugins.Core.Client.Manager.Statistics
+{
+    public partial class StatisticTabView
+    {
+        public StatisticTabView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using MsoU8FOl02KgNVlLoa4;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Scout.Plugins.Core.Client.Manager.Units.ExtendedAddEditUnit
+{
+    public partial class ExtendedEditTerminalTabView : UserControl
+    {
+
+        public ExtendedEditTerminalTabView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// PasswordBox.Password is not bound in XAML, so the box is copied from the model here and
+        /// copied back in PwdChanged.
+        /// </summary>
+        internal TerminalEditViewModel Model
+        {
+            get => DataContext as TerminalEditViewModel;
+            set
+            {
+                DataContext = value;
+                // Reads Model again, so a value that is not a TerminalEditViewModel leaves the box
+                // unchanged.
+                if (Model != null)
+                    PwdBox.Password = Model.Password;
+            }
+
+        }
+        private void PwdChanged(object sender, RoutedEventArgs e)
+        {
+            if (Model != null)
+                Model.Password = PwdBox.Password;
+
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Scout.Infrastructure.Devices;
+using System;
+using System.Collections.Generic;
+
+namespace Scout.Plugins.Core.AssignmentApi
+{
+    /// <summary>
+    /// The terminals here are identified by DeviceId, whereas the gateway port requests use plain
+    /// ints.
+    /// </summary>
+    public class AssignTerminalsOnTerminalLicenseRequest
+    {
+        #region Properties
+
+        public IReadOnlyList<DeviceId> TerminalIds { get; set; }
+
+        public Guid BindingId { get; set; }
+
+        #endregion Properties
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace Scout.Plugins.Core.AssignmentApi
+{
+    /// <summary>
+    /// On the wire, this is a version byte followed by the licence collection.
+    /// </summary>
+    public class ExtensionLicensesResponse
+    {
+        #region Properties
+
+        public IReadOnlyList<ExtensionLicenseInfo> Licenses { get; set; }
+
+        #endregion Properties
+    }
+}

@@ -1,0 +1,28 @@
+using System.Runtime.Serialization;
+
+namespace Scout.Plugins.Core.Charts {
+    /// <summary>
+    /// Members carry EnumMember so WCF serializes them; a value without it cannot be sent over the
+    /// contract.
+    /// </summary>
+    [DataContract]
+    public enum ChartLineType : byte {
+        /// <summary>
+        ///     Неопределенный
+        /// </summary>
+        [EnumMember]
+        Unknown = 0,
+
+        /// <summary>
+        ///     Линейный
+        /// </summary>
+        [EnumMember]
+        Line = 1,
+
+        /// <summary>
+        ///     Ступенчатый
+        /// </summary>
+        [EnumMember]
+        Steps = 2
+    }
+}

@@ -1,0 +1,29 @@
+using Scout.Infrastructure.Serialization;
+using Scout.Plugins.Core.Devices.Protocols;
+
+namespace Scout.Plugins.Core.CoreProtocols.ArusNavi.Serialization
+{
+	public class ArusNaviProtocolConfigurationWriter : ICustomWriter<IDeviceDataProtocolConfiguration>
+	{
+		/// <summary>
+		/// Writes nothing at all when data is not an ArusNaviProtocolConfiguration, including null,
+		/// so the reader will find no marker for that case.
+		/// </summary>
+		public void Write(SerializationStream stream, IDeviceDataProtocolConfiguration data)
+		{
+			var protocolConfiguration = data as ArusNaviProtocolConfiguration;
+			if (protocolConfiguration == null)
+			{
+				return;
+			}
+			// No version byte is written; any format change must still be readable by the
+			// unversioned reader.
+			stream.WriteNullableClass(protocolConfiguration, WriteProtocolConfiguration);
+		}
+
+		private static void WriteProtocolConfiguration(SerializationStream stream, ArusNaviProtocolConfiguration data)
+		{
+			stream.Write(data.AcceptUnregisteredTerminals);
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace Scout.Plugins.Core.CoreReports
+{
+    /// <summary>
+    /// Int-backed, unlike the byte-backed enums beside it; zero means not set.
+    /// </summary>
+    public enum TimeFormat
+    {
+        Unknown = 0,
+        HoursMinutesSeconds = 1,
+        DaysHoursMinutesSeconds = 2
+    }
+}

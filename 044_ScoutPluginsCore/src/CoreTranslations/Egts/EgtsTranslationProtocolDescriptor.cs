@@ -1,0 +1,31 @@
+using Scout.Plugins.Core.Command;
+using Scout.Plugins.Core.Data;
+using Scout.Plugins.Core.Dictionaries;
+using Scout.Plugins.Core.Packet;
+using Scout.Plugins.Core.Translations;
+using Scout.Plugins.Core.Translations.Protocol;
+
+namespace Scout.Plugins.Core.CoreTranslations.Egts
+{
+    /// <summary>
+    /// Fixed name and display text of the EGTS forwarding protocol.
+    /// </summary>
+    public class EgtsTranslationProtocolDescriptor : IGatewayTranslationProtocolDescriptor
+    {
+
+        public string Name
+        {
+            get { return "Egts translation"; }
+        }
+
+        public string Title
+        {
+            get { return "Egts translation"; }
+        }
+
+        public string Description
+        {
+            get { return "Egts protocol"; }
+        }
+    }
+}

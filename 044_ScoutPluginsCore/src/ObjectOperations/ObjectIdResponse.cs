@@ -1,0 +1,36 @@
+namespace Scout.Plugins.Core.ObjectOperations
+{
+    /// <summary>
+    /// Объект ответа на запрос о получении объекта по идентификатору.
+    /// </summary>
+    public class ObjectIdResponse
+    {
+        public ObjectIdResponse()
+        {
+        }
+
+        /// <summary>
+        /// ErrorText is not set here and stays null.
+        /// </summary>
+        public ObjectIdResponse(bool result, int? id)
+        {
+            Result = result;
+            Id = id;
+        }
+
+        /// <summary>
+        /// Результат выполнения операции.
+        /// </summary>
+        public bool Result { get; set; }
+
+        /// <summary>
+        /// Текст ошибки, если операция завершилась неудачно.
+        /// </summary>
+        public string ErrorText { get; set; }
+
+        /// <summary>
+        /// Идентификатор объекта.
+        /// </summary>
+        public int? Id { get; set; }
+    }
+}

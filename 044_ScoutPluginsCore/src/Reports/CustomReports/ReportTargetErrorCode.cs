@@ -1,0 +1,22 @@
+namespace Scout.Plugins.Core.Reports.CustomReports
+{
+	/// <summary>
+	/// Unknown is zero, the default value.
+	/// </summary>
+	public enum ReportTargetErrorCode
+	{
+		Unknown,
+		CustomError,
+		NotFound,
+		NotAccessed,
+		NotLicensed,
+		NotProcessed,
+		ProcessingError,
+		NoData,
+		Timeout,
+		Canceled,
+		NoDataAccess,
+		TransportError,
+		DataOverflow
+	}
+}

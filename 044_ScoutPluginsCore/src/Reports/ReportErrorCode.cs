@@ -1,0 +1,28 @@
+using System.Runtime.Serialization;
+
+namespace Scout.Plugins.Core.Reports
+{
+    /// <summary>
+    /// Serialized by member name, so renaming a member breaks peers that still expect the old name.
+    /// </summary>
+    [DataContract]
+    public enum ReportErrorCode : byte
+    {
+        [EnumMember]Unknown = 0,
+        [EnumMember]CustomError,
+        [EnumMember]BadRequest,
+        [EnumMember]NotSupported,
+        [EnumMember]QueueingError,
+        [EnumMember]ProcessingError,
+        [EnumMember]NoData,
+        [EnumMember]RenderError,
+        [EnumMember]Timeout,
+        [EnumMember]Canceled,
+        [EnumMember]NoDataAccess,
+        [EnumMember]TransportError,
+        /// <summary>
+        /// Appended last; adding new codes at the end keeps existing numeric values stable.
+        /// </summary>
+        [EnumMember]DataOverflow
+    }
+}

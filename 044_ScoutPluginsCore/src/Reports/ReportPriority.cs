@@ -1,0 +1,10 @@
+namespace Scout.Plugins.Core.Reports
+{
+    public enum ReportPriority : byte
+    {
+        Unknown = 0,
+        Low,
+        Normal,
+        High
+    }
+}

@@ -1,0 +1,19 @@
+namespace Scout.Plugins.Core.Reports.Targets
+{
+    /// <summary>
+    /// Holds the target infos array as given, so null stays null.
+    /// </summary>
+    public class ReportTargetInfoCollection
+    {
+        public ReportTargetInfoCollection(ReportTargetInfo[] targets)
+        {
+            Targets = targets;
+        }
+
+        public ReportTargetInfo[] Targets
+        {
+            get;
+            private set;
+        }
+    }
+}

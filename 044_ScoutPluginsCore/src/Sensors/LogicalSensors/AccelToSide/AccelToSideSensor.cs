@@ -1,0 +1,20 @@
+using Scout.Plugins.Core.Sensors.LogicalSensors.Base;
+
+namespace Scout.Plugins.Core.Sensors.LogicalSensors.AccelToSide
+{
+    public class AccelToSideSensor : AnalogWrapperSensor
+    {
+        public override SensorType SensorType 
+        {
+            get { return SensorType.AccelToSide; }
+        }
+
+        /// <summary>
+        /// Always shows an empty text, whatever the value.
+        /// </summary>
+        public override string GetDisplayText(double? value)
+        {
+            return string.Empty;
+        }
+    }
+}

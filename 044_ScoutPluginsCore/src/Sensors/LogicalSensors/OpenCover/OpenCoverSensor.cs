@@ -1,0 +1,33 @@
+using Scout.Infrastructure.Serialization;
+using Scout.Plugins.Core.Devices;
+using Scout.Plugins.Core.Properties;
+using Scout.Plugins.Core.Sensors.Base;
+using Scout.Plugins.Core.Sensors.LogicalSensors.Base;
+
+namespace Scout.Plugins.Core.Sensors.LogicalSensors.OpenCover
+{
+	public class OpenCoverSensor : DiscreteWrapperSensor
+	{
+		public override SensorType SensorType
+		{
+			get { return SensorType.OpenCover; }
+		}
+
+		public new static bool? GetValue(SensorValue value)
+		{
+			return value.GetValue<bool>();
+		}
+
+		/// <summary>
+		/// true and false map to localized open-cover texts; null falls back to the base text.
+		/// </summary>
+		public override string GetDisplayText(bool? value)
+		{
+			if (value == true)
+				return Resources.OpenCoverSensor_DisplayText_On;
+			if (value == false)
+				return Resources.OpenCoverSensor_DisplayText_Off;
+			return base.GetDisplayText(value);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Scout.Plugins.Core.Translations
+{
+    public enum GatewayTranslationState : byte
+    {
+        Unknown = 0,
+        OK = 1,
+        Warning = 2,
+        Error = 3
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using Scout.Plugins.Core.Client.EntityStoring;
+
+namespace Scout.Plugins.Core.Client.GeoZones
+{
+    /// <summary>
+    /// Carries the zone an event is about.
+    /// </summary>
+    public class GeoZoneEventArgs : EventArgs
+    {
+        public GeoZoneEventArgs(GeoZoneViewModel geoZone)
+        {
+            Geozone = geoZone;
+        }
+
+        public GeoZoneViewModel Geozone { get; set; }
+    }
+}

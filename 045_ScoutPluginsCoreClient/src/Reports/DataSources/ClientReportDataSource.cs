@@ -1,0 +1,23 @@
+namespace Scout.Plugins.Core.Client.Reports.DataSources
+{
+    /// <summary>
+    /// Byte-sized value; Unknown comes first, so it is the default value of this enum.
+    /// </summary>
+    public enum ClientReportDataSource : byte
+    {
+        /// <summary> Источник данных неизвестен. </summary>
+        Unknown,
+
+        /// <summary> Информационный (сырые данные с устройств). </summary>
+        RawData,
+
+        /// <summary> Обработанные информационные данные. </summary>
+        ComputedData,
+
+        /// <summary> Информационный (сырые данные с устройств). Быстрые данные </summary>
+        RawDataFast,
+
+        /// <summary> Статистика данных. </summary>
+        Statistics,
+    }
+}

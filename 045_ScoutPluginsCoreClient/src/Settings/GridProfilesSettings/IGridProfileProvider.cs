@@ -1,0 +1,24 @@
+using System;
+
+namespace Scout.Plugins.Core.Client.Settings.GridProfilesSettings
+{
+    /// <summary>
+    /// Explicit values keep stored display modes stable if members are reordered.
+    /// </summary>
+    public enum GridDisplayMode
+    {
+        Text=0,
+        Icon=1,
+        TextAndIcon=2,
+        Disabled=3,
+    }
+
+    /// <summary>
+    /// Creates a grid profile identified by ProfileId.
+    /// </summary>
+    public interface IGridProfileProvider
+    {
+        GridProfile CreateProfile();
+        Guid ProfileId { get; }
+    }
+}

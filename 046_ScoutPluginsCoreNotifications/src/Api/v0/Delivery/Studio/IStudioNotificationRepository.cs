@@ -1,0 +1,10 @@
+namespace Scout.Plugins.Core.Notifications.Api.v0.Delivery.Studio
+{
+    public interface IStudioNotificationRepository
+    {
+        /// <summary>
+        /// Returns notifications newer than the point given in the request.
+        /// </summary>
+        StudioNotificationResponse GetNotificationsSince(StudioNotificationRequest request);
+    }
+}

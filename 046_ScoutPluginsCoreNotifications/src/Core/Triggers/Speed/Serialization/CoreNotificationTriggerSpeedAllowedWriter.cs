@@ -1,0 +1,41 @@
+using System;
+
+using Scout.Infrastructure;
+using Scout.Infrastructure.Serialization;
+using Scout.Plugins.Core.Notifications.Core.Triggers.Common;
+using Scout.Plugins.Core.Notifications.Core.Triggers.Common.Serialization;
+using Scout.Plugins.Core.Notifications.Triggers;
+
+namespace Scout.Plugins.Core.Notifications.Core.Triggers.Speed.Serialization
+{
+    /// <summary>
+    /// Writes the allowed-speed condition with a version byte ahead of its fields.
+    /// </summary>
+    public class CoreNotificationTriggerSpeedAllowedWriter : ICustomWriter<INotificationTriggerCondition>
+    {
+        public const int Version = 1;
+
+        private readonly CoreNotificationTriggerCommonWriter _commonWriter = new CoreNotificationTriggerCommonWriter();
+
+        public void Write(SerializationStream stream, INotificationTriggerCondition data)
+        {
+            // Anything that is not an allowed-speed condition becomes null here and is written as
+            // a null marker.
+            stream.WriteNullableClassWithVersion(data as CoreNotificationTriggerSpeedAllowedCondition, Version, WriteCondition);
+        }
+
+        /// <summary>
+        /// Order must match ReadConditionV1 in the reader.
+        /// </summary>
+        private void WriteCondition(SerializationStream stream, CoreNotificationTriggerSpeedAllowedCondition condition)
+        {
+            CustomSerializer.Instance.Serialize(_commonWriter, stream, condition.UnitFilter);
+            CustomSerializer.Instance.Serialize(_commonWriter, stream, condition.TimeFilter);
+            CustomSerializer.Instance.Serialize(_commonWriter, stream, condition.MinEventDuration);
+            // A null safe-driving filter is stored as a null id plus an empty set, the same bytes
+            // as a filter with no id and no profiles.
+            stream.WriteNullable(condition.SafeDrivingFilter?.SafeDrivingProfileId, stream.Write);
+            stream.WriteCollection(condition.SafeDrivingFilter?.SpeedProfileIds ?? new ReadOnlySet<int>(), stream.Write);
+        }
+    }
+}
