@@ -1,0 +1,15 @@
+namespace Scout.Infrastructure.Client.Dialog
+{
+    public class DialogFooterSettings
+    {
+        public DialogFooterSettings(params DialogButton[] buttons)
+        {
+            Buttons = buttons ?? new DialogButton[0];
+        }
+
+        /// <summary>
+        /// Shown left to right in this order; null entries are skipped.
+        /// </summary>
+        public DialogButton[] Buttons { get; set; }
+    }
+}
