@@ -18,6 +18,17 @@ namespace Scout.Infrastructure.Serialization
         Double,
         Boolean,
         Char,
-        String
+        String,
+        Guid,
+        BinaryData,
+        // Written in place of a value that is null; no value bytes follow it.
+        Null,
+
+        // Other names the slice and device serializers use for the same tags.
+        Other = Unknown,
+        Sbyte = SByte,
+        Int8 = SByte,
+        Float = Single,
+        ScoutString = String
     }
 }
