@@ -6,7 +6,7 @@ namespace Scout.Infrastructure
     public enum ClientApplicationType : byte
     {
         Unknown = 0,
-        AppServerId = 1,
+        AppServer = 1,
         StorageServer = 2,
         GatewayServer = 3,
         FrontendServer = 4,
@@ -14,19 +14,19 @@ namespace Scout.Infrastructure
         OlapServer = 6,
         OlapConsole = 7,
         Studio = 8,
-        Silverstudio = 9,
+        SilverStudio = 9,
         Manager = 10,
         Agent = 11,
         Migration = 12,
         Configurator = 13,
-        StudioEmulator = 14,
+        ClientEmulator = 14,
         LicenseServer = 15,
         LicenseConsole = 16,
         Spic = 17,
         External = 18,
-        SystemApplication = 19,
+        System = 19,
         ScoutOnline = 20,
-        BiUtitlity = 21,
+        BiUtility = 21,
         Ocs = 22,
         DumpTruckTrips = 23,
         DumpTruckTripsManager = 24,
@@ -35,6 +35,8 @@ namespace Scout.Infrastructure
         HingedEquipment = 27,
         HelpDesk = 28,
         FuelCards = 29,
-        TheftSuppression = 30
+        TheftSuppression = 30,
+        // Desktop clients as one target of desktop commands (no application id maps to it).
+        DesktopScout = 31
     }
 }

@@ -11,6 +11,13 @@ namespace Scout.Infrastructure
         Info,
         Warning,
         Error,
-        Fatal
+        Fatal,
+
+        // Other names callers use for the same levels (NLog's names and the alert severities).
+        Off = None,
+        Warn = Warning,
+        MildError = Warning,
+        Major = Error,
+        Critical = Fatal
     }
 }

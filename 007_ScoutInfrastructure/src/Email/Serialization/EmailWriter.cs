@@ -1,3 +1,4 @@
+using Scout.Platform.Library.Collections;
 using Scout.Infrastructure.Serialization;
 
 namespace Scout.Infrastructure.Email.Serialization
