@@ -2,6 +2,10 @@ using System;
 using NLog;
 using Scout.Infrastructure;
 using Scout.Infrastructure.Logging;
+// NLog has types of the same names; these are the ones meant here.
+using ILogger = Scout.Infrastructure.Logging.ILogger;
+using Logger = NLog.Logger;
+using LogManager = NLog.LogManager;
 
 namespace Scout.NLog
 {

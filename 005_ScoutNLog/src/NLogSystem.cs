@@ -1,6 +1,9 @@
 using NLog;
 using NLog.Config;
 using Scout.Infrastructure.Logging;
+// NLog has types of the same names; these are the ones meant here.
+using ILogger = Scout.Infrastructure.Logging.ILogger;
+using LogManager = NLog.LogManager;
 
 namespace Scout.NLog
 {
