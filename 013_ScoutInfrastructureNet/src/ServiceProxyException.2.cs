@@ -6,13 +6,15 @@ namespace Scout.Infrastructure.Net
     public enum ServiceProxyErrorCode : byte
     {
         Unknown = 0,
-        HostUnreachable = 1,
-        HostUnavailable = 2,
+        NetworkProblems = 1,
+        EndpointNotFound = 2,
         SecurityIssue = 3,
-        MethodNotAllowed = 4,
+        OperationNotFound = 4,
         TimeoutError = 5,
-        InternalHostError = 6,
-        ChannelError = 7,
+        ExceptionOnServer = 6,
+        ChannelFaulted = 7,
+        ConnectionFailed = 8,
+        CommunicationException = 9,
     }
 
     /// <summary>
@@ -20,9 +22,12 @@ namespace Scout.Infrastructure.Net
     /// </summary>
     public enum ServiceProxySecurityErrorCode : byte
     {
-        Unknown = 0,
+        NoError = 0,
         ServerCertificateNotValid = 1,
         ServerCertificateNotRegistered = 2,
         ClientCertificateNotFound = 3,
+        IPNotInIPSafetyList = 4,
+        AuthenticationException = 5,
+        AuthenticationRefused = 6,
     }
 }
