@@ -217,6 +217,13 @@ namespace Evritro.Interop {
         ///October 11, 2024 - 11:15:29 am
         ///</summary>
         GWX_RButtonDblClk = 64,
+
+        // The names the map control's users (024) call the same actions by.
+        GWX_MA_LDown = GWX_LButtonDown,
+        GWX_MA_RDown = GWX_RButtonDown,
+        GWX_MA_LUp = GWX_LButtonUp,
+        GWX_MA_RUp = GWX_RButtonUp,
+        GWX_MA_Move = GWX_MouseMove,
     }
     
     /// <summary>
