@@ -499,10 +499,9 @@ namespace Scout.Infrastructure.Serialization
     {
       var str = ReadString();
 
-      // Unparsable or null text does not throw; it yields a null version after the string has been
-      // consumed.
-      if (!ScoutVersion.TryParse(str, out var version))
-        return (ScoutVersion)(Version)null;
+      // Unparsable or null text does not throw; it yields the empty version (0.0.0.0) that TryParse
+      // gives, after the string has been consumed.
+      ScoutVersion.TryParse(str, out var version);
 
       return version;
     }
