@@ -1,0 +1,11 @@
+using System;
+
+namespace Scout.Infrastructure.Client.Settings
+{
+    public class SettingInfoParams
+    {
+        public Guid Id { get; set; }
+
+        public SettingViewInfo SettingViewInfo { get; set; }
+    }
+}
