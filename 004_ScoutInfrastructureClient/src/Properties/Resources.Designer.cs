@@ -43,33 +43,15 @@ namespace Scout.Infrastructure.Client.Properties {
             }
         }
         
-        public static string Alert_Title {
+        public static string Alert_CopyToClipboardCommand {
             get {
-                return ResourceManager.GetString("Alert_Title", resourceCulture);
-            }
-        }
-        
-        public static string Alert_ScoutVersionLabel {
-            get {
-                return ResourceManager.GetString("Alert_ScoutVersionLabel", resourceCulture);
-            }
-        }
-        
-        public static string Alert_OSVersionLabel {
-            get {
-                return ResourceManager.GetString("Alert_OSVersionLabel", resourceCulture);
+                return ResourceManager.GetString("Alert_CopyToClipboardCommand", resourceCulture);
             }
         }
         
         public static string Alert_DotNetVersionLabel {
             get {
                 return ResourceManager.GetString("Alert_DotNetVersionLabel", resourceCulture);
-            }
-        }
-        
-        public static string Alert_MemoryUsageLabel {
-            get {
-                return ResourceManager.GetString("Alert_MemoryUsageLabel", resourceCulture);
             }
         }
         
@@ -85,15 +67,27 @@ namespace Scout.Infrastructure.Client.Properties {
             }
         }
         
-        public static string Alert_StackTraceLabel {
-            get {
-                return ResourceManager.GetString("Alert_StackTraceLabel", resourceCulture);
-            }
-        }
-        
         public static string Alert_MailTitle {
             get {
                 return ResourceManager.GetString("Alert_MailTitle", resourceCulture);
+            }
+        }
+        
+        public static string Alert_MemoryUsageLabel {
+            get {
+                return ResourceManager.GetString("Alert_MemoryUsageLabel", resourceCulture);
+            }
+        }
+        
+        public static string Alert_OSVersionLabel {
+            get {
+                return ResourceManager.GetString("Alert_OSVersionLabel", resourceCulture);
+            }
+        }
+        
+        public static string Alert_ScoutVersionLabel {
+            get {
+                return ResourceManager.GetString("Alert_ScoutVersionLabel", resourceCulture);
             }
         }
         
@@ -103,9 +97,9 @@ namespace Scout.Infrastructure.Client.Properties {
             }
         }
         
-        public static string Alert_CopyToClipboardCommand {
+        public static string Alert_ShutdownCommand {
             get {
-                return ResourceManager.GetString("Alert_CopyToClipboardCommand", resourceCulture);
+                return ResourceManager.GetString("Alert_ShutdownCommand", resourceCulture);
             }
         }
         
@@ -115,15 +109,21 @@ namespace Scout.Infrastructure.Client.Properties {
             }
         }
         
-        public static string Alert_ShutdownCommand {
-            get {
-                return ResourceManager.GetString("Alert_ShutdownCommand", resourceCulture);
-            }
-        }
-        
         public static string Alert_SkipCommandAlert {
             get {
                 return ResourceManager.GetString("Alert_SkipCommandAlert", resourceCulture);
+            }
+        }
+        
+        public static string Alert_StackTraceLabel {
+            get {
+                return ResourceManager.GetString("Alert_StackTraceLabel", resourceCulture);
+            }
+        }
+        
+        public static string Alert_Title {
+            get {
+                return ResourceManager.GetString("Alert_Title", resourceCulture);
             }
         }
         
@@ -199,15 +199,15 @@ namespace Scout.Infrastructure.Client.Properties {
             }
         }
         
-        public static string HttpStatus_Unavailable {
-            get {
-                return ResourceManager.GetString("HttpStatus_Unavailable", resourceCulture);
-            }
-        }
-        
         public static string HttpStatus_UnauthorizedWithoutUsername {
             get {
                 return ResourceManager.GetString("HttpStatus_UnauthorizedWithoutUsername", resourceCulture);
+            }
+        }
+        
+        public static string HttpStatus_Unavailable {
+            get {
+                return ResourceManager.GetString("HttpStatus_Unavailable", resourceCulture);
             }
         }
         
@@ -274,6 +274,24 @@ namespace Scout.Infrastructure.Client.Properties {
         public static string Validation_TelegramUsernameField {
             get {
                 return ResourceManager.GetString("Validation_TelegramUsernameField", resourceCulture);
+            }
+        }
+        
+        public static string Wizard_Back {
+            get {
+                return ResourceManager.GetString("Wizard_Back", resourceCulture);
+            }
+        }
+        
+        public static string Wizard_Finish {
+            get {
+                return ResourceManager.GetString("Wizard_Finish", resourceCulture);
+            }
+        }
+        
+        public static string Wizard_Next {
+            get {
+                return ResourceManager.GetString("Wizard_Next", resourceCulture);
             }
         }
     }
