@@ -1,0 +1,39 @@
+using System;
+using System.ComponentModel;
+
+namespace Scout.Infrastructure.Client.Globalization
+{
+    /// <summary>
+    /// Gives XAML a bindable instance of a part's Resources class. When the interface language
+    /// changes, bindings to Resources are told to read their texts again.
+    /// </summary>
+    public class ResourceProviderBase<T> : INotifyPropertyChanged
+        where T : class
+    {
+        private readonly Func<T> _factory;
+        private T _resources;
+
+        /// <summary>
+        /// The designer makes the Resources constructor internal, so it is reached by reflection.
+        /// </summary>
+        public ResourceProviderBase()
+            : this(() => (T)Activator.CreateInstance(typeof(T), true))
+        {
+        }
+
+        public ResourceProviderBase(Func<T> factory)
+        {
+            _factory = factory;
+            GlobalizationController.Instance.CurrentUiCultureChanged += OnCurrentUiCultureChanged;
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public T Resources => _resources ?? (_resources = _factory());
+
+        private void OnCurrentUiCultureChanged(object sender, EventArgs e)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Resources)));
+        }
+    }
+}
