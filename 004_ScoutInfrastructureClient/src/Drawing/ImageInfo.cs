@@ -10,26 +10,26 @@ namespace Scout.Infrastructure.Client.Drawing
     /// A picture drawn on a map or chart: where it comes from, its size, the point of it that
     /// sits on the location (Origin, relative 0..1), an offset and an optional rotation.
     /// </summary>
-    public class ImageInfo
+    public struct ImageInfo
     {
         /// <summary>
         /// A resource ("/Assembly;component/..." or pack URI) or a file.
         /// </summary>
-        public Uri Uri { get; set; }
+        public Uri Uri;
 
         /// <summary>
         /// Null means the picture's own size.
         /// </summary>
-        public Size? Size { get; set; }
+        public Size? Size;
 
-        public Point Origin { get; set; }
+        public Point Origin;
 
-        public Thickness Margin { get; set; }
+        public Thickness Margin;
 
         /// <summary>
         /// Degrees clockwise; null for a picture that never turns.
         /// </summary>
-        public double? Angle { get; set; }
+        public double? Angle;
 
         /// <summary>
         /// Opens the picture's bytes; null when the Uri is missing or cannot be read.
