@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
 
 namespace Scout.Infrastructure.Client
 {
@@ -127,14 +128,17 @@ namespace Scout.Infrastructure.Client
             IsValidChanged?.Invoke(this, EventArgs.Empty);
         }
 
-        public void RaisePropertyChanged(string propertyName)
+        /// <summary>
+        /// Without a name, the calling property's name is used.
+        /// </summary>
+        public virtual void RaisePropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         public void RaisePropertyChanged<T>(Expression<Func<T>> propertyExpression)
         {
-            RaisePropertyChanged(PropertyName(propertyExpression));
+            RaisePropertyChanged(GetPropertyName(propertyExpression));
         }
 
         /// <summary>
@@ -148,7 +152,7 @@ namespace Scout.Infrastructure.Client
         /// <summary>
         /// The name of the member in an expression such as <c>() => Name</c>.
         /// </summary>
-        public static string PropertyName<T>(Expression<Func<T>> propertyExpression)
+        protected static string GetPropertyName<T>(Expression<Func<T>> propertyExpression)
         {
             var body = propertyExpression?.Body;
             if (body is UnaryExpression unary)

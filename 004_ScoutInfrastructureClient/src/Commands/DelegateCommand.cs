@@ -4,26 +4,26 @@ namespace Scout.Infrastructure.Client.Commands
 {
     public class DelegateCommand : DelegateCommandBase
     {
-        private readonly Action _executeMethod;
-        private readonly Func<bool> _canExecuteMethod;
+        private readonly Action _execute;
+        private readonly Func<bool> _canExecute;
 
         /// <summary>
         /// Without a can-execute method the command is always available.
         /// </summary>
-        public DelegateCommand(Action executeMethod, Func<bool> canExecuteMethod = null)
+        public DelegateCommand(Action execute, Func<bool> canExecute = null)
         {
-            _executeMethod = executeMethod ?? throw new ArgumentNullException(nameof(executeMethod));
-            _canExecuteMethod = canExecuteMethod;
+            _execute = execute ?? throw new ArgumentNullException(nameof(execute));
+            _canExecute = canExecute;
         }
 
         public bool CanExecute()
         {
-            return _canExecuteMethod == null || _canExecuteMethod();
+            return _canExecute == null || _canExecute();
         }
 
         public void Execute()
         {
-            _executeMethod();
+            _execute();
         }
 
         protected override bool CanExecuteCore(object parameter)
@@ -39,23 +39,23 @@ namespace Scout.Infrastructure.Client.Commands
 
     public class DelegateCommand<T> : DelegateCommandBase
     {
-        private readonly Action<T> _executeMethod;
-        private readonly Func<T, bool> _canExecuteMethod;
+        private readonly Action<T> _execute;
+        private readonly Func<T, bool> _canExecute;
 
-        public DelegateCommand(Action<T> executeMethod, Func<T, bool> canExecuteMethod = null)
+        public DelegateCommand(Action<T> execute, Func<T, bool> canExecute = null)
         {
-            _executeMethod = executeMethod ?? throw new ArgumentNullException(nameof(executeMethod));
-            _canExecuteMethod = canExecuteMethod;
+            _execute = execute ?? throw new ArgumentNullException(nameof(execute));
+            _canExecute = canExecute;
         }
 
         public bool CanExecute(T parameter)
         {
-            return _canExecuteMethod == null || _canExecuteMethod(parameter);
+            return _canExecute == null || _canExecute(parameter);
         }
 
         public void Execute(T parameter)
         {
-            _executeMethod(parameter);
+            _execute(parameter);
         }
 
         protected override bool CanExecuteCore(object parameter)

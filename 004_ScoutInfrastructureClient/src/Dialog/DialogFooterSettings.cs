@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Scout.Infrastructure.Client.Dialog
 {
     public class DialogFooterSettings
@@ -5,6 +8,11 @@ namespace Scout.Infrastructure.Client.Dialog
         public DialogFooterSettings(params DialogButton[] buttons)
         {
             Buttons = buttons ?? new DialogButton[0];
+        }
+
+        public DialogFooterSettings(IEnumerable<DialogButton> buttons)
+            : this(buttons?.ToArray())
+        {
         }
 
         /// <summary>

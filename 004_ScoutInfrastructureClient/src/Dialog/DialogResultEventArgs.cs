@@ -13,5 +13,7 @@ namespace Scout.Infrastructure.Client.Dialog
         }
 
         public bool? Result { get; }
+
+        public bool? DialogResult => Result;
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Windows;
 using System.Windows.Media;
@@ -12,6 +13,12 @@ namespace Scout.Infrastructure.Client.Drawing
     /// </summary>
     public struct ImageInfo
     {
+        // Pictures the user loaded (custom unit icons), by key. Kept here rather than in the
+        // struct, so that copies of an ImageInfo share the bytes.
+        private static readonly ConcurrentDictionary<string, byte[]> CustomImages = new ConcurrentDictionary<string, byte[]>();
+
+        private const string CustomImageUriPrefix = "scout-image://custom/";
+
         /// <summary>
         /// A resource ("/Assembly;component/..." or pack URI) or a file.
         /// </summary>
@@ -32,6 +39,38 @@ namespace Scout.Infrastructure.Client.Drawing
         public double? Angle;
 
         /// <summary>
+        /// A picture loaded by the user rather than one shipped with the program.
+        /// </summary>
+        public bool IsCustom => Uri != null && Uri.OriginalString.StartsWith(CustomImageUriPrefix, StringComparison.Ordinal);
+
+        /// <summary>
+        /// The drawn size: Size when set, else the picture's own.
+        /// </summary>
+        public Size SizeValue
+        {
+            get
+            {
+                if (Size.HasValue)
+                {
+                    return Size.Value;
+                }
+
+                var source = GetImageSource();
+                return source != null ? new Size(source.Width, source.Height) : new Size();
+            }
+        }
+
+        /// <summary>
+        /// Makes the picture the given bytes, registered under the key; the Uri names the key,
+        /// so drawers that cache pictures by Uri keep one per key.
+        /// </summary>
+        public void SetImage(byte[] image, string key)
+        {
+            CustomImages[key] = image ?? new byte[0];
+            Uri = new Uri(CustomImageUriPrefix + Uri.EscapeDataString(key), UriKind.Absolute);
+        }
+
+        /// <summary>
         /// Opens the picture's bytes; null when the Uri is missing or cannot be read.
         /// </summary>
         public Stream GetImageStream()
@@ -43,6 +82,13 @@ namespace Scout.Infrastructure.Client.Drawing
 
             try
             {
+                if (IsCustom)
+                {
+                    return CustomImages.TryGetValue(Uri.UnescapeDataString(Uri.OriginalString.Substring(CustomImageUriPrefix.Length)), out var bytes)
+                        ? new MemoryStream(bytes, false)
+                        : null;
+                }
+
                 if (Uri.IsAbsoluteUri && Uri.IsFile)
                 {
                     return File.OpenRead(Uri.LocalPath);

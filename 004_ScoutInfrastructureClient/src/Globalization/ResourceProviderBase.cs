@@ -13,23 +13,29 @@ namespace Scout.Infrastructure.Client.Globalization
         private readonly Func<T> _factory;
         private T _resources;
 
-        /// <summary>
-        /// The designer makes the Resources constructor internal, so it is reached by reflection.
-        /// </summary>
         public ResourceProviderBase()
-            : this(() => (T)Activator.CreateInstance(typeof(T), true))
         {
+            GlobalizationController.Instance.CurrentUiCultureChanged += OnCurrentUiCultureChanged;
         }
 
         public ResourceProviderBase(Func<T> factory)
+            : this()
         {
             _factory = factory;
-            GlobalizationController.Instance.CurrentUiCultureChanged += OnCurrentUiCultureChanged;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public T Resources => _resources ?? (_resources = _factory());
+        public T Resources => _resources ?? (_resources = _factory != null ? _factory() : CreateResources());
+
+        /// <summary>
+        /// The designer makes the Resources constructor internal, so by default it is reached by
+        /// reflection.
+        /// </summary>
+        protected virtual T CreateResources()
+        {
+            return (T)Activator.CreateInstance(typeof(T), true);
+        }
 
         private void OnCurrentUiCultureChanged(object sender, EventArgs e)
         {

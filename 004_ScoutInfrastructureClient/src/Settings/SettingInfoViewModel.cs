@@ -27,6 +27,8 @@ namespace Scout.Infrastructure.Client.Settings
 
         public SettingViewInfo SettingViewInfo => _viewInfo;
 
+        public Guid SettingId => _viewInfo?.SettingId ?? Guid.Empty;
+
         public string Title => _viewInfo?.StandardSettingViewInfo?.Title;
 
         public Uri Icon => _viewInfo?.StandardSettingViewInfo?.Icon;
@@ -35,7 +37,7 @@ namespace Scout.Infrastructure.Client.Settings
 
         public FrameworkElement View => _viewInfo?.SettingsView;
 
-        public void SaveSetting(Action<bool> callback)
+        public void SaveSetting(Action<bool> callback = null)
         {
             if (_viewInfo == null)
             {
