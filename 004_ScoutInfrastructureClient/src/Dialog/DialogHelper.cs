@@ -58,11 +58,11 @@ namespace Scout.Infrastructure.Client.Dialog
         }
 
         /// <summary>
-        /// A Yes/No question: Yes answers true, No false.
+        /// A question, Yes/No unless other buttons are given: Yes answers true, No false.
         /// </summary>
-        public static void ShowQuestion(string message, Action<bool?> callback)
+        public static void ShowQuestion(string message, Action<bool?> callback, MessageButtons buttons = MessageButtons.YesNo, string title = null)
         {
-            ShowMessage(message, Properties.Resources.DialogHelper_QuestionTitle, MessageButtons.YesNo, callback);
+            ShowMessage(message, title ?? Properties.Resources.DialogHelper_QuestionTitle, buttons, callback);
         }
 
         /// <summary>
@@ -74,22 +74,37 @@ namespace Scout.Infrastructure.Client.Dialog
         }
 
         /// <summary>
-        /// Asks for a line of text; the callback gets null when the user cancels.
+        /// Asks for a line of text, starting from the given text; the callback gets null when the
+        /// user cancels.
         /// </summary>
-        public static void ShowPrompt(string title, Action<string> callback)
+        public static void ShowPrompt(string title, Action<string> callback, string message = null, string text = null)
         {
             InUiThread(() =>
             {
-                var viewModel = new PromptViewModel(title);
+                var viewModel = new PromptViewModel(title) { Text = text };
                 var textBox = new TextBox { MinWidth = 300 };
                 textBox.SetBinding(TextBox.TextProperty, new System.Windows.Data.Binding(nameof(PromptViewModel.Text))
                 {
                     Source = viewModel,
                     UpdateSourceTrigger = System.Windows.Data.UpdateSourceTrigger.PropertyChanged,
                 });
-                textBox.Loaded += (s, e) => textBox.Focus();
+                textBox.Loaded += (s, e) =>
+                {
+                    textBox.Focus();
+                    textBox.SelectAll();
+                };
 
-                ShowWindow(textBox, viewModel, result => callback?.Invoke(result == true ? viewModel.Text : null));
+                var view = new StackPanel();
+                if (!string.IsNullOrEmpty(message))
+                {
+                    var label = CreateText(message);
+                    label.Margin = new Thickness(0, 0, 0, 5);
+                    view.Children.Add(label);
+                }
+
+                view.Children.Add(textBox);
+
+                ShowWindow(view, viewModel, result => callback?.Invoke(result == true ? viewModel.Text : null));
             });
         }
 
