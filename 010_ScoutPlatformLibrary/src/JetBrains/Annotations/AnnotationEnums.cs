@@ -2,7 +2,7 @@ using System;
 
 namespace JetBrains.Annotations
 {
-    public enum AssertionConditionType
+    internal enum AssertionConditionType
     {
         IS_TRUE = 0,
         IS_FALSE = 1,
@@ -11,7 +11,7 @@ namespace JetBrains.Annotations
     }
 
     [Flags]
-    public enum CollectionAccessType
+    internal enum CollectionAccessType
     {
         None = 0,
         Read = 1,
@@ -23,7 +23,7 @@ namespace JetBrains.Annotations
     }
 
     [Flags]
-    public enum ImplicitUseKindFlags
+    internal enum ImplicitUseKindFlags
     {
         /// <summary>
         /// Default combines Access, Assign and InstantiatedWithFixedConstructorSignature, giving 7.
@@ -36,7 +36,7 @@ namespace JetBrains.Annotations
     }
 
     [Flags]
-    public enum ImplicitUseTargetFlags
+    internal enum ImplicitUseTargetFlags
     {
         Default = Itself,
         Itself = 1,
