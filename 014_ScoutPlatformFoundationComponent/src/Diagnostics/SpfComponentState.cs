@@ -9,6 +9,9 @@ namespace Scout.Platform.Foundation.Components.Diagnostics
         Stopped,
         Starting,
         Started,
-        Paused
+        Paused,
+
+        // The controller's name for Idle: a subsystem that was never started.
+        Unknown = Idle
     }
 }

@@ -25,10 +25,10 @@ namespace Scout.Platform.Foundation.Components.Diagnostics
         public bool HasWarning => ErrorInfo.ErrorLevel == SpfErrorLevel.Warning;
 
         /// <summary>
-        /// A null errorInfo becomes the default SpfError, which means no problem; this is how
-        /// callers clear an error.
+        /// A null or omitted errorInfo becomes the default SpfError, which means no problem; this
+        /// is how callers clear an error.
         /// </summary>
-        internal SpfComponentStatus(SpfComponentState state, SpfError? errorInfo)
+        internal SpfComponentStatus(SpfComponentState state, SpfError? errorInfo = null)
         {
             State = state;
             ErrorInfo = errorInfo ?? default(SpfError);

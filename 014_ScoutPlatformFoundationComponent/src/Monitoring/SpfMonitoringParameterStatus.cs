@@ -17,6 +17,11 @@ namespace Scout.Platform.Foundation.Components.Monitoring
         Good,
 
         /// <summary>
+        /// The name the monitoring builders use for Good
+        /// </summary>
+        Ok = Good,
+
+        /// <summary>
         /// State to show some problem, but not fatal
         /// </summary>
         Warning,
@@ -24,6 +29,11 @@ namespace Scout.Platform.Foundation.Components.Monitoring
         /// <summary>
         /// State to show some problem that critical for the service
         /// </summary>
-        Error
+        Error,
+
+        /// <summary>
+        /// The name the subsystem monitoring builder uses for Error
+        /// </summary>
+        Bad = Error
     }
 }
