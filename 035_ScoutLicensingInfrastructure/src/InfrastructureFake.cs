@@ -1,8 +1,6 @@
 using Scout.Infrastructure;
 using Scout.Infrastructure.Configuration;
-using Scout.Infrastructure.CRM;
 using Scout.Infrastructure.Logging;
-using Scout.Infrastructure.Replication;
 using Scout.Infrastructure.Security;
 
 namespace Scout.Licensing.Infrastructure
