@@ -1,3 +1,5 @@
+using Scout.Plugins.Core.Sensors.LogicalSensors.FuelLevel;
+
 namespace Scout.Plugins.Core.Fuel.Contracts
 {
     /// <summary>

@@ -15,9 +15,10 @@ namespace Scout.Plugins.Core.Fuel.IxvoZo.V7
     private int? _endIndex;
 
     /// <summary>
-    /// Starts as 999, which GetEventTypeName reports as "Unknown" until a real type is assigned.
+    /// Starts as 999 cut to the enum's byte (231), which GetEventTypeName reports as "Unknown"
+    /// until a real type is assigned.
     /// </summary>
-    public FuelEventType EventType { get; set; } = (FuelEventType) 999;
+    public FuelEventType EventType { get; set; } = unchecked((FuelEventType) 999);
     public Guid Id { get; set; }
     public int OriginalBeginIndex { get; set; }
     public int OriginalEndIndex { get; set; }

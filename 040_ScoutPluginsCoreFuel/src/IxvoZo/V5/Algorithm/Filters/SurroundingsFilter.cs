@@ -1,4 +1,4 @@
-using Scout.Infrastructure.Helpers.Code.Annotations;
+using JetBrains.Annotations;
 using Scout.Plugins.Core.Fuel.Contracts;
 using Scout.Plugins.Core.Fuel.Contracts.Data;
 using System;

@@ -1,5 +1,5 @@
 using Scout.Infrastructure;
-using Scout.Infrastructure.Helpers.Code.Annotations;
+using JetBrains.Annotations;
 using Scout.Plugins.Core.Fuel.Contracts;
 using Scout.Plugins.Core.Fuel.Contracts.Data;
 using System;

@@ -1,3 +1,4 @@
+using TankParameters = Scout.Plugins.Core.Fuel.Contracts.FuelTankParameters;
 using Scout.Plugins.Core.Fuel.IxvoZo.V7.Configuration;
 using Scout.Plugins.Core.Fuel.IxvoZo.V7.Descriptors;
 namespace Scout.Plugins.Core.Fuel.IxvoZo.V7.Settings.Common

@@ -1,3 +1,4 @@
+using TankParameters = Scout.Plugins.Core.Fuel.Contracts.FuelTankParameters;
 using Scout.Plugins.Core.Fuel.IxvoZo.V7.Configuration;
 namespace Scout.Plugins.Core.Fuel.IxvoZo.V7.Settings.Common
 {

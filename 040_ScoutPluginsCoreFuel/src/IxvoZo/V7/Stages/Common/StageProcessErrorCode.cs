@@ -10,6 +10,8 @@ namespace Scout.Plugins.Core.Fuel.IxvoZo.V7.Stages.Common
         /// <summary>   An enum constant representing the custom error option. </summary>
         CustomError,
         /// <summary>   An enum constant representing the invalid settings option. </summary>
-        InvalidSettings
+        InvalidSettings,
+        SettingsShouldBeProvided,
+        InvalidArguments
     }
 }

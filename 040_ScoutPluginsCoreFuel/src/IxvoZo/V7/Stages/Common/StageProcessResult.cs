@@ -1,5 +1,3 @@
-using Scout.Plugins.Core.Fuel.IxvoZo.V7.Common;
-
 namespace Scout.Plugins.Core.Fuel.IxvoZo.V7.Stages.Common
 {
     /// <summary>

@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using Scout.Infrastructure;
 using Scout.Plugins.Core.Fuel.Contracts.Data;
 using Scout.Plugins.Core.Fuel.IxvoZo.V7.Stages.Common;
-using Scout.Plugins.Core.Fuel.IxvoZo.V7.Stages.TimeOutliers.Common;
 
 namespace Scout.Plugins.Core.Fuel.IxvoZo.V7.Stages.Surroundings
 {
