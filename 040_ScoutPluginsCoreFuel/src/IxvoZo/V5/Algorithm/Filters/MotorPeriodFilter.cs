@@ -86,6 +86,12 @@ namespace Scout.Plugins.Core.Fuel.IxvoZo.V5.Algorithm.Filters
                     {
                         motorDuration += commonRange.Value.Duration;
                     }
+
+                    // A period running past the drain's end is kept for the next drain as well.
+                    if ( motorPeriod.Period.End > fuelRange.End )
+                    {
+                        break;
+                    }
                 }
 
                 // E.g. 40 minutes of active work in a 60 minute drain gives exactly 2/3 and drops

@@ -68,6 +68,12 @@ namespace Scout.Plugins.Core.Fuel.IxvoZo.V5.Algorithm.Filters
 
 						var intersection = GetIntersection(intervalRange, period.Period);
 						movingDuration = movingDuration + intersection;
+
+						// A period running past the drain's end is kept for the next drain as well.
+						if (period.Period.End > endTimestamp)
+						{
+							break;
+						}
 					}
 
 					// A drain is kept when the filter is disabled, or when it has nonzero duration
