@@ -7,11 +7,14 @@ namespace Scout.Plugins.Core.Olap.DataValidation
         /// </summary>
         Unknown = 0,
         Custom,
-        NullReference,
+        // A required value is null.
+        NotDefined,
         InvalidType,
-        LessThanMin,
-        GreaterThanMax,
-        NotEquals,
-        Intersected
+        ValueLessMin,
+        ValueGreaterMax,
+        // The part does not start where the previous one ended.
+        ValueNonSubsequent,
+        // The part starts before the previous one ended.
+        ValueOverlapped
     }
 }

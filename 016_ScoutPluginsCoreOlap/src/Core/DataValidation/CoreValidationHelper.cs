@@ -273,7 +273,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataValidation
 		/// Each navigation field is optional and checked only when present, so an empty navigation
 		/// adds no records.
 		/// </summary>
-		public static void AssertNavigaiton(string dataName, Navigation navigation, DateTime timestamp, IList<SliceValidationErrorInfo> errors, string description = null)
+		public static void AssertNavigaiton(string dataName, Scout.Infrastructure.Geo.Navigation navigation, DateTime timestamp, IList<SliceValidationErrorInfo> errors, string description = null)
 		{
 			if( navigation.Location.HasValue )
 				AssertLocation( dataName + ".Location", new Location3D( navigation.Location.Value, navigation.AltitudeM ), timestamp, errors, description );

@@ -18,11 +18,11 @@ namespace Scout.Plugins.Core.Olap.Core.DataValidation
     /// Stores the bounds exactly as given; the constructor never checks that min is not greater
     /// than max.
     /// </summary>
-    public CoreValidationIntegerValueBounds(long min, long max)
+    public CoreValidationIntegerValueBounds(long minValue, long maxValue)
       : this()
     {
-      Min = min;
-      Max = max;
+      Min = minValue;
+      Max = maxValue;
     }
   }
 
@@ -44,11 +44,11 @@ namespace Scout.Plugins.Core.Olap.Core.DataValidation
     /// Same shape as the integer bounds but for real values; min and max are stored without being
     /// checked against each other.
     /// </summary>
-    public CoreValidationRealValueBounds(double min, double max)
+    public CoreValidationRealValueBounds(double minValue, double maxValue)
       : this()
     {
-      Min = min;
-      Max = max;
+      Min = minValue;
+      Max = maxValue;
     }
   }
 }

@@ -28,6 +28,9 @@ namespace Scout.Plugins.Core.Olap.Core.Geocoding
         /// <summary>
         /// Улица
         /// </summary>
-        Street
+        Street,
+
+        // The name the track statistics reader uses for the zero byte "no address".
+        NotDefined = Unknown
     }
 }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.GeofenceVisits;
 using Scout.Plugins.Core.Olap.DataSlicing;
 using Scout.Plugins.Core.Olap.DataValidation;
-using Scout.Plugins.Core.Olap.Core.GeofenceVisits;
-using Scout.Platform.Library.DataValidation;
 using System.Globalization;
 
 namespace Scout.Plugins.Core.Olap.Core.DataValidation.GeofenceVisits

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.Navigation;
 using Scout.Plugins.Core.Olap.DataSlicing;
 using Scout.Plugins.Core.Olap.DataValidation;
-using Scout.Plugins.Core.Olap.Core.Navigation;
-using Scout.Platform.Library.DataValidation;
 
 namespace Scout.Plugins.Core.Olap.Core.DataValidation.Navigation
 {

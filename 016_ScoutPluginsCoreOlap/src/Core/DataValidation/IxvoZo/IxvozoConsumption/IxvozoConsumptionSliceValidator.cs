@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Scout.Infrastructure.Time;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumption;
 using Scout.Plugins.Core.Olap.DataSlicing;
 using Scout.Plugins.Core.Olap.DataValidation;
-using Scout.Plugins.Core.Olap.Core.IxvoZo.Ixvozo;
-using Scout.Platform.Library.DataValidation;
 
 namespace Scout.Plugins.Core.Olap.Core.DataValidation.IxvoZo.IxvozoConsumption
 {

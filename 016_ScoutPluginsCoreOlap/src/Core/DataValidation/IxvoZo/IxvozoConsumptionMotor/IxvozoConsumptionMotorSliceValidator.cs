@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumptionMotor;
 using Scout.Plugins.Core.Olap.DataSlicing;
 using Scout.Plugins.Core.Olap.DataValidation;
-using Scout.Plugins.Core.Olap.Core.IxvoZo.Ixvozo;
-using Scout.Platform.Library.DataValidation;
 
 namespace Scout.Plugins.Core.Olap.Core.DataValidation.IxvoZo.IxvozoConsumptionMotor
 {

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Scout.Platform.Library.DataValidation;
 using Scout.Plugins.Core.Olap.DataValidation;
 using Scout.Plugins.Core.Olap.DataSlicing;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents;
-using Scout.Plugins.Core.Olap.Core.IxvoZo.Ixvozo;
 
 namespace Scout.Plugins.Core.Olap.Core.DataValidation.IxvoZo.IxvozoEvents
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.DeviceSensors;
 using Scout.Plugins.Core.Olap.DataSlicing;
 using Scout.Plugins.Core.Olap.DataValidation;
-using Scout.Plugins.Core.Olap.DataValidation.Sensors;
 
 namespace Scout.Plugins.Core.Olap.Core.DataValidation.Sensors.DeviceSensors
 {

@@ -19,7 +19,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
             if (slice == null) return null;
             using (var stream = new MemoryStream())
             {
-                using (var writer = new DataSlicing.Serialization.Obsolete.OlapWriter(stream))
+                using (var writer = new Olap.DataSlicing.Serialization.Obsolete.OlapWriter(stream))
                 {
                     _writer.Write(writer, sliceTimestamp, slice);
                 }
@@ -33,7 +33,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
         {
             if (data == null) return null;
             using (var stream = new MemoryStream(data))
-            using (var reader = new DataSlicing.Serialization.Obsolete.OlapReader(stream))
+            using (var reader = new Olap.DataSlicing.Serialization.Obsolete.OlapReader(stream))
             {
                  return _reader.Read(reader, sliceTimestamp);
             }

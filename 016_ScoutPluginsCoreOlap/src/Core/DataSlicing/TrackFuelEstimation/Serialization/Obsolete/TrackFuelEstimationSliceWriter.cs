@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Scout.Plugins.Core.Olap.Core.DataSlicing.Serialization.Obsolete;
+using Scout.Plugins.Core.Olap.DataSlicing;
 using Scout.Plugins.Core.Olap.DataSlicing.Serialization.Obsolete;
 
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Scout.Plugins.Core.Olap.Core.DataSlicing.Serialization.Standard;
 using Scout.Plugins.Core.Olap.DataSlicing.Serialization.Standard;
 using Scout.Plugins.Core.Olap.Core.DataValidation;
 using Scout.Plugins.Core.Olap.DataSlicing;
@@ -196,7 +195,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackFuelEstimation.Serializa
 
 			foreach (var point in points)
 			{
-				const DecimalPlaces totalFuelPlaces = CoreValdiationSliceDataBounds.FuelPlacesCount;
+				var totalFuelPlaces = CoreValdiationSliceDataBounds.FuelPlacesCount;
 
 				if (first)
 				{

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Scout.Plugins.Core.Olap.DataSlicing;
 using Scout.Plugins.Core.Olap.DataSlicing.Serialization.Obsolete;
 
 namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMotorStatistics.Serialization.Obsolete {

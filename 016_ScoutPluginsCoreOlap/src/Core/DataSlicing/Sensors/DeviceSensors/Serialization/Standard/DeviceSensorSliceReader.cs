@@ -3,7 +3,6 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.DeviceSensors.Seriali
     using System;
     using System.Runtime.Serialization;
     using Scout.Infrastructure.Serialization;
-    using Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.Serialization.Standard;
     using Scout.Plugins.Core.Olap.Core.DataValidation;
     using Scout.Plugins.Core.Olap.DataSlicing;
     using Scout.Plugins.Core.Olap.DataSlicing.Serialization.Standard;

@@ -1,7 +1,6 @@
 namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors.Serialization.Obsolete
 {
     using System;
-    using Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.Serialization.Obsolete;
     using Scout.Plugins.Core.Olap.DataSlicing;
     using Scout.Plugins.Core.Olap.DataSlicing.Serialization.Obsolete;
 

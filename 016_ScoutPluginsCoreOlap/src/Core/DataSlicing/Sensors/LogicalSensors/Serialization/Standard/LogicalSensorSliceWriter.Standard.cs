@@ -3,7 +3,6 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors.Serial
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.Serialization.Standard;
     using Scout.Plugins.Core.Olap.Core.DataValidation;
     using Scout.Plugins.Core.Olap.DataSlicing;
     using Scout.Plugins.Core.Olap.DataSlicing.Serialization.Standard;
