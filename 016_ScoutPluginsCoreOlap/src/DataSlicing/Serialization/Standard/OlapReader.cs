@@ -321,9 +321,11 @@ namespace Scout.Plugins.Core.Olap.DataSlicing.Serialization.Standard
 			var decimals = (byte)decimalPlaces;
 			var c = (int)Math.Round(Math.Pow(10, (int)decimals));
 
+			// The bounds are rounded before scaling, as OlapWriter does, or a bound such as
+			// 0.1237 gives 123 here against the writer's 124 and every value read is shifted.
 			long
-				min = (long)(bounds.Min * c),
-				max = (long)(bounds.Max * c);
+				min = (long)(Math.Round(bounds.Min, decimals) * c),
+				max = (long)(Math.Round(bounds.Max, decimals) * c);
 
 			return ReadInt64(new CoreValidationIntegerValueBounds(min, max)) / (double)c;
 		}

@@ -1,0 +1,146 @@
+using System;
+using System.IO;
+using System.Linq;
+using Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage;
+using Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization;
+using Scout.Plugins.Core.Olap.Core.DataSlicing.TrackPeriodStatistics;
+using Scout.Plugins.Core.Olap.Core.DataSlicing.TrackPeriodStatistics.Serialization;
+using Scout.Plugins.Core.Olap.Core.DataValidation.TrackMileage;
+using Scout.Plugins.Core.Olap.DataSlicing;
+using Scout.Plugins.Core.Olap.DataValidation;
+using Xunit;
+using StandardMileageReader = Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.Standard.TrackMileageSliceReader;
+using StandardMileageWriter = Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.Standard.TrackMileageSliceWriter;
+using StandardOlapReader = Scout.Plugins.Core.Olap.DataSlicing.Serialization.Standard.OlapReader;
+using StandardOlapWriter = Scout.Plugins.Core.Olap.DataSlicing.Serialization.Standard.OlapWriter;
+
+namespace Scout.Tests.Olap
+{
+    public class SliceSerializationTests
+    {
+        private static readonly SliceTimestamp Slice = new SliceTimestamp(new DateTime(2024, 3, 5, 10, 30, 0, DateTimeKind.Utc));
+
+        private static DateTime At(int minutes, int seconds = 0)
+        {
+            return Slice.Range.Begin.AddMinutes(minutes).AddSeconds(seconds);
+        }
+
+        private static TrackMileageSlice MileageSlice(params double[] totals)
+        {
+            var points = totals.Select((total, i) => new TrackMileageSlicePoint(At(i * 7, i), total, i % 2 == 0)).ToArray();
+            return new TrackMileageSlice(
+                new TrackMileageSlicePoint(Slice.Range.Begin.AddMinutes(-20), 100.5, true), points,
+                null, new TrackMileageSlicePoint[0]);
+        }
+
+        private static byte[] WriteStandard(TrackMileageSlice slice)
+        {
+            using (var stream = new MemoryStream())
+            {
+                using (var writer = new StandardOlapWriter(stream))
+                    new StandardMileageWriter().Write(writer, Slice, slice);
+                return stream.ToArray();
+            }
+        }
+
+        private static TrackMileageSlice ReadStandard(byte[] data)
+        {
+            using (var reader = new StandardOlapReader(new MemoryStream(data)))
+                return new StandardMileageReader().Read(reader, Slice);
+        }
+
+        private static void AssertSame(TrackMileageSlice expected, TrackMileageSlice actual, double tolerance)
+        {
+            Assert.Equal(expected.InitialMovementPoint, actual.InitialMovementPoint);
+            Assert.Null(actual.InitialBreakPoint);
+            Assert.Empty(actual.BreakPoints);
+            Assert.Equal(expected.MovementPoints.Count, actual.MovementPoints.Count);
+            for (var i = 0; i < expected.MovementPoints.Count; i++)
+            {
+                Assert.Equal(expected.MovementPoints[i].TimestampUtc, actual.MovementPoints[i].TimestampUtc);
+                Assert.InRange(actual.MovementPoints[i].TotalMileageKm - expected.MovementPoints[i].TotalMileageKm, -tolerance, tolerance);
+                Assert.Equal(expected.MovementPoints[i].IsOpenned, actual.MovementPoints[i].IsOpenned);
+            }
+        }
+
+        [Fact]
+        public void MileageSliceRoundTripsThroughItsSerializerInTheObsoleteFormat()
+        {
+            ISliceDataSerializer serializer = new TrackMileageSliceSerializer();
+            var slice = MileageSlice(101.25, 102.5, 104.125, 110);
+
+            var data = serializer.SerializeSliceData(Slice, slice);
+            var read = (TrackMileageSlice)serializer.DeserializeSliceData(Slice, data);
+
+            AssertSame(slice, read, 0);
+            Assert.Null(serializer.SerializeSliceData(Slice, new TrackPeriodStatisticsSlice(null, null, null, null, null, null)));
+        }
+
+        [Theory]
+        // Fewer than five points: offsets from the slice and absolute totals.
+        [InlineData(new[] { 101.25, 102.5, 104.125 })]
+        // Five or more: a bounds header and deltas packed to the bits the bounds need; the
+        // smallest change (0.1237 km) lies between two thousandths.
+        [InlineData(new[] { 101.25, 101.3737, 102.5, 104.125, 110.0, 110.9 })]
+        public void MileageSliceRoundTripsInTheStandardFormat(double[] totals)
+        {
+            var slice = MileageSlice(totals);
+
+            var read = ReadStandard(WriteStandard(slice));
+
+            // Deltas keep three decimal places (MileagePlacesCount); for these totals their
+            // rounding stays within a thousandth.
+            AssertSame(slice, read, 0.001);
+        }
+
+        [Fact]
+        public void StandardFormatIsSmallerThanTheObsoleteOneForManyPoints()
+        {
+            var slice = MileageSlice(Enumerable.Range(0, 8).Select(i => 100 + i * 0.5).ToArray());
+
+            var standard = WriteStandard(slice);
+            var obsolete = new TrackMileageSliceSerializer().SerializeSliceData(Slice, slice);
+
+            Assert.True(standard.Length < obsolete.Length);
+        }
+
+        [Fact]
+        public void PeriodStatisticsSliceKeepsDurationsRelativeToItsInitialPoint()
+        {
+            ISliceDataSerializer serializer = new TrackPeriodStatisticsSliceSerializer();
+            var initialMovement = new TrackPeriodStatisticsSlicePoint(Slice.Range.Begin.AddDays(-40), TimeSpan.FromDays(30), false);
+            var movements = new[]
+            {
+                new TrackPeriodStatisticsSlicePoint(At(5), TimeSpan.FromDays(30) + TimeSpan.FromMinutes(4), true),
+                new TrackPeriodStatisticsSlicePoint(At(50, 30), TimeSpan.FromDays(30) + TimeSpan.FromMinutes(40.5), false),
+            };
+            var parkings = new[] { new TrackPeriodStatisticsSlicePoint(At(20), TimeSpan.FromHours(2), true) };
+            var slice = new TrackPeriodStatisticsSlice(initialMovement, movements, null, parkings, null, null);
+
+            var read = (TrackPeriodStatisticsSlice)serializer.DeserializeSliceData(Slice, serializer.SerializeSliceData(Slice, slice));
+
+            Assert.Equal(initialMovement, read.InitialMovementPoint);
+            Assert.Equal(movements, read.MovementPoints);
+            Assert.Null(read.InitialParkingPoint);
+            Assert.Equal(parkings, read.ParkingPoints);
+            Assert.Empty(read.BreakPoints);
+        }
+
+        [Fact]
+        public void MileageValidatorReportsPointsOutsideTheSliceAndNullLists()
+        {
+            ISliceValidator validator = new TrackMileageSliceValidator();
+            var slice = new TrackMileageSlice(
+                null, new[] { new TrackMileageSlicePoint(At(10), 5, false), new TrackMileageSlicePoint(Slice.Range.End.AddMinutes(1), 6, false) },
+                null, null);
+
+            var errors = validator.Validate(slice, Guid.NewGuid(), Slice).Errors;
+
+            Assert.Equal(2, errors.Count);
+            Assert.Equal("Movement.Point.Timestamp", errors[0].DataName);
+            Assert.Equal(SliceValidationErrorType.ValueGreaterMax, errors[0].ErrorType);
+            Assert.Equal("Break.Points", errors[1].DataName);
+            Assert.Equal(SliceValidationErrorType.NotDefined, errors[1].ErrorType);
+        }
+    }
+}
