@@ -16,6 +16,7 @@ using Scout.Plugins.Core.Notifications.Core.Triggers.UniSensor.Serialization;
 using Scout.Plugins.Core.Notifications.Properties;
 using Scout.Plugins.Core.Notifications.Tags;
 using Scout.Plugins.Core.Notifications.Triggers;
+using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Core.Notifications.Core
 {

@@ -33,7 +33,7 @@ namespace Scout.Plugins.Core.Notifications.Triggers
             }
         }
 
-        public NotificationTriggerDescriptor(string name, Func<string> title, Func<string> description)
+        public NotificationTriggerDescriptor(string name, Func<string> title, Func<string> description = null)
         {
             Name = name;
             _title = title;

@@ -1,4 +1,5 @@
 using Scout.Infrastructure.Serialization;
+using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Core.Notifications.Api.v0.Addressees.Serialization
 {

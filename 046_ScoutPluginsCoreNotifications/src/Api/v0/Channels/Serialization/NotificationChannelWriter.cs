@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.Notifications.Channels;
+using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Core.Notifications.Api.v0.Channels.Serialization
 {

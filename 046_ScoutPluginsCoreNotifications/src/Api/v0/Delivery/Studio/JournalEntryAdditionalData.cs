@@ -2,8 +2,6 @@ using System;
 
 using Scout.Plugins.Core.Notifications.Core;
 using Scout.Plugins.Core.Notifications.Core.Channels.Studio;
-using Scout.Plugins.Core.Notifications.Core.Content;
-using Scout.Plugins.Core.Notifications.Core.Event;
 using Scout.Platform.Library;
 
 

@@ -1,6 +1,5 @@
 using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.Notifications.Triggers;
-using Scout.Plugins.Core.Notifications.Triggers.Serialization;
 
 namespace Scout.Plugins.Core.Notifications.Core.Triggers.HeOverspeed.Serialization
 {
