@@ -10,7 +10,7 @@ namespace Scout.Infrastructure.Client.Dialog
         public string Title { get; set; }
 
         /// <summary>
-        /// False hides the window's close button, so the dialog ends only through its own buttons.
+        /// False refuses closing the window, so the dialog ends only through its own buttons.
         /// </summary>
         public bool CanClose { get; set; } = true;
 

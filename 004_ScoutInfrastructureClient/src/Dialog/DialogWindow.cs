@@ -31,16 +31,16 @@ namespace Scout.Infrastructure.Client.Dialog
                 Icon = new BitmapImage(header.Icon.Uri);
             }
 
-            // Without a close button the window style has no system menu; Alt+F4 is refused in
-            // OnClosing.
+            // A header that cannot close shows no minimize/maximize; its close button and Alt+F4
+            // are refused in OnClosing.
             WindowStyle = header?.CanClose == false ? WindowStyle.ToolWindow : WindowStyle.SingleBorderWindow;
             ResizeMode = settings.CanResize ? ResizeMode.CanResize : ResizeMode.NoResize;
             SizeToContent = SizeToContent.WidthAndHeight;
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
             ShowInTaskbar = false;
 
-            var owner = Application.Current?.MainWindow;
-            if (owner != null && !ReferenceEquals(owner, this) && owner.IsVisible)
+            var owner = GetOwner();
+            if (owner != null)
             {
                 Owner = owner;
             }
@@ -79,6 +79,22 @@ namespace Scout.Infrastructure.Client.Dialog
             {
                 dialog.Completed += OnDialogCompleted;
             }
+        }
+
+        /// <summary>
+        /// The active window, so that a dialog opened from another dialog stays above it; else
+        /// the main window.
+        /// </summary>
+        internal static Window GetOwner()
+        {
+            var application = Application.Current;
+            if (application == null)
+            {
+                return null;
+            }
+
+            var owner = application.Windows.OfType<Window>().FirstOrDefault(window => window.IsActive) ?? application.MainWindow;
+            return owner != null && owner.IsVisible ? owner : null;
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Scout.Infrastructure.Client.Async;
 using Scout.Infrastructure.Client.Commands;
+using Scout.Infrastructure.Client.Dialog;
 
 namespace Scout.Infrastructure.Client.Wizards
 {
@@ -32,8 +33,8 @@ namespace Scout.Infrastructure.Client.Wizards
             SizeToContent = SizeToContent.WidthAndHeight;
             ShowInTaskbar = false;
 
-            var owner = Application.Current?.MainWindow;
-            if (owner != null && owner.IsVisible)
+            var owner = DialogWindow.GetOwner();
+            if (owner != null)
             {
                 Owner = owner;
                 WindowStartupLocation = WindowStartupLocation.CenterOwner;
