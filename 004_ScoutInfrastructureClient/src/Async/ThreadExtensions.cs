@@ -22,7 +22,8 @@ namespace Scout.Infrastructure.Client.Async
 
         /// <summary>
         /// Queues the action on the UI thread; on the UI thread itself it still runs later, after
-        /// the current handler returns.
+        /// the current handler returns. Without an application there is no UI thread to wait
+        /// for, and the action runs at once.
         /// </summary>
         public static void BeginInvokeInUiThread(this Action action)
         {
@@ -31,7 +32,14 @@ namespace Scout.Infrastructure.Client.Async
                 return;
             }
 
-            GetUiDispatcher().BeginInvoke(action);
+            var dispatcher = Application.Current?.Dispatcher;
+            if (dispatcher == null)
+            {
+                action();
+                return;
+            }
+
+            dispatcher.BeginInvoke(action);
         }
 
         /// <summary>
