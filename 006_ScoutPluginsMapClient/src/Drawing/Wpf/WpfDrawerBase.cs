@@ -26,7 +26,7 @@ namespace Scout.Plugins.Map.Client.Drawing.Wpf
 
         #region Utility Methods
 
-        protected static Brush GetBrush(Color color)
+        protected static SolidColorBrush GetSolidBrush(Color color)
         {
             var brush = new SolidColorBrush(color);
             brush.Freeze();
@@ -35,7 +35,7 @@ namespace Scout.Plugins.Map.Client.Drawing.Wpf
 
         protected static void ApplyStroke(Shape shape, LineInfo lineInfo)
         {
-            shape.Stroke = GetBrush(lineInfo.Color);
+            shape.Stroke = GetSolidBrush(lineInfo.Color);
             shape.StrokeThickness = lineInfo.StrokeThickness;
             if (lineInfo.DashArray != null)
             {
@@ -51,7 +51,7 @@ namespace Scout.Plugins.Map.Client.Drawing.Wpf
                 FontFamily = fontInfo.FontFamily ?? new FontFamily("Arial"),
                 FontSize = fontInfo.FontSize > 0 ? fontInfo.FontSize : 12,
                 FontWeight = fontInfo.IsBold ? FontWeights.Bold : FontWeights.Normal,
-                Foreground = GetBrush(fontInfo.FontColor),
+                Foreground = GetSolidBrush(fontInfo.FontColor),
                 Margin = margin,
             };
         }
@@ -104,12 +104,12 @@ namespace Scout.Plugins.Map.Client.Drawing.Wpf
 
             if (textInfo.BackgroundColor.HasValue)
             {
-                border.Background = GetBrush(textInfo.BackgroundColor.Value);
+                border.Background = GetSolidBrush(textInfo.BackgroundColor.Value);
             }
 
             if (textInfo.Border.HasValue)
             {
-                border.BorderBrush = GetBrush(textInfo.Border.Value.Color);
+                border.BorderBrush = GetSolidBrush(textInfo.Border.Value.Color);
                 border.BorderThickness = new Thickness(textInfo.Border.Value.StrokeThickness);
                 border.CornerRadius = textInfo.Border.Value.CornerRadius;
             }
@@ -145,7 +145,7 @@ namespace Scout.Plugins.Map.Client.Drawing.Wpf
 
             if (bodyInfo.BackgroundColor.HasValue)
             {
-                tail.Fill = GetBrush(bodyInfo.BackgroundColor.Value);
+                tail.Fill = GetSolidBrush(bodyInfo.BackgroundColor.Value);
             }
 
             if (bodyInfo.Border.HasValue)
@@ -170,7 +170,7 @@ namespace Scout.Plugins.Map.Client.Drawing.Wpf
 
             if (ellipseInfo.Fill.HasValue)
             {
-                ellipse.Fill = GetBrush(ellipseInfo.Fill.Value);
+                ellipse.Fill = GetSolidBrush(ellipseInfo.Fill.Value);
             }
 
             if (ellipseInfo.Stroke.HasValue)
@@ -218,7 +218,7 @@ namespace Scout.Plugins.Map.Client.Drawing.Wpf
             if (polygonInfo.BackgroundOpacity.HasValue && polygonInfo.BackgroundColor.HasValue)
             {
                 var color = polygonInfo.BackgroundColor.Value;
-                polygon.Fill = GetBrush(Color.FromArgb((byte)(polygonInfo.BackgroundOpacity.Value * 255), color.R, color.G, color.B));
+                polygon.Fill = GetSolidBrush(Color.FromArgb((byte)(polygonInfo.BackgroundOpacity.Value * 255), color.R, color.G, color.B));
             }
 
             if (polygonInfo.Border.HasValue)
