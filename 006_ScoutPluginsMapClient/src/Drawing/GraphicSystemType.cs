@@ -10,6 +10,10 @@ namespace Scout.Plugins.Map.Client.Drawing
         /// </summary>
         Wpf = 0,
         Silverlight = 1,
-        Gdi = 2
+        Gdi = 2,
+        // The ActiveX CityGuide control draws by itself.
+        CityGuide = 3,
+        Win2D = 4,
+        GDI = Gdi,
     }
 }

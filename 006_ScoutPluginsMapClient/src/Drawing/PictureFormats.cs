@@ -7,5 +7,6 @@ namespace Scout.Plugins.Map.Client.Drawing
         /// </summary>
         Jpeg = 1,
         Bmp = 2,
+        Jpg = Jpeg,
     }
 }
