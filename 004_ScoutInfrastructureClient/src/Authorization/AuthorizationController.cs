@@ -96,9 +96,12 @@ namespace Scout.Infrastructure.Client.Authorization
             }
             catch (Exception ex)
             {
-                // The session is dropped on this side whatever the server answers.
                 LogManager.ExceptionLog?.ErrorException(ex);
             }
+
+            // The session is dropped on this side whatever the server answered; the next login
+            // sets a new connection.
+            ScoutServerConnection.Instance.SetCurrentConnection(null);
 
             LogoutSucceededEvent?.Invoke(this, args);
         }
