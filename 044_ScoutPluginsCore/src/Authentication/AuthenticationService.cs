@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using Scout.Infrastructure;
 using Scout.Infrastructure.Helpers;
 using System.Net.Http.Headers;
-using Scout.Authentication;
 
 namespace Scout.Plugins.Core.Authentication
 {

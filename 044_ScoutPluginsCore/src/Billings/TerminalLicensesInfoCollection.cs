@@ -1,4 +1,3 @@
-using Scout.Infrastructure.Orm;
 using Scout.Infrastructure.Serialization;
 
 namespace Scout.Plugins.Core.Billings

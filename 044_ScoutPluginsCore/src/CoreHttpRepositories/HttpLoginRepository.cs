@@ -2,7 +2,6 @@ using System;
 using Scout.Infrastructure.Authorization;
 using Scout.Infrastructure.Authorization.Serialization;
 using Scout.Infrastructure.Authorization.Updates;
-using Scout.Infrastructure.Helpers.Extensions;
 using Scout.Infrastructure.Net.ScoutHttp;
 using Scout.Infrastructure.Security;
 using Scout.Infrastructure.Serialization;

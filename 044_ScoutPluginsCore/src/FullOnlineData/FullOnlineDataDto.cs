@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Scout.Infrastructure.Devices;
 using Scout.Infrastructure.Geo;
-using Scout.Plugins.Core.Cars;
 
 namespace Scout.Plugins.Core.FullOnlineData
 {

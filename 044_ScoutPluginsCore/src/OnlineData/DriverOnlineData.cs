@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using Scout.Plugins.Core.Drivers;
-using Scout.Plugins.Core.Tokens;
 
 namespace Scout.Plugins.Core.OnlineData
 {

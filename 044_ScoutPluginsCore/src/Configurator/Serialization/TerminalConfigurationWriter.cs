@@ -1,5 +1,4 @@
 using Scout.Infrastructure.Serialization;
-using Scout.Platform.Library.Sql.Accounts;
 
 namespace Scout.Plugins.Core.Configurator.Serialization
 {

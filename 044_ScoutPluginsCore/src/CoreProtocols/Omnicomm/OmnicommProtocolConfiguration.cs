@@ -1,4 +1,3 @@
-using Scout.Infrastructure.Collections.ReadOnly;
 using Scout.Plugins.Core.Devices.Protocols;
 
 namespace Scout.Plugins.Core.CoreProtocols.Omnicomm {

@@ -1,6 +1,4 @@
-using Scout.Infrastructure.Collections.ReadOnly;
 using Scout.Plugins.Core.Devices.Protocols;
-using Scout.Platform.Library.Devices;
 
 namespace Scout.Plugins.Core.CoreProtocols.Teltonika {
   /// <summary>

@@ -1,7 +1,6 @@
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.DataSourceReports;
 using Scout.Plugins.Core.Reports.Settings;
-using Scout.Plugins.Core.Reports.Units;
 
 namespace Scout.Plugins.Core.CoreReports.Fds
 {

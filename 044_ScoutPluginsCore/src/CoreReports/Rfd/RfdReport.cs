@@ -1,6 +1,7 @@
 using Scout.Plugins.Core.Charts;
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.DataSourceReports;
+using Scout.Plugins.Core.Reports.Settings;
 
 namespace Scout.Plugins.Core.CoreReports.Rfd
 {

@@ -1,5 +1,4 @@
 using Scout.Plugins.Core.Reports.DataSourceReports;
-using Scout.Plugins.Core.Reports.Infrastructure;
 using Scout.Plugins.Core.Reports.Settings;
 
 namespace Scout.Plugins.Core.CoreReports.Rff

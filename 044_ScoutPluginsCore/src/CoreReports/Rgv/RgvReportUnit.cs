@@ -1,4 +1,3 @@
-using Scout.Plugins.Core.Reports.Infrastructure;
 using Scout.Plugins.Core.Reports.Settings;
 
 namespace Scout.Plugins.Core.CoreReports.Rgv

@@ -1,5 +1,4 @@
 using Scout.Infrastructure.Calculation;
-using Scout.Infrastructure.Units;
 using Scout.Plugins.Core.Calculation.Fuel;
 using Scout.Plugins.Core.Calculation.Mileage;
 using System;

@@ -1,11 +1,9 @@
-using Scout.Plugins.Core.Translations.Processing;
 
 namespace Scout.Plugins.Core.CoreTranslations.Egts
 {
     using System;
     using System.Runtime.Serialization;
 
-    using Scout.Plugins.Core.Processing;
     using Scout.Plugins.Core.Translations.Protocol.Configuration;
 
     /// <summary>

@@ -1,7 +1,3 @@
-using Scout.Plugins.Core.Command;
-using Scout.Plugins.Core.Data;
-using Scout.Plugins.Core.Dictionaries;
-using Scout.Plugins.Core.Packet;
 using Scout.Plugins.Core.Translations;
 using Scout.Plugins.Core.Translations.Protocol;
 

@@ -1,6 +1,5 @@
 namespace Scout.Plugins.Core.CoreTranslations.Scout3
 {
-    using Scout.Plugins.Core.Channels;
     using Scout.Plugins.Core.Translations;
 
     /// <summary>

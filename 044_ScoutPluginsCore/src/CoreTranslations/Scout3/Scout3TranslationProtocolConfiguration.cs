@@ -3,8 +3,6 @@ using System.Runtime.Serialization;
 
 namespace Scout.Plugins.Core.CoreTranslations.Scout3
 {
-    using Scout.Plugins.Core.Processing;
-    using Scout.Plugins.Core.Translations.Processing;
     using Scout.Plugins.Core.Translations.Protocol.Configuration;
 
     /// <summary>

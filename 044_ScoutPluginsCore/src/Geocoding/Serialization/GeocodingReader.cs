@@ -1,6 +1,5 @@
 using Scout.Infrastructure.Geo;
 using Scout.Infrastructure.Serialization;
-using Scout.Infrastructure.Serialization.Classes;
 
 namespace Scout.Plugins.Core.Geocoding.Serialization
 {

@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using Scout.Infrastructure;
 using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.DomainObjects;
-using Scout.Plugins.Core.Statistics.Serialization.Extensions;
 
 namespace Scout.Plugins.Core.Statistics.Serialization
 {

@@ -4,7 +4,6 @@ using Scout.Plugins.Core.TerminalGateway.Ports.Serialization;
 using Scout.Plugins.Core.TerminalGateway.Tasks;
 using Scout.Plugins.Core.TerminalGateway.Terminals;
 using Scout.Plugins.Core.TerminalGateway.Translations;
-using Scout.Plugins.Core.TerminalGateway.Translations.Serialization;
 using Scout.Plugins.Core.Translations;
 using Scout.Plugins.Core.Translations.Serialization;
 

@@ -1,5 +1,4 @@
 using Scout.Infrastructure.Serialization;
-using Scout.Platform.Library.Serialization;
 using Scout.Plugins.Core.Devices.Protocols;
 
 namespace Scout.Plugins.Core.CoreProtocols.Omnicomm.Serialization {

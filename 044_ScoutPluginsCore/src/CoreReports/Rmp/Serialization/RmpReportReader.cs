@@ -2,7 +2,6 @@ using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Settings.Serialization;
-using Scout.Plugins.Core.Serialization;
 
 namespace Scout.Plugins.Core.CoreReports.Rmp.Serialization
 {

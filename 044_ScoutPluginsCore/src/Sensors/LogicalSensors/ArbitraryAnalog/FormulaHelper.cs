@@ -1,4 +1,3 @@
-using Scout.Plugins.Core.Sensors.LogicalSensors.ArbitraryAnalog.Nodes;
 using System;
 using System.Linq;
 using System.Collections.Generic;

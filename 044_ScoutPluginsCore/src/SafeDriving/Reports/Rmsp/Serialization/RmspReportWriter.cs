@@ -4,10 +4,6 @@ using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Serialization;
 using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Settings.Serialization;
-using Scout.Plugins.Core.SafeDriving.CoreReports;
-using Scout.Plugins.Core.SafeDriving.CoreReports.Serialization;
-using Scout.Plugins.Core.TripDataDownloader.CoreReports.Serialization;
-using Scout.Plugins.Core.TripDataDownloader.CoreReports.Serialization.Writers;
 
 namespace Scout.Plugins.Core.SafeDriving.Reports.Rmsp.Serialization
 {

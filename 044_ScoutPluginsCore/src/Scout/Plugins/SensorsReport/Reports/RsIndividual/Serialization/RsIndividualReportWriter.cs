@@ -1,6 +1,5 @@
 using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.CoreReports;
-using Scout.Plugins.Core.CoreReports.Historical;
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Settings.Serialization;

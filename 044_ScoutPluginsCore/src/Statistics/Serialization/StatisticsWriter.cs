@@ -1,0 +1,192 @@
+using System;
+using System.Runtime.Serialization;
+
+using Scout.Infrastructure;
+using Scout.Infrastructure.Serialization;
+using Scout.Plugins.Core.DomainObjects;
+
+namespace Scout.Plugins.Core.Statistics.Serialization
+{
+    /// <summary>
+    /// Writes the formats StatisticsReader reads; every field goes in the order the reader takes it.
+    /// </summary>
+    public class StatisticsWriter :
+        ICustomWriter<StatisticsRequest>,
+        ICustomWriter<StatisticsResponse>,
+        ICustomWriter<StatisticsChunkRequest>,
+        ICustomWriter<StatisticsChunkResponse>,
+        ICustomWriter<StatisticsCancellationRequest>,
+        ICustomWriter<DomainObjectDefinition>,
+        ICustomWriter<StatisticsDefinition>
+    {
+        #region ICustomWriter Members
+
+        public void Write(SerializationStream stream, StatisticsRequest data)
+        {
+            stream.WriteNullableClassWithVersion(data, 1, WriteStatisticsRequestV1);
+        }
+
+        public void Write(SerializationStream stream, StatisticsResponse data)
+        {
+            stream.WriteNullableClass(data, WriteStatisticsResponse);
+        }
+
+        public void Write(SerializationStream stream, StatisticsChunkRequest data)
+        {
+            stream.WriteNullableClassWithVersion(data, 1, (s, request) => s.Write(request.SessionId));
+        }
+
+        public void Write(SerializationStream stream, StatisticsChunkResponse data)
+        {
+            stream.WriteNullableClass(data, WriteStatisticsChunkResponse);
+        }
+
+        public void Write(SerializationStream stream, StatisticsCancellationRequest data)
+        {
+            stream.WriteNullableClassWithVersion(data, 1, (s, request) => s.Write(request.SessionId));
+        }
+
+        public void Write(SerializationStream stream, DomainObjectDefinition data)
+        {
+            stream.Write(data.ObjectTypeId);
+        }
+
+        public void Write(SerializationStream stream, StatisticsDefinition data)
+        {
+            stream.WriteNullableClass(data, WriteStatisticsDefinition);
+        }
+
+        #endregion
+
+        #region private member methods
+
+        private void WriteStatisticsRequestV1(SerializationStream stream, StatisticsRequest request)
+        {
+            stream.Write(request.Period);
+            stream.Write((byte)request.Priority);
+            stream.Write(request.CustomTimezoneOlsonId);
+            WriteDomainObjectIdentity(stream, request.StatisticsObject);
+            stream.WriteNullable(request.StatisticsLicensingObject, WriteDomainObjectIdentity);
+            stream.WriteNullableArray(request.Statistics, WriteStatisticsDefinition);
+        }
+
+        private void WriteStatisticsResponse(SerializationStream stream, StatisticsResponse response)
+        {
+            stream.WriteNullable(response.SessionId, stream.Write);
+            stream.Write((byte)response.Status);
+            stream.WriteNullable(response.ErrorCode, (s, code) => s.Write((byte)code));
+            stream.Write(response.ErrorText);
+            stream.WriteNullableArray(response.Statistics, WriteStatisticsBuildInfo);
+        }
+
+        private void WriteStatisticsChunkResponse(SerializationStream stream, StatisticsChunkResponse response)
+        {
+            stream.Write((byte)response.Status);
+            stream.WriteNullable(response.ErrorCode, (s, code) => s.Write((byte)code));
+            stream.Write(response.ErrorText);
+            stream.WriteNullableClass(response.StatisticsChunk, WriteStatisticsChunk);
+        }
+
+        private void WriteStatisticsChunk(SerializationStream stream, StatisticsChunk chunk)
+        {
+            stream.Write(chunk.ChunkNumber);
+            stream.Write(chunk.IsFinalChunk);
+            stream.Write(chunk.Period);
+            stream.WriteNullableArray(chunk.Statistics, WriteStatisticsResult);
+        }
+
+        private void WriteStatisticsResult(SerializationStream stream, StatisticsResult result)
+        {
+            stream.Write(result.StatisticsId);
+            stream.WriteNullable(result.ErrorCode, (s, code) => s.Write((byte)code));
+            stream.Write(result.ErrorText);
+            stream.Write(result.StatisticsTypeId);
+            stream.WriteNullableClass(result.Statistics, (s, statistics) => WriteStatistics(s, statistics, result.StatisticsTypeId));
+        }
+
+        private static void WriteDomainObjectIdentity(SerializationStream stream, DomainObjectIdentity identity)
+        {
+            stream.Write(identity.ObjectTypeId);
+            stream.Write(identity.ObjectId);
+        }
+
+        private void WriteStatisticsBuildInfo(SerializationStream stream, StatisticsBuildInfo buildInfo)
+        {
+            stream.Write(buildInfo.StatisticsId);
+            stream.WriteNullableClass(buildInfo.StatisticsDefinition, WriteStatisticsDefinition);
+        }
+
+        private void WriteStatisticsDefinition(SerializationStream stream, StatisticsDefinition definition)
+        {
+            stream.Write(definition.StatisticsTypeId);
+            stream.WriteNullableClass(definition.StatisticsSettings,
+                (s, settings) => WriteStatisticsSettings(s, settings, definition.StatisticsTypeId));
+        }
+
+        /// <summary>
+        /// The settings go as length-prefixed bytes of the plugin serializer; raw settings read
+        /// for an unknown type go back unchanged.
+        /// </summary>
+        public void WriteStatisticsSettings(SerializationStream stream, IStatisticsSettings settings, Guid statisticsTypeId)
+        {
+            var serializer = StatisticsSerializationController.Instance.GetSerializer(statisticsTypeId);
+            if(serializer == null)
+            {
+                var rawSettings = settings as RawStatisticsSettings;
+                if(rawSettings == null)
+                {
+                    var message = string.Format(
+                        "Сериализатор настроек статистики типа {0} не зарегистрирован.", statisticsTypeId);
+                    throw new SerializationException(message);
+                }
+
+                stream.Write(rawSettings.Data);
+                return;
+            }
+
+            var writer = serializer.GetStatisticsSettingsWriter();
+            if(writer == null)
+            {
+                var message = string.Format(
+                    "Сериализатор настроек статистики типа {0} не зарегистрирован.", statisticsTypeId);
+                throw new SerializationException(message);
+            }
+
+            stream.Write(CustomSerializer.Instance.Serialize(writer, settings).ToByteArray());
+        }
+
+        /// <summary>
+        /// Like the settings, the statistics go as length-prefixed bytes so the reader can keep an
+        /// unknown type raw.
+        /// </summary>
+        public void WriteStatistics(SerializationStream stream, IStatistics statistics, Guid statisticsTypeId)
+        {
+            var serializer = StatisticsSerializationController.Instance.GetSerializer(statisticsTypeId);
+            if(serializer == null)
+            {
+                var rawStatistics = statistics as RawStatistics;
+                if(rawStatistics == null)
+                {
+                    var message = string.Format(
+                        "Статистика типа {0} не зарегистрирована.", statisticsTypeId);
+                    throw new SerializationException(message);
+                }
+
+                stream.Write(rawStatistics.Data);
+                return;
+            }
+
+            var writer = serializer.GetStatisticsWriter();
+            if(writer == null)
+            {
+                var message = string.Format(
+                    "Сериализатор статистики типа {0} не зарегистрирован.", statisticsTypeId);
+                throw new SerializationException(message);
+            }
+
+            stream.Write(CustomSerializer.Instance.Serialize(writer, statistics).ToByteArray());
+        }
+
+        #endregion
+    }
+}

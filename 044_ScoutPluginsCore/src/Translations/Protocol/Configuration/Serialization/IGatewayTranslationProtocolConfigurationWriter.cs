@@ -1,0 +1,8 @@
+using Scout.Infrastructure.Serialization;
+
+namespace Scout.Plugins.Core.Translations.Protocol.Configuration.Serialization
+{
+    public interface IGatewayTranslationProtocolConfigurationWriter : ICustomWriter<IGatewayTranslationProtocolConfiguration>
+    {
+    }
+}
