@@ -18,6 +18,29 @@ namespace Scout.Plugins.Core.Licensing
         private readonly ScoutHttpProxy httpProxy;
 
         /// <summary>
+        /// Method names under V0/licenses/R/ (reads) and V0/licenses/W/ (writes), lower-case like
+        /// the neighbouring billing repository's.
+        /// </summary>
+        private static class ReadMethods
+        {
+            public const string LicensesOfCompany = "licensesofcompany";
+            public const string LicensesOfCompanyPortal = "licensesofcompanyportal";
+            public const string BasicLicenses = "basiclicenses";
+            public const string TerminalLicenses = "terminallicenses";
+            public const string AvailableTerminalLicenses = "availableterminallicenses";
+            public const string License = "license";
+            public const string AssignedScopesForLicense = "assignedscopesforlicense";
+            public const string AssignedScopesForLicenses = "assignedscopesforlicenses";
+        }
+
+        private static class WriteMethods
+        {
+            public const string UpdateLicenseBinding = "updatelicensebinding";
+            public const string AssignScopesForLicense = "assignscopesforlicense";
+            public const string AssignDevicesToLicense = "assigndevicestolicense";
+        }
+
+        /// <summary>
         /// All serializers must be registered here before any call, since each request and response
         /// type is mapped to its writer and reader only by these registrations.
         /// </summary>

@@ -102,6 +102,15 @@ namespace Scout.Plugins.Core
         public static readonly string UnitProfilesBase = "unit_profiles";
         public static readonly string ForwardGeocoding = "forward_geocoding";
         public static readonly string TerminalAutoUpdatesBase = "terminal_auto_updates";
+        public static readonly string TrackFastStatisticsBase = "track_fast_statistics";
+        public static readonly string MetricsBase = "metrics";
+
+        /// <summary>
+        /// These two are whole service roots (their repositories pass them to the proxy as they
+        /// are), so they carry the version prefix already.
+        /// </summary>
+        public static readonly string OnlineDataGuidBase = CreateBaseServiceUri("onlinedata_guid");
+        public static readonly string FullOnlineDataBase = CreateBaseServiceUri("fullonlinedata");
 
         /// <summary>
         /// Builds a rooted path under the read-only prefix. TrimStart removes every leading slash,
@@ -128,6 +137,15 @@ namespace Scout.Plugins.Core
         public static string CreateAnnexMethodUri(string uri)
         {
             return Separator + AnnexBaseAddress + Separator + uri.TrimStart(Separator);
+        }
+
+        /// <summary>
+        /// Metrics shared by the client are written under "share", so "tiles" becomes
+        /// "/W/share/tiles".
+        /// </summary>
+        public static string ShareMetricsUri(string uri)
+        {
+            return CreateWriteOnlyMethodUri("share" + SeparatorS + uri.TrimStart(Separator));
         }
 
         /// <summary>

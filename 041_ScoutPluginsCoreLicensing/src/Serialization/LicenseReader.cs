@@ -5,6 +5,8 @@ namespace Scout.Plugins.Core.Licensing.Serialization
 	using Scout.Infrastructure.Serialization;
 	using Scout.Licensing.Infrastructure;
 	using Scout.Plugins.Core.Scopes;
+	// The licensing infrastructure has a response of the same name; this reader reads the plugin's own.
+	using LicensingOperationResponse = Scout.Plugins.Core.Licensing.LicensingOperationResponse;
 
 	public class LicenseReader
 		: ICustomReader<LicenseDto>,

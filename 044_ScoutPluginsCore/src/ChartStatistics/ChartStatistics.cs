@@ -4,6 +4,7 @@ using Scout.Infrastructure;
 using Scout.Plugins.Core.CoreStatistics.Navigation;
 using Scout.Plugins.Core.CoreStatistics.Stp;
 using Scout.Plugins.Core.Sensors;
+using System.Collections.ObjectModel;
 
 namespace Scout.Plugins.Core.ChartStatistics
 {

@@ -151,6 +151,11 @@ namespace Scout.Plugins.Core.Devices
         /// This block sits at the top of the ushort range, between 0x81 and 0x82 in the source but
         /// far above them in value. New regular codes continue from 0x9A, not from here.
         /// </summary>
+        /// <summary>
+        /// Node (server) service data; placed below LbsInfo in this service block.
+        /// </summary>
+        NodeMetadata          = 0xFFF9,
+        NodeControllerState   = 0xFFFA,
         LbsInfo               = 0xFFFB,// информация
         /// <summary>
         /// Per the member comment, the value packs input code times 100 plus state. For example,

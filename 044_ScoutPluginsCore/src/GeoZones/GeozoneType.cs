@@ -24,6 +24,8 @@ namespace Scout.Plugins.Core.GeoZones
         /// unmarked members.
         /// </summary>
         [EnumMember]
-        Poi = 0x05
+        Poi = 0x05,
+        [EnumMember]
+        Street = 0x06
     }
 }

@@ -7,6 +7,7 @@ namespace Scout.Plugins.Core.Reports
     {
         Unknown = 0,
         RawData,
-        ComputedData
+        ComputedData,
+        Statistics
     }
 }

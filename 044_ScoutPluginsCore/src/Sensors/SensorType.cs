@@ -173,6 +173,22 @@ namespace Scout.Plugins.Core.Sensors
 
         SimpleId = 30073,
         BaseStationId = 30074,
-        Power = 30075
+        Power = 30075,
+        /// <summary>
+        /// Logical sensor kinds their sensors ask for, numbered on from 30076.
+        /// </summary>
+        ArbitraryAnalog = 30076,
+        ArbitraryDiscrete = 30077,
+        DvrModuleStateStatus = 30078,
+        DvrModuleStateError = 30079,
+        DvrModuleStateIntCardInstalled = 30080,
+        DvrModuleStateIntCardUsage = 30081,
+        DvrModuleStateExtCardInstalled = 30082,
+        DvrModuleStateExtCardUsage = 30083,
+        FuelFlowSummary = 30084,
+        LogicalMileage = 30085,
+        LogicalSpeed = 30086,
+        SpeedViolation = 30087,
+        SpeedViolationDebug = 30088
     }
 }

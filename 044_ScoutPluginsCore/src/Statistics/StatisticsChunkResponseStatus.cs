@@ -7,6 +7,8 @@ namespace Scout.Plugins.Core.Statistics
     public enum StatisticsChunkResponseStatus : byte
     {
         Unknown = 0,
+        // The server has no such session (never started, or already dropped).
+        None = 1,
         Enqueued = 2,
         Processing = 3,
         Finished = 4,

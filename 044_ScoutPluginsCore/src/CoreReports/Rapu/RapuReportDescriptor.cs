@@ -6,6 +6,7 @@ namespace Scout.Plugins.Core.CoreReports.Rapu
 	using Reports;
 	using Reports.Settings;
 	using Reports.Targets;
+	using System.Collections.ObjectModel;
 
 	/// <summary>
 	/// Describes the Rapu report.

@@ -2,6 +2,7 @@ using System;
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Targets;
+using System.Collections.ObjectModel;
 
 namespace Scout.Plugins.Core.CoreReports.Rff
 {

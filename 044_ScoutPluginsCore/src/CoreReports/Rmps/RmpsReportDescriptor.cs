@@ -4,6 +4,7 @@ using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Targets;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 namespace Scout.Plugins.Core.CoreReports.Rmps
 {

@@ -6,6 +6,7 @@ using Scout.Infrastructure.Geo;
 
 using Scout.Plugins.Core.CoreStatistics.Ss;
 using Scout.Plugins.Core.Statistics;
+using System.Collections.ObjectModel;
 
 namespace Scout.Plugins.Core.CoreStatistics.Rmwf
 {

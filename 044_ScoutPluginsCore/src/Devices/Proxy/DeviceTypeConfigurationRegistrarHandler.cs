@@ -1,6 +1,6 @@
 using System;
 using Scout.Infrastructure.Serialization;
-using Scout.Infrastructure.Server.CrossDomain;
+using Scout.Infrastructure.Net.Communication;
 using Scout.Plugins.Core.ObjectOperations;
 using Scout.Plugins.Core.ObjectOperations.Serialization;
 

@@ -1,5 +1,5 @@
 using System;
-using Scout.Infrastructure.Server.CrossDomain;
+using Scout.Infrastructure.Net.Communication;
 using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.ObjectOperations;
 using Scout.Plugins.Core.ObjectOperations.Serialization;

@@ -1,6 +1,7 @@
 using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.Sensors;
 using Scout.Plugins.Core.Sensors.Serialization;
+using System.Collections.ObjectModel;
 
 namespace Scout.Plugins.Core.OnlineData.Serialization
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Scout.Plugins.Core.Reports.Settings;
+using System.Collections.ObjectModel;
 
 namespace Scout.Plugins.Core.Reports.Scheduling
 {

@@ -4,7 +4,8 @@ namespace Scout.Plugins.Core.Scopes.Serialization
 {
     public class ScopesReader : ICustomReader<ScopeDto>, ICustomReader<ScopeDtoCollection>, ICustomReader<BillingScopeDto>,
         ICustomReader<BillingScopeDtoCollection>, ICustomReader<AssignedScopesResponse>, ICustomReader<ObjectScopesAssignment>,
-        ICustomReader<ScopeRoleAssignment>, ICustomReader<PositionScopesAssignment>, ICustomReader<AccountPositionsAssignment>
+        ICustomReader<ScopeRoleAssignment>, ICustomReader<PositionScopesAssignment>, ICustomReader<AccountPositionsAssignment>,
+        ICustomReader<AssignedScopesManyResponse>
     {
         ScopeDto ICustomReader<ScopeDto>.Read(DeserializationStream stream)
         {
@@ -107,6 +108,23 @@ namespace Scout.Plugins.Core.Scopes.Serialization
             return new AssignedScopesResponse()
             {
                 AssignedScopes = stream.ReadArray(stream.ReadInt32)
+            };
+        }
+
+        AssignedScopesManyResponse ICustomReader<AssignedScopesManyResponse>.Read(DeserializationStream stream)
+        {
+            return stream.ReadNullableClass(ReadAssignedScopesManyResponse);
+        }
+
+        private static AssignedScopesManyResponse ReadAssignedScopesManyResponse(DeserializationStream stream)
+        {
+            return new AssignedScopesManyResponse
+            {
+                Items = stream.ReadArray(itemStream => new AssignedScopesBindingItem
+                {
+                    BindingId = itemStream.ReadGuid(),
+                    AssignedScopes = itemStream.ReadArray(itemStream.ReadInt32)
+                })
             };
         }
 

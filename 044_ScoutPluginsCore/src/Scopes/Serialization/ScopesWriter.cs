@@ -8,7 +8,8 @@ namespace Scout.Plugins.Core.Scopes.Serialization
     /// </summary>
     public class ScopesWriter : ICustomWriter<ScopeDto>, ICustomWriter<ScopeDtoCollection>, ICustomWriter<BillingScopeDto>,
          ICustomWriter<BillingScopeDtoCollection>, ICustomWriter<AssignedScopesResponse>, ICustomWriter<ObjectScopesAssignment>,
-         ICustomWriter<ScopeRoleAssignment>, ICustomWriter<PositionScopesAssignment>, ICustomWriter<AccountPositionsAssignment>
+         ICustomWriter<ScopeRoleAssignment>, ICustomWriter<PositionScopesAssignment>, ICustomWriter<AccountPositionsAssignment>,
+         ICustomWriter<AssignedScopesManyResponse>
     {
         public void Write(SerializationStream stream, ScopeDto data)
         {
@@ -82,6 +83,23 @@ namespace Scout.Plugins.Core.Scopes.Serialization
         private static void WriteAssignScopesResponse(SerializationStream stream, AssignedScopesResponse data)
         {
             stream.WriteArray(data.AssignedScopes ?? new int[0], stream.Write);
+        }
+
+        public void Write(SerializationStream stream, AssignedScopesManyResponse data)
+        {
+            stream.WriteNullableClass(data, WriteAssignedScopesManyResponse);
+        }
+
+        /// <summary>
+        /// Each binding goes as its id and then its scopes, written like AssignedScopesResponse.
+        /// </summary>
+        private static void WriteAssignedScopesManyResponse(SerializationStream stream, AssignedScopesManyResponse data)
+        {
+            stream.WriteArray(data.Items ?? new AssignedScopesBindingItem[0], (itemStream, item) =>
+            {
+                itemStream.Write(item.BindingId);
+                itemStream.WriteArray(item.AssignedScopes ?? new int[0], itemStream.Write);
+            });
         }
 
         private static void WriteObjectScopesAssignment(SerializationStream stream, ObjectScopesAssignment data)

@@ -14,7 +14,9 @@ namespace Scout.Plugins.Core.Statistics.Serialization
         ICustomReader<StatisticsChunkResponse>,
         ICustomReader<StatisticsCancellationRequest>,
         ICustomReader<DomainObjectDefinition>,
-        ICustomReader<StatisticsDefinition>
+        ICustomReader<StatisticsDefinition>,
+        ICustomReader<StatisticsChunk[]>,
+        ICustomReader<AggregatedStatisticsResponse>
     {
         #region ICustomReader<StatisticsRequest> Members
 
@@ -75,6 +77,49 @@ namespace Scout.Plugins.Core.Statistics.Serialization
         StatisticsDefinition ICustomReader<StatisticsDefinition>.Read(DeserializationStream stream)
         {
             return stream.ReadNullableClass(ReadStatisticsDefinition);
+        }
+
+        #endregion
+
+        #region ICustomReader<StatisticsChunk[]> and ICustomReader<AggregatedStatisticsResponse> Members
+
+        StatisticsChunk[] ICustomReader<StatisticsChunk[]>.Read(DeserializationStream stream)
+        {
+            return stream.ReadNullableArray(ReadStatisticsChunk);
+        }
+
+        AggregatedStatisticsResponse ICustomReader<AggregatedStatisticsResponse>.Read(DeserializationStream stream)
+        {
+            return stream.ReadNullableClass(ReadAggregatedStatisticsResponse);
+        }
+
+        /// <summary>
+        /// Same order as StatisticsWriter: status, chunk error, both texts, then the statistics.
+        /// </summary>
+        private AggregatedStatisticsResponse ReadAggregatedStatisticsResponse(DeserializationStream stream)
+        {
+            var status = (StatisticsChunkResponseStatus)stream.ReadByte();
+            var chunkErrorCode = stream.ReadNullable(ReadStatisticsErrorCode);
+            var chunkErrorText = stream.ReadString();
+            var aggregationErrorText = stream.ReadString();
+            var aggregatedStatistic = stream.ReadNullableArray(s =>
+            {
+                var statisticTypeId = s.ReadGuid();
+                return new AggregatedStatistic
+                {
+                    StatisticTypeId = statisticTypeId,
+                    Statistic = s.ReadNullableClass(() => ReadStatistics(s, statisticTypeId))
+                };
+            });
+
+            return new AggregatedStatisticsResponse
+            {
+                Status = status,
+                ChunkErrorCode = chunkErrorCode,
+                ChunkErrorText = chunkErrorText,
+                AggregationErrorText = aggregationErrorText,
+                AggregatedStatistic = aggregatedStatistic
+            };
         }
 
         #endregion

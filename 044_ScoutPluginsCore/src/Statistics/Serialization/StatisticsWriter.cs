@@ -17,7 +17,9 @@ namespace Scout.Plugins.Core.Statistics.Serialization
         ICustomWriter<StatisticsChunkResponse>,
         ICustomWriter<StatisticsCancellationRequest>,
         ICustomWriter<DomainObjectDefinition>,
-        ICustomWriter<StatisticsDefinition>
+        ICustomWriter<StatisticsDefinition>,
+        ICustomWriter<StatisticsChunk[]>,
+        ICustomWriter<AggregatedStatisticsResponse>
     {
         #region ICustomWriter Members
 
@@ -56,9 +58,33 @@ namespace Scout.Plugins.Core.Statistics.Serialization
             stream.WriteNullableClass(data, WriteStatisticsDefinition);
         }
 
+        public void Write(SerializationStream stream, StatisticsChunk[] data)
+        {
+            stream.WriteNullableArray(data, WriteStatisticsChunk);
+        }
+
+        public void Write(SerializationStream stream, AggregatedStatisticsResponse data)
+        {
+            stream.WriteNullableClass(data, WriteAggregatedStatisticsResponse);
+        }
+
         #endregion
 
         #region private member methods
+
+        private void WriteAggregatedStatisticsResponse(SerializationStream stream, AggregatedStatisticsResponse response)
+        {
+            stream.Write((byte)response.Status);
+            stream.WriteNullable(response.ChunkErrorCode, (s, code) => s.Write((byte)code));
+            stream.Write(response.ChunkErrorText);
+            stream.Write(response.AggregationErrorText);
+            stream.WriteNullableArray(response.AggregatedStatistic, (s, aggregated) =>
+            {
+                // The type id goes first: it picks the serializer of the statistics after it.
+                s.Write(aggregated.StatisticTypeId);
+                s.WriteNullableClass(aggregated.Statistic, (s2, statistics) => WriteStatistics(s2, statistics, aggregated.StatisticTypeId));
+            });
+        }
 
         private void WriteStatisticsRequestV1(SerializationStream stream, StatisticsRequest request)
         {

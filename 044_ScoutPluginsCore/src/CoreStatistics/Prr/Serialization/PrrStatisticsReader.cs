@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.Statistics;
+using System.Collections.ObjectModel;
 
 namespace Scout.Plugins.Core.CoreStatistics.Prr.Serialization
 {

@@ -53,5 +53,7 @@ namespace Scout.Plugins.Core.Platform2.GatewayPorts.Serialization
     /// Must match a case in DeviceDataProtocolCofigurationReader. That reader accepts only 1.
     /// </summary>
     public static readonly byte ProtocolConfigurationVersion = 1;
+
+    private readonly Guid _protocolType;
   }
 }

@@ -53,5 +53,7 @@ namespace Scout.Plugins.Core.Platform2.GatewayPorts.Serialization
     /// Must stay in step with the version case accepted by DeviceDataProviderConfigurationReader.
     /// </summary>
     public static readonly byte DataProviderConfigurationVersion = 1;
+
+    private readonly Guid _portType;
   }
 }

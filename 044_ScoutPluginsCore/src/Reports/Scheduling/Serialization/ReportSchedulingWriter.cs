@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Serialization;
+using System.Collections.ObjectModel;
 
 namespace Scout.Plugins.Core.Reports.Scheduling.Serialization
 {

@@ -4,6 +4,7 @@ using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.Reports.Rendering;
 using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Targets;
+using System.Collections.ObjectModel;
 
 namespace Scout.Plugins.Core.Reports.Serialization.V0
 {

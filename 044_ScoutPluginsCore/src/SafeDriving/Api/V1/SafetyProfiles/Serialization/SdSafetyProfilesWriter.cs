@@ -1,4 +1,5 @@
 using Scout.Infrastructure.Serialization;
+using System.Collections.ObjectModel;
 
 namespace Scout.Plugins.Core.SafeDriving.Api.V1.SafetyProfiles.Serialization
 {

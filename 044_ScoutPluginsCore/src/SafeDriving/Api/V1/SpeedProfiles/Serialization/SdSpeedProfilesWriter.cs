@@ -3,6 +3,7 @@ namespace Scout.Plugins.Core.SafeDriving.Api.V1.SpeedProfiles.Serialization
     using System;
 
     using Infrastructure.Serialization;
+    using System.Collections.ObjectModel;
 
     /// <summary>
     /// Each message type is written in a fixed field order. That order is the wire layout, so a

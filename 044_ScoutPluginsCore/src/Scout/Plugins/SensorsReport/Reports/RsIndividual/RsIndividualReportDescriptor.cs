@@ -5,6 +5,7 @@ using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Targets;
 using Scout.Plugins.Core.Sensors;
+using System.Collections.ObjectModel;
 
 namespace Scout.Plugins.SensorsReport.Reports.RsIndividual
 {
