@@ -425,6 +425,14 @@ namespace Scout.Plugins.Core.Units
         }
 
         /// <summary>
+        /// HTTP POST /terminals + /terminals/chunk/configurator
+        /// </summary>
+        public TerminalDtoCollection GetAllTerminalsForConfigurator(ObjectChunkRequest request)
+        {
+            return _proxy.Post<ObjectChunkRequest, TerminalDtoCollection>(request, ScoutHttpUriHelper.CreateReadOnlyMethodUri("terminals/chunk/configurator"));
+        }
+
+        /// <summary>
         /// HTTP GET /terminals + /terminals/previews
         /// </summary>
         public TerminalPreviewDtoCollection GetTerminalPreviews()

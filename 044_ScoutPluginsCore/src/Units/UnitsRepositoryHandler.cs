@@ -202,6 +202,9 @@ namespace Scout.Plugins.Core.Units
 				case "GetAllTerminals":
 					return this.GetAllTerminals(message.Argument);
 
+				case "GetAllTerminalsForConfigurator":
+					return this.GetAllTerminalsForConfigurator(message.Argument);
+
 				case "GetScopeTerminalsCount":
 					return this.GetScopeTerminalsCount(message.Argument);
 
@@ -647,6 +650,13 @@ namespace Scout.Plugins.Core.Units
 		{
             ObjectOperations.ObjectChunkRequest request = CustomSerializer.Instance.DeserializeBase64<ObjectOperations.ObjectChunkRequest>(this._objectRequestReader, argumentStr);
 			Terminals.TerminalDtoCollection collection = this._unitsRepository.GetAllTerminals(request);
+			return CustomSerializer.Instance.SerializeBase64<Terminals.TerminalDtoCollection>(this._unitsWriter, collection);
+		}
+
+		private string GetAllTerminalsForConfigurator(string argumentStr)
+		{
+            ObjectOperations.ObjectChunkRequest request = CustomSerializer.Instance.DeserializeBase64<ObjectOperations.ObjectChunkRequest>(this._objectRequestReader, argumentStr);
+			Terminals.TerminalDtoCollection collection = this._unitsRepository.GetAllTerminalsForConfigurator(request);
 			return CustomSerializer.Instance.SerializeBase64<Terminals.TerminalDtoCollection>(this._unitsWriter, collection);
 		}
 

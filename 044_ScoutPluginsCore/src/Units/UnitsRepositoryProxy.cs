@@ -489,6 +489,13 @@ namespace Scout.Plugins.Core.Units
             return (CustomSerializer.Instance.DeserializeBase64<TerminalDtoCollection>(_unitsReader, result));
         }
 
+        public TerminalDtoCollection GetAllTerminalsForConfigurator(ObjectChunkRequest request)
+        {
+            var requestString = CustomSerializer.Instance.SerializeBase64<ObjectChunkRequest>(_objectRequestWriter, request);
+            string result = _communicator.Send(Handler, "GetAllTerminalsForConfigurator", requestString);
+            return (CustomSerializer.Instance.DeserializeBase64<TerminalDtoCollection>(_unitsReader, result));
+        }
+
         //Scope specific operations:
 
         public ObjectCountResponse GetScopeTerminalsCount(ObjectIdRequest scopeId)

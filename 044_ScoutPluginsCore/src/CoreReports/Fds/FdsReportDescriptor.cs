@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Scout.Infrastructure.DataAccess;
 using Scout.Plugins.Core.Properties;
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Settings;

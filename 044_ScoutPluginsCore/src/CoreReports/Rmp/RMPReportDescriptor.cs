@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Scout.Plugins.Core.CoreReports.Rmp.Builders;
 using Scout.Plugins.Core.Properties;
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Settings;
@@ -8,7 +7,6 @@ using Scout.Plugins.Core.Reports.Targets;
 
 namespace Scout.Plugins.Core.CoreReports.Rmp
 {
-    using Scout.Plugins.Core.CoreReports.Rmp.Builders;
     using Scout.Plugins.Core.Properties;
     using Scout.Plugins.Core.Reports;
     using Scout.Plugins.Core.Reports.Settings;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Scout.Plugins.Core.Reports.CustomReports.Template;
-using Scout.Plugins.Core.Reports.CustomReports.Template.FuelingDefuelingEventsStatisticsSettings;
+using static Scout.Plugins.Core.Reports.CustomReports.Template.FuelingDefuelingEventsStatisticsSettings;
 using Scout.Plugins.Core.Reports.CustomReports.Template.Settings;
 
 namespace Scout.Plugins.Core.Reports.CustomReports

@@ -5,7 +5,7 @@ namespace Scout.Plugins.Core.Reports.Targets
     /// </summary>
     public class ReportTargetInfoCollection
     {
-        public ReportTargetInfoCollection(ReportTargetInfo[] targets)
+        public ReportTargetInfoCollection(params ReportTargetInfo[] targets)
         {
             Targets = targets;
         }

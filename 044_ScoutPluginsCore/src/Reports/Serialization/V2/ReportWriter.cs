@@ -6,7 +6,6 @@ using Scout.Plugins.Core.Reports.DataSourceReports;
 using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Settings.Serialization;
 using Scout.Plugins.Core.Reports.Targets;
-using Scout.Plugins.Core.Reports.I18n;
 using Scout.Plugins.Core.Reports.Rendering;
 
 namespace Scout.Plugins.Core.Reports.Serialization.V2

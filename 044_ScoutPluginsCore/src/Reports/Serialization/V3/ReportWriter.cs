@@ -4,7 +4,6 @@ using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.Reports.Contracts;
 using Scout.Plugins.Core.Reports.DataSourceReports;
 using Scout.Plugins.Core.Reports.Rendering;
-using Scout.Plugins.Core.Reports.Server.Services;
 using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Settings.Serialization;
 using Scout.Plugins.Core.Reports.Targets;

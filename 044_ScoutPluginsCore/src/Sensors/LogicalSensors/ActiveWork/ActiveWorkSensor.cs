@@ -2,7 +2,6 @@ using Scout.Infrastructure;
 using Scout.Plugins.Core.Devices;
 using Scout.Plugins.Core.Properties;
 using Scout.Plugins.Core.Sensors.Base;
-using Scout.Plugins.Core.Sensors.Base.Behaviors;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -6,7 +6,6 @@ using Scout.Plugins.Core.Properties;
 using Scout.Plugins.Core.Sensors.Base;
 using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.Sensors.LogicalSensors.ArbitraryAnalog;
-using Scout.Plugins.Core.Sensors.LogicalSensors.ArbitraryAnalog.Nodes;
 using System.Linq;
 
 namespace Scout.Plugins.Core.Sensors.LogicalSensors.ArbitraryDiscrete

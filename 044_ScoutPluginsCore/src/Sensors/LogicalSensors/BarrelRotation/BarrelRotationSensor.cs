@@ -1,7 +1,6 @@
 using Scout.Plugins.Core.Devices;
 using Scout.Plugins.Core.Properties;
 using Scout.Plugins.Core.Sensors.Base;
-using Scout.Plugins.Core.Sensors.Base.Behaviors;
 using System.Collections.Generic;
 
 namespace Scout.Plugins.Core.Sensors.LogicalSensors.BarrelRotation

@@ -6,7 +6,6 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.Error
 
     using Scout.Plugins.Core.Sensors.Base;
     using Scout.Plugins.Core.Sensors.LogicalSensors.Base;
-    using Scout.Plugins.Core.Structures;
 
     /// <summary>
     /// Decodes a bit mask of device error flags into one localized line per set flag.

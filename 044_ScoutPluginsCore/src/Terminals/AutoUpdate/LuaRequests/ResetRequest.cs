@@ -1,4 +1,3 @@
-using Scout.Platform.Library.Utility.Logging;
 
 namespace Scout.Plugins.Core.Terminals.AutoUpdate.LuaRequests
 {
