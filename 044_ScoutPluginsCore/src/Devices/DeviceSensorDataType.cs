@@ -203,6 +203,16 @@ namespace Scout.Plugins.Core.Devices
         IntegerValue          = 0x99,
         AnalogValue           = 0x9A,
         /// <summary>
+        /// Kinds SensorManager sorts into analog, digital, masked discrete and id sensors;
+        /// numbered on from 0x9A.
+        /// </summary>
+        AOnly                 = 0x9B,
+        SecuredBinary         = 0x9C,
+        DInput                = 0x9D,
+        DriverId              = 0x9E,
+        DriverId2             = 0x9F,
+        DriverId3             = 0xA0,
+        /// <summary>
         /// 0xFFFF is the largest ushort, so no code can follow Off.
         /// </summary>
         Off                   = 0xFFFF

@@ -13,7 +13,7 @@ namespace Scout.Plugins.Core.Devices
         [DataMember(EmitDefaultValue = false)]
         public UInt16? SensorPort { get; private set; }
 
-        public DeviceSensorInfo(DeviceSensorDataType? dataSourceType, UInt16? sensorPort)
+        public DeviceSensorInfo(DeviceSensorDataType? dataSourceType, UInt16? sensorPort = null)
             : this()
         {
             this.SensorPort = sensorPort;

@@ -26,6 +26,6 @@ namespace Scout.Plugins.Core.GeoZones
         [EnumMember]
         Poi = 0x05,
         [EnumMember]
-        Street = 0x06
+        Street = 0x07
     }
 }

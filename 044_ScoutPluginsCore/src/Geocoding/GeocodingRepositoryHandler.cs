@@ -66,7 +66,7 @@ namespace Scout.Plugins.Core.Geocoding
         /// </summary>
         private string GetAddressObsolete(string argument)
         {
-            var request = CustomSerializer.Instance.DeserializeBase64(_geocodingReader, argument);
+            var request = CustomSerializer.Instance.DeserializeBase64<GeocodingRequest>(_geocodingReader, argument);
             // An argument that decodes to null gets a null reply without a repository call.
             if (request == null)
                 return null;
@@ -83,7 +83,7 @@ namespace Scout.Plugins.Core.Geocoding
 
         private string GetAddress(string argument)
         {
-            var request = CustomSerializer.Instance.DeserializeBase64(_geocodingReader, argument);
+            var request = CustomSerializer.Instance.DeserializeBase64<GeocodingRequest>(_geocodingReader, argument);
             if (request == null)
                 return null;
 
@@ -93,7 +93,7 @@ namespace Scout.Plugins.Core.Geocoding
 
         private string GetAddressText(string argument)
         {
-            var request = CustomSerializer.Instance.DeserializeBase64(_geocodingReader, argument);
+            var request = CustomSerializer.Instance.DeserializeBase64<GeocodingRequest>(_geocodingReader, argument);
             if (request == null)
                 return null;
 
@@ -107,7 +107,7 @@ namespace Scout.Plugins.Core.Geocoding
         /// </summary>
         private string GetMassAddress(string argument)
         {
-            var request = CustomSerializer.Instance.DeserializeBase64(_geocodingReader, argument);
+            var request = CustomSerializer.Instance.DeserializeBase64<GeocodingMassRequest>(_geocodingReader, argument);
             if (request == null)
                 return null;
 
@@ -117,7 +117,7 @@ namespace Scout.Plugins.Core.Geocoding
 
         private string GetMassAddressText(string argument)
         {
-            var request = CustomSerializer.Instance.DeserializeBase64(_geocodingReader, argument);
+            var request = CustomSerializer.Instance.DeserializeBase64<GeocodingMassRequest>(_geocodingReader, argument);
             if (request == null)
                 return null;
             

@@ -44,7 +44,7 @@ namespace Scout.Plugins.Core.Geocoding
              if (responseString == null)
                  return null;
 
-             var response = CustomSerializer.Instance.DeserializeBase64(_geocodingReader, responseString);
+             var response = CustomSerializer.Instance.DeserializeBase64<GeocodingAddressResponse>(_geocodingReader, responseString);
              return response;
         }
 
@@ -57,7 +57,7 @@ namespace Scout.Plugins.Core.Geocoding
             if (responseString == null)
                 return null;
 
-            var response = CustomSerializer.Instance.DeserializeBase64(_geocodingReader, responseString);
+            var response = CustomSerializer.Instance.DeserializeBase64<GeocodingAddressTextResponse>(_geocodingReader, responseString);
 
             return response;
         }
@@ -98,7 +98,7 @@ namespace Scout.Plugins.Core.Geocoding
                 if (chunkResponseString == null)
                     return new GeocodingAddressMassResponse(false, "Null server response", null);
 
-                var chunkResponse = CustomSerializer.Instance.DeserializeBase64(_geocodingReader, chunkResponseString);
+                var chunkResponse = CustomSerializer.Instance.DeserializeBase64<GeocodingAddressMassResponse>(_geocodingReader, chunkResponseString);
                 if (chunkResponse == null)
                     return new GeocodingAddressMassResponse(false, "Null server response", null);
                 // The first failing batch stops the loop; its error text is kept only when the
@@ -159,7 +159,7 @@ namespace Scout.Plugins.Core.Geocoding
                 if (chunkResponseString == null)
                     return new GeocodingAddressTextMassResponse(false, "Null server response", null);
 
-                var chunkResponse = CustomSerializer.Instance.DeserializeBase64(_geocodingReader, chunkResponseString);
+                var chunkResponse = CustomSerializer.Instance.DeserializeBase64<GeocodingAddressTextMassResponse>(_geocodingReader, chunkResponseString);
                 if (chunkResponse == null)
                     return new GeocodingAddressTextMassResponse(false, "Null server response", null);
                 if (!chunkResponse.IsSuccessfull)

@@ -52,7 +52,7 @@ namespace Scout.Plugins.Core.Geofences
             // operation results are read with the object operations reader.
             string requestMessage = CustomSerializer.Instance.SerializeBase64(_geofenceWriter, request);
             string responseMessage = _communicator.Send(Handler, "GetPageGeofences", requestMessage);
-            GeofenceDtoCollection response = CustomSerializer.Instance.DeserializeBase64(_geofenceReader, responseMessage);
+            GeofenceDtoCollection response = CustomSerializer.Instance.DeserializeBase64<GeofenceDtoCollection>(_geofenceReader, responseMessage);
             return response;
         }
 
@@ -60,7 +60,7 @@ namespace Scout.Plugins.Core.Geofences
         {
             string requestMessage = CustomSerializer.Instance.SerializeBase64(_geofenceWriter, request);
             string responseMessage = _communicator.Send(Handler, "GetGeofencesCount", requestMessage);
-            ObjectCountResponse response = CustomSerializer.Instance.DeserializeBase64(_objectOperationsReader, responseMessage);
+            ObjectCountResponse response = CustomSerializer.Instance.DeserializeBase64<ObjectCountResponse>(_objectOperationsReader, responseMessage);
             return response;
         }
 
@@ -69,7 +69,7 @@ namespace Scout.Plugins.Core.Geofences
             // This operation takes no arguments, so null is sent as the message body instead of a
             // serialized request.
             string responseMessage = _communicator.Send(Handler, "GetGeofenceGroups", null);
-            GeofenceGroupDtoCollection response = CustomSerializer.Instance.DeserializeBase64(_geofenceReader, responseMessage);
+            GeofenceGroupDtoCollection response = CustomSerializer.Instance.DeserializeBase64<GeofenceGroupDtoCollection>(_geofenceReader, responseMessage);
             return response;
         }
 
@@ -78,7 +78,7 @@ namespace Scout.Plugins.Core.Geofences
             // Also sends a null body; the reply is read with the geofence reader because it is a
             // geofence collection.
             string responseMessage = _communicator.Send(Handler, "GetAllVisibleGeofences", null);
-            GeofenceDtoCollection response = CustomSerializer.Instance.DeserializeBase64(_geofenceReader, responseMessage);
+            GeofenceDtoCollection response = CustomSerializer.Instance.DeserializeBase64<GeofenceDtoCollection>(_geofenceReader, responseMessage);
             return response;
         }
 
@@ -86,7 +86,7 @@ namespace Scout.Plugins.Core.Geofences
         {
             string requestMessage = CustomSerializer.Instance.SerializeBase64(_geofenceWriter, request);
             string responseMessage = _communicator.Send(Handler, "SaveGeofencePageChanges", requestMessage);
-            ObjectOperationResponse response = CustomSerializer.Instance.DeserializeBase64(_objectOperationsReader, responseMessage);
+            ObjectOperationResponse response = CustomSerializer.Instance.DeserializeBase64<ObjectOperationResponse>(_objectOperationsReader, responseMessage);
             return response;
         }
 
@@ -98,7 +98,7 @@ namespace Scout.Plugins.Core.Geofences
         {
             string requestMessage = CustomSerializer.Instance.SerializeBase64(_geofenceWriter, addedGeofences);
             string responseMessage = _communicator.Send(Handler, "AddGeofences", requestMessage);
-            ObjectIdsResponse response = CustomSerializer.Instance.DeserializeBase64(_objectOperationsReader, responseMessage);
+            ObjectIdsResponse response = CustomSerializer.Instance.DeserializeBase64<ObjectIdsResponse>(_objectOperationsReader, responseMessage);
             return response;
         }
 
@@ -106,7 +106,7 @@ namespace Scout.Plugins.Core.Geofences
         {
             string requestMessage = CustomSerializer.Instance.SerializeBase64(_geofenceWriter, request);
             string responseMessage = _communicator.Send(Handler, "MoveGeofenceToGroup", requestMessage);
-            ObjectOperationResponse response = CustomSerializer.Instance.DeserializeBase64(_objectOperationsReader, responseMessage);
+            ObjectOperationResponse response = CustomSerializer.Instance.DeserializeBase64<ObjectOperationResponse>(_objectOperationsReader, responseMessage);
             return response;
         }
 
@@ -114,7 +114,7 @@ namespace Scout.Plugins.Core.Geofences
         {
             string requestMessage = CustomSerializer.Instance.SerializeBase64(_geofenceWriter, addedGroup);
             string responseMessage = _communicator.Send(Handler, "AddGeofenceGroup", requestMessage);
-            ObjectIdResponse response = CustomSerializer.Instance.DeserializeBase64(_objectOperationsReader, responseMessage);
+            ObjectIdResponse response = CustomSerializer.Instance.DeserializeBase64<ObjectIdResponse>(_objectOperationsReader, responseMessage);
             return response;
         }
 
@@ -124,7 +124,7 @@ namespace Scout.Plugins.Core.Geofences
             // the object operations writer rather than the geofence writer.
             string requestMessage = CustomSerializer.Instance.SerializeBase64(_objectOperationsWriter, removedGroupId);
             string responseMessage = _communicator.Send(Handler, "RemoveGeofenceGroup", requestMessage);
-            ObjectOperationResponse response = CustomSerializer.Instance.DeserializeBase64(_objectOperationsReader, responseMessage);
+            ObjectOperationResponse response = CustomSerializer.Instance.DeserializeBase64<ObjectOperationResponse>(_objectOperationsReader, responseMessage);
             return response;
         }
 
@@ -132,7 +132,7 @@ namespace Scout.Plugins.Core.Geofences
         {
             string requestMessage = CustomSerializer.Instance.SerializeBase64(_geofenceWriter, request);
             string responseMessage = _communicator.Send(Handler, "UpdateGeofenceGroup", requestMessage);
-            ObjectOperationResponse response = CustomSerializer.Instance.DeserializeBase64(_objectOperationsReader, responseMessage);
+            ObjectOperationResponse response = CustomSerializer.Instance.DeserializeBase64<ObjectOperationResponse>(_objectOperationsReader, responseMessage);
             return response;
         }
 

@@ -176,7 +176,7 @@ namespace Scout.Plugins.Core.Sensors
                 (DeviceSensorDataType)53,
                 (DeviceSensorDataType)52,
                 (DeviceSensorDataType)22,
-                DeviceSensorDataType.Fuellevel,
+                DeviceSensorDataType.FuelLevel,
                 (DeviceSensorDataType)54,
                 (DeviceSensorDataType)67,
                 DeviceSensorDataType.AOnly,
@@ -325,7 +325,7 @@ namespace Scout.Plugins.Core.Sensors
                 {DeviceSensorDataType.FuelRateEx, new ReadOnlySet<DeviceSensorDataType>(fuelRateTypes)},
                 {DeviceSensorDataType.Voltage, new ReadOnlySet<DeviceSensorDataType>(voltageTypes)},
                 {DeviceSensorDataType.VoltageEx, new ReadOnlySet<DeviceSensorDataType>(voltageTypes)},
-                {DeviceSensorDataType.Fuellevel, _analogSensorTypes},
+                {DeviceSensorDataType.FuelLevel, _analogSensorTypes},
                 {DeviceSensorDataType.AOnly, _analogSensorTypes},
             };
 

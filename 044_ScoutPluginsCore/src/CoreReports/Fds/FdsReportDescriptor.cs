@@ -4,6 +4,7 @@ using Scout.Plugins.Core.Properties;
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Targets;
+using System.Collections.ObjectModel;
 
 namespace Scout.Plugins.Core.CoreReports.Fds
 {

@@ -11,6 +11,7 @@ namespace Scout.Plugins.Core.CoreReports.Rmp
     using Scout.Plugins.Core.Reports;
     using Scout.Plugins.Core.Reports.Settings;
     using Scout.Plugins.Core.Reports.Targets;
+    using System.Collections.ObjectModel;
 
     /// <summary>
     /// Describes the moves-and-stops report: it targets any number of units and can be built

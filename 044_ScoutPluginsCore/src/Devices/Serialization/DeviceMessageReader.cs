@@ -92,7 +92,7 @@ namespace Scout.Plugins.Core.Devices.Serialization
             ushort typeData = stream.ReadUInt16();
             ushort deviceSensorPort = stream.ReadUInt16();
 
-            return new DeviceSensorData((DeviceSensorDataType)typeData, deviceSensorPort, valueClrType, value);
+            return new DeviceSensorData((DeviceSensorDataType)typeData, deviceSensorPort, valueClrType, (ValueType)value);
 	    }
 
 	    DeviceMessagesResponse ICustomReader<DeviceMessagesResponse>.Read(DeserializationStream stream)

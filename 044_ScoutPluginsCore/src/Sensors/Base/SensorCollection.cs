@@ -105,7 +105,7 @@ namespace Scout.Plugins.Core.Sensors.Base
 		/// </summary>
 		public Sensor[] GetBaseSensors()
 		{
-			return new[]
+			return new Sensor[]
 			{
 				SpeedSensor,
 				PowerSensor,

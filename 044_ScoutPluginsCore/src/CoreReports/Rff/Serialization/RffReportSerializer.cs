@@ -84,17 +84,17 @@ namespace Scout.Plugins.Core.CoreReports.Rff.Serialization
 
 		private Charts.ChartInfo ReadChartV1(DeserializationStream stream)
 		{
-			return CustomSerializer.Instance.Deserialize(this._chartReader, stream);
+			return CustomSerializer.Instance.Deserialize<Charts.ChartInfo>(this._chartReader, stream);
 		}
 
 		private ScoutReportHeader ReadReportHeaderV1(DeserializationStream stream)
 		{
-			return CustomSerializer.Instance.Deserialize(this._reportHeaderReader, stream);
+			return CustomSerializer.Instance.Deserialize<ScoutReportHeader>(this._reportHeaderReader, stream);
 		}
 
 		private Reports.Settings.ReportColumnCollection ReadReportColumnsV1(DeserializationStream stream)
 		{
-			return CustomSerializer.Instance.Deserialize(this._reportColumnsReader, stream);
+			return CustomSerializer.Instance.Deserialize<Reports.Settings.ReportColumnCollection>(this._reportColumnsReader, stream);
 		}
 
 		private RffReportDataSource ReadReportDataSourceV1(DeserializationStream stream)

@@ -153,7 +153,8 @@ namespace Scout.Plugins.Core.CoreStatistics.Rmwf.Serialization
 		private void WriteSensorValuePoint(SerializationStream stream, SensorValuePoint point)
 		{
 			stream.Write(point.Timestamp);
-			stream.Write(point.Value);
+			// The reader takes the value back as a double.
+			stream.Write(System.Convert.ToDouble(point.Value));
 			stream.Write(point.IsVirtual);
 		}
 		#endregion

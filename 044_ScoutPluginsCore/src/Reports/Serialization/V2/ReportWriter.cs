@@ -7,6 +7,7 @@ using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Settings.Serialization;
 using Scout.Plugins.Core.Reports.Targets;
 using Scout.Plugins.Core.Reports.Rendering;
+using System.Collections.ObjectModel;
 
 namespace Scout.Plugins.Core.Reports.Serialization.V2
 {

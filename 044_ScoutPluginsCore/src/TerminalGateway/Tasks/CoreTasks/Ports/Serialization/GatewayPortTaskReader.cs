@@ -48,7 +48,7 @@ namespace Scout.Plugins.Core.TerminalGateway.Tasks.CoreTasks.Ports.Serialization
 
         private GatewayPort ReadGatewayPort(DeserializationStream stream)
         {
-            return CustomSerializer.Instance.Deserialize(_portReader, stream);
+            return CustomSerializer.Instance.Deserialize<GatewayPort>(_portReader, stream);
         }
 
         /// <summary>

@@ -47,7 +47,7 @@ namespace Scout.Plugins.Core.TerminalGateway.Tasks.CoreTasks.Translations.Serial
         }
         private GatewayTranslation ReadGatewayTranslation(DeserializationStream stream)
         {
-            return CustomSerializer.Instance.Deserialize(_translationReader, stream);
+            return CustomSerializer.Instance.Deserialize<GatewayTranslation>(_translationReader, stream);
         }
         /// <summary>
         /// The state block holds only the translation id, which is not nullable.
