@@ -29,7 +29,9 @@ namespace Scout.Tests.PluginsCore
         public void Formula_OperatorPrecedenceAndFunctions()
         {
             Assert.Equal(14, new AnalogFormulaParser().Parse("2 + 3 * 4").Calc());
-            Assert.Equal(5, new AnalogFormulaParser().Parse("if(1 > 2, 7, 5)").Calc());
+            // Function arguments are separated by semicolons.
+            Assert.Equal(5, new AnalogFormulaParser().Parse("if(1 > 2; 7; 5)").Calc());
+            Assert.Equal(4, new AnalogFormulaParser().Parse("average(2; 6)").Calc());
         }
 
         [Fact]
