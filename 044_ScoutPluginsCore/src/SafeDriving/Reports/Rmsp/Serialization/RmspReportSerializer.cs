@@ -18,7 +18,7 @@ namespace Scout.Plugins.Core.SafeDriving.Reports.Rmsp.Serialization
         {
             // Reader and writer must agree on the report format version; a mismatch would make
             // stored reports unreadable, so it is checked once at construction.
-            Trace.Assert(RmspReportReader.ReportVersion == RmspReportWriter.ReportVersion,
+            Trace.Assert(RmspReportReader.MaxSupportedReportVersion == RmspReportWriter.ReportVersion,
                          "RmspReportReader and RmspReportWriter versions do not match!");
         }
 
