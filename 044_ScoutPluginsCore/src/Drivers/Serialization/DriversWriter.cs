@@ -299,7 +299,7 @@ namespace Scout.Plugins.Core.Drivers.Serialization
             stream.WriteNullable(data.TokenId, stream.Write);
             stream.WriteNullable(data.DriverId, stream.Write);
             stream.WriteNullable(data.UnitId, stream.Write);
-            stream.Write(data.TimestampUtc);
+            stream.Write(data.TimeStamp);
         }
 
         [CanBeNull]
