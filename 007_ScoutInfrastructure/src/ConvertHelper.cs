@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Xml;
 
 namespace Scout.Infrastructure
 {
@@ -95,7 +96,7 @@ namespace Scout.Infrastructure
         /// A day count appears only when there is at least one whole day. Example: 1 day 2 h 5 min
         /// as TimeMinutes gives "1.02:05"; 2 h 5 min gives "02:05".
         /// </summary>
-        public static string FormatTimeSpan( TimeSpan timeSpan, TimeSpanFormat format)
+        public static string FormatTimeSpan( TimeSpan timeSpan, TimeSpanFormat format = TimeSpanFormat.ForStore)
         {
             var days = timeSpan.Days;
 
@@ -115,13 +116,29 @@ namespace Scout.Infrastructure
                     // One decimal place in the current culture. Example: 90 minutes gives "1.5",
                     // or "1,5" under ru-RU.
                     return $"{timeSpan.TotalHours:0.0}";
+
+                case TimeSpanFormat.ForStore:
+                    return timeSpan.ToString( "c", CultureInfo.InvariantCulture );
+
+                case TimeSpanFormat.NormalizedIso8601:
+                    return XmlConvert.ToString( timeSpan );
             }
 
             return timeSpan.ToString();
         }
 
-        public static TimeSpan ParseTimeSpan( string timeSpan, TimeSpanFormat format )
+        public static TimeSpan ParseTimeSpan( string timeSpan, TimeSpanFormat format = TimeSpanFormat.ForStore )
         {
+            if( format == TimeSpanFormat.ForStore )
+            {
+                return TimeSpan.ParseExact( timeSpan, "c", CultureInfo.InvariantCulture );
+            }
+
+            if( format == TimeSpanFormat.NormalizedIso8601 )
+            {
+                return XmlConvert.ToTimeSpan( timeSpan );
+            }
+
             if( format == TimeSpanFormat.TimeMinutes )
             {
                 // Adds seconds to "hh:mm" input; without them TimeSpan.Parse would read "2:30" as

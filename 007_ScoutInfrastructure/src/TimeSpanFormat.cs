@@ -23,6 +23,16 @@ namespace Scout.Infrastructure
         /// <summary>
         /// Total hours with minutes
         /// </summary>
-        TotalHours
+        TotalHours,
+
+        /// <summary>
+        /// Culture-independent form for stored settings ("c": [d.]hh:mm:ss[.fffffff])
+        /// </summary>
+        ForStore,
+
+        /// <summary>
+        /// ISO 8601 duration, e.g. "PT1H30M"
+        /// </summary>
+        NormalizedIso8601
     }
 }
