@@ -59,10 +59,15 @@ namespace Scout.Plugins.Core.Reports.Stimulsoft.Services
 		/// <returns>Токен доступа, если запрос был успешен, иначе — null.</returns>
 		public async Task<string> GetTokenAsync(CancellationToken cancellationToken, bool refresh)
         {
-            // _tokenRequest is always set in the constructor, so this returns whatever
-            // _accessToken currently holds, which stays null until AuthorizeAsync succeeds.
             if (_tokenRequest == null)
                 return null;
+            // A held token is reused; a refresh tries the refresh token first and falls back to
+            // a full authorization, which leaves null when the server refuses.
+            if (_accessToken == null || refresh)
+            {
+                if (!refresh || !await RefreshTokensAsync(_tokenEndpoint, cancellationToken).ConfigureAwait(false))
+                    await AuthorizeAsync(_tokenEndpoint, cancellationToken).ConfigureAwait(false);
+            }
             return _accessToken;
         }
 
@@ -75,7 +80,19 @@ namespace Scout.Plugins.Core.Reports.Stimulsoft.Services
 		/// <returns>Результат выполнения запроса.</returns>
 		private async Task<TokenResponse> RequestAsync(string authAddress, IDictionary<string, string> content, CancellationToken cancellationToken)
         {
-            return null;
+            using (var httpClient = new HttpClient())
+            using (var request = CreateAndPrepareHttpReuqest(authAddress, content))
+            {
+                // The client itself is identified by its id and secret in the Basic scheme.
+                request.Headers.Authorization = new AuthenticationHeaderValue("Basic", EncodeCredentials(_clientId.ToString(), _clientSecret));
+                using (var response = await httpClient.SendAsync(request, cancellationToken).ConfigureAwait(false))
+                {
+                    if (!response.IsSuccessStatusCode)
+                        return null;
+                    var json = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+                    return JsonConvert.DeserializeObject<TokenResponse>(json);
+                }
+            }
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace Scout.Plugins.Core.Reports.Stimulsoft.Services
 		/// Получение или установка типа запроса
 		/// </summary>
 		[JsonProperty("grant_type")]
-		public string GrantType { get; }
+		public string GrantType { get; } = "refresh_token";
 
 		/// <summary>
 		/// Получение или установка локали
