@@ -1,0 +1,25 @@
+// Stands in for two more hidden-string lookups, each in the form its callers use: 020 (Scout.CoreLicenses.Client)
+// calls Strings.Lookup.Get(int), and 038 (Scout.Plugins.Core.Client.Login) calls
+// StringResources.Plugins.Core.LocalSettings.LocalSettingsStorage.Get(int) through an alias. They decode nothing:
+// every id gives string.Empty.
+namespace Strings
+{
+    public static class Lookup
+    {
+        public static string Get(int id)
+        {
+            return string.Empty;
+        }
+    }
+}
+
+namespace StringResources.Plugins.Core.LocalSettings
+{
+    public static class LocalSettingsStorage
+    {
+        public static string Get(int id)
+        {
+            return string.Empty;
+        }
+    }
+}
