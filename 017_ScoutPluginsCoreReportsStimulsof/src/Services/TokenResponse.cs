@@ -30,5 +30,11 @@ namespace Scout.Plugins.Core.Reports.Stimulsoft.Services
 		/// </summary>
 		[JsonProperty("token_type")]
 		public string TokenType { get; set; }
+
+		/// <summary>
+		/// Получение или установка адреса сервера приложений, выданного вместе с токеном
+		/// </summary>
+		[JsonProperty("app_server_host")]
+		public string AppServerHost { get; set; }
 	}
 }

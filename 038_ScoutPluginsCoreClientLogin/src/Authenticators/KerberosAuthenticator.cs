@@ -11,7 +11,7 @@ using Scout.Plugins.Core.CoreHttpRepositories;
 
 using Newtonsoft.Json;
 
-using Scout.Utils.Auth.Contracts.Dtos;
+using Scout.Plugins.Core.Reports.Stimulsoft.Services;
 
 
 namespace Scout.Plugins.Core.Client.Login.Authenticators
