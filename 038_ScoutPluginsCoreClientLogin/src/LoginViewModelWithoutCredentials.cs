@@ -373,7 +373,7 @@ namespace Scout.Plugins.Core.Client.Login {
 		private void UpdateApplication(ClientInfo clientInfo) {
 			RequestDistributive(clientInfo, distrib => {
 				if(distrib == null || distrib.Data == null || distrib.Data.Length == 0) {
-					DialogHelper.ShowMessage(Scout.Plugins.Core.Client.Properties.Resources.LoginViewModel_UpdateApplication_, Scout.Plugins.Core.Client.Properties.Resources.LoginViewModel_UpdateApplication_ApplicationUpdate, Scout.Infrastructure.Client.Dialog.Message.MessageButtons.Ok, flag => Exit());
+					DialogHelper.ShowMessage(Resources.LoginViewModel_UpdateApplication_, Resources.LoginViewModel_UpdateApplication_ApplicationUpdate, Scout.Infrastructure.Client.Dialog.Message.MessageButtons.Ok, flag => Exit());
 					return;
 				}
 
