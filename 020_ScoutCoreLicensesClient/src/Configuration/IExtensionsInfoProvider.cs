@@ -1,4 +1,3 @@
-using Scout.Licensing.Infrastructure.Client;
 using System.Threading.Tasks;
 
 namespace Scout.CoreLicenses.Client.Configuration
