@@ -27,6 +27,8 @@ using Scout.Plugins.Core.Client.Login.Properties;
 using Scout.Plugins.Core.Client.Login.Update;
 using Scout.Plugins.Core.CoreHttpRepositories;
 using Scout.Plugins.Core.Sensors;
+// System.Data, used here for NoNullAllowedException, has an UpdateStatus too.
+using UpdateStatus = Scout.Infrastructure.Authorization.Updates.UpdateStatus;
 
 namespace Scout.Plugins.Core.Client.Login {
 	/// <summary>

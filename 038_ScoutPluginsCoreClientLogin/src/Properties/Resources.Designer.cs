@@ -113,5 +113,29 @@ namespace Scout.Plugins.Core.Client.Login.Properties {
                 return ResourceManager.GetString("Validation_ServerAddressEmptyError", resourceCulture);
             }
         }
+        
+        public static string UpdateViewModel_UpdatesAvailableMessage {
+            get {
+                return ResourceManager.GetString("UpdateViewModel_UpdatesAvailableMessage", resourceCulture);
+            }
+        }
+        
+        public static string UpdateViewModel_UpdatesRequiredMessage {
+            get {
+                return ResourceManager.GetString("UpdateViewModel_UpdatesRequiredMessage", resourceCulture);
+            }
+        }
+        
+        public static string UpdateWindow_Title {
+            get {
+                return ResourceManager.GetString("UpdateWindow_Title", resourceCulture);
+            }
+        }
+        
+        public static string UpdateWindow_UpdateCommand {
+            get {
+                return ResourceManager.GetString("UpdateWindow_UpdateCommand", resourceCulture);
+            }
+        }
     }
 }
