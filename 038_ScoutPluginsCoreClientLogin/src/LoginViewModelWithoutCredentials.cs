@@ -314,7 +314,7 @@ namespace Scout.Plugins.Core.Client.Login {
 
 				string hostUrl;
 				if(!result.IsAuthorized) {
-					if(result.UpdatesInfo != null && result.UpdatesInfo.Status == UpdateStatus.Required) {
+					if(result.UpdatesInfo != null && result.UpdatesInfo.Status == UpdateStatus.UpdateRequired) {
 						var updateModel = new UpdateViewModel(ClientType,
 							VersionHelper.CurrentExeVersion,
 							result.UpdatesInfo.Version);
@@ -322,7 +322,7 @@ namespace Scout.Plugins.Core.Client.Login {
 						DialogHelper.ShowWindow(new UpdateView { Model = updateModel }, updateModel, UpdatesRequired_Callback);
 
 						LoginErrorMessage = Resources.Authorization_UpdatesRequiredError;
-					} else if((result.UpdatesInfo != null && result.ClientInfo != null) && result.UpdatesInfo.Status == UpdateStatus.Available) {
+					} else if((result.UpdatesInfo != null && result.ClientInfo != null) && result.UpdatesInfo.Status == UpdateStatus.UpdateAvailable) {
 						var updateModel = new UpdateViewModel(result.UpdatesInfo.Version);
 
 						DialogHelper.ShowWindow(new UpdateView { Model = updateModel }, updateModel, result1 => {
