@@ -133,6 +133,12 @@ namespace Scout.Infrastructure.Client.Properties {
             }
         }
         
+        public static string Client_Configuration_UnitsMaxCount {
+            get {
+                return ResourceManager.GetString("Client_Configuration_UnitsMaxCount", resourceCulture);
+            }
+        }
+        
         public static string DeleteConfirmationText {
             get {
                 return ResourceManager.GetString("DeleteConfirmationText", resourceCulture);
