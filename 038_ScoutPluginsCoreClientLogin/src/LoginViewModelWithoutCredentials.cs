@@ -27,6 +27,8 @@ using Scout.Plugins.Core.Client.Login.Properties;
 using Scout.Plugins.Core.Client.Login.Update;
 using Scout.Plugins.Core.CoreHttpRepositories;
 using Scout.Plugins.Core.Sensors;
+// System.Data, used here for NoNullAllowedException, has an UpdateStatus too.
+using UpdateStatus = Scout.Infrastructure.Authorization.Updates.UpdateStatus;
 
 namespace Scout.Plugins.Core.Client.Login {
 	/// <summary>
@@ -312,7 +314,7 @@ namespace Scout.Plugins.Core.Client.Login {
 
 				string hostUrl;
 				if(!result.IsAuthorized) {
-					if(result.UpdatesInfo != null && result.UpdatesInfo.Status == UpdateStatus.Required) {
+					if(result.UpdatesInfo != null && result.UpdatesInfo.Status == UpdateStatus.UpdateRequired) {
 						var updateModel = new UpdateViewModel(ClientType,
 							VersionHelper.CurrentExeVersion,
 							result.UpdatesInfo.Version);
@@ -320,7 +322,7 @@ namespace Scout.Plugins.Core.Client.Login {
 						DialogHelper.ShowWindow(new UpdateView { Model = updateModel }, updateModel, UpdatesRequired_Callback);
 
 						LoginErrorMessage = Resources.Authorization_UpdatesRequiredError;
-					} else if((result.UpdatesInfo != null && result.ClientInfo != null) && result.UpdatesInfo.Status == UpdateStatus.Available) {
+					} else if((result.UpdatesInfo != null && result.ClientInfo != null) && result.UpdatesInfo.Status == UpdateStatus.UpdateAvailable) {
 						var updateModel = new UpdateViewModel(result.UpdatesInfo.Version);
 
 						DialogHelper.ShowWindow(new UpdateView { Model = updateModel }, updateModel, result1 => {
@@ -373,7 +375,7 @@ namespace Scout.Plugins.Core.Client.Login {
 		private void UpdateApplication(ClientInfo clientInfo) {
 			RequestDistributive(clientInfo, distrib => {
 				if(distrib == null || distrib.Data == null || distrib.Data.Length == 0) {
-					DialogHelper.ShowMessage(Scout.Plugins.Core.Client.Properties.Resources.LoginViewModel_UpdateApplication_, Scout.Plugins.Core.Client.Properties.Resources.LoginViewModel_UpdateApplication_ApplicationUpdate, Scout.Infrastructure.Client.Dialog.Message.MessageButtons.Ok, flag => Exit());
+					DialogHelper.ShowMessage(Resources.LoginViewModel_UpdateApplication_, Resources.LoginViewModel_UpdateApplication_ApplicationUpdate, Scout.Infrastructure.Client.Dialog.Message.MessageButtons.Ok, flag => Exit());
 					return;
 				}
 
