@@ -12,7 +12,7 @@ namespace Scout.Plugins.Core.ObjectOperations
         /// <summary>
         /// ErrorText is not set here and stays null.
         /// </summary>
-        public ObjectGuidResponse(bool result, System.Guid? id)
+        public ObjectGuidResponse(bool result, System.Guid? id = null)
         {
             Result = result;
             Id = id;

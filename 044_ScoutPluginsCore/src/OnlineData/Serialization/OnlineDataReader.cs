@@ -1,6 +1,7 @@
 using System.Runtime.Serialization;
 using Scout.Infrastructure.Geo;
 using Scout.Infrastructure.Serialization;
+using Scout.Plugins.Core.Devices;
 using Scout.Plugins.Core.Sensors;
 using Scout.Plugins.Core.Sensors.Serialization;
 
@@ -13,7 +14,10 @@ namespace Scout.Plugins.Core.OnlineData.Serialization
     /// </summary>
     public class OnlineDataReader :
         ICustomReader<UnitOnlineDataRequest>, ICustomReader<UnitOnlineDataResponse>,
-        ICustomReader<TerminalOnlineDataRequest>, ICustomReader<TerminalOnlineDataResponse>
+        ICustomReader<TerminalOnlineDataRequest>, ICustomReader<TerminalOnlineDataResponse>,
+        ICustomReader<OnlineDataRequest>, ICustomReader<TerminalOnlineDataDtoCollection>,
+        ICustomReader<ChangeTelemetryVisibilityRequest>,
+        ICustomReader<UnitOnlineDataSensorCustomsRequest>, ICustomReader<UnitOnlineDataSensorCustomsResponse>
     {
         /// <summary>
         /// One sensor reader is shared by every layout, so sensor definitions and values have the
@@ -46,6 +50,105 @@ namespace Scout.Plugins.Core.OnlineData.Serialization
         TerminalOnlineDataResponse ICustomReader<TerminalOnlineDataResponse>.Read(DeserializationStream stream)
         {
             return stream.ReadNullableClassWithVersion(ReadTerminalOnlineDataResponse);
+        }
+
+        OnlineDataRequest ICustomReader<OnlineDataRequest>.Read(DeserializationStream stream)
+        {
+            return stream.ReadNullableClassWithVersion(ReadOnlyVersionOne(ReadOnlineDataRequest));
+        }
+
+        TerminalOnlineDataDtoCollection ICustomReader<TerminalOnlineDataDtoCollection>.Read(DeserializationStream stream)
+        {
+            return stream.ReadNullableClassWithVersion(ReadOnlyVersionOne(ReadTerminalOnlineDataDtoCollection));
+        }
+
+        ChangeTelemetryVisibilityRequest ICustomReader<ChangeTelemetryVisibilityRequest>.Read(DeserializationStream stream)
+        {
+            return stream.ReadNullableClassWithVersion(ReadOnlyVersionOne(ReadChangeTelemetryVisibilityRequest));
+        }
+
+        UnitOnlineDataSensorCustomsRequest ICustomReader<UnitOnlineDataSensorCustomsRequest>.Read(DeserializationStream stream)
+        {
+            return stream.ReadNullableClassWithVersion(ReadOnlyVersionOne(ReadUnitOnlineDataSensorCustomsRequest));
+        }
+
+        UnitOnlineDataSensorCustomsResponse ICustomReader<UnitOnlineDataSensorCustomsResponse>.Read(DeserializationStream stream)
+        {
+            return stream.ReadNullableClassWithVersion(ReadOnlyVersionOne(ReadUnitOnlineDataSensorCustomsResponse));
+        }
+
+        /// <summary>
+        /// These kinds have one layout so far (OnlineDataWriter.OtherVersion); any other version
+        /// byte throws, as for the unit and terminal kinds.
+        /// </summary>
+        private static System.Func<DeserializationStream, byte, T> ReadOnlyVersionOne<T>(System.Func<DeserializationStream, T> read)
+        {
+            return (stream, version) =>
+            {
+                if (version != 1)
+                    throw new SerializationException();
+
+                return read(stream);
+            };
+        }
+
+        private OnlineDataRequest ReadOnlineDataRequest(DeserializationStream stream)
+        {
+            var terminals = stream.ReadArray(stream.ReadDeviceId);
+            var sensors = stream.ReadArray(_sensorValuesReader.ReadSensorValueDefinition);
+
+            return new OnlineDataRequest(terminals, sensors);
+        }
+
+        private TerminalOnlineDataDtoCollection ReadTerminalOnlineDataDtoCollection(DeserializationStream stream)
+        {
+            return new TerminalOnlineDataDtoCollection { Terminals = stream.ReadArray(ReadTerminalOnlineDataDtoV1) };
+        }
+
+        private static ChangeTelemetryVisibilityRequest ReadChangeTelemetryVisibilityRequest(DeserializationStream stream)
+        {
+            var deviceId = stream.ReadDeviceId();
+            var messageIds = stream.ReadArray(str => new DeviceMessageDbId(str.ReadInt32(), str.ReadInt32()));
+            var visibilityValue = stream.ReadBoolean();
+
+            return new ChangeTelemetryVisibilityRequest(deviceId, messageIds, visibilityValue);
+        }
+
+        private UnitOnlineDataSensorCustomsRequest ReadUnitOnlineDataSensorCustomsRequest(DeserializationStream stream)
+        {
+            var unitIds = stream.ReadCollection(stream.ReadInt32);
+            var sensors = stream.ReadCollection(_sensorValuesReader.ReadSensorValueDefinition);
+
+            return new UnitOnlineDataSensorCustomsRequest(unitIds, sensors);
+        }
+
+        private static UnitOnlineDataSensorCustomsResponse ReadUnitOnlineDataSensorCustomsResponse(DeserializationStream stream)
+        {
+            var isSuccess = stream.ReadBoolean();
+            var errorText = stream.ReadString();
+            var data = stream.ReadNullableCollection(ReadUnitOnlineDataSensorCustomsDto);
+
+            return new UnitOnlineDataSensorCustomsResponse(isSuccess, data, errorText);
+        }
+
+        private static UnitOnlineDataSensorCustomsDto ReadUnitOnlineDataSensorCustomsDto(DeserializationStream stream)
+        {
+            var unitId = stream.ReadInt32();
+            var customDatas = stream.ReadCollection(ReadSensorCustomData);
+
+            return new UnitOnlineDataSensorCustomsDto(unitId, customDatas);
+        }
+
+        private static SensorCustomData ReadSensorCustomData(DeserializationStream stream)
+        {
+            var sensorType = (SensorType)stream.ReadUInt16();
+            var sensorNumber = stream.ReadUInt16();
+            var sensorName = stream.ReadString();
+            var measureName = stream.ReadString();
+            var trueText = stream.ReadString();
+            var falseText = stream.ReadString();
+
+            return new SensorCustomData(sensorType, sensorNumber, sensorName, measureName, trueText, falseText);
         }
 
 

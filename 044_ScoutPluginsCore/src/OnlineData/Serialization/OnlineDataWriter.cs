@@ -1,4 +1,5 @@
 using Scout.Infrastructure.Serialization;
+using Scout.Plugins.Core.Devices;
 using Scout.Plugins.Core.Sensors;
 using Scout.Plugins.Core.Sensors.Serialization;
 using System.Collections.ObjectModel;
@@ -13,7 +14,12 @@ namespace Scout.Plugins.Core.OnlineData.Serialization
         ICustomWriter<UnitOnlineDataRequest>,
         ICustomWriter<UnitOnlineDataResponse>,
         ICustomWriter<TerminalOnlineDataRequest>,
-        ICustomWriter<TerminalOnlineDataResponse>
+        ICustomWriter<TerminalOnlineDataResponse>,
+        ICustomWriter<OnlineDataRequest>,
+        ICustomWriter<TerminalOnlineDataDtoCollection>,
+        ICustomWriter<ChangeTelemetryVisibilityRequest>,
+        ICustomWriter<UnitOnlineDataSensorCustomsRequest>,
+        ICustomWriter<UnitOnlineDataSensorCustomsResponse>
     {
         /// <summary>
         /// Unit and terminal versions are separate. Changing the field layout of one kind should
@@ -21,6 +27,11 @@ namespace Scout.Plugins.Core.OnlineData.Serialization
         /// </summary>
         public const int UnitVersion = 2;
         public const int TerminalVersion = 1;
+        /// <summary>
+        /// The remaining kinds (the old terminal request and list, visibility, sensor customs)
+        /// have one layout each so far.
+        /// </summary>
+        public const int OtherVersion = 1;
 
         private readonly SensorValuesWriter _sensorValuesWriter;
 
@@ -53,7 +64,85 @@ namespace Scout.Plugins.Core.OnlineData.Serialization
             stream.WriteNullableClassWithVersion(data, TerminalVersion, WriteTerminalOnlineDataResponse);
         }
 
+        public void Write(SerializationStream stream, OnlineDataRequest data)
+        {
+            stream.WriteNullableClassWithVersion(data, OtherVersion, WriteOnlineDataRequest);
+        }
+
+        public void Write(SerializationStream stream, TerminalOnlineDataDtoCollection data)
+        {
+            stream.WriteNullableClassWithVersion(data, OtherVersion, WriteTerminalOnlineDataDtoCollection);
+        }
+
+        public void Write(SerializationStream stream, ChangeTelemetryVisibilityRequest data)
+        {
+            stream.WriteNullableClassWithVersion(data, OtherVersion, WriteChangeTelemetryVisibilityRequest);
+        }
+
+        public void Write(SerializationStream stream, UnitOnlineDataSensorCustomsRequest data)
+        {
+            stream.WriteNullableClassWithVersion(data, OtherVersion, WriteUnitOnlineDataSensorCustomsRequest);
+        }
+
+        public void Write(SerializationStream stream, UnitOnlineDataSensorCustomsResponse data)
+        {
+            stream.WriteNullableClassWithVersion(data, OtherVersion, WriteUnitOnlineDataSensorCustomsResponse);
+        }
+
         #region Private
+
+        private void WriteOnlineDataRequest(SerializationStream stream, OnlineDataRequest request)
+        {
+            stream.WriteArray(request.Terminals, stream.Write);
+            stream.WriteArray(request.Sensors, _sensorValuesWriter.Write);
+        }
+
+        private void WriteTerminalOnlineDataDtoCollection(SerializationStream stream, TerminalOnlineDataDtoCollection collection)
+        {
+            stream.WriteArray(collection.Terminals, WriteTerminalOnlineDataDto);
+        }
+
+        private static void WriteChangeTelemetryVisibilityRequest(SerializationStream stream, ChangeTelemetryVisibilityRequest request)
+        {
+            stream.Write(request.DeviceId);
+            stream.WriteArray(request.MessageIds, WriteDeviceMessageDbId);
+            stream.Write(request.VisibilityValue);
+        }
+
+        private static void WriteDeviceMessageDbId(SerializationStream stream, DeviceMessageDbId id)
+        {
+            stream.Write(id.HourDelta);
+            stream.Write(id.MessageTimeCrc);
+        }
+
+        private void WriteUnitOnlineDataSensorCustomsRequest(SerializationStream stream, UnitOnlineDataSensorCustomsRequest request)
+        {
+            stream.WriteCollection(request.UnitIds ?? new ReadOnlyList<int>(), stream.Write);
+            stream.WriteCollection(request.Sensors ?? new ReadOnlyList<SensorDefinition>(), _sensorValuesWriter.Write);
+        }
+
+        private static void WriteUnitOnlineDataSensorCustomsResponse(SerializationStream stream, UnitOnlineDataSensorCustomsResponse response)
+        {
+            stream.Write(response.IsSuccess);
+            stream.Write(response.ErrorText);
+            stream.WriteNullableCollection(response.Data, WriteUnitOnlineDataSensorCustomsDto);
+        }
+
+        private static void WriteUnitOnlineDataSensorCustomsDto(SerializationStream stream, UnitOnlineDataSensorCustomsDto dto)
+        {
+            stream.Write(dto.UnitId);
+            stream.WriteCollection(dto.CustomDatas ?? new ReadOnlyList<SensorCustomData>(), WriteSensorCustomData);
+        }
+
+        private static void WriteSensorCustomData(SerializationStream stream, SensorCustomData data)
+        {
+            stream.Write((ushort)data.SensorType);
+            stream.Write(data.SensorNumber);
+            stream.Write(data.SensorName);
+            stream.Write(data.MeasureName);
+            stream.Write(data.TrueText);
+            stream.Write(data.FalseText);
+        }
 
         private void WriteUnitOnlineDataRequest(SerializationStream stream, UnitOnlineDataRequest request)
         {

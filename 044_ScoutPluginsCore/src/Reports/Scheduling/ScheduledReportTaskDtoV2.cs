@@ -50,6 +50,21 @@ namespace Scout.Plugins.Core.Reports.Scheduling
 		}
 
 		/// <summary>
+		/// The form the reports service lists tasks in: the creator's uid comes before the mail
+		/// template id.
+		/// </summary>
+		public ScheduledReportTaskDtoV2(int id, string name, string customMailBody, bool useCustomMailBody, int accountId,
+			ScheduledReportTargetCollectionDto reportTargets, IReadOnlyList<ScheduledReportSettingsTemplateData> templates,
+			SchedulingPeriod schedulingPeriod, ISchedulingPeriodSettings timeSettings, ReportRenderFormat outputFormat,
+			IReadOnlyList<string> eMails, IReadOnlyList<string> blindCopyEMails, string customCultureName,
+			string customUiCultureName, string customTimezoneOlsonId, string creatorUid, Guid? customMailTemplateId)
+			: this(id, name, customMailBody, useCustomMailBody, accountId, reportTargets, templates, schedulingPeriod, timeSettings,
+				outputFormat, eMails, blindCopyEMails, customCultureName, customUiCultureName, customTimezoneOlsonId, customMailTemplateId)
+		{
+			CreatorUid = creatorUid;
+		}
+
+		/// <summary>
 		/// Lifts an old task to version 2 with an empty mail body, the use flag off and no mail
 		/// template.
 		/// </summary>
@@ -93,6 +108,11 @@ namespace Scout.Plugins.Core.Reports.Scheduling
         /// шаблон письма
         /// </summary>
         public Guid? CustomMailTemplateId { get; private set; } 
+
+        /// <summary>
+        /// Uid of the user who created the task.
+        /// </summary>
+        public string CreatorUid { get; private set; }
 
 		/// <summary>
 		/// Флаг использования тела письма

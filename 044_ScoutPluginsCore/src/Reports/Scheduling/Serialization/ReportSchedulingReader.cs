@@ -168,7 +168,7 @@ namespace Scout.Plugins.Core.Reports.Scheduling.Serialization
                 schedulingSubject,
                 schedulingMessageText,
                 schedulingMessageFooter,
-                id: null);
+                null);
         }
 
         private ScheduledReportCreateTaskRequestV2 ReadCreateReportScheduledTaskRequestV2V2(DeserializationStream stream)
@@ -410,7 +410,7 @@ namespace Scout.Plugins.Core.Reports.Scheduling.Serialization
                 schedulingSubject,
                 schedulingMessageText,
                 schedulingMessageFooter,
-                id: null);
+                null);
         }
 
         private ScheduledReportUpdateTaskRequestV2 ReadUpdateReportScheduledTaskRequestV2V2(DeserializationStream stream)
@@ -578,7 +578,7 @@ namespace Scout.Plugins.Core.Reports.Scheduling.Serialization
                 schedulingMessageText,
                 schedulingMessageFooter,
                 creatorUid,
-                id: null);
+                null);
         }
 
         private ScheduledReportTaskDtoCollectionV2 ReadScheduledReportTaskDtoCollectionV2V2(DeserializationStream stream)

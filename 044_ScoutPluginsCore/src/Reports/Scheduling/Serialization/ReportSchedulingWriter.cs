@@ -297,6 +297,7 @@ namespace Scout.Plugins.Core.Reports.Scheduling.Serialization
 			stream.Write(data.CustomCultureName);
 			stream.Write(data.CustomUiCultureName);
 			stream.Write(data.CustomTimezoneOlsonId);
+			stream.Write(data.CreatorUid);
 			stream.WriteNullable(data.CustomMailTemplateId, stream.Write);
 		}
 		
