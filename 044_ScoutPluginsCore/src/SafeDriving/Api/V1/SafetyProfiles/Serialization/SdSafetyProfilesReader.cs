@@ -308,23 +308,23 @@ namespace Scout.Plugins.Core.SafeDriving.Api.V1.SafetyProfiles.Serialization
 
         private SdSafetyProfileScoreRangeSettingsDto ReadScoreRangeSettingsV1(DeserializationStream stream)
         {
-            // Reference category is read before target category, both as Int32.
+            // The minimum satisfactory score is read before the minimum good score, both as Int32.
             return new SdSafetyProfileScoreRangeSettingsDto(
-                referenceCategory: stream.ReadInt32(),
-                targetCategory: stream.ReadInt32());
+                minSatisfactoryScore: stream.ReadInt32(),
+                minGoodScore: stream.ReadInt32());
         }
 
         private SdSafetyProfileScoreValidationSettingsDto ReadScoreValidationSettingsV1(DeserializationStream stream)
         {
-            // Five validation items follow the enabled flag in fixed order: start delay, maximum
-            // length, minimum length, maximum speed, maximum negative acceleration.
+            // Five validation items follow the enabled flag in fixed order: minimum mileage, then
+            // the acceleration, braking, left and right turning defiance counts per 100 km.
             return new SdSafetyProfileScoreValidationSettingsDto(
-                overriddenEnabled: stream.ReadBoolean(),
-                maxTripStartDelay: ReadScoreValidationSettingsItemV1(stream),
-                maxTripLength: ReadScoreValidationSettingsItemV1(stream),
-                minTripLength: ReadScoreValidationSettingsItemV1(stream),
-                maxSpeed: ReadScoreValidationSettingsItemV1(stream),
-                maxNegativeAcceleration: ReadScoreValidationSettingsItemV1(stream));
+                isScoreValidationEnabled: stream.ReadBoolean(),
+                minMileageKm: ReadScoreValidationSettingsItemV1(stream),
+                maxAccelerationDefianceCountPer100Km: ReadScoreValidationSettingsItemV1(stream),
+                maxBrakingDefianceCountPer100Km: ReadScoreValidationSettingsItemV1(stream),
+                maxTurningLeftDefianceCountPer100Km: ReadScoreValidationSettingsItemV1(stream),
+                maxTurningRightDefianceCountPer100Km: ReadScoreValidationSettingsItemV1(stream));
         }
 
         /// <summary>
@@ -335,40 +335,40 @@ namespace Scout.Plugins.Core.SafeDriving.Api.V1.SafetyProfiles.Serialization
         private SdSafetyProfileScoreValidationSettingsItemDto ReadScoreValidationSettingsItemV1(DeserializationStream stream)
         {
             return new SdSafetyProfileScoreValidationSettingsItemDto(
-                overridden: stream.ReadBoolean(),
-                value: stream.ReadDouble());
+                isEnabled: stream.ReadBoolean(),
+                validationLimitValue: stream.ReadDouble());
         }
 
         private SdSafetyProfileScoringSettingsDto ReadScoringSettingsV1(DeserializationStream stream)
         {
             // Nine scoring items are read in this fixed order; each is a pair of Int32 values,
-            // unit type first and score second.
+            // penalty point coefficient first and scoring weight second.
             return new SdSafetyProfileScoringSettingsDto(
-                extraUrbanSpeedLimit: ReadScoringSettingsItemV1(stream),
-                urbanSpeedLimit: ReadScoringSettingsItemV1(stream),
-                tripLength: ReadScoringSettingsItemV1(stream),
-                tripLengthTolerance: ReadScoringSettingsItemV1(stream),
-                tripSpeed: ReadScoringSettingsItemV1(stream),
-                tripSpeedTolerance: ReadScoringSettingsItemV1(stream),
-                braking: ReadScoringSettingsItemV1(stream),
-                cornering: ReadScoringSettingsItemV1(stream),
-                tripDistance: ReadScoringSettingsItemV1(stream));
+                allowedSpeedDefianceDurationPercent: ReadScoringSettingsItemV1(stream),
+                criticalSpeedDefianceDurationPercent: ReadScoringSettingsItemV1(stream),
+                accelerationDefianceCountPer100Km: ReadScoringSettingsItemV1(stream),
+                brakingDefianceCountPer100Km: ReadScoringSettingsItemV1(stream),
+                turningLeftDefainceCountPer100Km: ReadScoringSettingsItemV1(stream),
+                turningRightDefianceCountPer100Km: ReadScoringSettingsItemV1(stream),
+                seatBeltDefianceDurationPercent: ReadScoringSettingsItemV1(stream),
+                beamsDefianceDurationPercent: ReadScoringSettingsItemV1(stream),
+                motorRotationDefianceCountPerHour: ReadScoringSettingsItemV1(stream));
         }
 
         private SdSafetyProfileScoringSettingsItemDto ReadScoringSettingsItemV1(DeserializationStream stream)
         {
             return new SdSafetyProfileScoringSettingsItemDto(
-                unitType: stream.ReadInt32(),
-                score: stream.ReadInt32());
+                penaltyPointCoefficient: stream.ReadInt32(),
+                scoringWeight: stream.ReadInt32());
         }
 
         private SdSafetyProfileSpeedLimitDto ReadSpeedLimitV1(DeserializationStream stream)
         {
-            // Trip limit is read before drive limit; both are doubles with no unit or range
-            // enforced here.
+            // The allowed speed is read before the critical speed; both are doubles with no unit
+            // or range enforced here.
             return new SdSafetyProfileSpeedLimitDto(
-                extraUrbanTripLimit: stream.ReadDouble(),
-                extraUrbanDriveLimit: stream.ReadDouble());
+                allowedSpeedKmh: stream.ReadDouble(),
+                criticalSpeedKmh: stream.ReadDouble());
         }
     }
 }
