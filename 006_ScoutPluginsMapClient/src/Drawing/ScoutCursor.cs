@@ -8,5 +8,7 @@ namespace Scout.Plugins.Map.Client.Drawing
         Default = 0,
         Arrow = 1,
         Cross = 2,
+        Draw = 3,
+        HitTest = 4,
     }
 }

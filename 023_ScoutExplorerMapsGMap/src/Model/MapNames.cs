@@ -22,7 +22,7 @@ namespace Scout.Explorer.Maps.GMap.Model
                                                                                { GMapProviders.YandexMap.Id, () => Resources.MapNames_Default_YandexMap},
                                                                                { GMapProviders.YandexSatelliteMap.Id, () => Resources.MapNames_Default_YandexSattelites},
                                                                                { GMapProviders.YandexHybridMap.Id, () => Resources.MapNames_Default_YandexHybrid},
-                                                                               { GMapProviders.YandexProbkiProvider.Id, () => Resources.MapNames_Default_ProbkiYandex},
+                                                                               { GMapProviders.YandexProbkiProvider.Id, () => Resources.MapNames_Default_YandexJamTraficMap},
                                                                                { GMapProviders.DoubleGisMap.Id, () => Resources.MapNames_Default_DoubleGis},
                                                                                { GMapProviders.GoogleMap.Id, () => Resources.MapNames_Default_GoogleMap},
                                                                                { GMapProviders.GoogleSatelliteMap.Id, () => Resources.MapNames_Default_GoogleSatellite},

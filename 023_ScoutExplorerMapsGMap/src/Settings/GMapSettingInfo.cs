@@ -4,7 +4,7 @@ using Scout.Infrastructure.Client.Settings;
 using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Map.Client.Settings;
 
-using Map = Scout.Explorer.Maps.GMap.Model.Map;
+using Map = Scout.Explorer.Maps.GMap.Map;
 using ISetting = Scout.Infrastructure.Client.Settings.ISetting;
 
 namespace Scout.Explorer.Maps.GMap.Settings
