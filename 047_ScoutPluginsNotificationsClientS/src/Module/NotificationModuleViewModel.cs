@@ -16,6 +16,7 @@ using Scout.Plugins.Notifications.Client.Studio.Module.Editor;
 using Scout.Plugins.Notifications.Client.Studio.Module.NotificationList;
 using Scout.Plugins.Notifications.Client.Studio.Properties;
 using Scout.Plugins.Notifications.Client.Triggers;
+using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Notifications.Client.Studio.Module
 {

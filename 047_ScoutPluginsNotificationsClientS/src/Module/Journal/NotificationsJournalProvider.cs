@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Repositories;
 using Scout.Plugins.Core.Notifications.Api.v0.Delivery.Studio;
+using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Notifications.Client.Studio.Module.Journal
 {

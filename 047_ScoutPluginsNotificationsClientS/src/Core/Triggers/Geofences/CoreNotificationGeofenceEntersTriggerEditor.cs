@@ -11,6 +11,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Geofences
     using Scout.Plugins.Core.Notifications.Core.Triggers.Common;
     using Scout.Plugins.Core.Notifications.Core.Triggers.Geofences;
     using Scout.Plugins.Core.Notifications.Triggers;
+    using Scout.Platform.Library.Collections;
 
     /// <summary>
     /// Editor and view for the geofence-enter trigger. The public parameterless instance only acts
