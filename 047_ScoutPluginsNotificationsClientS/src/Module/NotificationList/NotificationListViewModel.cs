@@ -15,7 +15,6 @@ using System.Threading.Tasks;
 using Scout.Infrastructure.Authorization;
 using Scout.Plugins.Core.Scopes;
 using Scout.Plugins.Notifications.Client.Triggers;
-using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Notifications.Client.Studio.Module.NotificationList
 {

@@ -11,7 +11,6 @@ using Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.TimeFilter;
 using Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFilter;
 using Scout.Plugins.Notifications.Client.Studio.Properties;
 using Scout.Plugins.Notifications.Client.Triggers;
-using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Geofences
 {

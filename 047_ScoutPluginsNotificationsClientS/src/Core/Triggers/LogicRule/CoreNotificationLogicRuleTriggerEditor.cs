@@ -5,7 +5,6 @@ using Scout.Plugins.Core.Notifications.Core.Triggers.LogicRule;
 using Scout.Plugins.Core.Notifications.Triggers;
 using Scout.Plugins.Core.Sensors;
 using Scout.Plugins.Notifications.Client.Messages;
-using Scout.Plugins.Notifications.Client.Studio.Common;
 using Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.GeofenceFilter;
 using Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.TimeFilter;
 using Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFilter;

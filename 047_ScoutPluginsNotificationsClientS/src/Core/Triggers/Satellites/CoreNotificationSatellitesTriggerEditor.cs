@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Scout.Plugins.Core.Notifications.Core.Triggers.Common;
-using Scout.Plugins.Core.Notifications.Core.Triggers.Common.Filter;
 using Scout.Plugins.Core.Notifications.Core.Triggers.Satellites;
 using Scout.Plugins.Core.Notifications.Triggers;
 using Scout.Plugins.Notifications.Client.Messages;

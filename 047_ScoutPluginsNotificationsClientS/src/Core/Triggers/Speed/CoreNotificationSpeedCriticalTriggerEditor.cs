@@ -13,7 +13,6 @@ using Scout.Plugins.Notifications.Client.Triggers;
 using Scout.Plugins.Core.Notifications.Triggers;
 using System.Collections.ObjectModel;
 using Scout.Plugins.Notifications.Client.Messages;
-using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Speed
 {

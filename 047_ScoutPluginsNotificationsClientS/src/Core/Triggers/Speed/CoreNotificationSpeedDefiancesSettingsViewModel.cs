@@ -10,7 +10,6 @@ using Scout.Plugins.Core.Client.SafeDriving;
 using Scout.Plugins.Core.Notifications.Core.Triggers.Common;
 using Scout.Plugins.Notifications.Client.Studio.Properties;
 using Scout.Plugins.Notifications.Client.Triggers;
-using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Speed
 {

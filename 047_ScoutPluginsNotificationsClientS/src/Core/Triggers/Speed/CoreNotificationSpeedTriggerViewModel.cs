@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using Scout.Core.Notifications;
 using Scout.Plugins.Core.Notifications.Core;
 using Scout.Infrastructure;
 using Scout.Infrastructure.Client;

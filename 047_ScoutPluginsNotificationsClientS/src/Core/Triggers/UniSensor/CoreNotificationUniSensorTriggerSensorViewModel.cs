@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Scout.Core.Notifications;
 using Scout.Plugins.Core.Notifications.Core;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Controls;

@@ -23,7 +23,6 @@ using Scout.Plugins.Notifications.Client.Messages;
 using Scout.Plugins.Notifications.Client.Studio.Module.Editor.Scenario.Addressees;
 using Scout.Plugins.Notifications.Client.Studio.Properties;
 using Scout.Plugins.Notifications.Client.Triggers;
-using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Notifications.Client.Studio.Module.Editor.Scenario
 {

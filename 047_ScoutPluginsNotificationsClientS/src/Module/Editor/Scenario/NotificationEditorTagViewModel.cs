@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Scout.Infrastructure.Client;
-using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Notifications.Client.Studio.Module.Editor.Scenario
 {

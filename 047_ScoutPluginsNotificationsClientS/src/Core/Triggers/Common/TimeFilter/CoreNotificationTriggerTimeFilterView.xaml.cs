@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Scout.Plugins.Core.Notifications;
-using Scout.Plugins.Notifications.Client.Selections.TimeSelect;
-using Scout.Plugins.Notifications.Client.Selections.JobSelect.Forms;
 using Telerik.Windows.Controls;
 
 namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.TimeFilter

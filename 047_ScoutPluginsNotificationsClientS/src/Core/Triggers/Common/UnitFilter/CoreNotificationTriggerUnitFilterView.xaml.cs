@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Scout.Plugins.Core.Notifications;
-using Scout.Plugins.Notifications.Client.Selections.UnitSelect;
 
 namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFilter
 {

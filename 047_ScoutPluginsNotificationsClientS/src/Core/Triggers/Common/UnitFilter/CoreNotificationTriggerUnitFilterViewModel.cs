@@ -7,7 +7,6 @@ using Scout.Plugins.Core.Client.Units;
 using Scout.Plugins.Core.Notifications.Core.Triggers.Common;
 using Scout.Plugins.Notifications.Client.Triggers;
 using Scout.Plugins.Notifications.Client.Studio.Properties;
-using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFilter
 {

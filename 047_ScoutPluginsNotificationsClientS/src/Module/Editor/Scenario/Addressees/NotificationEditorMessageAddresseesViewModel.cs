@@ -11,7 +11,6 @@ using Scout.Infrastructure.Client.Dialog;
 using Scout.Plugins.Core.Client.Drivers;
 using Scout.Plugins.Core.Notifications.Api.v0.Addressees;
 using Scout.Plugins.Notifications.Client.Studio.Properties;
-using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Notifications.Client.Studio.Module.Editor.Scenario.Addressees;
 
