@@ -10,5 +10,7 @@ namespace Scout.Plugins.Map.Client.Drawing
         Cross = 2,
         Draw = 3,
         HitTest = 4,
+        Move = 5,
+        GeozoneEdition = 6,
     }
 }
