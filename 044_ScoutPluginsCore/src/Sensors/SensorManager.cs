@@ -176,7 +176,7 @@ namespace Scout.Plugins.Core.Sensors
                 (DeviceSensorDataType)53,
                 (DeviceSensorDataType)52,
                 (DeviceSensorDataType)22,
-                DeviceSensorDataType.Fuellevel,
+                DeviceSensorDataType.FuelLevel,
                 (DeviceSensorDataType)54,
                 (DeviceSensorDataType)67,
                 DeviceSensorDataType.AOnly,
@@ -325,7 +325,7 @@ namespace Scout.Plugins.Core.Sensors
                 {DeviceSensorDataType.FuelRateEx, new ReadOnlySet<DeviceSensorDataType>(fuelRateTypes)},
                 {DeviceSensorDataType.Voltage, new ReadOnlySet<DeviceSensorDataType>(voltageTypes)},
                 {DeviceSensorDataType.VoltageEx, new ReadOnlySet<DeviceSensorDataType>(voltageTypes)},
-                {DeviceSensorDataType.Fuellevel, _analogSensorTypes},
+                {DeviceSensorDataType.FuelLevel, _analogSensorTypes},
                 {DeviceSensorDataType.AOnly, _analogSensorTypes},
             };
 
@@ -1059,9 +1059,9 @@ namespace Scout.Plugins.Core.Sensors
             // Each SensorType maps to exactly one concrete sensor class. A type missing from this
             // chain, or one added later, falls through to null.
             if (sensorType == SensorType.Analog)
-                return new AnalogSensor();
+                return new AnalogSensor(null, null);
             if (sensorType == SensorType.Discrete)
-                return new DiscreteSensor();
+                return new DiscreteSensor(null, null);
 
             if (sensorType == SensorType.Fuel)
                 return new FuelLevelSensor();
@@ -1122,7 +1122,7 @@ namespace Scout.Plugins.Core.Sensors
                 return new DrivingSafetySensor();
 
             if (sensorType == SensorType.Digital)
-                return new DigitalSensor();
+                return new DigitalSensor(null, null);
 
             if (sensorType == SensorType.Accidents)
                 return new AccidentsSensor();
