@@ -13,6 +13,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using LicensingOperationResponse = Scout.Plugins.Core.Licensing.LicensingOperationResponse;
 
 namespace AsyncHelpers
 {

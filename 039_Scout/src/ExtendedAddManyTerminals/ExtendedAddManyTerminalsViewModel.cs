@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using AsyncHelpers;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Devices;
-using Scout.Plugins.Core.Client.Library.DataTypes.TimeZone;
 using Scout.Plugins.Core.Client.Manager.Gateways.Gateways2.Model;
 using Scout.Plugins.Core.Client.Manager.Gateways2;
 using Scout.Plugins.Core.Client.Manager.Licensing.Models;
@@ -17,7 +16,6 @@ using Scout.Plugins.Core.ObjectOperations;
 using Scout.Plugins.Core.Terminals;
 using Scout.Plugins.Core.Units;
 using Scout.Plugins.Core.Scopes;
-using Scout.Plugins.Core.Utilities;
 using UnitEditor;
 using Manager = Scout.Plugins.Core.Client.Manager;
 

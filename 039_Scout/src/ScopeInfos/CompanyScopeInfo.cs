@@ -1,4 +1,3 @@
-using Scout.Infrastructure.Localization;
 using Scout.Plugins.Core.Client.Manager.Scopes;
 using Scout.Plugins.Core.Positions;
 using Scout.Plugins.Core.Scopes;

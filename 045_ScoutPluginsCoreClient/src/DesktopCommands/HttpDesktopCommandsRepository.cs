@@ -1,6 +1,5 @@
 using Scout.Infrastructure.Net.ScoutHttp;
 using Scout.Plugins.Core.DesktopCommands;
-using Scout.Plugins.Core.DesktopCommands.Serialization;
 
 namespace Scout.Plugins.Core.Client.DesktopCommands
 {

@@ -7,9 +7,7 @@ using System.Threading.Tasks;
 using System.Windows.Threading;
 using Scout.Infrastructure;
 using Scout.Infrastructure.Client.Authorization;
-using Scout.Infrastructure.Client.UI;
 using Scout.Infrastructure.Logging;
-using Scout.Infrastructure.Notifier;
 using Scout.Infrastructure.Repositories;
 using Scout.Plugins.Core.Client.DomainObjectCustomData;
 using Scout.Plugins.Core.CoreDomainObjects;
@@ -21,8 +19,6 @@ using Scout.Plugins.Core.ObjectOperations;
 using Scout.Plugins.Core.Scopes;
 using Scout.Infrastructure.Client.Async;
 using Scout.Infrastructure.Client;
-using Scout.Infrastructure.Client.ApplicationCache;
-using Scout.Infrastructure.Client.ErrorHandling;
 
 namespace Scout.Plugins.Core.Client.Drivers
 {

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Scout.Platform.External.Nominatim;
 using Scout.Plugins.Core.ForwardGeocoding;
 
 namespace Scout.Plugins.Core.Client.ForwardGeocoding

@@ -1,5 +1,4 @@
 using System;
-using Scout.Plugins.Core.Client.EntityStoring;
 
 namespace Scout.Plugins.Core.Client.GeoZones
 {

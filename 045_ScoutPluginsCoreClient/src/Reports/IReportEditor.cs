@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using Scout.Plugins.Core.Reports.Targets;
+using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Core.Client.Reports
 {

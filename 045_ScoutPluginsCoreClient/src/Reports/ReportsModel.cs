@@ -5,7 +5,6 @@ using System.Text;
 using System.Threading.Tasks;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Authorization;
-using Scout.Infrastructure.Client.Metadata;
 using Scout.Infrastructure.Logging;
 using Scout.Infrastructure.Authorization;
 using Scout.Infrastructure.Client.Async;
@@ -25,7 +24,6 @@ using Scout.Plugins.Core.Reports.Serialization;
 using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Targets;
 using Scout.Plugins.Core.Client.Reports.DataSources;
-using Scout.Platform.Library.Primitives;
 using Scout.Platform.Metadata.ClientLimitations;
 using Timeout = System.Threading.Timeout;
 

@@ -3,19 +3,15 @@ using System.Linq;
 using System.Threading.Tasks;
 using Scout.Infrastructure;
 using Scout.Infrastructure.Authorization;
-using Scout.Infrastructure.Caching;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Async;
 using Scout.Infrastructure.Client.Authorization;
 using Scout.Infrastructure.Client.Dialog;
 using Scout.Infrastructure.Repositories;
-using Scout.Infrastructure.Repositories.Authorization;
-using Scout.Infrastructure.Repositories.Authorization.Caching;
 using Scout.Plugins.Core.Accounts;
 using Scout.Plugins.Core.ObjectOperations;
 using Scout.Plugins.Core.Positions;
 using Scout.Plugins.Core.Scopes;
-using Scout.Plugins.Core.Authorization;
 
 namespace Scout.Plugins.Core.Client.Scopes
 {

@@ -2,7 +2,6 @@ using Scout.Plugins.Core.Sensors.Base;
 using System.Windows.Media;
 using Scout.Plugins.Core.Sensors;
 using Scout.Infrastructure;
-using Scout.Infrastructure.Services;
 using Scout.Infrastructure.Client;
 
 namespace Scout.Plugins.Core.Client.Sensors

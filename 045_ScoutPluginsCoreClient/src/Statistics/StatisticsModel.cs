@@ -13,7 +13,6 @@ using Scout.Plugins.Core.CoreDomainObjects;
 using Scout.Plugins.Core.Statistics.Aggregation;
 using System.Threading;
 using Scout.Infrastructure.Logging;
-using Scout.Infrastructure.Services;
 
 namespace Scout.Plugins.Core.Client.Statistics
 {

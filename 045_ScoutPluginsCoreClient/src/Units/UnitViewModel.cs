@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Media;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Drawing;
-using Scout.Infrastructure.Client.Services;
 using Scout.Infrastructure.Geo;
 using Scout.Plugins.Core.Client.Devices;
 using Scout.Plugins.Core.Client.Properties;

@@ -1,8 +1,6 @@
 using System;
 using Scout.Infrastructure.Client.Settings;
-using Scout.Infrastructure.Client.Settings.Providers;
 using Scout.Infrastructure.Serialization;
-using Scout.Plugins.Core.Client.Settings.AdministratingPanelSettings;
 
 namespace Scout.Plugins.Core.Client.Settings.IconSettings {
 	public class IconsSettingInfo: ISettingInfo {

@@ -10,7 +10,6 @@ using Scout.Infrastructure.Client.Async;
 using Scout.Infrastructure.Client.Authorization;
 using Scout.Infrastructure.Client.Dialog;
 using Scout.Infrastructure.Client.Dialog.Message;
-using Scout.Infrastructure.Client.Plugins;
 using Scout.Infrastructure.Configuration;
 using Scout.Infrastructure.CustomSettings;
 using Scout.Infrastructure.Email;
@@ -19,7 +18,6 @@ using Scout.Infrastructure.Net.ScoutHttp;
 using Scout.Infrastructure.Plugins;
 using Scout.Infrastructure.Plugins.Packages;
 using Scout.Infrastructure.Repositories;
-using Scout.Infrastructure.Utilities;
 using Scout.Platform.Metadata.ClientLimitations;
 using Scout.Platform.Metadata.SupportedServices;
 using Scout.Plugins.Core.Billings;
@@ -93,10 +91,10 @@ namespace Scout.Plugins.Core.Client.Manager
             // always after or before this module's own steps as each lifecycle method shows.
             // Adding a module here is enough to include it in every phase.
             innerPlugins = new IPlugin[] { 
-				new Scopes.ScopesModule(),
+				new ScopesModule(),
 				new Gateways.TerminalsGatewayModule(),
 				new RetranslationsBootstrap.RetranslationsPlugin(),
-				new Reports.ReportsModule()
+				new ReportsModule()
 			};
 
             authorizer = new CoreAuthorizer();

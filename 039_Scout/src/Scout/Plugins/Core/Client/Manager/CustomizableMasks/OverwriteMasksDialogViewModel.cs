@@ -7,7 +7,6 @@ namespace Scout.Plugins.Core.Client.Manager.CustomizableMasks
     using Scout.Infrastructure.Client.Commands;
     using Scout.Infrastructure.Client.Dialog;
 
-    using Scout.Plugins.Core.Client.Manager.Localization;
 
 
     /// <summary>

@@ -27,6 +27,7 @@ using Scout.Plugins.Core.DomainObjectCustomData;
 using Scout.Plugins.Core.Drivers;
 using Scout.Plugins.Core.ObjectOperations;
 using Scout.Plugins.Core.Scopes;
+using JetBrains.Annotations;
 
 namespace Scout.Plugins.Core.Client.Manager.Employees
 {

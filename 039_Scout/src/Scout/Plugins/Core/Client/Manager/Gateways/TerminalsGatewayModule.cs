@@ -15,8 +15,6 @@ using Scout.Plugins.Core.CoreDataProviders;
 using Scout.Plugins.Core.CoreTranslations;
 using Scout.Plugins.Core.CoreTranslations.Scout3;
 using Scout.Plugins.Core.CoreTranslations.Scout3.Serialization;
-using Scout.Plugins.Core.CoreTranslations.ScoutOpen2;
-using Scout.Plugins.Core.CoreTranslations.ScoutOpen2.Serialization;
 using Scout.Plugins.Core.Translations.Protocol.Configuration.Serialization;
 using Scout.Plugins.Core.CoreTranslations.Egts;
 using Scout.Plugins.Core.CoreTranslations.Egts.Serialization;

@@ -14,23 +14,17 @@ using Scout.Infrastructure.Client.Dialog;
 using Scout.Infrastructure.Client.Dialog.Message;
 using Scout.Infrastructure.Client.View;
 using Scout.Infrastructure.Logging;
-using Scout.Infrastructure.Mappers.Client;
-using Scout.Infrastructure.ModuleManagement;
 using Scout.Infrastructure.Repositories;
 using Scout.Plugins.Core.Client.DomainObjectCustomData;
 using Scout.Plugins.Core.Client.DomainObjectCustomData.View;
 using Scout.Plugins.Core.Client.Manager.Units;
 using Scout.Plugins.Core.Client.Manager.Properties;
 using Scout.Plugins.Core.Client.Units;
-using Scout.Plugins.Core.Mappers.Client;
 using Scout.Plugins.Core.ObjectOperations;
 using Scout.Plugins.Core.Units;
-using Scout.Plugins.Core.Units.Dtos;
 using Scout.Plugins.Core.Scopes;
 using Scout.Plugins.Core.Client;
-using Scout.Plugins.Core.Scopes.Dtos;
 using Scout.Infrastructure;
-using Scout.Plugins.Core.Client.Manager.ViewModelHelpers;
 using Scout.Plugins.Core.DomainObjectCustomData;
 
 namespace Scout.Plugins.Core.Client.Manager.Geofences

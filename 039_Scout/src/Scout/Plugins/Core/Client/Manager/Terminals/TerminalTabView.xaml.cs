@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Data;
+using Telerik.Windows.Controls.GridView;
 
 namespace Scout.Plugins.Core.Client.Manager.Terminals
 {

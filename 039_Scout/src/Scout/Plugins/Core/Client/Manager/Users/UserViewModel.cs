@@ -1,8 +1,6 @@
 using System;
 using Scout.Infrastructure.Client;
-using Scout.Infrastructure.Client.MessageBox;
 using Scout.Plugins.Core.Accounts;
-using Scout.Plugins.Core.Client.Manager.Accounts;
 using System.Windows.Media.Imaging;
 using Scout.Plugins.Core.Client.Manager.Properties;
 

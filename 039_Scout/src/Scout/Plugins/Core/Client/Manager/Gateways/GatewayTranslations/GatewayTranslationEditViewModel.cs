@@ -13,7 +13,6 @@ using Scout.Infrastructure.Client.Commands;
 using Scout.Infrastructure.Client.Controls.CheckableTree;
 using Scout.Infrastructure.Client.Dialog;
 using Scout.Infrastructure.Devices;
-using Scout.Infrastructure.Extensions;
 using Scout.Infrastructure.Logging;
 using Scout.Plugins.Core.Client.Devices;
 using Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance;

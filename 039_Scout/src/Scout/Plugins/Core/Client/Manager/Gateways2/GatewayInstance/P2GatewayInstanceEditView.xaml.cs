@@ -1,5 +1,4 @@
 using Scout.Infrastructure.Client.Dialog;
-using Scout.Plugins.Core.Platform;
 using Scout.Plugins.Core.Platform2.Gateways;
 
 namespace Scout.Plugins.Core.Client.Manager.Gateways2.GatewayInstance

@@ -1,6 +1,5 @@
 using System.Windows;
 using JetBrains.Annotations;
-using Scout.Plugins.Core.Platform.Gateways;
 using Scout.Plugins.Core.Platform2.Gateways;
 
 namespace Scout.Plugins.Core.Client.Manager.Gateways2.GatewayInstance

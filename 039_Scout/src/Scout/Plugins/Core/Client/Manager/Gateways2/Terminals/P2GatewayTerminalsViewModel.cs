@@ -1,13 +1,10 @@
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Commands;
-using Scout.Infrastructure.Client.SimplePager;
-using Scout.Infrastructure.Logging.LogManager;
+using static Scout.Infrastructure.Logging.LogManager;
 using Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance;
-using Scout.Plugins.Core.Client.Manager.Gateways.MapItems;
 using Scout.Plugins.Core.Client.Manager.Gateways2.GatewayInstance;
 using Scout.Plugins.Core.Client.Manager.Gateways2.Gateways;
 using Scout.Plugins.Core.Client.OnlineData;
-using Scout.Plugins.Core.Client.Tasks;
 using Scout.Plugins.Core.OnlineData;
 using Scout.Plugins.Core.Platform2.Gateways;
 using Scout.Plugins.Core.Sensors;

@@ -1,5 +1,4 @@
 using Scout.Plugins.Core.Client.Manager.Gateways.GatewayTranslations;
-using Scout.Plugins.Core.Client.Manager.Localization;
 using Scout.Plugins.Core.Translations;
 
 namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations

@@ -8,7 +8,6 @@ using Scout.Plugins.Core.Client.Manager.Properties;
 using Scout.Plugins.Core.Scopes;
 using System.Runtime.CompilerServices;
 using Scout.CoreLicenses.Infrastructure.ExtensionsLicense;
-using Scout.Licensing.Client.Manager.LicenseBindingCommon;
 using ExtensionBindingViewModels;
 
 namespace Scout.Plugins.Core.Client.Manager.Licensing.ExtensionLicense

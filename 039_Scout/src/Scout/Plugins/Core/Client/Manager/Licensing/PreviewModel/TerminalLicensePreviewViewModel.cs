@@ -6,7 +6,7 @@ using Scout.Infrastructure.Client;
 using Scout.Plugins.Core.Licensing;
 using Scout.Plugins.Core.Client.Manager.Properties;
 
-namespace Scout.Plugins.Core.Client.Manager.Licensing.PreviewModel
+namespace Scout.Plugins.Core.Client.Manager.Licensing.Models
 {
     /// <summary>
     /// Preview of one terminal licence for display, built from either a terminal DTO or a basic

@@ -16,7 +16,7 @@ using Scout.Infrastructure.Client.Commands;
 using Scout.Infrastructure.Client.Controls.CheckableTree;
 using Scout.Infrastructure.Client.Dialog;
 using Scout.Infrastructure.Devices;
-using Scout.Infrastructure.Logging.LogManager;
+using static Scout.Infrastructure.Logging.LogManager;
 using Scout.Plugins.Core;
 using Scout.Plugins.Core.Client.Devices;
 using Scout.Plugins.Core.Client.Scopes;

@@ -3,6 +3,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.ExtendedAddManyTerminals
 	using System.Windows.Controls;
 	using Telerik.Windows.Controls;
 	using Telerik.Windows.Controls.GridView;
+	using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
 
 	public partial class ExtendedAddManyTerminalPortsView : UserControl
 	{

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
+using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
 
 namespace Scout.Plugins.Core.Client.Manager.Terminals.ExtendedAddManyTerminals
 {

@@ -15,7 +15,6 @@ using Scout.Plugins.Core.Units;
 using Scout.Plugins.Core.Scopes;
 using Scout.Infrastructure.Repositories;
 using Scout.Plugins.Core.Client.Units;
-using Scout.Plugins.Core.Units.Navigation;
 using Scout.Plugins.Core.CustomizableMasks.Data;
 
 namespace Scout.Plugins.Core.Client.Manager.Units.EditManyWizard

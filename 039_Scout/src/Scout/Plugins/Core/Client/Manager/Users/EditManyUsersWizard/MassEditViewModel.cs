@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Wizards;
-using Scout.Plugins.Core.Client.Manager.Accounts;
 
 namespace Scout.Plugins.Core.Client.Manager.Users.EditManyUsersWizard
 {
