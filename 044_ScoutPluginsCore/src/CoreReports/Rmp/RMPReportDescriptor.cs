@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Scout.Plugins.Core.CoreReports.Rmp.Builders;
 using Scout.Plugins.Core.Properties;
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Settings;
@@ -8,11 +7,11 @@ using Scout.Plugins.Core.Reports.Targets;
 
 namespace Scout.Plugins.Core.CoreReports.Rmp
 {
-    using Scout.Plugins.Core.CoreReports.Rmp.Builders;
     using Scout.Plugins.Core.Properties;
     using Scout.Plugins.Core.Reports;
     using Scout.Plugins.Core.Reports.Settings;
     using Scout.Plugins.Core.Reports.Targets;
+    using System.Collections.ObjectModel;
 
     /// <summary>
     /// Describes the moves-and-stops report: it targets any number of units and can be built

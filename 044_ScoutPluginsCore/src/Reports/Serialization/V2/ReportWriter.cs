@@ -6,8 +6,8 @@ using Scout.Plugins.Core.Reports.DataSourceReports;
 using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Settings.Serialization;
 using Scout.Plugins.Core.Reports.Targets;
-using Scout.Plugins.Core.Reports.I18n;
 using Scout.Plugins.Core.Reports.Rendering;
+using System.Collections.ObjectModel;
 
 namespace Scout.Plugins.Core.Reports.Serialization.V2
 {
