@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Scout.Infrastructure.Geo;
+using Scout.Platform.Library.Collections;
 
 namespace Scout.Explorer.Modules.SquareMeasure
 {

@@ -9,6 +9,7 @@ using Scout.Infrastructure.Client.Async;
 using Scout.Infrastructure.Client.Commands;
 using Scout.Infrastructure.Geo;
 using Scout.Plugins.Core.GeoZones;
+using Scout.Platform.Library.Collections;
 
 namespace Scout.Explorer.Modules.SquareMeasure
 {

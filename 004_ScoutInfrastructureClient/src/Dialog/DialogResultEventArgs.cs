@@ -9,9 +9,9 @@ namespace Scout.Infrastructure.Client.Dialog
     {
         public DialogResultEventArgs(bool? result)
         {
-            Result = result;
+            DialogResult = result;
         }
 
-        public bool? Result { get; }
+        public bool? DialogResult { get; }
     }
 }

@@ -160,7 +160,7 @@ namespace Scout.Infrastructure.Client.Dialog
                 }
 
                 _isCompleted = true;
-                Result = e?.Result;
+                Result = e?.DialogResult;
                 Close();
             }));
         }

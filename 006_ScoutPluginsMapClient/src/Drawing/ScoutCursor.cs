@@ -8,5 +8,9 @@ namespace Scout.Plugins.Map.Client.Drawing
         Default = 0,
         Arrow = 1,
         Cross = 2,
+        Move = 3,
+        Draw = 4,
+        HitTest = 5,
+        GeozoneEdition = 6,
     }
 }

@@ -181,6 +181,7 @@ namespace Scout.Plugins.Core.GeoZones
                     return true;
                     
                 case GeozoneType.Polygon:
+                case GeozoneType.Measure:
                     return PolygonContainsLocation(DrawingLocations, location);
 
                 case GeozoneType.Tunnel:
@@ -208,6 +209,7 @@ namespace Scout.Plugins.Core.GeoZones
                 switch(GeozoneType)
                 {
                     case GeozoneType.Polygon:
+                    case GeozoneType.Measure:
                         _drawingLocations = _locations;
                         _outerArea = Area.GetOuterArea(_drawingLocations);
                         break;

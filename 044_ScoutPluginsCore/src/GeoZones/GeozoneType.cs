@@ -24,6 +24,11 @@ namespace Scout.Plugins.Core.GeoZones
         /// unmarked members.
         /// </summary>
         [EnumMember]
-        Poi = 0x05
+        Poi = 0x05,
+        /// <summary>
+        /// The polygon of an area measured on the map (003); it is never stored as a zone.
+        /// </summary>
+        [EnumMember]
+        Measure = 0x06
     }
 }
