@@ -6,7 +6,6 @@ using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Commands;
 using Scout.Plugins.Core.ForwardGeocoding;
 using Scout.Plugins.Map.Client;
-using Scout.Platform.Library.Collections;
 
 namespace Scout.Explorer.Modules.Map.GeocodingSearch
 {

@@ -12,6 +12,18 @@ namespace Scout.Explorer.Modules.Map.MapSettings
 	public class MapsSettingViewInfo : SettingViewInfo
 	{
 		/// <summary>
+		/// The page lists the settings of every registered map engine, loaded by the view model's Init.
+		/// </summary>
+		public MapsSettingViewInfo(MapsSetting setting)
+			: base(MapsSetting.Id)
+		{
+			var model = new MapsSettingViewModel(setting);
+			SettingsView = new MapsSettingView { Model = model };
+			StandardSettingViewInfo.Title = Properties.Resources.Module_Title;
+			model.Init();
+		}
+
+		/// <summary>
 		/// The callback is never invoked here; each map item clears its own busy flag when its save
 		/// completes.
 		/// </summary>

@@ -33,6 +33,10 @@ namespace Scout.Plugins.Core.ForwardGeocoding
         /// <summary>
         /// Набор полигонов
         /// </summary>
-        MultiPolygon
+        MultiPolygon,
+        /// <summary>
+        /// Место (точка без контура)
+        /// </summary>
+        Location
     }
 }

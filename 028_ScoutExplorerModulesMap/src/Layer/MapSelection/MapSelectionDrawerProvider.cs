@@ -1,4 +1,3 @@
-using Scout.Infrastructure.Client.Plugins.Core;
 using Scout.Plugins.Core.Client;
 using Scout.Plugins.Map.Client;
 using Scout.Plugins.Map.Client.Drawing;
