@@ -150,11 +150,13 @@ namespace Scout.Infrastructure.Geo
                 points[i] = locations[i].Latitude * Math.PI / 180.0;
             }
 
-            // Only interior vertices 1 to n-2 contribute. Each term is sin(lat) times the
-            // longitude span between its two neighbours.
-            for (var i = 1; i < locations.Length - 1; i++)
+            // Every vertex contributes sin(lat) times the longitude span between its two
+            // neighbours, the ring closing from the last point to the first; the signed terms
+            // cancel outside the polygon, so only the sum is taken absolute.
+            var n = locations.Length;
+            for (var i = 0; i < n; i++)
             {
-                area = area + Math.Abs(Math.Sin(points[i]) * (longitudes[i + 1] - longitudes[i - 1]));
+                area = area + Math.Sin(points[i]) * (longitudes[(i + 1) % n] - longitudes[(i + n - 1) % n]);
             }
 
             return Math.Abs(EarthRadiusM * EarthRadiusM * area / 2);
