@@ -11,7 +11,8 @@ namespace Scout.Plugins.Core.Fuel.Contracts
         Unknown,
         CustomError,
         ProcessingError,
-        BadRequest
+        BadRequest,
+        InternalError
     }
     public interface IFuelAlgorithm
     {

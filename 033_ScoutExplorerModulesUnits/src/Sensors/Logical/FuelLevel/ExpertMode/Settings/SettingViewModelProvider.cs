@@ -36,7 +36,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Sett
                     }
                     return new IntegerSettingViewModel(settingDescriptor, intValue, wasChanged);
 
-                case SettingValueType.Float:
+                case SettingValueType.Double:
                     double doubleValue;
                     if (!setting.TryParseToDouble(out doubleValue))
                     {
@@ -44,7 +44,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Sett
                     }
                     return new DoubleSettingViewModel(settingDescriptor, doubleValue, wasChanged);
 
-                case SettingValueType.TimeSpan:
+                case SettingValueType.Timespan:
                     TimeSpan timespanValue;
                     if (!setting.TryParseToTimespan(out timespanValue))
                     {
@@ -54,7 +54,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Sett
 
                 // Stepped spans parse the same way as plain spans; only the editor differs, and it
                 // expects the descriptor to be a SteppedSettingDescriptor<TimeSpan>.
-                case SettingValueType.SteppedTimeSpan:
+                case SettingValueType.SteppedTimespan:
                     TimeSpan timespanSteppedValue;
                     if (!setting.TryParseToTimespan(out timespanSteppedValue))
                     {
