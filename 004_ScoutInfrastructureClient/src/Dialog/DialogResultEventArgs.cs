@@ -9,11 +9,12 @@ namespace Scout.Infrastructure.Client.Dialog
     {
         public DialogResultEventArgs(bool? result)
         {
-            Result = result;
+            DialogResult = result;
         }
 
         public bool? Result { get; }
 
         public bool? DialogResult => Result;
+        public bool? DialogResult { get; }
     }
 }

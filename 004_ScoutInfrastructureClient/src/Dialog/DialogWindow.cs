@@ -176,7 +176,7 @@ namespace Scout.Infrastructure.Client.Dialog
                 }
 
                 _isCompleted = true;
-                Result = e?.Result;
+                Result = e?.DialogResult;
                 Close();
             }));
         }
