@@ -1,5 +1,3 @@
-using Scout.Infrastructure.Client.Infrastructure.ServiceConnector;
-using Scout.Infrastructure.Client.Infrastructure.ViewInjection;
 using Telerik.Windows.Controls;
 using System.Windows.Controls;
 using Telerik.Windows.Controls.GridView;

@@ -6,7 +6,6 @@ using Scout.Plugins.Core.Client.GeoZones;
 using Scout.Plugins.Core.Geofences;
 using Scout.Plugins.Core.GeoZones;
 using Scout.Plugins.Core.Scopes;
-using Scout.Plugins.Core.Security;
 
 namespace Scout.Explorer.Modules.GeoZones.GeofencesController
 {

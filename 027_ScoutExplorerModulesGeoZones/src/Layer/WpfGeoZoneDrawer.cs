@@ -16,7 +16,6 @@ using Scout.Plugins.Map.Client.Drawing.Wpf;
 using Scout.Plugins.Map.Client.Layers;
 using Scout.Plugins.Map.Client.Map;
 using Scout.Plugins.Map.Client.Map.Wpf;
-using Scout.Plugins.Map.Client.Map.Wpf.DrawingArea;
 
 namespace Scout.Explorer.Modules.GeoZones.Layer
 {
@@ -150,10 +149,10 @@ namespace Scout.Explorer.Modules.GeoZones.Layer
             };
 
 
-            // Fill is bound to FillColor rather than copied, so changing the view model's fill
+            // Fill is bound to Brush rather than copied, so changing the view model's fill
             // recolours the zone without drawing it again.
-            mainShape.SetBinding(Shape.FillProperty, new Binding("FillColor") {Source = geofence});
-            mainShape.SetBinding(OpacityProperty, new Binding(nameof(Opacity)) {Source = this});
+            mainShape.SetBinding(Shape.FillProperty, new Binding(nameof(geofence.Brush)) {Source = geofence});
+            mainShape.SetBinding(UIElement.OpacityProperty, new Binding(nameof(Opacity)) {Source = this});
             visuals.Add(mainShape);
 
             // With a dashed border, a rectangle of the same size and dash pattern is added over
@@ -168,7 +167,7 @@ namespace Scout.Explorer.Modules.GeoZones.Layer
                     Width = mainShape.Width,
                     Height = mainShape.Height,
                 };
-                dashedShape.SetBinding(OpacityProperty, new Binding(nameof(Opacity)) {Source = this});
+                dashedShape.SetBinding(UIElement.OpacityProperty, new Binding(nameof(Opacity)) {Source = this});
                 visuals.Add(dashedShape);
             }
 
@@ -218,8 +217,8 @@ namespace Scout.Explorer.Modules.GeoZones.Layer
                          Math.Min(topLeftPoint.Value.Y, bottomRightPoint.Value.Y),
             };
 
-            mainShape.SetBinding(Shape.FillProperty, new Binding("FillColor") {Source = geofence});
-            mainShape.SetBinding(OpacityProperty, new Binding(nameof(Opacity)) {Source = this});
+            mainShape.SetBinding(Shape.FillProperty, new Binding(nameof(geofence.Brush)) {Source = geofence});
+            mainShape.SetBinding(UIElement.OpacityProperty, new Binding(nameof(Opacity)) {Source = this});
             visuals.Add(mainShape);
 
             visuals.AddRange(DrawGeofenceTitle(geofence, mainShape.Width, mainShape.Height));
@@ -291,8 +290,8 @@ namespace Scout.Explorer.Modules.GeoZones.Layer
             }
 
 
-            mainShape.SetBinding(Shape.FillProperty, new Binding("FillColor") {Source = geofence});
-            mainShape.SetBinding(OpacityProperty, new Binding(nameof(Opacity)) {Source = this});
+            mainShape.SetBinding(Shape.FillProperty, new Binding(nameof(geofence.Brush)) {Source = geofence});
+            mainShape.SetBinding(UIElement.OpacityProperty, new Binding(nameof(Opacity)) {Source = this});
             visuals.Add(mainShape);
 
             visuals.AddRange(DrawGeofenceTitle(geofence, width, height));
@@ -365,8 +364,8 @@ namespace Scout.Explorer.Modules.GeoZones.Layer
             };
 
 
-            mainShape.SetBinding(Shape.FillProperty, new Binding("FillColor") {Source = geofence});
-            mainShape.SetBinding(OpacityProperty, new Binding(nameof(Opacity)) {Source = this});
+            mainShape.SetBinding(Shape.FillProperty, new Binding(nameof(geofence.Brush)) {Source = geofence});
+            mainShape.SetBinding(UIElement.OpacityProperty, new Binding(nameof(Opacity)) {Source = this});
             visuals.Add(mainShape);
 
             visuals.AddRange(DrawGeofenceTitle(geofence, width, height));
@@ -408,8 +407,8 @@ namespace Scout.Explorer.Modules.GeoZones.Layer
             };
 
 
-            mainShape.SetBinding(Shape.FillProperty, new Binding("FillColor") {Source = geofence});
-            mainShape.SetBinding(OpacityProperty, new Binding(nameof(Opacity)) {Source = this});
+            mainShape.SetBinding(Shape.FillProperty, new Binding(nameof(geofence.Brush)) {Source = geofence});
+            mainShape.SetBinding(UIElement.OpacityProperty, new Binding(nameof(Opacity)) {Source = this});
             visuals.Add(mainShape);
 
 
@@ -478,8 +477,8 @@ namespace Scout.Explorer.Modules.GeoZones.Layer
             double zoneHeight)
         {
             TextBlock lblDescription = new TextBlock();
-            lblDescription.SetBinding(TextBlock.TextProperty, new Binding("Title") {Source = geofence});
-            lblDescription.SetBinding(OpacityProperty, new Binding(nameof(Opacity)) {Source = this});
+            lblDescription.SetBinding(TextBlock.TextProperty, new Binding(nameof(geofence.Name)) {Source = geofence});
+            lblDescription.SetBinding(UIElement.OpacityProperty, new Binding(nameof(Opacity)) {Source = this});
 
             // Measuring with unlimited space gives the text's natural size, which is needed to
             // centre it before layout runs.
@@ -504,7 +503,7 @@ namespace Scout.Explorer.Modules.GeoZones.Layer
             {
                 // bind properties only if we decided to put a binded property in the first place ...
                 lblDescription.SetBinding(TextBlock.ForegroundProperty,
-                    new Binding(nameof(geofence.ForegroundColor)) {Source = geofence});
+                    new Binding(nameof(geofence.NegativeBrush)) {Source = geofence});
             }
 
 

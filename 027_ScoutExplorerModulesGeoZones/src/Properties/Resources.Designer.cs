@@ -667,6 +667,15 @@ namespace Scout.Explorer.Modules.GeoZones.Properties {
         }
         
         /// <summary>
+        ///   Ищет локализованную строку, похожую на &quot;Копирование геозоны&quot;.
+        /// </summary>
+        public static string GeofenceModule_CopyGeofence {
+            get {
+                return ResourceManager.GetString("GeofenceModule_CopyGeofence", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Ищет локализованную строку, похожую на &quot;Удалить группу &apos;{0}&apos; ?&quot;.
         /// </summary>
         public static string GeofenceModule_DeleteGeofenceGroupQuestion {

@@ -29,6 +29,14 @@ namespace Scout.Plugins.Core.GeoZones
         /// The polygon of an area measured on the map (003); it is never stored as a zone.
         /// </summary>
         [EnumMember]
-        Measure = 0x06
+        Measure = 0x06,
+        /// <summary>
+        /// The names the geofence panel (027) uses for the same shapes; unmarked, so they are
+        /// written under the marked names above.
+        /// </summary>
+        Circle = Ellipse,
+        Corridor = Tunnel,
+        RoutePoint = Poi,
+        POI = Poi
     }
 }

@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 namespace Scout.Plugins.Core.Scopes
 {
     /// <summary>
-    /// Ordered by growing rights, from Reader to Owner; comparisons on the numeric value depend on
+    /// Ordered by growing rights, from Reader to Administrator; comparisons on the numeric value depend on
     /// this order.
     /// </summary>
     [DataContract]
@@ -13,6 +13,7 @@ namespace Scout.Plugins.Core.Scopes
         [EnumMember]Reader,
         [EnumMember]Member,
         [EnumMember]Editor,
-        [EnumMember]Owner
+        [EnumMember]Owner,
+        [EnumMember]Administrator
     }
 }

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Scout.Explorer.Modules.GeoZones.GeofencesController.EntityViewModels;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Dialog;
 using Scout.Infrastructure.Geo;
