@@ -9,9 +9,11 @@ namespace Scout.Infrastructure.Client.Dialog
     {
         public DialogResultEventArgs(bool? result)
         {
-            DialogResult = result;
+            Result = result;
         }
 
-        public bool? DialogResult { get; }
+        public bool? Result { get; }
+
+        public bool? DialogResult => Result;
     }
 }
