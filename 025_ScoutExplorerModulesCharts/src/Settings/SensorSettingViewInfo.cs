@@ -9,5 +9,19 @@ namespace Scout.Explorer.Modules.Charts.Settings
 		/// Readonly, so only a constructor of this class can assign it.
 		/// </summary>
 		private readonly SensorChartSetting _sensorChartSetting;
+
+		public SensorSettingViewInfo(SensorChartSetting sensorChartSetting)
+			: base(SensorChartSetting.Id)
+		{
+			_sensorChartSetting = sensorChartSetting;
+		}
+
+		/// <summary>
+		/// The page has no editor view of its own: the chart selection it holds is saved as it is.
+		/// </summary>
+		public override void SaveSetting(System.Action<bool> callback)
+		{
+			SettingsController.Instance.SaveSetting(_sensorChartSetting, callback);
+		}
 	}
 }
