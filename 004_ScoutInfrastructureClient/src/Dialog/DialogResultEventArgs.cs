@@ -9,7 +9,7 @@ namespace Scout.Infrastructure.Client.Dialog
     {
         public DialogResultEventArgs(bool? result)
         {
-            DialogResult = result;
+            Result = result;
         }
 
         public bool? Result { get; }
