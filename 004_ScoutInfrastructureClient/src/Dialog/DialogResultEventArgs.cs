@@ -15,6 +15,5 @@ namespace Scout.Infrastructure.Client.Dialog
         public bool? Result { get; }
 
         public bool? DialogResult => Result;
-        public bool? DialogResult { get; }
     }
 }

@@ -11,9 +11,6 @@ namespace Scout.Plugins.Map.Client.Drawing
         Draw = 3,
         HitTest = 4,
         Move = 5,
-        Move = 3,
-        Draw = 4,
-        HitTest = 5,
         GeozoneEdition = 6,
     }
 }
