@@ -104,6 +104,11 @@ namespace Scout.Plugins.Notifications.Client.Studio
 			RepositoryController.Instance.RegisterRepository<IStudioNotificationRepository>(studioRepository);
 			RepositoryController.Instance.RegisterRepository<IStudioNotificationJournalRepository>(studioRepository);
 
+			// Descriptors, tags and serializers of the core trigger and channel types, which the
+			// editors and the server calls rely on.
+			CoreNotificationTriggerTypes.Register();
+			CoreNotificationChannelTypes.Register();
+
 			foreach (var editor in _triggerEditors)
 			{
 				NotificationTriggerEditController.Instance.RegisterEditor(editor.Key, editor.Value);
@@ -128,6 +133,8 @@ namespace Scout.Plugins.Notifications.Client.Studio
 			{
 				NotificationMessageEditController.Instance.UnregisterEditor(channelType);
 			}
+			CoreNotificationChannelTypes.Unregister();
+			CoreNotificationTriggerTypes.Unregister();
 
 			RepositoryController.Instance.UnRegisterRepository<IStudioNotificationJournalRepository>();
 			RepositoryController.Instance.UnRegisterRepository<IStudioNotificationRepository>();
