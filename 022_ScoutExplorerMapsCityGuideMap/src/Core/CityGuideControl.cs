@@ -9,7 +9,6 @@ using Scout.Plugins.Map.Client.Map;
 using Scout.Plugins.Map.Client.Drawing;
 using Scout.Plugins.Map.Client.Drawing.Gdi;
 using Scout.Plugins.Map.Client;
-using Scout.Infrastructure.Drawing;
 
 
 namespace Scout.Explorer.Maps.CityGuideMap.Core
