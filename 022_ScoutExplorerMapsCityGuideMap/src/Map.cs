@@ -2,18 +2,21 @@ namespace Scout.Explorer.Maps.CityGuideMap
 {
     using System;
     using System.Collections.ObjectModel;
+    using System.Linq;
     using System.Runtime.CompilerServices;
     using System.Windows;
     using System.Windows.Forms.Integration;
     using Scout.Explorer.Maps.CityGuideMap.Core;
     using Scout.Explorer.Maps.CityGuideMap.Model;
     using Scout.Explorer.Maps.CityGuideMap.Properties;
+    using Scout.Explorer.Maps.CityGuideMap.Settings;
     using Scout.Infrastructure;
     using Scout.Infrastructure.Geo;
     using Scout.Plugins.Map.Client.Drawing;
     using Scout.Plugins.Map.Client.Drawing.Gdi;
     using Scout.Plugins.Map.Client.Map;
     using Scout.Plugins.Map.Client.Map.Gdi;
+    using Scout.Plugins.Map.Client.Settings;
 
     /// <summary>
     /// Hosts a WinForms CityGuideControl inside a WPF WindowsFormsHost and passes its events on
@@ -371,6 +374,40 @@ namespace Scout.Explorer.Maps.CityGuideMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetRotation(double degrees)
         {
+        }
+
+        /// <summary>
+        /// Offers the map files and atlases of the setting and selects the stored one, or else the
+        /// setting's own selection ("All Maps"); Draw then loads the selection into the control.
+        /// </summary>
+        public override void SetSetting(IMapSetting setting)
+        {
+            var cityGuideSettings = setting as CityGuideSettings ?? new CityGuideSettings();
+
+            AvailableMapItems.Clear();
+            foreach (var item in cityGuideSettings.CityGuideMapItems)
+            {
+                AvailableMapItems.Add(item);
+            }
+
+            SelectedMapItem = AvailableMapItems.FirstOrDefault(item => item.Id == cityGuideSettings.SelectedMapItemId) ?? cityGuideSettings.SelectedMap;
+        }
+
+        public override IMapSetting GetSetting()
+        {
+            return new CityGuideSettings
+            {
+                CityGuideMapItems = AvailableMapItems.OfType<CityGuideMapItem>().ToList(),
+                SelectedMapItemId = SelectedMapItem?.Id
+            };
+        }
+
+        /// <summary>
+        /// The map is created only where the control can be hosted, so a created map is available.
+        /// </summary>
+        public override bool IsAvailable()
+        {
+            return true;
         }
     }
 }
