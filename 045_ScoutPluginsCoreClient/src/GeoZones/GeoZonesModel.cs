@@ -258,7 +258,7 @@ namespace Scout.Plugins.Core.Client.GeoZones
                 callback, callbackInUiThread);
         }
 
-        public void RequestAssignScopes(Scopes.ObjectScopesAssignment assignment,
+        public void RequestAssignScopes(Scout.Plugins.Core.Scopes.ObjectScopesAssignment assignment,
             Action<ObjectOperationResponse> callback)
         {
             AsyncMethodExecute(
@@ -266,7 +266,7 @@ namespace Scout.Plugins.Core.Client.GeoZones
                 callback);
         }
 
-        public void RequestAssignedScopes(int groupId, Action<Scopes.AssignedScopesResponse> callback)
+        public void RequestAssignedScopes(int groupId, Action<Scout.Plugins.Core.Scopes.AssignedScopesResponse> callback)
         {
             AsyncMethodExecute(
                 () => GetRepository()?.GetAssignedScopes(new ObjectIdRequest(groupId)),
