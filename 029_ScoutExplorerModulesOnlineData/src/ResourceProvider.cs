@@ -1,6 +1,5 @@
 using Scout.Explorer.Modules.OnlineData.Properties;
 using Scout.Infrastructure.Client.Globalization;
-using Scout.Infrastructure.Globalization;
 
 namespace Scout.Explorer.Modules.OnlineData
 {

@@ -1,7 +1,5 @@
 using Scout.Infrastructure;
-using Scout.Plugins.Core.Client.MapLayers;
 using Scout.Plugins.Map.Client;
-using Scout.Plugins.Map.Client.MapSettings.Pages.Tracking;
 using Scout.Plugins.Map.Client.MapToolbar;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using Scout.Explorer.Modules.OnlineData.Models.GridProfilesSettings;
 using Scout.Infrastructure.Client;
 using Scout.Plugins.Core.Client.Settings.GridProfilesSettings;
 using Scout.Plugins.Core.Sensors;

@@ -1,5 +1,4 @@
 using Scout.Explorer.Modules.OnlineData.Properties;
-using Scout.Infrastructure.Globalization;
 using Scout.Plugins.Core.Client.Settings.GridProfilesSettings;
 using Scout.Plugins.Core.Sensors;
 using System;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Scout.Explorer.Modules.OnlineData.Properties;
-using Scout.Infrastructure.Enums;
 using Scout.Plugins.Core.Client.Settings.GridProfilesSettings;
-using Scout.Plugins.Core.Operands;
 using Scout.Plugins.Core.Sensors;
 using Telerik.Windows.Data;
 

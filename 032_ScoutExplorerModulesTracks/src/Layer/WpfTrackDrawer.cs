@@ -8,7 +8,6 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using Scout.Explorer.Modules.Tracks.Layer.Data;
 using Scout.Infrastructure.Client.Converters;
-using Scout.Infrastructure.Client.Images;
 using Scout.Infrastructure.Geo;
 using Scout.Plugins.Core.Client.Tracks;
 using Scout.Plugins.Map.Client.Drawing.Wpf;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Drawing;
 
 using Scout.Explorer.Modules.Units.Layer.Data;
-using Scout.Explorer.Modules.Units.Utils;
 using Scout.Infrastructure.Client.Settings;
 using Scout.Infrastructure.Geo;
 using Scout.Plugins.Core.Client.Units;
@@ -12,7 +11,6 @@ using Scout.Plugins.Map.Client;
 using Scout.Plugins.Map.Client.Drawing.Gdi;
 using Scout.Plugins.Map.Client.Drawing;
 using Scout.Plugins.Map.Client.Layers;
-using Scout.Plugins.Map.Client.Layers.Slots;
 using Scout.Plugins.Map.Client.Map.Gdi;
 
 #endregion
@@ -25,7 +23,6 @@ namespace Scout.Explorer.Modules.Units.Layer
     using System.Windows;
     using System.Windows.Media;
 
-    using Scout.Explorer.Modules.Units.Utils;
     using Scout.Infrastructure.Client.Settings;
     using Scout.Infrastructure.Geo;
     using Scout.Plugins.Core.Client.Units;
@@ -33,7 +30,6 @@ namespace Scout.Explorer.Modules.Units.Layer
     using Scout.Plugins.Map.Client.Drawing;
     using Scout.Plugins.Map.Client.Drawing.Gdi;
     using Scout.Plugins.Map.Client.Layers;
-    using Scout.Plugins.Map.Client.Layers.Slots;
 
     #endregion
 

@@ -3,7 +3,6 @@
 
 using Scout.Explorer.Modules.Units.Layer.Data;
 using Scout.Explorer.Modules.Units.UnitGroups;
-using Scout.Infrastructure.Bindings;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Commands;
 using Scout.Infrastructure.Client.Settings;
@@ -19,7 +18,6 @@ namespace Scout.Explorer.Modules.Units.Layer
 
     using Scout.Explorer.Modules.Units.Layer.Data;
     using Scout.Explorer.Modules.Units.UnitGroups;
-    using Scout.Infrastructure.Bindings;
     using Scout.Infrastructure.Client;
     using Scout.Infrastructure.Client.Commands;
     using Scout.Infrastructure.Client.Settings;

@@ -11,7 +11,6 @@ using Scout.Explorer.Modules.Units.Grouping;
 using Scout.Explorer.Modules.Units.Layer.Data;
 using Scout.Infrastructure.Client.Commands;
 using Scout.Infrastructure.Geo;
-using Scout.Infrastructure.Utils;
 using Scout.Plugins.Core.Client.Units;
 using Scout.Plugins.Map.Client.Animation;
 using Scout.Plugins.Map.Client.Drawing;

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Scout.Explorer.Modules.Units.ViewModels.LogicRules;
 
 namespace Scout.Explorer.Modules.Units.LogicRules
     {

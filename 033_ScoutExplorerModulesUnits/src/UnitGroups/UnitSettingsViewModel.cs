@@ -9,7 +9,6 @@ using Scout.Explorer.Modules.Units.UnitInformation;
 using Scout.Explorer.Modules.Units.UnitInformation.Icons;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.View;
-using Scout.Platform.Library.DataModel;
 using Scout.Plugins.Core.Client.DomainObjectCustomData;
 using Scout.Plugins.Core.Client.DomainObjectCustomData.View;
 using Scout.Plugins.Core.Client.TimeZone;

@@ -3,8 +3,6 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
-using Scout.Explorer.Modules.Tracks.Controller.GeozonesFromTracks.Controllers;
-using Scout.Infrastructure.Client.Modularity;
 
 namespace Scout.Explorer.Modules.Tracks.Controller.GeozonesFromTracks
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Media;
-using Scout.Explorer.Modules.Units.Managers.States.Extensions;
 using Scout.Explorer.Modules.Units.Properties;
 using Scout.Infrastructure.Client;
 using Scout.Plugins.Core.Sensors;

@@ -4,10 +4,8 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using Scout.Explorer.Modules.Units.Sensors.Calibrations;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Dialog;
-using Scout.Plugins.Core.Calibrations;
 using Scout.Plugins.Core.Sensors.Base;
 using Telerik.Windows.Controls.GridView;
 

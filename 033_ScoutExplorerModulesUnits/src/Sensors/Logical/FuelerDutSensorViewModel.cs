@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using Scout.Explorer.Modules.Units.Sensors.Logical.FuelerSect;
 using Scout.Plugins.Core.Client.Sensors;
-using Scout.Plugins.Core.Misc;
 using Scout.Plugins.Core.Sensors.Base;
 using Scout.Plugins.Core.Sensors.LogicalSensors.FuelerDUT;
 using Scout.Plugins.Core.Sensors.LogicalSensors.FuelerId;

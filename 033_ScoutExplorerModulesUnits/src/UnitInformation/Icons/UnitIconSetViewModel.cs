@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Scout.Infrastructure.Client;
 using Scout.Plugins.Core.Client.Properties;
-using Scout.Plugins.Core.Client.Resources;
 using Scout.Plugins.Core.Client.Settings;
 
 namespace Scout.Explorer.Modules.Units.UnitInformation.Icons

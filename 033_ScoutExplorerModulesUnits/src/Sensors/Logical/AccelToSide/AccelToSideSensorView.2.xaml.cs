@@ -1,5 +1,4 @@
 using Scout.Plugins.Core.Client.Sensors;
-using Scout.Plugins.Core.Infrastructure.Share;
 using Scout.Plugins.Core.Sensors.Base;
 using Scout.Plugins.Core.Sensors.LogicalSensors.AccelToSide;
 using Scout.Plugins.Core.TerminalProfiles;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 
 namespace Scout.Explorer.Modules.Units.Sensors.Logical.Acceleration
 {using Scout.Plugins.Core.Client.Sensors;
-using Scout.Plugins.Core.Infrastructure.Share;
 using Scout.Plugins.Core.Sensors.Base;
 using Scout.Plugins.Core.Sensors.LogicalSensors.Acceleration;
 using Scout.Plugins.Core.TerminalProfiles;

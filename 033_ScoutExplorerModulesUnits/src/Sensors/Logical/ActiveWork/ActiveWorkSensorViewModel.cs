@@ -5,7 +5,6 @@ using Scout.Plugins.Core.Client.Sensors;
 using Scout.Plugins.Core.Sensors;
 using Scout.Plugins.Core.Sensors.Base;
 using Scout.Plugins.Core.Sensors.LogicalSensors.ActiveWork;
-using Scout.Plugins.Core.Sensors.SensorEvents;
 using Scout.Plugins.Core.TerminalProfiles;
 
 namespace Scout.Explorer.Modules.Units.Sensors.Logical.ActiveWork

@@ -1,6 +1,5 @@
 using Scout.Explorer.Modules.Units.Properties;
 using Scout.Plugins.Core.Client.Sensors;
-using Scout.Plugins.Core.Resources;
 using Scout.Plugins.Core.Sensors;
 using Scout.Plugins.Core.Sensors.Base;
 using Scout.Plugins.Core.Sensors.LogicalSensors.ArbitraryAnalog;

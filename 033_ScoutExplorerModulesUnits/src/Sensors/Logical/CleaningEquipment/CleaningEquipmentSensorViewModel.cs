@@ -1,8 +1,6 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using Scout.Explorer.Core.Client.Extensions;
-using Scout.Plugins.Core.Client.Mvvm;
 using Scout.Plugins.Core.Client.Sensors;
 using Scout.Plugins.Core.Client.Units;
 using Scout.Plugins.Core.Sensors.Base;

@@ -1,7 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Linq;
-using Scout.Explorer.Core.Client.Extensions;
-using Scout.Plugins.Core.Client.Mvvm;
 using Scout.Plugins.Core.Client.Sensors;
 using Scout.Plugins.Core.Client.Units;
 using Scout.Plugins.Core.Sensors.Base;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Plugins.Core.Helpers;
 using Scout.Plugins.Core.Client.Sensors;
 using Scout.Plugins.Core.Client.Units;
 using Scout.Plugins.Core.Sensors.Base;

@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
 using JetBrains.Annotations;
-using Scout.Infrastructure.Client.RuleManager;
 
 namespace Scout.Explorer.Modules.Units.Sensors.Logical.ExternalPower
 {

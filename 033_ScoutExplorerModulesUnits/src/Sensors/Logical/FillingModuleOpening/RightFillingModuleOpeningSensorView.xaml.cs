@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using JetBrains.Annotations;
-using Scout.Infrastructure.Client.RuleManager;
 
 namespace Scout.Explorer.Modules.Units.Sensors.Logical.FillingModuleOpening
 {

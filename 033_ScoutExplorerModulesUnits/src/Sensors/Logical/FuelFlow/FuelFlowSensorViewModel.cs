@@ -11,7 +11,6 @@ using Scout.Plugins.Core.Client.Units;
 using Scout.Plugins.Core.Sensors.Base;
 using Scout.Plugins.Core.Sensors.LogicalSensors.FuelFlow;
 using Scout.Plugins.Core.TerminalProfiles;
-using Scout.Platform.Library.CommonFunctionSolution;
 using Scout.Platform.Domain.Units;
 
 

@@ -6,7 +6,6 @@ using Scout.Plugins.Core.Client.Sensors;
 using Scout.Plugins.Core.Sensors;
 using Scout.Plugins.Core.Sensors.Base;
 using Scout.Plugins.Core.Sensors.LogicalSensors.Ignition;
-using Scout.Plugins.Core.Sensors.SensorHelpers;
 using Scout.Plugins.Core.TerminalProfiles;
 
 namespace Scout.Explorer.Modules.Units.Sensors.Logical.Ignition

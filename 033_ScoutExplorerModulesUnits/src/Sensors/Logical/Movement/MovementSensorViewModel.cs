@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 using Scout.Plugins.Core.Client.Settings;
 using Scout.Plugins.Core.TerminalProfiles;
-using Scout.Plugins.Core.Client.Commands;
 using Scout.Plugins.Core.Client.Units;
 using Telerik.Windows.Controls;
 using Scout.Plugins.Core.Client;
@@ -15,7 +14,6 @@ using Scout.Plugins.Core.Sensors;
 using Scout.Plugins.Core.Sensors.LogicalSensors.Odometer;
 using Scout.Plugins.Core.Sensors.LogicalSensors.Movement;
 using Scout.Plugins.Core.Sensors.LogicalSensors.Base;
-using Scout.Plugins.Core.Client.Data;
 
 namespace Scout.Explorer.Modules.Units.Sensors.Logical.Movement
 {

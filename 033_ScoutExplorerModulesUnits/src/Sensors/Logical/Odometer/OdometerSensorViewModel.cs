@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 using Scout.Plugins.Core.Client.Settings;
 using Scout.Plugins.Core.TerminalProfiles;
-using Scout.Plugins.Core.Client.Commands;
 using Scout.Plugins.Core.Client.Units;
 using Telerik.Windows.Controls;
 using Scout.Plugins.Core.Client;

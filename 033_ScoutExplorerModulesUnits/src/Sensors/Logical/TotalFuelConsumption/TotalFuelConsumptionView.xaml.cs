@@ -1,8 +1,6 @@
 using Scout.Plugins.Core.Client.Sensors;
 using Scout.Plugins.Core.Client.Units;
 using Scout.Plugins.Core.Sensors.LogicalSensors.TotalFuelConsumption;
-using Scout.Plugins.Core.Sensors.PublicSensors.Other;
-using Scout.Plugins.Core.Sensors.TelematicSensors;
 using Scout.Plugins.Core.TerminalProfiles;
 using System.Windows;
 using System.Windows.Controls;

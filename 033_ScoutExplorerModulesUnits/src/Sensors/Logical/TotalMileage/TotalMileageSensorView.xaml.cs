@@ -2,8 +2,6 @@ using Scout.Plugins.Core.Client.Sensors;
 using Scout.Plugins.Core.Client.Units;
 using Scout.Plugins.Core.Sensors.Base;
 using Scout.Plugins.Core.Sensors.LogicalSensors.TotalMileage;
-using Scout.Plugins.Core.Sensors.PublicSensors.Other;
-using Scout.Plugins.Core.Sensors.TelematicSensors;
 using Scout.Plugins.Core.TerminalProfiles;
 using System;
 using System.Linq;

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Scout.Plugins.Core.Client.Sensors;
 using Scout.Plugins.Core.Client.Units;
-using Scout.Plugins.Core.Extensions;
 using Scout.Plugins.Core.Sensors.Base;
 using Scout.Plugins.Core.Sensors.LogicalSensors.VirtualOdometer;
 using Scout.Plugins.Core.TerminalProfiles;

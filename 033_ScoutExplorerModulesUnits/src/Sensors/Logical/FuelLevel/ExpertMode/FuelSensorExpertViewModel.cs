@@ -1,6 +1,5 @@
 using System;
 using Scout.Infrastructure.Client;
-using Scout.Plugins.Core.Client.Services;
 
 namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode
 {
