@@ -53,6 +53,10 @@ namespace Scout.Explorer.Modules.OnlineData
             SettingsController.Instance.RegisterSettingsInfo(new GridProfilesSettingInfo());
             SettingsController.Instance.RegisterSettingsInfo(new OnlineDataSettingInfo());
             SettingsController.Instance.RegisterSettingsInfo(new UnitGroupSourceSettingInfo());
+
+            // The dispatcher and diagnostics presets the grid offers next to the user's profiles.
+            GridProfilesProvidersController.Instance.RegisterProvider(new GridProfilesSettings.GridDispatcherProfileProvider());
+            GridProfilesProvidersController.Instance.RegisterProvider(new GridProfilesSettings.GridDiagnosticsProfileProvider());
         }
 
         public void UnPlug()

@@ -8,11 +8,11 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
 {
     public class GridDiagnosticsProfileProvider : IGridProfileProvider
     {
-        public GridProfile CreateProfile()
+        public Scout.Plugins.Core.Client.Settings.GridProfilesSettings.GridProfile CreateProfile()
         {
             // Each call builds new column objects, so callers can change a profile without
             // affecting others.
-            return new GridProfile(ProfileId, DefaultName, CreateDiagnosticsProfileColumns());
+            return new Scout.Plugins.Core.Client.Settings.GridProfilesSettings.GridProfile(ProfileId, DefaultName, CreateDiagnosticsProfileColumns());
         }
 
         public Guid ProfileId

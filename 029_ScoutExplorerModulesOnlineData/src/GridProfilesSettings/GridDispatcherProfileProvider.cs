@@ -8,11 +8,11 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
 {
     public class GridDispatcherProfileProvider : IGridProfileProvider
     {
-        public GridProfile CreateProfile()
+        public Scout.Plugins.Core.Client.Settings.GridProfilesSettings.GridProfile CreateProfile()
         {
             // A fresh set of columns is created per call, so instances are never shared between
             // profiles.
-            return new GridProfile(ProfileId, DefaultName, CreateDispatcherProfileColumns());
+            return new Scout.Plugins.Core.Client.Settings.GridProfilesSettings.GridProfile(ProfileId, DefaultName, CreateDispatcherProfileColumns());
         }
 
         public Guid ProfileId
