@@ -8,7 +8,6 @@ namespace Scout.Explorer.Modules.Reports {
     using System.Resources;
     using System.Windows;
 
-    using Scout.Explorer.Modules.Reports.ControlPanel;
     using Scout.Explorer.Modules.Reports.Controller;
     using Scout.Explorer.Modules.Reports.CoreReports;
     using Scout.Explorer.Modules.Reports.ReportScheduler;
@@ -504,6 +503,42 @@ namespace Scout.Explorer.Modules.Reports {
                     controllerButton.IsEnabled = reportScheduler.IsEnabled;
                 }
             }
+        }
+
+        public void Start() {
+            // The capability reads block on their tasks (see GetLimitationsSync); the server's limits
+            // set how reports are polled and whether the wizard offers another delivery for a heavy
+            // report.
+            ClientLimitationMetadataView limitations = GetLimitationsSync();
+            SupportedServicesMetadataView supportedServices = GetSupportedServicesSync();
+            bool useLimitations = limitations.UseClientLimitations == true;
+            ReportsModel.Init(supportedServices.UseComputingServer == true,
+                limitations.ReportPollingPeriodFirst,
+                limitations.ReportPollingPerioSecond,
+                limitations.ReportPollingPeriodRegular,
+                limitations.ReportBuildTimeout,
+                null,
+                limitations.ReportQuickComputingDays,
+                supportedServices.AllowParallelChunkingReportRequesting == true);
+
+            // The build time of a report can only be estimated when the server names its performance.
+            int? performanceMs = limitations.MinWorkloadPerformanceMs;
+            _reportController = new ReportControllerViewModel(useLimitations && performanceMs > 0, performanceMs ?? 0,
+                useLimitations ? limitations.MaxNormalReportWorkloadMinutes : null);
+            _reportController.ReportTemplatesChanged += OnReportTemplatesChanged;
+            _reportController.Closed += OnControllerClosedByUser;
+            _reportControllerView = new ReportControllerView { Model = _reportController };
+
+            _reportScheduler = new SchedulerControllerViewModel();
+            _reportScheduler.Closed += OnSchedulerClosedByUser;
+            _reportScheduler.PropertyChanged += OnReportSchedulerPropertyChanged;
+            _reportSchedulerView = new SchedulerControllerView { Model = _reportScheduler };
+
+            InitLauncherButtons();
+            SetupStimulsoft();
+
+            SettingsController.Instance.GetSettings<ReportTemplatesSetting, ReportTypeAppearanceSetting>(InitBySettings);
+            RequestSchedulerTasks();
         }
 
         /// <summary>

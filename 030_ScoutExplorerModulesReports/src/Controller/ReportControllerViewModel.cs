@@ -14,7 +14,6 @@ using Scout.Infrastructure.Client.Dialog;
 using Scout.Infrastructure.Client.Commands;
 using Scout.Infrastructure.Client.Explorer;
 using Scout.Infrastructure.Client.Explorer.Docking;
-using Scout.Infrastructure.Client.Explorer.Views;
 using Scout.Infrastructure.Client.Wizards;
 using Scout.Plugins.Core.Client.Drivers;
 using Scout.Plugins.Core.Client.Units;

@@ -4,7 +4,6 @@ namespace Scout.Explorer.Modules.Reports.Controller
     using System.Windows.Controls;
 
     using Scout.Explorer.Modules.Reports.Templates;
-    using Scout.Explorer.Modules.Reports.Views;
 
     /// <summary>
     /// Picks the item template for a report template by whether it is the quick build default.

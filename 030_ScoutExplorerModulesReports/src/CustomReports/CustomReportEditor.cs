@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Scout.Plugins.Core.Client.Reports;
 using Scout.Plugins.Core.Reports.CustomReports;
 using Scout.Plugins.Core.Reports.Targets;
+using Scout.Platform.Library.Collections;
 
 namespace Scout.Explorer.Modules.Reports.CustomReports
 {

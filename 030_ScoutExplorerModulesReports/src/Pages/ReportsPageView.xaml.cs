@@ -1,6 +1,7 @@
 namespace Scout.Explorer.Modules.Reports.Pages
 {
 	using System.Windows;
+	using Scout.Explorer.Modules.Reports.ReportScheduler.Wizard;
 
 	/// <summary>
 	/// Interaction logic for ReportsPageView.xaml

@@ -8,7 +8,6 @@ using Scout.Infrastructure.Logging;
 using Scout.Plugins.Core.Client.Reports;
 using Scout.Plugins.Core.Client.Reports.Render;
 using Scout.Plugins.Core.Reports.DataSourceReports;
-using Scout.Plugins.Core.Reports.DataSources;
 using Scout.Plugins.Core.Reports.Settings;
 using Stimulsoft.Base;
 using Stimulsoft.Report;

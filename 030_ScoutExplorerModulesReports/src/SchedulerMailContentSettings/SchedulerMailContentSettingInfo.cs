@@ -2,7 +2,6 @@
 
 using System;
 using System.Runtime.CompilerServices;
-using Scout.Explorer.Modules.Settings.Views;
 using Scout.Infrastructure.Client.Settings;
 using Scout.Infrastructure.Serialization;
 

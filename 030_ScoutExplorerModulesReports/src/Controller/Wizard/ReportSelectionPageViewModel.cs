@@ -1,6 +1,5 @@
 namespace Scout.Explorer.Modules.Reports.Controller.Wizard
 {
-    using Scout.Explorer.Modules.Reports.Views;
     using Scout.Infrastructure.Client.Wizards;
     using Scout.Explorer.Modules.Reports.Properties;
 

@@ -22,7 +22,6 @@ using Scout.Plugins.Core.Client.Reports;
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Targets;
-using Scout.Plugins.Core.Targets;
 
 #endregion
 

@@ -1,7 +1,6 @@
 using Scout.Infrastructure;
 using Scout.Infrastructure.Authorization;
 using Scout.Explorer.Modules.Reports.CoreReports;
-using Scout.Explorer.Modules.Reports.Exceptions;
 using Scout.Explorer.Modules.Reports.Targets;
 using Scout.Explorer.Modules.Reports.Templates;
 using Scout.Infrastructure.Client.Controls.CheckableTree;
@@ -20,9 +19,7 @@ using Scout.Plugins.Core.Client.DateHelpers;
 using System.Collections.ObjectModel;
 using Scout.Plugins.Core.Client.Reports.Settings.ReportTargetsSettings.Employees;
 using Scout.Plugins.Core.Reports.Read.ReadDataSet;
-using Scout.Explorer.Modules.Reports.OutputArtifact;
 using Scout.Plugins.Core.Client.Reports.Settings.ReportTargetsSettings;
-using Scout.Plugins.Core.Client.Employee;
 
 namespace Scout.Explorer.Modules.Reports.Controller.Wizard
 {

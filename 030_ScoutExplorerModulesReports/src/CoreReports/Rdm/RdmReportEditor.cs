@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Scout.Plugins.Core.Client.Reports;
-using Scout.Plugins.Core.Client.Reports.ExcerptSources;
 using Scout.Plugins.Core.Client.Reports.Metadata;
 using Scout.Plugins.Core.Reports.Targets;
+using Scout.Platform.Library.Collections;
 
 
 namespace Scout.Explorer.Modules.Reports.CoreReports.Rdm

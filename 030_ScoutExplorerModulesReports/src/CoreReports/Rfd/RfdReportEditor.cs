@@ -6,9 +6,8 @@ using Scout.Platform.Library;
 using Scout.Plugins.Core.Client.Reports;
 using Scout.Plugins.Core.Client.Reports.Metadata;
 using Scout.Plugins.Core.CoreReports.Rfd;
-using Scout.Plugins.Core.CoreReports.Simplified;
-using Scout.Plugins.Core.CoreReports.Targets;
 using Scout.Plugins.Core.Reports.Targets;
+using Scout.Platform.Library.Collections;
 
 namespace Scout.Explorer.Modules.Reports.CoreReports.Rfd
 {

@@ -3,6 +3,7 @@ using Scout.Plugins.Core.Client.Reports.Metadata;
 using Scout.Plugins.Core.Reports.Targets;
 using System;
 using System.Collections.Generic;
+using Scout.Platform.Library.Collections;
 
 
 namespace Scout.Explorer.Modules.Reports.CoreReports.Rff

@@ -3,7 +3,6 @@ using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Dialog;
 using Scout.Plugins.Core.Client.Reports;
 using Scout.Plugins.Core.CoreReports.Rff;
-using Scout.Plugins.Core.Map;
 using Scout.Plugins.Core.Reports.Settings;
 
 namespace Scout.Explorer.Modules.Reports.CoreReports.Rff

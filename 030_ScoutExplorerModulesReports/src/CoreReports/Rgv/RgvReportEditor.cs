@@ -4,6 +4,7 @@ using Scout.Plugins.Core.Client.Reports;
 
 using System;
 using System.Collections.Generic;
+using Scout.Platform.Library.Collections;
 
 namespace Scout.Explorer.Modules.Reports.CoreReports.Rgv
 {

@@ -1,5 +1,4 @@
 using System;
-using Scout.Infrastructure.DataSource;
 using Scout.Plugins.Core.Client.Reports;
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Settings;

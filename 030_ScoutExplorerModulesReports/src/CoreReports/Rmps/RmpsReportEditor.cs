@@ -6,6 +6,7 @@ using Scout.Plugins.Core.Client.Reports.Metadata;
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Targets;
+using Scout.Platform.Library.Collections;
 
 namespace Scout.Explorer.Modules.Reports.CoreReports.Rmps
 {

@@ -1,3 +1,4 @@
+using Scout.Platform.Library.Collections;
 namespace Scout.Explorer.Modules.Reports.CoreReports.Rsb
 {
     using System;

@@ -13,6 +13,7 @@ using Scout.Plugins.Core.Reports.Scheduling.Export;
 using Scout.Plugins.Core.Reports.Targets;
 using Scout.Plugins.Core.Scopes;
 using Scout.Plugins.Core.Units;
+using Scout.Infrastructure.Helpers.Code.Annotations;
 
 namespace Scout.Plugins.Core.Reports.Scheduling.Export
 {
