@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Scout.Infrastructure.DataAccess;
 using Scout.Plugins.Core.Properties;
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Targets;
+using System.Collections.ObjectModel;
 
 namespace Scout.Plugins.Core.CoreReports.Fds
 {
