@@ -1,0 +1,167 @@
+using System;
+using Scout.Explorer.Modules.GeoZones.Controller;
+using Scout.Explorer.Modules.GeoZones.GeofencesController;
+using Scout.Explorer.Modules.GeoZones.GeofencesEditor;
+using Scout.Explorer.Modules.GeoZones.Layer.GeoZoneEditor;
+using Scout.Infrastructure.Client.Explorer;
+using Scout.Infrastructure.Client.Explorer.Docking;
+using Scout.Infrastructure.Client.Explorer.Launcher;
+using Scout.Infrastructure.Plugins;
+using Scout.Plugins.Map.Client;
+
+namespace Scout.Explorer.Modules.GeoZones
+{
+    /// <summary>
+    /// The geofence module of the Studio (started by CoreModule): the geofence layers on the map,
+    /// the geofence tree, and the floating editor with which zones are drawn and edited on the map,
+    /// opened from a launcher toggle.
+    /// </summary>
+    public class GeoZonesModule : IPlugin
+    {
+        private GeofenceControllerContext _context;
+        private GeoZonesControllerViewModel _controller;
+        private GeoZonesControllerView _controllerView;
+        private GeofencesEditorViewModel _editor;
+        private GeofencesEditorView _editorView;
+        private LauncherToggleButton _editorButton;
+
+        public void Plug()
+        {
+        }
+
+        public void UnPlug()
+        {
+        }
+
+        public void Start()
+        {
+            _context = new GeofenceControllerContext();
+            MapsController.Instance.RegisterLayer(_context.Layer);
+            MapsController.Instance.RegisterLayer(_context.EditingLayer);
+            _context.EditingLayer.EditingFinished += OnEditingFinished;
+
+            _controller = new GeoZonesControllerViewModel();
+            _controllerView = new GeoZonesControllerView { Model = _controller };
+            _controller.Load();
+
+            _editor = new GeofencesEditorViewModel();
+            _editor.OnOpacityChanged += OnEditorOpacityChanged;
+            _editor.OnShowGeofencesChanged += OnEditorShowGeofencesChanged;
+            _editor.OnGeofenceCreatingStarted += OnEditorGeofenceEditRequested;
+            _editor.OnGeofenceEditBegin += OnEditorGeofenceEditRequested;
+            _editor.GeoZoneRemoved += OnEditorGeoZoneRemoved;
+            _editor.Closed += OnEditorClosedByUser;
+            _editorView = new GeofencesEditorView { Model = _editor };
+
+            _editorButton = new LauncherToggleButton(
+                new Uri("/Scout.Explorer.Modules.GeoZones;component/Resources/geofences_s_logo.png", UriKind.Relative), 3,
+                Properties.Resources.Module_Title);
+            _editorButton.Checked += OnEditorButtonChecked;
+            _editorButton.Unchecked += OnEditorButtonUnchecked;
+            ViewController.Instance.RegisterLauncherItem(_editorButton);
+        }
+
+        public void Stop()
+        {
+            var editorButton = _editorButton;
+            if (editorButton != null)
+            {
+                editorButton.Checked -= OnEditorButtonChecked;
+                editorButton.Unchecked -= OnEditorButtonUnchecked;
+                ViewController.Instance.UnRegisterLauncherItem(editorButton);
+                _editorButton = null;
+            }
+
+            var editor = _editor;
+            if (editor != null)
+            {
+                CloseEditor();
+                editor.OnOpacityChanged -= OnEditorOpacityChanged;
+                editor.OnShowGeofencesChanged -= OnEditorShowGeofencesChanged;
+                editor.OnGeofenceCreatingStarted -= OnEditorGeofenceEditRequested;
+                editor.OnGeofenceEditBegin -= OnEditorGeofenceEditRequested;
+                editor.GeoZoneRemoved -= OnEditorGeoZoneRemoved;
+                editor.Closed -= OnEditorClosedByUser;
+                _editor = null;
+                _editorView = null;
+            }
+
+            _controller = null;
+            _controllerView = null;
+
+            var context = _context;
+            if (context != null)
+            {
+                context.EditingLayer.EndEdit();
+                context.EditingLayer.EditingFinished -= OnEditingFinished;
+                MapsController.Instance.UnregisterLayer(context.EditingLayer);
+                MapsController.Instance.UnregisterLayer(context.Layer);
+                _context = null;
+            }
+        }
+
+        private void OnEditorOpacityChanged(object sender, OpacityEventArgs e)
+        {
+            _context?.SetOpacity(e.Opacity);
+        }
+
+        private void OnEditorShowGeofencesChanged(object sender, ShowGeofencesChangedEventArgs e)
+        {
+            _context?.SetShowGeofence(e.IsGeofencesVisible);
+        }
+
+        /// <summary>
+        /// A new zone (no area yet) is drawn with the creator of its shape, an existing one edited
+        /// with its editor; the editing layer picks which.
+        /// </summary>
+        private void OnEditorGeofenceEditRequested(object sender, GeofenceEventArgs e)
+        {
+            if (e?.Geofence == null || _context == null)
+                return;
+            _editor.IsEditMode = true;
+            _context.EditingLayer.BeginEdit(e.Geofence);
+        }
+
+        private void OnEditingFinished(object sender, GeofenceEventArgs e)
+        {
+            var editor = _editor;
+            if (editor != null)
+                editor.IsEditMode = false;
+            if (e?.Geofence != null)
+                _context?.Layer.UpdateGeozone(e.Geofence);
+        }
+
+        private void OnEditorGeoZoneRemoved(object sender, GeofenceEventArgs e)
+        {
+            if (e?.Geofence != null)
+                _context?.Layer.RemoveGeofence(e.Geofence);
+        }
+
+        private void OnEditorButtonChecked(object sender, EventArgs e)
+        {
+            var editor = _editor;
+            if (editor == null)
+                return;
+            ViewController.Instance.Dock(editor, _editorView, DockingPlace.Floating);
+            ViewController.Instance.Activate(editor);
+        }
+
+        private void OnEditorButtonUnchecked(object sender, EventArgs e)
+        {
+            CloseEditor();
+        }
+
+        private void OnEditorClosedByUser(object sender, EventArgs e)
+        {
+            if (_editorButton != null)
+                _editorButton.IsChecked = false;
+        }
+
+        private void CloseEditor()
+        {
+            var editor = _editor;
+            if (editor != null)
+                ViewController.Instance.Undock(editor);
+        }
+    }
+}
