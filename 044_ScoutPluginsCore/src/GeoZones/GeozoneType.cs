@@ -32,6 +32,8 @@ namespace Scout.Plugins.Core.GeoZones
         /// </summary>
         [EnumMember]
         Measure = 0x06,
+        [EnumMember]
+        Street = 0x07,
         /// <summary>
         /// The names the geofence panel (027) uses for the same shapes; unmarked, so they are
         /// written under the marked names above.
