@@ -25,8 +25,6 @@ namespace Scout.Plugins.Core.GeoZones
         /// </summary>
         [EnumMember]
         Poi = 0x05,
-        [EnumMember]
-        Street = 0x07,
         /// <summary>
         /// The polygon of an area measured on the map (003); it is never stored as a zone.
         /// </summary>
