@@ -25,7 +25,20 @@ namespace Scout.Plugins.Core.GeoZones
         /// </summary>
         [EnumMember]
         Poi = 0x05,
+        /// <summary>
+        /// The polygon of an area measured on the map (003); it is never stored as a zone.
+        /// </summary>
         [EnumMember]
-        Street = 0x07
+        Measure = 0x06,
+        [EnumMember]
+        Street = 0x07,
+        /// <summary>
+        /// The names the geofence panel (027) uses for the same shapes; unmarked, so they are
+        /// written under the marked names above.
+        /// </summary>
+        Circle = Ellipse,
+        Corridor = Tunnel,
+        RoutePoint = Poi,
+        POI = Poi
     }
 }

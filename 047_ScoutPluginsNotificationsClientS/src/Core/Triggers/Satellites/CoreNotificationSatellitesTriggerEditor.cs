@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Scout.Plugins.Core.Notifications.Core.Triggers.Common;
-using Scout.Plugins.Core.Notifications.Core.Triggers.Common.Filter;
 using Scout.Plugins.Core.Notifications.Core.Triggers.Satellites;
 using Scout.Plugins.Core.Notifications.Triggers;
 using Scout.Plugins.Notifications.Client.Messages;
@@ -10,6 +9,7 @@ using Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.TimeFilter;
 using Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFilter;
 using Scout.Plugins.Notifications.Client.Studio.Properties;
 using Scout.Plugins.Notifications.Client.Triggers;
+using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Satellites
 {
