@@ -339,7 +339,15 @@ namespace Scout.Explorer.Modules.OnlineData
                                 CurrentNavigation = dto.CurrentNavigation,
                                 LastValidNavigation = dto.LastValidNavigation,
                                 IsCurrentNavigationValid = dto.IsCurrentNavigationValid,
-                                SensorValues = dto.SensorValues
+                                SensorValues = dto.SensorValues,
+                                DriverOnlineData = dto.Driver == null ? null : new DriverOnlineData
+                                {
+                                    IsDriverCorrect = dto.Driver.IsDriverCorrect,
+                                    FirstName = dto.Driver.FirstName,
+                                    LastName = dto.Driver.LastName,
+                                    PatronimicName = dto.Driver.PatronymicName,
+                                    Token = dto.Driver.Token
+                                }
                             });
                         }
                     }
