@@ -14,6 +14,7 @@ using Scout.Plugins.Core.Scopes;
 using Scout.Plugins.Core.Client.Units;
 using Scout.Plugins.Core.TerminalProfiles;
 using Scout.Explorer.Modules.Units.Properties;
+using Scout.Platform.Library.Collections;
 
 namespace Scout.Explorer.Modules.Units.Filtration
 {
