@@ -8,6 +8,7 @@ using Scout.Plugins.Core.Client.Manager.ScopeTabs;
 using Scout.Plugins.Core.Positions;
 using Scout.Plugins.Core.Units;
 using Scout.Plugins.Core.Scopes;
+using ScopeContexts;
 
 namespace Scout.Plugins.Core.Client.Manager
 {
