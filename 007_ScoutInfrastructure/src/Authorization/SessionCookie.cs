@@ -57,6 +57,16 @@ namespace Scout.Infrastructure.Authorization
         public string BlockingDescription { get; set; }
 
         /// <summary>
+        /// The application server a token sign-in was sent on to; set on this side, not sent.
+        /// </summary>
+        public string AppServerHostUrl { get; set; }
+
+        /// <summary>
+        /// The token that renews a token sign-in's session; set on this side, not sent.
+        /// </summary>
+        public string RefreshToken { get; set; }
+
+        /// <summary>
         /// Copies only ClientInfo from the user; a null user leaves the default values.
         /// </summary>
         public SessionCookie(UserInfo user)

@@ -86,6 +86,12 @@ namespace Scout.Infrastructure.Net.ScoutHttp
         public bool UseAuthorization { get; set; }
 
         /// <summary>
+        /// Renews a session opened with tokens from its refresh token; when set, a relogin uses it
+        /// in place of ILoginRepository.Login.
+        /// </summary>
+        public Func<string, SessionCookie> RefreshTokenFunc { get; set; }
+
+        /// <summary>
         /// Путь к сервису
         /// </summary>
         public Uri Uri
@@ -197,6 +203,20 @@ namespace Scout.Infrastructure.Net.ScoutHttp
                     _sessionOpennedEvent.Reset();
 
                     var user = GetCurrentUser();
+
+                    var refreshTokenFunc = RefreshTokenFunc;
+                    if (refreshTokenFunc != null)
+                    {
+                        sessionCookie = refreshTokenFunc(session?.RefreshToken);
+                        var isRenewed = sessionCookie != null && sessionCookie.IsAuthenticated && sessionCookie.IsAuthorized;
+                        if (isRenewed)
+                        {
+                            StartSession(user, sessionCookie);
+                        }
+
+                        _inRelogin = false;
+                        return isRenewed;
+                    }
 
                     var repository = RepositoryController.Instance.GetRepository<ILoginRepository>();
                     if (repository == null)

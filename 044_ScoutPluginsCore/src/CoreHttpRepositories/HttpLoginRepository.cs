@@ -66,6 +66,15 @@ namespace Scout.Plugins.Core.CoreHttpRepositories
 		}
 
 		/// <summary>
+		/// Reads back the session the connection's session id (a token) opened on the server: the
+		/// user, account type and update state.
+		/// </summary>
+		public SessionCookie GetCurrentUser()
+		{
+			return _proxy.Get<SessionCookie>("");
+		}
+
+		/// <summary>
 		/// Always throws; the HTTP transport does not support prolonging a session.
 		/// </summary>
 		public SessionCookie ProlongateSession(UserInfo user, string sessionId)

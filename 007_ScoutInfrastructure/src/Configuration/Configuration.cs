@@ -1,0 +1,13 @@
+namespace Scout.Infrastructure.Configuration
+{
+    /// <summary>
+    /// Names of the connection strings kept by ConfigurationController.
+    /// </summary>
+    public static class Configuration
+    {
+        /// <summary>
+        /// The application server the user signed in to.
+        /// </summary>
+        public const string ScoutServerUrl = "ScoutServerUrl";
+    }
+}
