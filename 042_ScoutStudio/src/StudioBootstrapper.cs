@@ -21,7 +21,7 @@ using NotificationsRes = Scout.Plugins.Notifications.Client.Studio.Properties.Re
 
 namespace Scout.Studio
 {
-    public class StudioBootstrapper : Bootstrapper
+    public partial class StudioBootstrapper : Bootstrapper
     {
         #region Fields
 

@@ -23,3 +23,15 @@ namespace StringResources.Plugins.Core.LocalSettings
         }
     }
 }
+
+// 042 (Scout.Studio) calls StringLookup.StringResources.iAGT7PZUW(int); it too gives string.Empty.
+namespace StringLookup
+{
+    public static class StringResources
+    {
+        public static string iAGT7PZUW(int id)
+        {
+            return string.Empty;
+        }
+    }
+}

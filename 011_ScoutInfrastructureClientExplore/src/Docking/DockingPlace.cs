@@ -20,5 +20,11 @@ namespace Scout.Infrastructure.Client.Explorer.Docking
         /// this value.
         /// </summary>
         FloatingWindowWithPositionBinding,//летающее окно со связью координат с главным
+
+        // The names the Studio's docking host and the modules dock with.
+        Center = Document,
+        Floating = FloatingWindow,
+        BehindRight = PreRight,
+        FloatingCenter = FloatingWindowWithPositionBinding,
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Scout.Infrastructure.Client.Commands;
 using Scout.Infrastructure.Client.Dialog;
-using Scout.Infrastructure.Extensions;
 using Scout.Infrastructure.Plugins.Packages;
 using Scout.Studio.Properties;
 using Scout.Infrastructure;

@@ -69,6 +69,51 @@ namespace Scout.Studio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        public static string About_Help_UserManualUri {
+            get {
+                return ResourceManager.GetString("About_Help_UserManualUri", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        public static string About_Help_VideoCourseUri {
+            get {
+                return ResourceManager.GetString("About_Help_VideoCourseUri", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No expiration date.
+        /// </summary>
+        public static string About_NoExpirationDate {
+            get {
+                return ResourceManager.GetString("About_NoExpirationDate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Activated.
+        /// </summary>
+        public static string ProductStatus_Activated {
+            get {
+                return ResourceManager.GetString("ProductStatus_Activated", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Not activated.
+        /// </summary>
+        public static string ProductStatus_NotActivated {
+            get {
+                return ResourceManager.GetString("ProductStatus_NotActivated", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Help.
         /// </summary>
         public static string About_Help_TabTitle {

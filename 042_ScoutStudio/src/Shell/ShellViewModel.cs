@@ -51,7 +51,7 @@ namespace Scout.Studio.Shell
             {
                 return Resources.ConnectionStateDisconnectedText;
             }
-            else if (connectionState == ScoutHttpConnectionState.TryingToConnect)
+            else if (connectionState == ScoutHttpConnectionState.TryConnect)
             {
                 return Resources.ConnectionStateTryConnectText;
             }
@@ -92,7 +92,7 @@ namespace Scout.Studio.Shell
                 {
                     return "/Scout.Studio;component/Images/Small/connect.png";
                 }
-                else if (ConnectionState == ScoutHttpConnectionState.TryingToConnect)
+                else if (ConnectionState == ScoutHttpConnectionState.TryConnect)
                 {
                     return "/Scout.Studio;component/Images/Small/loading.gif";
                 }
@@ -107,7 +107,7 @@ namespace Scout.Studio.Shell
 
         /// <summary>
         /// False until the first Connected state has been seen, so startup states such as
-        /// TryingToConnect or Disconnected do not show the connection problem indicator.
+        /// TryConnect or Disconnected do not show the connection problem indicator.
         /// </summary>
         public bool IsConnectionNotOk
         {
@@ -138,7 +138,7 @@ namespace Scout.Studio.Shell
 
         private void OnManualRelogin()
         {
-            // Relogin is raised only when Disconnected; a command while TryingToConnect or
+            // Relogin is raised only when Disconnected; a command while TryConnect or
             // Connected does nothing, which keeps a manual login from overlapping an attempt in
             // progress.
             if(ConnectionState == ScoutHttpConnectionState.Disconnected)
@@ -174,6 +174,22 @@ namespace Scout.Studio.Shell
             control.Margin = new Thickness(1, 0, 1, 1);
             control.VerticalAlignment = VerticalAlignment.Top;
             LauncherItems.Add(control);
+        }
+
+        private string _title;
+
+        /// <summary>
+        /// What the window title shows after the product name and version; empty shows those
+        /// alone.
+        /// </summary>
+        public string Title
+        {
+            get { return _title; }
+            set
+            {
+                _title = value;
+                RaisePropertyChanged("Title");
+            }
         }
 
         public IDockingHost DockingHost
