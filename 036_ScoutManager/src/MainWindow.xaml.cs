@@ -54,9 +54,9 @@ namespace Scout.Manager
                     // The header text comes from a fresh ResourceProvider, so it follows that
                     // provider's NavHeaderText rather than anything on the view model.
                     pane.SetBinding(Telerik.Windows.Controls.RadPane.HeaderProperty, new System.Windows.Data.Binding("NavHeaderText") { Source = new ResourceProvider() });
-                    // This binding replaces the NavigationPanel content set above with LeftMenu,
-                    // and it updates whenever the model raises a change for LeftMenu.
-                    pane.SetBinding(Telerik.Windows.Controls.RadPane.ContentProperty, new System.Windows.Data.Binding("LeftMenu") { Source = Model });
+                    // This binding keeps the pane on the model's NavigationPanel when the model
+                    // raises a change for it.
+                    pane.SetBinding(Telerik.Windows.Controls.RadPane.ContentProperty, new System.Windows.Data.Binding("NavigationPanel") { Source = Model });
 
                     this._navigationHost.Items.Add(pane);
                     

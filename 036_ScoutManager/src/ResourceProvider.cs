@@ -1,7 +1,6 @@
 using Scout.Infrastructure;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Authorization;
-using Scout.Infrastructure.Client.Domain;
 using Scout.Infrastructure.Client.Globalization;
 using Scout.Manager.Properties;
 
