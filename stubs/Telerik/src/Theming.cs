@@ -1,5 +1,5 @@
 // Stands in for Telerik UI for WPF: themes, StyleManager, LocalizationManager, AnimationManager
-// and the converter the XAML uses. They keep what is set on them; nothing is restyled.
+// and the converters the code and XAML use. They keep what is set on them; nothing is restyled.
 using System;
 using System.Globalization;
 using System.Resources;
@@ -62,6 +62,19 @@ namespace Telerik.Windows.Controls
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             return value is Visibility && (Visibility)value == Visibility.Visible;
+        }
+    }
+
+    public class InvertedBooleanConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return !(value is bool && (bool)value);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return !(value is bool && (bool)value);
         }
     }
 }
