@@ -182,6 +182,7 @@ namespace Scout.Plugins.Core.Client.Explorer
 			RepositoryController.Instance?.RegisterRepository<IDriverSessionsRepository>(driversRepo);
 			RepositoryController.Instance?.RegisterRepository<ICustomDataRepository>(new HttpCustomDataRepository(connection));
 			RepositoryController.Instance?.RegisterRepository<IGeocodingRepository>(new GeocodingHttpRepository(connection));
+			RepositoryController.Instance?.RegisterRepository<Client.ForwardGeocoding.IForwardGeofcodingRepository>(new Client.ForwardGeocoding.HttpForwardGeofcodingRepository(connection));
 			RepositoryController.Instance?.RegisterRepository<IReportsClientRepository>(new HttpReportsClientRepository(connection));
 			RepositoryController.Instance?.RegisterRepository<IReportSchedulerClientRepository>(new HttpReportSchedulingClientRepository(connection));
 			RepositoryController.Instance?.RegisterRepository<IQuickeportClientRepository>(new HttpQuickeportClientRepository(connection));

@@ -24,5 +24,37 @@ namespace Scout.Infrastructure.Repositories
         {
             return Task.Factory.StartNew(function, CancellationToken.None, TaskCreationOptions.HideScheduler, Scheduler);
         }
+
+        /// <summary>
+        /// Runs the call like <see cref="ExecuteAsync{T}"/> and hands its result to the callback, by
+        /// default in the caller's context (the UI thread when called from it). An exception from the
+        /// call goes to ExceptionPolicy and the callback is not called.
+        /// </summary>
+        protected void AsyncMethodExecute<T>(Func<T> executeFunction, Action<T> callback, bool callbackInUiThread = true)
+        {
+            var context = callbackInUiThread ? SynchronizationContext.Current : null;
+            ExecuteAsync(executeFunction).ContinueWith(task =>
+            {
+                if (task.IsFaulted)
+                {
+                    ExceptionPolicy.Instance.HandleException(task.Exception.GetBaseException());
+                    return;
+                }
+
+                if (callback == null)
+                {
+                    return;
+                }
+
+                if (context != null)
+                {
+                    context.Post(state => callback(task.Result), null);
+                }
+                else
+                {
+                    callback(task.Result);
+                }
+            }, TaskContinuationOptions.NotOnCanceled);
+        }
     }
 }

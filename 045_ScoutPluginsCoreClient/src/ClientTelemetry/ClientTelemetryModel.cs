@@ -5,6 +5,7 @@ using Scout.Infrastructure.Repositories;
 using Scout.Infrastructure.Workers;
 using Scout.Platform.ClientTelemetry;
 using Scout.Platform.Library;
+using Scout.Platform.Library.Collections;
 using Scout.Platform.Metadata.ClientTelemetry;
 using Scout.Plugins.Core.Client.Capabilities;
 using System;

@@ -499,18 +499,18 @@ namespace Scout.Plugins.Core.Client.Drivers
                     return warningMessage;
                 }
 
-                if (!IsValidField(DriverField.PatronimicName, PatronimicName, out warningMessage) && ((columnName == null) || (columnName == "PatronimicName")))
+                if (!IsValidField(DriverField.PatronymicName, PatronimicName, out warningMessage) && ((columnName == null) || (columnName == "PatronimicName")))
                 {
                     return warningMessage;
                 }
 
-                if (!IsValidField(DriverField.MainPhoneNumber, MainPhoneNumber, out warningMessage) && ((columnName == null) || (columnName == "MainPhoneNumber")))
+                if (!IsValidField(DriverField.PhoneNumber, MainPhoneNumber, out warningMessage) && ((columnName == null) || (columnName == "MainPhoneNumber")))
                 {
                     return warningMessage;
                 }
 
                 // The additional number is checked against the main number's mask.
-                if (!IsValidField(DriverField.MainPhoneNumber, AdditionalPhoneNumber, out warningMessage) && ((columnName == null) || (columnName == "AdditionalPhoneNumber")))
+                if (!IsValidField(DriverField.PhoneNumber, AdditionalPhoneNumber, out warningMessage) && ((columnName == null) || (columnName == "AdditionalPhoneNumber")))
                 {
                     return warningMessage;
                 }
@@ -535,9 +535,9 @@ namespace Scout.Plugins.Core.Client.Drivers
                 string warningMessage;
                 return IsValidField(DriverField.LastName, LastName, out warningMessage) &&
                     IsValidField(DriverField.FirstName, FirstName, out warningMessage) &&
-                    IsValidField(DriverField.PatronimicName, PatronimicName, out warningMessage) &&
-                    IsValidField(DriverField.MainPhoneNumber, MainPhoneNumber, out warningMessage) &&
-                    IsValidField(DriverField.MainPhoneNumber, AdditionalPhoneNumber, out warningMessage) &&
+                    IsValidField(DriverField.PatronymicName, PatronimicName, out warningMessage) &&
+                    IsValidField(DriverField.PhoneNumber, MainPhoneNumber, out warningMessage) &&
+                    IsValidField(DriverField.PhoneNumber, AdditionalPhoneNumber, out warningMessage) &&
                     IsValidField(DriverField.Email, Email, out warningMessage);
             }
         }

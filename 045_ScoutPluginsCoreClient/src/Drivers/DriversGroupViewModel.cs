@@ -162,22 +162,22 @@ namespace Scout.Plugins.Core.Client.Drivers
         /// </summary>
         public bool CanEdit
         {
-            get { return Role >= PositionRole.Edit; }
+            get { return Role >= PositionRole.Editor; }
         }
 
         public bool CanDelete
         {
-            get { return Role >= PositionRole.Delete; }
+            get { return Role >= PositionRole.Editor; }
         }
 
         public bool CanAddDriver
         {
-            get { return Role >= PositionRole.Edit; }
+            get { return Role >= PositionRole.Editor; }
         }
 
         public bool CanRemoveDriver
         {
-            get { return Role >= PositionRole.Delete; }
+            get { return Role >= PositionRole.Editor; }
         }
 
         #endregion

@@ -19,6 +19,7 @@ using Scout.Plugins.Core.ObjectOperations;
 using Scout.Plugins.Core.Scopes;
 using Scout.Infrastructure.Client.Async;
 using Scout.Infrastructure.Client;
+using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Core.Client.Drivers
 {

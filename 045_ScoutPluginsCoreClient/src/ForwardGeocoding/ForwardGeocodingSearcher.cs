@@ -1,4 +1,7 @@
+using System;
 using System.Threading.Tasks;
+using Scout.Infrastructure.Logging;
+using Scout.Infrastructure.Repositories;
 using Scout.Plugins.Core.ForwardGeocoding;
 
 namespace Scout.Plugins.Core.Client.ForwardGeocoding
@@ -22,7 +25,22 @@ namespace Scout.Plugins.Core.Client.ForwardGeocoding
                 if (request == null)
                     return null;
 
-                return NominatimGeocodingSearcher.FindPlaces(request);
+                // The places come from the server's forward-geocoding service, which queries
+                // OpenStreetMap (Nominatim); without the repository the result is null.
+                var repository = RepositoryController.Instance?.GetRepository<IForwardGeofcodingRepository>();
+                if (repository == null)
+                    return null;
+
+                try
+                {
+                    return repository.Search(request);
+                }
+                catch (Exception exception)
+                {
+                    // A failed exchange is returned as an error response so the caller shows it.
+                    LogManager.DebugLog?.Error(exception);
+                    return ForwardGeocodingResponse.FromError(ForwardGeocodingErrorCode.ConnectionFailure, exception.Message);
+                }
             });
         }
     }

@@ -183,22 +183,22 @@ namespace Scout.Plugins.Core.Client.GeoZones
 
         public bool CanEditComment
         {
-            get { return IsNew || Role >= PositionRole.EditByUser; }
+            get { return IsNew || Role >= PositionRole.Editor; }
         }
 
         public bool CanEdit
         {
-            get { return IsNew || Role >= PositionRole.EditByUser; }
+            get { return IsNew || Role >= PositionRole.Editor; }
         }
 
         public bool CanDelete
         {
-            get { return IsNew || Role >= PositionRole.EditByUser; }
+            get { return IsNew || Role >= PositionRole.Editor; }
         }
 
         public bool CanAddZone
         {
-            get { return IsNew || Role >= PositionRole.EditByUser; }
+            get { return IsNew || Role >= PositionRole.Editor; }
         }
 
         public Color Color

@@ -6,7 +6,6 @@ using Scout.Plugins.Core.Client.Units;
 using Scout.Plugins.Core.OnlineData;
 using Scout.Plugins.Core.Sensors;
 using Scout.Plugins.Core.Sensors.Base;
-using Scout.Plugins.Core.Sensors.Values;
 
 namespace Scout.Plugins.Core.Client.OnlineData
 {
@@ -81,7 +80,7 @@ namespace Scout.Plugins.Core.Client.OnlineData
         /// </summary>
         public T? GetSensorValue<T>(Sensor<T> sensor) where T : struct
         {
-            var sensorVal = this.GetSensorValue(new SensorDefinition(sensor.SensorType, sensor.Number, SensorValueFormat.Formatted));
+            var sensorVal = this.GetSensorValue(new SensorDefinition(sensor.SensorType, sensor.Number, SensorValueFormat.Value));
             if (sensorVal.HasValue)
             {
                 return sensor.GetValue(sensorVal.Value);
@@ -92,7 +91,7 @@ namespace Scout.Plugins.Core.Client.OnlineData
 
         public T? GetSensorRawValue<T>(Sensor<T> sensor) where T : struct
         {
-            var sensorVal = this.GetSensorValue(new SensorDefinition(sensor.SensorType, sensor.Number, SensorValueFormat.Raw));
+            var sensorVal = this.GetSensorValue(new SensorDefinition(sensor.SensorType, sensor.Number, SensorValueFormat.RawValue));
             if (sensorVal.HasValue)
             {
                 return sensor.GetValue(sensorVal.Value);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Scout.Plugins.Core.Client.Reports.DataSources;
+using Scout.Platform.Library.Collections;
 
 namespace Scout.Plugins.Core.Client.Reports
 {

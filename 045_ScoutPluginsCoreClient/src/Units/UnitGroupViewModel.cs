@@ -22,7 +22,7 @@ namespace Scout.Plugins.Core.Client.Units
             Id = id;
             Units = new ObservableCollection<UnitViewModel>();
             Name = name;
-            UnitIconSetId = IconSettings.UnitIconSet.DefaultIconSetId;
+            UnitIconSetId = UnitIconSet.DefaultIconSetId;
 
             // Groups whose Guid converts to a positive integer are treated as server groups; any
             // other id counts as a client-only group.

@@ -300,7 +300,7 @@ namespace Scout.Plugins.Core.Client.Units
                 if (_unit != null)
                     return _unit.Role;
 
-                return PositionRole.None;
+                return PositionRole.Unknown;
             }
             set
             {
@@ -827,28 +827,28 @@ namespace Scout.Plugins.Core.Client.Units
                     }
 
                     // A name cannot be empty at all, even when no mask applies to it.
-                    if (!IsValidField(UnitField.UnitName, Name, out warningMessage))
+                    if (!IsValidField(UnitField.Name, Name, out warningMessage))
                     {
                         return warningMessage;
                     }
                 }
 
-                if (columnName == "GarageNumber" && !IsValidField(UnitField.UnitGarageNumber, GarageNumber, out warningMessage))
+                if (columnName == "GarageNumber" && !IsValidField(UnitField.GarageNumber, GarageNumber, out warningMessage))
                 {
                     return warningMessage;
                 }
 
-                if (columnName == "StateNumber" && !IsValidField(UnitField.UnitStateNumber, StateNumber, out warningMessage))
+                if (columnName == "StateNumber" && !IsValidField(UnitField.StateNumber, StateNumber, out warningMessage))
                 {
                     return warningMessage;
                 }
 
-                if (columnName == "VinNumber" && !IsValidField(UnitField.UnitVinNumber, VinNumber, out warningMessage))
+                if (columnName == "VinNumber" && !IsValidField(UnitField.VinNumber, VinNumber, out warningMessage))
                 {
                     return warningMessage;
                 }
 
-                if (columnName == "Year" && !IsValidField(UnitField.UnitYear, Year, out warningMessage))
+                if (columnName == "Year" && !IsValidField(UnitField.Year, Year, out warningMessage))
                 {
                     return warningMessage;
                 }
@@ -910,11 +910,11 @@ namespace Scout.Plugins.Core.Client.Units
                 string warningMessage;
                 // Stops at the first failing field. Unlike the indexer, it does not reject an
                 // empty name by itself.
-                return IsValidField(UnitField.UnitName, Name, out warningMessage)
-                    && IsValidField(UnitField.UnitGarageNumber, GarageNumber, out warningMessage)
-                    && IsValidField(UnitField.UnitStateNumber, StateNumber, out warningMessage)
-                    && IsValidField(UnitField.UnitVinNumber, VinNumber, out warningMessage)
-                    && IsValidField(UnitField.UnitYear, Year, out warningMessage);
+                return IsValidField(UnitField.Name, Name, out warningMessage)
+                    && IsValidField(UnitField.GarageNumber, GarageNumber, out warningMessage)
+                    && IsValidField(UnitField.StateNumber, StateNumber, out warningMessage)
+                    && IsValidField(UnitField.VinNumber, VinNumber, out warningMessage)
+                    && IsValidField(UnitField.Year, Year, out warningMessage);
             }
         }
 
