@@ -175,6 +175,7 @@ namespace Scout.Platform.Metadata.ClientLimitations
         public int? ReportQuickComputingDays { get { return Properties.GetInt32(ReportQuickComputingDaysKey); } }
         public int? PingPeriodMilliseconds { get { return Properties.GetInt32(PingPeriodMillisecondsKey); } }
         public int? PingTimeoutMilliseconds { get { return Properties.GetInt32(PingTimeoutMillisecondsKey); } }
+        public int? OnlineDataRequestChunkCount { get { return Properties.GetInt32(OnlineDataRequestChunkCountKey); } }
 
         public ClientLimitationMetadataEditor ToEditor() => new ClientLimitationMetadataEditor(Properties);
 
@@ -208,5 +209,9 @@ namespace Scout.Platform.Metadata.ClientLimitations
         /// </summary>
         internal static readonly string PingPeriodMillisecondsKey = "ping_period_milliseconds";
         internal static readonly string PingTimeoutMillisecondsKey = "ping_timeout_milliseconds";
+        /// <summary>
+        /// How many unit ids one online data request may carry.
+        /// </summary>
+        internal static readonly string OnlineDataRequestChunkCountKey = "online_data_request_chunk_count";
     }
 }

@@ -123,6 +123,8 @@ namespace Scout.Plugins.Core.Drivers
                     return SaveDriverCheckIn(message.Argument);
                 case "ResetDriverCheckIn":
                     return ResetDriverCheckIn(message.Argument);
+                case "ResetUnitCheckIn":
+                    return ResetUnitCheckIn(message.Argument);
                 case "GetDriversCurrentDevices":
                     return GetDriversCurrentDevices(message.Argument);
                 case "GetDriverDriversGroup":
@@ -406,6 +408,13 @@ namespace Scout.Plugins.Core.Drivers
         {
             var request = CustomSerializer.Instance.DeserializeBase64<ObjectIdRequest>(_objectRequestReader, argumentStr);
             var data = _driversRepository.ResetDriverCheckIn(request);
+            return CustomSerializer.Instance.SerializeBase64(_objectRequestWriter, data);
+        }
+
+        private string ResetUnitCheckIn(string argumentStr)
+        {
+            var request = CustomSerializer.Instance.DeserializeBase64<ObjectIdRequest>(_objectRequestReader, argumentStr);
+            var data = _driversRepository.ResetUnitCheckIn(request);
             return CustomSerializer.Instance.SerializeBase64(_objectRequestWriter, data);
         }
 

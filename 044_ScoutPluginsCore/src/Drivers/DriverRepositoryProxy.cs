@@ -307,6 +307,13 @@ namespace Scout.Plugins.Core.Drivers
                 return CustomSerializer.Instance.DeserializeBase64<ObjectOperationResponse>(_objectRequestReader, response);
             }
 
+            public ObjectOperationResponse ResetUnitCheckIn(ObjectIdRequest unitId)
+            {
+                string unitId_base64 = CustomSerializer.Instance.SerializeBase64(_objectRequestWriter, unitId);
+                var response = _communicator.Send(Handler, "ResetUnitCheckIn", unitId_base64);
+                return CustomSerializer.Instance.DeserializeBase64<ObjectOperationResponse>(_objectRequestReader, response);
+            }
+
         public DriversCurrentDevicesCollectionDto GetDriversCurrentDevices(ObjectIdsRequest request)
             {
                 string request_base64 = CustomSerializer.Instance.SerializeBase64(_objectRequestWriter, request);

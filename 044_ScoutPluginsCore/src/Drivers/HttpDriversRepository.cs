@@ -467,6 +467,14 @@ namespace Scout.Plugins.Core.Drivers
                             ScoutHttpUriHelper.CreateAnnexMethodUri("/drivers/resetcheckin"));
         }
 
+        public ObjectOperationResponse ResetUnitCheckIn(ObjectIdRequest unitId)
+        {
+            // Clears the check-in held for the unit, whichever driver made it.
+            return _proxy.Post<ObjectIdRequest, ObjectOperationResponse>(
+                            unitId,
+                            ScoutHttpUriHelper.CreateAnnexMethodUri("/units/resetcheckin"));
+        }
+
         #endregion Driver proxy methods
 
         #endregion IDriversRepository implementation

@@ -196,6 +196,12 @@ namespace Scout.Plugins.Core.Drivers
         ObjectOperationResponse ResetDriverCheckIn(ObjectIdRequest driverId);
 
         /// <summary>
+        /// Сброс на сервере check in, установленного для устройства
+        /// </summary>
+        /// <param name="unitId">Идентификатор устройства</param>
+        ObjectOperationResponse ResetUnitCheckIn(ObjectIdRequest unitId);
+
+        /// <summary>
         /// Получить коллекцию устройств актуальных для каждого водителя <see cref="DriversCurrentDevicesCollectionDto"/>
         /// </summary>
         DriversCurrentDevicesCollectionDto GetDriversCurrentDevices(ObjectIdsRequest request);

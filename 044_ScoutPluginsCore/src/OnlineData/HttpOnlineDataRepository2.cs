@@ -37,5 +37,14 @@ namespace Scout.Plugins.Core.OnlineData
         {
             return _proxy.Post<TerminalOnlineDataRequest, TerminalOnlineDataResponse>(request, "terminal");
         }
+
+        /// <summary>
+        /// The "onlinedata2" service has no sensor customs call (HttpOnlineDataRepositoryGuid has it), so
+        /// the answer is an unsuccessful response.
+        /// </summary>
+        public UnitOnlineDataSensorCustomsResponse GetUnitOnlineDataSensorCustoms(UnitOnlineDataSensorCustomsRequest request)
+        {
+            return new UnitOnlineDataSensorCustomsResponse(false, null, null);
+        }
     }
 }

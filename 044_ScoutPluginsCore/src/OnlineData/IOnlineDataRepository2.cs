@@ -19,5 +19,11 @@ namespace Scout.Plugins.Core.OnlineData
         /// </summary>
         /// <param name="request">Запрос на получение</param>
         TerminalOnlineDataResponse GetTerminalOnlineData(TerminalOnlineDataRequest request);
+
+        /// <summary>
+        /// Получить пользовательские данные датчиков по юнитам
+        /// </summary>
+        /// <param name="request">Запрос на получение</param>
+        UnitOnlineDataSensorCustomsResponse GetUnitOnlineDataSensorCustoms(UnitOnlineDataSensorCustomsRequest request);
     }
 }

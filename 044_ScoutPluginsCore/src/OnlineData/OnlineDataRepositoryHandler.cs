@@ -53,6 +53,11 @@ namespace Scout.Plugins.Core.OnlineData
                     {
                         return GetUnitOnlineData(message.Argument);
                     }
+
+                case "GetUnitOnlineDataSensorCustoms":
+                    {
+                        return GetUnitOnlineDataSensorCustoms(message.Argument);
+                    }
                 default:
                     {
                         return null;
@@ -76,6 +81,13 @@ namespace Scout.Plugins.Core.OnlineData
                                                                                              argumentStr);
             var response = _onlineDataRepository.GetUnitOnlineData(request);
             return CustomSerializer.Instance.SerializeBase64<UnitOnlineDataResponse>(_onlineDataWriter, response);
+        }
+
+        private string GetUnitOnlineDataSensorCustoms(string argumentStr)
+        {
+            var request = CustomSerializer.Instance.DeserializeBase64<UnitOnlineDataSensorCustomsRequest>(_onlineDataReader, argumentStr);
+            var response = _onlineDataRepository.GetUnitOnlineDataSensorCustoms(request);
+            return CustomSerializer.Instance.SerializeBase64<UnitOnlineDataSensorCustomsResponse>(_onlineDataWriter, response);
         }
     }
 }

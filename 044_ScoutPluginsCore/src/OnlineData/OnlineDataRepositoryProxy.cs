@@ -49,5 +49,13 @@ namespace Scout.Plugins.Core.OnlineData
             var response = CustomSerializer.Instance.DeserializeBase64<UnitOnlineDataResponse>(_onlineDataReader, responseArg);
             return response;
         }
+
+        public UnitOnlineDataSensorCustomsResponse GetUnitOnlineDataSensorCustoms(UnitOnlineDataSensorCustomsRequest request)
+        {
+            var requestArg = CustomSerializer.Instance.SerializeBase64<UnitOnlineDataSensorCustomsRequest>(_onlineDataWriter, request);
+            var responseArg = _communicator.Send(Handler, "GetUnitOnlineDataSensorCustoms", requestArg);
+            var response = CustomSerializer.Instance.DeserializeBase64<UnitOnlineDataSensorCustomsResponse>(_onlineDataReader, responseArg);
+            return response;
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Scout.Infrastructure.Client.Authorization;
 using Scout.Platform.Library;
+using Scout.Platform.Metadata.ClientLimitations;
 
 namespace Scout.Plugins.Core.Client.Capabilities
 {
@@ -77,6 +78,20 @@ namespace Scout.Plugins.Core.Client.Capabilities
             // While an update is pending, callers get a continuation that resolves after the
             // server answers.
             return prev.Source.Task.ContinueWith(x => x.Result.GetNestedProperties(capabilityType));
+        }
+
+        /// <summary>
+        /// The client limits as loaded now, without waiting for an update in progress (null while one is).
+        /// </summary>
+        public ClientLimitationMetadataView GetCurrentClientLimitations()
+        {
+            var current = _state;
+            if (!current.Source.Task.IsCompleted)
+            {
+                return null;
+            }
+
+            return new ClientLimitationMetadataView(current.Source.Task.Result.GetNestedProperties(ClientLimitationMetadataView.Key));
         }
 
         /// <summary>
