@@ -87,6 +87,7 @@ namespace Scout.Plugins.Core
         public static readonly string StatisticsBase = "statistics";
         public static readonly string ChartStatisticsBase = "chart_statistics";
         public static readonly string ClientTelemetryBase = "client_telemetry";
+        public static readonly string DesktopCommandsBase = "desktop_commands";
         public static readonly string BasingsBase = "basing";
         public static readonly string SafeDrivingBase = "safedriving";
         public static readonly string CapabilityBase = "capabilities";

@@ -120,15 +120,14 @@ namespace Scout.Plugins.Core.Client.Quickeports
                 // the next tick.
                 switch(response.ReportData.Status)
                 {
-                    case ReportStatus.Dropped:
+                    case ReportStatus.Cancelled:
                         // A dropped report yields a result that carries only id, type and status.
                         var result = new ReportData(state.ServerReportId.Value, state.RequestInfo.ReportTypeId, response.ReportData.Status, 
                             null, null, null, null, null, null);
                         OnReportStopped(state, result);
                         break;
-                    case ReportStatus.Completed:
+                    case ReportStatus.Finished:
                     case ReportStatus.Error:
-                    case ReportStatus.CommandFailed:
                         var result2 = _createQuickReportDataDelegate.Invoke(state.ServerReportId.Value, response.ReportData, state.RequestInfo.ReportTypeId);
                         OnReportStopped(state, result2);
                         break;
@@ -151,9 +150,9 @@ namespace Scout.Plugins.Core.Client.Quickeports
             }
             // Only a status past Created with a report id counts as started; anything else frees
             // the slot at once.
-            if(response.Status == ReportStatus.Dropped || 
-                response.Status == ReportStatus.CommandFailed || 
-                response.Status == ReportStatus.Created ||
+            if(response.Status == ReportStatus.Cancelled || 
+                response.Status == ReportStatus.Error || 
+                response.Status == ReportStatus.Unknown ||
                 response.ReportId.HasValue == false)
             {
                 OnReportStopped(state, null);
@@ -175,7 +174,7 @@ namespace Scout.Plugins.Core.Client.Quickeports
                 // Callers are told InProgress regardless of the status the server returned.
                 ReportResponse result = new ReportResponse(
                     response?.ReportId,
-                    ReportStatus.InProgress,
+                    ReportStatus.Processing,
                     response?.ErrorCode,
                     response?.ErrorText);
                 state.StartCallback?.Invoke(result);

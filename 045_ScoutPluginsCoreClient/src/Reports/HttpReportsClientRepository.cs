@@ -46,6 +46,7 @@ namespace Scout.Plugins.Core.Client.Reports
             _proxy.RegisterCustomSerialization<ReportRenderTemplate>(reportWriter, reportReader);
             _proxy.RegisterCustomSerialization<ReportServerConfigurationDto>(reportWriter, reportReader);
             _proxy.RegisterCustomSerialization<ReportRenderResponse>(reportReader, reportWriter);
+            _proxy.RegisterCustomSerialization<ReportCancellationRequest2>(reportWriter, reportReader);
 
             // ObjectGuidRequest carries a single report or report type id. ObjectGuidsRequest
             // carries several ids for the batch status call.
@@ -76,6 +77,16 @@ namespace Scout.Plugins.Core.Client.Reports
             // Start and cancel use annex method paths, while the queries below use read-only
             // method paths.
             return _proxy.Post<ObjectGuidRequest, ObjectOperationResponse>(reportId, ScoutHttpUriHelper.CreateAnnexMethodUri("cancel"));
+        }
+
+        public ObjectOperationResponse CancelReport2(ReportCancellationRequest2 cancellationRequest)
+        {
+            return _proxy.Post<ReportCancellationRequest2, ObjectOperationResponse>(cancellationRequest, ScoutHttpUriHelper.CreateAnnexMethodUri("cancel2"));
+        }
+
+        public ReportResponse StartReportParallel(ReportRequest startRequest)
+        {
+            return _proxy.Post<ReportRequest, ReportResponse>(startRequest, ScoutHttpUriHelper.CreateAnnexMethodUri("startparallel"));
         }
 
         /// <summary>

@@ -48,6 +48,20 @@ namespace Scout.Plugins.Core.Client.Reports
         ObjectOperationResponse CancelReport(ObjectGuidRequest reportCancellationRequest);
 
         /// <summary>
+        /// Cancels the report by its id and report type.
+        /// </summary>
+        /// <param name="reportCancellationRequest">A <see cref="ReportCancellationRequest2"/>.</param>
+        /// <returns>A <see cref="ObjectOperationResponse"/>.</returns>
+        ObjectOperationResponse CancelReport2(ReportCancellationRequest2 reportCancellationRequest);
+
+        /// <summary>
+        /// Starts the report with its data requested in parallel chunks.
+        /// </summary>
+        /// <param name="startRequest">A <see cref="ReportRequest"/>.</param>
+        /// <returns>A <see cref="ReportResponse"/>.</returns>
+        ReportResponse StartReportParallel(ReportRequest startRequest);
+
+        /// <summary>
         /// Gets rendered report by identifier.
         /// </summary>
         /// <param name="reportId">A <see cref="ObjectGuidRequest"/>.</param>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
+using Scout.Infrastructure;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Authorization;
 using Scout.Infrastructure.Logging;
@@ -24,6 +25,7 @@ using Scout.Plugins.Core.Reports.Serialization;
 using Scout.Plugins.Core.Reports.Settings;
 using Scout.Plugins.Core.Reports.Targets;
 using Scout.Plugins.Core.Client.Reports.DataSources;
+using Scout.Platform.Library.Collections;
 using Scout.Platform.Metadata.ClientLimitations;
 using Timeout = System.Threading.Timeout;
 
@@ -41,7 +43,7 @@ namespace Scout.Plugins.Core.Client.Reports
 
         private static readonly Lazy<ReportsModel> InstanceFactory = new Lazy<ReportsModel>(() => new ReportsModel(), true);
 
-        private static readonly ReportPriority _reportsPriority = ReportPriority.UserProcess;
+        private static readonly ReportPriority _reportsPriority = ReportPriority.High;
 
         /// <summary>
         /// Формат рендеринга отчета на сервере.
@@ -376,8 +378,8 @@ namespace Scout.Plugins.Core.Client.Reports
 
             IReport report = null;
             ReportRenderTemplate reportTemplate = null;
-            if (reportDataDto.Status == ReportStatus.Success
-                || reportDataDto.Status == ReportStatus.PartialSuccess)
+            if (reportDataDto.Status == ReportStatus.Finished
+                || reportDataDto.Status == ReportStatus.PartialFinished)
             {
                 try { report = ReadReport(reportDataDto.Report, reportDataDto.ReportTypeId); }
                 catch (Exception exc) { LogManager.ExceptionLog?.ErrorException(exc); }
@@ -663,7 +665,7 @@ namespace Scout.Plugins.Core.Client.Reports
                                 now,
                                 endTime,
                                 repeatRequest,
-                                startResponse.Status == ReportStatus.Enqueued ? ReportStatus.InProgress : startResponse.Status,
+                                startResponse.Status == ReportStatus.Enqueued ? ReportStatus.Processing : startResponse.Status,
                                 pendingReport.TaskCompletionSource);
 
                         _pendingReports[reportId] = pendingReportInfo;
@@ -675,8 +677,8 @@ namespace Scout.Plugins.Core.Client.Reports
                         // moved to InProgress under the same client-generated id.
                         if (startWasFaked)
                         {
-                            ReportStatusChanged?.Invoke(this, new ReportStatusChangedEventArgs(reportId, ReportStatus.Enqueued, ReportStatus.InProgress));
-                            ReportStatusChanged2?.Invoke(this, new ReportStatusChangedEventArgs2(DateTimeHelper.Now, reportId, ReportStatus.Enqueued, ReportStatus.InProgress));
+                            ReportStatusChanged?.Invoke(this, new ReportStatusChangedEventArgs(reportId, ReportStatus.Enqueued, ReportStatus.Processing));
+                            ReportStatusChanged2?.Invoke(this, new ReportStatusChangedEventArgs2(DateTimeHelper.Now, reportId, ReportStatus.Enqueued, ReportStatus.Processing));
                         }                        
                     }
                 }
@@ -776,13 +778,13 @@ namespace Scout.Plugins.Core.Client.Reports
 
                 // Reports that are still running are left pending until a later poll.
                 if (status == ReportStatus.Enqueued
-                    || status == ReportStatus.InProgress
-                    || status == ReportStatus.NotStarted)
+                    || status == ReportStatus.Processing
+                    || status == ReportStatus.Unknown)
                 {
                     continue;
                 }
 
-                if (status == ReportStatus.Canceled)
+                if (status == ReportStatus.Cancelled)
                 {
                     // отчет был отменен
 
@@ -849,9 +851,9 @@ namespace Scout.Plugins.Core.Client.Reports
                 ReportRenderResponse reportRender = null;
                 // A template or server render is attached only for Success and PartialSuccess.
                 // With _serverRenderType fixed at None, only the cached template is attached.
-                if (responseData.Status == ReportStatus.Success || responseData.Status == ReportStatus.PartialSuccess)
+                if (responseData.Status == ReportStatus.Finished || responseData.Status == ReportStatus.PartialFinished)
                 {
-                    if (_serverRenderType == ReportRenderFormat.Complete)
+                    if (_serverRenderType == ReportRenderFormat.Stimulsoft)
                     {
                         if (report is IRawReport raw) { reportRender = new ReportRenderResponse(raw.Data); }
                         else { reportRender = repository.GetRenderedReport(response.ReportId); }
@@ -935,16 +937,16 @@ namespace Scout.Plugins.Core.Client.Reports
                     && request.DataSourceType == ClientReportDataSource.RawDataFast)
                 {
                     response = repository.StartReportParallel(repeatRequest) ?? 
-                        new ReportResponse(null, ReportStatus.Failed, ReportErrorCode.InternalError);
+                        new ReportResponse(null, ReportStatus.Error, ReportErrorCode.CustomError);
                 }
                 else
                 {
                     response = repository.StartReport(repeatRequest) ?? 
-                        new ReportResponse(null, ReportStatus.Failed, ReportErrorCode.InternalError);
+                        new ReportResponse(null, ReportStatus.Error, ReportErrorCode.CustomError);
                 }
 
                 if (response.Status == ReportStatus.Enqueued
-                    || response.Status == ReportStatus.InProgress)
+                    || response.Status == ReportStatus.Processing)
                 {
                     // For a resumed paused report, only the response is returned, because
                     // notifications were already sent with the client-generated id.
@@ -953,7 +955,7 @@ namespace Scout.Plugins.Core.Client.Reports
                     // A started report is announced as InProgress even when the server answered
                     // Enqueued.
                     response = new ReportResponse(
-                        response.ReportId, ReportStatus.InProgress, response.ErrorCode, response.ErrorText);
+                        response.ReportId, ReportStatus.Processing, response.ErrorCode, response.ErrorText);
 
                     startCallback?.Invoke(response);
 
@@ -969,9 +971,9 @@ namespace Scout.Plugins.Core.Client.Reports
                     break;
                 }
 
-                if (response.Status == ReportStatus.Failed
+                if (response.Status == ReportStatus.Error
                      && 
-                     (response.ErrorCode == ReportErrorCode.InternalError
+                     (response.ErrorCode == ReportErrorCode.CustomError
                       || response.ErrorCode == ReportErrorCode.Unknown))
                 {
                     tryCount++;

@@ -37,7 +37,7 @@ namespace Scout.Plugins.Core.Client.Tracks
         /// CreateTrack. Both must keep the same definition, or the speed values are not found.
         /// </summary>
         private static readonly SensorDefinition SpeedSensorDefinition =
-            new SensorDefinition(CoreSensorType.Speed, null, SensorValueFormat.Analog);
+            new SensorDefinition(SensorType.Speed, null, SensorValueFormat.Value);
 
         private static readonly StatisticsDefinition TracksPeriodMileageDefinition = 
             new StatisticsDefinition(CoreStatisticsId.TrackPeriodsMileage, null);
@@ -283,7 +283,7 @@ namespace Scout.Plugins.Core.Client.Tracks
                             // session.
                             if(!showOnMap)
                                 return;
-                            if (response == null || response.Status != StatisticsResponseStatus.Success || !response.SessionId.HasValue)
+                            if (response == null || response.Status != StatisticsResponseStatus.OK || !response.SessionId.HasValue)
                                 return;
                             requestViewModel.RequestId = response.SessionId.Value;
                             requestViewModel.PropertyChanged += RequestViewModelPropertyChanged;
@@ -329,7 +329,7 @@ namespace Scout.Plugins.Core.Client.Tracks
                     // если ошибки не было, но точек за период нет - выставляем ошибку об отсутствии точек
                     if (((navigationStatistics?.Points == null) || (navigationStatistics.Points.Length == 0)))
                     {
-                        lastStatisticsErrorCode = StatisticsErrorCode.InternalErrorGeneric;
+                        lastStatisticsErrorCode = StatisticsErrorCode.CustomError;
                         lastStatisticsErrorText = Resources.TrackViewModel_NoPointsError;
                     }
                 }
@@ -400,7 +400,7 @@ namespace Scout.Plugins.Core.Client.Tracks
 
                     // Only Trip or Parking periods make the track non-empty; other period types
                     // leave IsEmpty true.
-                    if (period.PeriodType == TrackPeriodType.Trip || period.PeriodType == TrackPeriodType.Parking)
+                    if (period.PeriodType == TrackPeriodType.Movement || period.PeriodType == TrackPeriodType.Parking)
                         result.IsEmpty = false;
                 }
 
