@@ -54,6 +54,8 @@ namespace Scout.Plugins.Core.Billings
                     return AssignCompanyTerminals(message.Argument);
                 case "GetAssignmentInfo":
                     return GetAssignmentInfo(message.Argument);
+                case "GetTerminalLicensesInfo":
+                    return GetTerminalLicensesInfo(message.Argument);
                 default:
                     return null;
             }
@@ -97,6 +99,14 @@ namespace Scout.Plugins.Core.Billings
             var terminalIds = CustomSerializer.Instance.DeserializeBase64<ObjectIdsRequest>(_objectRequestReader, requestString);
 
             var info = _billingRepository.GetAssignmentInfo(terminalIds);
+            return CustomSerializer.Instance.SerializeBase64(_billingsWriter, info);
+        }
+
+        private string GetTerminalLicensesInfo(string requestString)
+        {
+            var terminalIds = CustomSerializer.Instance.DeserializeBase64<ObjectIdsRequest>(_objectRequestReader, requestString);
+
+            var info = _billingRepository.GetTerminalLicensesInfo(terminalIds);
             return CustomSerializer.Instance.SerializeBase64(_billingsWriter, info);
         }
     }

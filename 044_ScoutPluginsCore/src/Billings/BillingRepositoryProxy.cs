@@ -75,5 +75,14 @@ namespace Scout.Plugins.Core.Billings
 
             return CustomSerializer.Instance.DeserializeBase64<BillingAssignmentInfoCollection>(_billingsReader, response);
         }
+
+        public TerminalLicensesInfoCollection GetTerminalLicensesInfo(ObjectIdsRequest terminalIds)
+        {
+            var request = CustomSerializer.Instance.SerializeBase64(_objectRequestWriter, terminalIds);
+
+            var response = _communicator.Send(Handler, "GetTerminalLicensesInfo", request, null);
+
+            return CustomSerializer.Instance.DeserializeBase64<TerminalLicensesInfoCollection>(_billingsReader, response);
+        }
     }
 }

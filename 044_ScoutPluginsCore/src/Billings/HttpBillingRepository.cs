@@ -27,6 +27,7 @@ namespace Scout.Plugins.Core.Billings
             _proxy.RegisterCustomSerialization<BillingAssignmentResponse>(billingsWriter, billingsReader);
             _proxy.RegisterCustomSerialization<BillingAssignmentRequest>(billingsWriter, billingsReader);
             _proxy.RegisterCustomSerialization<BillingAssignmentInfoCollection>(billingsWriter, billingsReader);
+            _proxy.RegisterCustomSerialization<TerminalLicensesInfoCollection>(billingsWriter, billingsReader);
 
             var reader = new ObjectOperationsReader();
             var writer = new ObjectOperationsWriter();
@@ -63,6 +64,12 @@ namespace Scout.Plugins.Core.Billings
         {
             return _proxy.Post<ObjectIdsRequest, BillingAssignmentInfoCollection>(terminalIds, 
                 ScoutHttpUriHelper.CreateReadOnlyMethodUri("getassignmentinfo"));
+        }
+
+        public TerminalLicensesInfoCollection GetTerminalLicensesInfo(ObjectIdsRequest terminalIds)
+        {
+            return _proxy.Post<ObjectIdsRequest, TerminalLicensesInfoCollection>(terminalIds, 
+                ScoutHttpUriHelper.CreateReadOnlyMethodUri("getterminallicensesinfo"));
         }
     }
 }

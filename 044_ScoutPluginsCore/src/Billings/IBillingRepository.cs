@@ -15,5 +15,10 @@ namespace Scout.Plugins.Core.Billings
         /// Takes terminal ids and returns their current billing assignments.
         /// </summary>
         BillingAssignmentInfoCollection GetAssignmentInfo(ObjectIdsRequest terminalIds);
+
+        /// <summary>
+        /// Takes terminal ids and returns the types of the licenses each terminal holds.
+        /// </summary>
+        TerminalLicensesInfoCollection GetTerminalLicensesInfo(ObjectIdsRequest terminalIds);
     }
 }

@@ -148,6 +148,11 @@ namespace Scout.Plugins.Core.Units
             // SaveTerminalConfigAccessProfiles posts this collection through the units
             // serializers.
             _proxy.RegisterCustomSerialization<TerminalConfigAccessCollection>(unitsWriter, unitsReader);
+
+            var terminalSpamWriter = new TerminalSpams.Serialization.TerminalSpamWriter();
+            var terminalSpamReader = new TerminalSpams.Serialization.TerminalSpamReader();
+            _proxy.RegisterCustomSerialization<TerminalSpams.TerminalSpamDaysRequest>(terminalSpamWriter, terminalSpamReader);
+            _proxy.RegisterCustomSerialization<TerminalSpams.TerminalSpamDaysResponse>(terminalSpamWriter, terminalSpamReader);
             
             //Unit history proxy
             _unitHistoryProxy = new ScoutHttpProxy(connection, ScoutHttpUriHelper.CreateBaseServiceUri(ScoutHttpUriHelper.UnitHistoryBase));
@@ -454,6 +459,11 @@ namespace Scout.Plugins.Core.Units
         public ObjectCountResponse GetScopeTerminalsCount(ObjectIdRequest scopeId)
         {
             return _proxy.Post<ObjectIdRequest, ObjectCountResponse>(scopeId, ScoutHttpUriHelper.CreateReadOnlyMethodUri("terminals/scope/count"));
+        }
+
+        public TerminalSpams.TerminalSpamDaysResponse GetTerminalsSpamDays(TerminalSpams.TerminalSpamDaysRequest request)
+        {
+            return _proxy.Post<TerminalSpams.TerminalSpamDaysRequest, TerminalSpams.TerminalSpamDaysResponse>(request, ScoutHttpUriHelper.CreateReadOnlyMethodUri("terminals/spamdays"));
         }
 
         /// <summary>

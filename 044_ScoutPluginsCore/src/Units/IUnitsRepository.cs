@@ -333,6 +333,12 @@ namespace Scout.Plugins.Core.Units
         ObjectCountResponse GetScopeTerminalsCount(ObjectIdRequest scopeId);
 
         /// <summary>
+        /// Gets, for each terminal, the number of days on which it sent too many messages.
+        /// </summary>
+        /// <param name="request">Terminal identifiers.</param>
+        TerminalSpams.TerminalSpamDaysResponse GetTerminalsSpamDays(TerminalSpams.TerminalSpamDaysRequest request);
+
+        /// <summary>
         /// Gets the terminals assigned to the scope.
         /// </summary>
         /// <param name="requestWithScopeId">Request with scope identifier.</param>

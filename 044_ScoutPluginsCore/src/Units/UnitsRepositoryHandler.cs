@@ -49,6 +49,9 @@ namespace Scout.Plugins.Core.Units
 		/// </summary>
 		private readonly Plugins.Core.ObjectOperations.Serialization.ObjectOperationsWriter _objectRequestWriter = new Plugins.Core.ObjectOperations.Serialization.ObjectOperationsWriter();
 		private readonly Plugins.Core.ObjectOperations.Serialization.ObjectOperationsReader _objectRequestReader = new Plugins.Core.ObjectOperations.Serialization.ObjectOperationsReader();
+
+		private readonly Plugins.Core.TerminalSpams.Serialization.TerminalSpamWriter _terminalSpamWriter = new Plugins.Core.TerminalSpams.Serialization.TerminalSpamWriter();
+		private readonly Plugins.Core.TerminalSpams.Serialization.TerminalSpamReader _terminalSpamReader = new Plugins.Core.TerminalSpams.Serialization.TerminalSpamReader();
 		#endregion
 
 		public UnitsRepositoryHandler(IUnitsRepository unitsRepository)
@@ -207,6 +210,9 @@ namespace Scout.Plugins.Core.Units
 
 				case "GetScopeTerminalsCount":
 					return this.GetScopeTerminalsCount(message.Argument);
+
+				case "GetTerminalsSpamDays":
+					return this.GetTerminalsSpamDays(message.Argument);
 
 				case "GetScopeTerminals":
 					return this.GetScopeTerminals(message.Argument);
@@ -665,6 +671,13 @@ namespace Scout.Plugins.Core.Units
             ObjectOperations.ObjectIdRequest request = CustomSerializer.Instance.DeserializeBase64<ObjectOperations.ObjectIdRequest>(this._objectRequestReader, argumentStr);
 			ObjectOperations.ObjectCountResponse count = this._unitsRepository.GetScopeTerminalsCount(request);
 			return CustomSerializer.Instance.SerializeBase64<ObjectOperations.ObjectCountResponse>(this._objectRequestWriter, count);
+		}
+
+		private string GetTerminalsSpamDays(string argumentStr)
+		{
+			var request = CustomSerializer.Instance.DeserializeBase64<TerminalSpams.TerminalSpamDaysRequest>(this._terminalSpamReader, argumentStr);
+			var response = this._unitsRepository.GetTerminalsSpamDays(request);
+			return CustomSerializer.Instance.SerializeBase64<TerminalSpams.TerminalSpamDaysResponse>(this._terminalSpamWriter, response);
 		}
 
 		private string GetScopeTerminals(string argumentStr)

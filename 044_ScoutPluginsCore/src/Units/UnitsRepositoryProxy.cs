@@ -58,6 +58,8 @@ namespace Scout.Plugins.Core.Units
         private readonly TerminalConfigurationReader _terminalConfigurationReader = new TerminalConfigurationReader();
         private readonly TerminalConfigurationWriter _terminalConfigurationWriter = new TerminalConfigurationWriter();
         private readonly ScopesWriter _scopesWriter = new ScopesWriter();
+        private readonly TerminalSpams.Serialization.TerminalSpamWriter _terminalSpamWriter = new TerminalSpams.Serialization.TerminalSpamWriter();
+        private readonly TerminalSpams.Serialization.TerminalSpamReader _terminalSpamReader = new TerminalSpams.Serialization.TerminalSpamReader();
 
         
 
@@ -503,6 +505,13 @@ namespace Scout.Plugins.Core.Units
             var scopeIdString = CustomSerializer.Instance.SerializeBase64<ObjectIdRequest>(_objectRequestWriter, scopeId);
             var result = _communicator.Send(Handler, "GetScopeTerminalsCount", scopeIdString);
             return (CustomSerializer.Instance.DeserializeBase64<ObjectCountResponse>(_objectRequestReader, result));
+        }
+
+        public TerminalSpams.TerminalSpamDaysResponse GetTerminalsSpamDays(TerminalSpams.TerminalSpamDaysRequest request)
+        {
+            var requestString = CustomSerializer.Instance.SerializeBase64<TerminalSpams.TerminalSpamDaysRequest>(_terminalSpamWriter, request);
+            var result = _communicator.Send(Handler, "GetTerminalsSpamDays", requestString);
+            return (CustomSerializer.Instance.DeserializeBase64<TerminalSpams.TerminalSpamDaysResponse>(_terminalSpamReader, result));
         }
 
         public TerminalDtoCollection GetScopeTerminals(ObjectRelatedChunkRequest requestWithScopeId)

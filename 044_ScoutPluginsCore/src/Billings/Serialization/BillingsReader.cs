@@ -7,7 +7,8 @@ namespace Scout.Plugins.Core.Billings.Serialization
     /// must mirror the writer exactly.
     /// </summary>
     public class BillingsReader : ICustomReader<BillingInfoResponse>, ICustomReader<BillingAssignmentRequest>,
-        ICustomReader<BillingAssignmentResponse>,  ICustomReader<BillingAssignmentInfoCollection>
+        ICustomReader<BillingAssignmentResponse>,  ICustomReader<BillingAssignmentInfoCollection>,
+        ICustomReader<TerminalLicensesInfoCollection>
     {
         BillingInfoResponse ICustomReader<BillingInfoResponse>.Read(DeserializationStream stream)
         {
@@ -29,6 +30,30 @@ namespace Scout.Plugins.Core.Billings.Serialization
         BillingAssignmentInfoCollection ICustomReader<BillingAssignmentInfoCollection>.Read(DeserializationStream stream)
         {
             return stream.ReadNullableClassWithVersion(this.ReadBillingAssignmentInfoCollectionWithVersion);
+        }
+
+        TerminalLicensesInfoCollection ICustomReader<TerminalLicensesInfoCollection>.Read(DeserializationStream stream)
+        {
+            return stream.ReadNullableClassWithVersion(this.ReadTerminalLicensesInfoCollectionWithVersion);
+        }
+
+        private TerminalLicensesInfoCollection ReadTerminalLicensesInfoCollectionWithVersion(DeserializationStream stream,
+            byte version)
+        {
+            if (version == 1)
+            {
+                return new TerminalLicensesInfoCollection { LicenseInfos = stream.ReadArray(this.ReadTerminalLicensesInfoV1) };
+            }
+
+            return null;
+        }
+
+        private TerminalLicensesInfo ReadTerminalLicensesInfoV1(DeserializationStream stream)
+        {
+            var terminalId = stream.ReadInt32();
+            var licenseTypes = stream.ReadArray(() => (LicenseInfoType)stream.ReadByte());
+
+            return new TerminalLicensesInfo { TerminalId = terminalId, LicenseTypes = licenseTypes };
         }
 
         /// <summary>

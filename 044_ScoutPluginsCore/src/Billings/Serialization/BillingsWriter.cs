@@ -10,7 +10,8 @@ namespace Scout.Plugins.Core.Billings.Serialization
         ICustomWriter<BillingInfoResponse>,
         ICustomWriter<BillingAssignmentRequest>,
         ICustomWriter<BillingAssignmentResponse>,
-        ICustomWriter<BillingAssignmentInfoCollection>
+        ICustomWriter<BillingAssignmentInfoCollection>,
+        ICustomWriter<TerminalLicensesInfoCollection>
     {
         /// <summary>
         /// Raise a version only when the field layout of that message changes. Readers branch on
@@ -20,6 +21,7 @@ namespace Scout.Plugins.Core.Billings.Serialization
         private const int BillingAssignmentRequestVersion = 1;
         private const int BillingAssignmentResponseVersion = 1;
         private const int BillingAssignmentInfoCollectionVersion = 1;
+        private const int TerminalLicensesInfoCollectionVersion = 1;
 
         public void Write(SerializationStream stream, BillingInfoResponse data)
         {
@@ -40,6 +42,11 @@ namespace Scout.Plugins.Core.Billings.Serialization
         public void Write(SerializationStream stream, BillingAssignmentInfoCollection data)
         {
             stream.WriteNullableClassWithVersion(data, BillingAssignmentInfoCollectionVersion, WriteBillingAssignmentInfoCollection);
+        }
+
+        public void Write(SerializationStream stream, TerminalLicensesInfoCollection data)
+        {
+            stream.WriteNullableClassWithVersion(data, TerminalLicensesInfoCollectionVersion, WriteTerminalLicensesInfoCollection);
         }
 
         private void WriteBillingAssignmentRequest(SerializationStream stream, BillingAssignmentRequest dto)
@@ -120,6 +127,17 @@ namespace Scout.Plugins.Core.Billings.Serialization
         {
             stream.Write(dto.TerminalId);
             stream.Write(dto.AssignedCompanyName);
+        }
+
+        private void WriteTerminalLicensesInfoCollection(SerializationStream stream, TerminalLicensesInfoCollection dto)
+        {
+            stream.WriteArray(dto.LicenseInfos, WriteTerminalLicensesInfo);
+        }
+
+        private void WriteTerminalLicensesInfo(SerializationStream stream, TerminalLicensesInfo dto)
+        {
+            stream.Write(dto.TerminalId);
+            stream.WriteArray(dto.LicenseTypes, (LicenseInfoType type) => stream.Write((byte)type));
         }
     }
 }
