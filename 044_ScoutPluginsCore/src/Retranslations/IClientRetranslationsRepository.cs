@@ -29,6 +29,8 @@ namespace Scout.Plugins.Core.Retranslations
 
         TerminalIdsCollection GetRetranslationAssignedTerminalIds(ObjectIdRequest retranslationId);
 
+        RetranslationCustomSerialIdDtosCollection GetRetranslationCustomSerialIds(ObjectIdRequest retranslationId);
+
 
         /// <summary>
         /// Returns statuses for all retranslators in one call, so callers need no per-id lookups.

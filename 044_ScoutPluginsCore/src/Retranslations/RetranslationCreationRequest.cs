@@ -43,7 +43,12 @@ namespace Scout.Plugins.Core.Retranslations
         /// </summary>
         public readonly IReadOnlyCollection<int> AssignedTerminals;
 
-        public RetranslationCreationRequest(string name, string description, Guid protocolTypeGuid, Guid channelTypeGuid, byte[] protocolConfiguration, byte[] channelConfiguration, IReadOnlyCollection<int> assignedTerminals)
+        /// <summary>
+        /// Идентификаторы терминалов в дублировании.
+        /// </summary>
+        public readonly IReadOnlyCollection<RetranslationTerminalIdDto> RetranslationTerminalIds;
+
+        public RetranslationCreationRequest(string name, string description, Guid protocolTypeGuid, Guid channelTypeGuid, byte[] protocolConfiguration, byte[] channelConfiguration, IReadOnlyCollection<int> assignedTerminals, IReadOnlyCollection<RetranslationTerminalIdDto> retranslationTerminalIds)
         {
             this.Name = name;
             this.Description = description;
@@ -52,6 +57,7 @@ namespace Scout.Plugins.Core.Retranslations
             this.ProtocolConfiguration = protocolConfiguration;
             this.ChannelConfiguration = channelConfiguration;
             this.AssignedTerminals = assignedTerminals;
+            this.RetranslationTerminalIds = retranslationTerminalIds;
         }
     }
 }

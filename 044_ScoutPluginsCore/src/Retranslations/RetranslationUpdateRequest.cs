@@ -48,7 +48,12 @@ namespace Scout.Plugins.Core.Retranslations
         /// </summary>
         public readonly IReadOnlyCollection<int> AssignedTerminals;
 
-        public RetranslationUpdateRequest(int domainId, string name, string description, Guid protocolTypeGuid, Guid channelTypeGuid, byte[] protocolConfiguration, byte[] channelConfiguration, IReadOnlyCollection<int> assignedTerminals)
+        /// <summary>
+        /// Идентификаторы терминалов в дублировании.
+        /// </summary>
+        public readonly IReadOnlyCollection<RetranslationTerminalIdDto> RetranslationTerminalIds;
+
+        public RetranslationUpdateRequest(int domainId, string name, string description, Guid protocolTypeGuid, Guid channelTypeGuid, byte[] protocolConfiguration, byte[] channelConfiguration, IReadOnlyCollection<int> assignedTerminals, IReadOnlyCollection<RetranslationTerminalIdDto> retranslationTerminalIds)
         {
             this.DomainId = domainId;
             this.Name = name;
@@ -58,6 +63,7 @@ namespace Scout.Plugins.Core.Retranslations
             this.ProtocolConfiguration = protocolConfiguration;
             this.ChannelConfiguration = channelConfiguration;
             this.AssignedTerminals = assignedTerminals;
+            this.RetranslationTerminalIds = retranslationTerminalIds;
         }
     }
 }

@@ -9,12 +9,13 @@ namespace Scout.Plugins.Core.Retranslations.Serialization
     using IRetranslationUpdateRequestSerializationStream = ICustomReader<RetranslationUpdateRequest>;
     using ITerminalIdSerializationStream = ICustomReader<TerminalIdsCollection>;
     using IStatusSerializationStream = ICustomReader<RetranslatorStatusDtosCollection>;
+    using ICustomSerialIdSerializationStream = ICustomReader<RetranslationCustomSerialIdDtosCollection>;
 
     /// <summary>
     /// Reads the formats RetranslationsWriter writes; each field must be read in the same order and
     /// with the same type as it was written, because the stream carries no field names.
     /// </summary>
-    public sealed class RetranslationsReader : ISerializationStream, IRequestSerializationStream, IRetranslationCreationRequestSerializationStream, IRetranslationUpdateRequestSerializationStream, ITerminalIdSerializationStream, IStatusSerializationStream
+    public sealed class RetranslationsReader : ISerializationStream, IRequestSerializationStream, IRetranslationCreationRequestSerializationStream, IRetranslationUpdateRequestSerializationStream, ITerminalIdSerializationStream, IStatusSerializationStream, ICustomSerialIdSerializationStream
     {
         /// <summary>
         /// A null stream gives null rather than throwing; a null object marker in the stream also
@@ -31,6 +32,8 @@ namespace Scout.Plugins.Core.Retranslations.Serialization
         TerminalIdsCollection ITerminalIdSerializationStream.Read(DeserializationStream stream) => stream?.ReadNullableClass(ReadTerminalIdsCollection);
 
         RetranslatorStatusDtosCollection IStatusSerializationStream.Read(DeserializationStream stream) => stream?.ReadNullableClass(ReadRetranslatorStatusDtosCollection);
+
+        RetranslationCustomSerialIdDtosCollection ICustomSerialIdSerializationStream.Read(DeserializationStream stream) => stream?.ReadNullableClass(ReadRetranslationCustomSerialIdDtosCollection);
 
         private static RetranslationPreviewDtoCollection ReadRetranslationPreviewDtoCollection(DeserializationStream stream)
         {
@@ -73,8 +76,9 @@ namespace Scout.Plugins.Core.Retranslations.Serialization
             // Terminal ids are read with ReadCollection, not the nullable form, matching
             // WriteCollection on the writer side.
             var assignedTerminals = stream.ReadCollection(stream.ReadInt32);
+            var retranslationTerminalIds = stream.ReadNullableCollection(ReadRetranslationTerminalIdDto);
 
-            return new RetranslationCreationRequest(name, description, protocolTypeGuid, channelTypeGuid, protocolConfiguration, channelConfiguration, assignedTerminals);
+            return new RetranslationCreationRequest(name, description, protocolTypeGuid, channelTypeGuid, protocolConfiguration, channelConfiguration, assignedTerminals, retranslationTerminalIds);
         }
 
         private static RetranslationUpdateRequest ReadRetranslationUpdateRequest(DeserializationStream stream)
@@ -87,13 +91,33 @@ namespace Scout.Plugins.Core.Retranslations.Serialization
             var protocolConfiguration = stream.ReadByteArray();
             var channelConfiguration = stream.ReadByteArray();
              var assignedTerminals = stream.ReadCollection(stream.ReadInt32);
+            var retranslationTerminalIds = stream.ReadNullableCollection(ReadRetranslationTerminalIdDto);
 
-            return new RetranslationUpdateRequest(domainId, name, description, protocolTypeGuid, channelTypeGuid, protocolConfiguration, channelConfiguration, assignedTerminals);
+            return new RetranslationUpdateRequest(domainId, name, description, protocolTypeGuid, channelTypeGuid, protocolConfiguration, channelConfiguration, assignedTerminals, retranslationTerminalIds);
         }
 
         private static TerminalIdsCollection ReadTerminalIdsCollection(DeserializationStream stream)
         {
             return new TerminalIdsCollection(stream.ReadCollection(stream.ReadInt32));
+        }
+
+        private static RetranslationCustomSerialIdDtosCollection ReadRetranslationCustomSerialIdDtosCollection(DeserializationStream stream)
+        {
+            return new RetranslationCustomSerialIdDtosCollection(stream.ReadNullableCollection(ReadRetranslationTerminalIdDto));
+        }
+
+        /// <summary>
+        /// Field order must match WriteRetranslationTerminalIdDto: terminal id, id in the
+        /// retranslation, serial number, device type.
+        /// </summary>
+        private static RetranslationTerminalIdDto ReadRetranslationTerminalIdDto(DeserializationStream stream)
+        {
+            var terminalId = stream.ReadInt32();
+            var retranslationTerminalId = stream.ReadString();
+            var serialId = stream.ReadString();
+            var deviceType = stream.ReadGuid();
+
+            return new RetranslationTerminalIdDto(terminalId, retranslationTerminalId, serialId, deviceType);
         }
 
         /// <summary>

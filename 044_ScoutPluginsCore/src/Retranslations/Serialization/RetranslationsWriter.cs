@@ -9,12 +9,13 @@ namespace Scout.Plugins.Core.Retranslations.Serialization
     using IRetranslationUpdateRequestSerializationStream = ICustomWriter<RetranslationUpdateRequest>;
     using ITerminalIdSerializationStream = ICustomWriter<TerminalIdsCollection>;
     using IRetranslatorStatusDtosCollectionSerializationStream = ICustomWriter<RetranslatorStatusDtosCollection>;
+    using ICustomSerialIdSerializationStream = ICustomWriter<RetranslationCustomSerialIdDtosCollection>;
 
     /// <summary>
     /// Writes the layouts read by RetranslationsReader; any change to field order or types here
     /// must be made there too.
     /// </summary>
-    public sealed class RetranslationsWriter : ISerializationStream, IRequestSerializationStream, IRetranslationCreationRequestSerializationStream, IRetranslationUpdateRequestSerializationStream, ITerminalIdSerializationStream, IRetranslatorStatusDtosCollectionSerializationStream
+    public sealed class RetranslationsWriter : ISerializationStream, IRequestSerializationStream, IRetranslationCreationRequestSerializationStream, IRetranslationUpdateRequestSerializationStream, ITerminalIdSerializationStream, IRetranslatorStatusDtosCollectionSerializationStream, ICustomSerialIdSerializationStream
     {
         /// <summary>
         /// A null stream makes every Write a no-op; null data is written as a null marker.
@@ -30,6 +31,8 @@ namespace Scout.Plugins.Core.Retranslations.Serialization
         public void Write(SerializationStream stream, TerminalIdsCollection data) => stream?.WriteNullableClass(data, WriteTerminalIdsCollection);
 
         public void Write(SerializationStream stream, RetranslatorStatusDtosCollection data) => stream?.WriteNullableClass(data, WriteRetranslatorStatusDtosCollection);
+
+        public void Write(SerializationStream stream, RetranslationCustomSerialIdDtosCollection data) => stream?.WriteNullableClass(data, WriteRetranslationCustomSerialIdDtosCollection);
 
         private static void WriteRetranslationPreviewDtoCollection(SerializationStream stream, RetranslationPreviewDtoCollection data)
         {
@@ -60,6 +63,7 @@ namespace Scout.Plugins.Core.Retranslations.Serialization
             stream.Write(data.ProtocolConfiguration);
             stream.Write(data.ChannelConfiguration);
             stream.WriteCollection(data.AssignedTerminals, stream.Write);
+            stream.WriteNullableCollection(data.RetranslationTerminalIds, WriteRetranslationTerminalIdDto);
         }
 
         private static void WriteRetranslationUpdateRequest(SerializationStream stream, RetranslationUpdateRequest data)
@@ -72,11 +76,25 @@ namespace Scout.Plugins.Core.Retranslations.Serialization
             stream.Write(data.ProtocolConfiguration);
             stream.Write(data.ChannelConfiguration);
             stream.WriteCollection(data.AssignedTerminals, stream.Write);
+            stream.WriteNullableCollection(data.RetranslationTerminalIds, WriteRetranslationTerminalIdDto);
         }
 
         private static void WriteTerminalIdsCollection(SerializationStream stream, TerminalIdsCollection data)
         {
             stream.WriteCollection(data.Ids, stream.Write);
+        }
+
+        private static void WriteRetranslationCustomSerialIdDtosCollection(SerializationStream stream, RetranslationCustomSerialIdDtosCollection data)
+        {
+            stream.WriteNullableCollection(data.RetranslationTerminalIds, WriteRetranslationTerminalIdDto);
+        }
+
+        private static void WriteRetranslationTerminalIdDto(SerializationStream stream, RetranslationTerminalIdDto data)
+        {
+            stream.Write(data.TerminalId);
+            stream.Write(data.RetranslationTerminalId);
+            stream.Write(data.SerialId);
+            stream.Write(data.DeviceType);
         }
 
         private static void WriteRetranslatorStatusDtosCollection(SerializationStream stream, RetranslatorStatusDtosCollection data)
