@@ -198,7 +198,7 @@ namespace PositionEditing
             {
                 return null;
             }
-            return assignmentViewModel.GetScopesAssignment();
+            return assignmentViewModel.GetResult();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -328,7 +328,7 @@ namespace PositionEditing
             {
                 // A position with no stored data for this type gets an editable default instead of
                 // an error, so new tabs open with initial values.
-                if (customDataResponse.ErrorCode.HasValue && customDataResponse.ErrorCode.Value == CustomDataErrorCode.NoExistingDataError)
+                if (customDataResponse.ErrorCode.HasValue && customDataResponse.ErrorCode.Value == CustomDataErrorCode.NotFound)
                 {
                     result = new CustomDataResponse
                     {

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows.Media.Imaging;
 using Client.Manager.ScopeTabProviders;
-using dIocl6iCBFptPbq77pX;
 using EmployeeScopeTabs;
 using ExtensionLicensesScopeTabs;
 using ExtensionsInfoProviders;

@@ -148,11 +148,11 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes.Rights
         {
             if (e.OldValue is PositionAssignmentViewModel oldViewModel)
             {
-                oldViewModel.RemoveRefreshedHandler(this.OnRefreshed);
+                oldViewModel.FilterableTreeChanged -= this.OnRefreshed;
             }
             if (e.NewValue is PositionAssignmentViewModel newViewModel)
             {
-                newViewModel.AddRefreshedHandler(this.OnRefreshed);
+                newViewModel.FilterableTreeChanged += this.OnRefreshed;
             }
         }
 

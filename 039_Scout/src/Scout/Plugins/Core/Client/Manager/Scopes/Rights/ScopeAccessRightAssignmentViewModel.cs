@@ -395,7 +395,7 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes.Rights
                     {
                         if (answer is true)
                             SetChecked(SelectedItem, true);
-                    }, Message.MessageButtons.YesNo);
+                    }, Infrastructure.Client.Dialog.Message.MessageButtons.YesNo);
             }
             else
             {
