@@ -25,7 +25,9 @@ namespace StringResources.Plugins.Core.LocalSettings
 }
 
 // 042 (Scout.Studio) calls StringLookup.StringResources.iAGT7PZUW(int); it too gives string.Empty.
-namespace StringLookup
+// It sits under Scout.Studio, where 042's code finds it first: a global namespace StringLookup would hide
+// StringTable.StringLookup from 039's callers, which write StringLookup.GetResourceString with using StringTable.
+namespace Scout.Studio.StringLookup
 {
     public static class StringResources
     {

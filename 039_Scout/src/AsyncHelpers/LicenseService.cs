@@ -363,7 +363,7 @@ namespace AsyncHelpers
 					{
 						foreach (var unitRequestPair in unitRequests)
 						{
-							var result = new UnitLicenseBindingActionResponse(unitRequestPair.Value.BindingId, unitRequestPair.Value.UnitId, unitRequestPair.Value.LicenseName, string.Empty, BindingActionErrorCode.CannotReceiveLicense);
+							var result = new UnitLicenseBindingActionResponse(unitRequestPair.Value.BindingId, unitRequestPair.Value.UnitId, unitRequestPair.Value.LicenseName, string.Empty, BindingActionErrorCode.LicenseGettingError);
 							results.Add(result);
 						}
 
@@ -404,7 +404,7 @@ namespace AsyncHelpers
 						foreach (var unitRequestPair in unitRequests)
 						{
 							var unitAssigning = unitRequestPair.Value;
-							if (unitAssigning != null && unitAssigning.ActionType == BindingActionType.Assign)
+							if (unitAssigning != null && unitAssigning.ActionType == BindingActionType.NeedBind)
 							{
 								newUnitsList.Add(unitRequestPair.Key);
 							}
@@ -498,7 +498,7 @@ namespace AsyncHelpers
 						var deviceRequest = deviceRequestPair.Value;
 						if (deviceRequest != null)
 						{
-							if (deviceRequest.ActionType == BindingActionType.Assign)
+							if (deviceRequest.ActionType == BindingActionType.NeedBind)
 							{
 								appeared.Add(deviceRequest.DeviceId);
 							}

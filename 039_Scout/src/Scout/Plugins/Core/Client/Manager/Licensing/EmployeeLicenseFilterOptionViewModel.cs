@@ -19,9 +19,9 @@ namespace Scout.Plugins.Core.Client.Manager.Licensing
             {
                 switch (EmployeeFilterType)
                 {
-                    case DriverLicenseFilter.EmployeesWithLicenses:
+                    case DriverLicenseFilter.Licensed:
                         return Resources.EmployeeLicenseFilterOption_Text_EmployeesWithLicenses;
-                    case DriverLicenseFilter.EmployeesWithoutLicenses:
+                    case DriverLicenseFilter.NotLicensed:
                         return Resources.EmployeeLicenseFilterOption_Text_EmployeesWithoutLicenses;
                     case DriverLicenseFilter.All:
                         return Resources.EmployeeLicenseFilterOption_Text_ShowAllEmployees;

@@ -20,9 +20,9 @@ namespace Scout.Plugins.Core.Client.Manager.Licensing
             {
                 switch (FilterType)
                 {
-                    case TerminalLicenseFilter.TerminalsWithLicenses:
+                    case TerminalLicenseFilter.Licensed:
                         return Resources.TerminalLicenseFilterOption_Text_TerminalsWithLicenses;
-                    case TerminalLicenseFilter.TerminalsWithoutLicenses:
+                    case TerminalLicenseFilter.NotLicensed:
                         return Resources.TerminalLicenseFilterOption_Text_TerminalsWithoutLicenses;
                     case TerminalLicenseFilter.All:
                         return Resources.TerminalLicenseFilterOption_Text_Show_all_terminals;

@@ -20,11 +20,11 @@ namespace Scout.Plugins.Core.Client.Manager.Licensing
             {
                 switch (UnitFilterType)
                 {
-                    case UnitLicenseFilter.UnitsWithoutLicenses:
+                    case UnitLicenseFilter.NotLicensed:
                         return Client.Manager.Properties.Resources.UnitLicenseFilterOption_Text_UnitsWithoutLicenses;
-                    case UnitLicenseFilter.UnitsWithLicenses:
+                    case UnitLicenseFilter.Licensed:
                         return Client.Manager.Properties.Resources.UnitLicenseFilterOption_Text_UnitsWithLicenses;
-                    case UnitLicenseFilter.ShowAllUnits:
+                    case UnitLicenseFilter.All:
                         return Client.Manager.Properties.Resources.UnitLicenseFilterOption_Text_ShowAllUnits;
                     // Any other filter value shows as an empty label instead of throwing.
                     default:

@@ -337,6 +337,13 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
             }
         }
         
+        public static string TerminalLicenseFilterOption_Text_TerminalsWithLicenses {
+            [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get {
+                return ResourceManager.GetString("TerminalLicenseFilterOption_Text_TerminalsWithLicenses", resourceCulture);
+            }
+        }
+        
         public static string TerminalLicenseFilterOption_Text_TerminalsWithoutLicenses {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Media;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Converters;
+using ColorConverter = Scout.Infrastructure.Client.Converters.ColorConverter;
 using Scout.Plugins.Core.TerminalGateway.Ports;
 
 namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayPorts
@@ -69,7 +70,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayPorts
 
             switch (state)
             {
-                case GatewayPortState.Ok:
+                case GatewayPortState.OK:
                     StateText = string.IsNullOrWhiteSpace(StateDescription) ? Properties.Resources.GatewayPort_StateOk : StateDescription;
                     StateColor = StateOkColor;
                     break;

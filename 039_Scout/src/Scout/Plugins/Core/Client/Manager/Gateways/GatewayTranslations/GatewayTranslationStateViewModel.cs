@@ -34,7 +34,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayTranslations
         {
             switch(state)
             {
-                case GatewayTranslationState.Ok:
+                case GatewayTranslationState.OK:
                     // A description that is null, empty or only whitespace falls back to the
                     // default text for the state; any other description replaces it.
                     StateText = string.IsNullOrWhiteSpace(stateDescription) ? Resources.GatewayTranslation_StateOk : stateDescription;

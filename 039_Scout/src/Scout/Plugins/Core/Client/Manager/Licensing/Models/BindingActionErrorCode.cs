@@ -9,6 +9,8 @@ namespace Scout.Plugins.Core.Client.Manager.Licensing.Models
         Custom = 1,
         LicenseNotFound = 2,
         LicenseGettingError = 3,
-        LicenseUpdatingError = 4
+        LicenseUpdatingError = 4,
+        // The binding holds a licence of another kind than the request needs.
+        InvalidLicenseType = 5
     }
 }

@@ -1,5 +1,6 @@
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Converters;
+using ColorConverter = Scout.Infrastructure.Client.Converters.ColorConverter;
 using Scout.Licensing.Infrastructure;
 using Scout.Plugins.Core.Client.Manager.Properties;
 using System;

@@ -48,7 +48,7 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslators
             // description text decides between error shades, and anything else falls to warning.
             if( !retranslationStatusDto.IsStarted )
                 this.StateColor = Color_Stopped;
-            else if( retranslationStatusDto.State == RetranslationState.StartedWorking )
+            else if( retranslationStatusDto.State == RetranslationState.Ok )
                 this.StateColor = Color_StartedWorking;
             else if( retranslationStatusDto.Description?.Contains( nameof(Exception) ) == true )
                 if( retranslationStatusDto.Description?.Contains( nameof(Scout.Infrastructure.ServiceUnavailableException) ) == true )

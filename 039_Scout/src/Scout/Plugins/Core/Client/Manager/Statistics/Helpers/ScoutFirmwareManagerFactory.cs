@@ -69,11 +69,11 @@ namespace Scout.Plugins.Core.Client.Manager.Statistics.Helpers
                 }
 
                 return new StatisticsUnitInfo(
-                    protocolTypeName: (u.ProtocolType?.StartsWith(ProtocolTypes.Skypatrol, StringComparison.OrdinalIgnoreCase) ?? false) ?
+                    protocolType: (u.ProtocolType?.StartsWith(ProtocolTypes.Skypatrol, StringComparison.OrdinalIgnoreCase) ?? false) ?
                                                 u.ProtocolType : Properties.Resources.StatisticViewModel_Other,
                     company: company,
-                    firmwareInfo: isParseSuccessful ? firmwareInfo : FirmwareInfo.Null,
-                    lastPaketTime: lastPaketTime);
+                    firmware: isParseSuccessful ? firmwareInfo : FirmwareInfo.Null,
+                    lastMessageTime: lastPaketTime);
             }).ToArray();
 
             return this.Create(units);
