@@ -477,7 +477,7 @@ namespace Scout.Plugins.Core.Client.Manager.Licensing.ExtensionLicense.BindingWi
             IsBusy = true;
             // ConfigureAwait(false) lets the code after this point run on a pool thread, and so
             // does the caller's code.
-            var result = await UnitsModel.Instance.GetLicensingUnitScopesPreview(_context.SelectedScopeId, UnitLicenseFilter.None, _context.Configuration.Extensions, _context.BindingId).ConfigureAwait(false);
+            var result = await UnitsModel.Instance.GetLicensingUnitScopesPreview(_context.SelectedScopeId, UnitLicenseFilter.All, _context.Configuration.Extensions, _context.BindingId).ConfigureAwait(false);
             IsBusy = false;
             return result;
         }
@@ -488,7 +488,7 @@ namespace Scout.Plugins.Core.Client.Manager.Licensing.ExtensionLicense.BindingWi
         private async System.Threading.Tasks.Task<DriverScopesPreviewDtoCollection> GetLicensingDriverScopesPreview()
         {
             IsBusy = true;
-            var result = await DriversModel.Instance.GetLicensingDriverScopesPreview(_context.SelectedScopeId, DriverLicenseFilter.None, _context.Configuration.Extensions, _context.BindingId).ConfigureAwait(false);
+            var result = await DriversModel.Instance.GetLicensingDriverScopesPreview(_context.SelectedScopeId, DriverLicenseFilter.All, _context.Configuration.Extensions, _context.BindingId).ConfigureAwait(false);
             IsBusy = false;
             return result;
         }
