@@ -132,7 +132,7 @@ namespace CloneUser
             if (account == null)
             {
                 // A new account starts enabled and bound to the given company, if one was passed.
-                this.account = new AccountExtraDataDto(0).ToEditor();
+                this.account = new AccountExtraDataDto(0, null).ToEditor();
                 this.account.IsEnabled = true;
 
                 if (companyId != null)
@@ -890,7 +890,7 @@ namespace CloneUser
             // A "not found" result is replaced by the provider's default data, so a new account
             // still gets an editable view. Other error codes are returned unchanged.
             if (result.ErrorCode != null &&
-                result.ErrorCode == CustomDataErrorCode.DataNotFound)
+                result.ErrorCode == CustomDataErrorCode.NotFound)
             {
                 return new CustomDataResponse
                 {

@@ -557,7 +557,7 @@ namespace UserEditing
                 _isNewAccount = true;
                 // A new account starts enabled, as a regular user, in the company of the signed-in
                 // user.
-                _account = new AccountExtraDataDto().ToEditor();
+                _account = new AccountExtraDataDto(0, null).ToEditor();
                 _account.IsEnabled = true;
                 _account.CompanyId = authorizedScopeInfo.CompanyId;
                 _account.UserType = (int)UserType.Regular;
@@ -697,7 +697,7 @@ namespace UserEditing
             }
 
             newPosition.PositionId = positionId.Id.Value;
-            var result = editPositionViewModel?.ScopeAssignment;
+            var result = editPositionViewModel?.GetScopesAssignment();
             if (result == null)
             {
                 return;
@@ -1165,7 +1165,7 @@ namespace UserEditing
             // panel can be built for data that does not exist yet. Any other error response is
             // passed on unchanged, and a null response stays null.
             return customDataResponse == null ? null :
-                (customDataResponse.ErrorCode.HasValue && customDataResponse.ErrorCode.Value == CustomDataErrorCode.NoData ?
+                (customDataResponse.ErrorCode.HasValue && customDataResponse.ErrorCode.Value == CustomDataErrorCode.NotFound ?
                  new CustomDataResponse { CustomData = new CustomData
                                                        {
                                                            CustomDataType = viewProvider.GetCustomDataType(),

@@ -609,7 +609,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
             // excluded from the preselection.
             var context = new ScopesAssignmentState(GetScopes)
             {
-                Units = this.Items != null ? this.Items.Where(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Admin).Select(terminalViewModel => new UnitViewModel(terminalViewModel.Terminal)).ToList() : new List<UnitViewModel>()
+                Units = this.Items != null ? this.Items.Where(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Administrator).Select(terminalViewModel => new UnitViewModel(terminalViewModel.Terminal)).ToList() : new List<UnitViewModel>()
             };
 
             context.SetSelectedUnitIds(this.SelectedItems != null ? new HashSet<int>(this.SelectedItems.Where(terminalViewModel => terminalViewModel.TerminalId != -1).Select(terminalViewModel => terminalViewModel.TerminalId)) : new HashSet<int>());
@@ -681,7 +681,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
             // can run.
             context.SetSelectedIndex(this.currentScopeInfo.Id);
 
-            context.Units = this.Items != null ? this.Items.Where(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Admin).Select(terminalViewModel => new UnitViewModel(terminalViewModel.Terminal)).ToList() : new List<UnitViewModel>();
+            context.Units = this.Items != null ? this.Items.Where(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Administrator).Select(terminalViewModel => new UnitViewModel(terminalViewModel.Terminal)).ToList() : new List<UnitViewModel>();
 
             context.SetSelectedUnitIds(this.SelectedItems != null ? new HashSet<int>(this.SelectedItems.Where(terminalViewModel => (terminalViewModel.TerminalId != -1)).Select(terminalViewModel => terminalViewModel.TerminalId)) : new HashSet<int>());
 
@@ -747,7 +747,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
             var scopeInfo = this.currentScopeInfo;
             // Sharing is blocked for position scopes and needs at least one row where the user is
             // Admin or higher.
-            return this.CanStartChanges() && scopeInfo != null && !scopeInfo.IsPosition && this.Items.Any(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Admin);
+            return this.CanStartChanges() && scopeInfo != null && !scopeInfo.IsPosition && this.Items.Any(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Administrator);
         }
 
         private bool CanStartChanges()
@@ -760,7 +760,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
         private bool CanMove()
         {
             var scopeInfo = this.currentScopeInfo;
-            return this.CanStartChanges() && scopeInfo != null && !scopeInfo.IsPosition && this.Items.Any(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Admin);
+            return this.CanStartChanges() && scopeInfo != null && !scopeInfo.IsPosition && this.Items.Any(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Administrator);
         }
 
         private void OnExportTerminalsToXlsCommand()
@@ -1784,7 +1784,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
                     this.IsReadOnly ||
                     !this.IsConnected ||
                     item?.Terminal == null ||
-                    item.Terminal.Role < PositionRole.Admin)
+                    item.Terminal.Role < PositionRole.Administrator)
                 {
                     return false;
                 }

@@ -1094,7 +1094,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units
             // Bulk edit needs at least one unit with Admin rights or higher. Share, move and
             // recalculation ask for Owner instead.
             return !IsBusy && IsConnected && Items != null && Items.Count > 0 && currentScopeInfo != null
-                && !currentScopeInfo.IsPosition && Items.Any(unit => unit.Unit != null && unit.Unit.Role >= PositionRole.Admin);
+                && !currentScopeInfo.IsPosition && Items.Any(unit => unit.Unit != null && unit.Unit.Role >= PositionRole.Administrator);
         }
 
         public bool IsUserAdmin
@@ -1197,7 +1197,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units
             var currentScopeInfo = this.currentScopeInfo;
             var selectedItem = GetSingleSelectedItem();
             return !IsBusy && IsConnected && selectedItem?.Unit != null && currentScopeInfo != null
-                && !currentScopeInfo.IsPosition && selectedItem.Unit.Role >= PositionRole.Admin;
+                && !currentScopeInfo.IsPosition && selectedItem.Unit.Role >= PositionRole.Administrator;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1331,7 +1331,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units
             {
                 // Add checks the user's role in the scope, whereas edit and delete check the role
                 // stored on each unit.
-                return currentScopeInfo.RoleId != null && currentScopeInfo.RoleId >= PositionRole.Admin;
+                return currentScopeInfo.RoleId != null && currentScopeInfo.RoleId >= PositionRole.Administrator;
             }
             return false;
         }
