@@ -5,6 +5,7 @@ using System.Linq;
 using Scout.Infrastructure.Client;
 using Scout.Plugins.Core.Client.Properties;
 using Scout.Plugins.Core.Client.Settings;
+using IconSettings = Scout.Plugins.Core.Client.Settings.IconSettings;
 
 namespace Scout.Explorer.Modules.Units.UnitInformation.Icons
 {
