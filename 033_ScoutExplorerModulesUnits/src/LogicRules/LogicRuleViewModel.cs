@@ -411,7 +411,7 @@ namespace Scout.Explorer.Modules.Units.LogicRules
                         ? _sensors?.GetSensor(definingSensor.SensorType, definingSensor.Number)
                         : null;
                     var isDefinedSensorValid = definingSensor != null &&
-                                               definingSensor.SensorType != SensorTypes.Undefined;
+                                               definingSensor.SensorType != Scout.Plugins.Core.Sensors.SensorType.Unknown;
 
                     // A universal item is invalid if its sensor is missing or disabled, or its
                     // defining sensor is not valid.

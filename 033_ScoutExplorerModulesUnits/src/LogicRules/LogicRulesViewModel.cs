@@ -371,7 +371,7 @@ namespace Scout.Explorer.Modules.Units.LogicRules
                 var sensor = sensors?.GetSensor(sType, sNumber);
                 var sensorInfo = SensorManager.Instance?.GetSensorInfo(sType);
 
-                if (sType == SensorType.Universal)
+                if (sType == SensorType.UniversalSensor)
                 {
                     var universalSensor = sensor as UniversalSensor;
                     // A universal sensor's own name wins over the default name for its number; an

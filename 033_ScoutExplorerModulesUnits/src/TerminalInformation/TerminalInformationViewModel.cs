@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using System.Xml;
 using Microsoft.Win32;
+using Scout.Explorer.Modules.Units.Filtration;
 using Scout.Explorer.Modules.Units.UnitInformation;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Async;
@@ -62,7 +63,7 @@ namespace Scout.Explorer.Modules.Units.TerminalInformation
 
             // A null unit or role compares as false here, so edit rights need a loaded unit whose
             // role ranks above Observer.
-            CanEdit = Unit?.Unit?.Role > PositionRole.Observer;
+            CanEdit = Unit?.Unit?.Role > PositionRole.Reader;
 
             TerminalNumber = String.Format("{0}: {1}.", Properties.Resources.TerminalInformation_TerminalNumber, Unit?.TerminalSerialId);
 
@@ -263,11 +264,11 @@ namespace Scout.Explorer.Modules.Units.TerminalInformation
                     int[] currentUnitIds = null;
                     // The current unit is checked beforehand only when the user is at least a
                     // Dispatcher on it.
-                    if (Unit?.Role >= PositionRole.Dispatcher)
+                    if (Unit?.Role >= PositionRole.Editor)
                         currentUnitIds = new[] {Unit.UnitId};
 
                     var treeData = UnitProfileCheckableTreeHelper.BuildUnitsTreeWithExpanding(units, currentUnitIds,
-                        new Guid[] {}, PositionRole.Dispatcher);
+                        new Guid[] {}, PositionRole.Editor);
                     var treeDataSelected = UnitProfileCheckableTreeHelper.GetSelectedItems(treeData);
 
                     var filterApplyTargetsViewModel =

@@ -18,6 +18,19 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
 {
     public class UnitGroupSettingViewInfo : SettingViewInfo
     {
+        #region ctor
+
+        /// <summary>
+        /// The setting itself is handed to the view model by UnitGroupsSettingInfo; saving reads
+        /// it back from there.
+        /// </summary>
+        public UnitGroupSettingViewInfo(UnitGroupsSetting setting)
+            : base(UnitGroupsSetting.Id)
+        {
+        }
+
+        #endregion
+
         #region methods
 
         internal void FillViewWithUnitGroups(UnitGroupViewModel[] unitGroups,

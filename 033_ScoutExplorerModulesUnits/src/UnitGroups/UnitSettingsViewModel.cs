@@ -133,7 +133,7 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
 		    // Confirmation inputs are editable for a new unit (no Unit.Unit) or when the role
 		    // compares at or below Owner.
 		    var canEditConfirmationInputs =
-		        Unit.Unit == null || Unit.Unit.Role <= UnitRoleDto.Owner;
+		        Unit.Unit == null || Unit.Unit.Role <= Scout.Plugins.Core.Scopes.PositionRole.Owner;
 
 		    var unitProfileDataSerializer = new UnitProfileDataSerializer();
 		    var sensorsSettings = TerminalProfile?.SensorsSettings;

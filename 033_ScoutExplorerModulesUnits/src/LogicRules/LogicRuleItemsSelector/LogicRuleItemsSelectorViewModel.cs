@@ -114,7 +114,7 @@ namespace Scout.Explorer.Modules.Units.LogicRules.LogicRuleItemsSelector
                 var sensorInfo = SensorManager.Instance?.GetSensorInfo(sensor.SensorType);
                 // A universal-type sensor that is not a UniversalSensor instance is dropped rather
                 // than listed as logical.
-                if (sensor.SensorType == SensorType.Universal)
+                if (sensor.SensorType == SensorType.UniversalSensor)
                 {
                     if (sensor is UniversalSensor universalSensor)
                     {

@@ -69,17 +69,17 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical
                 // The lists are built once here, so sensors added to the profile later are not
                 // offered.
                 fuelLevelSensorsLi.AddRange(terminalProfile.SensorsSettings.GetLogicalSensors()
-                    .Where(s => s.SensorType == SensorType.FuelLevel)
+                    .Where(s => s.SensorType == Scout.Plugins.Core.Sensors.SensorType.Fuel)
                     .Select(s => new SensorViewModel(s as FuelLevelSensor, true)));
 
                 List<SensorSectViewModel> fuelerSectSensorsLi = new List<SensorSectViewModel> { _emptySensorSect };
                 fuelerSectSensorsLi.AddRange(terminalProfile.SensorsSettings.GetLogicalSensors()
-                    .Where(s => s.SensorType == SensorType.FuelerSect)
+                    .Where(s => s.SensorType == Scout.Plugins.Core.Sensors.SensorType.FuelerSect)
                     .Select(s => new SensorSectViewModel(s as FuelerSectSensor, true)));
 
                 List<SensorViewModel> fuelerIdSensorsLi = new List<SensorViewModel> { _emptySensor };
                 fuelerIdSensorsLi.AddRange(terminalProfile.SensorsSettings.GetLogicalSensors()
-                    .Where(s => s.SensorType == SensorType.FuelerId)
+                    .Where(s => s.SensorType == Scout.Plugins.Core.Sensors.SensorType.FuelerId)
                     .Select(s => new SensorViewModel(s as FuelerIdSensor, true)));
 
                 fuelLevelSensors = new ObservableCollection<SensorViewModel>(fuelLevelSensorsLi);

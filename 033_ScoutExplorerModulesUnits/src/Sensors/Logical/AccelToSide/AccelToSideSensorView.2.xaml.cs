@@ -72,7 +72,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.AccelToSide
                     : null;
                 IsChanged = true;
 
-                RaisePropertyChanged(AssortStrings.SelectedSensorString);
+                RaisePropertyChanged(nameof(SelectedSensor));
             }
         }
 

@@ -86,7 +86,7 @@ using System.Runtime.CompilerServices;
                 // The cast throws InvalidCastException if a non-empty entry wraps something other
                 // than a DigitalSensor.
                 AccelerationSensor.DigitalSensor = (DigitalSensor)(_selectedSensor.HasSameSensor(_emptySensor) ? null : _selectedSensor.Sensor);
-                RaisePropertyChanged(AssortStrings.SelectedSensorString);
+                RaisePropertyChanged(nameof(SelectedSensor));
                 IsChanged = true;
             }
         }

@@ -120,8 +120,10 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.ActiveWork
             _emptySensor = new SensorViewModel((Sensor) null, true);
             _speedSensor = new SensorViewModel(terminalProfile.SensorsSettings.SpeedSensor, true);
 
-            var sensorsValue = terminalProfile.SensorsSettings.Sensors.Where(s => s.SensorType == SensorTypeDto.SpecificDriversBehaviorEventSensor).ToList();
-            var prenotationsValue = terminalProfile.SensorsSettings.Sensors.Where(s => s.SensorType == SensorTypeDto.PrenotationEvent).ToList();
+            // SensorType has no driver-behaviour-event or prenotation-event types (their server
+            // values are not in the tree), so these lists stay empty.
+            var sensorsValue = terminalProfile.SensorsSettings.Sensors.Where(s => s.SensorType == Scout.Plugins.Core.Sensors.SensorType.Unknown).ToList();
+            var prenotationsValue = terminalProfile.SensorsSettings.Sensors.Where(s => s.SensorType == Scout.Plugins.Core.Sensors.SensorType.Unknown).ToList();
 
             DefiningAvailableSensors = new ObservableCollection<SensorViewModel> { _emptySensor, _speedSensor };
 

@@ -66,7 +66,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.EngineCoolantTemperature
 
                 IsChanged = true;
 
-                RaisePropertyChanged(StringConsts.UnifiedSensorsDescriptionProperty);
+                RaisePropertyChanged(nameof(SelectedSensor));
             }
         }
 

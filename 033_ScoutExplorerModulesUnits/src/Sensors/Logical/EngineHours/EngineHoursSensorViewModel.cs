@@ -65,7 +65,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.EngineHours
 
                 IsChanged = true;
 
-                RaisePropertyChanged(StringConsts.UnifiedSensorsDescriptionProperty);
+                RaisePropertyChanged(nameof(SelectedSensor));
             }
         }
 

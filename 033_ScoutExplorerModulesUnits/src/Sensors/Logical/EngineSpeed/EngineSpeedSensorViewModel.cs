@@ -38,7 +38,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.EngineSpeed
 
                 IsChanged = true;
 
-                RaisePropertyChanged(PropertyNames.SelectedSensor);
+                RaisePropertyChanged(nameof(SelectedSensor));
             }
         }
 
@@ -56,7 +56,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.EngineSpeed
                 // same.
                 IsChanged = true;
 
-                RaisePropertyChanged(PropertyNames.CriticalSpeed);
+                RaisePropertyChanged(nameof(CriticalSpeed));
             }
         }
 

@@ -36,7 +36,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.EngineTemperature
 
                 IsChanged = true;
 
-                RaisePropertyChanged(PropertyNames.SelectedSensor);
+                RaisePropertyChanged(nameof(SelectedSensor));
             }
         }
 

@@ -96,10 +96,10 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelerSect
             // do not appear.
             var sensors = terminalProfile.SensorsSettings.Sensors.Where(s =>
                                                                             s != null &&
-                                                                            ((s.SensorType == ESensorType.FuelerDUT &&
+                                                                            ((s.SensorType == Scout.Plugins.Core.Sensors.SensorType.FuelerDut &&
                                                                               s is FuelerDutSensor &&
                                                                               (s as FuelerDutSensor).SectionSensor != null && fuelSectSensor.Equals((s as FuelerDutSensor).SectionSensor))
-                                                                              || (s.SensorType == ESensorType.FuelerSOT &&
+                                                                              || (s.SensorType == Scout.Plugins.Core.Sensors.SensorType.FuelerSot &&
                                                                               s is FuelerSotSensor &&
                                                                               (s as FuelerSotSensor).SectionSensor != null && fuelSectSensor.Equals((s as FuelerSotSensor).SectionSensor))));
 

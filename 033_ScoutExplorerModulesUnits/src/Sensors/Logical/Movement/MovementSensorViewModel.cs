@@ -83,7 +83,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.Movement
 
                 IsChanged = true;
 
-                RaisePropertyChanged(Scout.Plugins.Core.Functions.GetMemberName(() => SelectedSensor));
+                RaisePropertyChanged(nameof(SelectedSensor));
             }
         }
 

@@ -81,7 +81,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.Odometer
 
                 IsChanged = true;
 
-                RaisePropertyChanged(Scout.Plugins.Core.Functions.GetMemberName(() => SelectedSensor));
+                RaisePropertyChanged(nameof(SelectedSensor));
             }
         }
 
