@@ -3,8 +3,7 @@ using System;
 namespace Scout.Plugins.Core.Client.Units
 {
     /// <summary>
-    /// The unit chosen on the map's units layer or in its group list; may be null when the
-    /// click hit no unit.
+    /// Carries the unit a list or map layer selected.
     /// </summary>
     public class UnitEventArgs : EventArgs
     {
