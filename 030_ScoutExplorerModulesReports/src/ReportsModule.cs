@@ -689,7 +689,7 @@ namespace Scout.Explorer.Modules.Reports {
             // so reopening an already visible panel brings it to the front.
             if(!reportController.IsVisible) {
                 reportController.Invalidate();
-                ViewController.Instance.Dock(reportController, _reportControllerView);
+                ViewController.Instance.Dock(reportController, _reportControllerView, DockingPlace.Left);
             }
             reportController.IsVisible = true;
             LauncherToggleButton controllerButton = _controllerButton;
@@ -752,7 +752,7 @@ namespace Scout.Explorer.Modules.Reports {
             SchedulerControllerViewModel reportScheduler = _reportScheduler;
             if(reportScheduler != null) {
                 if(!reportScheduler.IsVisible) {
-                    ViewController.Instance.Dock(reportScheduler, _reportSchedulerView);
+                    ViewController.Instance.Dock(reportScheduler, _reportSchedulerView, DockingPlace.Document);
                 }
                 reportScheduler.IsVisible = true;
             }

@@ -17,9 +17,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Scout.Plugins.Core.Client.DateHelpers;
 using System.Collections.ObjectModel;
-using Scout.Plugins.Core.Client.Reports.Settings.ReportTargetsSettings.Employees;
-using Scout.Plugins.Core.Reports.Read.ReadDataSet;
-using Scout.Plugins.Core.Client.Reports.Settings.ReportTargetsSettings;
 
 namespace Scout.Explorer.Modules.Reports.Controller.Wizard
 {

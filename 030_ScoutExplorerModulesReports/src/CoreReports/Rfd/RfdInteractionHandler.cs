@@ -8,7 +8,6 @@ using Scout.Infrastructure.Geo;
 using Scout.Infrastructure.Logging;
 using Scout.Plugins.Core.Charts;
 using Scout.Plugins.Core.Client.Charts;
-using Scout.Plugins.Core.Client.Plugins.CorePlugin;
 using Scout.Plugins.Core.Client.Reports;
 using Scout.Plugins.Core.Client.Tracks;
 using Scout.Plugins.Core.Client.Tracks.Customization;
