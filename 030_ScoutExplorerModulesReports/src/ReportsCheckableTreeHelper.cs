@@ -276,7 +276,7 @@ namespace Scout.Explorer.Modules.Reports
 			switch (targetType)
 			{
 				// None is not a valid choice here and is rejected the same way as null.
-				case ReportTargetType.None:
+				case ReportTargetType.Unknown:
 					throw new ArgumentOutOfRangeException();
 				case ReportTargetType.Unit:
 				{
@@ -306,7 +306,7 @@ namespace Scout.Explorer.Modules.Reports
 					var drivers = selectedEmployeesGroups.Select(x => x.Data).OfType<DriversGroupViewModel>().Select(x => x.Id).ToArray();
 					return new ReportTargetCollection(selectedReportTargetType.TargetInfo, drivers);
 				}
-				case ReportTargetType.UnitGroup:
+				case ReportTargetType.UnitsGroup:
 				{
 					if (selectedUnitsGroup == null)
 						return null;
@@ -323,7 +323,7 @@ namespace Scout.Explorer.Modules.Reports
 				default:
 					// Unknown target types give an empty None collection instead of throwing,
 					// unlike the explicit None case.
-					return new ReportTargetCollection(new ReportTargetInfo(ReportTargetType.None, ReportTargetCardinality.None), new int[0]);
+					return new ReportTargetCollection(new ReportTargetInfo(ReportTargetType.Unknown, ReportTargetCardinality.None), new int[0]);
 			}
 		}
 
@@ -340,7 +340,7 @@ namespace Scout.Explorer.Modules.Reports
 			var targetType = reportTarget.ReportTargetType;
 			switch (targetType)
 			{
-				case ReportTargetType.None:
+				case ReportTargetType.Unknown:
 					throw new ArgumentOutOfRangeException();
 				case ReportTargetType.Unit:
 					return selectedTargets.Select(x => x.Data).OfType<UnitViewModel>().Select(x => x.UnitId).Distinct().ToArray().Length;
@@ -349,7 +349,7 @@ namespace Scout.Explorer.Modules.Reports
 				case ReportTargetType.EmployeeGroup:
 					// This is the raw array length, with no null, type or duplicate filtering.
 					return selectedTargets.Length;
-				case ReportTargetType.UnitGroup:
+				case ReportTargetType.UnitsGroup:
 				{
 					// посчитаем выбранные элементы дерева
 					int count = 0;

@@ -209,15 +209,15 @@ namespace Scout.Explorer.Modules.Reports {
                         // These Contains checks rely on ReportTargetInfo equality by value.
                         // Targets is read without the null guard used in the loop above, so a null
                         // Targets throws here and the exception handler drops the whole report.
-                        if (reportTargetInfoCollection.Targets.Contains(new ReportTargetInfo(ReportTargetType.Export, ReportTargetCardinality.Multiple))) {
+                        if (reportTargetInfoCollection.Targets.Contains(new ReportTargetInfo(ReportTargetType.Export, ReportTargetCardinality.Many))) {
                             // An Export target with Multiple cardinality also makes Hadoop file
                             // system connections available, and an Archive target with Multiple
                             // cardinality makes archive connections available. No other pairing
                             // adds a target.
-                            availableTargets.Add(new ReportTargetViewModel(new ReportTargetInfo(ReportTargetType.HadoopFileSystemConnection, ReportTargetCardinality.Multiple)));
+                            availableTargets.Add(new ReportTargetViewModel(new ReportTargetInfo(ReportTargetType.HadoopFileSystemConnection, ReportTargetCardinality.Many)));
                         }
-                        if (reportTargetInfoCollection.Targets.Contains(new ReportTargetInfo(ReportTargetType.Archive, ReportTargetCardinality.Multiple))) {
-                            availableTargets.Add(new ReportTargetViewModel(new ReportTargetInfo(ReportTargetType.ArchiveConnection, ReportTargetCardinality.Multiple)));
+                        if (reportTargetInfoCollection.Targets.Contains(new ReportTargetInfo(ReportTargetType.Archive, ReportTargetCardinality.Many))) {
+                            availableTargets.Add(new ReportTargetViewModel(new ReportTargetInfo(ReportTargetType.ArchiveConnection, ReportTargetCardinality.Many)));
                         }
                     }
 

@@ -519,7 +519,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
                     }
                     break;
 
-                case ReportTargetType.ScopeUnits:
+                case ReportTargetType.Company:
                     foreach (var unitScopeId in reportTargets.TargetIds ?? new int[0])
                     {
                         string unitScopeName = null;
@@ -535,7 +535,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
                     }
                     break;
 
-                case ReportTargetType.GroupDrivers:
+                case ReportTargetType.EmployeeGroup:
                     foreach (var driverGroupId in reportTargets.TargetIds ?? new int[0])
                     {
                         string driverGroupName = null;
@@ -588,7 +588,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
                 // Only Processing starts the build timer. A Queued report has no StartTime until
                 // it reaches Processing, and UpdateReportStatus does not set one, so its build
                 // time is shown as zero.
-                if (reportStartResponse.Status == ReportStatus.Queued)
+                if (reportStartResponse.Status == ReportStatus.Enqueued)
                 {
                     this.StatusText = Scout.Explorer.Modules.Reports.Properties.Resources.ReportController_ReportStatusEnqueuedText;
                     this.ReportStatusIcon = ReportController.ReportIconStatusProcessing;
@@ -666,7 +666,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
             ThreadExtensions.BeginInvokeInUiThread(
                 () =>
                     {
-                        if (oldStatus == ReportStatus.Queued && newStatus == ReportStatus.Processing)
+                        if (oldStatus == ReportStatus.Enqueued && newStatus == ReportStatus.Processing)
                         {
                             this.StatusText = Scout.Explorer.Modules.Reports.Properties.Resources.ReportController_ReportStatusProcessingText;
                             this.ReportStatusIcon = ReportController.ReportIconStatusBuilding;
@@ -698,8 +698,8 @@ namespace Scout.Explorer.Modules.Reports.Controller
 
                     if (reportData != null)
                     {
-                        if (reportData.Status == ReportStatus.PartiallySucceeded
-                            || reportData.Status == ReportStatus.Succeeded)
+                        if (reportData.Status == ReportStatus.PartialFinished
+                            || reportData.Status == ReportStatus.Finished)
                         {
                             this.Render(reportData);
                         }
@@ -819,7 +819,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
                                                 var baseStatus = string.Format("{0} ({1}: {2})", Scout.Explorer.Modules.Reports.Properties.Resources.ReportController_ReportStatusFinishedText, Scout.Explorer.Modules.Reports.Properties.Resources.ReportController_BuildTimeLabel, buildingTime);
 
                                                 string suffix = string.Empty;
-                                                if (data.Status == ReportStatus.PartiallySucceeded)
+                                                if (data.Status == ReportStatus.PartialFinished)
                                                 {
                                                     // A missing target type falls back to Unit, so only
                                                     // Driver reports get the driver wording for a
@@ -880,7 +880,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
             }
 
             var errorMessage = new StringBuilder();
-            if (startResponse.Status == ReportStatus.Failed
+            if (startResponse.Status == ReportStatus.Error
                 && startResponse.ErrorCode == ReportErrorCode.ProcessingError
                 && !string.IsNullOrEmpty(startResponse.ErrorText))
             {
@@ -903,7 +903,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
             }
 
             var errorMessage = new StringBuilder();
-            if (reportData.Status == ReportStatus.Failed && reportData.ErrorCode == ReportErrorCode.ProcessingError
+            if (reportData.Status == ReportStatus.Error && reportData.ErrorCode == ReportErrorCode.ProcessingError
                 && !string.IsNullOrEmpty(reportData.ErrorText))
             {
                 errorMessage.AppendLine(reportData.ErrorText);
@@ -960,7 +960,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
                 case ReportTargetErrorCode.NotProcessed:
                     return Plugins.Core.Properties.Resources.ReportTargetError_NotProcessed;
 
-                case ReportTargetErrorCode.InternalError:
+                case ReportTargetErrorCode.CustomError:
                     // InternalError reuses the processing error resource.
                     return Plugins.Core.Properties.Resources.ReportTargetError_ProcessingError;
 
@@ -1013,7 +1013,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
                 case ReportErrorCode.QueueingError:
                     return Plugins.Core.Properties.Resources.ReportError_QueueingError;
 
-                case ReportErrorCode.InternalError:
+                case ReportErrorCode.CustomError:
                     return Plugins.Core.Properties.Resources.ReportError_ProcessingError;
 
                 case ReportErrorCode.RenderError:
@@ -1071,7 +1071,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
                 case ReportErrorCode.QueueingError:
                     return Plugins.Core.Properties.Resources.ReportError_QueueingError;
 
-                case ReportErrorCode.InternalError:
+                case ReportErrorCode.CustomError:
                     return Plugins.Core.Properties.Resources.ReportError_ProcessingError;
 
                 case ReportErrorCode.RenderError:

@@ -159,7 +159,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
 								{
 									savings.SelectedUnitIds = request.ReportTargets.TargetIds;
 								}
-								else if (request.ReportTargets.ReportTargetInfo.ReportTargetType == ReportTargetType.Scope)
+								else if (request.ReportTargets.ReportTargetInfo.ReportTargetType == ReportTargetType.Company)
 								{
 									savings.SelectedScopeIds = request.ReportTargets.TargetIds;
 								}
@@ -270,7 +270,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
 					ConvertToScheduledReportTargetCollection(reportTargets),
 					new ReadOnlyList<ScheduledReportSettingsTemplateData>(new[]
 					{
-						ConvertToScheduledReportSettingsTemplateData(context.SelectedReport?.CurrentDataSource ?? ReportDataSourceType.Timescan, selectedTemplate)
+						ConvertToScheduledReportSettingsTemplateData(context.SelectedReport?.CurrentDataSource ?? ReportDataSourceType.Unknown, selectedTemplate)
 					}),
 					SchedulingPeriod.OneTime,
 					new SchedulingOneTimePeriodSettings

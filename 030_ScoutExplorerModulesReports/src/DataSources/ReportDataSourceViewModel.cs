@@ -23,7 +23,7 @@ namespace Scout.Explorer.Modules.Reports.DataSources
                     return _icon24;
                 // The 24 pixel icon uses a full pack URI while marked relative; the 16 pixel one
                 // uses a short relative path.
-                _icon24 = new BitmapImage(DataSourceType == ReportDataSourceType.Computed
+                _icon24 = new BitmapImage(DataSourceType == ReportDataSourceType.ComputedData
                 ? new Uri("pack://application:,,,/Scout.Explorer.Modules;component/Images/bw-daten-computed-24.png", UriKind.Relative)
                 : new Uri("pack://application:,,,/Scout.Explorer.Modules;component/Images/bw-green-daten-24.png", UriKind.Relative));
                 return _icon24;
@@ -37,7 +37,7 @@ namespace Scout.Explorer.Modules.Reports.DataSources
             {
                 if (_icon16 != null)
                     return _icon16;
-                _icon16 = new BitmapImage(DataSourceType == ReportDataSourceType.Computed
+                _icon16 = new BitmapImage(DataSourceType == ReportDataSourceType.ComputedData
                 ? new Uri("/Scout.Explorer.Modules;component/Images/bw-daten-computed-16.png", UriKind.Relative)
                 : new Uri("/Scout.Explorer.Modules;component/Images/bw-green-daten-16.png", UriKind.Relative));
                 return _icon16;
@@ -54,7 +54,7 @@ namespace Scout.Explorer.Modules.Reports.DataSources
 
             if (dataSourceType == ReportDataSourceType.RawData)
                 Title = Properties.Resources.ReportDataSourceType_RawData_Title;
-            if (dataSourceType == ReportDataSourceType.Computed)
+            if (dataSourceType == ReportDataSourceType.ComputedData)
                 Title = Properties.Resources.ReportDataSourceType_ComputedData_Title;
 
         }

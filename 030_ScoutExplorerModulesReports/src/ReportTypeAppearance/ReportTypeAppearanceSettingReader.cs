@@ -31,7 +31,7 @@ namespace Scout.Explorer.Modules.Reports.ReportTypeAppearance
 
         /// <summary>
         /// Version 1 stored no data source kind, so every item read from it gets
-        /// ReportDataSourceType.None.
+        /// ReportDataSourceType.Unknown.
         /// </summary>
         private ReportTypeAppearanceSetting _ReadSettingV1(DeserializationStream stream)
         {
@@ -53,7 +53,7 @@ namespace Scout.Explorer.Modules.Reports.ReportTypeAppearance
             var isVisible = stream.ReadBoolean();
             var order = stream.ReadInt32();
             var guid = stream.ReadGuid();
-            return new ReportTypeAppearanceItem(guid, isVisible, order, ReportDataSourceType.None);
+            return new ReportTypeAppearanceItem(guid, isVisible, order, ReportDataSourceType.Unknown);
         }
 
         /// <summary>

@@ -60,7 +60,7 @@ namespace Scout.Explorer.Modules.Reports.Targets
                         return Resources.ReportTargetType_UnitsGroup;
                     case ReportTargetType.Driver:
                         return _GetReportDriverTypeTitle(TargetInfo.ReportTargetCardinality);
-                    case ReportTargetType.DriversGroup:
+                    case ReportTargetType.EmployeeGroup:
                         return Resources.ReportTargetType_EmployeesGroup;
                     case ReportTargetType.Company:
                         return Resources.ReportTargetType_Company;
@@ -78,9 +78,9 @@ namespace Scout.Explorer.Modules.Reports.Targets
         {
             switch (cardinality)
             {
-                case ReportTargetCardinality.ByOne:
+                case ReportTargetCardinality.One:
                     return Resources.ReportTargetType_ByOneUnit;
-                case ReportTargetCardinality.BySome:
+                case ReportTargetCardinality.Many:
                     return Resources.ReportTargetType_BySomeUnits;
                 default:
                     return Resources.ReportTargetType_Unit;
@@ -95,9 +95,9 @@ namespace Scout.Explorer.Modules.Reports.Targets
         {
             switch (cardinality)
             {
-                case ReportTargetCardinality.ByOne:
+                case ReportTargetCardinality.One:
                     return Resources.ReportTargetType_ByEmployee;
-                case ReportTargetCardinality.BySome:
+                case ReportTargetCardinality.Many:
                     return Resources.ReportTargetType_BySomeEmployees;
                 default:
                     return Resources.ReportTargetType_Driver;

@@ -454,7 +454,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                 as ReportMetadataView;
 
             var reportDataSourceType = context.SelectedReport.CurrentDataSource;
-            var reportDataPerformanceMultiplier = reportDataSourceType == ReportDataSourceType.Computed
+            var reportDataPerformanceMultiplier = reportDataSourceType == ReportDataSourceType.ComputedData
                 ? reportParameters?.ComputedDataPerformanceMultiplier
                 : reportParameters?.RawDataPerformanceMultiplier;
 
@@ -464,7 +464,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
             {
                 reportDataPerformanceMultiplier = 1.0;
 
-                if (reportDataSourceType == ReportDataSourceType.Computed)
+                if (reportDataSourceType == ReportDataSourceType.ComputedData)
                 {
                     reportDataPerformanceMultiplier = 0.2;
                 }
@@ -486,7 +486,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
 
             switch (reportTargetType)
             {
-                case ReportTargetType.IdentifierPerformance:
+                case ReportTargetType.Unit:
                     // No selected units gives null work units, which makes the result null rather
                     // than zero.
                     reportRowsCount = context.SelectedUnits?.Length;
@@ -497,14 +497,14 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                     workUnits *= dateRangeDays;
                     break;
 
-                case ReportTargetType.DriverPerformance:
+                case ReportTargetType.Driver:
                     reportRowsCount = context.SelectedDrivers?.Length;
                     workUnits = reportRowsCount;
                     dateRangeDays = (context.EndDateTime - context.BeginDateTime).TotalDays;
                     workUnits *= dateRangeDays;
                     break;
                 // No estimate is made for this target type, so it always yields null.
-                case ReportTargetType.TrafficConsumption:
+                case ReportTargetType.Company:
                     break;
             }
 

@@ -332,7 +332,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                                 reportDescription.ReportTypeId,
                                 true,
                                 orderNumber,
-                                ReportDataSourceType.Default);
+                                ReportDataSourceType.Unknown);
                         }
 
                         var reportItem = new ReportTypeAppearanceItemViewModel(

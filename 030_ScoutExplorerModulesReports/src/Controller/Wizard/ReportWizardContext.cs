@@ -97,8 +97,8 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                 // This setter dereferences SelectedReport without a null check, so a report must
                 // be chosen before a target type is set. The list offered to the user is rebuilt
                 // on every set and leaves out unit-group and employees-group targets.
-                AvailableReportTargetTypes = new ObservableCollection<Targets.ReportTargetViewModel>(SelectedReport.ReportTargets.Where(type => type.TargetInfo.ReportTargetType != ReportTargetType.UnitGroup &&
-                                                                                                                                                type.TargetInfo.ReportTargetType != ReportTargetType.EmployeesGroup));
+                AvailableReportTargetTypes = new ObservableCollection<Targets.ReportTargetViewModel>(SelectedReport.ReportTargets.Where(type => type.TargetInfo.ReportTargetType != ReportTargetType.UnitsGroup &&
+                                                                                                                                                type.TargetInfo.ReportTargetType != ReportTargetType.EmployeeGroup));
 
                 _selectedReportTargetType = value;
                 // Assigning null does not clear the target type. It falls back to the first target
@@ -529,11 +529,11 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                 {
                     TargetsCount = ReportsCheckableTreeHelper.GetReportTargetsCount(SelectedReportTargetType, SelectedUnits);
                 }
-                else if (SelectedReportTargetType.TargetInfo.ReportTargetType == ReportTargetType.UnitGroup)
+                else if (SelectedReportTargetType.TargetInfo.ReportTargetType == ReportTargetType.UnitsGroup)
                 {
                     TargetsCount = ReportsCheckableTreeHelper.GetReportTargetsCount(SelectedReportTargetType, SelectedUnitGroups);
                 }
-                else if (SelectedReportTargetType.TargetInfo.ReportTargetType == ReportTargetType.EmployeesGroup)
+                else if (SelectedReportTargetType.TargetInfo.ReportTargetType == ReportTargetType.EmployeeGroup)
                 {
                     TargetsCount = ReportsCheckableTreeHelper.GetReportTargetsCount(SelectedReportTargetType, SelectedEmployeesGroups);
                 }

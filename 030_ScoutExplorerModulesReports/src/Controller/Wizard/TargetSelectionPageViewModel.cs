@@ -49,7 +49,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                     var reportTarget = value.TargetInfo;
                     var targetCardinality = reportTarget.ReportTargetCardinality;
                     // Any cardinality other than Single lets the tree check several items.
-                    if (targetCardinality == ReportTargetCardinality.Single)
+                    if (targetCardinality == ReportTargetCardinality.One)
                     {
                         IsMultiselect = false;
                     }
@@ -96,7 +96,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                 var reportTarget = SelectedReportTargetType.TargetInfo;
                 switch (reportTarget.ReportTargetType)
                 {
-                    case ReportTargetType.None:
+                    case ReportTargetType.Unknown:
                         return new CheckableTreeItem[0];
                     case ReportTargetType.Unit:
                         // The licensed tree is built lazily on first use after the filter is
@@ -117,7 +117,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                         return _context.Drivers;
                     case ReportTargetType.EmployeeGroup:
                         return _context.EmployeeGroups;
-                    case ReportTargetType.UnitGroup:
+                    case ReportTargetType.UnitsGroup:
                         return _context.UnitGroups;
                     default:
                         return new CheckableTreeItem[0];
@@ -133,7 +133,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                     var reportTarget = SelectedReportTargetType.TargetInfo;
                     switch (reportTarget.ReportTargetType)
                     {
-                        case ReportTargetType.None:
+                        case ReportTargetType.Unknown:
                             break;
                         case ReportTargetType.Unit:
                             _context.Units = value;
@@ -144,7 +144,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                         case ReportTargetType.EmployeeGroup:
                             _context.EmployeeGroups = value;
                             break;
-                        case ReportTargetType.UnitGroup:
+                        case ReportTargetType.UnitsGroup:
                             _context.UnitGroups = value;
                             break;
                     }
@@ -168,7 +168,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                 var reportTarget = SelectedReportTargetType.TargetInfo;
                 switch (reportTarget.ReportTargetType)
                 {
-                    case ReportTargetType.None:
+                    case ReportTargetType.Unknown:
                         return new CheckableTreeItem[0];
                     case ReportTargetType.Unit:
                         return _context.SelectedUnits;
@@ -176,7 +176,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                         return _context.SelectedDrivers;
                     case ReportTargetType.EmployeeGroup:
                         return _context.SelectedEmployeesGroups;
-                    case ReportTargetType.UnitGroup:
+                    case ReportTargetType.UnitsGroup:
                         return _context.SelectedUnitGroups;
                     default:
                         return new CheckableTreeItem[0];
@@ -189,7 +189,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                     var reportTarget = SelectedReportTargetType.TargetInfo;
                     switch (reportTarget.ReportTargetType)
                     {
-                        case ReportTargetType.None:
+                        case ReportTargetType.Unknown:
                             break;
                         case ReportTargetType.Unit:
                             _context.SelectedUnits = value;
@@ -200,7 +200,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                         case ReportTargetType.EmployeeGroup:
                             _context.SelectedEmployeesGroups = value;
                             break;
-                        case ReportTargetType.UnitGroup:
+                        case ReportTargetType.UnitsGroup:
                             _context.SelectedUnitGroups = value;
                             break;
                     }
@@ -448,7 +448,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
             {
                 var reportTarget = SelectedReportTargetType.TargetInfo;
                 var targetCardinality = reportTarget.ReportTargetCardinality;
-                if (targetCardinality == ReportTargetCardinality.Single)
+                if (targetCardinality == ReportTargetCardinality.One)
                 {
                     IsMultiselect = false;
                 }

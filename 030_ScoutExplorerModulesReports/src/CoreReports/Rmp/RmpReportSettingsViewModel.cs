@@ -58,12 +58,12 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rmp
             {
                 new TimeFormatViewModel()
                 {
-                    TimeFormat = TimeFormat.DateTime,
+                    TimeFormat = TimeFormat.DaysHoursMinutesSeconds,
                     Title = Resources.Rmp_TimeFormatWithDay
                 },
                 new TimeFormatViewModel()
                 {
-                    TimeFormat = TimeFormat.Time,
+                    TimeFormat = TimeFormat.HoursMinutesSeconds,
                     Title = Resources.Rmp_TimeFormatWithoutDay
                 }
             };
@@ -88,7 +88,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rmp
 
             // Default is shown as the with-date format; a value absent from the list leaves
             // SelectedTimeFormat null, which GetSettings would then dereference.
-            var timeFormat = settings.TimeFormat == TimeFormat.Default ? TimeFormat.DateTime : settings.TimeFormat;
+            var timeFormat = settings.TimeFormat == TimeFormat.Unknown ? TimeFormat.DaysHoursMinutesSeconds : settings.TimeFormat;
             SelectedTimeFormat = TimeFormats.FirstOrDefault(x => x.TimeFormat == timeFormat);
         }
 

@@ -139,7 +139,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rmps
 
             // Data source, cultures and time zone are copied from the clicked report so the linked
             // report matches it.
-            var newReportRequest = new ReportRequestInfo(reportGuid, new Infrastructure.DateTimeRange(from, to), new ReportTargetCollection(new ReportTargetInfo(ReportTargetType.Object, ReportTargetCardinality.Single), new[] { objectId }), reportSettings, reportColumns, context.ReportRequest.DataSourceType, context.ReportRequest.CustomCultureName, context.ReportRequest.CustomUiCultureName, context.ReportRequest.CustomTimezoneOlsonId);
+            var newReportRequest = new ReportRequestInfo(reportGuid, new Infrastructure.DateTimeRange(from, to), new ReportTargetCollection(new ReportTargetInfo(ReportTargetType.Unit, ReportTargetCardinality.One), new[] { objectId }), reportSettings, reportColumns, context.ReportRequest.DataSourceType, context.ReportRequest.CustomCultureName, context.ReportRequest.CustomUiCultureName, context.ReportRequest.CustomTimezoneOlsonId);
 
             ReportsModel.Instance.RequestReport(newReportRequest, null);
         }

@@ -44,12 +44,12 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rmps
             {
                 new TimeFormatViewModel()
                 {
-                    TimeFormat = TimeFormat.DaysTime,
+                    TimeFormat = TimeFormat.DaysHoursMinutesSeconds,
                     Title = Resources.Rmps_TimeFormatWithDay
                 },
                 new TimeFormatViewModel()
                 {
-                    TimeFormat = TimeFormat.OnlyTime,
+                    TimeFormat = TimeFormat.HoursMinutesSeconds,
                     Title = Resources.Rmps_TimeFormatWithoutDay
                 }
             };
@@ -211,7 +211,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rmps
             ShiftEndTime = rmpsRs.ShiftEndTime;
 
             // NotSpecified is shown as "with day", the same as the default.
-            var timeFormat = rmpsRs.TimeFormat == TimeFormat.NotSpecified ? TimeFormat.DaysTime : rmpsRs.TimeFormat;
+            var timeFormat = rmpsRs.TimeFormat == TimeFormat.Unknown ? TimeFormat.DaysHoursMinutesSeconds : rmpsRs.TimeFormat;
 
             // If the stored format matches no entry, SelectedTimeFormat becomes null.
             SelectedTimeFormat = TimeFormats.FirstOrDefault(x => x.TimeFormat == timeFormat);

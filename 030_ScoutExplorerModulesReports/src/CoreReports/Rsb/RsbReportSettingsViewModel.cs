@@ -29,19 +29,19 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rsb
             _settings = new RsbReportSettings
                             {
                                 MinBreakMileageKm = 0.5,
-                                TimeFormat = TimeFormat.WithDay
+                                TimeFormat = TimeFormat.DaysHoursMinutesSeconds
                             };
             
             TimeFormats = new ObservableCollection<TimeFormatViewModel>
             {
                 new TimeFormatViewModel
                 {
-                    TimeFormat = TimeFormat.WithDay,
+                    TimeFormat = TimeFormat.DaysHoursMinutesSeconds,
                     Title = Resources.Rsb_TimeFormatWithDay
                 },
                 new TimeFormatViewModel
                 {
-                    TimeFormat = TimeFormat.WithoutDay,
+                    TimeFormat = TimeFormat.HoursMinutesSeconds,
                     Title = Resources.Rsb_TimeFormatWithoutDay
                 }
             };
@@ -225,8 +225,8 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rsb
             MinBreakMileageM = rsbReportSettings.MinBreakMileageKm * 1000;
 
             // Auto has no entry in the list, so it is shown as the with-day format.
-            var engineHoursFormat = rsbReportSettings.TimeFormat == TimeFormat.Auto
-                ? TimeFormat.WithDay
+            var engineHoursFormat = rsbReportSettings.TimeFormat == TimeFormat.Unknown
+                ? TimeFormat.DaysHoursMinutesSeconds
                 : rsbReportSettings.TimeFormat;
             
             SelectedTimeFormat = TimeFormats.FirstOrDefault(x => x.TimeFormat == engineHoursFormat);

@@ -262,7 +262,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
         public SchedulerWizardState GetState()
         {
             // With no target type chosen, the snapshot records multiple unit groups.
-            var reportTargetInfo = (SelectedReportTargetType != null ? SelectedReportTargetType.TargetInfo : new ReportTargetInfo(ReportTargetType.UnitGroups, ReportTargetCardinality.Multiple));
+            var reportTargetInfo = (SelectedReportTargetType != null ? SelectedReportTargetType.TargetInfo : new ReportTargetInfo(ReportTargetType.UnitsGroup, ReportTargetCardinality.Many));
             var driverIds = SelectedDrivers?.Select(item => item.Data).OfType<DriverViewModel>().Select(unit => unit.Id).Distinct().ToArray() ?? new int[0];
             var unitIds = SelectedUnits?.Select(item => item.Data).OfType<UnitViewModel>().Select(unit => unit.UnitId).Distinct().ToArray() ?? new int[0];
             var employeesGroupsIds = SelectedEmployeesGroups?.Select(item => item.Data).OfType<DriversGroupViewModel>().Select(driverGroup => driverGroup.Id).Distinct().ToArray() ?? new int[0];
@@ -333,27 +333,27 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
             var info1 = target1.TargetInfo;
             var info2 = target2.TargetInfo;
 
-            if (info1.ReportTargetType == ReportTargetType.None || info2.ReportTargetType == ReportTargetType.None)
+            if (info1.ReportTargetType == ReportTargetType.Unknown || info2.ReportTargetType == ReportTargetType.Unknown)
                 return -1;
 
             if (info1.ReportTargetType == info2.ReportTargetType && info1.ReportTargetCardinality == info2.ReportTargetCardinality)
                 return 0;
 
-            if (info1.ReportTargetType == ReportTargetType.UnitGroups && info2.ReportTargetType != ReportTargetType.UnitGroups)
+            if (info1.ReportTargetType == ReportTargetType.UnitsGroup && info2.ReportTargetType != ReportTargetType.UnitsGroup)
                 return -1;
-            if (info1.ReportTargetType != ReportTargetType.UnitGroups && info2.ReportTargetType == ReportTargetType.UnitGroups)
+            if (info1.ReportTargetType != ReportTargetType.UnitsGroup && info2.ReportTargetType == ReportTargetType.UnitsGroup)
                 return 1;
 
-            if (info1.ReportTargetType == ReportTargetType.ScopesUnits && info2.ReportTargetType != ReportTargetType.ScopesUnits)
+            if (info1.ReportTargetType == ReportTargetType.Company && info2.ReportTargetType != ReportTargetType.Company)
                 return -1;
 
-            if (info1.ReportTargetType == ReportTargetType.Driver && info2.ReportTargetType == ReportTargetType.EmployeesGroups)
+            if (info1.ReportTargetType == ReportTargetType.Driver && info2.ReportTargetType == ReportTargetType.EmployeeGroup)
                 return -1;
 
-            if (info1.ReportTargetType == ReportTargetType.Driver && (info2.ReportTargetType == ReportTargetType.UnitGroups || info2.ReportTargetType == ReportTargetType.ScopesUnits))
+            if (info1.ReportTargetType == ReportTargetType.Driver && (info2.ReportTargetType == ReportTargetType.UnitsGroup || info2.ReportTargetType == ReportTargetType.Company))
                 return 1;
 
-            if (info1.ReportTargetType == ReportTargetType.EmployeesGroups && (info2.ReportTargetType == ReportTargetType.Driver || info2.ReportTargetType == ReportTargetType.UnitGroups || info2.ReportTargetType == ReportTargetType.ScopesUnits))
+            if (info1.ReportTargetType == ReportTargetType.EmployeeGroup && (info2.ReportTargetType == ReportTargetType.Driver || info2.ReportTargetType == ReportTargetType.UnitsGroup || info2.ReportTargetType == ReportTargetType.Company))
                 return 1;
 
             if (info1.ReportTargetType == info2.ReportTargetType)
@@ -600,7 +600,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
             var info = SelectedReportTargetType.TargetInfo;
             switch (info.ReportTargetType)
             {
-                case ReportTargetType.UnitGroups:
+                case ReportTargetType.UnitsGroup:
                     UnitGroups = ReportsCheckableTreeHelper.BuildUnitsTree(_unitGroups, new List<int>(reportTargets.TargetIds).ToArray());
                     DriverGroups = ReportsCheckableTreeHelper.BuildDriversTree(_driverGroups, new int[0]);
                     EmployeesGroups = ReportsCheckableTreeHelper.BuildEmployeesGroupsTree(_employeesGroups, new int[0]);
@@ -612,13 +612,13 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                     EmployeesGroups = ReportsCheckableTreeHelper.BuildEmployeesGroupsTree(_employeesGroups, new int[0]);
                     ScopesUnitsGroups = ReportsCheckableTreeHelper.BuildUnitGroupsTree(_scopesUnitsGroups, new int[0], new int[0]);
                     break;
-                case ReportTargetType.EmployeesGroups:
+                case ReportTargetType.EmployeeGroup:
                     EmployeesGroups = ReportsCheckableTreeHelper.BuildEmployeesGroupsTree(_employeesGroups, new List<int>(reportTargets.TargetIds).ToArray());
                     DriverGroups = ReportsCheckableTreeHelper.BuildDriversTree(_driverGroups, new int[0]);
                     UnitGroups = ReportsCheckableTreeHelper.BuildUnitsTree(_unitGroups, new int[0]);
                     ScopesUnitsGroups = ReportsCheckableTreeHelper.BuildUnitGroupsTree(_scopesUnitsGroups, new int[0], new int[0]);
                     break;
-                case ReportTargetType.ScopesUnits:
+                case ReportTargetType.Company:
                     var scopeIds = new List<int>(reportTargets.TargetIds).ToArray();
                     // For scopes the same ids are passed as both arguments of the tree builder.
                     ScopesUnitsGroups = ReportsCheckableTreeHelper.BuildUnitGroupsTree(_scopesUnitsGroups, scopeIds, scopeIds);
@@ -737,17 +737,17 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                     TargetsCount = ReportsCheckableTreeHelper.GetReportTargetsCount(this.SelectedReportTargetType, this.SelectedDrivers);
                 }
 
-                if (this.SelectedReportTargetType.TargetInfo.ReportTargetType == ReportTargetType.UnitGroups)
+                if (this.SelectedReportTargetType.TargetInfo.ReportTargetType == ReportTargetType.UnitsGroup)
                 {
                     TargetsCount = ReportsCheckableTreeHelper.GetReportTargetsCount(this.SelectedReportTargetType, this.SelectedUnits);
                 }
 
-                if (this.SelectedReportTargetType.TargetInfo.ReportTargetType == ReportTargetType.EmployeesGroups)
+                if (this.SelectedReportTargetType.TargetInfo.ReportTargetType == ReportTargetType.EmployeeGroup)
                 {
                     TargetsCount = ReportsCheckableTreeHelper.GetReportTargetsCount(this.SelectedReportTargetType, this.SelectedEmployeesGroups);
                 }
 
-                if (this.SelectedReportTargetType.TargetInfo.ReportTargetType == ReportTargetType.ScopesUnits)
+                if (this.SelectedReportTargetType.TargetInfo.ReportTargetType == ReportTargetType.Company)
                 {
                     TargetsCount = ReportsCheckableTreeHelper.GetReportTargetsCount(this.SelectedReportTargetType, this.SelectedScopesUnitsGroup);
                 }

@@ -38,7 +38,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                     // more than one item be checked.
                     switch (targetInfo.ReportTargetCardinality)
                     {
-                        case ReportTargetCardinality.Single:
+                        case ReportTargetCardinality.One:
                             IsMultiselect = false;
                             break;
                         default:
@@ -72,15 +72,15 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                 ReportTargetInfo targetInfo = SelectedReportTargetType.TargetInfo;
                 switch (targetInfo.ReportTargetType)
                 {
-                    case ReportTargetType.None:
+                    case ReportTargetType.Unknown:
                         return new CheckableTreeItem[0];
                     case ReportTargetType.Unit:
                         return _context.UnitGroups;
                     case ReportTargetType.Driver:
                         return _context.DriverGroups;
-                    case ReportTargetType.Employee:
+                    case ReportTargetType.EmployeeGroup:
                         return _context.EmployeesGroups;
-                    case ReportTargetType.ScopeUnitGroup:
+                    case ReportTargetType.Company:
                         return _context.ScopesUnitsGroups;
                     default:
                         return new CheckableTreeItem[0];
@@ -93,7 +93,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                     ReportTargetInfo targetInfo = SelectedReportTargetType.TargetInfo;
                     switch (targetInfo.ReportTargetType)
                     {
-                        case ReportTargetType.None:
+                        case ReportTargetType.Unknown:
                             break;
                         case ReportTargetType.Unit:
                             _context.UnitGroups = value;
@@ -101,10 +101,10 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                         case ReportTargetType.Driver:
                             _context.DriverGroups = value;
                             break;
-                        case ReportTargetType.Employee:
+                        case ReportTargetType.EmployeeGroup:
                             _context.EmployeesGroups = value;
                             break;
-                        case ReportTargetType.ScopeUnitGroup:
+                        case ReportTargetType.Company:
                             _context.ScopesUnitsGroups = value;
                             break;
                     }
@@ -154,15 +154,15 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                 ReportTargetInfo targetInfo = SelectedReportTargetType.TargetInfo;
                 switch (targetInfo.ReportTargetType)
                 {
-                    case ReportTargetType.None:
+                    case ReportTargetType.Unknown:
                         return new CheckableTreeItem[0];
                     case ReportTargetType.Unit:
                         return _context.SelectedUnits;
                     case ReportTargetType.Driver:
                         return _context.SelectedDrivers;
-                    case ReportTargetType.Employee:
+                    case ReportTargetType.EmployeeGroup:
                         return _context.SelectedEmployeesGroups;
-                    case ReportTargetType.ScopeUnitGroup:
+                    case ReportTargetType.Company:
                         return _context.SelectedScopesUnitsGroup;
                     default:
                         return new CheckableTreeItem[0];
@@ -175,7 +175,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                     ReportTargetInfo targetInfo = SelectedReportTargetType.TargetInfo;
                     switch (targetInfo.ReportTargetType)
                     {
-                        case ReportTargetType.None:
+                        case ReportTargetType.Unknown:
                             break;
                         case ReportTargetType.Unit:
                             _context.SelectedUnits = value;
@@ -183,10 +183,10 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                         case ReportTargetType.Driver:
                             _context.SelectedDrivers = value;
                             break;
-                        case ReportTargetType.Employee:
+                        case ReportTargetType.EmployeeGroup:
                             _context.SelectedEmployeesGroups = value;
                             break;
-                        case ReportTargetType.ScopeUnitGroup:
+                        case ReportTargetType.Company:
                             _context.SelectedScopesUnitsGroup = value;
                             break;
                     }
