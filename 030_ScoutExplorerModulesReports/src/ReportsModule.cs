@@ -24,6 +24,7 @@ namespace Scout.Explorer.Modules.Reports {
     using Scout.Infrastructure.Plugins;
     using Scout.Plugins.Core.Client.Capabilities;
     using Scout.Plugins.Core.Client.Reports;
+    using Scout.Plugins.Core.Client.Reports.DataSources;
     using Scout.Plugins.Core.Reports;
     using Scout.Plugins.Core.Reports.Scheduling;
     using Scout.Plugins.Core.Reports.Settings;
@@ -453,7 +454,7 @@ namespace Scout.Explorer.Modules.Reports {
             }
 
             return new ReportTypeInfo(reportTypeViewModel.ReportTypeId, reportTypeViewModel.Title, reportTypeViewModel.Description,
-                reportTypeViewModel.CurrentDataSource, 
+                ReportDataSourceTypeConverter.Convert(reportTypeViewModel.CurrentDataSource), 
                 new ReadOnlyList<ReportSettingsTemplateInfo>(templateInfos), defaultTemplateId, defaultQuickBuildTemplateId);
         }
 

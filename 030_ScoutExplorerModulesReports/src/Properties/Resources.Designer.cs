@@ -1724,6 +1724,15 @@ namespace Scout.Explorer.Modules.Reports.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to {0}.
+        /// </summary>
+        public static string Rmp_MarkerText {
+            get {
+                return ResourceManager.GetString("Rmp_MarkerText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to DD MMM HH:mm:ss .
         /// </summary>
         public static string Rmp_TimeFormatWithDay {
@@ -2602,6 +2611,15 @@ namespace Scout.Explorer.Modules.Reports.Properties {
         public static string ReportView_AddCustomButtons_Export_to_json {
             get {
                 return ResourceManager.GetString("ReportView_AddCustomButtons_Export_to_json", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Json files (*.json)|*.json.
+        /// </summary>
+        public static string ReportView_AddCustomButtons_json_files___json____json {
+            get {
+                return ResourceManager.GetString("ReportView_AddCustomButtons_json_files___json____json", resourceCulture);
             }
         }
         

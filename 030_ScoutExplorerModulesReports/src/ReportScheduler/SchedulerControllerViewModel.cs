@@ -23,6 +23,7 @@ using Scout.Plugins.Core.Client;
 using Scout.Plugins.Core.Client.DateHelpers;
 using Scout.Plugins.Core.Client.Drivers;
 using Scout.Plugins.Core.Client.Reports;
+using Scout.Plugins.Core.Client.Reports.DataSources;
 using Scout.Plugins.Core.Client.Scopes;
 using Scout.Plugins.Core.Client.Units;
 using Scout.Plugins.Core.ObjectOperations;
@@ -519,7 +520,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler
         _tasks.Insert(0, viewModel);
 
         // A one-time task is built right away for its stored range, as well as being scheduled.
-        if (reportTaskDto.SchedulingPeriod == SchedulingPeriod.Once)
+        if (reportTaskDto.SchedulingPeriod == SchedulingPeriod.OneTime)
           BuildReport(reportTaskDto);
 
         IsBusy = false;
@@ -569,7 +570,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler
           if (taskItem != null)
           {
             taskItem.ReportTask = task;
-            if (taskItem.ReportTask.SchedulingPeriod == SchedulingPeriod.Once)
+            if (taskItem.ReportTask.SchedulingPeriod == SchedulingPeriod.OneTime)
               BuildReport(taskItem.ReportTask);
           }
         }
@@ -602,7 +603,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler
 
         var reportRequestInfo = new ReportRequestInfo(t.ReportTypeId, new DateTimeRange(beginTime.Value, endTime.Value),
           ConvertToReportTargetCollection(taskItem.ReportTargets), t.ReportSettings,
-          ConvertToReportColumnCollection(t.ReportColumns), t.DataSourceType,
+          ConvertToReportColumnCollection(t.ReportColumns), ReportDataSourceTypeConverter.Convert(t.DataSourceType),
           !string.IsNullOrEmpty(t.CustomCultureName) ? t.CustomCultureName : taskItem.CustomCultureName,
           !string.IsNullOrEmpty(t.CustomUiCultureName) ? t.CustomUiCultureName : taskItem.CustomUiCultureName,
           taskItem.CustomTimezoneOlsonId);

@@ -243,7 +243,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                     IsCsvOutputFormat = true;
                     return;
 
-                case ReportRenderFormat.Excel:
+                case ReportRenderFormat.Xlsx:
                     IsExcelOutputFormat = true;
                     return;
 
@@ -310,7 +310,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
             {
                 if (value)
                 {
-                    _context.OutputFormat = ReportRenderFormat.Excel;
+                    _context.OutputFormat = ReportRenderFormat.Xlsx;
                 }
 
                 if (_isExcelOutputFormat != value)

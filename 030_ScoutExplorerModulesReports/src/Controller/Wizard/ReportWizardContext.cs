@@ -3,10 +3,12 @@ using Scout.Infrastructure.Authorization;
 using Scout.Explorer.Modules.Reports.CoreReports;
 using Scout.Explorer.Modules.Reports.Targets;
 using Scout.Explorer.Modules.Reports.Templates;
+using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Controls.CheckableTree;
 using Scout.Plugins.Core.Client;
 using Scout.Plugins.Core.Client.Drivers;
 using Scout.Plugins.Core.Client.Reports;
+using Scout.Plugins.Core.Client.Reports.DataSources;
 using Scout.Plugins.Core.Client.Units;
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Rendering;
@@ -413,7 +415,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                 ReportsCheckableTreeHelper.GetReportTargets(targetType, SelectedUnits, SelectedDrivers, SelectedEmployeesGroups, SelectedUnitGroups),
                 SelectedReportSettings,
                 new ReportColumnCollection(SelectedReportColumns),
-                report.CurrentDataSource,
+                ReportDataSourceTypeConverter.Convert(report.CurrentDataSource),
                 SelectedReportCultureName,
                 SelectedReportUiCultureName
             );

@@ -75,7 +75,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rdm
 				_sensorNumber = value;
 				// Picks the first sensor in the list whose number matches; on no match or a null
 				// list the selection becomes null, so SensorDefinition falls back to
-				// SensorType.None with this number.
+				// SensorType.Unknown with this number.
 				SelectedSensor = Sensors?.FirstOrDefault(x => (int?) x?.Number == _sensorNumber);
 				RaisePropertyChanged(nameof(SensorNumber));
 				RaisePropertyChanged(nameof(SensorDefinition));
@@ -98,7 +98,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rdm
 		public RdmReportSensorDefinition SensorDefinition
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get { return new RdmReportSensorDefinition(SelectedSensor?.SensorType ?? SensorType.None, SelectedSensor?.Number ?? SensorNumber); }
+			get { return new RdmReportSensorDefinition(SelectedSensor?.SensorType ?? SensorType.Unknown, SelectedSensor?.Number ?? SensorNumber); }
 		}
 	}
 }

@@ -11,6 +11,7 @@ using Scout.Plugins.Core.Client.Sensors;
 using Scout.Plugins.Core.Client.Units;
 using Scout.Plugins.Core.CoreReports.Rfd;
 using Scout.Plugins.Core.Reports.Settings;
+using Scout.Plugins.Core.Sensors;
 using Scout.Plugins.Core.Sensors.Base;
 using Scout.Plugins.Core.TerminalProfiles;
 
@@ -335,7 +336,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rfd
                         {
                             // Only fuel level sensors of the driving mode and motor periods kinds
                             // are offered as consumption sensors.
-                            if (sensor.SensorType == SensorType.SensorDrivingModeFuelLevel || sensor.SensorType == SensorType.SensorMotorPeriodsFuelLevel)
+                            if (sensor.SensorType == SensorType.Fuel)
                             {
                                 sensorVms.Add(new SensorViewModel(sensor, true));
                             }

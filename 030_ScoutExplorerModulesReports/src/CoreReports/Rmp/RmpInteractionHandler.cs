@@ -212,7 +212,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rmp
                 BackgroundColor = Color.FromArgb(255, 255, 182, 42),
                 BorderColor = Colors.Black,
                 TextColor = Colors.Black,
-                Text = String.Format(RmpReportResources.Rmp_MarkerText, dateTime),
+                Text = String.Format(Properties.Resources.Rmp_MarkerText, dateTime),
                 Timestamp = dateTime
             };
 

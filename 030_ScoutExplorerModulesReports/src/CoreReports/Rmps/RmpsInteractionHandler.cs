@@ -33,7 +33,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rmps
                 return;
             }
 
-            ReportDataElements reportData = context.Report;
+            IReport reportData = context.Report;
 
             if (reportData == null)
             {

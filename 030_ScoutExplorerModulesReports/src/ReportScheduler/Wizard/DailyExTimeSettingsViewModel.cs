@@ -93,7 +93,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
 
                     // On the current day the slider value is offset by one day, e.g. 08:00 of the
                     // current day is 28800 + 86400 = 115200.
-                    if (BeginPeriodDay == DailyExPeriodDay.CurrentDay)
+                    if (BeginPeriodDay == DailyExPeriodDay.Today)
                         seconds += (int)TimeSpan.FromDays(1).TotalSeconds;
 
                     FirstValue = seconds;
@@ -150,7 +150,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                 {
                     var seconds = (int)_endPeriodTime.Value.TimeOfDay.TotalSeconds;
 
-                    if (EndPeriodDay == DailyExPeriodDay.CurrentDay)
+                    if (EndPeriodDay == DailyExPeriodDay.Today)
                         seconds += (int)TimeSpan.FromDays(1).TotalSeconds;
 
                     SecondValue = seconds;
@@ -277,7 +277,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                 TimeSpan time;
                 GetDailyExTimeFromSeconds(_firstValue, out day, out time);
                 BeginPeriodDay = day;
-                SelectedFromDayCapture = day == DailyExPeriodDay.PrevDay ? Properties.Resources.DailyExTimeSettingsViewModel_OfPreviousDay : Properties.Resources.DailyExTimeSettingsViewModel_OfCurrentDay;
+                SelectedFromDayCapture = day == DailyExPeriodDay.Previous ? Properties.Resources.DailyExTimeSettingsViewModel_OfPreviousDay : Properties.Resources.DailyExTimeSettingsViewModel_OfCurrentDay;
                 // Only the time of day counts; today's date is just a carrier for the time
                 // pickers, and the day part is kept in BeginPeriodDay.
                 BeginPeriodTime = DateTimeHelper.Now.Date + time;
@@ -297,7 +297,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                 TimeSpan time;
                 GetDailyExTimeFromSeconds(_secondValue, out day, out time);
                 EndPeriodDay = day;
-                SelectedToDayCapture = day == DailyExPeriodDay.PrevDay ? Properties.Resources.DailyExTimeSettingsViewModel_OfPreviousDay : Properties.Resources.DailyExTimeSettingsViewModel_OfCurrentDay;
+                SelectedToDayCapture = day == DailyExPeriodDay.Previous ? Properties.Resources.DailyExTimeSettingsViewModel_OfPreviousDay : Properties.Resources.DailyExTimeSettingsViewModel_OfCurrentDay;
                 EndPeriodTime = DateTimeHelper.Now.Date + time;
             }
         }
@@ -372,11 +372,11 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                 return;
 
             int firstValue = (int)settings.PeriodBeginTime.TotalSeconds;
-            if (settings.PeriodBeginDay == DailyExPeriodDay.CurrentDay)
+            if (settings.PeriodBeginDay == DailyExPeriodDay.Today)
                 firstValue += (int)TimeSpan.FromDays(1).TotalSeconds;
 
             int secondValue = (int)settings.PeriodEndTime.TotalSeconds;
-            if (settings.PeriodEndDay == DailyExPeriodDay.CurrentDay)
+            if (settings.PeriodEndDay == DailyExPeriodDay.Today)
                 secondValue += (int)TimeSpan.FromDays(1).TotalSeconds;
 
             int thirdValue = (int)(settings.BuildTime.TotalSeconds + TimeSpan.FromDays(1).TotalSeconds);
@@ -432,11 +432,11 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
             {
                 isBuildTimeSet = true;
                 var timeBegin = BeginPeriodTime.Value.TimeOfDay;
-                if (BeginPeriodDay == DailyExPeriodDay.CurrentDay)
+                if (BeginPeriodDay == DailyExPeriodDay.Today)
                     timeBegin += TimeSpan.FromDays(1);
 
                 var timeEnd = EndPeriodTime.Value.TimeOfDay;
-                if (EndPeriodDay == DailyExPeriodDay.CurrentDay)
+                if (EndPeriodDay == DailyExPeriodDay.Today)
                     timeEnd += TimeSpan.FromDays(1);
 
                 var timeBuild = BuildTime.Value.TimeOfDay + TimeSpan.FromDays(1);
@@ -486,11 +486,11 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
             get
             {
                 var beginTime = BeginPeriodTime;
-                if (beginTime != null && BeginPeriodDay == DailyExPeriodDay.CurrentDay)
+                if (beginTime != null && BeginPeriodDay == DailyExPeriodDay.Today)
                     beginTime += TimeSpan.FromDays(1);
 
                 var endTime = EndPeriodTime;
-                if (endTime != null && EndPeriodDay == DailyExPeriodDay.CurrentDay)
+                if (endTime != null && EndPeriodDay == DailyExPeriodDay.Today)
                     endTime += TimeSpan.FromDays(1);
 
                 var buildTime = BuildTime;

@@ -238,7 +238,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
         /// </summary>
         private bool IsAnyTimeSettingsSelected()
         {
-            return _context.SchedulingPeriod != SchedulingPeriod.None;
+            return _context.SchedulingPeriod != SchedulingPeriod.Unknown;
         }
         #endregion
 
@@ -262,7 +262,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                 case ReportRenderFormat.Csv:
                     IsCsvOutputFormat = true;
                     break;
-                case ReportRenderFormat.Excel:
+                case ReportRenderFormat.Xlsx:
                     IsExcelOutputFormat = true;
                     break;
                 case ReportRenderFormat.Json:
@@ -315,7 +315,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
             set
             {
                 if (value)
-                    _context.OutputFormat = ReportRenderFormat.Excel;
+                    _context.OutputFormat = ReportRenderFormat.Xlsx;
                 if (_isExcelOutputFormat == value)
                     return;
                 _isExcelOutputFormat = value;

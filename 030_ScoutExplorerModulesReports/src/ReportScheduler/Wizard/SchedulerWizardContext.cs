@@ -820,7 +820,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
             {
                 // Daily-ex default: build at 03:00 over the current day, from 00:00:00 to
                 // 23:59:59.
-                emptyTimeSettings = new SchedulingDailyExPeriodSettings(time, TimeSpan.FromHours(0), DailyExPeriodDay.Current, new TimeSpan(0, 23, 59, 59), DailyExPeriodDay.Current);
+                emptyTimeSettings = new SchedulingDailyExPeriodSettings(time, TimeSpan.FromHours(0), DailyExPeriodDay.Today, new TimeSpan(0, 23, 59, 59), DailyExPeriodDay.Today);
             }
 
             if (this.SchedulingPeriod == SchedulingPeriod.WeeklyEx && !(result is SchedulingWeeklyExPeriodSettings))

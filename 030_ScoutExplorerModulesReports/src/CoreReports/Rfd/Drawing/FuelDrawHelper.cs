@@ -60,14 +60,14 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rfd.Drawing
             var drawedFuelEvents = new List<object>();
             foreach (var fuelMapEvent in mapMapEvents)
             {
-                if (fuelMapEvent.EventType != RfdStatisticsFuelEventType.Filling &&
-                    fuelMapEvent.EventType != RfdStatisticsFuelEventType.Draining)
+                if (fuelMapEvent.EventType != RfdStatisticsFuelEventType.Fueling &&
+                    fuelMapEvent.EventType != RfdStatisticsFuelEventType.Defueling)
                 {
                     continue; // others types aren't draws
                 }
 
                 var location = fuelMapEvent.Location;
-                var isFilling = fuelMapEvent.EventType == RfdStatisticsFuelEventType.Filling;
+                var isFilling = fuelMapEvent.EventType == RfdStatisticsFuelEventType.Fueling;
                 var title = isFilling ? Resources.Layer_MapEventFillingLabel : Resources.Layer_MapEventDrainingLabel;
                 // Math.Abs makes drained volumes display as positive numbers. Formatting uses the
                 // current culture.
