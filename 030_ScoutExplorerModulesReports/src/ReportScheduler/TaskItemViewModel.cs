@@ -28,7 +28,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler
             }
         }
 		
-		public TaskItemViewModel(ScheduledReportTaskDtoV2 task, bool hasError, string errorText = null)
+		public TaskItemViewModel(ScheduledReportTaskDtoV2 task, bool hasError = false, string errorText = null)
 		{
             this._reportTask = task;
 		    HasError = hasError;

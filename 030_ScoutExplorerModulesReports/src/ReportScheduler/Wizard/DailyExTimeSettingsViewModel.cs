@@ -418,6 +418,17 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
 
         #region IDataErrorInfo
 
+        /// <summary>
+        /// Splits a slider value of the two-day scale: below 86400 is the previous day, from
+        /// 86400 up the current day; the time is the remainder within that day.
+        /// </summary>
+        private static void GetDailyExTimeFromSeconds(int seconds, out DailyExPeriodDay day, out TimeSpan time)
+        {
+            var value = TimeSpan.FromSeconds(seconds);
+            day = value.Days >= 1 ? DailyExPeriodDay.Today : DailyExPeriodDay.Previous;
+            time = value.Add(TimeSpan.FromDays(-value.Days));
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Validate()
         {

@@ -28,9 +28,9 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
         /// IsStandard can only be set here, so a template's standard status never changes after
         /// creation.
         /// </summary>
-        public MailContentTemplateViewModel(SchedulerMailContentTemplate template, bool isDefault, bool isStandard = false)
+        public MailContentTemplateViewModel(SchedulerMailContentTemplate template, bool isDefault, bool isStandardTemplate = false)
         {
-            IsStandard = isStandard;
+            IsStandard = isStandardTemplate;
             IsDefault = isDefault;
             UseCustomMailBody = template.UseCustomMailBody;
 

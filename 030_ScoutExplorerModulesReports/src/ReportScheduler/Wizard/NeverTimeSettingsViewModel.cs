@@ -140,13 +140,13 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
 				}
 
         // Returns the base error first; the property checks run only when it is empty.
-        if (columnName == PropertySupport.ExtractPropertyName(() => BeginDateTime) &&
+        if (columnName == GetPropertyName(() => BeginDateTime) &&
 					!_isBeginDateTimeValid)
 				{
 					return Resources.OneTimeSettingsViewModel_ValueMustBeDeclared;
 				}
 
-				if (columnName == PropertySupport.ExtractPropertyName(() => EndDateTime) &&
+				if (columnName == GetPropertyName(() => EndDateTime) &&
 					!_isEndDateTimeValid)
 				{
 					return Resources.OneTimeSettingsViewModel_ValueMustBeDeclared;

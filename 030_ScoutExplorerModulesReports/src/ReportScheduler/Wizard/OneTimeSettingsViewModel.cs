@@ -155,7 +155,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
 					return result;
 				}
 
-				if (columnName == PropertySupport.ExtractPropertyName(() => BeginDateTime))
+				if (columnName == GetPropertyName(() => BeginDateTime))
 				{
 					if (BeginDateTime == null)
 					{
@@ -163,7 +163,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
 					}
 				}
 
-				if (columnName == PropertySupport.ExtractPropertyName(() => EndDateTime))
+				if (columnName == GetPropertyName(() => EndDateTime))
 				{
 					if (EndDateTime == null)
 					{
@@ -171,7 +171,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
 					}
 				}
 
-				if (columnName == PropertySupport.ExtractPropertyName(() => BuildDateTime))
+				if (columnName == GetPropertyName(() => BuildDateTime))
 				{
 					if (BuildDateTime == null)
 					{
