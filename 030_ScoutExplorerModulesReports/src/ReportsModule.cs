@@ -24,6 +24,7 @@ namespace Scout.Explorer.Modules.Reports {
     using Scout.Infrastructure.Plugins;
     using Scout.Plugins.Core.Client.Capabilities;
     using Scout.Plugins.Core.Client.Reports;
+    using Scout.Plugins.Core.Client.Reports.DataSources;
     using Scout.Plugins.Core.Reports;
     using Scout.Plugins.Core.Reports.Scheduling;
     using Scout.Plugins.Core.Reports.Settings;
@@ -209,15 +210,15 @@ namespace Scout.Explorer.Modules.Reports {
                         // These Contains checks rely on ReportTargetInfo equality by value.
                         // Targets is read without the null guard used in the loop above, so a null
                         // Targets throws here and the exception handler drops the whole report.
-                        if (reportTargetInfoCollection.Targets.Contains(new ReportTargetInfo(ReportTargetType.Export, ReportTargetCardinality.Multiple))) {
+                        if (reportTargetInfoCollection.Targets.Contains(new ReportTargetInfo(ReportTargetType.Export, ReportTargetCardinality.Many))) {
                             // An Export target with Multiple cardinality also makes Hadoop file
                             // system connections available, and an Archive target with Multiple
                             // cardinality makes archive connections available. No other pairing
                             // adds a target.
-                            availableTargets.Add(new ReportTargetViewModel(new ReportTargetInfo(ReportTargetType.HadoopFileSystemConnection, ReportTargetCardinality.Multiple)));
+                            availableTargets.Add(new ReportTargetViewModel(new ReportTargetInfo(ReportTargetType.HadoopFileSystemConnection, ReportTargetCardinality.Many)));
                         }
-                        if (reportTargetInfoCollection.Targets.Contains(new ReportTargetInfo(ReportTargetType.Archive, ReportTargetCardinality.Multiple))) {
-                            availableTargets.Add(new ReportTargetViewModel(new ReportTargetInfo(ReportTargetType.ArchiveConnection, ReportTargetCardinality.Multiple)));
+                        if (reportTargetInfoCollection.Targets.Contains(new ReportTargetInfo(ReportTargetType.Archive, ReportTargetCardinality.Many))) {
+                            availableTargets.Add(new ReportTargetViewModel(new ReportTargetInfo(ReportTargetType.ArchiveConnection, ReportTargetCardinality.Many)));
                         }
                     }
 
@@ -453,7 +454,7 @@ namespace Scout.Explorer.Modules.Reports {
             }
 
             return new ReportTypeInfo(reportTypeViewModel.ReportTypeId, reportTypeViewModel.Title, reportTypeViewModel.Description,
-                reportTypeViewModel.CurrentDataSource, 
+                ReportDataSourceTypeConverter.Convert(reportTypeViewModel.CurrentDataSource), 
                 new ReadOnlyList<ReportSettingsTemplateInfo>(templateInfos), defaultTemplateId, defaultQuickBuildTemplateId);
         }
 
@@ -689,7 +690,7 @@ namespace Scout.Explorer.Modules.Reports {
             // so reopening an already visible panel brings it to the front.
             if(!reportController.IsVisible) {
                 reportController.Invalidate();
-                ViewController.Instance.Dock(reportController, _reportControllerView);
+                ViewController.Instance.Dock(reportController, _reportControllerView, DockingPlace.Left);
             }
             reportController.IsVisible = true;
             LauncherToggleButton controllerButton = _controllerButton;
@@ -752,7 +753,7 @@ namespace Scout.Explorer.Modules.Reports {
             SchedulerControllerViewModel reportScheduler = _reportScheduler;
             if(reportScheduler != null) {
                 if(!reportScheduler.IsVisible) {
-                    ViewController.Instance.Dock(reportScheduler, _reportSchedulerView);
+                    ViewController.Instance.Dock(reportScheduler, _reportSchedulerView, DockingPlace.Document);
                 }
                 reportScheduler.IsVisible = true;
             }

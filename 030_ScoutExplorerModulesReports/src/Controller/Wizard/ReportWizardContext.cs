@@ -3,10 +3,12 @@ using Scout.Infrastructure.Authorization;
 using Scout.Explorer.Modules.Reports.CoreReports;
 using Scout.Explorer.Modules.Reports.Targets;
 using Scout.Explorer.Modules.Reports.Templates;
+using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Controls.CheckableTree;
 using Scout.Plugins.Core.Client;
 using Scout.Plugins.Core.Client.Drivers;
 using Scout.Plugins.Core.Client.Reports;
+using Scout.Plugins.Core.Client.Reports.DataSources;
 using Scout.Plugins.Core.Client.Units;
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Rendering;
@@ -17,9 +19,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Scout.Plugins.Core.Client.DateHelpers;
 using System.Collections.ObjectModel;
-using Scout.Plugins.Core.Client.Reports.Settings.ReportTargetsSettings.Employees;
-using Scout.Plugins.Core.Reports.Read.ReadDataSet;
-using Scout.Plugins.Core.Client.Reports.Settings.ReportTargetsSettings;
 
 namespace Scout.Explorer.Modules.Reports.Controller.Wizard
 {
@@ -100,8 +99,8 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                 // This setter dereferences SelectedReport without a null check, so a report must
                 // be chosen before a target type is set. The list offered to the user is rebuilt
                 // on every set and leaves out unit-group and employees-group targets.
-                AvailableReportTargetTypes = new ObservableCollection<Targets.ReportTargetViewModel>(SelectedReport.ReportTargets.Where(type => type.TargetInfo.ReportTargetType != ReportTargetType.UnitGroup &&
-                                                                                                                                                type.TargetInfo.ReportTargetType != ReportTargetType.EmployeesGroup));
+                AvailableReportTargetTypes = new ObservableCollection<Targets.ReportTargetViewModel>(SelectedReport.ReportTargets.Where(type => type.TargetInfo.ReportTargetType != ReportTargetType.UnitsGroup &&
+                                                                                                                                                type.TargetInfo.ReportTargetType != ReportTargetType.EmployeeGroup));
 
                 _selectedReportTargetType = value;
                 // Assigning null does not clear the target type. It falls back to the first target
@@ -416,7 +415,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                 ReportsCheckableTreeHelper.GetReportTargets(targetType, SelectedUnits, SelectedDrivers, SelectedEmployeesGroups, SelectedUnitGroups),
                 SelectedReportSettings,
                 new ReportColumnCollection(SelectedReportColumns),
-                report.CurrentDataSource,
+                ReportDataSourceTypeConverter.Convert(report.CurrentDataSource),
                 SelectedReportCultureName,
                 SelectedReportUiCultureName
             );
@@ -532,11 +531,11 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                 {
                     TargetsCount = ReportsCheckableTreeHelper.GetReportTargetsCount(SelectedReportTargetType, SelectedUnits);
                 }
-                else if (SelectedReportTargetType.TargetInfo.ReportTargetType == ReportTargetType.UnitGroup)
+                else if (SelectedReportTargetType.TargetInfo.ReportTargetType == ReportTargetType.UnitsGroup)
                 {
                     TargetsCount = ReportsCheckableTreeHelper.GetReportTargetsCount(SelectedReportTargetType, SelectedUnitGroups);
                 }
-                else if (SelectedReportTargetType.TargetInfo.ReportTargetType == ReportTargetType.EmployeesGroup)
+                else if (SelectedReportTargetType.TargetInfo.ReportTargetType == ReportTargetType.EmployeeGroup)
                 {
                     TargetsCount = ReportsCheckableTreeHelper.GetReportTargetsCount(SelectedReportTargetType, SelectedEmployeesGroups);
                 }
