@@ -6,12 +6,14 @@ using System.Windows.Threading;
 using Scout.Explorer.Modules.OnlineData.ColumnsEditor.Gps;
 using Scout.Explorer.Modules.OnlineData.ColumnsEditor.OnlineDataSettings;
 using Scout.Explorer.Modules.OnlineData.ColumnsEditor.UnitGroups;
+using Scout.Explorer.Modules.OnlineData.GridProfilesSettings;
 using Scout.Explorer.Modules.Units.Layer;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Async;
 using Scout.Infrastructure.Client.Explorer;
 using Scout.Infrastructure.Client.Explorer.Docking;
 using Scout.Infrastructure.Client.Explorer.Launcher;
+using Scout.Infrastructure.Client.Explorer.OnlineDataExtension;
 using Scout.Infrastructure.Client.Settings;
 using Scout.Infrastructure.Geo;
 using Scout.Infrastructure.Plugins;
@@ -40,6 +42,7 @@ namespace Scout.Explorer.Modules.OnlineData
         private OnlineDataViewModel _viewModel;
         private OnlineDataView _view;
         private UnitsLayer _layer;
+        private UnitsVisibilitySelector _unitsVisibilitySelector;
         private LauncherToggleButton _launcherButton;
         private DispatcherTimer _updateTimer;
 
@@ -81,12 +84,21 @@ namespace Scout.Explorer.Modules.OnlineData
             _viewModel.ClearAllTracksRequested += OnClearAllTracksRequested;
             _viewModel.Closed += OnViewClosedByUser;
             _viewModel.PropertyChanged += OnViewModelPropertyChanged;
+            _viewModel.UnitOpenned += OnUnitOpenned;
+
+            // Buttons other plugins put on the panel, now and whenever they change.
+            _viewModel.UpdateExtensionButtons(OnlineDataExtensionViewController.Instance.GetAllButtons());
+            OnlineDataExtensionViewController.Instance.ButtonsChanged += OnExtensionButtonsChanged;
 
             _view = new OnlineDataView { Model = _viewModel };
 
             _layer = new UnitsLayer();
             _layer.UnitSelected += OnLayerUnitSelected;
             MapsController.Instance.RegisterLayer(_layer);
+
+            // The map toolbar's choice of which units the layer shows.
+            _unitsVisibilitySelector = new UnitsVisibilitySelector { Model = _viewModel };
+            MapsController.Instance.RegisterToolbarItem(_unitsVisibilitySelector);
 
             InitLauncherButton();
 
@@ -129,6 +141,8 @@ namespace Scout.Explorer.Modules.OnlineData
                 _viewModel.ClearAllTracksRequested -= OnClearAllTracksRequested;
                 _viewModel.Closed -= OnViewClosedByUser;
                 _viewModel.PropertyChanged -= OnViewModelPropertyChanged;
+                _viewModel.UnitOpenned -= OnUnitOpenned;
+                OnlineDataExtensionViewController.Instance.ButtonsChanged -= OnExtensionButtonsChanged;
 
                 CloseView();
                 _viewModel.Clear();
@@ -136,6 +150,13 @@ namespace Scout.Explorer.Modules.OnlineData
             }
 
             UnInitLauncherButton();
+
+            if (_unitsVisibilitySelector != null)
+            {
+                MapsController.Instance.UnRegisterToolbarItem(_unitsVisibilitySelector);
+                _unitsVisibilitySelector.Model = null;
+                _unitsVisibilitySelector = null;
+            }
 
             if (_layer != null)
             {
@@ -299,7 +320,7 @@ namespace Scout.Explorer.Modules.OnlineData
                 units[unit.UnitId] = unit;
             }
 
-            var sensors = (_viewModel.CurrentGridProfile?.SelectedColumns ?? new GridColumnOption[0])
+            var sensors = (_viewModel.CurrentGridProfile?.SelectedColumns ?? Enumerable.Empty<GridColumnOptionsViewModel>())
                 .Where(c => c != null && c.IsSensorColumn)
                 .Select(c => new SensorDefinition(c.SensorType, (ushort)c.SensorNumber))
                 .Distinct()
@@ -395,6 +416,25 @@ namespace Scout.Explorer.Modules.OnlineData
 
             var area = new Area(locations.Max(l => l.Latitude), locations.Min(l => l.Longitude), locations.Min(l => l.Latitude), locations.Max(l => l.Longitude));
             MapsController.Instance.ShowMap(() => ThreadExtensions.BeginInvokeInUiThread(() => MapsController.Instance.ChangeViewArea(area, null)));
+        }
+
+        /// <summary>
+        /// A unit opened from the grid is centred on the map.
+        /// </summary>
+        private void OnUnitOpenned(object sender, EventArgs e)
+        {
+            var location = _viewModel?.SelectedUnit?.Location;
+            if (location == null)
+            {
+                return;
+            }
+
+            MapsController.Instance.ShowMap(() => ThreadExtensions.BeginInvokeInUiThread(() => MapsController.Instance.SetMapCenter(location.Value)));
+        }
+
+        private void OnExtensionButtonsChanged(object sender, EventArgs e)
+        {
+            ThreadExtensions.BeginInvokeInUiThread(() => _viewModel?.UpdateExtensionButtons(OnlineDataExtensionViewController.Instance.GetAllButtons()));
         }
 
         #endregion

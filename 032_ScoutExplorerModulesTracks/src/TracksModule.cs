@@ -1,5 +1,7 @@
 using Scout.Explorer.Modules.Tracks.Controller;
 using Scout.Explorer.Modules.Tracks.Layer;
+using Scout.Explorer.Modules.Tracks.TrackDrawSettings.Base;
+using Scout.Explorer.Modules.Tracks.TrackDrawSettings.Color;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Async;
 using Scout.Infrastructure.Client.Explorer;
@@ -614,11 +616,18 @@ namespace Scout.Explorer.Modules.Tracks
         public void Plug()
         {
             SettingsController.Instance.RegisterChangeHandler<ViewSetting>(OnViewSettingChanged);
+
+            // The module's own settings: track drawing and the speed colour templates.
+            SettingsController.Instance.RegisterSettingsInfo(new TrackDrawSettingInfo());
+            SettingsController.Instance.RegisterSettingsInfo(new TrackColorTemplatesSettingInfo());
         }
 
         public void UnPlug()
         {
             SettingsController.Instance.UnregisterChangeHandler<ViewSetting>(OnViewSettingChanged);
+
+            SettingsController.Instance.UnregisterSettingsInfo(TrackDrawSetting.Id);
+            SettingsController.Instance.UnregisterSettingsInfo(TrackColorTemplatesSetting.Id);
         }
 
         /// <summary>

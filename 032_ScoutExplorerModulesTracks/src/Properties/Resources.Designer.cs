@@ -273,11 +273,38 @@ namespace Scout.Explorer.Modules.Tracks.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Шаблон с таким названием уже существует.
+        /// </summary>
+        public static string Controller_TemplateAlreadyExists {
+            get {
+                return ResourceManager.GetString("Controller_TemplateAlreadyExists", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Введите название шаблона.
+        /// </summary>
+        public static string Controller_TemplateEnterName {
+            get {
+                return ResourceManager.GetString("Controller_TemplateEnterName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Трек.
         /// </summary>
         public static string Controller_Title {
             get {
                 return ResourceManager.GetString("Controller_Title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Стандартный.
+        /// </summary>
+        public static string Controller_TrackColorSettingsTemplateStandardName {
+            get {
+                return ResourceManager.GetString("Controller_TrackColorSettingsTemplateStandardName", resourceCulture);
             }
         }
         
@@ -539,6 +566,15 @@ namespace Scout.Explorer.Modules.Tracks.Properties {
         public static string Track_SpeedUnit {
             get {
                 return ResourceManager.GetString("Track_SpeedUnit", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Стоянка {0} ({1}; {2}).
+        /// </summary>
+        public static string Tracks_Layer_ParkingSignature_ToString {
+            get {
+                return ResourceManager.GetString("Tracks_Layer_ParkingSignature_ToString", resourceCulture);
             }
         }
     }

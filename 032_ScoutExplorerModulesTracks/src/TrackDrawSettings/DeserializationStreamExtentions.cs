@@ -4,8 +4,6 @@ using Scout.Infrastructure.Serialization;
 
 namespace Scout.Explorer.Modules.Tracks.TrackDrawSettings
 {
-    using Color = System.Windows.Media.Color;
-
     /// <summary>
     /// Extension methods for the <see cref="DeserializationStream"/>
     /// </summary>
@@ -13,12 +11,12 @@ namespace Scout.Explorer.Modules.Tracks.TrackDrawSettings
     {
         #region Color
         /// <summary>
-        /// Reads a <see cref="Color"/> from a <see cref="DeserializationStream"/>
+        /// Reads a <see cref="System.Windows.Media.Color"/> from a <see cref="DeserializationStream"/>
         /// </summary>
         /// <param name="stream">The stream to read from</param>
         /// <returns>The read color</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Color ReadColor(this DeserializationStream stream)
+        public static System.Windows.Media.Color ReadColor(this DeserializationStream stream)
         {
             // Bytes are read in the order alpha, red, green, blue, which must match the order the
             // Write extension emits them; changing either side alone corrupts every stored colour.
@@ -26,7 +24,7 @@ namespace Scout.Explorer.Modules.Tracks.TrackDrawSettings
             var r = stream.ReadByte();
             var g = stream.ReadByte();
             var b = stream.ReadByte();
-            return Color.FromArgb(a, r, g, b);
+            return System.Windows.Media.Color.FromArgb(a, r, g, b);
         }
         #endregion
     }

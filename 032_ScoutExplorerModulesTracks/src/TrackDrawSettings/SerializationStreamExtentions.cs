@@ -4,8 +4,6 @@ using Scout.Infrastructure.Serialization;
 
 namespace Scout.Explorer.Modules.Tracks.TrackDrawSettings
 {
-    using Color = System.Windows.Media.Color;
-
     /// <summary>
     /// Extension methods for the <see cref="SerializationStream"/>
     /// </summary>
@@ -17,7 +15,7 @@ namespace Scout.Explorer.Modules.Tracks.TrackDrawSettings
         /// rebuild the colour with no length prefix.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void Write(this SerializationStream stream, Color color)
+        public static void Write(this SerializationStream stream, System.Windows.Media.Color color)
         {
             stream.Write(color.A);
             stream.Write(color.R);

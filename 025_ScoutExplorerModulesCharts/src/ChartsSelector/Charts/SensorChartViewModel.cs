@@ -22,9 +22,9 @@ namespace Scout.Explorer.Modules.Charts.ChartsSelector.Charts
         }
 
         /// <summary>
-        /// Format defaults to Raw when none is given.
+        /// Format defaults to RawValue when none is given.
         /// </summary>
-        public SensorChartViewModel(SensorViewModel sensor, SensorValueFormat format = SensorValueFormat.Raw)
+        public SensorChartViewModel(SensorViewModel sensor, SensorValueFormat format = SensorValueFormat.RawValue)
             : base()
         {
             this._sensor = sensor;

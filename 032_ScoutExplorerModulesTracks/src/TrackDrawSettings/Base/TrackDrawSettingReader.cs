@@ -9,6 +9,9 @@ namespace Scout.Explorer.Modules.Tracks.TrackDrawSettings.Base
     /// </summary>
     public partial class TrackDrawSettingReader : ICustomReader<TrackDrawSetting>
     {
+        // {0} the setting type, {1} the version read; worded like the other readers' version errors.
+        private const string VersionNotSupportedExceptionMessageFormat = "{0}, not supported version {1}";
+
         #region ICustomReader<out T> Members
 
         [MethodImpl(MethodImplOptions.NoInlining)]
