@@ -349,7 +349,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
 
                 var sensorViewModel = new SensorViewModel(sensor, true);
 
-                result.Charts.Add(new SensorChartViewModel(sensorViewModel, SensorValueFormat.ValueWithAbbreviation));
+                result.Charts.Add(new SensorChartViewModel(sensorViewModel, SensorValueFormat.Value));
             }
 
             return result;
