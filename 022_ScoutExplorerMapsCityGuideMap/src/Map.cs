@@ -125,13 +125,13 @@ namespace Scout.Explorer.Maps.CityGuideMap
                 {
                     // There is no case for a plain left button up. Left button up is raised only
                     // as part of Click.
-                    case MouseActionType.ButtonDown:
+                    case MouseActionType.LeftButtonDown:
                         base.RaiseMouseLeftButtonDown(geoPos, pos);
                         break;
                     case MouseActionType.RightButtonDown:
                         base.RaiseMouseRightButtonDown(geoPos, pos);
                         break;
-                    case MouseActionType.Click:
+                    case MouseActionType.LeftButtonUp:
                         // Click is raised before left button up, so listeners see the click first.
                         base.RaiseMouseClick(geoPos, pos);
                         base.RaiseMouseLeftButtonUp(geoPos, pos);
@@ -139,12 +139,12 @@ namespace Scout.Explorer.Maps.CityGuideMap
                     case MouseActionType.RightButtonUp:
                         base.RaiseMouseRightButtonUp(geoPos, pos);
                         break;
-                    case MouseActionType.Move:
+                    case MouseActionType.MouseMove:
                         base.RaiseMouseMove(geoPos, pos);
                         break;
                     // Double click and wheel actions are not passed on. Zoom changes from the
                     // control reach listeners through ZoomChanged instead.
-                    case MouseActionType.DoubleClick:
+                    case MouseActionType.LeftButtonDoubleCilck:
                         break;
                     case MouseActionType.Wheel:
                         break;

@@ -4,9 +4,8 @@ using Scout.Plugins.Map.Client.Map.Gdi;
 namespace Scout.Explorer.Maps.IngitMap
 {
     using System;
-    using Scout.Plugins.Map.Client.Extension;
+    using Scout.Explorer.Maps.IngitMap.Properties;
     using Scout.Plugins.Map.Client.Settings;
-    using Scout.Infrastructure.Downloads;
 
     public class IngitMapModule
     {

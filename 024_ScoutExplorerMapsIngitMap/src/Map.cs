@@ -6,9 +6,9 @@ using System.Windows.Forms.Integration;
 using Evritro;
 using Evritro.Interop;
 using Scout.Explorer.Maps.IngitMap.Model;
+using Scout.Explorer.Maps.IngitMap.Properties;
+using Scout.Explorer.Maps.IngitMap.Settings;
 using Scout.Infrastructure.Client.Async;
-using Scout.Infrastructure.Client.PubSubEvent;
-using Scout.Infrastructure.Exceptions;
 using Scout.Infrastructure.Geo;
 using Scout.Plugins.Map.Client.Map;
 using Scout.Plugins.Map.Client.Settings;
@@ -21,8 +21,6 @@ namespace Scout.Explorer.Maps.IngitMap
     using System.Windows.Forms;
     using System.Linq;
     using System.Runtime.InteropServices;
-    using Scout.Plugins.Map.Client.Layer.Gdi;
-    using Scout.Plugins.Map.Client.Extension;
     using Point = System.Windows.Point;
 
     /// <summary>
@@ -508,6 +506,30 @@ namespace Scout.Explorer.Maps.IngitMap
         public override IMapItem SelectedMapItem { get; set; }
 
         public override ObservableCollection<IMapItem> AvailableMapItems { get; set; }
+
+        /// <summary>
+        /// Selects the stored map among the offered ones; an unknown id keeps the current one.
+        /// </summary>
+        public override void SetSetting(IMapSetting setting)
+        {
+            SelectedMapItem = AvailableMapItems.FirstOrDefault(item => item.Id == setting?.SelectedMapItemId) ?? SelectedMapItem;
+        }
+
+        public override IMapSetting GetSetting()
+        {
+            return new IngitMapSettings
+            {
+                SelectedMapItemId = SelectedMapItem?.Id.ToString()
+            };
+        }
+
+        /// <summary>
+        /// The map is created only where the control can be hosted, so a created map is available.
+        /// </summary>
+        public override bool IsAvailable()
+        {
+            return true;
+        }
 
         #endregion
     }

@@ -24,9 +24,18 @@ namespace StringResources.Plugins.Core.LocalSettings
     }
 }
 
-// 042 (Scout.Studio) calls StringLookup.StringResources.iAGT7PZUW(int); it too gives string.Empty.
+// 042 (Scout.Studio) calls StringLookup.StringResources.iAGT7PZUW(int) and 022 (Scout.Explorer.Maps.CityGuideMap)
+// StringLookup.Strings.Get(int); they too give string.Empty.
 namespace StringLookup
 {
+    public static class Strings
+    {
+        public static string Get(int id)
+        {
+            return string.Empty;
+        }
+    }
+
     public static class StringResources
     {
         public static string iAGT7PZUW(int id)

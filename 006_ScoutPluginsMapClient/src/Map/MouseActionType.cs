@@ -17,6 +17,7 @@ namespace Scout.Plugins.Map.Client.Map
         RightButtonUp = 1 << 3,
         MouseMove = 1 << 4,
         LeftButtonDoubleCilck = 1 << 5,
-        RightButtonDoubleCilck = 1 << 6
+        RightButtonDoubleCilck = 1 << 6,
+        Wheel = 1 << 7
     }
 }

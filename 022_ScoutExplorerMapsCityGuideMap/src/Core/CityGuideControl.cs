@@ -498,7 +498,7 @@ namespace Scout.Explorer.Maps.CityGuideMap.Core
                 _leftMouseDown = false;
                 _rightMouseDown = false;
 
-                var args = new MouseActionEventArgs(MouseActionType.DblClick, _lastClickPoint.X, _lastClickPoint.Y);
+                var args = new MouseActionEventArgs(MouseActionType.LeftButtonDoubleCilck, _lastClickPoint.X, _lastClickPoint.Y);
                 MouseAction(this, args);
             }
         }

@@ -114,6 +114,24 @@ namespace Scout.Explorer.Maps.CityGuideMap.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to .ctxg (the extension of the map files an atlas gathers).
+        /// </summary>
+        public static string CityGuideAtlasFilter {
+            get {
+                return ResourceManager.GetString("CityGuideAtlasFilter", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to CityGuide (*.ctxg)|*.ctxg.
+        /// </summary>
+        public static string ImageFileFilter {
+            get {
+                return ResourceManager.GetString("ImageFileFilter", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to City Guide.
         /// </summary>
         public static string MapName {

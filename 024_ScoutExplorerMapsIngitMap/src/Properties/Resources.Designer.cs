@@ -113,6 +113,24 @@ namespace Scout.Explorer.Maps.IngitMap.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string: the CLSID of the Ingit map control (its value is not in the tree).
+        /// </summary>
+        public static string IngitMapFactoryCLSID {
+            get {
+                return ResourceManager.GetString("IngitMapFactoryCLSID", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string: the registry key of the Ingit map control's in-process server (its value is not in the tree).
+        /// </summary>
+        public static string IngitRegisterFactoryInProcServer32 {
+            get {
+                return ResourceManager.GetString("IngitRegisterFactoryInProcServer32", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Zaawansowane ustawienia.
         /// </summary>
         public static string MapName {

@@ -1,4 +1,6 @@
 using Scout.Explorer.Maps.IngitMap.Settings.ViewModel;
+using Scout.Infrastructure.Client.Settings;
+using Scout.Plugins.Map.Client.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +11,7 @@ namespace Scout.Explorer.Maps.IngitMap.Settings
     /// <summary>
     /// Settings of the map plugin
     /// </summary>
-    public class IngitMapSettings
+    public class IngitMapSettings : IMapSetting
     {
         private const string GeneralSettingsKey = "IngitSettings";
 
@@ -69,6 +71,21 @@ namespace Scout.Explorer.Maps.IngitMap.Settings
         public string SettingKey => "IngitSettings";
 
         public Guid SettingId { get; private set; }
+
+        /// <summary>
+        /// The map interface keeps the id as a Guid; this setting stores its text, and text that
+        /// is not a Guid reads as no selection.
+        /// </summary>
+        Guid? IMapSetting.SelectedMapItemId
+        {
+            get { return Guid.TryParse(SelectedMapItemId, out var id) ? id : (Guid?)null; }
+            set { SelectedMapItemId = value?.ToString(); }
+        }
+
+        public ISetting Clone()
+        {
+            return (ISetting)MemberwiseClone();
+        }
         #endregion 
         #region Serialization classes
 

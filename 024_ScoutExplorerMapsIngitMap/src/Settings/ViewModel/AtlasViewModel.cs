@@ -122,7 +122,7 @@ namespace Scout.Explorer.Maps.IngitMap.Settings.ViewModel
       private void OnAtlasItemsProppertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
       {
          // Only IsChecked changes affect OK, so other property changes are ignored.
-         if(e.PropertyName == UtilHelpers.GetPropertyName(()=>((AtlasItemViewModel)sender).IsChecked))
+         if(e.PropertyName == GetPropertyName(()=>((AtlasItemViewModel)sender).IsChecked))
             OkCommand.RaiseCanExecuteChanged();
       }
 

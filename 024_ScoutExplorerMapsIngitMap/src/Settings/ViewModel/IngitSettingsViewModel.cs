@@ -58,7 +58,7 @@ namespace Scout.Explorer.Maps.IngitMap.Settings.ViewModel
          // subscription per item for the item's lifetime.
          item.PropertyChanged += (s, e) =>
          {
-            if (e.PropertyName == UtilHelpers.GetPropertyName(() => IsChanged))
+            if (e.PropertyName == GetPropertyName(() => IsChanged))
                IsChanged = true;
          };
       }

@@ -10,7 +10,6 @@ using Scout.Plugins.Core.Client.DateHelpers;
 using Scout.Plugins.Core.Client.Tracks;
 using Scout.Plugins.Core.Client.Tracks.Customization;
 using Scout.Plugins.Core.Client.Units;
-using Scout.Plugins.Core.Kernel.Extensions;
 using Scout.Plugins.Core.Notifications.Api.v0.Delivery.Studio;
 using Scout.Plugins.Core.Notifications.Triggers;
 using Scout.Plugins.Core.Notifications.Core;

@@ -11,7 +11,6 @@ using Scout.Plugins.Core.Notifications.Api.v0.Delivery.Studio;
 using Scout.Plugins.Notifications.Client.Studio.Settings;
 using Scout.Plugins.Notifications.Client.Studio.Properties;
 using System.Threading.Tasks;
-using Scout.Plugins.Core.Client.Resources;
 
 namespace Scout.Plugins.Notifications.Client.Studio.Module.Browser
 {

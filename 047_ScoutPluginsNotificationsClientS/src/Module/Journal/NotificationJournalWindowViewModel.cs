@@ -3,9 +3,6 @@ using System;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Commands;
 using Scout.Infrastructure.Client.Dialog;
-using Scout.Infrastructure.Client.FileLoading;
-using Scout.Infrastructure.Client.Search;
-using Scout.Infrastructure.Client.Search.SearchOptions;
 using Scout.Plugins.Core.Client.Tracks;
 using Scout.Plugins.Core.Client.Units;
 

@@ -2,7 +2,6 @@
 
 using System;
 using Scout.Infrastructure.Client;
-using Scout.Infrastructure.Client.Metadata;
 using Scout.Plugins.Core.Notifications.Channels;
 using Scout.Plugins.Core.Notifications.Core.Channels.Telegram;
 using Scout.Plugins.Core.Notifications.Tags;
