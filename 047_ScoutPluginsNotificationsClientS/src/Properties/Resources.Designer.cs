@@ -115,6 +115,12 @@ namespace Scout.Plugins.Notifications.Client.Studio.Properties
             }
         }
         
+        public static string CommonTrigger_Commands_Title {
+            get {
+                return ResourceManager.GetString("CommonTrigger_Commands_Title", resourceCulture);
+            }
+        }
+        
         public static string CommonTrigger_Parameters_Title {
             get {
                 return ResourceManager.GetString("CommonTrigger_Parameters_Title", resourceCulture);

@@ -4,7 +4,6 @@ using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Commands;
 using Scout.Infrastructure.Client.Dialog;
 using Scout.Plugins.Core.Client.Tracks;
-using Scout.Plugins.Core.Client.Units;
 
 namespace Scout.Plugins.Notifications.Client.Studio.Module.Journal
 {

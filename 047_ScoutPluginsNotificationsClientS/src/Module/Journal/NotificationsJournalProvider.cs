@@ -70,8 +70,8 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Journal
                 return null;
             }
 
-            Core.Notifications.Api.v0.Delivery.Studio.JournalEntryAdditionalDataEditor editor =
-                        new Core.Notifications.Api.v0.Delivery.Studio.JournalEntryAdditionalDataEditor(
+            global::Scout.Plugins.Core.Notifications.Api.v0.Delivery.Studio.JournalEntryAdditionalDataEditor editor =
+                        new global::Scout.Plugins.Core.Notifications.Api.v0.Delivery.Studio.JournalEntryAdditionalDataEditor(
                                 Platform.Library.BinarySerialization.BinarySerializer.DeserializeProperties(notification.Data));
 
             // Placeholder target, used when the trigger type is missing or unknown.
@@ -79,8 +79,8 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Journal
 
             if (editor.TriggerType != null)
             {
-                Core.Notifications.Triggers.NotificationTriggerDescriptor descriptor =
-                            Core.Notifications.Triggers.NotificationTriggerDescriptionController
+                global::Scout.Plugins.Core.Notifications.Triggers.NotificationTriggerDescriptor descriptor =
+                            global::Scout.Plugins.Core.Notifications.Triggers.NotificationTriggerDescriptionController
                                 .Instance?
                                 .GetDescriptor(editor.TriggerType.Value);
 
@@ -104,7 +104,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Journal
                     eventEnd: localEventEnd,
                     eventBegin: localEventBegin,
                     generationTimestamp: localGenerationTimestamp,
-                    unitName: editor.UnitName,
+                    title: editor.UnitName,
                     content: editor.Text,
                     address: editor.Address);
         }

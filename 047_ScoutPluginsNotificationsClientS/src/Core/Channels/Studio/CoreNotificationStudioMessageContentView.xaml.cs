@@ -84,7 +84,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Channels.Studio
             // constructed.
             LocalizationManager.Manager = new LocalizationManager
             {
-                ResourceManager = Resources.ResourceManager
+                ResourceManager = Properties.Resources.ResourceManager
             };
         }
 

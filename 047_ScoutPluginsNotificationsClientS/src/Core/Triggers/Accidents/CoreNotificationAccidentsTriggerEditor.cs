@@ -78,7 +78,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Accidents
       var settingsView = new CoreNotificationAccidentsTriggerSettingsView() { ViewModel = settingsPage };
 
       _unitFilterPage = new CoreNotificationTriggerUnitFilterPage(c.UnitFilter);
-      _geofenceFilterPage = new CoreNotificationTriggerGeofenceFilterPage(c.GeofenceFilter, isMultiMode: false);
+      _geofenceFilterPage = new CoreNotificationTriggerGeofenceFilterPage(c.GeofenceFilter, isOnlyInside: true);
       _settingsPage = settingsPage;
       _timeFilterPage = new CoreNotificationTriggerTimeFilterPage(c.TimeFilter);
 
@@ -99,6 +99,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Accidents
     private CoreNotificationTriggerAccidentsCondition CreateDefaultCondition()
     {
       return new CoreNotificationTriggerAccidentsCondition(
+        unitFilter: null, geofenceFilter: null, timeFilter: null,
         useMinImpactForceFilter: CoreNotificationTriggerAccidentsCondition.DefaultUseMinImpactForceFilter,
         minImpactForceG: CoreNotificationTriggerAccidentsCondition.DefaultMinImpactForceG,
         useStandingInRadiusFilter: CoreNotificationTriggerAccidentsCondition.DefaultUseStandingInRadiusFilter,

@@ -77,11 +77,11 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Parkings
             _settingsPage = parametersViewModel;
 
             // create pages
-            _pages = new ReadOnlyList<NotificationTriggerViewPage>(
+            _pages = new ReadOnlyList<NotificationTriggerViewPage>(new[] {
                 _unitFilterPage.Page,
                 new NotificationTriggerViewPage(Resources.CommonTrigger_Parameters_Title, parametersView, (INotificationTriggerViewPage)parametersViewModel),
                 _geofenceFilterPage.Page,
-                _timeFilterPage.Page);
+                _timeFilterPage.Page });
         }
 
         /// <summary>

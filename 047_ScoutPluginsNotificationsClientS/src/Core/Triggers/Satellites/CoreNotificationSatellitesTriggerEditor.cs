@@ -93,12 +93,12 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Satellites
 			_settingsPage = settingsVm;
 
 			// This order sets the tab order: units, parameters, geofences, time.
-			_pages = new ReadOnlyList<NotificationTriggerViewPage>(
+			_pages = new ReadOnlyList<NotificationTriggerViewPage>(new[] {
 				_unitFilterPage.Page,
 				new NotificationTriggerViewPage(Resources.CommonTrigger_Parameters_Title, settingsView, settingsVm),
 				_geofenceFilterPage.Page,
 				_timeFilterPage.Page
-				);
+				});
 		}
 		#endregion
 

@@ -382,19 +382,19 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.Geofenc
                     this._modeIsNone = true;
                     break;
 
-                case CoreNotificationTriggerGeofenceFilterConditionMode.GeofenceInside:
+                case CoreNotificationTriggerGeofenceFilterConditionMode.InsideGeofence:
                     this._modeIsGeofenceInside = true;
                     break;
 
-                case CoreNotificationTriggerGeofenceFilterConditionMode.GeofenceOutside:
+                case CoreNotificationTriggerGeofenceFilterConditionMode.OutsideGeofence:
                     this._modeIsGeofenceOutside = true;
                     break;
 
-                case CoreNotificationTriggerGeofenceFilterConditionMode.GroupInside:
+                case CoreNotificationTriggerGeofenceFilterConditionMode.InsideGroup:
                     this._modeIsGroupInside = true;
                     break;
 
-                case CoreNotificationTriggerGeofenceFilterConditionMode.GroupOutside:
+                case CoreNotificationTriggerGeofenceFilterConditionMode.OutsideGroup:
                     this._modeIsGroupOutside = true;
                     break;
             }
@@ -413,25 +413,25 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.Geofenc
             List<CheckableTreeItem> loadedObjects = null;
             if (ModeIsGeofenceInside)
             {
-                mode = CoreNotificationTriggerGeofenceFilterConditionMode.GeofenceInside;
+                mode = CoreNotificationTriggerGeofenceFilterConditionMode.InsideGeofence;
                 loadedObjects = this._geofences;
             }
 
             if (ModeIsGeofenceOutside)
             {
-                mode = CoreNotificationTriggerGeofenceFilterConditionMode.GeofenceOutside;
+                mode = CoreNotificationTriggerGeofenceFilterConditionMode.OutsideGeofence;
                 loadedObjects = this._geofences;
             }
 
             if (ModeIsGroupInside)
             {
-                mode = CoreNotificationTriggerGeofenceFilterConditionMode.GroupInside;
+                mode = CoreNotificationTriggerGeofenceFilterConditionMode.InsideGroup;
                 loadedObjects = this._groups;
             }
 
             if (ModeIsGroupOutside)
             {
-                mode = CoreNotificationTriggerGeofenceFilterConditionMode.GroupOutside;
+                mode = CoreNotificationTriggerGeofenceFilterConditionMode.OutsideGroup;
                 loadedObjects = this._groups;
             }
 
@@ -595,7 +595,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.Geofenc
                 // Ids from the initial condition are only applied when that condition was a group
                 // mode; geofence ids must not tick groups that happen to share a number.
                 if (this._initialCondition != null
-                    && (this._initialCondition.Mode == CoreNotificationTriggerGeofenceFilterConditionMode.GroupInside || this._initialCondition.Mode == CoreNotificationTriggerGeofenceFilterConditionMode.GroupOutside))
+                    && (this._initialCondition.Mode == CoreNotificationTriggerGeofenceFilterConditionMode.InsideGroup || this._initialCondition.Mode == CoreNotificationTriggerGeofenceFilterConditionMode.OutsideGroup))
                 {
                     foreach (var id in initialCondition)
                     {
@@ -725,7 +725,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.Geofenc
             var initialCondition = this._initialCondition?.Ids ?? new ReadOnlySet<int>();
             var selectedGeofenceIds = new HashSet<int>();
             if (this._initialCondition != null
-                && (this._initialCondition.Mode == CoreNotificationTriggerGeofenceFilterConditionMode.GeofenceInside || this._initialCondition.Mode == CoreNotificationTriggerGeofenceFilterConditionMode.GeofenceOutside))
+                && (this._initialCondition.Mode == CoreNotificationTriggerGeofenceFilterConditionMode.InsideGeofence || this._initialCondition.Mode == CoreNotificationTriggerGeofenceFilterConditionMode.OutsideGeofence))
             {
                 foreach (var id in initialCondition)
                 {

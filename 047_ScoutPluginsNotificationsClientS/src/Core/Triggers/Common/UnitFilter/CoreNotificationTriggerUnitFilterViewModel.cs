@@ -156,8 +156,8 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFil
 
 			// A null condition counts as All, and All opens in groups mode, so a fresh rule starts
 			// on the group tree.
-			var mode = (int?)initialCondition?.Mode ?? (int)CoreNotificationTriggerUnitFilterConditionMode.All;
-			if (mode == (int)CoreNotificationTriggerUnitFilterConditionMode.All)
+			var mode = (int?)initialCondition?.Mode ?? (int)CoreNotificationTriggerUnitFilterConditionMode.None;
+			if (mode == (int)CoreNotificationTriggerUnitFilterConditionMode.None)
 			{
 				_modeIsGroups = true;
 			}
@@ -165,7 +165,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFil
 			{
 				_modeIsUnits = true;
 			}
-			if (mode == (int)CoreNotificationTriggerUnitFilterConditionMode.UnitGroups)
+			if (mode == (int)CoreNotificationTriggerUnitFilterConditionMode.Groups)
 			{
 				_modeIsGroups = true;
 			}
@@ -174,7 +174,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFil
 		public CoreNotificationTriggerUnitFilterCondition GetUnitsCondition()
 		{
 			// If both flags were set, groups mode wins because it is checked second.
-			var conditionMode = CoreNotificationTriggerUnitFilterConditionMode.All;
+			var conditionMode = CoreNotificationTriggerUnitFilterConditionMode.None;
 			List<CheckableTreeItem> items = null;
 			if (ModeIsUnits)
 			{
@@ -183,7 +183,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFil
 			}
 			if (ModeIsGroups)
 			{
-				conditionMode = CoreNotificationTriggerUnitFilterConditionMode.UnitGroups;
+				conditionMode = CoreNotificationTriggerUnitFilterConditionMode.Groups;
 				items = _groups;
 			}
 
@@ -293,7 +293,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFil
 				var selectedGroupIds = new List<int>(initialConditionIds.Count);
 				// Saved ids only pre-check groups when the saved mode was UnitGroups; non-positive
 				// ids are dropped.
-				if (initialCondition?.Mode == CoreNotificationTriggerUnitFilterConditionMode.UnitGroups)
+				if (initialCondition?.Mode == CoreNotificationTriggerUnitFilterConditionMode.Groups)
 				{
 					foreach (var id in initialConditionIds)
 					{
