@@ -1561,5 +1561,59 @@ namespace Scout.Plugins.Notifications.Client.Studio.Properties
                 return ResourceManager.GetString("UniSensorTrigger_Parameters_OnlyInsideGeozoneLabel", resourceCulture);
             }
         }
+        
+        public static string MapEvents_CaptionText {
+            get {
+                return ResourceManager.GetString("MapEvents_CaptionText", resourceCulture);
+            }
+        }
+        
+        public static string NotificationBrowser_CaptionText {
+            get {
+                return ResourceManager.GetString("NotificationBrowser_CaptionText", resourceCulture);
+            }
+        }
+        
+        public static string NotificationBrowser_IncomingEventsTimeText {
+            get {
+                return ResourceManager.GetString("NotificationBrowser_IncomingEventsTimeText", resourceCulture);
+            }
+        }
+        
+        public static string NotificationBrowser_WholePeriodCaptionText {
+            get {
+                return ResourceManager.GetString("NotificationBrowser_WholePeriodCaptionText", resourceCulture);
+            }
+        }
+        
+        public static string NotificationEditor_MessagesPage_Email {
+            get {
+                return ResourceManager.GetString("NotificationEditor_MessagesPage_Email", resourceCulture);
+            }
+        }
+        
+        public static string NotificationEditor_MessagesPage_EmptyMaskText {
+            get {
+                return ResourceManager.GetString("NotificationEditor_MessagesPage_EmptyMaskText", resourceCulture);
+            }
+        }
+        
+        public static string NotificationEditor_MessagesPage_Name {
+            get {
+                return ResourceManager.GetString("NotificationEditor_MessagesPage_Name", resourceCulture);
+            }
+        }
+        
+        public static string NotificationEditor_MessagesPage_PhoneNumber {
+            get {
+                return ResourceManager.GetString("NotificationEditor_MessagesPage_PhoneNumber", resourceCulture);
+            }
+        }
+        
+        public static string Notifications_Draft_ReceiveTimeText {
+            get {
+                return ResourceManager.GetString("Notifications_Draft_ReceiveTimeText", resourceCulture);
+            }
+        }
     }
 }
