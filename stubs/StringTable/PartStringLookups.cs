@@ -37,3 +37,15 @@ namespace Scout.Studio.StringLookup
         }
     }
 }
+
+// 022 (Scout.Explorer.Maps.CityGuideMap) calls StringLookup.Strings.Get(int); it too gives string.Empty.
+namespace Scout.Explorer.Maps.CityGuideMap.StringLookup
+{
+    public static class Strings
+    {
+        public static string Get(int id)
+        {
+            return string.Empty;
+        }
+    }
+}
