@@ -10,6 +10,7 @@ using Scout.Explorer.Modules.Map.Properties;
 using Scout.Infrastructure;
 using Scout.Infrastructure.Client.Async;
 using Scout.Infrastructure.Client.Explorer;
+using Scout.Infrastructure.Client.Explorer.Docking;
 using Scout.Infrastructure.Client.Settings;
 using Scout.Infrastructure.Geo;
 using Scout.Infrastructure.Plugins;
@@ -310,7 +311,7 @@ namespace Scout.Explorer.Modules.Map
         private void MaximizeMapToolbarToggleButtonOnChecked(object sender, EventArgs eventArgs)
         {
             // Hides every other view but keeps the map area shown.
-            ViewController.Instance.HideAll(_mapAreaViewModel);
+            ViewController.Instance.HideAll(new IDockable[] {_mapAreaViewModel});
         }
     }
 }

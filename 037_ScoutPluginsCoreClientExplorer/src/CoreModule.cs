@@ -16,7 +16,6 @@ using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Async;
 using Scout.Infrastructure.Client.Authorization;
 using Scout.Infrastructure.Client.Explorer.Branding;
-using Scout.Infrastructure.Client.Plugins;
 using Scout.Infrastructure.Client.Settings;
 using Scout.Infrastructure.CustomSettings;
 using Scout.Infrastructure.Email;
