@@ -5,6 +5,7 @@ using System.Linq;
 using Scout.Infrastructure.Client;
 using Scout.Plugins.Core.Client.GeoZones;
 using Scout.Plugins.Core.GeoZones.Changes;
+using Scout.Plugins.Map.Client;
 
 namespace Scout.Explorer.Modules.GeoZones.Controller
 {
@@ -86,6 +87,17 @@ namespace Scout.Explorer.Modules.GeoZones.Controller
             if (item == null)
                 return;
             item.Load(changed => loaded?.Invoke());
+        }
+
+        /// <summary>
+        /// Shows the selected zone's area on the map (a double click on its row); a group entry or
+        /// a zone without an area does nothing.
+        /// </summary>
+        public void FocusCurrentZone()
+        {
+            var outerArea = SelectedItem?.Zone?.OuterArea;
+            if (outerArea.HasValue)
+                MapsController.Instance.ChangeViewArea(outerArea.Value);
         }
 
         /// <summary>

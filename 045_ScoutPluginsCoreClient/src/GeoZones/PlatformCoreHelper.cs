@@ -910,7 +910,7 @@ namespace Scout.Plugins.Core.Client.GeoZones
                         return new Uri("/Scout.Plugins.Core.Client;component/Images/GeoZones/Polygon_16.png", UriKind.Relative);
                     case GeozoneType.Corridor:
                         return new Uri("/Scout.Plugins.Core.Client;component/Images/GeoZones/corridor_16.png", UriKind.Relative);
-                    case GeozoneType.PointOfInterest:
+                    case GeozoneType.Poi:
                         return new Uri("/Scout.Plugins.Core.Client;component/Images/GeoZones/poi_16.png", UriKind.Relative);
                     default:
                         return null;
