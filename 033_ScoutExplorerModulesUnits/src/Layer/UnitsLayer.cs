@@ -474,7 +474,7 @@ namespace Scout.Explorer.Modules.Units.Layer
             var groupsCentersScreen =
                 this._map.ToScreenCoordinatesBatch(
                     this._groups.Select(x => x.Group.GeoCenter).ToArray(),
-                    isRelative: false);
+                    false);
 
             for (int i = 0; i < this._groups.Length; i++)
             {
@@ -1306,7 +1306,7 @@ namespace Scout.Explorer.Modules.Units.Layer
             Point[] screenPoints = new Point[0];
             if (locations.Count > 0 && _map != null)
             {
-                screenPoints = _map.ToScreenCoordinatesBatch(locations, isRelative: false) ?? new Point[0];
+                screenPoints = _map.ToScreenCoordinatesBatch(locations, false) ?? new Point[0];
             }
             // unitIndex has to advance exactly once for each unit that has a location, matching
             // the order of locations and screenPoints; that is why it is incremented before the

@@ -341,17 +341,17 @@ namespace Scout.Explorer.Modules.Units.LogicRules
         {
             // Nested groups are not represented in the view model, so a group item below the root
             // is dropped and its children are lost.
-            if (logicRuleItem.Type == LogicRuleItemType.Group)
+            if (logicRuleItem.Type == LogicRuleItemType.Functions.And)
             {
                 return null;
             }
-            else if (logicRuleItem.Type == LogicRuleItemType.Driver)
+            else if (logicRuleItem.Type == LogicRuleItemType.Values.Driver)
             {
                 var driverView = new LogicRuleItemDriverView(logicRuleItem.Options);
                 var driverValue = driverView.Value;
                 return driverValue != null ? new DriverValueItemViewModel(driverValue.Value, isReadOnly) : null;
             }
-            else if (logicRuleItem.Type == LogicRuleItemType.Sensor)
+            else if (logicRuleItem.Type == LogicRuleItemType.Values.Sensor)
             {
                 var sensorView = new LogicRuleItemSensorView(logicRuleItem.Options);
                 var sensorType = sensorView.SensorType;
@@ -405,42 +405,42 @@ namespace Scout.Explorer.Modules.Units.LogicRules
                     if (item is LogicalSensorItemViewModel)
                     {
                         var sensorItem = item as LogicalSensorItemViewModel;
-                        var sensorView = new LogicRuleItemSensorEditor
+                        var sensorView = new LogicRuleItemSensorEditor(null)
                         {
                             SensorType = (int)sensorItem.SensorType,
                             SensorNumber = sensorItem.SensorNumber,
                             Value = sensorItem.GetSensorValue(),
                         }.Save();
-                        var logicRuleItem = new LogicRuleItem(LogicRuleItemType.Sensor, sensorView, null);
+                        var logicRuleItem = new LogicRuleItem(LogicRuleItemType.Values.Sensor, sensorView, null);
                         logicRuleItemEditors.Add(logicRuleItem);
                     }
                     else if (item is UniversalSensorItemViewModel)
                     {
                         var sensorItem = item as UniversalSensorItemViewModel;
-                        var sensorView = new LogicRuleItemSensorEditor
+                        var sensorView = new LogicRuleItemSensorEditor(null)
                         {
                             SensorType = (int)sensorItem.SensorType,
                             SensorNumber = sensorItem.SensorNumber,
                             Value = sensorItem.GetSensorValue(),
                         }.Save();
-                        var logicRuleItem = new LogicRuleItem(LogicRuleItemType.Sensor, sensorView, null);
+                        var logicRuleItem = new LogicRuleItem(LogicRuleItemType.Values.Sensor, sensorView, null);
                         logicRuleItemEditors.Add(logicRuleItem);
                     }
                     else if (item is DriverValueItemViewModel)
                     {
                         var driverItem = item as DriverValueItemViewModel;
-                        var driverEditor = new LogicRuleItemDriverEditor
+                        var driverEditor = new LogicRuleItemDriverEditor(null)
                         {
                             Value = driverItem.GetDriverValue()
                         }.Save();
-                        var logicRuleItem = new LogicRuleItem(LogicRuleItemType.Driver, driverEditor, null);
+                        var logicRuleItem = new LogicRuleItem(LogicRuleItemType.Values.Driver, driverEditor, null);
                         logicRuleItemEditors.Add(logicRuleItem);
                     }
                 }
 
                 // Every rule is saved as a single group holding its items flat, matching the one
                 // level that loading reads back.
-                var rootLogicRuleItemEditor = new LogicRuleItem(LogicRuleItemType.Group, null, logicRuleItemEditors);
+                var rootLogicRuleItemEditor = new LogicRuleItem(LogicRuleItemType.Functions.And, null, logicRuleItemEditors);
                 var logicRuleEditor = new LogicRule(logicRule.LogicRuleName, logicRule.IsLogicRuleEnabled, rootLogicRuleItemEditor);
                 logicRuleEditors.Add(logicRuleEditor);
             }

@@ -120,7 +120,7 @@ namespace Scout.Explorer.Modules.Units.LogicRules.LogicRuleItems
         {
             switch (driverValue)
             {
-                case LogicRuleItemDriverValue.Null: // = 0
+                case LogicRuleItemDriverValue.None: // = 0
                     return Resources.LogicRules_ValueText_Driver_None;
                 case LogicRuleItemDriverValue.Any: // = 1
                     return Resources.LogicRules_ValueText_Driver_Any;

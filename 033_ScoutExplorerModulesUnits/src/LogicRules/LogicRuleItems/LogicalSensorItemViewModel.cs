@@ -91,7 +91,7 @@ namespace Scout.Explorer.Modules.Units.LogicRules.LogicRuleItems
         /// A sensor value that is neither 0 nor 1 leaves the default On as the selected and saved
         /// choice.
         /// </summary>
-        public LogicalSensorItemViewModel(Sensor logicalSensor, LogicRuleItemSensorValue sensorValue, string displayText, bool isReadOnly) : this(logicalSensor, displayText, isReadOnly)
+        public LogicalSensorItemViewModel(Sensor logicalSensor, LogicRuleItemSensorValue sensorValue, string displayText, bool isReadOnly) : this(logicalSensor.Number, logicalSensor.SensorType, displayText, isReadOnly)
         {
             foreach (var value in Values)
             {

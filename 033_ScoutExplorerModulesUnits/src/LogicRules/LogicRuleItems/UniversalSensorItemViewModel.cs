@@ -97,7 +97,7 @@ namespace Scout.Explorer.Modules.Units.LogicRules.LogicRuleItems
         /// <summary>
         /// An unmatched sensor value keeps the default On as both the selected and saved choice.
         /// </summary>
-        public UniversalSensorItemViewModel(UniversalSensor universalSensor, LogicRuleItemSensorValue sensorValue, string displayText, bool isReadOnly) : this(universalSensor, displayText, isReadOnly)
+        public UniversalSensorItemViewModel(UniversalSensor universalSensor, LogicRuleItemSensorValue sensorValue, string displayText, bool isReadOnly) : this(universalSensor.Number, universalSensor.SensorType, displayText, isReadOnly)
         {
             foreach (var value in Values)
             {

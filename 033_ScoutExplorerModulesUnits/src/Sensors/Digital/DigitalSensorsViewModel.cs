@@ -7,6 +7,7 @@ using Scout.Explorer.Modules.Units.Sensors.DeleteQuestions;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Commands;
 using Scout.Infrastructure.Client.Dialog;
+using Message = Scout.Infrastructure.Client.Dialog.Message;
 using Scout.Infrastructure.Client.Properties;
 using Scout.Plugins.Core.Client.Units;
 using Scout.Plugins.Core.Sensors.Base;

@@ -74,7 +74,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Analog.Calibration
         private NavigationValidationStatistics _loadedNavigationtatistics;
 
         private readonly SensorDefinition _ignitionSensorDescriptor = new SensorDefinition(SensorType.Digital, null,
-            SensorValueFormat.Normal);
+            SensorValueFormat.Value);
 
         #endregion
 
@@ -538,7 +538,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Analog.Calibration
                 return;
             }
 
-            SensorDefinition analogSensorDescriptor = new SensorDefinition(analogSensorDefinition.SensorType, analogSensorDefinition.Number, SensorValueFormat.Raw);
+            SensorDefinition analogSensorDescriptor = new SensorDefinition(analogSensorDefinition.SensorType, analogSensorDefinition.Number, SensorValueFormat.RawValue);
             SensorDefinition ignitionSensorDescriptor = _ignitionSensorDescriptor;
             StatisticsDefinition sensorsStatisticsDefinition = new StatisticsDefinition(CoreStatisticsId.Sensors, new SensorsStatisticsSettings(new[] { analogSensorDescriptor, ignitionSensorDescriptor }));
             StatisticsDefinition navigationStatisticsDefinition = new StatisticsDefinition(CoreStatisticsId.NavigationValidation, null);
@@ -607,7 +607,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Analog.Calibration
             AnalogSensor analogSensorDefinition = _calibrationSensor;
             if (analogSensorDefinition == null) return;
 
-            SensorDefinition analogSensorDescriptor = new SensorDefinition(analogSensorDefinition.SensorType, analogSensorDefinition.Number, SensorValueFormat.Raw);
+            SensorDefinition analogSensorDescriptor = new SensorDefinition(analogSensorDefinition.SensorType, analogSensorDefinition.Number, SensorValueFormat.RawValue);
 
             AnalogSensorStatistics analogSensorValues = AnalogSensorStatistics.GetSensorValues(sensorsStatistics.FindSensor(analogSensorDescriptor));
             DiscreteSensorStatistics ignitionSensorValues = DiscreteSensorStatistics.GetSensorValues(sensorsStatistics.FindSensor(_ignitionSensorDescriptor));

@@ -100,7 +100,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.Agriculture
             this.AvailableWorkTypes = new ObservableCollection<AgricultureSensorWorkTypeViewModel>
             {
                 new AgricultureSensorWorkTypeViewModel(AgricultureSensorWorkType.Unknown, Resources.AgricultureSensorWorkType_Unknown),
-                new AgricultureSensorWorkTypeViewModel(AgricultureSensorWorkType.PlowHarrowing, Resources.AgricultureSensorWorkType_Harrowing),
+                new AgricultureSensorWorkTypeViewModel(AgricultureSensorWorkType.Harrowing, Resources.AgricultureSensorWorkType_Harrowing),
                 new AgricultureSensorWorkTypeViewModel(AgricultureSensorWorkType.SoilFertilization, Resources.AgricultureSensorWorkType_SoilFertilization),
                 new AgricultureSensorWorkTypeViewModel(AgricultureSensorWorkType.SprinklingFertilization, Resources.AgricultureSensorWorkType_SprinklingFertilization),
                 new AgricultureSensorWorkTypeViewModel(AgricultureSensorWorkType.Tedding, Resources.AgricultureSensorWorkType_Tedding),
@@ -113,7 +113,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.Agriculture
                 new AgricultureSensorWorkTypeViewModel(AgricultureSensorWorkType.PotatoPlanting, Resources.AgricultureSensorWorkType_PotatoPlanting),
                 new AgricultureSensorWorkTypeViewModel(AgricultureSensorWorkType.Pressing, Resources.AgricultureSensorWorkType_Pressing),
                 new AgricultureSensorWorkTypeViewModel(AgricultureSensorWorkType.Packing, Resources.AgricultureSensorWorkType_Packing),
-                new AgricultureSensorWorkTypeViewModel(AgricultureSensorWorkType.Sowing, Resources.AgricultureSensorWorkType_Planting),
+                new AgricultureSensorWorkTypeViewModel(AgricultureSensorWorkType.Planting, Resources.AgricultureSensorWorkType_Planting),
                 new AgricultureSensorWorkTypeViewModel(AgricultureSensorWorkType.GrainHarvesting, Resources.AgricultureSensorWorkType_GrainHarvesting),
                 new AgricultureSensorWorkTypeViewModel(AgricultureSensorWorkType.CultivatedHarvesting, Resources.AgricultureSensorWorkType_CultivatedHarvesting),
                 new AgricultureSensorWorkTypeViewModel(AgricultureSensorWorkType.PickupHarvesting, Resources.AgricultureSensorWorkType_PickupHarvesting),

@@ -91,7 +91,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.ArbitraryAnalog
             {
                 if (!string.IsNullOrEmpty(item.ParameterName))
                 {
-                    _selectedSensorCache[item.ParameterName] = new SensorViewModel(item.Sensor, exceptForSelector: true);
+                    _selectedSensorCache[item.ParameterName] = new SensorViewModel(item.Sensor, true);
                 }
             }
 
@@ -349,7 +349,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.ArbitraryAnalog
             bool separaterFlag = false;
             foreach (var item in analyzeResult.LoopSensors)
             {
-                var text = $"{SensorManager.Instance.GetSensorBaseName(item.SensorType)}_{item.SensorNumber}";
+                var text = $"{SensorManager.Instance.GetSensorInfo(item.SensorType)?.BaseName}_{item.SensorNumber}";
                 if (separaterFlag)
                 {
                     text = "->" + text;

@@ -405,7 +405,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.ArbitraryDiscrete
             bool isFirst = false;
             foreach (var loopSensor in analyzeResult.LoopSensors)
             {
-                string text = SensorManager.Instance.GetSensorBaseName(loopSensor.SensorType) + @" " + loopSensor.SensorNumber;
+                string text = SensorManager.Instance.GetSensorInfo(loopSensor.SensorType)?.BaseName + @" " + loopSensor.SensorNumber;
                 if (isFirst)
                     text = @" -> " + text;
 

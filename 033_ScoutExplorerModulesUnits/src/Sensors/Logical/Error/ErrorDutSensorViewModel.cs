@@ -36,7 +36,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.Error
 
             _emptySensor = new SensorViewModel(null, true);
 
-            AvailableSensors = new ObservableCollection<SensorViewModel>(terminalProfile.SensorsSettings.GetAnalogSensors().Select(s => new SensorViewModel(s, isChannel: true)));
+            AvailableSensors = new ObservableCollection<SensorViewModel>(terminalProfile.SensorsSettings.GetAnalogSensors().Select(s => new SensorViewModel(s, true)));
             AvailableSensors.Insert(0, _emptySensor);
             // Restoring the stored choice goes through the setter, so IsChanged becomes true even
             // though nothing differs.

@@ -36,7 +36,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.Error
 
             _emptySensor = new SensorViewModel(null, true);
 
-            AvailableSensors = new ObservableCollection<SensorViewModel>(terminalProfile.SensorsSettings.GetAnalogSensors().Select(s => new SensorViewModel(s, isChannel: true)));
+            AvailableSensors = new ObservableCollection<SensorViewModel>(terminalProfile.SensorsSettings.GetAnalogSensors().Select(s => new SensorViewModel(s, true)));
             AvailableSensors.Insert(0, _emptySensor);
             // Sensors are matched by Equals on the model. When none matches, null reaches the
             // setter, which returns early because the selection is still null.

@@ -196,7 +196,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelCounting
             Unit = unit;
             TerminalProfile = terminalProfile;
             _fuelCountingSensor = fuelCountingSensor;
-            _emptySensor = new SensorViewModel(null, isRaiseExceptionOnWrongCast: true);
+            _emptySensor = new SensorViewModel(null, true);
             // Missing values are shown as 0. The sensor itself only receives them once they are
             // edited.
             _minValue = fuelCountingSensor.MinValue ?? 0;
@@ -204,7 +204,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelCounting
             _impulseCountByLiter = fuelCountingSensor.ImpulseCountByLiter ?? 0;
 
             // Only the analog sensors of the terminal profile can be chosen as the impulse source.
-            AvailableSensors = new ObservableCollection<SensorViewModel>(terminalProfile.SensorsSettings.GetAnalogSensors().Select(s => new SensorViewModel(s, isRaiseExceptionOnWrongCast: true)));
+            AvailableSensors = new ObservableCollection<SensorViewModel>(terminalProfile.SensorsSettings.GetAnalogSensors().Select(s => new SensorViewModel(s, true)));
             AvailableSensors.Insert(0, _emptySensor);
 
             // This runs before CalibrationCommand exists, which is why

@@ -150,13 +150,13 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
 
             // These values go through the setters, so each one is written back to the sensor and
             // raises its change notification.
-            FuelLoadedMovementConsumptionRateLPerHourSummer = FuelLevelSensor.GetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.LoadedMovementSummer);
-            FuelIdleConsumptionRateLPerHourSummer = FuelLevelSensor.GetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.IdleSummer);
-            FuelMovementConsumptionRateLPerHourSummer = FuelLevelSensor.GetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.MovementSummer);
+            FuelLoadedMovementConsumptionRateLPerHourSummer = FuelLevelSensor.GetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.LoadedMovementLPerHourSummer);
+            FuelIdleConsumptionRateLPerHourSummer = FuelLevelSensor.GetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.lIdleRateLPerHourSummer);
+            FuelMovementConsumptionRateLPerHourSummer = FuelLevelSensor.GetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.MovementLPerHourSummer);
 
-            FuelLoadedMovementConsumptionRateLPerHourWinter = FuelLevelSensor.GetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.LoadedMovementWinter);
-            FuelIdleConsumptionRateLPerHourWinter = FuelLevelSensor.GetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.IdleWinter);
-            FuelMovementConsumptionRateLPerHourWinter = FuelLevelSensor.GetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.MovementWinter);
+            FuelLoadedMovementConsumptionRateLPerHourWinter = FuelLevelSensor.GetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.LoadedMovementLPerHourWinter);
+            FuelIdleConsumptionRateLPerHourWinter = FuelLevelSensor.GetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.lIdleRateLPerHourWinter);
+            FuelMovementConsumptionRateLPerHourWinter = FuelLevelSensor.GetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.MovementLPerHourWinter);
 
 
             ShowAlgorithmSettingsCommand = new DelegateCommand(
@@ -703,7 +703,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
             set
             {
                 // The value goes to the sensor first, then to the field shown in the view.
-                FuelLevelSensor.SetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.MovementSummer, value);
+                FuelLevelSensor.SetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.MovementLPerHourSummer, value);
 
                 _fuelMovementConsumptionRateLPerHourSummer = value;
                 RaisePropertyChanged(() => FuelMovementConsumptionRateLPerHourSummer);
@@ -723,7 +723,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                FuelLevelSensor.SetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.LoadedMovementSummer, value);
+                FuelLevelSensor.SetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.LoadedMovementLPerHourSummer, value);
 
                 _fuelLoadedMovementConsumptionRateLPerHourSummer = value;
                 RaisePropertyChanged(() => FuelLoadedMovementConsumptionRateLPerHourSummer);
@@ -743,7 +743,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                FuelLevelSensor.SetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.IdleSummer, value);
+                FuelLevelSensor.SetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.lIdleRateLPerHourSummer, value);
 
                 _fuelIdleConsumptionRateLPerHourSummer = value;
                 RaisePropertyChanged(() => FuelIdleConsumptionRateLPerHourSummer);
@@ -763,7 +763,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                FuelLevelSensor.SetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.MovementWinter, value);
+                FuelLevelSensor.SetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.MovementLPerHourWinter, value);
 
                 _fuelMovementConsumptionRateLPerHourWinter = value;
                 RaisePropertyChanged(() => FuelMovementConsumptionRateLPerHourWinter);
@@ -783,7 +783,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                FuelLevelSensor.SetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.LoadedMovementWinter, value);
+                FuelLevelSensor.SetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.LoadedMovementLPerHourWinter, value);
 
                 _fuelLoadedMovementConsumptionRateLPerHourWinter = value;
                 RaisePropertyChanged(() => FuelLoadedMovementConsumptionRateLPerHourWinter);
@@ -803,7 +803,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                FuelLevelSensor.SetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.IdleWinter, value);
+                FuelLevelSensor.SetFuelConsumptionRateSettings(FuelLevelSensor.FuelConsumptionRates.lIdleRateLPerHourWinter, value);
 
                 _fuelIdleConsumptionRateLPerHourWinter = value;
                 RaisePropertyChanged(() => FuelIdleConsumptionRateLPerHourWinter);

@@ -13,6 +13,8 @@ using Scout.Plugins.Core.Fuel;
 using Scout.Plugins.Core.Fuel.Contracts;
 using Scout.Plugins.Core.Fuel.Contracts.Data;
 using Scout.Plugins.Core.Fuel.Contracts.Storage;
+using MotorPeriodType = Scout.Plugins.Core.CoreStatistics.Smm.MotorPeriodType;
+using TrackPeriodType = Scout.Plugins.Core.CoreStatistics.Stp.TrackPeriodType;
 
 namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
 {
