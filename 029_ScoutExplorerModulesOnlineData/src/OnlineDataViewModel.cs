@@ -740,7 +740,7 @@ namespace Scout.Explorer.Modules.OnlineData
                 RequestPeriod = new Infrastructure.DateTimeRange(QuickRequester.BeginDateTime, QuickRequester.EndDateTime),
             };
 
-            ChartsModel.Instance.RequestSelectCharts(chartsRequest, openExistsPanel: false);
+            ChartsModel.Instance.RequestSelectCharts(chartsRequest, hasAssociatedTrack: false);
         }
 
         /// <summary>
@@ -757,7 +757,7 @@ namespace Scout.Explorer.Modules.OnlineData
                 RequestPeriod = new Infrastructure.DateTimeRange(QuickRequester.BeginDateTime, QuickRequester.EndDateTime),
             };
 
-            ChartsModel.Instance.RequestSelectComputedCharts(chartsRequest, openExistsPanel: false);
+            ChartsModel.Instance.RequestSelectComputedCharts(chartsRequest, hasAssociatedTrack: false);
         }
 
         #endregion
@@ -1184,10 +1184,10 @@ namespace Scout.Explorer.Modules.OnlineData
             }
             unit.NavigationTime = unitInfo.NavigationTime;
             unit.UnitOnlineData = unitInfo;
-            // Reads the power sensor by raw type code as an Int value. The state is changed only
+            // Reads the power sensor by raw type code as a Value. The state is changed only
             // when both the value and the parsed state exist, so a missing reading keeps the
             // previous Power and text.
-            SensorValue? powerValue = unitInfo.GetSensorValue(new SensorDefinition((SensorType)30002, null, SensorValueFormat.Int));
+            SensorValue? powerValue = unitInfo.GetSensorValue(new SensorDefinition((SensorType)30002, null, SensorValueFormat.Value));
             if (powerValue != null)
             {
                 PowerState? state = PowerSensor.GetValue(powerValue.Value);
@@ -1197,16 +1197,16 @@ namespace Scout.Explorer.Modules.OnlineData
 
                     switch (state)
                     {
-                        case PowerState.Primary:
+                        case PowerState.Main:
                             unit.PowerStateText = Resources.DataGrid_PrimaryPowerText;
                             break;
-                        case PowerState.Secondary:
+                        case PowerState.Reserve:
                             unit.PowerStateText = Resources.DataGrid_SecondaryPowerText;
                             break;
                         case PowerState.Usb:
                             unit.PowerStateText = Resources.DataGrid_UsbPowerText;
                             break;
-                        case PowerState.NoData:
+                        case PowerState.None:
                             unit.PowerStateText = Resources.DataGrid_NoDataPowerText;
                             break;
                     }
@@ -1234,7 +1234,7 @@ namespace Scout.Explorer.Modules.OnlineData
                             // SensorValue is a struct, so FirstOrDefault yields a default value,
                             // never null. A missing sensor is detected by its null Value on the
                             // next line.
-                            SensorValue sensor = unitInfo.SensorValues.FirstOrDefault(item => item.SensorType == column.SensorType && item.Number == column.SensorNumber && item.Format == SensorValueFormat.Int);
+                            SensorValue sensor = unitInfo.SensorValues.FirstOrDefault(item => item.SensorType == column.SensorType && item.Number == column.SensorNumber && item.Format == SensorValueFormat.Value);
                             if (sensor.Value == null)
                                 continue;
                             string sensorValueText;
@@ -1487,7 +1487,7 @@ namespace Scout.Explorer.Modules.OnlineData
 
             Dictionary<Guid, ISettingParams> settingParams = new Dictionary<Guid, ISettingParams>();
 
-            GridProfileSettingParams gridProfile = new GridProfileSettingParams { SelectedGroupId = SelectedGroup.Id };
+            GridProfileSettingParams gridProfile = new GridProfileSettingParams { SelectedGroupId = SelectedGroup.Id, UnitGroups = UnitGroups.ToArray() };
             settingParams.Add(GridProfilesSetting.Id, gridProfile);
 
             // OnlineDataSetting.Id is a static id. The editor gets these three settings, and any
@@ -1891,15 +1891,15 @@ namespace Scout.Explorer.Modules.OnlineData
             if (SelectedGroup is not null)
             {
                 groupContext = new OnlineDataContextUnitGroup(
-                    groupId: SelectedGroup.Id,
-                    groupName: SelectedGroup.Name
+                    id: SelectedGroup.Id,
+                    name: SelectedGroup.Name
                 );
             }
             var newContext = new OnlineDataButtonContext(
-                unit: unitContext,
-                unitGroup: groupContext,
-                begin: QuickRequester.BeginDateTime,
-                end: QuickRequester.EndDateTime
+                selectedUnit: unitContext,
+                currentGroup: groupContext,
+                beginTime: QuickRequester.BeginDateTime,
+                endTime: QuickRequester.EndDateTime
             );
             CurrentOnlineDataButtonContext = newContext;
             OnOnlineDataButtonContextChanged(newContext);
@@ -1910,10 +1910,10 @@ namespace Scout.Explorer.Modules.OnlineData
             return role switch
             {
                 PositionRole.Unknown => OnlineDataContextPositionRole.Unknown,
-                PositionRole.Driver => OnlineDataContextPositionRole.Driver,
-                PositionRole.Conductor => OnlineDataContextPositionRole.Conductor,
-                PositionRole.Mechanic => OnlineDataContextPositionRole.Mechanic,
-                PositionRole.Dispatcher => OnlineDataContextPositionRole.Dispatcher,
+                PositionRole.Reader => OnlineDataContextPositionRole.Reader,
+                PositionRole.Member => OnlineDataContextPositionRole.Member,
+                PositionRole.Editor => OnlineDataContextPositionRole.Editor,
+                PositionRole.Owner => OnlineDataContextPositionRole.Owner,
                 _ => OnlineDataContextPositionRole.Unknown,
             };
         }

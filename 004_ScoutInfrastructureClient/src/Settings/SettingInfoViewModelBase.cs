@@ -10,12 +10,20 @@ namespace Scout.Infrastructure.Client.Settings
             _setting = setting;
         }
 
-        private readonly ISetting _setting;
+        private ISetting _setting;
 
         /// <summary>
         /// The settings to save; editors that keep their values in their own properties build it
         /// here.
         /// </summary>
         public virtual ISetting Setting => _setting;
+
+        /// <summary>
+        /// Puts a new setting of the type, which holds its defaults, in place of the edited one.
+        /// </summary>
+        protected void SetDefault<T>() where T : ISetting, new()
+        {
+            _setting = new T();
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using Scout.Explorer.Modules.OnlineData.Models.GridProfilesSettings;
 using Scout.Infrastructure.Client;
 using Scout.Plugins.Core.Client.Settings.GridProfilesSettings;
 using Scout.Plugins.Core.Sensors;
@@ -77,6 +78,11 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
         public GridDisplayMode HeaderDisplayMode
         {
             get { return _setting.HeaderDisplayMode; }
+        }
+
+        public GridDisplayMode ContentDisplayMode
+        {
+            get { return _setting.ContentDisplayMode; }
         }
 
         public bool CanUserSearch
@@ -158,7 +164,7 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
             get
             {
                 return _setting.HeaderDisplayMode == GridDisplayMode.Text
-                    || _setting.HeaderDisplayMode == GridDisplayMode.IconAndText;
+                    || _setting.HeaderDisplayMode == GridDisplayMode.TextAndIcon;
             }
 
             set
@@ -167,7 +173,7 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
                 {
                     // Header text and icon are two flags over one GridDisplayMode; turning one on
                     // keeps the other, so text plus an existing icon gives IconAndText.
-                    _setting.HeaderDisplayMode = HeaderIconView ? GridDisplayMode.IconAndText : GridDisplayMode.Text;
+                    _setting.HeaderDisplayMode = HeaderIconView ? GridDisplayMode.TextAndIcon : GridDisplayMode.Text;
                 }
                 else
                 {
@@ -188,14 +194,14 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
             get
             {
                 return _setting.HeaderDisplayMode == GridDisplayMode.Icon
-                    || _setting.HeaderDisplayMode == GridDisplayMode.IconAndText;
+                    || _setting.HeaderDisplayMode == GridDisplayMode.TextAndIcon;
             }
 
             set
             {
                 if (value)
                 {
-                    _setting.HeaderDisplayMode = HeaderTextView ? GridDisplayMode.IconAndText : GridDisplayMode.Icon;
+                    _setting.HeaderDisplayMode = HeaderTextView ? GridDisplayMode.TextAndIcon : GridDisplayMode.Icon;
                 }
                 else
                 {
@@ -213,7 +219,7 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
             get
             {
                 return _setting.ContentDisplayMode == GridDisplayMode.Text
-                    || _setting.ContentDisplayMode == GridDisplayMode.IconAndText;
+                    || _setting.ContentDisplayMode == GridDisplayMode.TextAndIcon;
             }
 
             set
@@ -221,7 +227,7 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
                 if (value)
                 {
                     // Same pairing as the header flags, applied to the cell content mode.
-                    _setting.ContentDisplayMode = ContentIconView ? GridDisplayMode.IconAndText : GridDisplayMode.Text;
+                    _setting.ContentDisplayMode = ContentIconView ? GridDisplayMode.TextAndIcon : GridDisplayMode.Text;
                 }
                 else
                 {
@@ -240,14 +246,14 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
             get
             {
                 return _setting.ContentDisplayMode == GridDisplayMode.Icon
-                    || _setting.ContentDisplayMode == GridDisplayMode.IconAndText;
+                    || _setting.ContentDisplayMode == GridDisplayMode.TextAndIcon;
             }
 
             set
             {
                 if (value)
                 {
-                    _setting.ContentDisplayMode = ContentTextView ? GridDisplayMode.IconAndText : GridDisplayMode.Icon;
+                    _setting.ContentDisplayMode = ContentTextView ? GridDisplayMode.TextAndIcon : GridDisplayMode.Icon;
                 }
                 else
                 {

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Scout.Explorer.Modules.OnlineData.ColumnsEditor.Gps;
 using Scout.Infrastructure.Client.Async;
@@ -13,6 +14,25 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
     public class GridProfilesSettingViewInfo : SettingViewInfo
     {
         private readonly GridProfilesSetting _setting;
+
+        /// <summary>
+        /// The page edits the profiles of the given setting for the unit groups the parameters
+        /// carry, starting on the group the grid had selected.
+        /// </summary>
+        public GridProfilesSettingViewInfo(GridProfilesSetting setting, ISettingParams settingParams)
+            : base(GridProfilesSetting.Id)
+        {
+            _setting = setting;
+
+            var gridParams = settingParams as GridProfileSettingParams;
+            var model = new GridProfilesViewModel(setting, gridParams?.UnitGroups ?? new UnitGroupViewModel[0]);
+            if (gridParams != null)
+            {
+                model.SelectedGroup = model.UnitGroups.FirstOrDefault(group => group != null && group.Id == gridParams.SelectedGroupId);
+            }
+
+            SettingsView = new GridProfilesView { Model = model };
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SaveSetting(System.Action<bool> callback)

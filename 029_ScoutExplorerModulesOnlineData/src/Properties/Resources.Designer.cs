@@ -197,6 +197,12 @@ namespace Scout.Explorer.Modules.OnlineData.Properties {
             }
         }
         
+        public static string GridColumnEditor_CloneProfileNameDefault {
+            get {
+                return ResourceManager.GetString("GridColumnEditor_CloneProfileNameDefault", resourceCulture);
+            }
+        }
+        
         public static string GridColumnsEditor_AddAvailableColumnGroupHeader {
             get {
                 return ResourceManager.GetString(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(8578), resourceCulture);
@@ -446,6 +452,12 @@ namespace Scout.Explorer.Modules.OnlineData.Properties {
         public static string GridColumnsEditor_PowerSensorColumnName {
             get {
                 return ResourceManager.GetString(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(11790), resourceCulture);
+            }
+        }
+        
+        public static string GridColumnsEditor_SensorColumnDefaultName_Format {
+            get {
+                return ResourceManager.GetString("GridColumnsEditor_SensorColumnDefaultName_Format", resourceCulture);
             }
         }
         

@@ -3,6 +3,7 @@ namespace Scout.Explorer.Modules.OnlineData.TracksAndReports
     using System;
 
     using Scout.Plugins.Core.Client.Reports;
+    using Scout.Plugins.Core.Client.Reports.DataSources;
     using Scout.Plugins.Core.Reports;
 
     /// <summary>
@@ -33,6 +34,6 @@ namespace Scout.Explorer.Modules.OnlineData.TracksAndReports
         /// <summary>
         /// Gets or sets report data source type
         /// </summary>
-        public ReportDataSourceType ReportDataSourceType { get; set; }
+        public ClientReportDataSource ReportDataSourceType { get; set; }
     }
 }

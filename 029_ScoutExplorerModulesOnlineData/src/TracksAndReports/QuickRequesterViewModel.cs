@@ -399,7 +399,7 @@ namespace Scout.Explorer.Modules.OnlineData.TracksAndReports
             var reportRequestInfo = new ReportRequestInfo(reportTypeInfo.ReportTypeId,
                 onlineDataReportBuildRequest.RequestingPeriod,
                 new ReportTargetCollection(
-                    new ReportTargetInfo(ReportTargetType.Unit, ReportTargetCardinality.Single),
+                    new ReportTargetInfo(ReportTargetType.Unit, ReportTargetCardinality.One),
                     new[] { onlineDataReportBuildRequest.UnitId }),
                 reportTemplateInfo.ReportSettings,
                 reportTemplateInfo.ReportColumns,

@@ -321,7 +321,7 @@ namespace Scout.Explorer.Modules.Tracks.Controller
 
                     foreach (var period in trackPeriods)
                     {
-                        if (period.PeriodType == TrackPeriodType.Move)
+                        if (period.PeriodType == TrackPeriodType.Movement)
                         {
                             #region Перемещение
 

@@ -55,6 +55,20 @@ namespace Scout.Explorer.Modules.Tracks.Controller
 
         #endregion
 
+        #region constructor
+
+        /// <summary>
+        /// A row for a track of the tracks model: it shares the model track's data and unit and
+        /// mirrors its view model (see Init).
+        /// </summary>
+        public TracksControllerItemViewModel(TrackViewModel track)
+            : base(track.Track, track.Unit)
+        {
+            Init(track);
+        }
+
+        #endregion
+
         #region common
 
         /// <summary>
@@ -168,31 +182,31 @@ namespace Scout.Explorer.Modules.Tracks.Controller
         {
             if (errorCode == null)
                 return string.Empty;
-            if (errorCode == StatisticsErrorCode.APPLICATION_LOGIC_ERROR)
+            if (errorCode == StatisticsErrorCode.CustomError)
                 return errorText;
             switch (errorCode.Value)
             {
-                case StatisticsErrorCode.CONFIDENTIAL_TRACK_NOT_FOUND:
+                case StatisticsErrorCode.NotFound:
                     return Plugins.Core.Properties.Resources.StatisticsError_NotFound;
-                case StatisticsErrorCode.CONFIDENTIAL_TRACK_NOT_ACCESSED:
+                case StatisticsErrorCode.NotAccessed:
                     return Plugins.Core.Properties.Resources.StatisticsError_NotAccessed;
-                case StatisticsErrorCode.CONFIDENTIAL_TRACK_NOT_LICENSED:
+                case StatisticsErrorCode.NotLicensed:
                     return Plugins.Core.Properties.Resources.StatisticsError_NotLicensed;
-                case StatisticsErrorCode.QUEUE_ERROR:
+                case StatisticsErrorCode.QueueingError:
                     return Plugins.Core.Properties.Resources.StatisticsError_QueueingError;
-                case StatisticsErrorCode.PROCESSING_ERROR:
+                case StatisticsErrorCode.ProcessingError:
                     return Plugins.Core.Properties.Resources.StatisticsError_ProcessingError;
-                case StatisticsErrorCode.BAD_DATA_REQUEST:
+                case StatisticsErrorCode.BadRequest:
                     return Plugins.Core.Properties.Resources.StatisticsError_BadRequest;
-                case StatisticsErrorCode.TIMEOUT:
+                case StatisticsErrorCode.Timeout:
                     return Plugins.Core.Properties.Resources.StatisticsError_Timeout;
-                case StatisticsErrorCode.REQUEST_CANCELED:
+                case StatisticsErrorCode.Canceled:
                     return Plugins.Core.Properties.Resources.StatisticsError_Canceled;
-                case StatisticsErrorCode.NO_DATA_ACCESS:
+                case StatisticsErrorCode.NoDataAccess:
                     return Plugins.Core.Properties.Resources.StatisticsError_NoDataAccess;
-                case StatisticsErrorCode.TRANSPORT_ERROR:
+                case StatisticsErrorCode.TransportError:
                     return Plugins.Core.Properties.Resources.StatisticsError_TransportError;
-                case StatisticsErrorCode.DATA_OVERFLOW:
+                case StatisticsErrorCode.DataOverflow:
                     return Plugins.Core.Properties.Resources.StatisticsError_DataOverflow;
                 default:
                     return Plugins.Core.Properties.Resources.StatisticsError_Unknown;
@@ -911,7 +925,7 @@ namespace Scout.Explorer.Modules.Tracks.Controller
             if (template == null) return;
             var reportRequestInfo = new ReportRequestInfo(tracksReportTypeInfo.ReportTypeId, RequestPeriod,
                 new ReportTargetCollection(
-                    new ReportTargetInfo(ReportTargetType.Unit, ReportTargetCardinality.Single),
+                    new ReportTargetInfo(ReportTargetType.Unit, ReportTargetCardinality.One),
                     new [] { Track.UnitId }), template.ReportSettings, template.ReportColumns, tracksReportTypeInfo.ReportDataSourceType,
                     template.CustomCultureName, template.CustomUiCultureName, template.CustomTimezoneOlsonId);
             ReportsModel.Instance.RequestReport(reportRequestInfo);
@@ -965,7 +979,7 @@ namespace Scout.Explorer.Modules.Tracks.Controller
 
             // The route zone takes the base track's points in order as its corridor centre line,
             // with the chosen width as its thickness.
-            var zone = new GeoZoneViewModel(Plugins.Core.GeoZones.GeozoneType.Route, viewModel.GeozoneName)
+            var zone = new GeoZoneViewModel(Plugins.Core.GeoZones.GeozoneType.Corridor, viewModel.GeozoneName)
             {
                 Locations = BaseViewModel.Points.Select(point=>point.Location).ToArray(),
                 Thickness = viewModel.CorridorWidth
@@ -997,7 +1011,7 @@ namespace Scout.Explorer.Modules.Tracks.Controller
                 {
                     UpdatedGroups = new[] { groupViewModel.GetGroup() },
                     AddedZones = new[] { zone.GetGeozone() }
-                }, saveResponse=>GeozoneCreationRequestSaveGeozonesChangesFinished(saveResponse, new int[0], true), newThread: true);
+                }, saveResponse=>GeozoneCreationRequestSaveGeozonesChangesFinished(saveResponse, new int[0], true), callbackInUiThread: true);
             else
                 ScopesModel.Instance.RequestGetAvailableScopes(scopes=>GeozoneCreationRequestGetAvailableScopesFinished(scopes, groupViewModel.GetGroup(), zone.GetGeozone()));
         }
@@ -1077,7 +1091,7 @@ namespace Scout.Explorer.Modules.Tracks.Controller
             };
             // Only scopes where the user has a role above Viewer are assigned. If none qualify,
             // nothing is saved.
-            var validScopes = scopes.Scopes?.Where(scope => scope.Role != Plugins.Core.Scopes.PositionRole.Viewer && scope.Role != Plugins.Core.Scopes.PositionRole.None)
+            var validScopes = scopes.Scopes?.Where(scope => scope.Role != Plugins.Core.Scopes.PositionRole.Reader && scope.Role != Plugins.Core.Scopes.PositionRole.Unknown)
                      .Select(scope => scope.ScopeId)
                      .ToArray() ?? new int[0];
 
@@ -1087,7 +1101,7 @@ namespace Scout.Explorer.Modules.Tracks.Controller
                 return;
             }
 
-            GeoZonesModel.Instance.RequestSaveGeoZonesChanges(saveRequest, saveResponse=>GeozoneCreationRequestSaveGeozonesChangesFinished(saveResponse, validScopes, false), newThread: true);
+            GeoZonesModel.Instance.RequestSaveGeoZonesChanges(saveRequest, saveResponse=>GeozoneCreationRequestSaveGeozonesChangesFinished(saveResponse, validScopes, false), callbackInUiThread: true);
         }
 
         #endregion

@@ -243,7 +243,7 @@ namespace Scout.Explorer.Modules.Tracks.Layer {
 				beginIndex = Math.Min(beginIndex, trackPoints.Length - 1); // Підстрахуємось на тип період серед інших періодів
 				lastValidIndex = beginIndex;
 
-				if(period.PeriodType == TrackPeriodType.Stop) {
+				if(period.PeriodType == TrackPeriodType.Parking) {
 					parkingNumber++;
 					var parkingSignature = RenderParkingSignature(drawer, track, period, beginIndex, parkingNumber, screenPositions);
 					if(parkingSignature != null) {
@@ -257,15 +257,15 @@ namespace Scout.Explorer.Modules.Tracks.Layer {
 					// once the next movement begins, from the stop point to the movement's first
 					// point.
 					if(lastStopTimeIndex.HasValue) {
-						DrawLine(lastBorders, lastLines, preLastLines, lines, drawer, track, TrackPeriodType.Stop, lastStopTimeIndex.Value, beginIndex, coloringInfo, screenPositions);
+						DrawLine(lastBorders, lastLines, preLastLines, lines, drawer, track, TrackPeriodType.Parking, lastStopTimeIndex.Value, beginIndex, coloringInfo, screenPositions);
 					}
 				}
 				// Any non-movement period between a stop and a movement drops the stop joiner.
 				lastStopTimeIndex = null;
 
-				// Invalid periods draw nothing, but still advance the scan position for the next
+				// Unknown periods draw nothing, but still advance the scan position for the next
 				// period.
-				if(period.PeriodType == TrackPeriodType.Invalid) {
+				if(period.PeriodType == TrackPeriodType.Unknown) {
 					continue;
 				}
 
@@ -589,9 +589,9 @@ namespace Scout.Explorer.Modules.Tracks.Layer {
 		}
 
 		private static IEnumerable<object> RenderTrackLine(ITrackDrawer drawer, TrackViewModel track, TrackPeriodType periodType,int beginIndex, int endIndex, TrackColoringInfo coloringInfo, IDictionary<Location, Point /*Screen Point*/> screenPositions) {
-			// Voltmeter periods are drawn like breaks: dashed and grey.
-			bool isBreak = periodType == TrackPeriodType.Break || periodType == TrackPeriodType.Voltmeter;
-			bool isStop = periodType == TrackPeriodType.Stop;
+			// No-data periods are drawn like breaks: dashed and grey.
+			bool isBreak = periodType == TrackPeriodType.Break || periodType == TrackPeriodType.NoData;
+			bool isStop = periodType == TrackPeriodType.Parking;
 			
 			bool isDashed = isBreak || isStop;
 			
@@ -637,8 +637,8 @@ namespace Scout.Explorer.Modules.Tracks.Layer {
 		}
 
 		private static IEnumerable<object> RenderTrackLineBorder(ITrackDrawer drawer, TrackViewModel track, TrackPeriodType periodType,int beginIndex, int endIndex, TrackColoringInfo coloringInfo, IDictionary<Location, Point /*Screen Point*/> screenPositions) {
-			bool isBreak = periodType == TrackPeriodType.Break || periodType == TrackPeriodType.Voltmeter;
-			bool isStop = periodType == TrackPeriodType.Stop;
+			bool isBreak = periodType == TrackPeriodType.Break || periodType == TrackPeriodType.NoData;
+			bool isStop = periodType == TrackPeriodType.Parking;
 
 			bool isDashed = isBreak || isStop;
 

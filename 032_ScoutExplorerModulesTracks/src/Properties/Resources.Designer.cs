@@ -363,6 +363,15 @@ namespace Scout.Explorer.Modules.Tracks.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to collectionViewModel.
+        /// </summary>
+        public static string GeozoneCreationViewModel_CtorIlGeozoneColViewModel {
+            get {
+                return ResourceManager.GetString("GeozoneCreationViewModel_CtorIlGeozoneColViewModel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Ширина коридора:.
         /// </summary>
         public static string GeozoneCreation_CorridorWidth {

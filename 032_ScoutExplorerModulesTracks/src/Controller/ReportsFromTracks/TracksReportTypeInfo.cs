@@ -1,5 +1,6 @@
 using System;
 using Scout.Plugins.Core.Client.Reports;
+using Scout.Plugins.Core.Client.Reports.DataSources;
 using Scout.Plugins.Core.Reports;
 
 namespace Scout.Explorer.Modules.Tracks.Controller.ReportsFromTracks
@@ -24,6 +25,6 @@ namespace Scout.Explorer.Modules.Tracks.Controller.ReportsFromTracks
         /// <summary>
         /// Kind of data source the report reads from.
         /// </summary>
-        public ReportDataSourceType ReportDataSourceType { get; set; }
+        public ClientReportDataSource ReportDataSourceType { get; set; }
     }
 }
