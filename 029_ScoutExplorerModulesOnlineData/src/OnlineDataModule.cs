@@ -22,12 +22,14 @@ using Scout.Platform.Metadata.ClientLimitations;
 using Scout.Plugins.Core.Client.Capabilities;
 using Scout.Plugins.Core.Client.OnlineData;
 using Scout.Plugins.Core.Client.Scopes;
+using Scout.Plugins.Core.Client.Settings;
 using Scout.Plugins.Core.Client.Settings.GridProfilesSettings;
 using Scout.Plugins.Core.Client.Tracks;
 using Scout.Plugins.Core.Client.Units;
 using Scout.Plugins.Core.OnlineData;
 using Scout.Plugins.Core.Sensors;
 using Scout.Plugins.Map.Client;
+using DriverOnlineData = Scout.Plugins.Core.Client.OnlineData.DriverOnlineData;
 
 namespace Scout.Explorer.Modules.OnlineData
 {
@@ -53,18 +55,14 @@ namespace Scout.Explorer.Modules.OnlineData
 
         public void Plug()
         {
-            SettingsController.Instance.RegisterSettingsInfo(new GridProfilesSettingInfo());
+            // The grid profiles setting (GridProfilesSettingInfo) and the dispatcher and diagnostics
+            // presets are not registered: their default columns provider is not in the build.
             SettingsController.Instance.RegisterSettingsInfo(new OnlineDataSettingInfo());
             SettingsController.Instance.RegisterSettingsInfo(new UnitGroupSourceSettingInfo());
-
-            // The dispatcher and diagnostics presets the grid offers next to the user's profiles.
-            GridProfilesProvidersController.Instance.RegisterProvider(new GridProfilesSettings.GridDispatcherProfileProvider());
-            GridProfilesProvidersController.Instance.RegisterProvider(new GridProfilesSettings.GridDiagnosticsProfileProvider());
         }
 
         public void UnPlug()
         {
-            SettingsController.Instance.UnregisterSettingsInfo(new GridProfilesSettingInfo().SettingId);
             SettingsController.Instance.UnregisterSettingsInfo(new OnlineDataSettingInfo().SettingId);
             SettingsController.Instance.UnregisterSettingsInfo(new UnitGroupSourceSettingInfo().SettingId);
         }
@@ -91,6 +89,23 @@ namespace Scout.Explorer.Modules.OnlineData
             OnlineDataExtensionViewController.Instance.ButtonsChanged += OnExtensionButtonsChanged;
 
             _view = new OnlineDataView { Model = _viewModel };
+
+            // The statuses' times and colours and the view options the rows are drawn with.
+            SettingsController.Instance.GetSettings<OnlineDataSetting>(setting => ThreadExtensions.BeginInvokeInUiThread(() =>
+            {
+                if (_viewModel != null)
+                {
+                    _viewModel.OnlineDataSetting = setting;
+                    _viewModel.RefreshRowHighlight();
+                }
+            }));
+            SettingsController.Instance.GetSettings<ViewSetting>(setting => ThreadExtensions.BeginInvokeInUiThread(() =>
+            {
+                if (_viewModel != null)
+                {
+                    _viewModel.ViewSettings = setting;
+                }
+            }));
 
             _layer = new UnitsLayer();
             _layer.UnitSelected += OnLayerUnitSelected;
