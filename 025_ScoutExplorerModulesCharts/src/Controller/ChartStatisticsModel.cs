@@ -71,28 +71,28 @@ namespace Scout.Explorer.Modules.Charts.Controller
 			var getResponse = Try(() => repository.GetStatistics(getRequest), $"{nameof(GetChartStatisticsRequest)}: error on calling {nameof(IChartStatisticsClientRepository.GetStatistics)}");
 			if (getResponse == null)
 			{
-				// A failed GetStatistics call ends the request with ErrorCode None. This differs
+				// A failed GetStatistics call ends the request with ErrorCode Unknown. This differs
 				// from FinalizeRequest(null), which leaves ErrorCode null.
-				FinalizeRequestOnError(ChartStatisticsErrorCode.None);
+				FinalizeRequestOnError(ChartStatisticsErrorCode.Unknown);
 				return;
 			}
 
 			switch (getResponse.Status)
 			{
-				// Pending and Processing leave the worker running, so the next tick after 100 ms
+				// Enqueued and InProcess leave the worker running, so the next tick after 100 ms
 				// polls again.
-				case ChartStatisticsStatus.Pending:
-				case ChartStatisticsStatus.Processing:
+				case ChartStatisticsStatus.Enqueued:
+				case ChartStatisticsStatus.InProcess:
 					return;
-				case ChartStatisticsStatus.Completed:
+				case ChartStatisticsStatus.Finished:
 					FinalizeRequest(getResponse.Statistics);
 					return;
-				case ChartStatisticsStatus.Error:
+				case ChartStatisticsStatus.Failed:
 				// Unknown statuses are treated as errors. A missing server error code is reported
-				// as None.
+				// as Unknown.
 				default:
-					LogManager.ExceptionLog?.Error($"{nameof(GetChartStatisticsResponse)}: ChartStatistics = {_сhartStatisticsId}, ChartStatisticsStatus = {nameof(ChartStatisticsStatus.Error)}, {nameof(GetChartStatisticsResponse.ErrorCode)} = {getResponse.ErrorCode ?? ChartStatisticsErrorCode.None}, {getResponse.ErrorText}");
-					FinalizeRequestOnError(getResponse.ErrorCode ?? ChartStatisticsErrorCode.None);
+					LogManager.ExceptionLog?.Error($"{nameof(GetChartStatisticsResponse)}: ChartStatistics = {_сhartStatisticsId}, ChartStatisticsStatus = {nameof(ChartStatisticsStatus.Failed)}, {nameof(GetChartStatisticsResponse.ErrorCode)} = {getResponse.ErrorCode ?? ChartStatisticsErrorCode.Unknown}, {getResponse.ErrorText}");
+					FinalizeRequestOnError(getResponse.ErrorCode ?? ChartStatisticsErrorCode.Unknown);
 					return;
 			}
 		}

@@ -24,6 +24,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
     using Scout.Plugins.Core.Sensors;
     using Scout.Plugins.Core.Sensors.Base;
     using Scout.Plugins.Core.TerminalProfiles;
+    using ChartPoint = Scout.Plugins.Core.Charts.ChartPoint;
 
     #endregion
 
@@ -200,7 +201,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
                 return new ChartInfo();
             }
 
-            var isBoolean = sensorDefinition.SensorType == SensorType.Motion;
+            var isBoolean = sensorDefinition.SensorType == SensorType.Movement;
             double? lastValue = null;
             var chartPoints = new List<ChartPoint>();
             var trackPoints = _computedNavigationPoints ?? new NavigationPoint[0];
@@ -264,7 +265,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
                                    Points = chartPoints.ToArray(),
                                    Stroke = new ChartColorInfo(0, 0, 255),
                                    LineType =
-                                       ChartLineType.SmoothLine
+                                       ChartLineType.Line
                                };
 
             var sensorViewModel = new SensorViewModel(sensor, true);
@@ -366,8 +367,6 @@ namespace Scout.Explorer.Modules.Charts.Controller
                 case ChartStatisticsErrorCode.NoData:
                     return ChartsErrorCode.NoData;
                 case ChartStatisticsErrorCode.ProcessingError:
-                // An inactive archive file is shown as an ordinary processing error.
-                case ChartStatisticsErrorCode.InactiveArchiveFileError:
                     return ChartsErrorCode.ProcessingError;
             }
 
