@@ -58,5 +58,7 @@ namespace AmCharts.Windows.Line
 {
     public class LineChartGraph : SerialGraph
     {
+        // 033's calibration view hides its graph from the legend.
+        public bool IsVisibleInLegend { get; set; } = true;
     }
 }

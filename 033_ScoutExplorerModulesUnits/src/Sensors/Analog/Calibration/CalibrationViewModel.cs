@@ -36,6 +36,7 @@ using Scout.Plugins.Core.Statistics;
 using Clipboard = System.Windows.Clipboard;
 using ExternalException = System.Runtime.InteropServices.ExternalException;
 using MessageBox = System.Windows.MessageBox;
+using Resources = Scout.Explorer.Modules.Units.Properties.Resources;
 
 namespace Scout.Explorer.Modules.Units.Sensors.Analog.Calibration
 {
@@ -350,7 +351,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Analog.Calibration
             {
                 IsTrackable = false,
                 Points = barPoints.ToArray(),
-                LineType = ChartLineType.Bar,
+                LineType = ChartLineType.Steps,
                 Thickness = 0,
                 Stroke = new ChartColorInfo(0, 0, 0, 0),
                 Fill = IgnitionColor
