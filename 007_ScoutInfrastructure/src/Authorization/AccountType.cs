@@ -17,6 +17,10 @@ namespace Scout.Infrastructure.Authorization
         [EnumMember]
         Template = 3,
         [EnumMember]
-        Virtual = 4
+        Virtual = 4,
+        // Used by the notifications list (047) to keep API accounts from creating rules;
+        // the next free value: the tree holds no wire value for it.
+        [EnumMember]
+        Api = 5
     }
 }

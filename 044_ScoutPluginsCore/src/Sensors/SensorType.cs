@@ -189,6 +189,12 @@ namespace Scout.Plugins.Core.Sensors
         LogicalMileage = 30085,
         LogicalSpeed = 30086,
         SpeedViolation = 30087,
-        SpeedViolationDebug = 30088
+        SpeedViolationDebug = 30088,
+        /// <summary>
+        /// Named by the notifications uni-sensor trigger (047); the tree holds no code for them, so
+        /// they take the next free numbers.
+        /// </summary>
+        IsPresent = 30089,
+        TrackId = 30090
     }
 }

@@ -64,9 +64,9 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Geofences
             // every page below gets a non-null condition.
             var actualCondition = (condition as CoreNotificationTriggerGeofenceEntersCondition) ?? CreateDefaultCondition();
             var actualGeofenceFilter = actualCondition.GeofenceFilter;
-            // With no stored geofence filter the mode defaults to Normal and the id set is empty,
+            // With no stored geofence filter the mode defaults to InsideGeofence and the id set is empty,
             // so the geofence page always starts from a concrete filter.
-            var mode = actualGeofenceFilter == null ? CoreNotificationTriggerGeofenceFilterConditionMode.Normal : actualGeofenceFilter.Mode;
+            var mode = actualGeofenceFilter == null ? CoreNotificationTriggerGeofenceFilterConditionMode.InsideGeofence : actualGeofenceFilter.Mode;
             var geofences = actualCondition.GeofenceFilter?.Ids ?? new Scout.Infrastructure.ReadOnlySet<int>();
             var geofenceFilter = new CoreNotificationTriggerGeofenceFilterCondition(mode, geofences);
 
@@ -136,9 +136,9 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Geofences
             if (geofenceExitsPattern != null)
                 isTransitionRequired = geofenceExitsPattern.IsTransitionRequired;
 
-            // Exclude and None geofence modes are not carried over into an enter condition; they
+            // OutsideGeofence and None geofence modes are not carried over into an enter condition; they
             // revert to the default (null) filter.
-            if (geofenceFilterCondition != null && (geofenceFilterCondition.Mode == CoreNotificationTriggerGeofenceFilterConditionMode.Exclude || geofenceFilterCondition.Mode == CoreNotificationTriggerGeofenceFilterConditionMode.None))
+            if (geofenceFilterCondition != null && (geofenceFilterCondition.Mode == CoreNotificationTriggerGeofenceFilterConditionMode.OutsideGeofence || geofenceFilterCondition.Mode == CoreNotificationTriggerGeofenceFilterConditionMode.None))
                 geofenceFilterCondition = defaultCondition.GeofenceFilter;
 
             return new CoreNotificationTriggerGeofenceEntersCondition(isTransitionRequired, geofenceFilterCondition, unitFilterCondition, timeFilterCondition, minDurationCondition);

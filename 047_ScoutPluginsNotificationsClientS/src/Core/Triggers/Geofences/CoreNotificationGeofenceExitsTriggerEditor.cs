@@ -147,11 +147,11 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Geofences
             var geofenceFilter = pattern.Get<CoreNotificationTriggerGeofenceFilterCondition>() ?? defaultCondition.GeofenceFilter;
             var timeFilter = pattern.Get<CoreNotificationTriggerTimeFilterCondition>() ?? defaultCondition.TimeFilter;
 
-            // Underground and Outsider modes are replaced by the default filter, which is null, so
+            // The outside modes (this page is inside-only) are replaced by the default filter, which is null, so
             // these modes never carry over into an exit trigger.
             if (geofenceFilter != null &&
-                (geofenceFilter.Mode == CoreNotificationTriggerGeofenceFilterConditionMode.Underground ||
-                 geofenceFilter.Mode == CoreNotificationTriggerGeofenceFilterConditionMode.Outsider))
+                (geofenceFilter.Mode == CoreNotificationTriggerGeofenceFilterConditionMode.OutsideGeofence ||
+                 geofenceFilter.Mode == CoreNotificationTriggerGeofenceFilterConditionMode.OutsideGroup))
             {
                 geofenceFilter = defaultCondition.GeofenceFilter;
             }
