@@ -44,6 +44,8 @@ namespace AmCharts.Windows.Core
         public string ValueMemberPath { get; set; }
 
         public string Title { get; set; }
+
+        public bool IsVisibleInLegend { get; set; }
     }
 }
 

@@ -243,5 +243,11 @@ namespace Scout.Explorer.Modules.Units.Properties {
             }
         }
         
+        public static string Clipboard_ClearClipboardExceptionMessage {
+            get {
+                return ResourceManager.GetString("Clipboard_ClearClipboardExceptionMessage", resourceCulture);
+            }
+        }
+        
     }
 }

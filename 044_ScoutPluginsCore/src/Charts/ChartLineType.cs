@@ -23,6 +23,12 @@ namespace Scout.Plugins.Core.Charts {
         ///     Ступенчатый
         /// </summary>
         [EnumMember]
-        Steps = 2
+        Steps = 2,
+
+        /// <summary>
+        ///     Столбчатый (the calibration chart draws the ignition-off marks with it)
+        /// </summary>
+        [EnumMember]
+        Bar = 3
     }
 }

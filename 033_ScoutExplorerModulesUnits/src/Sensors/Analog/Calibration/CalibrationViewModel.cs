@@ -29,7 +29,6 @@ using Scout.Plugins.Core.CoreStatistics.Navigation.Snv;
 using Scout.Plugins.Core.CoreStatistics.Ss;
 using Scout.Plugins.Core.CoreStatistics.Ss.Analog;
 using Scout.Plugins.Core.CoreStatistics.Ss.Discrete;
-using Scout.Plugins.Core.Properties;
 using Scout.Plugins.Core.Sensors;
 using Scout.Plugins.Core.Sensors.Base;
 using Scout.Plugins.Core.Statistics;

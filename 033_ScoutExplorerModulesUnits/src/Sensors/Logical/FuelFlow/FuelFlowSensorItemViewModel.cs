@@ -43,6 +43,8 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelFlow
         /// </summary>
         bool _calibrationButtonVisible;
 
+        bool _useCalibration;
+
         #endregion
 
         #region Properties
@@ -198,6 +200,21 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelFlow
                 this._calibrationButtonVisible = value;
 
                 this.RaisePropertyChanged("CalibrationButtonVisible");
+            }
+        }
+
+        /// <summary>
+        /// FuelFlowSensorItem stores no such flag, so it lives on the row; the sensor editor
+        /// rebuilds the sensor's items when it changes.
+        /// </summary>
+        public bool UseCalibration
+        {
+            get { return this._useCalibration; }
+            set
+            {
+                this._useCalibration = value;
+
+                this.RaisePropertyChanged("UseCalibration");
             }
         }
 
