@@ -65,11 +65,11 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode
         {
             _processingMode = processingMode;
 
-            // Only Chunked and Full receive a title. For any other mode, Title stays null.
+            // Only Chunked and Continious (full) receive a title. For any other mode, Title stays null.
             if (processingMode == ProcessingMode.Chunked)
                 _title = @"Кусочная обработка";
 
-            if (processingMode == ProcessingMode.Full)
+            if (processingMode == ProcessingMode.Continious)
                 _title = @"Полная обработка";
         }
     }

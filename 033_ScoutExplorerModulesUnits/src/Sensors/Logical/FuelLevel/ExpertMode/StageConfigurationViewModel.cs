@@ -20,6 +20,30 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode
 		private bool _useCustomSettings;
 
 		/// <summary>
+		/// Built like AlgorithmConfigurationViewModel: the stage is named and described by its
+		/// descriptor, and defaultSettings (by Id) are what the reset command restores.
+		/// </summary>
+		public StageConfigurationViewModel(int index, StageDescriptor descriptor, bool isEnabled, bool canBeDisabled,
+			bool useCustomSettings, IReadOnlyList<SettingViewModel> settings, IReadOnlyList<SettingViewModel> defaultSettings,
+			Action wasChanged)
+			: base(descriptor.Name, descriptor.Description, index, canBeDisabled, isEnabled, wasChanged)
+		{
+			_descriptor = descriptor;
+			// The command must exist before UseCustomSettings is set, because its setter refreshes
+			// the command's enabled state.
+			SetDefaultSettingsCommand = new DelegateCommand(SetDefaultSettingsExecute, CanSetDefaultSettingsExecute);
+
+			_defaultSettings = new Dictionary<string, SettingViewModel>(defaultSettings.Count);
+			foreach (var st in defaultSettings)
+			{
+				_defaultSettings[st.Id] = st;
+			}
+
+			Settings = new ObservableCollection<SettingViewModel>(settings);
+			UseCustomSettings = useCustomSettings;
+		}
+
+		/// <summary>
 		/// Gets the set default settings command.
 		/// </summary>
 		/// <value>

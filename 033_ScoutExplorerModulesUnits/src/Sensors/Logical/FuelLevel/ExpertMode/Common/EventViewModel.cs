@@ -35,10 +35,10 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Comm
         private string deletedAtStageText;
 
         /// <summary>
-        /// The deleting flag only picks the colours, while deletedAtStage only feeds the stage
+        /// The isDeleted flag only picks the colours, while deletedAtStage only feeds the stage
         /// column, so a row can be greyed out with an empty stage text or the reverse.
         /// </summary>
-        public EventViewModel(FuelEvent fuelEvent, int index, bool deleting, int? deletedAtStage)
+        public EventViewModel(FuelEvent fuelEvent, int index, bool isDeleted = false, int? deletedAtStage = null)
         {
             this.fuelEvent = fuelEvent;
             this.Index = index;
@@ -46,18 +46,18 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Comm
             // A null stage shows as an empty cell rather than a number.
             this.DeletedAtStageText = deletedAtStage != null ? deletedAtStage.ToString() : "";
 
-            // Any event type other than FuelingDetected is labelled and coloured as a drain.
-            if (this.EventType == Scout.Plugins.Core.Fuel.Contracts.Data.FuelEventType.FuelingDetected)
+            // Any event type other than Fueling is labelled and coloured as a drain.
+            if (this.EventType == Scout.Plugins.Core.Fuel.Contracts.Data.FuelEventType.Fueling)
             {
                 this.EventName = Scout.Explorer.Modules.Units.Properties.Resources.Fueling;
-                this.EventBrush = deleting ? DeletedBrush : FuelingBrush;
+                this.EventBrush = isDeleted ? DeletedBrush : FuelingBrush;
             }
             else
             {
                 this.EventName = Scout.Explorer.Modules.Units.Properties.Resources.Defueling;
-                this.EventBrush = deleting ? DeletedBrush : DefuelingBrush;
+                this.EventBrush = isDeleted ? DeletedBrush : DefuelingBrush;
             }
-            this.TextBrush = deleting ? DeletedTextBrush : NormalTextBrush;
+            this.TextBrush = isDeleted ? DeletedTextBrush : NormalTextBrush;
 
             // Volumes use the invariant culture with at most one decimal, e.g. 12.34 becomes
             // "12.3" and 40 stays "40".

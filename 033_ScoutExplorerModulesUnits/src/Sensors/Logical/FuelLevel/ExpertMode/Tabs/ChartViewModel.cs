@@ -13,7 +13,9 @@ using Scout.Plugins.Core.Fuel;
 using Scout.Plugins.Core.Fuel.Contracts;
 using Scout.Plugins.Core.Fuel.Contracts.Data;
 using Scout.Plugins.Core.Fuel.Contracts.Storage;
+using MotorPeriod = Scout.Plugins.Core.CoreStatistics.Smm.MotorPeriod;
 using MotorPeriodType = Scout.Plugins.Core.CoreStatistics.Smm.MotorPeriodType;
+using TrackPeriod = Scout.Plugins.Core.CoreStatistics.Stp.TrackPeriod;
 using TrackPeriodType = Scout.Plugins.Core.CoreStatistics.Stp.TrackPeriodType;
 
 namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
@@ -261,12 +263,12 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
 
                     switch (fuelEvent.EventType)
                     {
-                        case FuelEventType.Refueling:
+                        case FuelEventType.Fueling:
                             // The three-argument ChartColorInfo has no alpha argument, so the
                             // current stage's events ignore every opacity setting.
                             eventLine.Stroke = new ChartColorInfo(ColorSettings.FuelingColor.R, ColorSettings.FuelingColor.G, ColorSettings.FuelingColor.B);
                             break;
-                        case FuelEventType.Draining:
+                        case FuelEventType.Defueling:
                             eventLine.Stroke = new ChartColorInfo(ColorSettings.DefuelingCandidateColor.R, ColorSettings.DefuelingCandidateColor.G, ColorSettings.DefuelingCandidateColor.B);
                             break;
                     }
@@ -293,10 +295,10 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
 
                         switch (fuelEvent.EventType)
                         {
-                            case FuelEventType.Refueling:
+                            case FuelEventType.Fueling:
                                 eventLine.Stroke = new ChartColorInfo(100, ColorSettings.FuelingColor.R, ColorSettings.FuelingColor.G, ColorSettings.FuelingColor.B);
                                 break;
-                            case FuelEventType.Draining:
+                            case FuelEventType.Defueling:
                                 eventLine.Stroke = new ChartColorInfo(100, ColorSettings.DefuelingCandidateColor.R, ColorSettings.DefuelingCandidateColor.G, ColorSettings.DefuelingCandidateColor.B);
                                 break;
                         }
@@ -310,7 +312,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
                 var chartInfo = new ChartInfo()
                 {
                     Lines = result.ToArray(),
-                    Type = ChartType.Line,
+                    Type = ChartType.LineGraph,
                     DateTimeRange = range ?? inputPeriod,
                     IsLegendVisible = true
                 };
@@ -323,7 +325,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
 
             return new ChartInfo()
             {
-                Type = ChartType.Line
+                Type = ChartType.LineGraph
             };
         }
 
@@ -406,10 +408,10 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
 
                     switch (fuelEvent.EventType)
                     {
-                        case FuelEventType.Refueling:
+                        case FuelEventType.Fueling:
                             eventLine.Stroke = new ChartColorInfo(ColorSettings.FuelingColor.R, ColorSettings.FuelingColor.G, ColorSettings.FuelingColor.B);
                             break;
-                        case FuelEventType.Draining:
+                        case FuelEventType.Defueling:
                             eventLine.Stroke = new ChartColorInfo(ColorSettings.DefuelingEventColor.R, ColorSettings.DefuelingEventColor.G, ColorSettings.DefuelingEventColor.B);
                             break;
                     }
@@ -420,7 +422,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
                 var chartInfo = new ChartInfo()
                 {
                     Lines = result.ToArray(),
-                    Type = ChartType.Line,
+                    Type = ChartType.LineGraph,
                     DateTimeRange = range ?? inputPeriod,
                     IsLegendVisible = true
                 };
@@ -433,7 +435,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
 
             return new ChartInfo()
             {
-                Type = ChartType.Line
+                Type = ChartType.LineGraph
             };
         }
 
@@ -536,8 +538,8 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
         }
 
         /// <summary>
-        /// Several types share a colour. StableSpeedMovement uses the plain movement colour, and
-        /// Tracking and unlisted values fall back to UnknownColor.
+        /// Several types share a colour. IdleMovement uses the plain movement colour, and
+        /// NoData and unlisted values fall back to UnknownColor.
         /// </summary>
         private static System.Windows.Media.Color GetMotorPeriodColor(MotorPeriodType periodType)
         {
@@ -548,24 +550,24 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
 
                 case MotorPeriodType.Movement:
                     return ColorSettings.MotorMovementColor;
-                case MotorPeriodType.WorkloadMovement:
+                case MotorPeriodType.ActiveWorkMovement:
                     return ColorSettings.MotorWorkloadMovementColor;
-                case MotorPeriodType.TrailMovement:
+                case MotorPeriodType.TralMovement:
                     return ColorSettings.MotorTralMovementColor;
 
                 case MotorPeriodType.Parking:
                     return ColorSettings.MotorParkingColor;
                 case MotorPeriodType.IdleParking:
                     return ColorSettings.MotorIdleParkingColor;
-                case MotorPeriodType.WorkloadParking:
+                case MotorPeriodType.ActiveWorkParking:
                     return ColorSettings.MotorWorkloadParkingColor;
 
-                case MotorPeriodType.StableSpeedMovement:
+                case MotorPeriodType.IdleMovement:
                     return ColorSettings.MotorMovementColor;
-                case MotorPeriodType.ShutdownOrBreak:
+                case MotorPeriodType.Break:
                     return ColorSettings.MotorBreakColor;
 
-                case MotorPeriodType.Tracking:
+                case MotorPeriodType.NoData:
                     return ColorSettings.UnknownColor;
             }
             return ColorSettings.UnknownColor;
@@ -604,7 +606,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
         }
 
         /// <summary>
-        /// Tracking and any unlisted type are drawn in UnknownColor.
+        /// NoData and any unlisted type are drawn in UnknownColor.
         /// </summary>
         private static System.Windows.Media.Color GetTrackPeriodColor(TrackPeriodType periodType)
         {
@@ -619,7 +621,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
                     return ColorSettings.ParkingColor;
                 case TrackPeriodType.Break:
                     return ColorSettings.BreakColor;
-                case TrackPeriodType.Tracking:
+                case TrackPeriodType.NoData:
                     return ColorSettings.UnknownColor;
             }
             return ColorSettings.UnknownColor;
