@@ -981,8 +981,8 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode
             StatisticsDefinition tpsd = new StatisticsDefinition(CoreStatisticsId.TrackPeriods, null);
             StatisticsDefinition nsd = new StatisticsDefinition(CoreStatisticsId.NavigationFiltration, null);
             StatisticsDefinition msd = new StatisticsDefinition(CoreStatisticsId.MotorModes, null);
-            var sensorDefinition = new SensorDefinition(SensorType.LogicalType, fuelLevelSensor.Number,
-                SensorValueFormat.TimestampAndValue);
+            var sensorDefinition = new SensorDefinition(SensorType.Fuel, fuelLevelSensor.Number,
+                SensorValueFormat.Value);
             var statisticsSettings = new SensorsStatisticsSettings(new[] {sensorDefinition});
             StatisticsDefinition ssd = new StatisticsDefinition(CoreStatisticsId.Sensors, statisticsSettings);
 
@@ -1508,19 +1508,19 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode
         {
             switch (trackPeriodType)
             {
-                case TrackPeriodType.Move:
-                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Move;
-                case TrackPeriodType.Halt:
-                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Halt;
-                case TrackPeriodType.TimeLack:
-                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.TimeLack;
-                case TrackPeriodType.Obscure:
-                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Obscure;
+                case TrackPeriodType.Movement:
+                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Movement;
+                case TrackPeriodType.Parking:
+                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Parking;
+                case TrackPeriodType.Break:
+                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Break;
+                case TrackPeriodType.Unknown:
+                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Unknown;
                 case TrackPeriodType.NoData:
                     return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.NoData;
                 default:
                     // Unknown track period types are treated as movement.
-                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Move;
+                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Movement;
             }
         }
 
