@@ -249,5 +249,71 @@ namespace Scout.Explorer.Modules.Units.Properties {
             }
         }
         
+        public static string TableCaption {
+            get {
+                return ResourceManager.GetString("TableCaption", resourceCulture);
+            }
+        }
+        
+        public static string ChartCaption {
+                return ResourceManager.GetString("ChartCaption", resourceCulture);
+        public static string PreprocessingStageCaption {
+                return ResourceManager.GetString("PreprocessingStageCaption", resourceCulture);
+        public static string PreprocessingStageDescription {
+                return ResourceManager.GetString("PreprocessingStageDescription", resourceCulture);
+        public static string FuelLevelSensorConfigurationExpertModeDialogTitle {
+                return ResourceManager.GetString("FuelLevelSensorConfigurationExpertModeDialogTitle", resourceCulture);
+        public static string FuelLevelSensorConfigurationBuildStatisticRequestNullResult {
+                return ResourceManager.GetString("FuelLevelSensorConfigurationBuildStatisticRequestNullResult", resourceCulture);
+        public static string FuelLevelSensorConfigurationBuildStatisticRequestErrorMessage {
+                return ResourceManager.GetString("FuelLevelSensorConfigurationBuildStatisticRequestErrorMessage", resourceCulture);
+        public static string FuelLevelSensorConfigurationBuildStatisticRequestBadResult {
+                return ResourceManager.GetString("FuelLevelSensorConfigurationBuildStatisticRequestBadResult", resourceCulture);
+        public static string FuelLevelSensorConfigurationBuildStatisticNoDataLoaded {
+                return ResourceManager.GetString("FuelLevelSensorConfigurationBuildStatisticNoDataLoaded", resourceCulture);
+        public static string Error_StartDateIsNotSet {
+                return ResourceManager.GetString("Error_StartDateIsNotSet", resourceCulture);
+        public static string Error_EndDateIsNotSet {
+                return ResourceManager.GetString("Error_EndDateIsNotSet", resourceCulture);
+        public static string Error_MaxPeriodIs {
+                return ResourceManager.GetString("Error_MaxPeriodIs", resourceCulture);
+        public static string Error_MaxPeriodIsDays {
+                return ResourceManager.GetString("Error_MaxPeriodIsDays", resourceCulture);
+        public static string Error_FuelLevelSensorNotConfigured {
+                return ResourceManager.GetString("Error_FuelLevelSensorNotConfigured", resourceCulture);
+        public static string Error_FuelLevelAlgorithm_StatisticRequestCanceledOrException {
+                return ResourceManager.GetString("Error_FuelLevelAlgorithm_StatisticRequestCanceledOrException", resourceCulture);
+        public static string Error_FuelLevelAlgorithm_StatisticRequestReturnedNoData {
+                return ResourceManager.GetString("Error_FuelLevelAlgorithm_StatisticRequestReturnedNoData", resourceCulture);
+        public static string Error_FuelLevelAlgorithm_PreprocessingFailed {
+                return ResourceManager.GetString("Error_FuelLevelAlgorithm_PreprocessingFailed", resourceCulture);
+        public static string Error_FuelLevelAlgorithm_InvalidTankVolume {
+                return ResourceManager.GetString("Error_FuelLevelAlgorithm_InvalidTankVolume", resourceCulture);
+        public static string Error_FuelLevelAlgorithm_CannotFetchAlgorithmDescription {
+                return ResourceManager.GetString("Error_FuelLevelAlgorithm_CannotFetchAlgorithmDescription", resourceCulture);
+        public static string Error_FuelLevelAlgorithm_CannotBuildProcessingPlan {
+                return ResourceManager.GetString("Error_FuelLevelAlgorithm_CannotBuildProcessingPlan", resourceCulture);
+        public static string Error_FuelLevelAlgorithm_AlgorithmResultCombinationFailed {
+                return ResourceManager.GetString("Error_FuelLevelAlgorithm_AlgorithmResultCombinationFailed", resourceCulture);
+        public static string Error_FuelLevelAlgorithm_AlgorithmFailedToGiveResult {
+                return ResourceManager.GetString("Error_FuelLevelAlgorithm_AlgorithmFailedToGiveResult", resourceCulture);
+        public static string Error_FuelLevelAlgorithm_AlgorithmExecutionFailed {
+                return ResourceManager.GetString("Error_FuelLevelAlgorithm_AlgorithmExecutionFailed", resourceCulture);
+        public static string Error_AlgorithmCustomSettingsPresetImportInvalidFile {
+                return ResourceManager.GetString("Error_AlgorithmCustomSettingsPresetImportInvalidFile", resourceCulture);
+        public static string Error_AlgorithmCustomSettingsPresetImportException {
+                return ResourceManager.GetString("Error_AlgorithmCustomSettingsPresetImportException", resourceCulture);
+        public static string Error_AlgorithmCustomSettingsPresetImportCannotLoadConfiguration {
+                return ResourceManager.GetString("Error_AlgorithmCustomSettingsPresetImportCannotLoadConfiguration", resourceCulture);
+        public static string Error_AlgorithmCustomSettingsPresetExportCannotWriteFile {
+                return ResourceManager.GetString("Error_AlgorithmCustomSettingsPresetExportCannotWriteFile", resourceCulture);
+        public static string Error_AlgorithmCustomSettingsPresetExportCannotSerialize {
+                return ResourceManager.GetString("Error_AlgorithmCustomSettingsPresetExportCannotSerialize", resourceCulture);
+        public static string AlgorithmCustomSettingsPresetImportDialogFilter {
+                return ResourceManager.GetString("AlgorithmCustomSettingsPresetImportDialogFilter", resourceCulture);
+        public static string AlgorithmCustomSettingsPresetExportDialogFilter {
+                return ResourceManager.GetString("AlgorithmCustomSettingsPresetExportDialogFilter", resourceCulture);
+        public static string Error_Period1IsFutureRelativeToPeriod2 {
+                return ResourceManager.GetString("Error_Period1IsFutureRelativeToPeriod2", resourceCulture);
     }
 }
