@@ -122,7 +122,7 @@ namespace ExtensionBindingViewModels
 		{
 			get
 			{
-				return Units.SelectedNodeCount();
+				return Units.SelectedNodeCount;
 			}
 		}
 

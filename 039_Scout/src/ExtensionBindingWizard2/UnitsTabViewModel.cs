@@ -140,7 +140,7 @@ namespace ExtensionBindingWizard2 {
                     ScopesModel.Instance.RequestGetAvailableScopes(OnScopesLoaded);
                 }
                 else {
-                    LoadUnitsAsync(context.Scopes, UnitLicenseFilter.None);
+                    LoadUnitsAsync(context.Scopes, UnitLicenseFilter.All);
                 }
             }
             catch (Exception ex) {
@@ -609,7 +609,7 @@ namespace ExtensionBindingWizard2 {
         }
 
         private void OnScopesLoaded(ScopeDtoCollection allScopes) {
-            LoadUnitsAsync(allScopes.Scopes, Scout.Plugins.Core.Units.UnitLicenseFilter.None);
+            LoadUnitsAsync(allScopes.Scopes, Scout.Plugins.Core.Units.UnitLicenseFilter.All);
         }
 
         private void OnUnitsLoaded() {

@@ -3227,6 +3227,18 @@ namespace Scout.Plugins.Core.Properties {
             }
         }
         
+        public static string tskCopyMasks {
+            get {
+                return ResourceManager.GetString("tskCopyMasks", resourceCulture);
+            }
+        }
+        
+        public static string tskSettingFieldsValidation {
+            get {
+                return ResourceManager.GetString("tskSettingFieldsValidation", resourceCulture);
+            }
+        }
+        
         public static string WrongMethodCallFromUIThread {
             get {
                 return ResourceManager.GetString("WrongMethodCallFromUIThread", resourceCulture);

@@ -698,17 +698,5 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
                 return ResourceManager.GetString("UnitsViewModel_EditUnitTitle", resourceCulture);
             }
         }
-        
-        public static string tskCopyMasks {
-            get {
-                return ResourceManager.GetString("tskCopyMasks", resourceCulture);
-            }
-        }
-        
-        public static string tskSettingFieldsValidation {
-            get {
-                return ResourceManager.GetString("tskSettingFieldsValidation", resourceCulture);
-            }
-        }
     }
 }
