@@ -611,7 +611,7 @@ namespace LicenseScopes
                         return;
 
                     IsBusy = true;
-                    var scopesAssignment = scopesViewModel.GetScopesAssignment();
+                    var scopesAssignment = scopesViewModel.ReturnCompletionResult();
 
                     LicenseService.GetInstance().AssignScopes(scopesAssignment).ContinueWithUi(isOk =>
                     {
