@@ -143,11 +143,11 @@ namespace ExtensionBindingWizard {
 
                 if (_context.Scopes == null || _context.Scopes.Length == 0) {
                     ScopesModel.Instance.RequestGetAvailableScopes(scopesCollection => {
-                        LoadEmployeesForScopes(scopesCollection.Scopes, DriverLicenseFilter.exceptExpired);
+                        LoadEmployeesForScopes(scopesCollection.Scopes, DriverLicenseFilter.All);
                     });
                 } else {
 
-                    LoadEmployeesForScopes(_context.Scopes, DriverLicenseFilter.exceptExpired);
+                    LoadEmployeesForScopes(_context.Scopes, DriverLicenseFilter.All);
                 }
             } catch (Exception ex) {
                 IsValid = false;

@@ -316,6 +316,12 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
             }
         }
 
+        public static string EmployeeView_EmployeePageTitle {
+            get {
+                return ResourceManager.GetString("EmployeeView_EmployeePageTitle", resourceCulture);
+            }
+        }
+        
         public static string EmployeeLicenseFilterOption_Text_EmployeesWithLicenses {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
