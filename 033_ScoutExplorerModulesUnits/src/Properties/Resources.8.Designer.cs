@@ -256,64 +256,184 @@ namespace Scout.Explorer.Modules.Units.Properties {
         }
         
         public static string ChartCaption {
+            get {
                 return ResourceManager.GetString("ChartCaption", resourceCulture);
+            }
+        }
+        
         public static string PreprocessingStageCaption {
+            get {
                 return ResourceManager.GetString("PreprocessingStageCaption", resourceCulture);
+            }
+        }
+        
         public static string PreprocessingStageDescription {
+            get {
                 return ResourceManager.GetString("PreprocessingStageDescription", resourceCulture);
+            }
+        }
+        
         public static string FuelLevelSensorConfigurationExpertModeDialogTitle {
+            get {
                 return ResourceManager.GetString("FuelLevelSensorConfigurationExpertModeDialogTitle", resourceCulture);
+            }
+        }
+        
         public static string FuelLevelSensorConfigurationBuildStatisticRequestNullResult {
+            get {
                 return ResourceManager.GetString("FuelLevelSensorConfigurationBuildStatisticRequestNullResult", resourceCulture);
+            }
+        }
+        
         public static string FuelLevelSensorConfigurationBuildStatisticRequestErrorMessage {
+            get {
                 return ResourceManager.GetString("FuelLevelSensorConfigurationBuildStatisticRequestErrorMessage", resourceCulture);
+            }
+        }
+        
         public static string FuelLevelSensorConfigurationBuildStatisticRequestBadResult {
+            get {
                 return ResourceManager.GetString("FuelLevelSensorConfigurationBuildStatisticRequestBadResult", resourceCulture);
+            }
+        }
+        
         public static string FuelLevelSensorConfigurationBuildStatisticNoDataLoaded {
+            get {
                 return ResourceManager.GetString("FuelLevelSensorConfigurationBuildStatisticNoDataLoaded", resourceCulture);
+            }
+        }
+        
         public static string Error_StartDateIsNotSet {
+            get {
                 return ResourceManager.GetString("Error_StartDateIsNotSet", resourceCulture);
+            }
+        }
+        
         public static string Error_EndDateIsNotSet {
+            get {
                 return ResourceManager.GetString("Error_EndDateIsNotSet", resourceCulture);
+            }
+        }
+        
         public static string Error_MaxPeriodIs {
+            get {
                 return ResourceManager.GetString("Error_MaxPeriodIs", resourceCulture);
+            }
+        }
+        
         public static string Error_MaxPeriodIsDays {
+            get {
                 return ResourceManager.GetString("Error_MaxPeriodIsDays", resourceCulture);
+            }
+        }
+        
         public static string Error_FuelLevelSensorNotConfigured {
+            get {
                 return ResourceManager.GetString("Error_FuelLevelSensorNotConfigured", resourceCulture);
+            }
+        }
+        
         public static string Error_FuelLevelAlgorithm_StatisticRequestCanceledOrException {
+            get {
                 return ResourceManager.GetString("Error_FuelLevelAlgorithm_StatisticRequestCanceledOrException", resourceCulture);
+            }
+        }
+        
         public static string Error_FuelLevelAlgorithm_StatisticRequestReturnedNoData {
+            get {
                 return ResourceManager.GetString("Error_FuelLevelAlgorithm_StatisticRequestReturnedNoData", resourceCulture);
+            }
+        }
+        
         public static string Error_FuelLevelAlgorithm_PreprocessingFailed {
+            get {
                 return ResourceManager.GetString("Error_FuelLevelAlgorithm_PreprocessingFailed", resourceCulture);
+            }
+        }
+        
         public static string Error_FuelLevelAlgorithm_InvalidTankVolume {
+            get {
                 return ResourceManager.GetString("Error_FuelLevelAlgorithm_InvalidTankVolume", resourceCulture);
+            }
+        }
+        
         public static string Error_FuelLevelAlgorithm_CannotFetchAlgorithmDescription {
+            get {
                 return ResourceManager.GetString("Error_FuelLevelAlgorithm_CannotFetchAlgorithmDescription", resourceCulture);
+            }
+        }
+        
         public static string Error_FuelLevelAlgorithm_CannotBuildProcessingPlan {
+            get {
                 return ResourceManager.GetString("Error_FuelLevelAlgorithm_CannotBuildProcessingPlan", resourceCulture);
+            }
+        }
+        
         public static string Error_FuelLevelAlgorithm_AlgorithmResultCombinationFailed {
+            get {
                 return ResourceManager.GetString("Error_FuelLevelAlgorithm_AlgorithmResultCombinationFailed", resourceCulture);
+            }
+        }
+        
         public static string Error_FuelLevelAlgorithm_AlgorithmFailedToGiveResult {
+            get {
                 return ResourceManager.GetString("Error_FuelLevelAlgorithm_AlgorithmFailedToGiveResult", resourceCulture);
+            }
+        }
+        
         public static string Error_FuelLevelAlgorithm_AlgorithmExecutionFailed {
+            get {
                 return ResourceManager.GetString("Error_FuelLevelAlgorithm_AlgorithmExecutionFailed", resourceCulture);
+            }
+        }
+        
         public static string Error_AlgorithmCustomSettingsPresetImportInvalidFile {
+            get {
                 return ResourceManager.GetString("Error_AlgorithmCustomSettingsPresetImportInvalidFile", resourceCulture);
+            }
+        }
+        
         public static string Error_AlgorithmCustomSettingsPresetImportException {
+            get {
                 return ResourceManager.GetString("Error_AlgorithmCustomSettingsPresetImportException", resourceCulture);
+            }
+        }
+        
         public static string Error_AlgorithmCustomSettingsPresetImportCannotLoadConfiguration {
+            get {
                 return ResourceManager.GetString("Error_AlgorithmCustomSettingsPresetImportCannotLoadConfiguration", resourceCulture);
+            }
+        }
+        
         public static string Error_AlgorithmCustomSettingsPresetExportCannotWriteFile {
+            get {
                 return ResourceManager.GetString("Error_AlgorithmCustomSettingsPresetExportCannotWriteFile", resourceCulture);
+            }
+        }
+        
         public static string Error_AlgorithmCustomSettingsPresetExportCannotSerialize {
+            get {
                 return ResourceManager.GetString("Error_AlgorithmCustomSettingsPresetExportCannotSerialize", resourceCulture);
+            }
+        }
+        
         public static string AlgorithmCustomSettingsPresetImportDialogFilter {
+            get {
                 return ResourceManager.GetString("AlgorithmCustomSettingsPresetImportDialogFilter", resourceCulture);
+            }
+        }
+        
         public static string AlgorithmCustomSettingsPresetExportDialogFilter {
+            get {
                 return ResourceManager.GetString("AlgorithmCustomSettingsPresetExportDialogFilter", resourceCulture);
+            }
+        }
+        
         public static string Error_Period1IsFutureRelativeToPeriod2 {
+            get {
                 return ResourceManager.GetString("Error_Period1IsFutureRelativeToPeriod2", resourceCulture);
+            }
+        }
+        
     }
 }

@@ -477,6 +477,9 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ShowAlgorithmExpertModeSettingsCommandExecute()
         {
+            // The expert window (FuelAlgorithmExpertModeSettingsViewModel/View) is left out of the build:
+            // it is written against another model of the fuel contracts (see README).
+#if FUEL_EXPERT_MODE
             // Any failure while building or showing the expert window is passed to ExceptionPolicy
             // instead of reaching the caller.
             try
@@ -524,6 +527,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
             {
                 ExceptionPolicy.Instance.HandleException(ex);
             }
+#endif
 
         }
 
