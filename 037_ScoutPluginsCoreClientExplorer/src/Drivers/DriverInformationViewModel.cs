@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Text.RegularExpressions;
 
 using System.Threading.Tasks;
@@ -198,19 +199,19 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
                     return warningMessage;
                     }
 
-                if (columnName == PropertyName(x => x.PatronimicName) && !IsValidField(DriverField.Patronimic, PatronimicName, out warningMessage))
+                if (columnName == PropertyName(x => x.PatronimicName) && !IsValidField(DriverField.PatronymicName, PatronimicName, out warningMessage))
                     {
                     return warningMessage;
                     }
 
-                if (columnName == PropertyName(x => x.MainPhoneNumber) && !IsValidField(DriverField.MainPhone, MainPhoneNumber, out warningMessage))
+                if (columnName == PropertyName(x => x.MainPhoneNumber) && !IsValidField(DriverField.PhoneNumber, MainPhoneNumber, out warningMessage))
                     {
                     return warningMessage;
                     }
 
                 // The additional phone is checked against the main phone's mask and warning, so
                 // both phone fields follow the same rule.
-                if (columnName == PropertyName(x => x.AdditionalPhoneNumber) && !IsValidField(DriverField.MainPhone, AdditionalPhoneNumber, out warningMessage))
+                if (columnName == PropertyName(x => x.AdditionalPhoneNumber) && !IsValidField(DriverField.PhoneNumber, AdditionalPhoneNumber, out warningMessage))
                     {
                     return warningMessage;
                     }
@@ -262,6 +263,20 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
                 break;
                 }
             return isValid;
+            }
+
+        /// <summary>
+        /// The name of the member in an expression such as <c>x => x.Driver</c>.
+        /// </summary>
+        private static string PropertyName<T>(Expression<Func<DriverInformationViewModel, T>> propertyExpression)
+            {
+            var body = propertyExpression?.Body;
+            if (body is UnaryExpression unary)
+                {
+                body = unary.Operand;
+                }
+
+            return (body as MemberExpression)?.Member.Name ?? string.Empty;
             }
         #endregion
 

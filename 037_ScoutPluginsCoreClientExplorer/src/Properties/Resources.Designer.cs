@@ -204,6 +204,15 @@ namespace Scout.Plugins.Core.Client.Explorer.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Move driver.
+        /// </summary>
+        public static string DriversModule_MoveDriver {
+            get {
+                return ResourceManager.GetString("DriversModule_MoveDriver", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Add drivers group.
         /// </summary>
         public static string EditDriversGroupViewModel_AddTitle {

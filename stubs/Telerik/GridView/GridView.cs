@@ -455,6 +455,14 @@ namespace Telerik.Windows.Controls.GridView
             set { SetValue(SelectionModeProperty, value); }
         }
 
+        /// <summary>
+        /// Reads the bound items again (the driver identifications view rebinds on load).
+        /// </summary>
+        public void Rebind()
+        {
+            Items.Refresh();
+        }
+
         public void Select(System.Collections.IEnumerable items)
         {
             foreach (var item in items)
