@@ -36,6 +36,7 @@ using Scout.Plugins.Core.Statistics;
 using Clipboard = System.Windows.Clipboard;
 using ExternalException = System.Runtime.InteropServices.ExternalException;
 using MessageBox = System.Windows.MessageBox;
+using Resources = Scout.Explorer.Modules.Units.Properties.Resources;
 
 namespace Scout.Explorer.Modules.Units.Sensors.Analog.Calibration
 {
@@ -74,7 +75,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Analog.Calibration
         private NavigationValidationStatistics _loadedNavigationtatistics;
 
         private readonly SensorDefinition _ignitionSensorDescriptor = new SensorDefinition(SensorType.Digital, null,
-            SensorValueFormat.Normal);
+            SensorValueFormat.Value);
 
         #endregion
 
@@ -350,7 +351,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Analog.Calibration
             {
                 IsTrackable = false,
                 Points = barPoints.ToArray(),
-                LineType = ChartLineType.Bar,
+                LineType = ChartLineType.Steps,
                 Thickness = 0,
                 Stroke = new ChartColorInfo(0, 0, 0, 0),
                 Fill = IgnitionColor
@@ -538,7 +539,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Analog.Calibration
                 return;
             }
 
-            SensorDefinition analogSensorDescriptor = new SensorDefinition(analogSensorDefinition.SensorType, analogSensorDefinition.Number, SensorValueFormat.Raw);
+            SensorDefinition analogSensorDescriptor = new SensorDefinition(analogSensorDefinition.SensorType, analogSensorDefinition.Number, SensorValueFormat.RawValue);
             SensorDefinition ignitionSensorDescriptor = _ignitionSensorDescriptor;
             StatisticsDefinition sensorsStatisticsDefinition = new StatisticsDefinition(CoreStatisticsId.Sensors, new SensorsStatisticsSettings(new[] { analogSensorDescriptor, ignitionSensorDescriptor }));
             StatisticsDefinition navigationStatisticsDefinition = new StatisticsDefinition(CoreStatisticsId.NavigationValidation, null);
@@ -607,7 +608,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Analog.Calibration
             AnalogSensor analogSensorDefinition = _calibrationSensor;
             if (analogSensorDefinition == null) return;
 
-            SensorDefinition analogSensorDescriptor = new SensorDefinition(analogSensorDefinition.SensorType, analogSensorDefinition.Number, SensorValueFormat.Raw);
+            SensorDefinition analogSensorDescriptor = new SensorDefinition(analogSensorDefinition.SensorType, analogSensorDefinition.Number, SensorValueFormat.RawValue);
 
             AnalogSensorStatistics analogSensorValues = AnalogSensorStatistics.GetSensorValues(sensorsStatistics.FindSensor(analogSensorDescriptor));
             DiscreteSensorStatistics ignitionSensorValues = DiscreteSensorStatistics.GetSensorValues(sensorsStatistics.FindSensor(_ignitionSensorDescriptor));
