@@ -112,7 +112,8 @@ namespace PositionEditing
         {
             this.isNew = (position == null);
             // Roles ordered below VetoedPublisher get the scope assignment in vetoed-only mode.
-            bool vetoed_only = role < PositionRole.VetoedPublisher;
+            // PositionRole has no VetoedPublisher; Administrator is the role the scope commands require (IsAdministratorSelected).
+            bool vetoed_only = role < PositionRole.Administrator;
             this.okCommand = new DelegateCommand(this.Confirm, this.CanConfirm);
             this.cancelCommand = new DelegateCommand(this.Cancel);
             this.position = (position ?? new PositionDto
@@ -198,7 +199,7 @@ namespace PositionEditing
             {
                 return null;
             }
-            return assignmentViewModel.GetScopesAssignment();
+            return assignmentViewModel.GetResult();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -328,7 +329,7 @@ namespace PositionEditing
             {
                 // A position with no stored data for this type gets an editable default instead of
                 // an error, so new tabs open with initial values.
-                if (customDataResponse.ErrorCode.HasValue && customDataResponse.ErrorCode.Value == CustomDataErrorCode.NoExistingDataError)
+                if (customDataResponse.ErrorCode.HasValue && customDataResponse.ErrorCode.Value == CustomDataErrorCode.NotFound)
                 {
                     result = new CustomDataResponse
                     {
