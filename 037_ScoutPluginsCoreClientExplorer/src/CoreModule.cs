@@ -182,8 +182,10 @@ namespace Scout.Plugins.Core.Client.Explorer
 			RepositoryController.Instance?.RegisterRepository<ICustomDataRepository>(new HttpCustomDataRepository(connection));
 			RepositoryController.Instance?.RegisterRepository<IGeocodingRepository>(new GeocodingHttpRepository(connection));
 			RepositoryController.Instance?.RegisterRepository<Client.ForwardGeocoding.IForwardGeofcodingRepository>(new Client.ForwardGeocoding.HttpForwardGeofcodingRepository(connection));
-			RepositoryController.Instance?.RegisterRepository<IReportsClientRepository>(new HttpReportsClientRepository(connection));
-			RepositoryController.Instance?.RegisterRepository<IReportSchedulerClientRepository>(new HttpReportSchedulingClientRepository(connection));
+			// The client-side pair (045), which ReportsModel asks the controller for; 044 has a
+			// namesake pair in Scout.Plugins.Core.Reports.
+			RepositoryController.Instance?.RegisterRepository<Client.Reports.IReportsClientRepository>(new Client.Reports.HttpReportsClientRepository(connection));
+			RepositoryController.Instance?.RegisterRepository<Client.Reports.IReportSchedulerClientRepository>(new Client.Reports.HttpReportSchedulingClientRepository(connection));
 			RepositoryController.Instance?.RegisterRepository<IQuickeportClientRepository>(new HttpQuickeportClientRepository(connection));
 			RepositoryController.Instance?.RegisterRepository<IGeofencesRepository>(new HttpGeofencesRepository(connection));
 			RepositoryController.Instance?.RegisterRepository<IUnitProfileClientRepository>(new HttpUnitProfileClientRepository(connection));

@@ -29,6 +29,15 @@ namespace Scout.Plugins.Core.Statistics.Aggregation
         }
 
         /// <summary>
+        /// A type without an aggregator is ignored, as with the statistics serializers.
+        /// </summary>
+        public void UnregisterAggregator(Guid statisticsTypeId)
+        {
+            IStatisticsAggregator aggregator;
+            _aggregators.TryRemove(statisticsTypeId, out aggregator);
+        }
+
+        /// <summary>
         /// Null for a type without an aggregator.
         /// </summary>
         public IStatisticsAggregator GetAggregator(Guid statisticsTypeId)
