@@ -13,8 +13,8 @@ namespace Scout.Explorer.Modules.GeoZones
 {
     /// <summary>
     /// The geofence module of the Studio (started by CoreModule): the geofence layers on the map,
-    /// the geofence tree, and the floating editor with which zones are drawn and edited on the map,
-    /// opened from a launcher toggle.
+    /// and, opened from a launcher toggle, the geofence tree docked on the left with the floating
+    /// editor with which zones are drawn and edited on the map.
     /// </summary>
     public class GeoZonesModule : IPlugin
     {
@@ -42,6 +42,7 @@ namespace Scout.Explorer.Modules.GeoZones
 
             _controller = new GeoZonesControllerViewModel();
             _controllerView = new GeoZonesControllerView { Model = _controller };
+            _controller.Closed += OnEditorClosedByUser;
             _controller.Load();
 
             _editor = new GeofencesEditorViewModel();
@@ -86,7 +87,12 @@ namespace Scout.Explorer.Modules.GeoZones
                 _editorView = null;
             }
 
-            _controller = null;
+            var controller = _controller;
+            if (controller != null)
+            {
+                controller.Closed -= OnEditorClosedByUser;
+                _controller = null;
+            }
             _controllerView = null;
 
             var context = _context;
@@ -142,6 +148,9 @@ namespace Scout.Explorer.Modules.GeoZones
             var editor = _editor;
             if (editor == null)
                 return;
+            // The geofence tree docks beside the map while the drawing toolbar floats over it.
+            if (_controller != null)
+                ViewController.Instance.Dock(_controller, _controllerView, DockingPlace.Left);
             ViewController.Instance.Dock(editor, _editorView, DockingPlace.Floating);
             ViewController.Instance.Activate(editor);
         }
@@ -162,6 +171,9 @@ namespace Scout.Explorer.Modules.GeoZones
             var editor = _editor;
             if (editor != null)
                 ViewController.Instance.Undock(editor);
+            var controller = _controller;
+            if (controller != null)
+                ViewController.Instance.Undock(controller);
         }
     }
 }

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using Scout.Explorer.Modules.GeoZones.Properties;
 using Scout.Infrastructure.Client;
+using Scout.Infrastructure.Client.Explorer.Docking;
 using Scout.Plugins.Core.Client.GeoZones;
 using Scout.Plugins.Core.GeoZones.Changes;
 using Scout.Plugins.Map.Client;
@@ -14,7 +16,7 @@ namespace Scout.Explorer.Modules.GeoZones.Controller
     /// first expanded (GeoZonesControllerView), and moving a zone to another group by drag and drop.
     /// Groups and zones come from GeoZonesModel (V0/geozones).
     /// </summary>
-    public class GeoZonesControllerViewModel : ViewModelBase
+    public class GeoZonesControllerViewModel : ViewModelBase, IDockable
     {
         /// <summary>
         /// Zones already loaded, by id, shared by all group entries so a zone is built once.
@@ -122,5 +124,29 @@ namespace Scout.Explorer.Modules.GeoZones.Controller
                 oldGroup?.AddGeoZone(zone);
             });
         }
+
+        #region IDockable
+
+        public string Title
+        {
+            get { return Resources.Controller_Title; }
+        }
+
+        public bool CanUserClose
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// Raised when the user closes the docked tree, so the module can untoggle its button.
+        /// </summary>
+        public event EventHandler Closed;
+
+        public void OnUserClosing(ref bool cancel)
+        {
+            Closed?.Invoke(this, EventArgs.Empty);
+        }
+
+        #endregion
     }
 }
