@@ -72,13 +72,14 @@ namespace Scout.Tests.Apps
         }
 
         /// <summary>
-        /// Answers each request with the text the reply function gives for its path, or 404.
+        /// Answers each request with the text the reply function gives for its path, or the
+        /// failure status (404 unless given).
         /// </summary>
-        private sealed class PackageServer : IDisposable
+        internal sealed class PackageServer : IDisposable
         {
             private readonly HttpListener _listener = new HttpListener();
 
-            public PackageServer(Func<string, string, string> reply)
+            public PackageServer(Func<string, string, string> reply, int failureStatus = 404)
             {
                 var probe = new TcpListener(IPAddress.Loopback, 0);
                 probe.Start();
@@ -103,7 +104,7 @@ namespace Scout.Tests.Apps
                         var answer = reply(context.Request.Url.AbsolutePath, body);
                         if (answer == null)
                         {
-                            context.Response.StatusCode = 404;
+                            context.Response.StatusCode = failureStatus;
                         }
                         else
                         {

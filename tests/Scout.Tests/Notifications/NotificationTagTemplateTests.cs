@@ -66,6 +66,18 @@ namespace Scout.Tests.Notifications
         }
 
         [Fact]
+        public void PickedTagIsInsertedAtTheCaretInItsDisplayForm()
+        {
+            var name = new NotificationTagPropertyIdentity("unit", "name");
+
+            Assert.Equal("Въезд [:Объект|Название] в зону", NotificationTagProcessor.InsertTagToDisplayText("Въезд  в зону", GeofenceEntersTags, 6, name));
+            Assert.Equal("[:Геозона]", NotificationTagProcessor.InsertTagToDisplayText(null, GeofenceEntersTags, 0, new NotificationTagPropertyIdentity("geofence", "geofence")));
+            // A caret past the end or a tag the trigger lacks leaves the text as it was.
+            Assert.Equal("abc", NotificationTagProcessor.InsertTagToDisplayText("abc", GeofenceEntersTags, 4, name));
+            Assert.Equal("abc", NotificationTagProcessor.InsertTagToDisplayText("abc", GeofenceEntersTags, 1, new NotificationTagPropertyIdentity("speed", "profile")));
+        }
+
+        [Fact]
         public void TemplateTravelsInAScenarioThroughItsChannelSerializer()
         {
             var unknownChannel = Guid.NewGuid();
