@@ -271,7 +271,8 @@ namespace Scout.Plugins.Core.GeoZones
             // Squared distance from the center; compared with the squared ellipse radius in the
             // direction of the point.
             var v1 = deltaLatitudeSquare + deltaLongitudeSquare;
-            var v2 = deltaLongitudeSquare / v1;
+            // The polar form measures the angle from the major axis, which is the latitude one for an upright box.
+            var v2 = (Math.Abs(outerRectCopy.EastLongitude - outerRectCopy.WestLongitude) >= Math.Abs(outerRectCopy.NorthLatitude - outerRectCopy.SouthLatitude) ? deltaLongitudeSquare : deltaLatitudeSquare) / v1;
 
             var ewHalfExtent = Math.Abs(outerRectCopy.SouthLatitude - outerRectCopy.NorthLatitude) / 2;
             var nsHalfExtent = Math.Abs(outerRectCopy.EastLongitude - outerRectCopy.WestLongitude) / 2;
