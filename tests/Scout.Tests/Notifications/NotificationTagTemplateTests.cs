@@ -14,6 +14,7 @@ namespace Scout.Tests.Notifications
     /// A message template as the notification editor makes it: typed with display tags, stored
     /// with raw tags in a scenario, filled with the values of one event.
     /// </summary>
+    [Collection("Notification trigger types")]
     public class NotificationTagTemplateTests
     {
         static NotificationTagTemplateTests()
