@@ -101,6 +101,7 @@ namespace Scout.Tests.Apps
                         using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
                             body = reader.ReadToEnd();
 
+                        Requests.Enqueue(context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " " + context.Request.Headers["ScoutAuthorization"]);
                         var answer = reply(context.Request.Url.AbsolutePath, body);
                         if (answer == null)
                         {
@@ -117,6 +118,11 @@ namespace Scout.Tests.Apps
             }
 
             public string Address { get; }
+
+            /// <summary>
+            /// "METHOD path session" of each request, in arrival order.
+            /// </summary>
+            public System.Collections.Concurrent.ConcurrentQueue<string> Requests { get; } = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
             public void Dispose()
             {
