@@ -14,6 +14,7 @@ namespace Scout.Tests.Notifications
     /// A message template as the notification editor makes it: typed with display tags, stored
     /// with raw tags in a scenario, filled with the values of one event.
     /// </summary>
+    [Collection("Notification trigger types")]
     public class NotificationTagTemplateTests
     {
         static NotificationTagTemplateTests()
@@ -63,6 +64,18 @@ namespace Scout.Tests.Notifications
 
             Assert.Equal("<:unit|name> [:Превышение скорости|Профиль]", NotificationTagProcessor.GetRawText(display, GeofenceEntersTags));
             Assert.Equal(display, NotificationTagProcessor.GetRawText(display, null));
+        }
+
+        [Fact]
+        public void PickedTagIsInsertedAtTheCaretInItsDisplayForm()
+        {
+            var name = new NotificationTagPropertyIdentity("unit", "name");
+
+            Assert.Equal("Въезд [:Объект|Название] в зону", NotificationTagProcessor.InsertTagToDisplayText("Въезд  в зону", GeofenceEntersTags, 6, name));
+            Assert.Equal("[:Геозона]", NotificationTagProcessor.InsertTagToDisplayText(null, GeofenceEntersTags, 0, new NotificationTagPropertyIdentity("geofence", "geofence")));
+            // A caret past the end or a tag the trigger lacks leaves the text as it was.
+            Assert.Equal("abc", NotificationTagProcessor.InsertTagToDisplayText("abc", GeofenceEntersTags, 4, name));
+            Assert.Equal("abc", NotificationTagProcessor.InsertTagToDisplayText("abc", GeofenceEntersTags, 1, new NotificationTagPropertyIdentity("speed", "profile")));
         }
 
         [Fact]
