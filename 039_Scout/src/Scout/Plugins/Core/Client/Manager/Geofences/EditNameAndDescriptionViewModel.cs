@@ -434,7 +434,7 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences
             {
                 // An object with no stored data gets the provider's default data, so the tab can
                 // still show an editable view.
-                if (customDataResponse.ErrorCode == CustomDataErrorCode.CustomDataNotFound)
+                if (customDataResponse.ErrorCode == CustomDataErrorCode.NotFound)
                     return new CustomDataResponse {CustomData = new CustomData
                     {
                         CustomDataType = viewProvider.GetCustomDataType(),

@@ -791,5 +791,25 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
                 return ResourceManager.GetString("WizardBasic_terminalsAfterLoadComment", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Question whether the scopes are applied to the objects inside as well (EditNameAndDescriptionViewModel).
+        /// </summary>
+        public static string Confirmation_ApplyingScopesToIncludedObjects {
+            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get {
+                return ResourceManager.GetString("Confirmation_ApplyingScopesToIncludedObjects", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Format of the question whether child scopes' masks are overwritten (ScopesViewModel).
+        /// </summary>
+        public static string OverwriteMasksDialogView_OverwriteFieldValuesFormat {
+            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get {
+                return ResourceManager.GetString("OverwriteMasksDialogView_OverwriteFieldValuesFormat", resourceCulture);
+            }
+        }
     }
 }

@@ -553,7 +553,7 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes
 
             // Scope assignment is sent before custom data is saved. The tree is updated only after
             // both have completed.
-            var scopesAssigment = editPositionViewModel.GetScopesAssigment();
+            var scopesAssigment = editPositionViewModel.GetScopesAssignment();
             ScopesModel.Instance.RequestAssignPositionScopes(
                     new PositionScopesAssignment
                     {
@@ -1178,8 +1178,8 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes
                                 // Scopes without a validation mask are split out first. They are
                                 // written without asking; only scopes that already have a mask are
                                 // offered for overwrite.
-                                var scopesWithoutMask = allFieldValidationCustomData.Where(p => { return p.ErrorCode != null && p.ErrorCode.Value == CustomDataErrorCode.CustomDataNotFound; }).Select(c => c.CustomData.DomainObjectId).ToList();
-                                allFieldValidationCustomData.RemoveAll(p => { return p.ErrorCode != null && p.ErrorCode.Value == CustomDataErrorCode.CustomDataNotFound; });
+                                var scopesWithoutMask = allFieldValidationCustomData.Where(p => { return p.ErrorCode != null && p.ErrorCode.Value == CustomDataErrorCode.NotFound; }).Select(c => c.CustomData.DomainObjectId).ToList();
+                                allFieldValidationCustomData.RemoveAll(p => { return p.ErrorCode != null && p.ErrorCode.Value == CustomDataErrorCode.NotFound; });
                                 
                                 List<ScopeMaskModel> maskedScopesModels = new List<ScopeMaskModel>();
                                 foreach (var mask in allFieldValidationCustomData)
@@ -1340,7 +1340,7 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes
                         BusyState = new ScopeTabBusyState(true);
 
                         var updatedPosition = editPositionViewModel.GetPosition();
-                        var scopesAssigment = editPositionViewModel.GetScopesAssigment();
+                        var scopesAssigment = editPositionViewModel.GetScopesAssignment();
 
                         ScopesModel.Instance.RequestUpdatePosition(updatedPosition, isUpdated =>
                         {
