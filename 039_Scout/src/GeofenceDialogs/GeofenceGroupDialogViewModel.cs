@@ -96,7 +96,7 @@ namespace GeofenceDialogs
 
             // The load callback may arrive off the UI thread, so it marshals back before clearing
             // IsBusy and recomputing both commands' CanExecute.
-            this.AccessViewModel = new ScopeAccessRightAssignmentViewModel(scopes, scopesWithGivenAccessRight, scopesWithRightToSomething, () => ThreadExtensions.BeginInvokeInUiThread(() => { this.IsBusy = false; GetCancelCommand().RaiseCanExecuteChanged(); GetOkCommand().RaiseCanExecuteChanged(); }), enableRightsDelegate: true, selectAllNotificationText: Resources.EditGeofenceGroupViewModel_SelectAllNotificationText);
+            this.AccessViewModel = new ScopeAccessRightAssignmentViewModel(scopes, scopesWithGivenAccessRight, scopesWithRightToSomething, () => ThreadExtensions.BeginInvokeInUiThread(() => { this.IsBusy = false; GetCancelCommand().RaiseCanExecuteChanged(); GetOkCommand().RaiseCanExecuteChanged(); }), selectAllNotificationIsEnabled: true, selectAllNotificationMessageText: Resources.EditGeofenceGroupViewModel_SelectAllNotificationText);
         }       
 
         public DelegateCommand GetOkCommand()
