@@ -634,7 +634,7 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences
                 return false;
             }
 
-            return this.Items.Any(item => item != null && item.Role >= PositionRole.Edit);
+            return this.Items.Any(item => item != null && item.Role >= PositionRole.Editor);
         }
 
         /// <summary>
@@ -726,7 +726,7 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences
             var currentScope = this.scopeInfo;
 
             // Edit needs a connection and at least the Edit role on the selected item's group.
-            return !this.IsBusy && this.IsConnected && this.selectedGroup != null && currentScope != null && !currentScope.IsPosition && this.selectedGroup.Role >= PositionRole.Edit;
+            return !this.IsBusy && this.IsConnected && this.selectedGroup != null && currentScope != null && !currentScope.IsPosition && this.selectedGroup.Role >= PositionRole.Editor;
         }
 
         /// <summary>
