@@ -44,7 +44,9 @@ namespace Scout.Plugins.Core.Client.Manager
                 queueResponseMinPollingPeriod,
                 buildTimeout,
                 null,
-                queuePollingThreshold);
+                queuePollingThreshold,
+                // Passed as the explorer's reports module passes it: only an explicit true allows it.
+                supported.AllowParallelChunkingReportRequesting == true);
         }
 
         public void Stop()
