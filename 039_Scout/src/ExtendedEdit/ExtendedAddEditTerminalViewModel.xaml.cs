@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using AsyncHelpers;
-using MsoU8FOl02KgNVlLoa4;
 using Scout.Plugins.Core.Client.Manager.Gateways;
 using Scout.Plugins.Core.Client.Manager.Gateways.Gateways2.Model;
 using Scout.Plugins.Core.Client.Manager.Gateways2;

@@ -1,4 +1,3 @@
-using MsoU8FOl02KgNVlLoa4;
 using System.Windows;
 using System.Windows.Controls;
 
