@@ -359,13 +359,13 @@ namespace GeoZoneFileTransfer
 			{
 				return geozoneGroups;
 			}
-			foreach (var file in mapZoneFile.Groups)
+			foreach (MapZoneGroup file in mapZoneFile.Groups)
 			{
 				GeoZoneGroupViewModel group = new GeoZoneGroupViewModel(
 					new GeozoneGroupDto() { Color = new Scout.Infrastructure.ScoutColor( file.Color.A, file.Color.R, file.Color.G, file.Color.B), Name = file.Name, CompanyId = companyId, Id = file.IdGroup }, false);
 				if (file.Zones != null)
 				{
-					foreach (var zone in file.Zones)
+					foreach (MapZone zone in file.Zones)
 					{
 						GeozoneDto resultZone = ConvertMapZoneTypeToGeozoneType(zone.ShapeType);
 						resultZone.IsVisible = zone.IsVisible;
@@ -428,7 +428,7 @@ namespace GeoZoneFileTransfer
 					}
 				case MapZoneShapeType.Poi:
 					{
-						zone.Type = GeozoneType.Point;
+						zone.Type = GeozoneType.Poi;
 						break;
 					}
 			}
@@ -544,13 +544,13 @@ namespace GeoZoneFileTransfer
 						geoZone.Color = zone.Color;
 						geoZone.IsVisible = zone.IsVisible;
 						geoZone.IsAddressSearch = zone.UseInGeocoding;
-						if (zone.GeozoneType != GeozoneType.Undefined)
+						if (zone.GeozoneType != GeozoneType.Unknown)
 						{
 							// Point zones are written as shape code 1. Every other type is written
 							// as its GeozoneType value minus one. This offset must agree with the
 							// MapZoneShapeType cast applied when the file is built, or shapes will
 							// change type on export.
-							geoZone.ShapeType = zone.GeozoneType == GeozoneType.Point ? 1 : (((int)zone.GeozoneType) - 1);
+							geoZone.ShapeType = zone.GeozoneType == GeozoneType.Poi ? 1 : (((int)zone.GeozoneType) - 1);
 						}
 						if (zone.GeozoneType == GeozoneType.Corridor)
 						{

@@ -383,7 +383,15 @@ namespace Telerik.Windows.Controls.GridView
             FilterDescriptors = new FilterDescriptorCollection();
             SortDescriptors = new SortDescriptorCollection();
             GroupDescriptors = new GroupDescriptorCollection();
+            _selectedItems.CollectionChanged += OnSelectedItemsCollectionChanged;
         }
+
+        // Telerik's SelectedItems is an ObservableCollection<object> (the geofence view hands it to
+        // its view model as one); it mirrors the selector's own list both ways.
+        private readonly ObservableCollection<object> _selectedItems = new ObservableCollection<object>();
+        private bool _syncingSelection;
+
+        public new ObservableCollection<object> SelectedItems => _selectedItems;
 
         public new event EventHandler<SelectionChangeEventArgs> SelectionChanged;
 
@@ -495,9 +503,55 @@ namespace Telerik.Windows.Controls.GridView
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
             base.OnSelectionChanged(e);
+            if (!_syncingSelection)
+            {
+                _syncingSelection = true;
+                try
+                {
+                    _selectedItems.Clear();
+                    foreach (var item in base.SelectedItems)
+                    {
+                        _selectedItems.Add(item);
+                    }
+                }
+                finally
+                {
+                    _syncingSelection = false;
+                }
+            }
+
             SelectionChanged?.Invoke(this, new SelectionChangeEventArgs(
                 new ReadOnlyCollection<object>(e.AddedItems.Cast<object>().ToList()),
                 new ReadOnlyCollection<object>(e.RemovedItems.Cast<object>().ToList())));
+        }
+
+        private void OnSelectedItemsCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            if (_syncingSelection)
+            {
+                return;
+            }
+
+            _syncingSelection = true;
+            try
+            {
+                if (CanSelectMultipleItems)
+                {
+                    base.SelectedItems.Clear();
+                    foreach (var item in _selectedItems)
+                    {
+                        base.SelectedItems.Add(item);
+                    }
+                }
+                else
+                {
+                    SelectedItem = _selectedItems.LastOrDefault();
+                }
+            }
+            finally
+            {
+                _syncingSelection = false;
+            }
         }
 
         internal void OnRowActivated(GridViewRow row)

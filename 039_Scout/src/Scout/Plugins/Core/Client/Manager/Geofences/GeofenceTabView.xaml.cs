@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
+using Scout.Infrastructure.Client;
 using Scout.Plugins.Core.Client.GeoZones;
 using Telerik.Windows.Controls.GridView;
 
@@ -86,7 +87,7 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences
 
 		void OnModelPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			if (e.PropertyName != Jeans.P<GeofenceTabViewModel>(x => x.SelectedItem))
+			if (e.PropertyName != NotifyTokens.ObjectModelPropertyName<GeofenceTabViewModel>(x => x.SelectedItem))
 			{
 				return;
 			}

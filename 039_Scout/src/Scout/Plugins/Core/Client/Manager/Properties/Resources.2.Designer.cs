@@ -483,6 +483,30 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
             }
         }
 
+        public static string EmployeeTabViewModel_ExportToExcel_FileName {
+            get {
+                return ResourceManager.GetString("EmployeeTabViewModel_ExportToExcel_FileName", resourceCulture);
+            }
+        }
+
+        public static string EmployeeTabViewModel_ExportToExcel_DefaultExt {
+            get {
+                return ResourceManager.GetString("EmployeeTabViewModel_ExportToExcel_DefaultExt", resourceCulture);
+            }
+        }
+
+        public static string EmployeeTabViewModel_ExportToExcel_TableFiles {
+            get {
+                return ResourceManager.GetString("EmployeeTabViewModel_ExportToExcel_TableFiles", resourceCulture);
+            }
+        }
+
+        public static string DriverTabViewModel_ExportToExcel_Error {
+            get {
+                return ResourceManager.GetString("DriverTabViewModel_ExportToExcel_Error", resourceCulture);
+            }
+        }
+
         public static string Errors_ConfigAccessError {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
