@@ -26,7 +26,7 @@ using Scout.Plugins.Core.UnitHistories;
 using Scout.Infrastructure;
 using Scout.Plugins.Core.Client.Manager.Properties;
 using UnitEditing;
-using SimpleAddEditUnitViewModel = qKChBQiVcqTwqkKAJL4.AddEditUnitViewModel;
+using SimpleAddEditUnitViewModel = Scout.Plugins.Core.Client.Manager.Units.SimpleAddEditUnit.AddEditUnitViewModel;
 
 namespace CBd27rIMxREO7cUfkk
 {
