@@ -102,7 +102,7 @@ namespace UnitEditing
             _unitTabViewModel = new ExtendedEditUnitViewModels.UnitEditViewModel(unit, allAvailableUnitTypes, scopesFunc, scopeUnitAssignedIds, isInAddingMode, terminalContactCount, additionalGpsTimeOut, olsonTimeZoneViewModels, fieldValidationSchemas);
             // Content changes in the unit tab and serial changes in the terminal tab are forwarded
             // to subscribers of AddChanged.
-            _unitTabViewModel.AddContentChangedHandler(OnValidationChanged);
+            _unitTabViewModel.ContentChanged += OnValidationChanged;
             _extensionLicensesTabViewModel = new ExtensionLicensesTabViewModel(unitLicenses, unitCustomDataKeys, terminalNumberNames, isInLicensedServerMode, currentUnitTotalLicenses);
 
             // In adding mode the terminal is ignored even if the unit carries one. The terminal,
@@ -114,7 +114,7 @@ namespace UnitEditing
             if (unit != null && terminal != null)
             {
                 _terminalTabViewModel = new TerminalSettingsViewModel(terminal, currentUnitTotalLicenses, isInLicensedServerMode);
-                _terminalTabViewModel.AddSerialChanged(OnValidationChanged);
+                _terminalTabViewModel.SerialChanged += OnValidationChanged;
                 _terminalLicensesTabViewModel = new TerminalLicensesTabViewModel(terminalLicenses, terminal.DeviceId);
                 _gatewaysTabViewModel = new GatewaysTabViewModel(allGateWayPorts, terminal.TerminalId, isInLicensedServerMode);
             }
@@ -598,12 +598,12 @@ namespace UnitEditing
             // the screen stays subscribed so editing can continue.
             if (terminalTabViewModel != null)
             {
-                terminalTabViewModel.RemoveSerialChanged(OnValidationChanged);
+                terminalTabViewModel.SerialChanged -= OnValidationChanged;
             }
 
             if (unitTabViewModel != null)
             {
-                unitTabViewModel.RemoveContentChangedHandler(OnValidationChanged);
+                unitTabViewModel.ContentChanged -= OnValidationChanged;
             }
 
             return new ObjectOperationResponse(true);
@@ -843,7 +843,7 @@ namespace UnitEditing
         {
             var unit = GetUnit();
             if (unit == null)
-                return new CustomDataResponse {ErrorCode = CustomDataErrorCode.CustomDataNotFoundError};
+                return new CustomDataResponse {ErrorCode = CustomDataErrorCode.NotFound};
 
             var getCustomDataResponse =
                 await CustomDataModel.Instance.GetCustomData(new CustomDataRequest
@@ -862,7 +862,7 @@ namespace UnitEditing
             {
                 // "Not found" is not treated as an error here. A new record is built with the
                 // provider's default data so the tab can still be edited.
-                if (getCustomDataResponse.ErrorCode.Value == CustomDataErrorCode.CustomDataNotFoundError)
+                if (getCustomDataResponse.ErrorCode.Value == CustomDataErrorCode.NotFound)
                 {
                     return new CustomDataResponse
                     {

@@ -499,6 +499,12 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
         /// <summary>
         ///   Поиск локализованной строки, похожей на Описание.
         /// </summary>
+        public static string EditUnitViewModel_EditUnitError {
+            get {
+                return ResourceManager.GetString("EditUnitViewModel_EditUnitError", resourceCulture);
+            }
+        }
+
         public static string EditUnitView_ScopeDescriptionColumnHeader {
             get {
                 return ResourceManager.GetString(StringTable.StringLookup.GetResourceString(44508), resourceCulture);
