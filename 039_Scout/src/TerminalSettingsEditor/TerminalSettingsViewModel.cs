@@ -57,7 +57,7 @@ namespace TerminalSettingsEditor
             // appears before the terminal's current access type.
             foreach (var c in _availableConfigAccess)
             {
-                if (c.ConfigAccessType == TerminalConfigAccessType.AdminOnly)
+                if (c.ConfigAccessType == TerminalConfigAccessType.Administrator)
                     defaultAdmin = c;
 
                 if (c.ConfigAccessType == terminalDto.ConfiguratorAccessType)

@@ -55,17 +55,17 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
         /// </summary>
         public static string GetTitle(TerminalConfigAccessType configAccessType)
         {
-            if (configAccessType == TerminalConfigAccessType.All)
+            if (configAccessType == TerminalConfigAccessType.Any)
             {
                 return Properties.Resources.Terminals_ConfigAccess_Any;
             }
 
-            if (configAccessType == (TerminalConfigAccessType.Owner | TerminalConfigAccessType.Admin))
+            if (configAccessType == (TerminalConfigAccessType.Owner | TerminalConfigAccessType.Administrator))
             {
                 return Properties.Resources.Terminals_ConfigAccess_AdminOwner;
             }
 
-            if (configAccessType == TerminalConfigAccessType.Admin)
+            if (configAccessType == TerminalConfigAccessType.Administrator)
             {
                 return Properties.Resources.Terminals_ConfigAccess_AdminOnly;
             }
@@ -82,9 +82,9 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
             return new[]
             {
                new TerminalConfigAccessViewModel(TerminalConfigAccessType.NotChange,Properties.Resources.OptionMode_NotChange),
-               new TerminalConfigAccessViewModel(TerminalConfigAccessType.All,Properties.Resources.Terminals_ConfigAccess_Any),
-               new TerminalConfigAccessViewModel(TerminalConfigAccessType.Owner | TerminalConfigAccessType.Admin,Properties.Resources.Terminals_ConfigAccess_AdminOwner),
-               new TerminalConfigAccessViewModel(TerminalConfigAccessType.Admin,Properties.Resources.Terminals_ConfigAccess_AdminOnly)
+               new TerminalConfigAccessViewModel(TerminalConfigAccessType.Any,Properties.Resources.Terminals_ConfigAccess_Any),
+               new TerminalConfigAccessViewModel(TerminalConfigAccessType.Owner | TerminalConfigAccessType.Administrator,Properties.Resources.Terminals_ConfigAccess_AdminOwner),
+               new TerminalConfigAccessViewModel(TerminalConfigAccessType.Administrator,Properties.Resources.Terminals_ConfigAccess_AdminOnly)
             };
         }
 
