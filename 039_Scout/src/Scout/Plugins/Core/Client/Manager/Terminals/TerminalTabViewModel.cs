@@ -580,7 +580,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
                 this.coreContext.NotifyChangedTerminals(changedTerminals);
             };
 
-            var workflow = new DownloadTerminalsProfilesWizard.DataWizardWorkflow(new List<WizardPage>()
+            var workflow = new ScopesWizards.DataWizardWorkflow(new List<WizardPage>()
             {
                 new WizardPage(welcomePageV, welcomePageVM, Resources.WelcomePageViewModel_PageTitle),
                 new WizardPage(terminalsPageV, terminalsPageVM, Resources.EditMany_TerminalsPageViewModel_PageTitle),
@@ -630,7 +630,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
             var finishPageView = new ScopesWizards.FinishPageView();
             finishPageView.SetModel(finishPageViewModel);
 
-            var workflow = new DownloadTerminalsProfilesWizard.DataWizardWorkflow(new List<WizardPage>() {
+            var workflow = new ScopesWizards.DataWizardWorkflow(new List<WizardPage>() {
                 new WizardPage(welcomePageView, welcomePageViewModel, Resources.WelcomePageViewModel_PageTitle),
                 new WizardPage(terminalsPageView, terminalsPageViewModel, Resources.TerminalsPageViewModel_PageTitle),
                 new WizardPage(scopesPageView, scopesPageViewModel, Resources.ScopesPageViewModel_PageTitle),
@@ -701,7 +701,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
             var finishPageView = new ScopesWizards.FinishPageView();
             finishPageView.SetModel(finishPageViewModel);
 
-            var workflow = new DownloadTerminalsProfilesWizard.DataWizardWorkflow(new List<WizardPage>() 
+            var workflow = new ScopesWizards.DataWizardWorkflow(new List<WizardPage>() 
             {
                 new WizardPage(welcomePageView, welcomePageViewModel, Resources.WelcomePageViewModel_PageTitle),
                 new WizardPage(terminalsPageView, terminalsPageViewModel, Resources.TerminalsMovePageViewModel_PageTitle),
@@ -989,7 +989,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
             var finishPageViewModel = new DownloadTerminalsProfilesWizard.FinishPageViewModel(context);
             var finishPageView = new DownloadTerminalsProfilesWizard.FinishPageView { ViewModel = finishPageViewModel };
 
-            var workflow = new DownloadTerminalsProfilesWizard.DataWizardWorkflow(new List<WizardPage>() {
+            var workflow = new ScopesWizards.DataWizardWorkflow(new List<WizardPage>() {
                 new WizardPage(welcomePageView, welcomePageViewModel, Resources.WelcomePageViewModel_PageTitle),
                 new WizardPage(downloadProfilePageV, downloadProfilePageVM, Resources.ScopesPageViewModel_PageTitle),
                 new WizardPage(terminalsPageView, terminalsPageViewModel, Resources.TerminalsPageViewModel_PageTitle),
@@ -1347,7 +1347,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
             var finishPageView = new AssignTerminalsToCompanyWizard.FinishPageView();
             finishPageView.SetViewModel(finishPageViewModel);
 
-            var workflow = new DownloadTerminalsProfilesWizard.DataWizardWorkflow(new List<WizardPage>() 
+            var workflow = new ScopesWizards.DataWizardWorkflow(new List<WizardPage>() 
             {
                 new WizardPage(welcomePageView, welcomePageViewModel, Resources.WelcomePageViewModel_PageTitle),
                 new WizardPage(terminalsPageView, terminalsPageViewModel, Resources.TerminalsAssignPageViewModel_PageTitle),
