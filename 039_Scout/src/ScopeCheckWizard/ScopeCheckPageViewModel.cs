@@ -47,7 +47,7 @@ namespace ScopeCheckWizard
             {
                 m_scopesTree = value;
 
-                RaisePropertyChanged(nameof(CanApplyPageChanges));
+                RaisePropertyChanged(nameof(IsValid));
             }
         }
 
@@ -184,7 +184,7 @@ namespace ScopeCheckWizard
         {
             if (e.PropertyName == nameof(CheckOnlySharedScopeViewModel.IsChecked))
             {
-                RaisePropertyChanged(nameof(CanApplyPageChanges));
+                RaisePropertyChanged(nameof(IsValid));
             }
         }
 
