@@ -118,6 +118,15 @@ namespace Scout.Plugins.Core.Accounts
 		}
 		internal const string PhoneNumberKey = "phone";
 
+		/// <summary> Имя диспетчера в Telegram. </summary>
+		public string TelegramUsername
+		{
+			get { return _properties.GetString(TelegramUsernameKey); }
+			set { _properties.SetString(TelegramUsernameKey, value); }
+		}
+		// The stored key is not in the tree; named like the keys above.
+		internal const string TelegramUsernameKey = "telegram";
+
 
 		/// <summary> Конструктор редактора для свойств учётной записи. </summary>
 		/// <param name="data"> Свойства учётной записи. </param>

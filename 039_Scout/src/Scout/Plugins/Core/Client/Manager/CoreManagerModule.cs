@@ -66,7 +66,10 @@ using Scout.Plugins.Core.OnlineData;
 using Scout.Plugins.Core.Platform2;
 using Scout.Plugins.Core.Protocols.Common;
 using Scout.Plugins.Core.Reports;
+// The custom reports (044 Reports/CustomReports) are left out of the build (see README).
+#if CUSTOM_REPORTS
 using Scout.Plugins.Core.Reports.CustomReports.Serialization;
+#endif
 using Scout.Plugins.Core.Reports.Serialization;
 using Scout.Plugins.Core.Retranslations;
 using Scout.Plugins.Core.Scopes;
@@ -302,7 +305,10 @@ namespace Scout.Plugins.Core.Client.Manager
 
             DriverTokenConverterController.Instance.RegisterDriverTokenConverter(Scout.Plugins.Core.DriverTokens.Core.CoreTokenSystemId.TokenSystemId, new DefaultDriverTokenConverter());
 
+            // The custom report serializer is left out of the build (see README).
+#if CUSTOM_REPORTS
             ReportSerializationController.Instance.RegisterSerializer(CoreReportId.CustomReport, new CustomReportSerializer());
+#endif
         }
 
         /// <summary>
@@ -413,7 +419,10 @@ namespace Scout.Plugins.Core.Client.Manager
                 }
             }
 
+            // The custom report serializer is left out of the build (see README).
+#if CUSTOM_REPORTS
             ReportSerializationController.Instance.UnregisterSerializer(CoreReportId.CustomReport);
+#endif
         }
 
         /// <summary>
