@@ -16,6 +16,7 @@ using System.Windows.Media;
 #region Scout.Infrastructure
 
 using Scout.Infrastructure;
+using Scout.Infrastructure.Authorization;
 using Scout.Infrastructure.Client.Commands;
 using Scout.Infrastructure.Client.Dialog;
 using Scout.Infrastructure.Client.Async;
@@ -435,12 +436,12 @@ namespace UserEditing
                 var type = _account.UserType;
                 // A null user type counts as not a template. Setting false always writes Regular,
                 // even if the stored type was something else.
-                return type.HasValue && type.Value == (int)UserType.TemplateAccount;
+                return type.HasValue && type.Value == (int)AccountType.Template;
             }
 
             set
             {
-                _account.UserType = value ? (int)UserType.TemplateAccount : (int)UserType.Regular;
+                _account.UserType = value ? (int)AccountType.Template : (int)AccountType.User;
                 RaisePropertyChanged("IsTepmlateAccount");
             }
         }
@@ -560,7 +561,7 @@ namespace UserEditing
                 _account = new AccountExtraDataDto(0, null).ToEditor();
                 _account.IsEnabled = true;
                 _account.CompanyId = authorizedScopeInfo.CompanyId;
-                _account.UserType = (int)UserType.Regular;
+                _account.UserType = (int)AccountType.User;
             }
             else
             {
@@ -631,7 +632,7 @@ namespace UserEditing
             {
                 return _authorizedScopeInfo.RoleId == null ?
                     false :
-                    (PositionRole)_authorizedScopeInfo.RoleId.Value >= PositionRole.ProjectManager;
+                    (PositionRole)_authorizedScopeInfo.RoleId.Value >= PositionRole.Owner;
             }
             return true;
         }

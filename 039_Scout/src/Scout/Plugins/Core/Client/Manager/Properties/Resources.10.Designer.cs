@@ -442,6 +442,16 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
         }
         
         /// <summary>
+        ///   Ищет локализованную строку, похожую на /Scout.Plugins.Core.Client.Manager;component/Images/User.png.
+        /// </summary>
+        public static string UserView_UserImageUrl {
+            [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get {
+                return ResourceManager.GetString("UserView_UserImageUrl", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Ищет локализованную строку, похожую на В сети.
         /// </summary>
         public static string UserViewModel_UserOnlineNowText {
