@@ -1,0 +1,380 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using Scout.Infrastructure.Client;
+using Scout.Infrastructure.Client.Async;
+using Scout.Infrastructure.Client.Commands;
+using Scout.Infrastructure.Client.Dialog;
+using Scout.Infrastructure.Client.Dialog.Message;
+using Scout.Infrastructure.CustomSettings;
+using Scout.Infrastructure.Logging;
+using Scout.Plugins.Core.Accounts;
+using Scout.Plugins.Core.Client.DomainObjectCustomData;
+using Scout.Plugins.Core.Client.Manager.Properties;
+using Scout.Plugins.Core.Client.Manager.Scopes;
+using Scout.Plugins.Core.Client.Manager.ScopeTabs;
+using Scout.Plugins.Core.Client.Scopes;
+using Scout.Plugins.Core.Client.Settings;
+using Scout.Plugins.Core.DomainObjectCustomData;
+using Scout.Plugins.Core.ObjectOperations;
+using Scout.Plugins.Core.Positions;
+using Scout.Plugins.Core.Scopes;
+using CloneUser;
+using UserEditing;
+
+namespace Scout.Plugins.Core.Client.Manager.Users
+{
+    /// <summary>
+    /// The users (dispatcher accounts) tab of a scope: lists the accounts of the selected company or
+    /// position and adds, edits, clones and deletes them through the user dialogs.
+    /// </summary>
+    public class UserTabViewModel : ViewModelBase, IScopeTabViewModel
+    {
+        private readonly CoreScopeContext _context;
+        private readonly Func<ScopeDto[]> _getScopes;
+        private readonly Func<PositionDto[]> _getPositions;
+
+        private readonly DelegateCommand _addCommand;
+        private readonly DelegateCommand _deleteCommand;
+        private readonly DelegateCommand _editCommand;
+        private readonly DelegateCommand _editManyCommand;
+        private readonly DelegateCommand _refreshCommand;
+        private readonly DelegateCommand _exportUsersCommand;
+        private readonly DelegateCommand _cloneUserCommand;
+
+        private IScopeInfo _currentScope;
+        private ObservableCollection<UserViewModel> _users;
+        private UserViewModel _selectedItem;
+        private UserViewModel[] _selectedItems;
+        private string _fullTextSearch;
+
+        public UserTabViewModel(CoreScopeContext context, Func<ScopeDto[]> getScopes, Func<PositionDto[]> getPositions)
+        {
+            _context = context;
+            _getScopes = getScopes;
+            _getPositions = getPositions;
+            _users = new ObservableCollection<UserViewModel>();
+            _selectedItems = new UserViewModel[0];
+
+            _addCommand = new DelegateCommand(Add, CanAdd);
+            _deleteCommand = new DelegateCommand(Delete, CanDelete);
+            _editCommand = new DelegateCommand(Edit, CanEdit);
+            // The many-users wizard (EditManyUsersWizard) and the users export are not in the tree
+            // yet (see the report), so these two commands stay disabled.
+            _editManyCommand = new DelegateCommand(() => { }, () => false);
+            _exportUsersCommand = new DelegateCommand(() => { }, () => false);
+            _refreshCommand = new DelegateCommand(Refresh, CanRefresh);
+            _cloneUserCommand = new DelegateCommand(CloneUser, CanEdit);
+        }
+
+        public DelegateCommand AddCommand => _addCommand;
+        public DelegateCommand DeleteCommand => _deleteCommand;
+        public DelegateCommand EditCommand => _editCommand;
+        public DelegateCommand EditManyCommand => _editManyCommand;
+        public DelegateCommand RefreshCommand => _refreshCommand;
+        public DelegateCommand ExportUsersCommand => _exportUsersCommand;
+        public DelegateCommand CloneUserCommand => _cloneUserCommand;
+
+        public ObservableCollection<UserViewModel> Users
+        {
+            get { return _users; }
+            private set { _users = value; RaisePropertyChanged("Users"); }
+        }
+
+        public UserViewModel SelectedItem
+        {
+            get { return _selectedItem; }
+            set { _selectedItem = value; RaisePropertyChanged("SelectedItem"); RaiseCanExecutesChanged(); }
+        }
+
+        /// <summary>
+        /// The grid's selection, copied in by the view.
+        /// </summary>
+        public UserViewModel[] SelectedItems
+        {
+            get { return _selectedItems; }
+            set
+            {
+                _selectedItems = value ?? new UserViewModel[0];
+                _selectedItem = _selectedItems.FirstOrDefault();
+                RaisePropertyChanged("SelectedItems");
+                RaisePropertyChanged("SelectedItem");
+                RaiseCanExecutesChanged();
+            }
+        }
+
+        public string FullTextSearch
+        {
+            get { return _fullTextSearch; }
+            set { _fullTextSearch = value; RaisePropertyChanged("FullTextSearch"); }
+        }
+
+        public string SearchPlaceholderText => Resources.UserTabViewModel_SearchPlaceholderText;
+
+        public void SetCurrentScope(IScopeInfo scopeInfo)
+        {
+            _currentScope = scopeInfo;
+            RaiseCanExecutesChanged();
+        }
+
+        public void Refresh()
+        {
+            var scope = _currentScope;
+            if (scope == null)
+            {
+                Users = new ObservableCollection<UserViewModel>();
+                return;
+            }
+
+            IsBusy = true;
+            // A position lists the accounts assigned to it; a company lists its accounts and those
+            // of its child companies.
+            Task<OnlineAccountDtoV2[]> request = scope.IsPosition
+                ? ScopesModel.Instance.RequestGetPositionAssignedAccountsWithStatusV2((ObjectIdRequest)scope.Id)
+                : ScopesModel.Instance.RequestGetCompanyAndChildrenAccountsWithStatusV2(scope.CompanyId ?? scope.Id);
+
+            request.ContinueWithUi(accounts =>
+            {
+                // A reply for a scope that is no longer selected is dropped.
+                if (scope != _currentScope)
+                {
+                    return;
+                }
+
+                Users = new ObservableCollection<UserViewModel>(
+                    (accounts ?? new OnlineAccountDtoV2[0])
+                        .Where(a => a?.Account != null)
+                        .Select(a => new UserViewModel(a.Account, a.LastTimeOnline, a.IsOnline)));
+                SelectedItems = null;
+                IsBusy = false;
+            });
+        }
+
+        private bool CanRefresh()
+        {
+            return !IsBusy && _currentScope != null;
+        }
+
+        private bool CanAdd()
+        {
+            return !IsBusy && _currentScope != null && !_currentScope.IsPosition;
+        }
+
+        private bool CanEdit()
+        {
+            return !IsBusy && _selectedItems.Length == 1;
+        }
+
+        private bool CanDelete()
+        {
+            int currentUserId = GetCurrentUserId();
+            return !IsBusy && _selectedItems.Any(u => u.Id != currentUserId);
+        }
+
+        private void Add()
+        {
+            ShowEditDialog(null, new int[0]);
+        }
+
+        private void Edit()
+        {
+            var user = _selectedItem;
+            if (user == null)
+            {
+                return;
+            }
+
+            IsBusy = true;
+            // The account's positions are read before the dialog opens, as the dialog marks them
+            // in its position assignment.
+            ScopesModel.Instance.RequestGetAccountAssignedPositions((ObjectIdRequest)user.Id, positions =>
+            {
+                ThreadExtensions.BeginInvokeInUiThread(() =>
+                {
+                    IsBusy = false;
+                    user.AssignedPositions = positions?.Positions?.Select(p => p.PositionId).ToArray() ?? new int[0];
+                    ShowEditDialog(user, user.AssignedPositions);
+                });
+            });
+        }
+
+        private void ShowEditDialog(UserViewModel user, int[] assignedPositions)
+        {
+            bool isEdit = user != null;
+            var viewModel = new EditUserViewModel(_getScopes, _getPositions, assignedPositions, user?.GetUser(),
+                GetCurrentUserId(), isEdit, ScopesModel.Instance.CurrentAccountInfo?.IsAdmin ?? false, _currentScope);
+
+            DialogHelper.ShowWindow(new EditUserView { Model = viewModel }, viewModel, result =>
+            {
+                if (result != true)
+                {
+                    return;
+                }
+
+                var account = viewModel.SaveAccount();
+                var assignment = viewModel.GetAccountPositionsAssignment();
+                var customData = viewModel.GetCustomDataList();
+                IsBusy = true;
+
+                if (isEdit)
+                {
+                    ScopesModel.Instance.RequestUpdateAccount(new SaveAccountRequestV3(account), response =>
+                    {
+                        if (response == null || !response.Result)
+                        {
+                            ThreadExtensions.BeginInvokeInUiThread(() => IsBusy = false);
+                            return;
+                        }
+                        SaveAssignmentsAndCustomData(account.AccountId, assignment, customData, null);
+                    });
+                }
+                else
+                {
+                    ScopesModel.Instance.RequestCreateAccount(new SaveAccountRequestV3(account), response =>
+                    {
+                        if (response == null || !response.Id.HasValue || response.Id.Value <= 0)
+                        {
+                            ThreadExtensions.BeginInvokeInUiThread(() => IsBusy = false);
+                            return;
+                        }
+                        SaveAssignmentsAndCustomData(response.Id.Value, assignment, customData, null);
+                    });
+                }
+            });
+        }
+
+        private void CloneUser()
+        {
+            var user = _selectedItem;
+            if (user == null)
+            {
+                return;
+            }
+
+            IsBusy = true;
+            ScopesModel.Instance.RequestGetAccountAssignedPositions((ObjectIdRequest)user.Id, positions =>
+            {
+                ThreadExtensions.BeginInvokeInUiThread(() =>
+                {
+                    IsBusy = false;
+                    int[] assigned = positions?.Positions?.Select(p => p.PositionId).ToArray() ?? new int[0];
+                    var viewModel = new CloneUserViewModel(_getScopes, _getPositions, assigned, user.GetUser(), GetCurrentUserId(), user.CompanyItemId);
+
+                    DialogHelper.ShowWindow(new CloneUserView { Model = viewModel }, viewModel, result =>
+                    {
+                        if (result != true)
+                        {
+                            return;
+                        }
+
+                        var account = viewModel.SaveAccount();
+                        var assignment = viewModel.GetAccountPositionsAssignment();
+                        var customData = viewModel.GetCustomDataToSave();
+                        int sourceAccountId = user.Id;
+                        IsBusy = true;
+
+                        ScopesModel.Instance.RequestCreateAccount(new SaveAccountRequestV3(account), response =>
+                        {
+                            if (response == null || !response.Id.HasValue || response.Id.Value <= 0)
+                            {
+                                ThreadExtensions.BeginInvokeInUiThread(() => IsBusy = false);
+                                return;
+                            }
+                            int newAccountId = response.Id.Value;
+                            // The copy takes over the source account's client settings.
+                            SaveAssignmentsAndCustomData(newAccountId, assignment, customData,
+                                () => ClientSettingsModel.Instance.CloneSettings(new CloneClientSettingsRequest(sourceAccountId, newAccountId), cloned => { }));
+                        });
+                    });
+                });
+            });
+        }
+
+        /// <summary>
+        /// After an account is saved: assigns its positions, saves its custom data under its id, then
+        /// reloads the list.
+        /// </summary>
+        private void SaveAssignmentsAndCustomData(int accountId, AccountPositionsAssignment assignment, CustomData[] customData, Action afterSave)
+        {
+            Action finish = () =>
+            {
+                if (customData != null && customData.Length > 0)
+                {
+                    foreach (var data in customData)
+                    {
+                        data.DomainObjectId = accountId;
+                    }
+                    CustomDataModel.Instance.MassUpdateDifferentCustomData(new DifferentCustomDataCollection { CustomDatas = customData });
+                }
+                afterSave?.Invoke();
+                ThreadExtensions.BeginInvokeInUiThread(() =>
+                {
+                    IsBusy = false;
+                    Refresh();
+                });
+            };
+
+            if (assignment == null)
+            {
+                finish();
+                return;
+            }
+
+            assignment.AccountId = accountId;
+            ScopesModel.Instance.RequestAssignAccountPositions(assignment, assigned => finish());
+        }
+
+        private void Delete()
+        {
+            int currentUserId = GetCurrentUserId();
+            // The signed-in account is never deleted from its own list.
+            int[] ids = _selectedItems.Where(u => u.Id != currentUserId).Select(u => u.Id).ToArray();
+            if (ids.Length == 0)
+            {
+                return;
+            }
+
+            DialogHelper.ShowQuestion(Scout.Infrastructure.Client.Properties.Resources.DeleteConfirmationText, answer =>
+            {
+                if (answer != true)
+                {
+                    return;
+                }
+
+                IsBusy = true;
+                ScopesModel.Instance.RequestDeleteAccounts(ids, deleted =>
+                {
+                    ThreadExtensions.BeginInvokeInUiThread(() =>
+                    {
+                        IsBusy = false;
+                        Refresh();
+                    });
+                });
+            },
+            MessageButtons.YesNo,
+            Scout.Infrastructure.Client.Properties.Resources.DeleteConfirmationTitle);
+        }
+
+        private static int GetCurrentUserId()
+        {
+            var session = ScoutServerConnection.Instance.CurrentSession;
+            return session == null ? -1 : session.UserId;
+        }
+
+        private void RaiseCanExecutesChanged()
+        {
+            _addCommand.RaiseCanExecuteChanged();
+            _deleteCommand.RaiseCanExecuteChanged();
+            _editCommand.RaiseCanExecuteChanged();
+            _refreshCommand.RaiseCanExecuteChanged();
+            _cloneUserCommand.RaiseCanExecuteChanged();
+        }
+
+        public override bool IsBusy
+        {
+            get { return base.IsBusy; }
+            set { base.IsBusy = value; RaiseCanExecutesChanged(); }
+        }
+    }
+}
