@@ -140,7 +140,7 @@ namespace Scout.Plugins.Core.Client.Manager
                 DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutMt700_Dvr, new Plugins.Core.CoreDevices.ScoutMt700_DvrDeviceTypeDescriptor());
                 DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutMt900_Dvr, new Plugins.Core.CoreDevices.ScoutMt900_DvrDeviceTypeDescriptor());
                 DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutMt800, new Plugins.Core.CoreDevices.ScoutMt800DeviceTypeDescriptor());
-                DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutMt850Plus, new Plugins.Core.CoreDevices.ScoutMt850_860DeviceTypeDescriptor());
+                DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutMt850_860, new Plugins.Core.CoreDevices.ScoutMt850_860DeviceTypeDescriptor());
                 DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutMt900, new Plugins.Core.CoreDevices.ScoutMt900DeviceTypeDescriptor());
                 DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutAt100, new Plugins.Core.CoreDevices.ScoutAt100DeviceTypeDescriptor());
                 DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutBeacon, new Plugins.Core.CoreDevices.ScoutBeaconDeviceTypeDescriptor());
@@ -332,7 +332,7 @@ namespace Scout.Plugins.Core.Client.Manager
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutMt500);
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutMt600);
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutMt700);
-            DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutMt850Plus);
+            DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutMt850_860);
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutMt900);
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutMt700_285);
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutMt800);
@@ -482,7 +482,7 @@ namespace Scout.Plugins.Core.Client.Manager
                         // For a session lock, the user is warned and then logged out after 5
                         // minutes. Nothing happens at all if the current connection is missing or
                         // already disabled when the command arrives.
-                        if (command.CommandType == DesktopCommandType.LOCK_USER_SESSIONS)
+                        if (command.CommandType == DesktopCommandType.Logout)
                         {
                             var connection = ScoutServerConnection.Instance.GetCurrentConnection();
                             // One args instance is shared by both logout paths, the timer and the
@@ -540,7 +540,7 @@ namespace Scout.Plugins.Core.Client.Manager
                                 });
                             }
                         }
-                        else if (command.CommandType == DesktopCommandType.NEED_UPDATE_MODELS)
+                        else if (command.CommandType == DesktopCommandType.UpdateClientLimitations)
                         {
                             // This refresh is not awaited, so the callback returns before the
                             // settings reload completes.
