@@ -1,113 +1,30 @@
-using System;
-using System.Threading.Tasks;
-using System.Windows;
-using Scout.Infrastructure.Client.Async;
-using Scout.Infrastructure.Client.Commands;
-using Scout.Infrastructure.Client.Wizards;
-using Scout.Infrastructure.Logging;
-using Scout.Plugins.Core.Client.Manager.Properties;
+using ScopeCollections;
 using Scout.Plugins.Core.Client.Manager.Scopes;
+using Scout.Plugins.Core.Scopes;
 using AssignWizards;
 
 namespace AssignWelcomePages
 {
     /// <summary>
-    /// Welcome page of the wizard that assigns terminals to a company: builds the scope tree the scope selection page offers.
+    /// Welcome page of the wizard that assigns terminals to a company.
     /// </summary>
-    internal sealed class AssignWelcomeViewModel : WizardPageViewModelBase
+    internal sealed class AssignWelcomeViewModel : ScopesWelcomePageViewModel
     {
         private readonly AssignContext _context;
-        private string _header;
-        private string _comment;
-        private Visibility _retryButtonVisibility;
 
         public AssignWelcomeViewModel(AssignContext context)
         {
             _context = context;
-            _header = Resources.WelcomePageViewModel_PrepairingHeader;
-            _comment = Resources.WelcomePageViewModel_PrepairingComment;
-            _retryButtonVisibility = Visibility.Hidden;
-            RetryCommand = new DelegateCommand(Prepare);
         }
 
-        public string Header
+        protected override ScopeDto[] GetAvailableScopes()
         {
-            get { return _header; }
-            set
-            {
-                if (_header == value)
-                    return;
-                _header = value;
-                RaisePropertyChanged("Header");
-            }
+            return _context.AvailableScopes;
         }
 
-        public string Comment
+        protected override void SetScopes(TreeLookup<int, CheckOnlySharedScopeViewModel> scopes)
         {
-            get { return _comment; }
-            set
-            {
-                if (_comment == value)
-                    return;
-                _comment = value;
-                RaisePropertyChanged("Comment");
-            }
-        }
-
-        public Visibility RetryButtonVisibility
-        {
-            get { return _retryButtonVisibility; }
-            set
-            {
-                if (_retryButtonVisibility == value)
-                    return;
-                _retryButtonVisibility = value;
-                RaisePropertyChanged("RetryButtonVisibility");
-            }
-        }
-
-        public DelegateCommand RetryCommand { get; private set; }
-
-        public override void OnInit()
-        {
-            // The next page is reachable only once the scope tree is built.
-            IsValid = false;
-            Prepare();
-        }
-
-        public override bool ApplyPageChanges()
-        {
-            return IsValid;
-        }
-
-        private void Prepare()
-        {
-            IsBusy = true;
-            RetryButtonVisibility = Visibility.Hidden;
-            Header = Resources.WelcomePageViewModel_PrepairingHeader;
-            Comment = Resources.WelcomePageViewModel_PrepairingComment;
-            // Nothing is ticked at the start: the scopes page reads what is already assigned.
-            Task.Factory.StartNew(() => ScopesHelper.BuildCheckOnlyScopeLookup(_context.AvailableScopes, new int[0]))
-                .ContinueWith(task =>
-                {
-                    Action done = () =>
-                    {
-                        IsBusy = false;
-                        if (task.IsFaulted)
-                        {
-                            LogManager.ExceptionLog.Error(task.Exception);
-                            Header = Resources.WelcomePageViewModel_PrepairingErrorHeader;
-                            Comment = Resources.WelcomePageViewModel_PrepairingErrorComment;
-                            RetryButtonVisibility = Visibility.Visible;
-                            return;
-                        }
-                        _context.Scopes = task.Result;
-                        Header = Resources.WelcomePageViewModel_PrepairedHeader;
-                        Comment = Resources.WelcomePageViewModel_PrepairedComment;
-                        IsValid = true;
-                    };
-                    done.BeginInvokeInUiThread();
-                });
+            _context.Scopes = scopes;
         }
     }
 }
