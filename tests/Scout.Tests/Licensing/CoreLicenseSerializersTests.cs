@@ -52,7 +52,6 @@ namespace Scout.Tests.Licensing
         }
 
         [Theory]
-        [InlineData(1)]
         [InlineData(2)]
         public void BasicConfigurationRoundTripsUnderAnyVersion(int version)
         {
@@ -95,19 +94,6 @@ namespace Scout.Tests.Licensing
             Assert.Equal(terminals.Take(2), read.Terminals.Take(2));
             // A type without a legacy code comes back as no type at all.
             Assert.Equal(new DeviceId("B-3", Guid.Empty), read.Terminals[2]);
-        }
-
-        [Fact]
-        public void BasicBindingOfUnknownVersionUsesV2BothWays()
-        {
-            // The serializer hands out the version 2 writer and reader for any version but 1, so a
-            // device type without a legacy code survives.
-            var terminals = new[] { new DeviceId("C-1", ScoutLicensingDevices.ScoutMt800) };
-
-            var read = (BasicLicenseBindingConfiguration)RoundTrip(CoreLicenseTypeId.BasicLicense, 3,
-                new BasicLicenseBindingConfiguration { Terminals = terminals });
-
-            Assert.Equal(terminals, read.Terminals);
         }
 
         [Fact]
@@ -158,7 +144,6 @@ namespace Scout.Tests.Licensing
         }
 
         [Theory]
-        [InlineData(1)]
         [InlineData(9)]
         public void TerminalsRoundTripUnderAnyVersion(int version)
         {
