@@ -45,7 +45,8 @@ namespace AmCharts.Windows.Core
 
         public string Title { get; set; }
 
-        public bool IsVisibleInLegend { get; set; }
+        // 033's calibration view hides some graphs from the legend.
+        public bool IsVisibleInLegend { get; set; } = true;
     }
 }
 
@@ -60,7 +61,5 @@ namespace AmCharts.Windows.Line
 {
     public class LineChartGraph : SerialGraph
     {
-        // 033's calibration view hides its graph from the legend.
-        public bool IsVisibleInLegend { get; set; } = true;
     }
 }
