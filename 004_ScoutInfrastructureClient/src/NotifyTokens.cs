@@ -15,18 +15,27 @@ namespace Scout.Infrastructure.Client
         /// </summary>
         public static string ObjectModelPropertyName<T>(Expression<Func<T, object>> propertyExpression)
         {
-            var body = propertyExpression?.Body;
-            if (body is UnaryExpression unary)
-            {
-                body = unary.Operand;
-            }
-
-            if (body is MethodCallExpression call && call.Method.IsSpecialName && call.Method.Name == "get_Item")
+            if (Unwrap(propertyExpression) is MethodCallExpression call && call.Method.IsSpecialName && call.Method.Name == "get_Item")
             {
                 return "Item[]";
             }
 
-            return (body as MemberExpression)?.Member.Name ?? string.Empty;
+            return MemberName(propertyExpression);
+        }
+
+        /// <summary>
+        /// The name of the member in <c>() => Name</c> or <c>m => m.Name</c>; empty for anything else.
+        /// </summary>
+        public static string MemberName(LambdaExpression propertyExpression)
+        {
+            return (Unwrap(propertyExpression) as MemberExpression)?.Member.Name ?? string.Empty;
+        }
+
+        // A value-type member comes wrapped in a conversion to object.
+        private static Expression Unwrap(LambdaExpression propertyExpression)
+        {
+            var body = propertyExpression?.Body;
+            return body is UnaryExpression unary ? unary.Operand : body;
         }
     }
 }

@@ -154,13 +154,7 @@ namespace Scout.Infrastructure.Client
         /// </summary>
         protected static string GetPropertyName<T>(Expression<Func<T>> propertyExpression)
         {
-            var body = propertyExpression?.Body;
-            if (body is UnaryExpression unary)
-            {
-                body = unary.Operand;
-            }
-
-            return (body as MemberExpression)?.Member.Name ?? string.Empty;
+            return NotifyTokens.MemberName(propertyExpression);
         }
 
         #endregion

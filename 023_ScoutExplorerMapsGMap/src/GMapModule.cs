@@ -16,7 +16,7 @@ namespace Scout.Explorer.Maps.GMap
 
         public ScoutId GetId()
         {
-            return new ScoutId(Guid.Parse("{C4CD892E-4F17-431D-B543-19CD8998164D}"), VersionHelper.CurrentAssemblyVersion);
+            return new ScoutId(Guid.Parse(Constants.PluginId), VersionHelper.CurrentAssemblyVersion);
         }
 
         public void Plug()

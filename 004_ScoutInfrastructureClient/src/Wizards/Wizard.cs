@@ -140,8 +140,8 @@ namespace Scout.Infrastructure.Client.Wizards
 
         private void OnStateChanged(object sender, EventArgs e)
         {
-            // Pages change their state from background callbacks too.
-            Dispatcher.BeginInvoke(new Action(InvalidateCommands));
+            // The commands pass a call from a background callback to the UI thread themselves.
+            InvalidateCommands();
         }
 
         private void OnFinished(object sender, EventArgs e)

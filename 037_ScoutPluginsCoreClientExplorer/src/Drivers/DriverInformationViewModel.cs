@@ -270,13 +270,7 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
         /// </summary>
         private static string PropertyName<T>(Expression<Func<DriverInformationViewModel, T>> propertyExpression)
             {
-            var body = propertyExpression?.Body;
-            if (body is UnaryExpression unary)
-                {
-                body = unary.Operand;
-                }
-
-            return (body as MemberExpression)?.Member.Name ?? string.Empty;
+            return NotifyTokens.MemberName(propertyExpression);
             }
         #endregion
 

@@ -40,7 +40,7 @@ namespace AssignWizards
         /// </summary>
         public void SetSelectedUnits(HashSet<int> selectedIds)
         {
-            _selectedDevicesIds = selectedIds ?? new HashSet<int>();
+            SetSelectedDevicesIds(selectedIds);
         }
 
         /// <summary>
