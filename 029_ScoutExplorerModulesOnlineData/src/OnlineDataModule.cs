@@ -127,9 +127,9 @@ namespace Scout.Explorer.Modules.OnlineData
                     return;
                 }
 
+                // Init selects a group, and the selection change requests its online data.
                 _viewModel.Init(groups, null);
                 OpenView();
-                RequestOnlineData();
                 RestartTimer();
             }));
         }

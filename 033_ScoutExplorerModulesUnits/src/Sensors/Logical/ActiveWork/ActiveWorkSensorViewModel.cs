@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Scout.Plugins.Core.Client.Sensors;
@@ -122,8 +123,8 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.ActiveWork
 
             // SensorType has no driver-behaviour-event or prenotation-event types (their server
             // values are not in the tree), so these lists stay empty.
-            var sensorsValue = terminalProfile.SensorsSettings.Sensors.Where(s => s.SensorType == Scout.Plugins.Core.Sensors.SensorType.Unknown).ToList();
-            var prenotationsValue = terminalProfile.SensorsSettings.Sensors.Where(s => s.SensorType == Scout.Plugins.Core.Sensors.SensorType.Unknown).ToList();
+            var sensorsValue = new List<Sensor>();
+            var prenotationsValue = new List<Sensor>();
 
             DefiningAvailableSensors = new ObservableCollection<SensorViewModel> { _emptySensor, _speedSensor };
 
