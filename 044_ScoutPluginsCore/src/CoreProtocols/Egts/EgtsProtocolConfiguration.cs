@@ -16,5 +16,7 @@ namespace Scout.Plugins.Core.CoreProtocols.Egts
 
         public byte AttempsCount { get; set; }
         public bool IsLogEnabled { get; set; }
+        // Set by the port editor; the version 2 layout does not store it.
+        public bool AcceptUnregisteredTerminals { get; set; }
     }
 }

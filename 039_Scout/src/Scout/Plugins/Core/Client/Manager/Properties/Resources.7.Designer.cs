@@ -679,6 +679,18 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
         /// <summary>
         ///   Кэширует ресурс Accept registration from unregistered terminals (Локализованный).
         /// </summary>
+        public static string AdmProtocolConfigurationEditor_AcceptUnregisteredTerminals {
+            get {
+                return ResourceManager.GetString("AdmProtocolConfigurationEditor_AcceptUnregisteredTerminals", resourceCulture);
+            }
+        }
+        
+        public static string ArusNaviProtocolConfigurationEditor_AcceptUnregisteredTerminals {
+            get {
+                return ResourceManager.GetString("ArusNaviProtocolConfigurationEditor_AcceptUnregisteredTerminals", resourceCulture);
+            }
+        }
+        
         public static string ScoutDataProtocolConfiguration_AcceptUnregisteredTerminals {
             get {
                 return ResourceManager.GetString("ScoutDataProtocolConfiguration_AcceptUnregisteredTerminals", resourceCulture);
