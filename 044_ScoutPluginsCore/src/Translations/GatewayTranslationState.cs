@@ -5,6 +5,12 @@ namespace Scout.Plugins.Core.Translations
         Unknown = 0,
         OK = 1,
         Warning = 2,
-        Error = 3
+        Error = 3,
+        /// <summary>
+        /// Given by the manager to a translation it has just added, edited or stopped, until the
+        /// gateway reports its state; shown like Unknown. The next free value: the tree holds no server
+        /// value for it.
+        /// </summary>
+        NotRunning = 4
     }
 }

@@ -293,6 +293,13 @@ namespace Telerik.Windows.Controls
     {
     }
 
+    /// <summary>
+    /// Base of the data controls; callers bind its SelectedItemProperty.
+    /// </summary>
+    public abstract class DataControl : MultiSelector
+    {
+    }
+
     public class RadTreeListView : GridViewDataControl
     {
         public static readonly DependencyProperty RowStyleProperty =
@@ -350,7 +357,7 @@ namespace Telerik.Windows.Controls.GridView
         Asynchronous
     }
 
-    public abstract class GridViewDataControl : MultiSelector
+    public abstract class GridViewDataControl : DataControl
     {
         public static readonly DependencyProperty AutoGenerateColumnsProperty =
             DependencyProperty.Register("AutoGenerateColumns", typeof(bool), typeof(GridViewDataControl), new PropertyMetadata(true));

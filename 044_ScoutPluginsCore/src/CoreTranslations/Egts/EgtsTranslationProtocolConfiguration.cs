@@ -20,6 +20,8 @@ namespace Scout.Plugins.Core.CoreTranslations.Egts
             // Defaults: three retries and a queue limit of ten million.
             this.RepeatTimes = 3;
             this.MaxInternalQueueSize = DefaultMaxInternalQueueSize;
+            this.MaxMessagesInPack = DefaultMaxMessagesInPack;
+            this.TryPutMoreMessagesInPack = DefaultTryPutMoreMessagesInPack;
         }
 
         /// <summary>
@@ -55,6 +57,26 @@ namespace Scout.Plugins.Core.CoreTranslations.Egts
         /// Default queue limit, which also stays in place when older binary versions are read.
         /// </summary>
         public static readonly int DefaultMaxInternalQueueSize = 10000000;
+
+        /// <summary>
+        /// Pack settings of the EGTS editor. The binary format in the tree (version 3) does not
+        /// carry them, so data read from it keeps these defaults.
+        /// </summary>
+        [DataMember(EmitDefaultValue = false)]
+        public int MaxMessagesInPack { get; set; }
+
+        [DataMember(EmitDefaultValue = false)]
+        public bool TryPutMoreMessagesInPack { get; set; }
+
+        [DataMember(EmitDefaultValue = false)]
+        public bool CloseConnectionOnEachPack { get; set; }
+
+        /// <summary>
+        /// One message a pack, as before the pack settings.
+        /// </summary>
+        public static readonly int DefaultMaxMessagesInPack = 1;
+
+        public static readonly bool DefaultTryPutMoreMessagesInPack = false;
 
         #region IEquatable<IGatewayTranslationProtocolConfiguration>
 

@@ -9,6 +9,11 @@ namespace Scout.Plugins.Core.TerminalGateway.Ports
         Unknown = 0,
         OK = 1,
         Warning = 2,
-        Error = 3
+        Error = 3,
+        /// <summary>
+        /// Given by the manager to a port it has just added or stopped, until the gateway reports
+        /// its state; shown like Unknown. The next free value: the tree holds no server value for it.
+        /// </summary>
+        NotStarted = 4
     }
 }

@@ -318,16 +318,16 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2
                     foreach (KeyValuePair<int, TerminalPortAssignmentRequest> requestKeyValue in terminalRequests)
                     {
                         // All requests for a port share the outcome of its single update. A null
-                        // response maps to ExecutionError, and Result == false maps to Error with
+                        // response maps to UpdateResponseIsNull, and Result == false maps to Custom with
                         // the server's text.
                         if (updateResponse == null)
                         {
-                            TerminalPortAssignmentResponse errorResponse = ToTerminalPortAssignmentResponse(requestKeyValue.Value, TerminalPortAssignmentErrorCode.ExecutionError);
+                            TerminalPortAssignmentResponse errorResponse = ToTerminalPortAssignmentResponse(requestKeyValue.Value, TerminalPortAssignmentErrorCode.UpdateResponseIsNull);
                             responses.Add(errorResponse);
                         }
                         else if (!updateResponse.Result)
                         {
-                            TerminalPortAssignmentResponse errorResponse = ToTerminalPortAssignmentResponse(requestKeyValue.Value, TerminalPortAssignmentErrorCode.Error, updateResponse.ErrorText);
+                            TerminalPortAssignmentResponse errorResponse = ToTerminalPortAssignmentResponse(requestKeyValue.Value, TerminalPortAssignmentErrorCode.Custom, updateResponse.ErrorText);
                             responses.Add(errorResponse);
                         }
                         else

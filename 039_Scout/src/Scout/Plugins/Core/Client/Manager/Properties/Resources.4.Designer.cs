@@ -129,6 +129,12 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
                 return ResourceManager.GetString(StringTable.StringLookup.GetResourceString(59820), resourceCulture);
             }
         }
+        public static string GatewayPortsView_PortNumberAlreadyInUseFormat {
+            get {
+                return ResourceManager.GetString("GatewayPortsView_PortNumberAlreadyInUseFormat", resourceCulture);
+            }
+        }
+        
 
         public static string GatewaysTabView_GatewayColumnHeader {
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -22,6 +22,12 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
             }
         }
         
+        public static string GridColumnsEditor_IndexColumnName {
+            get {
+                return ResourceManager.GetString("GridColumnsEditor_IndexColumnName", resourceCulture);
+            }
+        }
+        
         public static string GridColumnsEditor_IpAddressColumnName {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {

@@ -676,6 +676,12 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
             }
         }
         
+        public static string Scout3TranslationProtocolConfigurationEditor_DisplayText {
+            get {
+                return ResourceManager.GetString("Scout3TranslationProtocolConfigurationEditor_DisplayText", resourceCulture);
+            }
+        }
+        
         /// <summary>
         ///   Кэширует ресурс Accept registration from unregistered terminals (Локализованный).
         /// </summary>

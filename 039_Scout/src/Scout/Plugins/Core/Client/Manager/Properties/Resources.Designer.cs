@@ -717,5 +717,16 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
                 return ResourceManager.GetString(StringTable.StringLookup.GetResourceString(45980), resourceCulture);
             }
         }
+        public static string OverviewNodeInfoViewModel_DefaultDateTimeFormat {
+            get {
+                return ResourceManager.GetString("OverviewNodeInfoViewModel_DefaultDateTimeFormat", resourceCulture);
+            }
+        }
+        public static string OverviewNodeInfoViewModel_DefaultTimeSpanFormat {
+            get {
+                return ResourceManager.GetString("OverviewNodeInfoViewModel_DefaultTimeSpanFormat", resourceCulture);
+            }
+        }
+        
     }
 }

@@ -359,6 +359,30 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
             }
         }
         
+        public static string DataGrid_MessagesAreMissingText {
+            get {
+                return ResourceManager.GetString("DataGrid_MessagesAreMissingText", resourceCulture);
+            }
+        }
+        
+        public static string DataGrid_DelayStatusText {
+            get {
+                return ResourceManager.GetString("DataGrid_DelayStatusText", resourceCulture);
+            }
+        }
+        
+        public static string DataGrid_OnlineStatusText {
+            get {
+                return ResourceManager.GetString("DataGrid_OnlineStatusText", resourceCulture);
+            }
+        }
+        
+        public static string DataGrid_OfflineStatusText {
+            get {
+                return ResourceManager.GetString("DataGrid_OfflineStatusText", resourceCulture);
+            }
+        }
+        
         public static string DataGrid_PrimaryPowerText {
             get {
                 return ResourceManager.GetString("DataGrid_PrimaryPowerText", resourceCulture);

@@ -56,16 +56,16 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
                     // rather than cleared.
                     foreach (var s in value.SensorValues)
                     {
-                        if (s.SensorType == StandardSensors.Power && s.Format == SensorValueFormat.Number && s.Value != null)
+                        if (s.SensorType == SensorType.Pwr && s.Format == SensorValueFormat.Value && s.Value != null)
                         {
                             Power = (PowerState) s.Value;
                             // Any power state other than Primary, including Accumulator,
                             // BatteryFailure and unknown values, gets the secondary power text,
                             // while PowerStateImage distinguishes them.
-                            PowerStateText = Power == PowerState.Primary ? Properties.Resources.DataGrid_PrimaryPowerText : Properties.Resources.DataGrid_SecondaryPowerText;
+                            PowerStateText = Power == PowerState.Main ? Properties.Resources.DataGrid_PrimaryPowerText : Properties.Resources.DataGrid_SecondaryPowerText;
                         }
 
-                        if (s.SensorType == StandardSensors.Speed && s.Format == SensorValueFormat.Number && s.Value != null)
+                        if (s.SensorType == SensorType.Speed && s.Format == SensorValueFormat.Value && s.Value != null)
                         {
                             // Rounded to one decimal before both display and thresholds, so 10.04
                             // becomes 10.0 and IsMoving reports false.
@@ -346,12 +346,10 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
             {
                 switch (Power)
                 {
-                    case PowerState.Primary:
+                    case PowerState.Main:
                         return new Image { Source = new BitmapImage(new Uri("/Scout.Plugins.Core.Client.Manager;component/Gateways/Assets/Power/220.png", UriKind.Relative)) };
-                    case PowerState.Accumulator:
+                    case PowerState.Reserve:
                         return new Image { Source = new BitmapImage(new Uri("/Scout.Plugins.Core.Client.Manager;component/Gateways/Assets/Power/12.png", UriKind.Relative)) };
-                    case PowerState.BatteryFailure:
-                        return new Image { Source = new BitmapImage(new Uri("/Scout.Plugins.Core.Client.Manager;component/Gateways/Assets/Power/Fail.png", UriKind.Relative)) };
                     default:
                         return new Image { Source = new BitmapImage(new Uri("/Scout.Plugins.Core.Client.Manager;component/Gateways/Assets/Power/Unknown.png", UriKind.Relative)) };
                 }

@@ -160,7 +160,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayTranslations
             this.HandleProtocolTypeChanged(this._protocolTypeId, this._translationViewModel.ProtocolConfiguration);
             this.HandleChannelTypeChanged(this._channelTypeId, this._translationViewModel.ChannelConfiguration);
 
-            this.State = new GatewayTranslationStateViewModel(this._translationViewModel.TranslationState);
+            this.State = new GatewayTranslationStateViewModel(this._translationViewModel.TranslationState.State, this._translationViewModel.TranslationState.StateDescription);
 
             // The set holds the terminals already saved on the translation and decides which tree
             // items start out checked. It must be filled before the load below starts.
@@ -434,7 +434,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayTranslations
                     channelConfiguration,
                     this.GetActiveTerminals())
                 {
-                    TranslationState = new GatewayTranslationStateViewModel(this.State)
+                    TranslationState = new GatewayTranslationStateViewModel(this.State.State, this.State.StateDescription)
                 };
             }
             catch (Exception error)

@@ -46,7 +46,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Controller
 
             // The clicked element inherits the row's item as DataContext; clicks on headers or
             // empty space carry no item and are ignored.
-            var row = originalSource.DataContext as P2GatewaysControllerItemViewModel;
+            var row = originalSource.DataContext as Gateways.P2GatewayViewModel;
             if (row == null)
                 return;
 

@@ -1,3 +1,4 @@
+using Scout.Plugins.Core.Client.Manager.Localization;
 using Scout.Plugins.Core.Client.Manager.Gateways.GatewayTranslations;
 using Scout.Plugins.Core.Translations;
 
@@ -29,7 +30,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations
 
         public P2GatewayTranslationInfoViewModel(int translationId, string name, bool isStarted, string protocolName, string channelName, 
             string protocolConfigurationDisplayText, string channelConfigurationDisplayText,
-            GatewayTranslationState state, ulong translatedMessagesCount, ulong enqueuedMessagesCount)
+            GatewayTranslationState translationState, ulong translatedMessagesCount, ulong enqueuedMessagesCount)
         {
             Name = name;
             IsStarted = isStarted;
@@ -39,7 +40,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations
             ChannelConfigurationDisplayText = channelConfigurationDisplayText;
             // The state view model always gets an empty second argument here; only the state value
             // itself comes from the caller.
-            TranslationState = new GatewayTranslationStateViewModel(state, string.Empty);
+            TranslationState = new GatewayTranslationStateViewModel(translationState, string.Empty);
             TranslatedMessagesCount = translatedMessagesCount;
             EnqueuedMessagesCount = enqueuedMessagesCount;
             TranslationId = translationId;

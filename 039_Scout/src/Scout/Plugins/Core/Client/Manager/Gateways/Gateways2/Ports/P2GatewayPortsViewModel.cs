@@ -374,7 +374,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.Gateways2.Ports
             HashSet<int> initiallySelectedTerminals = new HashSet<int>(port.AssignedTerminals ?? new int[] { });
 
             P2GatewayPortEditViewModel viewModel = null;
-            viewModel = new P2GatewayPortEditViewModel(this.gatewayId, port, isNew: false);
+            viewModel = new P2GatewayPortEditViewModel(this.gatewayId, port, isAddView: false);
 
             var view = new P2GatewayPortEditView()
             {

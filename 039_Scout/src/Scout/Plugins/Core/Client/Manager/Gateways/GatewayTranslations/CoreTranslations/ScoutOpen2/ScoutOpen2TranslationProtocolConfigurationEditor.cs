@@ -1,4 +1,5 @@
 using System;
+using Scout.Plugins.Core.CoreTranslations.ScoutOpen2;
 using Scout.Plugins.Core.Translations.Protocol.Configuration;
 using Scout.Plugins.Core.Client.TerminalGateway.Translations;
 

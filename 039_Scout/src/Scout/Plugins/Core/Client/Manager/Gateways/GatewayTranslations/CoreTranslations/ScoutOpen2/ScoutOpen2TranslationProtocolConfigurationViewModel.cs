@@ -1,5 +1,6 @@
 using System;
 using Scout.Infrastructure.Client;
+using Scout.Plugins.Core.CoreTranslations.ScoutOpen2;
 
 namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayTranslations.CoreTranslations.ScoutOpen2
 {
