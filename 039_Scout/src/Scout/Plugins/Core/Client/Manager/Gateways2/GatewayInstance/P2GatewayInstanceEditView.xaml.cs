@@ -35,5 +35,14 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.GatewayInstance
 
         /// <inheritdoc />
         public DialogViewSetttings ViewSettings => _viewSettings;
+
+        /// <summary>
+        /// A password box cannot be bound, so its text is handed to the view model here.
+        /// </summary>
+        private void OnPasswordChanged(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (Model != null)
+                Model.Password = ((System.Windows.Controls.PasswordBox)sender).Password;
+        }
     }
 }
