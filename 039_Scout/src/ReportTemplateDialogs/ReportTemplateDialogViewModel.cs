@@ -34,7 +34,7 @@ namespace ReportTemplateDialogs
                 }
 
                 _name = value;
-                RaisePropertyChanged(PropertyName.Name);
+                RaisePropertyChanged(nameof(Name));
             }
         }
 
@@ -49,7 +49,7 @@ namespace ReportTemplateDialogs
                 }
 
                 _description = value;
-                RaisePropertyChanged(PropertyName.Description);
+                RaisePropertyChanged(nameof(Description));
             }
         }
 
@@ -73,7 +73,7 @@ namespace ReportTemplateDialogs
             _okCommand = value;
         }
 
-        public override bool IsValid => Validate(PropertyName.Name, out _);
+        public override bool IsValid => Validate(nameof(Name), out _);
 
         public ReportTemplateDialogViewModel(ReportTemplateDto dto)
         {
@@ -123,7 +123,7 @@ namespace ReportTemplateDialogs
         /// </summary>
         private void OnPropertyChanged(object _, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == PropertyName.Name)
+            if (e.PropertyName == nameof(Name))
             {
                 GetOkCommand()?.RaiseCanExecuteChanged();
             }
@@ -197,7 +197,7 @@ namespace ReportTemplateDialogs
         {
             message = null;
 
-            if (propertyName == PropertyName.Name)
+            if (propertyName == nameof(Name))
             {
                 message = string.IsNullOrEmpty(Name)
                     ? Resources.Validation_EmptyField

@@ -8,14 +8,17 @@ using Scout.Plugins.Core.Reports.DataSourceReports;
 using Scout.Plugins.Core.Reports.Rendering;
 using Scout.Plugins.Core.Reports.Serialization.V2;
 using Scout.Plugins.Core.Reports.Settings;
+using Scout.Plugins.Core.Reports.Templates;
+using Scout.Plugins.Core.Scopes;
+using Scout.Plugins.Core.Scopes.Serialization;
 
 namespace Scout.Plugins.Core.Reports
 {
     /// <summary>
-    /// Client for starting, cancelling and reading reports; all calls share one proxy on the
-    /// reports base with service version "1".
+    /// Client for starting, cancelling and reading reports and for the report templates; all calls
+    /// share one proxy on the reports base with service version "1".
     /// </summary>
-    public class HttpReportsClientRepository : IReportsClientRepository
+    public class HttpReportsClientRepository : IReportsClientRepository, IReportTemplatesRepository
     {
         private readonly ScoutHttpProxy _proxy;
 
@@ -52,6 +55,17 @@ namespace Scout.Plugins.Core.Reports
             _proxy.RegisterCustomSerialization<ObjectOperationResponse>(opReader, opWriter);
             _proxy.RegisterCustomSerialization<ObjectGuidRequest>(opReader, opWriter);
             _proxy.RegisterCustomSerialization<ObjectGuidsRequest>(opReader, opWriter);
+            _proxy.RegisterCustomSerialization<ObjectIdRequest>(opReader, opWriter);
+            _proxy.RegisterCustomSerialization<ObjectIdsRequest>(opReader, opWriter);
+            _proxy.RegisterCustomSerialization<ObjectIdResponse>(opReader, opWriter);
+            _proxy.RegisterCustomSerialization<ObjectIdsResponse>(opReader, opWriter);
+
+            // Templates travel in the V2 template format, as the server's templates handler reads them.
+            var templateWriter = new ReportTemplateWriter();
+            var templateReader = new ReportTemplateReader();
+            _proxy.RegisterCustomSerialization<ReportTemplateDto>(templateWriter, templateReader);
+            _proxy.RegisterCustomSerialization<ReportTemplateDtoCollection>(templateWriter, templateReader);
+            _proxy.RegisterCustomSerialization<ObjectScopesAssignment>(new ScopesWriter(), new ScopesReader());
         }
 
         #region Report Methods
@@ -132,6 +146,74 @@ namespace Scout.Plugins.Core.Reports
         public ReportSettingsTemplateDto GetSettingsTemplate(ReportSettingsTemplateRequest request)
         {
             return _proxy.Post<ReportSettingsTemplateRequest, ReportSettingsTemplateDto>(request, ScoutHttpUriHelper.CreateReadOnlyMethodUri("settings"));
+        }
+        #endregion
+
+        #region Report Template Methods
+
+        // The template routes are not named anywhere in the tree: they follow the routes above
+        // (reads under "templates" on R, writes on W with PUT/POST/DELETE as the drivers client does).
+        public ObjectIdsResponse GetScopeIdsByReportTemplateId(ObjectIdRequest reportTemplateId)
+        {
+            return _proxy.Post<ObjectIdRequest, ObjectIdsResponse>(reportTemplateId, ScoutHttpUriHelper.CreateReadOnlyMethodUri("templates/scopes"));
+        }
+
+        public ReportTemplateDtoCollection GetReportTemplates()
+        {
+            return _proxy.Get<ReportTemplateDtoCollection>(ScoutHttpUriHelper.CreateReadOnlyMethodUri("templates"));
+        }
+
+        public ReportTemplateDtoCollection GetAllReportTemplates()
+        {
+            return _proxy.Get<ReportTemplateDtoCollection>(ScoutHttpUriHelper.CreateReadOnlyMethodUri("templates/all"));
+        }
+
+        public ReportTemplateDtoCollection GetReportTemplates(ObjectIdsRequest request)
+        {
+            return _proxy.Post<ObjectIdsRequest, ReportTemplateDtoCollection>(request, ScoutHttpUriHelper.CreateReadOnlyMethodUri("templates/ids"));
+        }
+
+        public ReportTemplateDtoCollection GetReportTemplatesForScope(ObjectIdRequest request)
+        {
+            return _proxy.Post<ObjectIdRequest, ReportTemplateDtoCollection>(request, ScoutHttpUriHelper.CreateReadOnlyMethodUri("templates/scope"));
+        }
+
+        public ReportTemplateDtoCollection GetReportTemplatesForPosition(ObjectIdRequest request)
+        {
+            return _proxy.Post<ObjectIdRequest, ReportTemplateDtoCollection>(request, ScoutHttpUriHelper.CreateReadOnlyMethodUri("templates/position"));
+        }
+
+        /// <summary>
+        /// The Guids are report type ids (a template's own id is an int).
+        /// </summary>
+        public ReportTemplateDtoCollection GetReportTemplates(ObjectGuidsRequest request)
+        {
+            return _proxy.Post<ObjectGuidsRequest, ReportTemplateDtoCollection>(request, ScoutHttpUriHelper.CreateReadOnlyMethodUri("templates/types"));
+        }
+
+        public ReportRenderTemplate GetCustomReportTemplate(ObjectGuidRequest reportTypeId)
+        {
+            return _proxy.Post<ObjectGuidRequest, ReportRenderTemplate>(reportTypeId, ScoutHttpUriHelper.CreateReadOnlyMethodUri("template/custom"));
+        }
+
+        public ObjectIdResponse CreateReportTemplate(ReportTemplateDto request)
+        {
+            return _proxy.Put<ReportTemplateDto, ObjectIdResponse>(request, ScoutHttpUriHelper.CreateWriteOnlyMethodUri("templates"));
+        }
+
+        public ObjectOperationResponse UpdateReportTemplate(ReportTemplateDto request)
+        {
+            return _proxy.Post<ReportTemplateDto, ObjectOperationResponse>(request, ScoutHttpUriHelper.CreateWriteOnlyMethodUri("templates"));
+        }
+
+        public ObjectOperationResponse DeleteReportTemplate(ObjectIdRequest request)
+        {
+            return _proxy.Delete<ObjectIdRequest, ObjectOperationResponse>(request, ScoutHttpUriHelper.CreateWriteOnlyMethodUri("templates"));
+        }
+
+        public ObjectOperationResponse AssignReportTemplateScopes(ObjectScopesAssignment request)
+        {
+            return _proxy.Post<ObjectScopesAssignment, ObjectOperationResponse>(request, ScoutHttpUriHelper.CreateWriteOnlyMethodUri("templates/assignment"));
         }
         #endregion
     }

@@ -64,6 +64,42 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
             }
         }
         
+        public static string RetranslationCreateOrEditView_ChooseFileDialog {
+            get {
+                return ResourceManager.GetString("RetranslationCreateOrEditView_ChooseFileDialog", resourceCulture);
+            }
+        }
+        
+        public static string RetranslationCreateOrEditView_CreateFileFilter {
+            get {
+                return ResourceManager.GetString("RetranslationCreateOrEditView_CreateFileFilter", resourceCulture);
+            }
+        }
+        
+        public static string ErrorCreatingRetranslationEmulator {
+            get {
+                return ResourceManager.GetString("ErrorCreatingRetranslationEmulator", resourceCulture);
+            }
+        }
+        
+        public static string CreateEditTaskWindow_DeviceCaption {
+            get {
+                return ResourceManager.GetString("CreateEditTaskWindow_DeviceCaption", resourceCulture);
+            }
+        }
+        
+        public static string idNumberIsNotNull {
+            get {
+                return ResourceManager.GetString("idNumberIsNotNull", resourceCulture);
+            }
+        }
+        
+        public static string stringEnd {
+            get {
+                return ResourceManager.GetString("stringEnd", resourceCulture);
+            }
+        }
+        
         /// <summary>
         ///   Кэширует ресурс Clear all (Локализованный).
         /// </summary>

@@ -115,7 +115,7 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
         {
             get { return _selectedTerminal; }
 
-            private set
+            set
             {
                 _selectedTerminal = value;
                 // Sets RetranslationTerminalId, which runs the duplicate and format checks again
@@ -227,7 +227,7 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
                         // message is never replaced by a format message.
                         if (!string.IsNullOrEmpty(_retranslationTerminalId))
                         {
-                            if (!InputValidator.IsSerialIdValid(_retranslationTerminalId, out var messageStr))
+                            if (!InputValidator.IsValidSerial(_retranslationTerminalId, out var messageStr))
                             {
                                 IsValid = false;
                                 ValidationText = messageStr;
@@ -498,9 +498,14 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
                         // given to the constructor is not among them, _protocolType stays null,
                         // while its Guid is still used for the editor.
                         if (type.ProtocolTypeId == ScoutTranslations.Scout3 ||
+                            // The server's ids of ScoutOpen2 and EgtsSmaBrd are not in the tree (see README).
+#if SERVER_IDS
                             type.ProtocolTypeId == ScoutTranslations.ScoutOpen2 ||
+#endif
                             type.ProtocolTypeId == ScoutTranslations.Egts ||
+#if SERVER_IDS
                             type.ProtocolTypeId == ScoutTranslations.EgtsSmaBrd ||
+#endif
                             type.ProtocolTypeId == ScoutVersion3Guid)
                         {
                             scoutProtocolTypes.Add(type);

@@ -137,16 +137,16 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
             // A new retranslation starts with no error, zero counters and the Scout3 channel and
             // protocol. Every licensed terminal is offered for assignment.
             var viewModel = new RetranslationCreateOrEditViewModel(
-                retranslation:              null,
-                hasElementWarning:          false,
-                errorColorType:             ErrorColorType.Unknown,
+                retranslationPreviewDto:    null,
+                hasError:                   false,
+                errorColor:                 ErrorColorType.Unknown,
                 channelTypeGuid:            Core.CoreTranslations.ScoutTranslations.Scout3,
                 protocolTypeGuid:           Core.CoreTranslations.ScoutTranslations.Scout3,
                 channelConfiguration:       null,
                 protocolConfiguration:      null,
-                originallyAssingedTerminals:null,
-                terminals:                  allLicensedTerminals.TerminalPreviews,
-                allRetanslationTerminalIds: null,
+                originalAssignedTerminalIds:null,
+                allLicensedTerminals:       allLicensedTerminals.TerminalPreviews,
+                retranslationTerminalIds:   null,
                 retranslatedMessagesCount:  0,
                 enqueuedMessagesCount:      0
             );
@@ -171,7 +171,7 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
                         return;
                     }
 
-                    var retranslation = viewModel.CreateRetranslation();
+                    var retranslation = viewModel.GetEditedRetranslation();
 
                     if (retranslation == null)
                     {
@@ -316,7 +316,7 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
                         return;
                     }
 
-                    var editedRetranslation = viewModel.CreateRetranslation();
+                    var editedRetranslation = viewModel.GetEditedRetranslation();
 
                     if (editedRetranslation == null)
                     {
