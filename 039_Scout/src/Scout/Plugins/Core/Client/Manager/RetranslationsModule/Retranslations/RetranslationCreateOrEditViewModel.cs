@@ -227,7 +227,7 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
                         // message is never replaced by a format message.
                         if (!string.IsNullOrEmpty(_retranslationTerminalId))
                         {
-                            if (!InputValidator.IsValidSerial(_retranslationTerminalId, out var messageStr))
+                            if (!InputValidator.IsSerialIdValid(_retranslationTerminalId, out var messageStr))
                             {
                                 IsValid = false;
                                 ValidationText = messageStr;
