@@ -17,6 +17,15 @@ namespace Scout.Infrastructure.Client.Settings
             SettingId = settingId;
         }
 
+        /// <summary>
+        /// An entry with no editor view of its own: the setting it holds is saved as it is.
+        /// </summary>
+        public SettingViewInfo(Guid settingId, ISetting setting)
+            : this(settingId)
+        {
+            heldSetting = setting;
+        }
+
         public Guid SettingId { get; protected set; }
 
         public StandardSettingViewInfo StandardSettingViewInfo { get; set; } = new StandardSettingViewInfo();
@@ -37,7 +46,7 @@ namespace Scout.Infrastructure.Client.Settings
         /// </summary>
         public virtual void SaveSetting(Action<bool> callback)
         {
-            var setting = GetSettingViewModel()?.Setting;
+            var setting = heldSetting ?? GetSettingViewModel()?.Setting;
             if (setting == null)
             {
                 callback?.Invoke(false);
@@ -46,5 +55,7 @@ namespace Scout.Infrastructure.Client.Settings
 
             SettingsController.Instance.SaveSetting(setting, callback);
         }
+
+        private readonly ISetting heldSetting;
     }
 }

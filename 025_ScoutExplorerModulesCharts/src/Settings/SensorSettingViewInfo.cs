@@ -11,17 +11,9 @@ namespace Scout.Explorer.Modules.Charts.Settings
 		private readonly SensorChartSetting _sensorChartSetting;
 
 		public SensorSettingViewInfo(SensorChartSetting sensorChartSetting)
-			: base(SensorChartSetting.Id)
+			: base(SensorChartSetting.Id, sensorChartSetting)
 		{
 			_sensorChartSetting = sensorChartSetting;
-		}
-
-		/// <summary>
-		/// The page has no editor view of its own: the chart selection it holds is saved as it is.
-		/// </summary>
-		public override void SaveSetting(System.Action<bool> callback)
-		{
-			SettingsController.Instance.SaveSetting(_sensorChartSetting, callback);
 		}
 	}
 }

@@ -4,20 +4,9 @@ namespace Scout.Explorer.Modules.Reports.ReportTypeAppearance
 {
     internal sealed class ReportTypeAppearanceSettingViewInfo : SettingViewInfo
     {
-        private readonly ReportTypeAppearanceSetting _setting;
-
         public ReportTypeAppearanceSettingViewInfo(ReportTypeAppearanceSetting setting, ISettingParams settingParams)
-            : base(ReportTypeAppearanceSetting.Id)
+            : base(ReportTypeAppearanceSetting.Id, setting)
         {
-            _setting = setting;
-        }
-
-        /// <summary>
-        /// The page has no editor view of its own: the setting it holds is saved as it is.
-        /// </summary>
-        public override void SaveSetting(System.Action<bool> callback)
-        {
-            SettingsController.Instance.SaveSetting(_setting, callback);
         }
     }
 }

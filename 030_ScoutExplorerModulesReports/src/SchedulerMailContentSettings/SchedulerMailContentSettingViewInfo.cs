@@ -4,20 +4,9 @@ namespace Scout.Explorer.Modules.Reports.SchedulerMailContentSettings
 {
     internal sealed class SchedulerMailContentSettingViewInfo : SettingViewInfo
     {
-        private readonly SchedulerMailContentSetting _setting;
-
         public SchedulerMailContentSettingViewInfo(SchedulerMailContentSetting setting, ISettingParams settingParams)
-            : base(SchedulerMailContentSetting.Id)
+            : base(SchedulerMailContentSetting.Id, setting)
         {
-            _setting = setting;
-        }
-
-        /// <summary>
-        /// The page has no editor view of its own: the setting it holds is saved as it is.
-        /// </summary>
-        public override void SaveSetting(System.Action<bool> callback)
-        {
-            SettingsController.Instance.SaveSetting(_setting, callback);
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using Scout.Infrastructure.Client.Settings;
 
 namespace Scout.Explorer.Modules.Tracks.TrackDrawSettings.Color
@@ -9,20 +8,9 @@ namespace Scout.Explorer.Modules.Tracks.TrackDrawSettings.Color
     /// </summary>
     internal sealed class TrackColorTemplatesSettingViewInfo : SettingViewInfo
     {
-        private readonly TrackColorTemplatesSetting _setting;
-
         public TrackColorTemplatesSettingViewInfo(TrackColorTemplatesSetting setting)
-            : base(TrackColorTemplatesSetting.Id)
+            : base(TrackColorTemplatesSetting.Id, setting)
         {
-            _setting = setting;
-        }
-
-        /// <summary>
-        /// The page has no editor view of its own: the templates it holds are saved as they are.
-        /// </summary>
-        public override void SaveSetting(Action<bool> callback)
-        {
-            SettingsController.Instance.SaveSetting(_setting, callback);
         }
     }
 }
