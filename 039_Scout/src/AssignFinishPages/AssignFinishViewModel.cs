@@ -1,149 +1,35 @@
-using System;
-using System.Threading;
-using System.Threading.Tasks;
-using System.Windows;
-using Scout.Infrastructure;
-using Scout.Infrastructure.Client.Commands;
-using Scout.Infrastructure.Client.Wizards;
-using Scout.Infrastructure.Logging;
-using Scout.Plugins.Core.Client.Manager.Properties;
-using Scout.Plugins.Core.Scopes;
+using System.Collections.Generic;
 using AssignWizards;
 using Scout.Plugins.Core.Client.Terminals;
+using Scout.Plugins.Core.Scopes;
+using UnitScopes;
 
 namespace AssignFinishPages
 {
     /// <summary>
     /// Finish page of the wizard that assigns terminals to a company: adds the chosen company scope to each selected terminal.
     /// </summary>
-    internal class AssignFinishViewModel : WizardPageViewModelBase
+    internal class AssignFinishViewModel : ScopeAssignmentPageBase
     {
-        private readonly CancellationTokenSource _cancellationTokenSourcePrepair = new CancellationTokenSource();
-        private string _header;
-        private string _comment;
-        private Visibility _retryButtonVisibility;
-
-        public AssignFinishViewModel(AssignContext state)
+        public AssignFinishViewModel(AssignContext context)
         {
-            State = state;
-            _header = string.Format(Resources.FinishPageViewModel_SavingHeaderFormat, 0);
-            _comment = Resources.FinishPageViewModel_PrepairingComment;
-            _retryButtonVisibility = Visibility.Hidden;
-            // Retry repeats the whole run for every selected object, as in the terminals wizard.
-            RetryCommand = new DelegateCommand(InitPage, () => true);
+            Context = context;
         }
 
-        protected AssignContext State { get; private set; }
+        protected AssignContext Context { get; private set; }
 
-        public string Header
+        protected override HashSet<int> GetObjectIds()
         {
-            get { return _header; }
-            set
-            {
-                if (_header == value)
-                    return;
-                _header = value;
-                RaisePropertyChanged("Header");
-            }
-        }
-
-        public string Comment
-        {
-            get { return _comment; }
-            set
-            {
-                if (_comment == value)
-                    return;
-                _comment = value;
-                RaisePropertyChanged("Comment");
-            }
-        }
-
-        public Visibility RetryButtonVisibility
-        {
-            get { return _retryButtonVisibility; }
-            set
-            {
-                if (_retryButtonVisibility == value)
-                    return;
-                _retryButtonVisibility = value;
-                RaisePropertyChanged("RetryButtonVisibility");
-            }
-        }
-
-        public DelegateCommand RetryCommand { get; private set; }
-
-        public override sealed void OnInit()
-        {
-            IsValid = false;
-            InitPage();
-        }
-
-        public override bool ApplyPageChanges()
-        {
-            return IsValid;
-        }
-
-        public override void Cancel()
-        {
-            _cancellationTokenSourcePrepair.Cancel();
-        }
-
-        private void InitPage()
-        {
-            IsBusy = true;
-            RetryButtonVisibility = Visibility.Hidden;
-            Header = string.Format(Resources.FinishPageViewModel_SavingHeaderFormat, 0);
-            Comment = Resources.FinishPageViewModel_PrepairingComment;
-            Task.Factory.StartNew(Save, _cancellationTokenSourcePrepair.Token);
-        }
-
-        private void Save()
-        {
-            try
-            {
-                var ids = State.GetExistingDevicesIds();
-                var current = 0;
-                // A failure stops the loop; the objects handled before it keep their assignment.
-                foreach (int id in ids)
-                {
-                    SaveInternal(id);
-                    current++;
-                    Header = string.Format(Resources.FinishPageViewModel_SavingHeaderFormat, current * 100 / ids.Count);
-                }
-                IsValid = true;
-                Header = Resources.FinishPageViewModel_SuccessHeader;
-                Comment = Resources.FinishPageViewModel_SuccessComment;
-            }
-            catch (ScoutException err)
-            {
-                IsValid = false;
-                RetryButtonVisibility = Visibility.Visible;
-                Header = Resources.FinishPageViewModel_PrepairingErrorHeader;
-                Comment = Resources.FinishPageViewModel_PrepairingErrorComment;
-                LogManager.ExceptionLog.ErrorException(err);
-            }
-            catch (Exception err)
-            {
-                IsValid = false;
-                RetryButtonVisibility = Visibility.Collapsed;
-                Header = Resources.FinishPageViewModel_PrepairingErrorHeader;
-                Comment = Resources.FinishPageViewModel_ErrorComment;
-                LogManager.ExceptionLog.ErrorException(err);
-            }
-            finally
-            {
-                IsBusy = false;
-            }
+            return Context.GetExistingDevicesIds();
         }
 
         /// <summary>
         /// Adds the company scope chosen on the scope page to one terminal; nothing is unassigned.
         /// </summary>
-        private void SaveInternal(int terminalId)
+        protected override void SaveInternal(int terminalId)
         {
             TerminalsModel.Instance.AssignScopes(new ObjectScopesAssignment(terminalId,
-                new[] { State.SelectedScopeId.Value },
+                new[] { Context.SelectedScopeId.Value },
                 new int[0]));
         }
     }

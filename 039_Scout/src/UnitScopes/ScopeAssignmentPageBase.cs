@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
@@ -23,8 +24,16 @@ namespace UnitScopes
         private Visibility _retryButtonVisibility;
 
         public ScopeAssignmentPageBase(UnitScopeState state)
+            : this()
         {
             State = state;
+        }
+
+        /// <summary>
+        /// For pages that take their objects from another state (see GetObjectIds).
+        /// </summary>
+        protected ScopeAssignmentPageBase()
+        {
             _header = string.Format(Resources.FinishPageViewModel_SavingHeaderFormat, 0);
             _comment = Resources.FinishPageViewModel_PrepairingComment;
             _retryButtonVisibility = Visibility.Hidden;
@@ -101,7 +110,7 @@ namespace UnitScopes
         {
             try
             {
-                var ids = State.SelectedUnitIds;
+                var ids = GetObjectIds();
                 var current = 0;
                 // A failure stops the loop; the objects handled before it keep their assignment.
                 foreach (int id in ids)
@@ -134,6 +143,14 @@ namespace UnitScopes
             {
                 IsBusy = false;
             }
+        }
+
+        /// <summary>
+        /// The objects the page saves, one by one.
+        /// </summary>
+        protected virtual HashSet<int> GetObjectIds()
+        {
+            return State.SelectedUnitIds;
         }
 
         /// <summary>
