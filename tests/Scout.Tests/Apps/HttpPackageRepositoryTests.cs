@@ -101,6 +101,7 @@ namespace Scout.Tests.Apps
                         using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
                             body = reader.ReadToEnd();
 
+                        LastAuthorization = context.Request.Headers["Authorization"];
                         Requests.Enqueue(context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " " + context.Request.Headers["ScoutAuthorization"]);
                         var answer = reply(context.Request.Url.AbsolutePath, body);
                         if (answer == null)
@@ -118,6 +119,8 @@ namespace Scout.Tests.Apps
             }
 
             public string Address { get; }
+
+            public string LastAuthorization { get; private set; }
 
             /// <summary>
             /// "METHOD path session" of each request, in arrival order.
