@@ -117,7 +117,7 @@ namespace SimpleEdit
             // after the match does not replace the default.
             foreach (TerminalConfigAccessViewModel terminalConfigAccess in AvailableConfigAccess)
             {
-                if (terminalConfigAccess.ConfigAccessType == TerminalConfigAccessType.DontAccess)
+                if (terminalConfigAccess.ConfigAccessType == TerminalConfigAccessType.NotChange)
                 {
                     defaultTerminalConfigAccess = terminalConfigAccess;
                 }
@@ -145,7 +145,7 @@ namespace SimpleEdit
             if (_canChangeEnableLog)
             {
                 _tempTerminal.CompanyId = allCompanyScope;
-                _tempTerminal.Role = PositionRole.SystemGroupHead; 
+                _tempTerminal.Role = PositionRole.Owner; 
                 visibleScopes = initialUnitScopeId.HasValue ? new[] { allCompanyScope, initialUnitScopeId.Value } : new[] { allCompanyScope };
                 terminalScopes = new int[0];
             }
@@ -830,7 +830,7 @@ namespace SimpleEdit
                 
                 if (columnName == nameof(Serial))
                 {
-                    if (!InputValidator.ValidateSimNumber(Serial, out error))
+                    if (!InputValidator.IsValidSerial(Serial, out error))
                     {
                         return error;
                     }
@@ -876,7 +876,7 @@ namespace SimpleEdit
                 }
 
                 string errorMessage;
-                if (!InputValidator.ValidateSimNumber(Serial, out errorMessage))
+                if (!InputValidator.IsValidSerial(Serial, out errorMessage))
                 {
                     return false;
                 }

@@ -501,8 +501,8 @@ namespace TerminalTabs
 				Password = Password,
 				FirmwareVersion = FirmwareVersion,
 				DeviceRevision = DeviceRevision,
-				ConfiguratorAccessType = SelectedConfigAccess?.ConfigAccessType ?? TerminalConfigAccessType.None,
-				Role = PositionRole.User,
+				ConfiguratorAccessType = SelectedConfigAccess?.ConfigAccessType ?? TerminalConfigAccessType.Unknown,
+				Role = PositionRole.Member,
 				EnableAutoUpdateFirmware = EnableAutoUpdateFirmware,
 				ForbidDataReceive = ForbidDataReceive
 			};

@@ -23,6 +23,7 @@ namespace Scout.Plugins.Core.Terminals
         public DeviceId DeviceId { get; set; }
         public PositionRole Role { get; set; }
         public TerminalConfigAccessType ConfiguratorAccessType { get; set; }
+        public bool ForbidDataReceive { get; set; }
 
         /// <summary>
         /// Copies all scalar fields. The nested Unit is cloned only when cloneUnit is true and Unit
@@ -46,7 +47,8 @@ namespace Scout.Plugins.Core.Terminals
                 DeviceId = DeviceId,
                 SimNumber = SimNumber,
                 ConfiguratorAccessType = ConfiguratorAccessType,
-                EnableAutoUpdateFirmware = EnableAutoUpdateFirmware
+                EnableAutoUpdateFirmware = EnableAutoUpdateFirmware,
+                ForbidDataReceive = ForbidDataReceive
             };
             return terminalDto;
         }

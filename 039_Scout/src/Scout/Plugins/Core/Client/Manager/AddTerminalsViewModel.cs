@@ -543,7 +543,7 @@ namespace Scout.Plugins.Core.Client.Manager
                 Password = Password,
                 FirmwareVersion = FirmwareVersion,
                 DeviceRevision = DeviceRevision,
-                ConfiguratorAccessType = SelectedConfigAccess?.ConfigAccessType ?? TerminalConfigAccessType.BIDirectional,
+                ConfiguratorAccessType = SelectedConfigAccess?.ConfigAccessType ?? TerminalConfigAccessType.Any,
                 EnableAutoUpdateFirmware = EnableAutoUpdateFirmware,
                 ForbidDataReceive = ForbidDataReceive
             };
@@ -598,8 +598,8 @@ namespace Scout.Plugins.Core.Client.Manager
                             Password = Password,
                             FirmwareVersion = FirmwareVersion,
                             DeviceRevision = DeviceRevision,
-                            ConfiguratorAccessType = SelectedConfigAccess?.ConfigAccessType ?? TerminalConfigAccessType.BIDirectional,
-                            Role = PositionRole.Controlled,
+                            ConfiguratorAccessType = SelectedConfigAccess?.ConfigAccessType ?? TerminalConfigAccessType.Any,
+                            Role = PositionRole.Owner,
                             EnableAutoUpdateFirmware = EnableAutoUpdateFirmware,
                             ForbidDataReceive = ForbidDataReceive
                         };

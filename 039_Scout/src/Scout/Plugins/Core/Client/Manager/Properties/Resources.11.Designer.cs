@@ -90,5 +90,23 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
                 return ResourceManager.GetString("WizardView_NavigationNextTitle", resourceCulture);
             }
         }
+        
+        public static string ExtendedEditTerminalViewModel_License_general_error {
+            get {
+                return ResourceManager.GetString("ExtendedEditTerminalViewModel_License_general_error", resourceCulture);
+            }
+        }
+        
+        public static string AddTerminalsViewModel_InvalidSerialInterval {
+            get {
+                return ResourceManager.GetString("AddTerminalsViewModel_InvalidSerialInterval", resourceCulture);
+            }
+        }
+        
+        public static string AddTerminalsViewModel_WrongFormateInputingSerials {
+            get {
+                return ResourceManager.GetString("AddTerminalsViewModel_WrongFormateInputingSerials", resourceCulture);
+            }
+        }
     }
 }

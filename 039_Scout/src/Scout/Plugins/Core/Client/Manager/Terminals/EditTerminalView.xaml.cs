@@ -39,10 +39,10 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
         /// <summary>
         /// Получает модель представления
         /// </summary>
-        internal TerminalEditViewModel Model
+        internal TerminalEditing.TerminalEditViewModel Model
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return this.DataContext as TerminalEditViewModel; }
+            get { return this.DataContext as TerminalEditing.TerminalEditViewModel; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { this.DataContext = value; }
         }
@@ -297,7 +297,7 @@ namespace TerminalEditing
                 if (editTerminalModel == null)
                     return;
                 objectOperationResponse = await editTerminalModel.SaveAsync();
-                SetUnitListRefreshPending(editTerminalModel.IsUnitListRefreshPending());
+                SetUnitListRefreshPending(editTerminalModel.IsUnitListRefreshPending);
             }
             IsBusy = false;
             _isSaving = false;
@@ -327,7 +327,7 @@ namespace TerminalEditing
             };
             _currentModel = editTerminalModel;
             OnModelChanged(null, null);
-            editTerminalModel.add_ValidityChanged(new EventHandler(this.OnModelChanged));
+            editTerminalModel.ValidityChanged += this.OnModelChanged;
             IsBusy = false;
             IsExtendedModeEnabled = true;
         }
@@ -434,6 +434,14 @@ namespace Validation
                 }
             }
             return flag;
+        }
+
+        /// <summary>
+        /// A serial is checked as any other text field: it must be filled and free of hidden symbols.
+        /// </summary>
+        public static bool IsValidSerial(string serial, out string errorText)
+        {
+            return ValidateText(serial, out errorText);
         }
     }
 }

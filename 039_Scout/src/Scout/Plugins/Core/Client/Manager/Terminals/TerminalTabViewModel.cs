@@ -968,7 +968,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
         {
             // Profiles can be downloaded only for rows where the user is Manage or higher. If
             // there are none, the wizard does not open.
-            var tvms = this.Items.Where(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Manage).Select(x => new TerminalViewModel(x.Terminal)).ToList();
+            var tvms = this.Items.Where(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Editor).Select(x => new TerminalViewModel(x.Terminal)).ToList();
             if (tvms.Count == 0)
             {
                 return;
@@ -1002,7 +1002,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
         private bool CanDownloadTerminalsProfiles()
         {
             var scopeInfo = this.currentScopeInfo;
-            return this.CanStartChanges() && scopeInfo != null && !scopeInfo.IsPosition && this.Items.Any(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Manage);
+            return this.CanStartChanges() && scopeInfo != null && !scopeInfo.IsPosition && this.Items.Any(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Editor);
         }
 
         private bool CanRefresh()
@@ -1272,24 +1272,11 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
 
         private string GetLicenseInfoText(LicenseInfoType licenseInfoType)
         {
-            if (licenseInfoType == LicenseInfoType.Demo)
+            // 044's LicenseInfoType (the server's byte values) holds Standart, Universal and Protocol;
+            // the Demo, Trial, Testing and Commercial names this was written against exist nowhere.
+            if (licenseInfoType != LicenseInfoType.Unknown)
             {
-                return "Demo";
-            }
-
-            if (licenseInfoType == LicenseInfoType.Trial)
-            {
-                return "Trial";
-            }
-
-            if(licenseInfoType == LicenseInfoType.Testing)
-            {
-                return "Testing";
-            }
-
-            if (licenseInfoType == LicenseInfoType.Commercial)
-            {
-                return "Commercial";
+                return licenseInfoType.ToString();
             }
 
 
@@ -1376,9 +1363,9 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
 
             var sensors = new List<SensorDefinition>()
             {
-                new SensorDefinition(SensorType.BatteryVoltage, null, SensorValueFormat.Numeric),
-                new SensorDefinition(SensorType.GsmSignal, null, SensorValueFormat.Numeric),
-                new SensorDefinition(SensorType.GpsSatellites, null, SensorValueFormat.Numeric)
+                new SensorDefinition(SensorType.Pwr, null, SensorValueFormat.Value),
+                new SensorDefinition(SensorType.GsmLevel, null, SensorValueFormat.Value),
+                new SensorDefinition(SensorType.SateliteCount, null, SensorValueFormat.Value)
             };
 
             // The result is applied to the same row instances that the enrichment started with. If
@@ -1585,7 +1572,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
             }
 
             var parentInfo = this.currentScopeInfo;
-            return !this.IsBusy && !this.IsReadOnly && this.IsConnected && parentInfo != null && !parentInfo.IsPosition && curItem.Terminal != null && curItem.Terminal.Role >= PositionRole.Manage;
+            return !this.IsBusy && !this.IsReadOnly && this.IsConnected && parentInfo != null && !parentInfo.IsPosition && curItem.Terminal != null && curItem.Terminal.Role >= PositionRole.Editor;
         }
 
         private bool CanEditMany()
@@ -1630,7 +1617,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
                         var terminal = viewModel.GetTerminal();
                         this.ReloadTerminals(refresh: false, callback: () =>
                         {
-                            if (viewModel.IsUnitCreated())
+                            if (viewModel.IsUnitListRefreshPending())
                             {
                                 this.coreContext.NotifyCreatedUnits(new[] { terminal.Unit });
                             }
@@ -1657,7 +1644,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
                                 }
                             }
 
-                            var newAssignment = viewModel.GetScopesAssignment();
+                            var newAssignment = viewModel.GetObjectScopesAssignment();
 
                             // Remove duplicate unit in items list
                             if (terminal.UnitId!=null &&
@@ -1861,7 +1848,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
         {
             var curItem = this.currentScopeInfo;
             // Adding requires a scope that is not a position and a scope role of Manage or higher.
-            return this.IsConnected && !this.IsBusy && !this.IsReadOnly && curItem != null && !curItem.IsPosition && curItem.RoleId.HasValue && curItem.RoleId >= (int)PositionRole.Manage;
+            return this.IsConnected && !this.IsBusy && !this.IsReadOnly && curItem != null && !curItem.IsPosition && curItem.RoleId.HasValue && curItem.RoleId >= (int)PositionRole.Editor;
         }
 
         private void OnAddCommand()
@@ -1874,7 +1861,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
 
             // The template starts with an empty device id and full configurator access, and the
             // dialog fills it in.
-            var terminalTemplate = new TerminalDto() { DeviceId = new DeviceId(string.Empty, Guid.Empty), ConfiguratorAccessType = TerminalConfigAccessType.All};
+            var terminalTemplate = new TerminalDto() { DeviceId = new DeviceId(string.Empty, Guid.Empty), ConfiguratorAccessType = TerminalConfigAccessType.Any};
             this.BusyState = new ScopeTabBusyState(true, Resources.UnitsModule_UnitsBusyIndicatorLoading);
             this.PrepareUnpluggedUnits(originalScopeInfo.Id, unpluggedUnits => 
                 {
@@ -1892,7 +1879,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
                         var terminal = viewModel.GetTerminal();
                         this.ReloadTerminals(refresh: false, callback: () =>
                         {
-                            if (viewModel.IsUnitCreated())
+                            if (viewModel.IsUnitListRefreshPending())
                             {
                                 this.coreContext.NotifyCreatedUnits(new[] { terminal.Unit });
                             }
@@ -1901,7 +1888,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
                                 this.coreContext.NotifyChangedTerminalUnit(terminal, terminal.Unit);
                             }
 
-                            var assignment = viewModel.GetScopesAssignment();
+                            var assignment = viewModel.GetObjectScopesAssignment();
                             // The new row starts with only the scopes chosen in the dialog.
                             var newItem = new ScopeTerminalViewModel(new UnitViewModel(terminal)) { AssignedScopes = this.UpdateScopeAssignment(new int[0], assignment) };
                             this.Items.Add(newItem);

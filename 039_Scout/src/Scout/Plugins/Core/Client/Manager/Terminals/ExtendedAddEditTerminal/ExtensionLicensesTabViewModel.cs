@@ -20,7 +20,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.ExtendedAddEditTerminal
         {
             // Admins can always edit; others need an access level of at least Edit, and a null
             // level disables the tab.
-            IsTabEnabled = isAdmin || (accessType != null && (PositionAccessType)accessType >= PositionAccessType.Edit);
+            IsTabEnabled = isAdmin || (accessType != null && (PositionRole)accessType >= PositionRole.Editor);
 
             Licenses = new ObservableCollection<ExtensionLicenseTabItemViewModel>();
 
@@ -154,7 +154,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.ExtendedAddEditTerminal
                     if (temp.CompanyId.HasValue)
                     {
                         // A scope without a role is treated as a partner.
-                        var role = temp.RoleId == null ? PositionRole.Partners : (PositionRole)temp.RoleId;
+                        var role = temp.RoleId == null ? PositionRole.Unknown : (PositionRole)temp.RoleId;
 
                         var companyInfo = new CompanyInfo(temp.Id, temp.Name, role);
                         companyInfos[temp.Id] = companyInfo;

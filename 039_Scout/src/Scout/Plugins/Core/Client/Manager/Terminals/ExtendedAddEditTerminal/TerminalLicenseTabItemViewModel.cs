@@ -37,8 +37,8 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.ExtendedAddEditTerminal
             TerminalCount = terminalLicense.Terminals.Count;
             // Shown as used/max, so 3 used of 5 gives "3/5".
             TerminalMaxToUsedFraction = TerminalToString(TerminalMaxCount, TerminalCount);
-            Extensions = terminalLicense.Extensions.CreateExtensionsString();
-            ViewLicenseText = terminalLicense.IsBasic.CreateViewLicenseText(terminalLicense.IsUniversal);
+            Extensions = LicensesHelper.CreateExtensionsString(terminalLicense.Extensions);
+            ViewLicenseText = LicensesHelper.CreateViewLicenseText(terminalLicense.IsBasic, terminalLicense.IsUniversal);
             // The device counts as bound when any entry in the licence's terminal list equals its
             // id; an empty list leaves it unbound.
             var isBindedToTerminalNow = false;

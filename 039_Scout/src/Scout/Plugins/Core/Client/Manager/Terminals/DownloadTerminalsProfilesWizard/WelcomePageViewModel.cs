@@ -1,0 +1,27 @@
+using Scout.Infrastructure.Client.Wizards;
+using Scout.Plugins.Core.Client.Manager.Properties;
+
+namespace Scout.Plugins.Core.Client.Manager.Terminals.DownloadTerminalsProfilesWizard
+{
+  /// <summary>
+  /// First page of the profile wizard: the terminals are already in the context, so it only says
+  /// what follows.
+  /// </summary>
+  public class WelcomePageViewModel : WizardPageViewModelBase
+  {
+    public WelcomePageViewModel(WizardContext context)
+    {
+      IsValid = context != null;
+    }
+
+    public string Header
+    {
+      get { return Resources.WelcomePageViewModel_PrepairedHeader; }
+    }
+
+    public string Comment
+    {
+      get { return Resources.WelcomePageViewModel_PrepairedComment; }
+    }
+  }
+}

@@ -1,0 +1,21 @@
+using System.Windows.Controls;
+
+namespace Scout.Plugins.Core.Client.Manager.Terminals.SimpleAddEditTerminal
+{
+    /// <summary>
+    /// Simple mode of the add-many-terminals dialog.
+    /// </summary>
+    public partial class SimpleAddManyTerminalsView : UserControl
+    {
+        public SimpleAddManyTerminalsView()
+        {
+            InitializeComponent();
+        }
+
+        internal AddTerminalsViewModel Model
+        {
+            get { return DataContext as AddTerminalsViewModel; }
+            set { DataContext = value; }
+        }
+    }
+}
