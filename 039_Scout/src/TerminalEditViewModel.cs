@@ -490,7 +490,7 @@ internal sealed class TerminalEditViewModel : ViewModelBase
         get
         {
             string message;
-            if (columnName == "Serial" && !InputValidator.IsValidSerial(Serial, out message))
+            if (columnName == "Serial" && !InputValidator.IsSerialIdValid(Serial, out message))
             {
                 return message;
             }
@@ -519,7 +519,7 @@ internal sealed class TerminalEditViewModel : ViewModelBase
     private bool IsValidSerial(string serial)
     {
         string message;
-        if (!InputValidator.IsValidSerial(serial, out message))
+        if (!InputValidator.IsSerialIdValid(serial, out message))
         {
             return false;
         }

@@ -830,7 +830,7 @@ namespace SimpleEdit
                 
                 if (columnName == nameof(Serial))
                 {
-                    if (!InputValidator.IsValidSerial(Serial, out error))
+                    if (!InputValidator.IsSerialIdValid(Serial, out error))
                     {
                         return error;
                     }
@@ -876,7 +876,7 @@ namespace SimpleEdit
                 }
 
                 string errorMessage;
-                if (!InputValidator.IsValidSerial(Serial, out errorMessage))
+                if (!InputValidator.IsSerialIdValid(Serial, out errorMessage))
                 {
                     return false;
                 }

@@ -82,7 +82,7 @@ namespace TerminalSettingsEditor
             get
             {
                 string serialErrorMessage;
-                return InputValidator.IsValidSerial(Serial, out serialErrorMessage); 
+                return InputValidator.IsSerialIdValid(Serial, out serialErrorMessage); 
             }
         }
 
@@ -95,7 +95,7 @@ namespace TerminalSettingsEditor
             {
                 string error;
 
-                if (columnName == "Serial" && !InputValidator.IsValidSerial(Serial, out error))
+                if (columnName == "Serial" && !InputValidator.IsSerialIdValid(Serial, out error))
                     return error;
 
                 return string.Empty;

@@ -439,7 +439,7 @@ namespace Validation
         /// <summary>
         /// A serial is checked as any other text field: it must be filled and free of hidden symbols.
         /// </summary>
-        public static bool IsValidSerial(string serial, out string errorText)
+        public static bool IsSerialIdValid(string serial, out string errorText)
         {
             return ValidateText(serial, out errorText);
         }
