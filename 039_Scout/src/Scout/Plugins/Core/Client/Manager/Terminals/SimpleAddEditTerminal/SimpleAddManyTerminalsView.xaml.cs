@@ -17,5 +17,12 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.SimpleAddEditTerminal
             get { return DataContext as AddTerminalsViewModel; }
             set { DataContext = value; }
         }
+
+        // PasswordBox.Password is not bindable, so the typed password is copied to the model here.
+        private void OnPasswordChanged(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (Model != null)
+                Model.Password = pwdBox.Password;
+        }
     }
 }
