@@ -10,6 +10,7 @@ namespace RecalculationModels
 		private HashSet<int> _selectedUnitIds;
 		private ScopeDto[] _scopes;
 		private int _rowCount;
+		private int _unloadingScopeId;
 
 		public List<UnitViewModel> Units { get; set; }
 		public DateTime StartDate { get; set; }
@@ -42,6 +43,12 @@ namespace RecalculationModels
 		public void SetRowCount(int rowCount)
 		{
 			_rowCount = rowCount;
+		}
+
+		// The scope the wizard was started from (the unit tab's current scope).
+		public void SetUnloadingScopeId(int unloadingScopeId)
+		{
+			_unloadingScopeId = unloadingScopeId;
 		}
 
         /// <summary>

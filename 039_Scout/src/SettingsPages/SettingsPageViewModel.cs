@@ -34,7 +34,7 @@ namespace SettingsPages
                 }
 
                 this.StartDateValue = value;
-                this.RaisePropertyChanged(x => this.StartDate);
+                this.RaisePropertyChanged(() => this.StartDate);
             }
         }
 
@@ -132,7 +132,7 @@ namespace SettingsPages
                 }
 
                 this._validationError = value;
-                this.RaisePropertyChanged(x => this.ValidationError);
+                this.RaisePropertyChanged(() => this.ValidationError);
             }
         }
 
@@ -154,7 +154,7 @@ namespace SettingsPages
 
                 // Only StartDate is checked here, and every other column name is passed on to the
                 // base class.
-                if (columnName == Utils.GetMemberName(x => this.StartDate))
+                if (columnName == GetPropertyName(() => this.StartDate))
                 {
                     if (!this.ValidateStartDate())
                     {

@@ -94,6 +94,18 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
             }
         }
         
+        public static string EditMany_ValidationViewModel_PageTitle {
+            get {
+                return ResourceManager.GetString("EditMany_ValidationViewModel_PageTitle", resourceCulture);
+            }
+        }
+        
+        public static string MassEditView_YearValidateMessage_Format {
+            get {
+                return ResourceManager.GetString("MassEditView_YearValidateMessage_Format", resourceCulture);
+            }
+        }
+        
         /// <summary>
         ///   Поиск локализованной строки, похожей на Множественное изменение объектов.
         /// </summary>

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Data;
 
-namespace Scout.Plugins.Core.Client.Manager.Units
+namespace Scout.Plugins.Core.Client.Manager.Units.EditManyWizard
 {
     /// <summary>
     /// Interaction logic for UnitsPageView.xaml

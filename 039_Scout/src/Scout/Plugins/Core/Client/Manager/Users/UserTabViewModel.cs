@@ -1,12 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
+using Scout.Infrastructure.Authorization;
 using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Client.Async;
 using Scout.Infrastructure.Client.Commands;
 using Scout.Infrastructure.Client.Dialog;
 using Scout.Infrastructure.Client.Dialog.Message;
+using Scout.Infrastructure.Client.Wizards;
 using Scout.Infrastructure.CustomSettings;
 using Scout.Infrastructure.Logging;
 using Scout.Plugins.Core.Accounts;
@@ -14,6 +18,7 @@ using Scout.Plugins.Core.Client.DomainObjectCustomData;
 using Scout.Plugins.Core.Client.Manager.Properties;
 using Scout.Plugins.Core.Client.Manager.Scopes;
 using Scout.Plugins.Core.Client.Manager.ScopeTabs;
+using Scout.Plugins.Core.Client.Manager.Users.EditManyUsersWizard;
 using Scout.Plugins.Core.Client.Scopes;
 using Scout.Plugins.Core.Client.Settings;
 using Scout.Plugins.Core.DomainObjectCustomData;
@@ -60,9 +65,9 @@ namespace Scout.Plugins.Core.Client.Manager.Users
             _addCommand = new DelegateCommand(Add, CanAdd);
             _deleteCommand = new DelegateCommand(Delete, CanDelete);
             _editCommand = new DelegateCommand(Edit, CanEdit);
-            // The many-users wizard (EditManyUsersWizard) and the users export are not in the tree
-            // yet (see the report), so these two commands stay disabled.
-            _editManyCommand = new DelegateCommand(() => { }, () => false);
+            // The users export is not in the tree yet (see the report), so its command stays
+            // disabled.
+            _editManyCommand = new DelegateCommand(EditMany, CanEditMany);
             _exportUsersCommand = new DelegateCommand(() => { }, () => false);
             _refreshCommand = new DelegateCommand(Refresh, CanRefresh);
             _cloneUserCommand = new DelegateCommand(CloneUser, CanEdit);
@@ -325,6 +330,108 @@ namespace Scout.Plugins.Core.Client.Manager.Users
             ScopesModel.Instance.RequestAssignAccountPositions(assignment, assigned => finish());
         }
 
+        private bool CanEditMany()
+        {
+            return !IsBusy && _users.Count > 0;
+        }
+
+        /// <summary>
+        /// The users mass edit wizard works on copies of the rows; when it finishes, the chosen
+        /// options are written to each ticked account and the list is reloaded.
+        /// </summary>
+        private void EditMany()
+        {
+            var context = new UserMassEditWizardContext
+            {
+                Users = _users.Select(u => new UserViewModel(u.GetUser(), u.LastTimeOnline, u.IsOnline)).ToArray(),
+                SelectedUserIds = new HashSet<int>(_selectedItems.Select(u => u.Id))
+            };
+
+            var usersPage = new UsersWizardViewModel(context);
+            var usersView = new UsersPageView();
+            usersView.SetViewModel(usersPage);
+            var massEditPage = new MassEditViewModel(context, option => option == Resources.OptionMode_Enable);
+            var massEditView = new MassEditView { Model = massEditPage };
+            var finishPage = new FinishPageViewModel();
+            var finishView = new FinishPageView { ViewModel = finishPage };
+
+            var workflow = new DataWizardWorkflow(new List<WizardPage>
+            {
+                new WizardPage(usersView, usersPage, Resources.MultiUsersEditSelectionPageViewModel_PageTitle),
+                new WizardPage(massEditView, massEditPage, Resources.MultiUsersEditPropertiesPageViewModel_PageTitle),
+                new WizardPage(finishView, finishPage, Resources.FinishPageViewModel_PageTitle)
+            });
+
+            Wizard.Show(workflow, Resources.MainView_EditManyCommandTooltip, result =>
+            {
+                if (result != true)
+                {
+                    return;
+                }
+                SaveMany(context);
+            }, true);
+        }
+
+        private void SaveMany(UserMassEditWizardContext context)
+        {
+            var accounts = context.Users.Where(u => context.SelectedUserIds.Contains(u.Id)).Select(u =>
+            {
+                var account = u.GetUser().ToEditor();
+                bool? isEnabled = GetOption(context.SelectedConfigIsEnabled);
+                if (isEnabled.HasValue)
+                {
+                    account.IsEnabled = isEnabled;
+                    account.BlockingDescription = isEnabled.Value ? null : context.SelectedConfigBlockingDescription;
+                }
+                bool? isTemplated = GetOption(context.SelectedConfigIsTemplatedUser);
+                if (isTemplated.HasValue)
+                {
+                    account.UserType = isTemplated.Value ? (int)AccountType.Template : (int)AccountType.User;
+                }
+                bool? isExtended = GetOption(context.SelectedConfigIsExtendedFunctionality);
+                if (isExtended.HasValue)
+                {
+                    account.IsExtendedFunctionalityModeEnabled = isExtended;
+                }
+                return account.Save();
+            }).ToArray();
+
+            if (accounts.Length == 0)
+            {
+                return;
+            }
+
+            IsBusy = true;
+            int left = accounts.Length;
+            foreach (var account in accounts)
+            {
+                ScopesModel.Instance.RequestUpdateAccount(new SaveAccountRequestV3(account), response =>
+                {
+                    // The list is reloaded once, after the last reply.
+                    if (Interlocked.Decrement(ref left) == 0)
+                    {
+                        ThreadExtensions.BeginInvokeInUiThread(() =>
+                        {
+                            IsBusy = false;
+                            Refresh();
+                        });
+                    }
+                });
+            }
+        }
+
+        /// <summary>
+        /// Null for "leave unchanged" (or no choice), else whether the option switches the property on.
+        /// </summary>
+        private static bool? GetOption(string option)
+        {
+            if (string.IsNullOrEmpty(option) || option == Resources.OptionMode_NotChange)
+            {
+                return null;
+            }
+            return option == Resources.OptionMode_Enable;
+        }
+
         private void Delete()
         {
             int currentUserId = GetCurrentUserId();
@@ -369,6 +476,7 @@ namespace Scout.Plugins.Core.Client.Manager.Users
             _editCommand.RaiseCanExecuteChanged();
             _refreshCommand.RaiseCanExecuteChanged();
             _cloneUserCommand.RaiseCanExecuteChanged();
+            _editManyCommand.RaiseCanExecuteChanged();
         }
 
         public override bool IsBusy

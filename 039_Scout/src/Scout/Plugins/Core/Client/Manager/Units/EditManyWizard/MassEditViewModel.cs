@@ -451,7 +451,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.EditManyWizard
                 if (item.ErrorCode != null)
                 {
                     var value = item.ErrorCode.Value;
-                    if (value == CustomDataErrorCode.CustomDataNotFound)
+                    if (value == CustomDataErrorCode.NotFound)
                     {
                         item.CustomData.Data = viewProvider.GetDefaultCustomData();
                     }

@@ -58,13 +58,13 @@ namespace Scout.Plugins.Core.Client.Manager.Units.EditManyWizard
                 return new UnitViewModel[0];
             }
 
-            // Only selected units whose role is Grower or higher are kept; null entries and
+            // Only selected units whose role is Administrator (the edit-many command's rule) are kept; null entries and
             // entries without a unit are skipped before any member is read.
             var selectedUnits = Units.Where(item => 
                 item != null && 
                 item.Unit != null && 
                 item.IsSelected && 
-                item.Role >= Infrastructure.Security.UserUnitRole.Grower).ToArray();
+                item.Role >= Scout.Plugins.Core.Scopes.PositionRole.Administrator).ToArray();
 
             var validUnits = new List<UnitViewModel>();
             // NotValidationUnitFields must be set before this call, even to an empty list. Any
