@@ -8,6 +8,7 @@ using Scout.Infrastructure.Client;
 using Scout.Infrastructure.Net;
 using Scout.Licensing.Infrastructure;
 using Scout.Plugins.Core.Client.Manager.Licensing.Models;
+using Scout.Plugins.Core.Scopes;
 
 namespace Scout.Plugins.Core.Client.Manager.Units.ExtendedAddEditUnit
 {
@@ -20,8 +21,8 @@ namespace Scout.Plugins.Core.Client.Manager.Units.ExtendedAddEditUnit
         public ExtensionLicensesTabViewModel(ExtensionLicense[] extensionLicenses, ReadOnlySet<Guid> bindedExtensionGuids, IReadOnlyDictionary<int, string> companyNames, bool isAdmin, int? accessType)
         {
             // Binding can be changed by admins, or by users whose access type is at least
-            // ReadWriteControl; a null access type alone keeps the tab read-only.
-            IsTabEnabled = isAdmin || (accessType != null && (AccessType)accessType >= AccessType.ReadWriteControl);
+            // Editor (the role held as the access type); a null access type alone keeps the tab read-only.
+            IsTabEnabled = isAdmin || (accessType != null && (PositionRole)accessType >= PositionRole.Editor);
 
             // With no licenses supplied the tab still gets an empty collection, so bindings never
             // see a null list.

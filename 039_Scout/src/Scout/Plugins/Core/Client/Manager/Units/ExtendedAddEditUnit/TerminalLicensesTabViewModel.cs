@@ -86,7 +86,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.ExtendedAddEditUnit
             {
                // Unbinding is only requested for an enabled license; the HasValue test makes a
                // missing status count as not enabled.
-               if (item.LicenseStatus?.StatusId.HasValue == true 
+               if ((item.LicenseStatus?.StatusId).HasValue == true 
                      && item.LicenseStatus.StatusId == Scout.Licensing.Infrastructure.LicensingStatusId.Enabled)
                {
                   var modelRequest = new TerminalLicenseBindingActionRequest(item.BindingId, item.Extensions,
@@ -101,7 +101,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.ExtendedAddEditUnit
             if (!item.IsBindedToTerminalAtInit && item.IsBindedToTerminalNow)
             {
                // The same enabled-status rule applies to binding as to unbinding.
-               if (item.LicenseStatus?.StatusId.HasValue == true
+               if ((item.LicenseStatus?.StatusId).HasValue == true
                       && item.LicenseStatus.StatusId == Scout.Licensing.Infrastructure.LicensingStatusId.Enabled)
                {
                   var modelRequest = new TerminalLicenseBindingActionRequest(item.BindingId, item.Extensions,
