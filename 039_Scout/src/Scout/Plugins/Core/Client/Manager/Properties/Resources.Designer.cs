@@ -106,6 +106,18 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
             }
         }
         
+        public static string ExportFileName {
+            get {
+                return ResourceManager.GetString("ExportFileName", resourceCulture);
+            }
+        }
+        
+        public static string ExcelFile_Filter {
+            get {
+                return ResourceManager.GetString("ExcelFile_Filter", resourceCulture);
+            }
+        }
+        
         /// <summary>
         ///   Поиск локализованной строки, похожей на Множественное изменение объектов.
         /// </summary>

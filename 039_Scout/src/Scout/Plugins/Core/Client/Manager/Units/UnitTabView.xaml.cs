@@ -82,9 +82,9 @@ namespace Scout.Plugins.Core.Client.Manager.Units
 		{
 			var saveFileDialog = new SaveFileDialog
 			  {
-				  FileName = Resources.ExportFileName,
+				  FileName = Properties.Resources.ExportFileName,
 				  DefaultExt = ".xlsx",
-				  Filter = Resources.ExcelFile_Filter
+				  Filter = Properties.Resources.ExcelFile_Filter
 			  };
 			// A cancelled or closed dialog returns false or null, and either way nothing is
 			// written.
@@ -103,27 +103,27 @@ namespace Scout.Plugins.Core.Client.Manager.Units
 
 				// Column order here must match the order of cells written per row below; both
 				// advance the same index.
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_NameColumnHeader);
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_SerialColumnHeader);
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_StateNumberColumnHeader);
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_GarageNumberColumnHeader);
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_ModelColumnHeader);
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_DescriptionColumnHeader);
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_BrandColumnHeader);
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_VinNumberColumnHeader);
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_RegistrationColumnHeader);
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_YearColumnHeader);
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_ColorColumnHeader);
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_UnitTypeColumnHeader);
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_OwnerColumnHeader);
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_SimNumberColumnHeader);
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_ProtocolNameColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_NameColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_SerialColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_StateNumberColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_GarageNumberColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_ModelColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_DescriptionColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_BrandColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_VinNumberColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_RegistrationColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_YearColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_ColorColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_UnitTypeColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_OwnerColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_SimNumberColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_ProtocolNameColumnHeader);
 				// The logging column appears only for administrators; the same check in the row
 				// loop keeps every later column under its header.
 				if (Model.IsUserAdmin)
-					    exportObject.WriteCell(0, index++, Resources.ScopesModule_EnableLogColumnHeader);
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_FirmwareColumnHeader);
-				exportObject.WriteCell(0, index++, Resources.ScopesModule_DeviceRevisionColumnHeader);
+					    exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_EnableLogColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_FirmwareColumnHeader);
+				exportObject.WriteCell(0, index++, Properties.Resources.ScopesModule_DeviceRevisionColumnHeader);
 
 				// Row 0 holds the headers, so data row i holds grid item i - 1, and only the items
 				// the grid shows after filtering and sorting are written.

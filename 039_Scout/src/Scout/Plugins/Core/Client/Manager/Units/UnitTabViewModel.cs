@@ -1261,11 +1261,11 @@ namespace Scout.Plugins.Core.Client.Manager.Units
                     return;
                 }
 
-                // A new unit starts with the AccessAndCommands role and the scope's company.
+                // A new unit starts with the Member role and the scope's company.
                 // Adding needs a company id, so scopes without one do nothing.
                 var unitDto = new UnitDto
                 {
-                    Role = PositionRole.AccessAndCommands,
+                    Role = PositionRole.Member,
                     CompanyId = currentScopeInfo.CompanyId.Value,
                 };
 
@@ -1327,7 +1327,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units
             {
                 // Add checks the user's role in the scope, whereas edit and delete check the role
                 // stored on each unit.
-                return currentScopeInfo.RoleId != null && currentScopeInfo.RoleId >= PositionRole.Administrator;
+                return currentScopeInfo.RoleId != null && currentScopeInfo.RoleId >= (int)PositionRole.Administrator;
             }
             return false;
         }

@@ -5,7 +5,7 @@ using System.ComponentModel;
 
 using Scout.Infrastructure.Client;
 
-using ScopeCheckWizard;
+using ScopeSelection;
 
 namespace Scout.Plugins.Core.Client.Manager.Units.ScopesWizards
 {
