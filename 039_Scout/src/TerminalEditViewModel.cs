@@ -72,7 +72,7 @@ internal sealed class TerminalEditViewModel : ViewModelBase
         RaisePropertyChanged("AvailableConfigAccess");
 
         // Fallback order for the configurator access: the entry matching the terminal's type, then
-        // the Login entry, then the first entry. The loop stops at the first match, so a Login
+        // the NotChange entry, then the first entry. The loop stops at the first match, so a NotChange
         // entry that comes after the match is never looked at.
         var configAccessLogin = AvailableConfigAccess.Count > 0 ? AvailableConfigAccess[0] : null;
         TerminalConfigAccessViewModel configAccessForType = null;

@@ -112,8 +112,8 @@ namespace SimpleEdit
             TerminalConfigAccessViewModel defaultTerminalConfigAccess = AvailableConfigAccess.Count > 0 ? AvailableConfigAccess[0] : null;
             TerminalConfigAccessViewModel currentTerminalConfigAccess = null;
 
-            // The first entry is the fallback, unless a DontAccess entry appears before the match.
-            // The loop stops at the terminal's current access type, so a DontAccess entry listed
+            // The first entry is the fallback, unless a NotChange entry appears before the match.
+            // The loop stops at the terminal's current access type, so a NotChange entry listed
             // after the match does not replace the default.
             foreach (TerminalConfigAccessViewModel terminalConfigAccess in AvailableConfigAccess)
             {
@@ -139,7 +139,7 @@ namespace SimpleEdit
             // Only units with no terminal yet are offered for binding.
             Units = new ObservableCollection<UnitViewModel>(sourceUnits.Where(u => u.Terminal == null).Select(u => new UnitViewModel(u)));
             int[] terminalScopes;
-            // In create mode the terminal gets the all-company scope and the SystemGroupHead role.
+            // In create mode the terminal gets the all-company scope and the Owner role.
             // Its visible scopes become the all-company scope plus the initial unit scope if one
             // is given, for example {allCompanyScope, 42}, and it starts with no assigned scopes.
             if (_canChangeEnableLog)

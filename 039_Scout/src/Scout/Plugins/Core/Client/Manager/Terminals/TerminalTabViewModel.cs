@@ -966,7 +966,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
 
         private void OnDownloadTerminalsProfilesCommand()
         {
-            // Profiles can be downloaded only for rows where the user is Manage or higher. If
+            // Profiles can be downloaded only for rows where the user is Editor or higher. If
             // there are none, the wizard does not open.
             var tvms = this.Items.Where(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Editor).Select(x => new TerminalViewModel(x.Terminal)).ToList();
             if (tvms.Count == 0)
@@ -1847,7 +1847,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
         private bool CanAdd()
         {
             var curItem = this.currentScopeInfo;
-            // Adding requires a scope that is not a position and a scope role of Manage or higher.
+            // Adding requires a scope that is not a position and a scope role of Editor or higher.
             return this.IsConnected && !this.IsBusy && !this.IsReadOnly && curItem != null && !curItem.IsPosition && curItem.RoleId.HasValue && curItem.RoleId >= (int)PositionRole.Editor;
         }
 

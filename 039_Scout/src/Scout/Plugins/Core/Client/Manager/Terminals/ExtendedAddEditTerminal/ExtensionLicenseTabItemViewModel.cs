@@ -66,7 +66,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.ExtendedAddEditTerminal
             var isEnabled = license.BindingStatus == LicensingStatusId.Enabled;
             var isAllowed = companyPositionRole >= PositionRole.Editor;
             // All three must hold: the binding status is Enabled, a slot is free or already held,
-            // and the role ranks at or above Copartner.
+            // and the role ranks at or above Editor.
             CanChangeBound = isEnabled && isEmptyOrEnabled && isAllowed;
 
             CompanyName = companyName;

@@ -153,7 +153,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.ExtendedAddEditTerminal
                 {
                     if (temp.CompanyId.HasValue)
                     {
-                        // A scope without a role is treated as a partner.
+                        // A scope without a role is given no role (Unknown).
                         var role = temp.RoleId == null ? PositionRole.Unknown : (PositionRole)temp.RoleId;
 
                         var companyInfo = new CompanyInfo(temp.Id, temp.Name, role);
