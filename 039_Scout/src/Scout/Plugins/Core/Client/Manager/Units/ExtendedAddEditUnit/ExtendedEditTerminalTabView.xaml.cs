@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using TerminalSettingsEditor;
 
 namespace Scout.Plugins.Core.Client.Manager.Units.ExtendedAddEditUnit
 {
@@ -15,13 +16,13 @@ namespace Scout.Plugins.Core.Client.Manager.Units.ExtendedAddEditUnit
         /// PasswordBox.Password is not bound in XAML, so the box is copied from the model here and
         /// copied back in PwdChanged.
         /// </summary>
-        internal TerminalEditViewModel Model
+        internal TerminalSettingsViewModel Model
         {
-            get => DataContext as TerminalEditViewModel;
+            get => DataContext as TerminalSettingsViewModel;
             set
             {
                 DataContext = value;
-                // Reads Model again, so a value that is not a TerminalEditViewModel leaves the box
+                // Reads Model again, so a value that is not a TerminalSettingsViewModel leaves the box
                 // unchanged.
                 if (Model != null)
                     PwdBox.Password = Model.Password;
