@@ -94,6 +94,30 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
             }
         }
         
+        public static string EditMany_ValidationViewModel_PageTitle {
+            get {
+                return ResourceManager.GetString("EditMany_ValidationViewModel_PageTitle", resourceCulture);
+            }
+        }
+        
+        public static string MassEditView_YearValidateMessage_Format {
+            get {
+                return ResourceManager.GetString("MassEditView_YearValidateMessage_Format", resourceCulture);
+            }
+        }
+        
+        public static string ExportFileName {
+            get {
+                return ResourceManager.GetString("ExportFileName", resourceCulture);
+            }
+        }
+        
+        public static string ExcelFile_Filter {
+            get {
+                return ResourceManager.GetString("ExcelFile_Filter", resourceCulture);
+            }
+        }
+        
         /// <summary>
         ///   Поиск локализованной строки, похожей на Множественное изменение объектов.
         /// </summary>
