@@ -150,7 +150,7 @@ namespace Scout.Explorer.Modules.DistanceMeasure
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Start()
         {
-            var iconUri = new Uri("Explorer.Modules.DistanceMeasure;component/Toolbar/DistanceMeasure_20x20.png", UriKind.Relative);
+            var iconUri = new Uri("/Scout.Explorer.Modules.DistanceMeasure;component/Toolbar/DistanceMeasure_20x20.png", UriKind.Relative);
             _toolbarButton = new MapToolbarToggleButton(
                 iconUri,
                 1,

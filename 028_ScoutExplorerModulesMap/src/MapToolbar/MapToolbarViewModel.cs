@@ -147,7 +147,7 @@ namespace Scout.Explorer.Modules.Map.MapToolbar
         private MapToolbarButton GetScreenShotButton()
         {
             var result = new MapToolbarButton(
-                new Uri(@"\Explorer.Modules.Map;component/Resources/Icons/cam_add_16x16.png", UriKind.Relative),
+                new Uri(@"/Scout.Explorer.Modules.Map;component/Resources/Icons/cam_add_16x16.png", UriKind.Relative),
                 4, Properties.Resources.MapToolBar_TakeScreenshotButtonToolTip);
 
             result.Clicked += ScreenShotButtonOnClicked;

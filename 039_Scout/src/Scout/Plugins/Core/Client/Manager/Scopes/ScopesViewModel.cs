@@ -1924,8 +1924,8 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes
         static ScopesViewModel()
         {
             // The resource paths are relative pack URIs inside the manager assembly.
-            VisibilityCollapsed = new BitmapImage(new Uri("/Scout.Plugins.Core.Client.Manager;component/Resources/Buttons/collapsed.PNG", UriKind.Relative));
-            VisibilityExpanded = new BitmapImage(new Uri("/Scout.Plugins.Core.Client.Manager;component/Resources/Buttons/expanded.PNG", UriKind.Relative));
+            VisibilityCollapsed = new BitmapImage(new Uri("/Scout.Plugins.Core.Client;component/Resources/Buttons/collapsed.PNG", UriKind.Relative));
+            VisibilityExpanded = new BitmapImage(new Uri("/Scout.Plugins.Core.Client;component/Resources/Buttons/expanded.PNG", UriKind.Relative));
         }
         private void OnCustomDataSaved()
         {

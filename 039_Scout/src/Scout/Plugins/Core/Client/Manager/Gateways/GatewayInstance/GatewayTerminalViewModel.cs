@@ -347,11 +347,11 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
                 switch (Power)
                 {
                     case PowerState.Main:
-                        return new Image { Source = new BitmapImage(new Uri("/Scout.Plugins.Core.Client.Manager;component/Gateways/Assets/Power/220.png", UriKind.Relative)) };
+                        return new Image { Source = new BitmapImage(new Uri("/Scout.Plugins.Core.Client;component/Gateways/Assets/Power/220.png", UriKind.Relative)) };
                     case PowerState.Reserve:
-                        return new Image { Source = new BitmapImage(new Uri("/Scout.Plugins.Core.Client.Manager;component/Gateways/Assets/Power/12.png", UriKind.Relative)) };
+                        return new Image { Source = new BitmapImage(new Uri("/Scout.Plugins.Core.Client;component/Gateways/Assets/Power/12.png", UriKind.Relative)) };
                     default:
-                        return new Image { Source = new BitmapImage(new Uri("/Scout.Plugins.Core.Client.Manager;component/Gateways/Assets/Power/Unknown.png", UriKind.Relative)) };
+                        return new Image { Source = new BitmapImage(new Uri("/Scout.Plugins.Core.Client;component/Gateways/Assets/Power/Unknown.png", UriKind.Relative)) };
                 }
             }
         }
@@ -396,7 +396,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
                     HorizontalAlignment = HorizontalAlignment.Center,
                     Width = 16,
                     Height = 16,
-                    Source = IsMoving ? value > 70 ? new BitmapImage(new Uri("/Scout.Plugins.Core.Client.Manager;component/Gateways/Assets/Speed/Speedometer.png", UriKind.Relative)) : new BitmapImage(new Uri("/Scout.Plugins.Core.Client.Manager;component/Gateways/Assets/Speed/Car.png", UriKind.Relative)) : new BitmapImage(new Uri("/Scout.Plugins.Core.Client.Manager;component/Gateways/Assets/Speed/Car-Stopped.png", UriKind.Relative))
+                    Source = IsMoving ? value > 70 ? new BitmapImage(new Uri("/Scout.Plugins.Core.Client;component/Gateways/Assets/Speed/Speedometer.png", UriKind.Relative)) : new BitmapImage(new Uri("/Scout.Plugins.Core.Client;component/Gateways/Assets/Speed/Car.png", UriKind.Relative)) : new BitmapImage(new Uri("/Scout.Plugins.Core.Client;component/Gateways/Assets/Speed/Car-Stopped.png", UriKind.Relative))
                 };
             }
         }

@@ -61,7 +61,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Controller {
                 Order = 2,
                 Name = Scout.Plugins.Core.Client.Manager.Properties.Resources.TerminalsGatewayModule_TerminalsGateway,
                 Description =  Scout.Plugins.Core.Client.Manager.Properties.Resources.TerminalsGatewayModule_TerminalsGatewayDescription,
-                Icon = new BitmapImage(new Uri ("pack://application:,,,/Scout.Plugins.Core.Client.Manager;component/Gateways2/Images/gateway.png")),
+                Icon = new BitmapImage(new Uri ("pack://application:,,,/Scout.Plugins.Core.Client;component/Gateways2/Images/gateway.png")),
                 Command = new DelegateCommand(ShowMainView) 
             };
             
@@ -136,7 +136,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Controller {
                 ParentGuid = new Guid(Scout.Plugins.Core.Client.Manager.Consts.ModuleGuids.TerminalsGatewayModuleGuid),
                 Description = gateway.GatewayDescription,
                 Name = gateway.GatewayName,
-                Icon = new BitmapImage(new Uri ("pack://application:,,,/Scout.Plugins.Core.Client.Manager;component/Gateways2/Images/su.png")),
+                Icon = new BitmapImage(new Uri ("pack://application:,,,/Scout.Plugins.Core.Client;component/Gateways2/Images/su.png")),
             };
 
             var vm = new P2GatewayInstanceViewModel(gateway, IsConnected);
