@@ -210,7 +210,7 @@ namespace Scout.Explorer.Modules.Map.Layer.GeocodingSearch
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static Image CreateMarkerDrawing()
         {
-            var image = new BitmapImage(new Uri(@"/Scout.Explorer.Modules.Map;component/Icons/Search/search_result.png", UriKind.Absolute));
+            var image = new BitmapImage(new Uri(@"/Scout.Explorer.Modules.Map;component/Icons/Search/search_result.png", UriKind.Relative));
             return new Image
                    {
                        Source = image,
