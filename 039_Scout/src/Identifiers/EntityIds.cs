@@ -3,8 +3,7 @@ using System;
 namespace Identifiers
 {
     /// <summary>
-    /// Fixed GUIDs for entity types. Each is parsed once when the class is first used, so a
-    /// malformed literal throws a TypeInitializationException on first access to any member.
+    /// Fixed GUIDs for entity types; the scope tabs are registered under them.
     /// </summary>
     internal static class EntityIds
     {
@@ -15,10 +14,11 @@ namespace Identifiers
         public static readonly Guid Drivers = new Guid("D35CB9B5-E012-4843-8E71-FDF5F9093B08");
         public static readonly Guid SixthEntityId = new Guid("52892392-592A-401E-BDC3-21C5345B0876");
         /// <summary>
-        /// The Guid constructor needs 32 hexadecimal digits in one of its accepted layouts;
-        /// anything else throws when it is parsed.
+        /// The statistics tab's key. Its literal was garbled past reading (it threw when the class
+        /// loaded, so no scope tab came up); the id keys the tab in the client only, so a new one
+        /// stands in its place.
         /// </summary>
-        public static readonly Guid SeventhEntityId = new Guid("C44C1C5F-FCB8-4raßğÜ6ğ1rağÜsßr6ğ1rpAFCF585");
+        public static readonly Guid SeventhEntityId = new Guid("26E50153-FA3F-40C7-B0AF-588AA48D79DA");
         public static readonly Guid EighthEntityId = new Guid("2aa32785-b7e3-4a4f-8613-5cdca54c70df");
     }
 }
