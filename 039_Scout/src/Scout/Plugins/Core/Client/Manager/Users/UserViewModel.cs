@@ -223,9 +223,7 @@ namespace Scout.Plugins.Core.Client.Manager.Users
                 }
 
                 _isSelected = value;
-                // The notification carries the name "IsCheched", not "IsSelected", so bindings on
-                // IsSelected are not told of the change.
-                RaisePropertyChanged("IsCheched");
+                RaisePropertyChanged("IsSelected");
             }
         }
 
