@@ -54,9 +54,8 @@ namespace Scout.Plugins.Core.Retranslations.Serialization
             var channelTypeGuid = stream.ReadGuid();
             var protocolConfiguration = stream.ReadByteArray();
             var channelConfiguration = stream.ReadByteArray();
-            // Properties go through ReadNullableClass, but WriteDictionary writes a bare length
-            // with no null marker, so the two sides must be changed together.
-            var properties = stream.ReadNullableClass(ReadDictionary);
+            // Read as WriteDictionary writes them: a bare length with no null marker.
+            var properties = ReadDictionary(stream);
 
             return new RetranslationPreviewDto(domainId, isStarted, name, description, protocolTypeGuid, channelTypeGuid, protocolConfiguration, channelConfiguration, properties);
         }
