@@ -53,6 +53,8 @@ namespace Scout.Explorer.Modules.GeoZones
             _editor.GeoZoneRemoved += OnEditorGeoZoneRemoved;
             _editor.Closed += OnEditorClosedByUser;
             _editorView = new GeofencesEditorView { Model = _editor };
+            // The editor starts with zones shown, the context with its layer hidden.
+            _context.Layer.SetVisibility(_editor.IsGeofencesVisible);
 
             _editorButton = new LauncherToggleButton(
                 new Uri("/Scout.Explorer.Modules.GeoZones;component/Resources/geofences_s_logo.png", UriKind.Relative), 3,
@@ -111,9 +113,13 @@ namespace Scout.Explorer.Modules.GeoZones
             _context?.SetOpacity(e.Opacity);
         }
 
+        /// <summary>
+        /// Only the layer's visibility follows the toggle: the module has no zone list to hand
+        /// over (SetShowGeofence with none would enumerate null), so the layer keeps its zones.
+        /// </summary>
         private void OnEditorShowGeofencesChanged(object sender, ShowGeofencesChangedEventArgs e)
         {
-            _context?.SetShowGeofence(e.IsGeofencesVisible);
+            _context?.Layer.SetVisibility(e.IsGeofencesVisible);
         }
 
         /// <summary>

@@ -171,6 +171,8 @@ namespace Scout.Plugins.Core.Client.Explorer
 			RepositoryController.Instance?.RegisterRepository<IReportsRepository>(new HttpReportsRepository(connection));
 			RepositoryController.Instance?.RegisterRepository<IStatisticsRepository>(new HttpStatisticsRepository(connection));
 			RepositoryController.Instance?.RegisterRepository<ITrackStatisticsRepository>(new HttpTrackStatisticsRepository(connection));
+			// TrackStatisticsProxyModel sends XL accounts' track statistics through this one.
+			RepositoryController.Instance?.RegisterRepository<ITrackFastStatisticsRepository>(new HttpTrackFastStatisticsRepository(connection));
 			RepositoryController.Instance?.RegisterRepository<IOnlineDataRepository2>(new HttpOnlineDataRepository2(connection));
 
 			RepositoryController.Instance?.RegisterRepository<IUnitsRepository>(new HttpUnitsRepository(connection));

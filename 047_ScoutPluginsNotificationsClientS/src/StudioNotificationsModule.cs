@@ -96,14 +96,6 @@ namespace Scout.Plugins.Notifications.Client.Studio
 
 		public void Plug()
 		{
-			var connection = ScoutServerConnection.Instance.GetCurrentConnection();
-			var studioRepository = new HttpStudioNotificationRepository(connection);
-			RepositoryController.Instance.RegisterRepository<INotificationManagementRepository>(new HttpNotificationManagementRepository(connection));
-			RepositoryController.Instance.RegisterRepository<INotificationChannelRepository>(new HttpNotificationChannelRepository(connection));
-			RepositoryController.Instance.RegisterRepository<INotificationAddresseeGroupRepository>(new HttpNotificationAddresseeGroupRepository(connection));
-			RepositoryController.Instance.RegisterRepository<IStudioNotificationRepository>(studioRepository);
-			RepositoryController.Instance.RegisterRepository<IStudioNotificationJournalRepository>(studioRepository);
-
 			// Descriptors, tags and serializers of the core trigger and channel types, which the
 			// editors and the server calls rely on.
 			CoreNotificationTriggerTypes.Register();
@@ -145,6 +137,16 @@ namespace Scout.Plugins.Notifications.Client.Studio
 
 		public void Start()
 		{
+			// A downloaded package is plugged once but started after every login, and a new login
+			// opens a new connection (perhaps to another host), so the repositories take it here.
+			var connection = ScoutServerConnection.Instance.GetCurrentConnection();
+			var studioRepository = new HttpStudioNotificationRepository(connection);
+			RepositoryController.Instance.RegisterRepository<INotificationManagementRepository>(new HttpNotificationManagementRepository(connection));
+			RepositoryController.Instance.RegisterRepository<INotificationChannelRepository>(new HttpNotificationChannelRepository(connection));
+			RepositoryController.Instance.RegisterRepository<INotificationAddresseeGroupRepository>(new HttpNotificationAddresseeGroupRepository(connection));
+			RepositoryController.Instance.RegisterRepository<IStudioNotificationRepository>(studioRepository);
+			RepositoryController.Instance.RegisterRepository<IStudioNotificationJournalRepository>(studioRepository);
+
 			_trackProvider = new NotificationTrackProvider();
 			_trackProvider.Start();
 
