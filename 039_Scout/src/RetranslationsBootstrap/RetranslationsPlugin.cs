@@ -96,7 +96,7 @@ namespace RetranslationsBootstrap
 				Order = 3,
 				Name = Resources.RetranslationsModule_Retranslations,
 				Description = Resources.RetranslationsModule_RetranslationsDescription,
-				Icon = new BitmapImage(new Uri("/CoreLicensing.Client.Manager;component/Resources/Images/trans.png", UriKind.Relative)),
+				Icon = new BitmapImage(new Uri("/Scout.Plugins.Core.Client;component/Resources/Images/trans.png", UriKind.Relative)),
 				Command = new DelegateCommand(OnNavigationItemSelected)
 			};
 
