@@ -91,7 +91,7 @@ namespace Scout.Plugins.Core.Client.Manager.Administrators
                 // Update search
                 PrepareGridFilter();
             }
-            else if (e.PropertyName == "SelectedUsers")
+            else if (e.PropertyName == "IsSelected")
             {
                 // Propagate selected users
                 if (_isSelecting)
