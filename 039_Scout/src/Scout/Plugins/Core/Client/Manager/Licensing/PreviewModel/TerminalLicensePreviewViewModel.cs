@@ -105,8 +105,7 @@ namespace Scout.Plugins.Core.Client.Manager.Licensing.Models
                 _TerminalCount = value;
                 TerminalMaxToUsedFraction = GetMaxToCountFraction(TerminalMaxCount, value);
                 RaisePropertyChanged(nameof(TerminalCount));
-                // Notifies by string name; it must match the bound property name exactly.
-                RaisePropertyChanged("TerminalCountText");
+                RaisePropertyChanged(nameof(TerminalMaxToUsedFraction));
             }
         }
 
