@@ -1,12 +1,70 @@
+using System;
+using System.Threading.Tasks;
+using Scout.Infrastructure;
+using Scout.Infrastructure.Client.Async;
+using Scout.Infrastructure.Repositories;
+using Scout.Plugins.Core.Geofences;
 using Scout.Infrastructure.Client;
+using Scout.Infrastructure.Client.Explorer.Docking;
 
 namespace Scout.Explorer.Modules.GeoZones.GeofencesController
 {
     /// <summary>
     /// The view model an IContentView of the geofence panel shows: the page of zones or the zone
-    /// being edited.
+    /// being edited. Each is docked by GeoZonesModule beside the geofence tree.
     /// </summary>
-    public abstract class ContentViewModel : ViewModelBase
+    public abstract class ContentViewModel : ViewModelBase, IDockable
     {
+        protected static IGeofencesRepository GetRepository()
+        {
+            return RepositoryController.Instance?.GetRepository<IGeofencesRepository>();
+        }
+
+        /// <summary>
+        /// Runs a repository call off the UI thread and hands its result back on it; a failure is
+        /// handled by the exception policy and gives the default result.
+        /// </summary>
+        protected void Request<T>(Func<IGeofencesRepository, T> call, Action<T> callback)
+        {
+            IsBusy = true;
+            Task.Factory.StartNew(() =>
+            {
+                try
+                {
+                    var repository = GetRepository();
+                    return repository == null ? default(T) : call(repository);
+                }
+                catch (Exception ex)
+                {
+                    ExceptionPolicy.Instance?.HandleException(ex);
+                    return default(T);
+                }
+            }).ContinueWithUi(result =>
+            {
+                IsBusy = false;
+                callback(result);
+            });
+        }
+
+        #region IDockable
+
+        public abstract string Title { get; }
+
+        public bool CanUserClose
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// Raised when the user closes the docked panel, so the module can follow.
+        /// </summary>
+        public event EventHandler Closed;
+
+        public void OnUserClosing(ref bool cancel)
+        {
+            Closed?.Invoke(this, EventArgs.Empty);
+        }
+
+        #endregion
     }
 }
