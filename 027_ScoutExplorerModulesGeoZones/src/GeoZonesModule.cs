@@ -14,13 +14,19 @@ namespace Scout.Explorer.Modules.GeoZones
     /// <summary>
     /// The geofence module of the Studio (started by CoreModule): the geofence layers on the map,
     /// and, opened from a launcher toggle, the geofence tree docked on the left with the floating
-    /// editor with which zones are drawn and edited on the map.
+    /// editor with which zones are drawn and edited on the map. The page of geofences (V0/geofences)
+    /// docks with the tree and loads the groups and visible zones the layer draws; zones drawn or
+    /// edited on the map wait in the edit panel to be saved.
     /// </summary>
     public class GeoZonesModule : IPlugin
     {
         private GeofenceControllerContext _context;
         private GeoZonesControllerViewModel _controller;
         private GeoZonesControllerView _controllerView;
+        private GeofenceControllerPageViewModel _page;
+        private GeofenceControllerPageView _pageView;
+        private GeofenceControllerEditViewModel _edit;
+        private GeofenceControllerEditView _editView;
         private GeofencesEditorViewModel _editor;
         private GeofencesEditorView _editorView;
         private LauncherToggleButton _editorButton;
@@ -45,6 +51,20 @@ namespace Scout.Explorer.Modules.GeoZones
             _controller.Closed += OnEditorClosedByUser;
             _controller.Load();
 
+            _page = new GeofenceControllerPageViewModel(_context);
+            _pageView = new GeofenceControllerPageView();
+            _pageView.SetViewModel(_page);
+            _page.Closed += OnEditorClosedByUser;
+            _page.SelectedGroupChanged += OnPageSelectedGroupChanged;
+            _page.SelectedGeofenceChanged += OnPageSelectedGeofenceChanged;
+            _page.LoadGroupsAndVisibleGeofences();
+
+            _edit = new GeofenceControllerEditViewModel(_context);
+            _editView = new GeofenceControllerEditView();
+            _editView.SetViewModel(_edit);
+            _edit.Completed += OnEditCompleted;
+            _context.Layer.GeofenceSelected += OnLayerGeofenceSelected;
+
             _editor = new GeofencesEditorViewModel();
             _editor.OnOpacityChanged += OnEditorOpacityChanged;
             _editor.OnShowGeofencesChanged += OnEditorShowGeofencesChanged;
@@ -53,6 +73,9 @@ namespace Scout.Explorer.Modules.GeoZones
             _editor.GeoZoneRemoved += OnEditorGeoZoneRemoved;
             _editor.Closed += OnEditorClosedByUser;
             _editorView = new GeofencesEditorView { Model = _editor };
+            // New zones go into the group chosen on the page; deletions are asked and saved there.
+            _editor.CanAddGeofence = false;
+            _editor.CanDeleteGeofence = true;
             // The editor starts with zones shown, the context with its layer hidden.
             _context.Layer.SetVisibility(_editor.IsGeofencesVisible);
 
@@ -97,11 +120,30 @@ namespace Scout.Explorer.Modules.GeoZones
             }
             _controllerView = null;
 
+            var page = _page;
+            if (page != null)
+            {
+                page.Closed -= OnEditorClosedByUser;
+                page.SelectedGroupChanged -= OnPageSelectedGroupChanged;
+                page.SelectedGeofenceChanged -= OnPageSelectedGeofenceChanged;
+                _page = null;
+                _pageView = null;
+            }
+
+            var edit = _edit;
+            if (edit != null)
+            {
+                edit.Completed -= OnEditCompleted;
+                _edit = null;
+                _editView = null;
+            }
+
             var context = _context;
             if (context != null)
             {
                 context.EditingLayer.EndEdit();
                 context.EditingLayer.EditingFinished -= OnEditingFinished;
+                context.Layer.GeofenceSelected -= OnLayerGeofenceSelected;
                 MapsController.Instance.UnregisterLayer(context.EditingLayer);
                 MapsController.Instance.UnregisterLayer(context.Layer);
                 _context = null;
@@ -114,8 +156,8 @@ namespace Scout.Explorer.Modules.GeoZones
         }
 
         /// <summary>
-        /// Only the layer's visibility follows the toggle: the module has no zone list to hand
-        /// over (SetShowGeofence with none would enumerate null), so the layer keeps its zones.
+        /// Only the layer's visibility follows the toggle: the layer keeps the visible zones the
+        /// page loaded (SetShowGeofence with none would enumerate null).
         /// </summary>
         private void OnEditorShowGeofencesChanged(object sender, ShowGeofencesChangedEventArgs e)
         {
@@ -139,13 +181,55 @@ namespace Scout.Explorer.Modules.GeoZones
             var editor = _editor;
             if (editor != null)
                 editor.IsEditMode = false;
-            if (e?.Geofence != null)
-                _context?.Layer.UpdateGeozone(e.Geofence);
+            if (e?.Geofence == null)
+                return;
+            _context?.Layer.UpdateGeozone(e.Geofence);
+            // The drawn or edited zone waits in the edit panel until it is saved or cancelled.
+            var edit = _edit;
+            if (edit == null)
+                return;
+            edit.AddGeofence(e.Geofence);
+            ViewController.Instance.Dock(edit, _editView, DockingPlace.Left);
+            ViewController.Instance.Activate(edit);
+        }
+
+        private void OnEditCompleted(object sender, EventArgs e)
+        {
+            var edit = _edit;
+            if (edit != null)
+                ViewController.Instance.Undock(edit);
+        }
+
+        private void OnPageSelectedGroupChanged(object sender, EventArgs e)
+        {
+            var group = _page?.TargetGroup;
+            var editor = _editor;
+            if (editor == null)
+                return;
+            editor.SelectedGeofenceGroup = group;
+            editor.CanAddGeofence = group != null && group.CanAdd;
+        }
+
+        private void OnPageSelectedGeofenceChanged(object sender, EventArgs e)
+        {
+            if (_editor != null)
+                _editor.SelectedGeofence = _page?.SelectedGeofence;
+        }
+
+        private void OnLayerGeofenceSelected(object sender, EventArgs e)
+        {
+            if (_editor != null)
+                _editor.SelectedGeofence = _context?.Layer.SelectedGeofence;
         }
 
         private void OnEditorGeoZoneRemoved(object sender, GeofenceEventArgs e)
         {
-            if (e?.Geofence != null)
+            if (e?.Geofence == null)
+                return;
+            // A zone not yet saved (id 0 or below) only leaves the map.
+            if (e.Geofence.GeofenceId > 0 && _page != null)
+                _page.DeleteGeofence(e.Geofence);
+            else
                 _context?.Layer.RemoveGeofence(e.Geofence);
         }
 
@@ -157,6 +241,8 @@ namespace Scout.Explorer.Modules.GeoZones
             // The geofence tree docks beside the map while the drawing toolbar floats over it.
             if (_controller != null)
                 ViewController.Instance.Dock(_controller, _controllerView, DockingPlace.Left);
+            if (_page != null)
+                ViewController.Instance.Dock(_page, _pageView, DockingPlace.Left);
             ViewController.Instance.Dock(editor, _editorView, DockingPlace.Floating);
             ViewController.Instance.Activate(editor);
         }
@@ -180,6 +266,9 @@ namespace Scout.Explorer.Modules.GeoZones
             var controller = _controller;
             if (controller != null)
                 ViewController.Instance.Undock(controller);
+            var page = _page;
+            if (page != null)
+                ViewController.Instance.Undock(page);
         }
     }
 }

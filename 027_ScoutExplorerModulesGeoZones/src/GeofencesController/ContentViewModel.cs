@@ -15,6 +15,23 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
     /// </summary>
     public abstract class ContentViewModel : ViewModelBase, IDockable
     {
+        protected readonly GeofenceControllerContext Context;
+
+        protected ContentViewModel(GeofenceControllerContext context)
+        {
+            Context = context;
+        }
+
+        /// <summary>
+        /// The layer keys zones by id and may hold another instance of the same zone (the visible
+        /// zones are loaded apart from the page), so the old drawing goes before the new one.
+        /// </summary>
+        protected void UpdateOnLayer(GeofenceViewModel geofence)
+        {
+            Context.Layer.RemoveGeofence(geofence);
+            Context.Layer.UpdateGeozone(geofence);
+        }
+
         protected static IGeofencesRepository GetRepository()
         {
             return RepositoryController.Instance?.GetRepository<IGeofencesRepository>();

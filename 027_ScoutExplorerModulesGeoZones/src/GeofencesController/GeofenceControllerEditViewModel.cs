@@ -14,11 +14,10 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
     /// </summary>
     public class GeofenceControllerEditViewModel : ContentViewModel
     {
-        private readonly GeofenceControllerContext _context;
 
         public GeofenceControllerEditViewModel(GeofenceControllerContext context)
+            : base(context)
         {
-            _context = context;
             Geofences = new ObservableCollection<GeofenceViewModel>();
             SaveCommand = new DelegateCommand(Save, () => !IsBusy && Geofences.Count > 0);
             CancelCommand = new DelegateCommand(Cancel, () => !IsBusy);
@@ -67,7 +66,7 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
                     // taken off before it gets the server's id.
                     for (var i = 0; i < added.Length && i < response.Ids.Length; i++)
                     {
-                        _context.Layer.RemoveGeofence(added[i]);
+                        Context.Layer.RemoveGeofence(added[i]);
                         added[i].GeofenceId = response.Ids[i];
                         Saved(added[i]);
                     }
@@ -93,7 +92,7 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
         {
             geofence.SaveNewInitialState();
             geofence.IsChanged = false;
-            _context.Layer.UpdateGeozone(geofence);
+            UpdateOnLayer(geofence);
             Geofences.Remove(geofence);
             InvalidateCommands();
             if (Geofences.Count == 0)
@@ -109,12 +108,12 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
             {
                 if (geofence.GeofenceId <= 0)
                 {
-                    _context.Layer.RemoveGeofence(geofence);
+                    Context.Layer.RemoveGeofence(geofence);
                 }
                 else
                 {
                     geofence.ReturnToInitialState();
-                    _context.Layer.UpdateGeozone(geofence);
+                    UpdateOnLayer(geofence);
                 }
             }
             Geofences.Clear();

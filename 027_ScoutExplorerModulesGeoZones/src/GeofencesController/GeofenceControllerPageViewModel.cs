@@ -22,7 +22,6 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
     {
         private const int PageSize = 100;
 
-        private readonly GeofenceControllerContext _context;
         // "All" stands first in the group list and asks for zones of every group (GroupId null).
         private readonly GeofenceGroupViewModel _allGroups = new GeofenceGroupViewModel(new GeofenceGroupDto { Name = Resources.GeofenceControllerViewModel_GroupAll });
         private ObservableCollection<GeofenceGroupViewModel> _groups = new ObservableCollection<GeofenceGroupViewModel>();
@@ -34,8 +33,8 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
         private int _pageCount;
 
         public GeofenceControllerPageViewModel(GeofenceControllerContext context)
+            : base(context)
         {
-            _context = context;
             _selectedGroup = _allGroups;
             LoadCommand = new DelegateCommand(Load, () => !IsBusy);
             SaveCommand = new DelegateCommand(Save, () => !IsBusy);
@@ -119,7 +118,7 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
                 _selectedGeofence = value;
                 RaisePropertyChanged(nameof(SelectedGeofence));
                 if (value != null)
-                    _context.Layer.FocusGeoZone(value);
+                    Context.Layer.FocusGeoZone(value);
                 SelectedGeofenceChanged?.Invoke(this, EventArgs.Empty);
             }
         }
@@ -156,7 +155,7 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
             {
                 var groups = (collection?.GeofenceGroups ?? new GeofenceGroupDto[0]).Where(g => g != null)
                     .Select(g => new GeofenceGroupViewModel(g)).ToList();
-                _context.SetGroups(groups);
+                Context.SetGroups(groups);
                 var selectedId = TargetGroup?.GroupId;
                 Groups = new ObservableCollection<GeofenceGroupViewModel>(new[] { _allGroups }.Concat(groups));
                 SelectedGroup = groups.FirstOrDefault(g => g.GroupId == selectedId) ?? _allGroups;
@@ -165,7 +164,7 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
             {
                 if (collection?.Geofences == null)
                     return;
-                _context.Layer.SetGeoZones(collection.Geofences.Where(g => g != null).Select(g => new GeofenceViewModel(g)).ToArray());
+                Context.Layer.SetGeoZones(collection.Geofences.Where(g => g != null).Select(g => new GeofenceViewModel(g)).ToArray());
             });
         }
 
@@ -241,11 +240,11 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
                 {
                     geofence.SaveNewInitialState();
                     geofence.IsChanged = false;
-                    _context.Layer.UpdateGeozone(geofence);
+                    UpdateOnLayer(geofence);
                 }
                 foreach (var geofence in deleted)
                 {
-                    _context.Layer.RemoveGeofence(geofence);
+                    Context.Layer.RemoveGeofence(geofence);
                     Geofences.Remove(geofence);
                 }
             });
@@ -270,8 +269,8 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
         }
 
         /// <summary>
-        /// Marks the zone deleted (it goes with the next save); the editor hands its deletions
-        /// here too.
+        /// Marks a zone of the page deleted (it goes with the next save); a zone picked on the map
+        /// by the editor (not on the page) is deleted on the server at once.
         /// </summary>
         public void DeleteGeofence(GeofenceViewModel geofence)
         {
@@ -281,8 +280,18 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
                 {
                     if (result != true)
                         return;
-                    geofence.IsDeleted = true;
-                    _context.Layer.RemoveGeofence(geofence);
+                    if (Geofences.Contains(geofence))
+                    {
+                        geofence.IsDeleted = true;
+                        Context.Layer.RemoveGeofence(geofence);
+                        return;
+                    }
+                    var request = new SaveGeofencePageChangesRequest { UpdatedGeofences = new GeofenceDto[0], DeletedGeofencesIds = new[] { geofence.GeofenceId } };
+                    Request(r => r.SaveGeofencePageChanges(request), response =>
+                    {
+                        if (response != null && response.Result)
+                            Context.Layer.RemoveGeofence(geofence);
+                    });
                 });
         }
 
@@ -321,7 +330,7 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
                         copies[i].GeofenceId = response.Ids[i];
                         copies[i].SaveNewInitialState();
                         copies[i].IsChanged = false;
-                        _context.Layer.UpdateGeozone(copies[i]);
+                        UpdateOnLayer(copies[i]);
                     }
                 });
             });
