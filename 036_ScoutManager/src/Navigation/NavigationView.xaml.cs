@@ -1,3 +1,6 @@
+using System.Windows;
+using Scout.Infrastructure.Client.Manager.Navigation;
+
 namespace Scout.Manager.Navigation
 {
     public partial class NavigationView
@@ -16,6 +19,13 @@ namespace Scout.Manager.Navigation
             // anything other than a NavigationViewModel.
             get { return (NavigationViewModel)DataContext; }
             set { DataContext = value; }
+        }
+
+        private void OnSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            // The tree's selection is read-only, so the picked item is told directly; its
+            // Selecting event reaches NavigationViewModel.SelectedItem and the ViewController.
+            (e.NewValue as NavigationPanelItem)?.Select();
         }
     }
 }

@@ -71,7 +71,10 @@ namespace SessionPlugin
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ScoutId GetId()
         {
-            return new ScoutId(new Guid(StringTable.YLPM1s0aCa(8)), VersionHelper.CurrentAssemblyVersion);
+            // The id's literal is a hidden string, which the stand-in table gives as "" (no Guid:
+            // the bootstrapper's constructor would throw while listing packages). This package is
+            // the client's own and keyed only here, so the type's GUID stands for it.
+            return new ScoutId(typeof(UserNamePlugin).GUID, VersionHelper.CurrentAssemblyVersion);
         }
     }
 }

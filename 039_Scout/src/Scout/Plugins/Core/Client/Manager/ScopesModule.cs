@@ -305,7 +305,7 @@ namespace Scout.Plugins.Core.Client.Manager
 					Order = 1,
 					Name = Resources.AdministartorsNavigationItemName,
 					Description = Resources.AdministratorsNavigationItemDescription,
-					Icon = new BitmapImage(new Uri("pack://application:,,,/Scout.Plugins.Core.Client;component/Images/UsersGroup.png", UriKind.Relative)),
+					Icon = new BitmapImage(new Uri("pack://application:,,,/Scout.Plugins.Core.Client;component/Images/UsersGroup.png", UriKind.Absolute)),
 					Command = new DelegateCommand(DoAdministratorsNavigationCommand)
 				};
 				ViewController.Instance.AddNavigationItem(this.m_AdministratorsItem);
@@ -323,7 +323,7 @@ namespace Scout.Plugins.Core.Client.Manager
 					Order = 0,
 					Name = Resources.LicensesNavigationItemName,
 					Description = Resources.LicensesNavigationItemDescription,
-					Icon = new BitmapImage(new Uri("pack://application:,,,/Scout.Plugins.Core.Client;component/Images/License.png", UriKind.Relative)),
+					Icon = new BitmapImage(new Uri("pack://application:,,,/Scout.Plugins.Core.Client;component/Images/License.png", UriKind.Absolute)),
 					Command = new DelegateCommand(DoLicensesNavigationCommand)
 				};
 				ViewController.Instance.AddNavigationItem(this.m_LicensesItem);
@@ -335,7 +335,7 @@ namespace Scout.Plugins.Core.Client.Manager
 				Order = 2,
 				Name = Resources.ScopesModule_ScopesNavigationItemName,
 				Description = Resources.ScopesModule_ScopesNavigationItemDescription,
-				Icon = new BitmapImage(new Uri("pack://application:,,,/Scout.Plugins.Core.Client;component/Images/BlueBricks.ico", UriKind.Relative)),
+				Icon = new BitmapImage(new Uri("pack://application:,,,/Scout.Plugins.Core.Client;component/Images/BlueBricks.ico", UriKind.Absolute)),
 				Command = new DelegateCommand(DoScopesCommand)
 			};
 			ViewController.Instance.AddNavigationItem(this.m_ScopesItem);

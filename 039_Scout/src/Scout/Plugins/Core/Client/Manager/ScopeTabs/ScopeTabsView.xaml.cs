@@ -180,9 +180,9 @@ namespace Scout.Plugins.Core.Client.Manager.ScopeTabs
                 MaskType = MaskType.None
             };
 
-            // Delay 200 waits for a 200 ms pause in typing before writing SearchTerm, instead of
+            // Delay 200 waits for a 200 ms pause in typing before writing FullTextSearch, instead of
             // writing on every keystroke.
-            var valueBinding = new Binding("SearchTerm")
+            var valueBinding = new Binding("FullTextSearch")
             {
                 Mode = BindingMode.TwoWay,
                 UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged,
@@ -194,7 +194,7 @@ namespace Scout.Plugins.Core.Client.Manager.ScopeTabs
                 Mode = BindingMode.OneWay,
                 Converter = new InvertedBooleanConverter()
             };
-            var emptyContentBinding = new Binding("SearchBoxEmptyContent")
+            var emptyContentBinding = new Binding("SearchPlaceholderText")
             {
                 Mode = BindingMode.OneWay
             };
