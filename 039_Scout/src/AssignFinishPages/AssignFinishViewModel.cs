@@ -1,13 +1,14 @@
 using System.Collections.Generic;
 using AssignWizards;
-using Scout.Plugins.Core.Client.Terminals;
-using Scout.Plugins.Core.Scopes;
+using Scout.Plugins.Core.Billings;
+using Scout.Plugins.Core.Client.Billings;
 using UnitScopes;
 
 namespace AssignFinishPages
 {
     /// <summary>
-    /// Finish page of the wizard that assigns terminals to a company: adds the chosen company scope to each selected terminal.
+    /// Finish page of the wizard that assigns terminals to a company: assigns each selected terminal to the chosen company
+    /// for billing (what the terminal grid's assigned-company column reads back through BillingModel.RequestGetAssignmentInfo).
     /// </summary>
     internal class AssignFinishViewModel : ScopeAssignmentPageBase
     {
@@ -24,13 +25,16 @@ namespace AssignFinishPages
         }
 
         /// <summary>
-        /// Adds the company scope chosen on the scope page to one terminal; nothing is unassigned.
+        /// Assigns one terminal to the company chosen on the scope page; the page saves on a worker thread, so the
+        /// request is waited for.
         /// </summary>
         protected override void SaveInternal(int terminalId)
         {
-            TerminalsModel.Instance.AssignScopes(new ObjectScopesAssignment(terminalId,
-                new[] { Context.SelectedScopeId.Value },
-                new int[0]));
+            BillingModel.Instance.RequestAssignCompanyTerminals(new BillingAssignmentRequest
+            {
+                CompanyId = Context.SelectedScopeId.Value,
+                TerminalIds = new[] { terminalId }
+            }).Wait();
         }
     }
 }
