@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -18,6 +19,7 @@ using Scout.Plugins.Core.Client.DomainObjectCustomData;
 using Scout.Plugins.Core.Client.Manager.Properties;
 using Scout.Plugins.Core.Client.Manager.Scopes;
 using Scout.Plugins.Core.Client.Manager.ScopeTabs;
+using Scout.Plugins.Core.Client.Manager.Terminals;
 using Scout.Plugins.Core.Client.Manager.Users.EditManyUsersWizard;
 using Scout.Plugins.Core.Client.Scopes;
 using Scout.Plugins.Core.Client.Settings;
@@ -27,6 +29,7 @@ using Scout.Plugins.Core.Positions;
 using Scout.Plugins.Core.Scopes;
 using CloneUser;
 using UserEditing;
+using Microsoft.Win32;
 
 namespace Scout.Plugins.Core.Client.Manager.Users
 {
@@ -65,10 +68,8 @@ namespace Scout.Plugins.Core.Client.Manager.Users
             _addCommand = new DelegateCommand(Add, CanAdd);
             _deleteCommand = new DelegateCommand(Delete, CanDelete);
             _editCommand = new DelegateCommand(Edit, CanEdit);
-            // The users export is not in the tree yet (see the report), so its command stays
-            // disabled.
             _editManyCommand = new DelegateCommand(EditMany, CanEditMany);
-            _exportUsersCommand = new DelegateCommand(() => { }, () => false);
+            _exportUsersCommand = new DelegateCommand(ExportUsers);
             _refreshCommand = new DelegateCommand(Refresh, CanRefresh);
             _cloneUserCommand = new DelegateCommand(CloneUser, CanEdit);
         }
@@ -121,6 +122,38 @@ namespace Scout.Plugins.Core.Client.Manager.Users
         {
             _currentScope = scopeInfo;
             RaiseCanExecutesChanged();
+        }
+
+        /// <summary>
+        /// Writes the listed users to an Excel file the user picks, as the units and terminals tabs export
+        /// their rows: a header row, then one row per user.
+        /// </summary>
+        private void ExportUsers()
+        {
+            var saveFileDialog = new SaveFileDialog { FileName = Resources.ExportFileName, DefaultExt = ".xlsx", Filter = Resources.ExcelFile_Filter };
+            if (saveFileDialog.ShowDialog() != true)
+                return;
+
+            using (var fileStream = File.Create(saveFileDialog.FileName))
+            {
+                var writer = new ExcelWriter(fileStream);
+                writer.BeginWrite();
+                var index = 0;
+                writer.WriteCell(0, index++, Resources.EditUserView_LoginLabel);
+                writer.WriteCell(0, index++, Resources.EditUserView_NameLabel);
+                writer.WriteCell(0, index++, Resources.EditUserView_DescriptionLabel);
+                writer.WriteCell(0, index++, Resources.EditUserView_IsEnabledLabel);
+                var row = 1;
+                foreach (var user in Users)
+                {
+                    index = 0;
+                    writer.WriteCell(row, index++, user.Login ?? "");
+                    writer.WriteCell(row, index++, user.Name ?? "");
+                    writer.WriteCell(row, index++, user.Description ?? "");
+                    writer.WriteCell(row++, index++, user.IsEnabledText ?? "");
+                }
+                writer.EndWrite();
+            }
         }
 
         public void Refresh()
