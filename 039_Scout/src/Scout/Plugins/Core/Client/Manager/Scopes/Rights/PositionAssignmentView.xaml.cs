@@ -22,7 +22,8 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes.Rights
         public PositionAssignmentView()
         {
             // Built before InitializeComponent so it exists before any XAML-wired handler can run.
-            _showOnlySelectedFilter = new FilterDescriptor("IsChecked", FilterOperator.IsEqualTo, true);
+            // The rows are ScopeAssignmentViewModel's SharedScopeTreeItemViewModel, whose mark is IsShared.
+            _showOnlySelectedFilter = new FilterDescriptor("IsShared", FilterOperator.IsEqualTo, true);
 
             InitializeComponent();
 
