@@ -52,8 +52,8 @@ namespace Scout.Manager
                     };
 
                     // The header text comes from a fresh ResourceProvider, so it follows that
-                    // provider's NavHeaderText rather than anything on the view model.
-                    pane.SetBinding(Telerik.Windows.Controls.RadPane.HeaderProperty, new System.Windows.Data.Binding("NavHeaderText") { Source = new ResourceProvider() });
+                    // provider's Resources (the navigation title) rather than anything on the view model.
+                    pane.SetBinding(Telerik.Windows.Controls.RadPane.HeaderProperty, new System.Windows.Data.Binding("Resources.Navigation_Title") { Source = new ResourceProvider() });
                     // This binding keeps the pane on the model's NavigationPanel when the model
                     // raises a change for it.
                     pane.SetBinding(Telerik.Windows.Controls.RadPane.ContentProperty, new System.Windows.Data.Binding("NavigationPanel") { Source = Model });
