@@ -1,0 +1,227 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Scout.Infrastructure;
+using Scout.Infrastructure.Devices;
+using Scout.Infrastructure.Geo;
+using Scout.Infrastructure.Net.ScoutHttp;
+using Scout.Infrastructure.Serialization;
+using Scout.Plugins.Core.CoreStatistics;
+using Scout.Plugins.Core.CoreStatistics.Ss;
+using Scout.Plugins.Core.DomainObjects;
+using Scout.Plugins.Core.CoreDomainObjects;
+using Scout.Plugins.Core.Geofences;
+using Scout.Plugins.Core.Geofences.Serialization;
+using Scout.Plugins.Core.GeoZones;
+using Scout.Plugins.Core.Notifications.Api.v0.Notifications;
+using Scout.Plugins.Core.Notifications.Api.v0.Notifications.Serialization;
+using Scout.Plugins.Core.ObjectOperations;
+using Scout.Plugins.Core.ObjectOperations.Serialization;
+using Scout.Plugins.Core.OnlineData;
+using Scout.Plugins.Core.OnlineData.Serialization;
+using Scout.Plugins.Core.Reports;
+using Scout.Plugins.Core.Reports.Contracts;
+using Scout.Plugins.Core.Reports.Rendering;
+using Scout.Plugins.Core.Reports.Serialization.V2;
+using Scout.Plugins.Core.Reports.Targets;
+using Scout.Plugins.Core.Scopes;
+using Scout.Plugins.Core.Sensors;
+using Scout.Plugins.Core.Statistics;
+using Scout.Plugins.Core.Statistics.Serialization;
+using Xunit;
+using Server = Scout.Tests.Apps.HttpPackageRepositoryTests.PackageServer;
+
+namespace Scout.Tests.Studio
+{
+    /// <summary>
+    /// The monitoring app's jobs reach the server through the repositories CoreModule (and the
+    /// notifications module) register on the login connection; a local server answers each in its
+    /// wire format.
+    /// </summary>
+    public class StudioRepositoriesTests
+    {
+        private static readonly CustomSerializer Wire = CustomSerializer.Instance;
+
+        private static ScoutHttpConnection Connect(Server server) => new ScoutHttpConnection(new Uri(server.Address), false);
+
+        [Fact]
+        public void OnlineDataOfUnitsIsRead()
+        {
+            // As OnlineDataModel.RequestUnitOnlineData sends each chunk.
+            var speed = new SensorDefinition(SensorType.Speed, null, SensorValueFormat.Value);
+            var time = new DateTime(2026, 12, 13, 8, 0, 0, DateTimeKind.Utc);
+            var device = new DeviceId("355", Guid.NewGuid());
+            UnitOnlineDataRequest sent = null;
+            using (var server = new Server((path, body) =>
+            {
+                sent = Wire.Deserialize<UnitOnlineDataRequest>(new OnlineDataReader(), body);
+                return Wire.SerializeBase64(new OnlineDataWriter(), new UnitOnlineDataResponse(true, new ReadOnlyList<UnitOnlineDataDto>(new[] {
+                    new UnitOnlineDataDto(7, device, time, time, new Navigation(location: new Location(55.7, 37.6), speedKmh: 42), true, null, "Tverskaya 1",
+                        new UnitOnlineDataDriverDto(true, "Ivan", "Petrov", null, "t1"), time, 12, new ReadOnlyList<SensorValue>()) })));
+            }))
+            {
+                var response = new HttpOnlineDataRepository2(Connect(server)).GetUnitOnlineData(
+                    new UnitOnlineDataRequest(new ReadOnlyList<int>(new[] { 7, 8 }), true, true, true, true, false, new ReadOnlyList<SensorDefinition>(new[] { speed })));
+
+                Assert.Equal(new object[] { true, true, false, speed }, new object[] { sent.NeedDeviceId, sent.NeedDriver, sent.NeedConnectionInfo, sent.Sensors.Single() });
+                Assert.Equal(new[] { 7, 8 }, sent.UnitIds);
+                var unit = response.Data.Single();
+                Assert.Equal(new object[] { 7, device, 42.0, "Tverskaya 1", "Petrov", 12 },
+                    new object[] { unit.UnitId, unit.DeviceId, unit.CurrentNavigation.Value.SpeedKmh, unit.Address, unit.Driver.LastName, unit.TotalMessageCount });
+                Assert.Equal("POST /onlinedata2/ ", server.Requests.Single());
+            }
+        }
+
+        [Fact]
+        public void TrackStatisticsAreStartedReadAndCancelled()
+        {
+            // The definitions TracksModel.RequestTrack asks for; CoreModule registers the sensors serializer.
+            StatisticsSerializationController.Instance.RegisterSerializer(CoreStatisticsId.Sensors, new SensorsStatisticsSerializer());
+            var speed = new SensorDefinition(SensorType.Speed, null, SensorValueFormat.Value);
+            var definitions = new[] { new StatisticsDefinition(CoreStatisticsId.TrackPeriodsMileage, null),
+                new StatisticsDefinition(CoreStatisticsId.Sensors, new SensorsStatisticsSettings { Sensors = new[] { speed } }), new StatisticsDefinition(CoreStatisticsId.NavigationFiltration, null) };
+            var session = Guid.NewGuid();
+            var sensorsId = Guid.NewGuid();
+            var time = new DateTime(2026, 12, 13, 8, 0, 0, DateTimeKind.Utc);
+            StatisticsRequest started = null;
+            Guid? asked = null, cancelled = null;
+            using (var server = new Server((path, body) =>
+            {
+                if (started == null)
+                {
+                    started = Wire.Deserialize<StatisticsRequest>(new StatisticsReader(), body);
+                    return Wire.SerializeBase64(new StatisticsWriter(), new StatisticsResponse { Status = StatisticsResponseStatus.OK, SessionId = session,
+                        Statistics = started.Statistics.Select(d => new StatisticsBuildInfo(d.StatisticsTypeId == CoreStatisticsId.Sensors ? sensorsId : Guid.NewGuid(), d)).ToArray() });
+                }
+                if (asked == null)
+                {
+                    asked = Wire.Deserialize<StatisticsChunkRequest>(new StatisticsReader(), body).SessionId;
+                    var points = new SensorsStatistics(new[] { new SensorStatistics { Sensor = new SensorValueDefinition(SensorType.Speed, 0, SensorValueFormat.Value, ClrType.Double), Points = new[] { new SensorValuePoint(time, 61.5) } } });
+                    return Wire.SerializeBase64(new StatisticsWriter(), new StatisticsChunkResponse { Status = StatisticsChunkResponseStatus.Finished,
+                        StatisticsChunk = new StatisticsChunk { IsFinalChunk = true, Period = new DateTimeRange(time, time), Statistics = new[] { new StatisticsResult(sensorsId, CoreStatisticsId.Sensors, points) } } });
+                }
+                cancelled = Wire.Deserialize<StatisticsCancellationRequest>(new StatisticsReader(), body).SessionId;
+                return "";
+            }))
+            {
+                var repository = new HttpTrackStatisticsRepository(Connect(server));
+                var unit = new DomainObjectIdentity(CoreDomainObject.Unit, 7);
+
+                var response = repository.StartStatistics(new StatisticsRequest(new DateTimeRange(time.AddHours(-8), time), unit, definitions, StatisticsPriority.High));
+                Assert.Equal(unit, started.StatisticsObject);
+                // TrackStatisticsModel pairs each answer with the definition it asked for.
+                Assert.Equal(definitions, response.Statistics.Select(s => s.StatisticsDefinition));
+                Assert.Equal(session, response.SessionId);
+
+                var chunk = repository.GetStatisticsChunk(new StatisticsChunkRequest(session)).StatisticsChunk;
+                Assert.Equal(session, asked);
+                var result = chunk.Statistics.Single();
+                Assert.Equal(sensorsId, result.StatisticsId);
+                Assert.Equal(61.5, ((SensorsStatistics)result.Statistics).FindSensor(speed).Points.Single().Value);
+
+                repository.CancelStatistics(new StatisticsCancellationRequest(session));
+                Assert.Equal(session, cancelled);
+                Assert.Equal(new[] { "PUT /V0/track_statistics/R/ ", "POST /V0/track_statistics/R/ ", "DELETE /V0/track_statistics/R/ " }, server.Requests.ToArray());
+            }
+        }
+
+        [Fact]
+        public void GeofencePageIsCountedAndReadAndVisibleOnesLoaded()
+        {
+            // As GeofenceControllerPageViewModel loads a filtered page of one group and the map's visible zones.
+            GetGeofencesCountRequest counted = null;
+            GetPageGeofencesRequest paged = null;
+            var zone = new GeofenceDto { Id = 3, GroupId = 2, Name = "Depot", Type = GeozoneType.Polygon, Locations = new[] { new Location(55, 37), new Location(55.1, 37), new Location(55, 37.1) }, IsVisible = true, Role = PositionRole.Owner };
+            using (var server = new Server((path, body) =>
+            {
+                if (path.EndsWith("/page/count"))
+                {
+                    counted = Wire.Deserialize<GetGeofencesCountRequest>(new GeofenceReader(), body);
+                    return Wire.SerializeBase64(new ObjectOperationsWriter(), new ObjectCountResponse(true, 41));
+                }
+                if (path.EndsWith("/page/get"))
+                    paged = Wire.Deserialize<GetPageGeofencesRequest>(new GeofenceReader(), body);
+                return Wire.SerializeBase64(new GeofenceWriter(), new GeofenceDtoCollection { Geofences = new[] { zone } });
+            }))
+            {
+                IGeofencesRepository repository = new HttpGeofencesRepository(Connect(server));
+
+                Assert.Equal(41, repository.GetGeofencesCount(new GetGeofencesCountRequest { FilterText = "dep", GroupId = 2 }).Count);
+                Assert.Equal(new object[] { "dep", 2 }, new object[] { counted.FilterText, counted.GroupId });
+
+                var page = repository.GetPageGeofences(new GetPageGeofencesRequest { FilterText = "dep", GroupId = null, PageNumber = 2, PageSize = 20 }).Geofences.Single();
+                Assert.Equal(new object[] { "dep", null, 2, 20 }, new object[] { paged.FilterText, paged.GroupId, paged.PageNumber, paged.PageSize });
+                Assert.Equal(new object[] { 3, 2, "Depot", GeozoneType.Polygon, 3, true, PositionRole.Owner }, new object[] { page.Id, page.GroupId, page.Name, page.Type, page.Locations.Length, page.IsVisible, page.Role });
+
+                Assert.Equal("Depot", repository.GetAllVisibleGeofences().Geofences.Single().Name);
+                Assert.Equal(new[] { "POST /V0/geofences/R/page/count ", "POST /V0/geofences/R/page/get ", "GET /V0/geofences/R/visible/get " }, server.Requests.ToArray());
+            }
+        }
+
+        [Fact]
+        public void NotificationRulesAreListedAndOneDisabled()
+        {
+            // NotificationListViewModel lists the rules with their roles and sends each on/off toggle.
+            var trigger = Guid.NewGuid();
+            NotificationStatusRequest toggled = null;
+            using (var server = new Server((path, body) =>
+            {
+                if (path.EndsWith("/preview/role"))
+                    return Wire.SerializeBase64(new NotificationWriter(), new NotificationPreviewRoleCollectionResponse(true, new[] { new NotificationPreviewRoleDto(9, "Speeding", true, trigger, PositionRole.Owner) }, null));
+                toggled = Wire.Deserialize<NotificationStatusRequest>(new NotificationReader(), body);
+                return Wire.SerializeBase64(new ObjectOperationsWriter(), new ObjectOperationResponse(true));
+            }))
+            {
+                INotificationManagementRepository repository = new HttpNotificationManagementRepository(Connect(server));
+
+                var rule = repository.GetNotificationRoles().Notifications.Single();
+                Assert.Equal(new object[] { 9, "Speeding", true, trigger, PositionRole.Owner }, new object[] { rule.NotificationId, rule.Name, rule.IsEnabled, rule.TriggerTypeId, rule.Role });
+
+                Assert.True(repository.SetNotificationStatus(new NotificationStatusRequest(9, false)).Result);
+                Assert.Equal(new object[] { 9, false }, new object[] { toggled.NotificationId, toggled.IsEnabled });
+                Assert.Equal(new[] { "GET /V0/notifications/notifications/R/preview/role ", "POST /V0/notifications/notifications/W/notification/status " }, server.Requests.ToArray());
+            }
+        }
+
+        [Fact]
+        public void ReportIsStartedPolledAndItsDataRead()
+        {
+            // ReportsModel starts a queued report, polls the statuses of the pending ones, then reads the finished data.
+            var typeId = Guid.NewGuid();
+            var reportId = Guid.NewGuid();
+            ReportRequest started = null;
+            ObjectGuidsRequest polled = null;
+            using (var server = new Server((path, body) =>
+            {
+                switch (path)
+                {
+                    case "/V1/reports/A/start":
+                        started = Wire.Deserialize<ReportRequest>(new ReportReader(), body);
+                        return Wire.SerializeBase64(new ReportWriter(), new ReportResponse(reportId, ReportStatus.Enqueued));
+                    case "/V1/reports/R/statuses":
+                        polled = Wire.Deserialize<ObjectGuidsRequest>(new ObjectOperationsReader(), body);
+                        return Wire.SerializeBase64(new ReportWriter(), new ReportStatusCollectionResponse(new[] { new ReportStatusResponse(reportId, ReportStatus.Finished) }));
+                    default:
+                        return Wire.SerializeBase64(new ReportWriter(), new ReportDataDto(reportId, typeId, ReportStatus.Finished, null, null, null, new byte[] { 5, 6 }));
+                }
+            }))
+            {
+                var repository = new Scout.Plugins.Core.Client.Reports.HttpReportsClientRepository(Connect(server));
+                var period = new DateTimeRange(new DateTime(2026, 12, 1, 0, 0, 0, DateTimeKind.Utc), new DateTime(2026, 12, 2, 0, 0, 0, DateTimeKind.Utc));
+
+                var response = repository.StartReport(new ReportRequest(typeId, period, new ReportTargetCollectionDto(new ReportTargetInfoDto(ReportTargetType.Unit, ReportTargetCardinality.Many), new[] { 7 }),
+                    null, null, ReportDataSourceType.Statistics, ReportRenderFormat.None, ReportPriority.High, "ru-RU", "ru-RU", "Europe/Moscow"));
+                Assert.Equal(new object[] { reportId, ReportStatus.Enqueued }, new object[] { response.ReportId, response.Status });
+                Assert.Equal(new object[] { typeId, period, 7 }, new object[] { started.ReportTypeId, started.Period, started.ReportTargets.TargetIds.Single() });
+
+                var status = repository.GetReportsStatuses(new ObjectGuidsRequest(new[] { reportId })).Statuses.Single();
+                Assert.Equal(new[] { reportId }, polled.Guids);
+                Assert.Equal(new object[] { reportId, ReportStatus.Finished }, new object[] { status.ReportId, status.Status });
+
+                var data = repository.GetReportData(new ObjectGuidRequest(reportId));
+                Assert.Equal(new object[] { typeId, ReportStatus.Finished, new byte[] { 5, 6 } }, new object[] { data.ReportTypeId, data.Status, data.Report });
+                Assert.Equal(new[] { "POST /V1/reports/A/start ", "POST /V1/reports/R/statuses ", "POST /V1/reports/R/data " }, server.Requests.ToArray());
+            }
+        }
+    }
+}
