@@ -28,6 +28,9 @@ using Scout.Plugins.Core.Scopes;
 using Scout.Plugins.Core.Sensors;
 using Scout.Plugins.Core.Statistics;
 using Scout.Plugins.Core.Statistics.Serialization;
+using Scout.Plugins.Core.TerminalProfiles;
+using Scout.Plugins.Core.TerminalProfiles.Serialization;
+using Scout.Plugins.Core.Units;
 using Xunit;
 using Server = Scout.Tests.Apps.HttpPackageRepositoryTests.PackageServer;
 
@@ -221,6 +224,31 @@ namespace Scout.Tests.Studio
                 var data = repository.GetReportData(new ObjectGuidRequest(reportId));
                 Assert.Equal(new object[] { typeId, ReportStatus.Finished, new byte[] { 5, 6 } }, new object[] { data.ReportTypeId, data.Status, data.Report });
                 Assert.Equal(new[] { "POST /V1/reports/A/start ", "POST /V1/reports/R/statuses ", "POST /V1/reports/R/data " }, server.Requests.ToArray());
+            }
+        }
+
+        [Fact]
+        public void EditedTerminalProfileIsSaved()
+        {
+            // UnitGroupSettingViewInfo saves the filtration and fuel rates edited in the unit settings as terminal profiles.
+            TerminalProfileDtoCollection saved = null;
+            using (var server = new Server((path, body) =>
+            {
+                saved = Wire.Deserialize<TerminalProfileDtoCollection>(new TerminalProfilesReader(), body);
+                return Wire.SerializeBase64(new ObjectOperationsWriter(), new ObjectOperationResponse(true));
+            }))
+            {
+                var profile = new TerminalProfileDto { ProfileId = 4, TerminalId = 40 };
+                profile.FilterOptions.MaxMovementSpeedKmh = 130;
+                profile.FilterOptions.MinParkingDuration = TimeSpan.FromMinutes(3);
+                profile.FuelConsumptionRates.WinterIdleLitersPerHour = 2.5;
+
+                Assert.True(new HttpUnitsRepository(Connect(server)).UpdateTerminalProfiles(new TerminalProfileDtoCollection { TerminalProfiles = new[] { profile } }).Result);
+
+                var read = saved.TerminalProfiles.Single();
+                Assert.Equal(new object[] { 4, 40, 130.0, TimeSpan.FromMinutes(3), 2.5 },
+                    new object[] { read.ProfileId, read.TerminalId, read.FilterOptions.MaxMovementSpeedKmh, read.FilterOptions.MinParkingDuration, read.FuelConsumptionRates.WinterIdleLitersPerHour });
+                Assert.Equal("PUT /V0/units/W/profiles/batch ", server.Requests.Single());
             }
         }
     }
