@@ -129,6 +129,28 @@ namespace Scout.Tests.Studio
         }
 
         [Fact]
+        public void XlAccountsTrackIsReadAggregated()
+        {
+            // TrackStatisticsProxyModel sends an XL account's track through TrackFastStatisticsModel: start, then the aggregated statistics.
+            StatisticsSerializationController.Instance.RegisterSerializer(CoreStatisticsId.Sensors, new SensorsStatisticsSerializer());
+            var session = Guid.NewGuid();
+            var speed = new SensorValueDefinition(SensorType.Speed, 0, SensorValueFormat.Value, ClrType.Double);
+            using (var server = new Server((path, body) => path.EndsWith("/aggregated")
+                ? Wire.SerializeBase64(new StatisticsWriter(), new AggregatedStatisticsResponse { Status = StatisticsChunkResponseStatus.Finished, ChunkErrorCode = StatisticsErrorCode.ProcessingError,
+                    AggregatedStatistic = new[] { new AggregatedStatistic { StatisticTypeId = CoreStatisticsId.Sensors, Statistic = new SensorsStatistics(new[] { new SensorStatistics { Sensor = speed, Points = new SensorValuePoint[0] } }) } } })
+                : Wire.SerializeBase64(new StatisticsWriter(), new StatisticsResponse { Status = StatisticsResponseStatus.OK, SessionId = session, Statistics = new StatisticsBuildInfo[0] })))
+            {
+                ITrackFastStatisticsRepository repository = new HttpTrackFastStatisticsRepository(Connect(server));
+
+                Assert.Equal(session, repository.StartStatistics(new StatisticsRequest(new DateTimeRange(DateTime.UtcNow.AddHours(-1), DateTime.UtcNow), new DomainObjectIdentity(CoreDomainObject.Unit, 7), new StatisticsDefinition[0], StatisticsPriority.High)).SessionId);
+                var aggregated = repository.GetAggregatedStatistics(new StatisticsChunkRequest(session));
+                Assert.Equal(new object[] { StatisticsChunkResponseStatus.Finished, StatisticsErrorCode.ProcessingError }, new object[] { aggregated.Status, aggregated.ChunkErrorCode });
+                Assert.Equal(speed, ((SensorsStatistics)aggregated.AggregatedStatistic.Single().Statistic).Sensors.Single().Sensor);
+                Assert.Equal(new[] { "PUT /V0/track_fast_statistics/R/ ", "POST /V0/track_fast_statistics/R/aggregated " }, server.Requests.ToArray());
+            }
+        }
+
+        [Fact]
         public void GeofencePageIsCountedAndReadAndVisibleOnesLoaded()
         {
             // As GeofenceControllerPageViewModel loads a filtered page of one group and the map's visible zones.
