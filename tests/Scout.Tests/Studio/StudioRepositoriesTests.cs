@@ -13,7 +13,11 @@ using Scout.Plugins.Core.CoreDomainObjects;
 using Scout.Plugins.Core.Geofences;
 using Scout.Plugins.Core.Geofences.Serialization;
 using Scout.Plugins.Core.GeoZones;
+using Scout.Platform.Library;
+using Scout.Plugins.Core.Notifications.Api.v0.Delivery.Studio;
+using Scout.Plugins.Core.Notifications.Api.v0.Delivery.Studio.Serialization;
 using Scout.Plugins.Core.Notifications.Api.v0.Notifications;
+using Scout.Plugins.Core.Notifications.Core.Channels.Studio;
 using Scout.Plugins.Core.Notifications.Api.v0.Notifications.Serialization;
 using Scout.Plugins.Core.ObjectOperations;
 using Scout.Plugins.Core.ObjectOperations.Serialization;
@@ -205,6 +209,38 @@ namespace Scout.Tests.Studio
                 Assert.True(repository.SetNotificationStatus(new NotificationStatusRequest(9, false)).Result);
                 Assert.Equal(new object[] { 9, false }, new object[] { toggled.NotificationId, toggled.IsEnabled });
                 Assert.Equal(new[] { "GET /V0/notifications/notifications/R/preview/role ", "POST /V0/notifications/notifications/W/notification/status " }, server.Requests.ToArray());
+            }
+        }
+
+        [Fact]
+        public void StudioNotificationsArePolledAndTheJournalRead()
+        {
+            // StudioNotificationsController asks for what came since the last one; the journal asks for a unit's period.
+            var last = new DateTime(2026, 12, 13, 7, 0, 0, DateTimeKind.Utc);
+            DateTime? since = null;
+            StudioNotificationJournalRequest asked = null;
+            using (var server = new Server((path, body) =>
+            {
+                if (path.EndsWith("/since"))
+                {
+                    since = Wire.Deserialize<StudioNotificationRequest>(new StudioNotificationReader(), body).LastNotificationTimeUtc;
+                    return Wire.SerializeBase64(new StudioNotificationWriter(), new StudioNotificationResponse(new[] { new StudioNotificationItem(last.AddMinutes(5), last, last.AddMinutes(1), Guid.Empty, "Speeding", "92 km/h",
+                        new StudioNotificationColor(255, 200, 10, 0), new PropertyContainer(new System.Collections.Generic.Dictionary<string, string> { ["unit"] = "7" })) }));
+                }
+                asked = Wire.Deserialize<StudioNotificationJournalRequest>(new StudioNotificationReader(), body);
+                return Wire.SerializeBase64(new StudioNotificationWriter(), new StudioNotificationJournalResponse(new[] { new StudioNotificationJournalEntry(7, 9, last, new byte[] { 1 }) }, TimeSpan.FromHours(3)));
+            }))
+            {
+                var repository = new HttpStudioNotificationRepository(Connect(server));
+
+                var item = repository.GetNotificationsSince(new StudioNotificationRequest(last)).Notifications.Single();
+                Assert.Equal(last, since);
+                Assert.Equal(new object[] { "Speeding", "92 km/h", (byte)200, "7" }, new object[] { item.Title, item.Text, item.Color.Red, item.Properties["unit"] });
+
+                var journal = repository.GetJournalEntries(new StudioNotificationJournalRequest(100, last, last.AddDays(1), 7));
+                Assert.Equal(new object[] { 100, 7 }, new object[] { asked.ChunkSize, asked.UnitId });
+                Assert.Equal(new object[] { 7, 9, TimeSpan.FromHours(3) }, new object[] { journal.Entries.Single().UnitId, journal.Entries.Single().TriggerId, journal.LocalTimeOffset });
+                Assert.Equal(new[] { "POST /V0/notifications/studio/R/since ", "POST /V0/notifications/studio/R/journal " }, server.Requests.ToArray());
             }
         }
 
