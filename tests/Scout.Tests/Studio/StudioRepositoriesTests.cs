@@ -26,6 +26,8 @@ using Scout.Plugins.Core.OnlineData.Serialization;
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Contracts;
 using Scout.Plugins.Core.Reports.Rendering;
+using Scout.Plugins.Core.Reports.Scheduling;
+using Scout.Plugins.Core.Reports.Scheduling.Serialization;
 using Scout.Plugins.Core.Reports.Serialization.V2;
 using Scout.Plugins.Core.Reports.Targets;
 using Scout.Plugins.Core.Scopes;
@@ -307,6 +309,41 @@ namespace Scout.Tests.Studio
                 Assert.Equal(new object[] { 4, 40, 130.0, TimeSpan.FromMinutes(3), 2.5 },
                     new object[] { read.ProfileId, read.TerminalId, read.FilterOptions.MaxMovementSpeedKmh, read.FilterOptions.MinParkingDuration, read.FuelConsumptionRates.WinterIdleLitersPerHour });
                 Assert.Equal("PUT /V0/units/W/profiles/batch ", server.Requests.Single());
+            }
+        }
+
+        [Fact]
+        public void WeeklyReportTaskIsCreatedAndDeleted()
+        {
+            // SchedulerControllerViewModel adds a task from the scheduler wizard and deletes the selected ones.
+            var typeId = Guid.NewGuid();
+            ScheduledReportCreateTaskRequestV2 created = null;
+            ObjectIdsRequest deleted = null;
+            using (var server = new Server((path, body) =>
+            {
+                if (path.EndsWith("/create/v3"))
+                {
+                    created = Wire.Deserialize<ScheduledReportCreateTaskRequestV2>(new ReportSchedulingReader(), body);
+                    return Wire.SerializeBase64(new ObjectOperationsWriter(), new ObjectIdResponse(true, 12));
+                }
+                deleted = Wire.Deserialize<ObjectIdsRequest>(new ObjectOperationsReader(), body);
+                return Wire.SerializeBase64(new ObjectOperationsWriter(), new ObjectOperationResponse(true));
+            }))
+            {
+                var repository = new Scout.Plugins.Core.Client.Reports.HttpReportSchedulingClientRepository(Connect(server));
+                var template = new ScheduledReportSettingsTemplateData(Guid.NewGuid(), typeId, "Fuel", null, null, ReportDataSourceType.Statistics, "ru-RU", "ru-RU", "Europe/Moscow");
+
+                Assert.Equal(12, repository.CreateScheduledReportTask(new ScheduledReportCreateTaskRequestV2("Weekly fuel", "body", true,
+                    new ScheduledReportTargetCollectionDto(new ScheduledReportTargetInfo(ReportTargetType.Unit, ReportTargetCardinality.Many), new ReadOnlyList<int>(new[] { 7 })),
+                    new ReadOnlyList<ScheduledReportSettingsTemplateData>(new[] { template }), SchedulingPeriod.Weekly, new SchedulingWeeklyPeriodSettings { BuildDay = DayOfWeek.Monday, BuildTime = TimeSpan.FromHours(6) },
+                    ReportRenderFormat.Xlsx, new ReadOnlyList<string>(new[] { "a@b.c" }), new ReadOnlyList<string>(), "ru-RU", "ru-RU", "Europe/Moscow", null)).Id);
+                var weekly = (SchedulingWeeklyPeriodSettings)created.TimeSettings;
+                Assert.Equal(new object[] { "Weekly fuel", 7, typeId, DayOfWeek.Monday, TimeSpan.FromHours(6), "a@b.c", null },
+                    new object[] { created.Name, created.ReportTargets.TargetIds.Single(), created.Templates.Single().ReportTypeId, weekly.BuildDay, weekly.BuildTime, created.EMails.Single(), created.CustomMailTemplateId });
+
+                Assert.True(repository.DeleteReportTasks(new ObjectIdsRequest(new[] { 12 })).Result);
+                Assert.Equal(new[] { 12 }, deleted.Ids);
+                Assert.Equal(new[] { "POST /V3/report_tasks/W/create/v3 ", "DELETE /V3/report_tasks/W/v3 " }, server.Requests.ToArray());
             }
         }
     }
