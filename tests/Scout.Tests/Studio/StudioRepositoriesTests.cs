@@ -9,6 +9,8 @@ using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.CoreStatistics;
 using Scout.Plugins.Core.CoreStatistics.Ss;
 using Scout.Plugins.Core.DomainObjects;
+using Scout.Plugins.Core.ChartStatistics;
+using Scout.Plugins.Core.ChartStatistics.Serialization;
 using Scout.Plugins.Core.CoreDomainObjects;
 using Scout.Plugins.Core.Geofences;
 using Scout.Plugins.Core.Geofences.Serialization;
@@ -153,6 +155,38 @@ namespace Scout.Tests.Studio
                 Assert.Equal(new object[] { StatisticsChunkResponseStatus.Finished, StatisticsErrorCode.ProcessingError }, new object[] { aggregated.Status, aggregated.ChunkErrorCode });
                 Assert.Equal(speed, ((SensorsStatistics)aggregated.AggregatedStatistic.Single().Statistic).Sensors.Single().Sensor);
                 Assert.Equal(new[] { "PUT /V0/track_fast_statistics/R/ ", "POST /V0/track_fast_statistics/R/aggregated " }, server.Requests.ToArray());
+            }
+        }
+
+        [Fact]
+        public void ComputedChartsAreStartedAndRead()
+        {
+            // ChartStatisticsModel asks the server to compute a unit's sensor charts, then polls for them.
+            var fuel = new SensorDefinition(SensorType.Analog, 2, SensorValueFormat.Value);
+            var time = new DateTime(2026, 12, 13, 8, 0, 0, DateTimeKind.Utc);
+            StartChartStatisticsRequest started = null;
+            long? polled = null;
+            using (var server = new Server((path, body) =>
+            {
+                if (path.EndsWith("/start"))
+                {
+                    started = Wire.Deserialize<StartChartStatisticsRequest>(new ChartStatisticsReader(), body);
+                    return Wire.SerializeBase64(new ChartStatisticsWriter(), new StartChartStatisticsResponse(1L << 40));
+                }
+                polled = Wire.Deserialize<GetChartStatisticsRequest>(new ChartStatisticsReader(), body).ChartStatisticsId;
+                return Wire.SerializeBase64(new ChartStatisticsWriter(), new GetChartStatisticsResponse(new ChartStatistics(new ReadOnlyList<Scout.Plugins.Core.CoreStatistics.Navigation.NavigationPoint>(),
+                    new ReadOnlyList<ChartTrackPeriod>(), new[] { new ChartSensorPoints(fuel, new[] { new ChartPoint(time, 31.5) }) }), ChartStatisticsStatus.Finished, null, null));
+            }))
+            {
+                var repository = new Scout.Plugins.Core.Client.ChartStatistics.HttpChartStatisticsClientRepository(Connect(server));
+
+                var id = repository.StartStatistics(new StartChartStatisticsRequest(7, new DateTimeRange(time.AddHours(-1), time), new[] { fuel })).ChartStatisticsId;
+                Assert.Equal(new object[] { 7, fuel }, new object[] { started.UnitId, started.SensorDefinitions.Single() });
+                var response = repository.GetStatistics(new GetChartStatisticsRequest(id));
+                Assert.Equal(1L << 40, polled);
+                var sensor = response.Statistics.SensorStatistics.Single();
+                Assert.Equal(new object[] { ChartStatisticsStatus.Finished, fuel, 31.5 }, new object[] { response.Status, sensor.SensorDefinition, sensor.Points.Single().Value });
+                Assert.Equal(new[] { "POST /V0/chart_statistics/R/start ", "POST /V0/chart_statistics/R/get " }, server.Requests.ToArray());
             }
         }
 
