@@ -25,6 +25,8 @@ using Scout.Plugins.Core.ObjectOperations;
 using Scout.Plugins.Core.ObjectOperations.Serialization;
 using Scout.Plugins.Core.OnlineData;
 using Scout.Plugins.Core.OnlineData.Serialization;
+using Scout.Plugins.Core.Quickeports;
+using Scout.Plugins.Core.Quickeports.Serialization.V1;
 using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Contracts;
 using Scout.Plugins.Core.Reports.Rendering;
@@ -343,6 +345,39 @@ namespace Scout.Tests.Studio
                 Assert.Equal(new object[] { 4, 40, 130.0, TimeSpan.FromMinutes(3), 2.5 },
                     new object[] { read.ProfileId, read.TerminalId, read.FilterOptions.MaxMovementSpeedKmh, read.FilterOptions.MinParkingDuration, read.FuelConsumptionRates.WinterIdleLitersPerHour });
                 Assert.Equal("PUT /V0/units/W/profiles/batch ", server.Requests.Single());
+            }
+        }
+
+        [Fact]
+        public void QuickReportIsStartedAndItsDataRead()
+        {
+            // QuickeportModel runs a quick report of one unit: start, then its data by the server's id.
+            var typeId = Guid.NewGuid();
+            var reportId = Guid.NewGuid();
+            ReportRequest started = null;
+            Guid? asked = null;
+            using (var server = new Server((path, body) =>
+            {
+                if (path.EndsWith("/start"))
+                {
+                    started = Wire.Deserialize<QuickeportStartRequest>(new QuickeportReader(), body).ReportRequest;
+                    return Wire.SerializeBase64(new QuickeportWriter(), new QuickeportStartResponse(new ReportResponse(reportId, ReportStatus.Processing)));
+                }
+                asked = Wire.Deserialize<QuickeportDataRequest>(new QuickeportReader(), body).ReportId;
+                return Wire.SerializeBase64(new QuickeportWriter(), new QuickeportDataResponse(new ReportDataDto(reportId, typeId, ReportStatus.Finished, null, null, null, new byte[] { 8 })));
+            }))
+            {
+                var repository = new Scout.Plugins.Core.Client.Quickeports.HttpQuickeportClientRepository(Connect(server));
+                var period = new DateTimeRange(new DateTime(2026, 12, 13, 0, 0, 0, DateTimeKind.Utc), new DateTime(2026, 12, 14, 0, 0, 0, DateTimeKind.Utc));
+
+                var response = repository.StartReport(new QuickeportStartRequest(new ReportRequest(typeId, period, new ReportTargetCollectionDto(new ReportTargetInfoDto(ReportTargetType.Unit, ReportTargetCardinality.One), new[] { 7 }),
+                    null, null, ReportDataSourceType.Statistics, ReportRenderFormat.None, ReportPriority.High, "ru-RU", "ru-RU", "Europe/Moscow"))).ReportResponse;
+                Assert.Equal(new object[] { reportId, ReportStatus.Processing, typeId, period }, new object[] { response.ReportId, response.Status, started.ReportTypeId, started.Period });
+
+                var data = repository.GetReportData(new QuickeportDataRequest(reportId)).ReportData;
+                Assert.Equal(reportId, asked);
+                Assert.Equal(new object[] { ReportStatus.Finished, new byte[] { 8 } }, new object[] { data.Status, data.Report });
+                Assert.Equal(new[] { "POST /V1/quickeports/R/start ", "POST /V1/quickeports/R/data " }, server.Requests.ToArray());
             }
         }
 
