@@ -12,6 +12,8 @@ using Scout.Plugins.Core.DomainObjects;
 using Scout.Plugins.Core.ChartStatistics;
 using Scout.Plugins.Core.ChartStatistics.Serialization;
 using Scout.Plugins.Core.CoreDomainObjects;
+using Scout.Plugins.Core.Geocoding;
+using Scout.Plugins.Core.Geocoding.Serialization;
 using Scout.Plugins.Core.Geofences;
 using Scout.Plugins.Core.Geofences.Serialization;
 using Scout.Plugins.Core.GeoZones;
@@ -40,6 +42,8 @@ using Scout.Plugins.Core.Statistics;
 using Scout.Plugins.Core.Statistics.Serialization;
 using Scout.Plugins.Core.TerminalProfiles;
 using Scout.Plugins.Core.TerminalProfiles.Serialization;
+using Scout.Plugins.Core.UnitNotes;
+using Scout.Plugins.Core.UnitNotes.Serialization;
 using Scout.Plugins.Core.Units;
 using Xunit;
 using Server = Scout.Tests.Apps.HttpPackageRepositoryTests.PackageServer;
@@ -82,6 +86,51 @@ namespace Scout.Tests.Studio
                 Assert.Equal(new object[] { 7, device, 42.0, "Tverskaya 1", "Petrov", 12 },
                     new object[] { unit.UnitId, unit.DeviceId, unit.CurrentNavigation.Value.SpeedKmh, unit.Address, unit.Driver.LastName, unit.TotalMessageCount });
                 Assert.Equal("POST /onlinedata2/ ", server.Requests.Single());
+            }
+        }
+
+        [Fact]
+        public void AddressOfAPointIsRead()
+        {
+            // AddressSearchLayer asks GeocodingModel for the address of the point double-clicked on the map.
+            Location? asked = null;
+            using (var server = new Server((path, body) =>
+            {
+                asked = Wire.Deserialize<GeocodingRequest>(new GeocodingReader(), body).Location;
+                return Wire.SerializeBase64(new GeocodingWriter(), new GeocodingAddressTextResponse(true, null, "Tverskaya 1"));
+            }))
+            {
+                var response = new GeocodingHttpRepository(Connect(server)).GetAddressText(new GeocodingRequest(new Location(55.75, 37.61)));
+
+                Assert.Equal(new object[] { true, "Tverskaya 1" }, new object[] { response.IsSuccessfull, response.AddressText });
+                Assert.Equal(new Location(55.75, 37.61), asked);
+                Assert.Equal("POST /V0/geocoding/R/addresstext ", server.Requests.Single());
+            }
+        }
+
+        [Fact]
+        public void UnitNotesAreReadAndOneWritten()
+        {
+            // UnitNotesViewModel lists a unit's notes and sends a new one.
+            var time = new DateTime(2026, 12, 13, 8, 0, 0, DateTimeKind.Utc);
+            UnitNoteDto sent = null;
+            using (var server = new Server((path, body) =>
+            {
+                if (path.EndsWith("/get"))
+                    return Wire.SerializeBase64(new UnitNoteWriter(), new UnitNoteDtoCollection { UnitNotes = new[] { new UnitNoteDto { Id = 1, UnitId = 7, AccountName = "op", TimeStampUtc = time, Text = "Tyres" } } });
+                sent = Wire.Deserialize<UnitNoteDto>(new UnitNoteReader(), body);
+                sent.Id = 2;
+                return Wire.SerializeBase64(new UnitNoteWriter(), sent);
+            }))
+            {
+                IUnitsRepository repository = new HttpUnitsRepository(Connect(server));
+
+                var note = repository.GetUnitNotes(new ObjectIdRequest(7)).UnitNotes.Single();
+                Assert.Equal(new object[] { 7, "op", time, "Tyres" }, new object[] { note.UnitId, note.AccountName, note.TimeStampUtc, note.Text });
+
+                Assert.Equal(2, repository.CreateUnitNote(new UnitNoteDto { UnitId = 7, TimeStampUtc = time, Text = "Oil" }).Id);
+                Assert.Equal(new object[] { 7, "Oil" }, new object[] { sent.UnitId, sent.Text });
+                Assert.Equal(new[] { "POST /V0/unit_notes/R/get ", "POST /V0/unit_notes/W/create " }, server.Requests.ToArray());
             }
         }
 
