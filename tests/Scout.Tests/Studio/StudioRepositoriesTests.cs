@@ -12,6 +12,8 @@ using Scout.Plugins.Core.DomainObjects;
 using Scout.Plugins.Core.ChartStatistics;
 using Scout.Plugins.Core.ChartStatistics.Serialization;
 using Scout.Plugins.Core.CoreDomainObjects;
+using Scout.Plugins.Core.Drivers;
+using Scout.Plugins.Core.Drivers.Serialization;
 using Scout.Plugins.Core.Geocoding;
 using Scout.Plugins.Core.Geocoding.Serialization;
 using Scout.Plugins.Core.Geofences;
@@ -271,6 +273,33 @@ namespace Scout.Tests.Studio
 
                 Assert.Equal("Depot", repository.GetAllVisibleGeofences().Geofences.Single().Name);
                 Assert.Equal(new[] { "POST /V0/geofences/R/page/count ", "POST /V0/geofences/R/page/get ", "GET /V0/geofences/R/visible/get " }, server.Requests.ToArray());
+            }
+        }
+
+        [Fact]
+        public void DriverGroupsAreReadAndADriverCheckedIn()
+        {
+            // DriverControllerViewModel shows the available driver groups; ManualCheckInViewModel checks a driver in to a unit.
+            var time = new DateTime(2026, 12, 13, 8, 0, 0, DateTimeKind.Utc);
+            DriverCheckinUnitRequest checkIn = null;
+            using (var server = new Server((path, body) =>
+            {
+                if (path.EndsWith("/drivers/available"))
+                    return Wire.SerializeBase64(new DriversWriter(), new DriversCollection { CanAddGroups = true, Groups = new[] { new DriversGroupDto { Id = 3, Name = "Night shift", DriversCount = 2, DriverIds = new[] { 21, 22 }, Role = PositionRole.Owner } } });
+                checkIn = Wire.Deserialize<DriverCheckinUnitRequest>(new DriversReader(), body);
+                return Wire.SerializeBase64(new DriversWriter(), new DriverCheckInCreationResponse { IsSuccess = true, CreationDateTime = time });
+            }))
+            {
+                var repository = new HttpDriversRepository(Connect(server));
+
+                var drivers = repository.GetAvailableDrivers();
+                var group = drivers.Groups.Single();
+                Assert.Equal(new object[] { true, "Night shift", 2, PositionRole.Owner }, new object[] { drivers.CanAddGroups, group.Name, group.DriversCount, group.Role });
+                Assert.Equal(new[] { 21, 22 }, group.DriverIds);
+
+                Assert.Equal(time, repository.SaveDriverCheckIn(new DriverCheckinUnitRequest { DriverId = 21, UnitId = 7, DateTime = time }).CreationDateTime);
+                Assert.Equal(new object[] { 21, 7, time }, new object[] { checkIn.DriverId, checkIn.UnitId, checkIn.DateTime });
+                Assert.Equal(new[] { "GET /V0/drivers/R/drivers/available ", "POST /V0/drivers/A/drivers/checkin " }, server.Requests.ToArray());
             }
         }
 
