@@ -14,6 +14,8 @@ using Scout.Plugins.Core.ChartStatistics.Serialization;
 using Scout.Plugins.Core.CoreDomainObjects;
 using Scout.Plugins.Core.Drivers;
 using Scout.Plugins.Core.Drivers.Serialization;
+using Scout.Plugins.Core.ForwardGeocoding;
+using Scout.Plugins.Core.ForwardGeocoding.Serialization;
 using Scout.Plugins.Core.Geocoding;
 using Scout.Plugins.Core.Geocoding.Serialization;
 using Scout.Plugins.Core.Geofences;
@@ -107,6 +109,28 @@ namespace Scout.Tests.Studio
                 Assert.Equal(new object[] { true, "Tverskaya 1" }, new object[] { response.IsSuccessfull, response.AddressText });
                 Assert.Equal(new Location(55.75, 37.61), asked);
                 Assert.Equal("POST /V0/geocoding/R/addresstext ", server.Requests.Single());
+            }
+        }
+
+        [Fact]
+        public void PlacesAreFoundByTheirText()
+        {
+            // The map's address search goes through ForwardGeocodingSearcher, which asks the server near the visible area.
+            ForwardGeocodingRequest asked = null;
+            using (var server = new Server((path, body) =>
+            {
+                // The request travels as a JSON string holding the Base64 binary; the answer as the bare Base64.
+                asked = Scout.Platform.Library.BinarySerialization.BinarySerializer.DeserializeString<ForwardGeocodingRequest>(new ForwardGeocodingReader(), body.Trim('"').Replace("\\/", "/"));
+                return Scout.Platform.Library.BinarySerialization.BinarySerializer.SerializeString<ForwardGeocodingResponse>(new ForwardGeocodingWriter(), ForwardGeocodingResponse.FromResult(new[] {
+                    new ForwardGeocodingPlaceInfo("Tverskaya", "1", null, "Moscow", null, null, "Russia", "place", "house", new Location(55.75, 37.61), null) }));
+            }))
+            {
+                var response = new Scout.Plugins.Core.Client.ForwardGeocoding.HttpForwardGeofcodingRepository(Connect(server)).Search(new ForwardGeocodingRequest(new Area(56, 37, 55, 38), "Tverskaya 1"));
+
+                Assert.Equal(new object[] { "Tverskaya 1", new Area(56, 37, 55, 38) }, new object[] { asked.SearchText, asked.PreferredArea });
+                var place = response.PlacesInfo.Single();
+                Assert.Equal(new object[] { null, "Tverskaya", "Moscow", new Location(55.75, 37.61) }, new object[] { response.ErrorCode, place.Road, place.City, place.Location });
+                Assert.Equal("POST /V0/forward_geocoding/R/search ", server.Requests.Single());
             }
         }
 
