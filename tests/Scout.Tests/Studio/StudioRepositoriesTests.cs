@@ -21,6 +21,8 @@ using Scout.Plugins.Core.Geocoding.Serialization;
 using Scout.Plugins.Core.Geofences;
 using Scout.Plugins.Core.Geofences.Serialization;
 using Scout.Plugins.Core.GeoZones;
+using Scout.Plugins.Core.GeoZones.Changes;
+using Scout.Plugins.Core.GeoZones.Serialization;
 using Scout.Platform.Library;
 using Scout.Plugins.Core.Notifications.Api.v0.Delivery.Studio;
 using Scout.Plugins.Core.Notifications.Api.v0.Delivery.Studio.Serialization;
@@ -264,6 +266,33 @@ namespace Scout.Tests.Studio
                 var sensor = response.Statistics.SensorStatistics.Single();
                 Assert.Equal(new object[] { ChartStatisticsStatus.Finished, fuel, 31.5 }, new object[] { response.Status, sensor.SensorDefinition, sensor.Points.Single().Value });
                 Assert.Equal(new[] { "POST /V0/chart_statistics/R/start ", "POST /V0/chart_statistics/R/get " }, server.Requests.ToArray());
+            }
+        }
+
+        [Fact]
+        public void CorridorFromATrackIsSavedInANewGroup()
+        {
+            // TracksControllerItemViewModel reads the groups, then saves the track's corridor in a new group.
+            GeozonesChangesRequest saved = null;
+            using (var server = new Server((path, body) =>
+            {
+                if (path.EndsWith("/groups"))
+                    return Wire.SerializeBase64(new GeoZonesWriter(), new GeozoneGroupCollection { CanAddGroups = true, Groups = new[] { new GeozoneGroupDto { Id = 2, Name = "Depots", Role = PositionRole.Owner } } });
+                saved = Wire.Deserialize<GeozonesChangesRequest>(new GeoZonesReader(), body);
+                return Wire.SerializeBase64(new GeoZonesWriter(), new GeozonesChangesResponse { AddedGroupsInfo = new[] { new GeozonesGroupCreateResponse { GroupId = 5, ZonesIds = new[] { 50 } } } });
+            }))
+            {
+                IGeozonesRepository repository = new HttpGeozonesRepository(Connect(server));
+                var groups = repository.GetGeozoneGroups();
+                Assert.Equal(new object[] { true, "Depots" }, new object[] { groups.CanAddGroups, groups.Groups.Single().Name });
+
+                var corridor = new GeozoneDto { Name = "Route 7", Type = GeozoneType.Tunnel, Thickness = 50, Locations = new[] { new Location(55, 37), new Location(55.1, 37.1) } };
+                var response = repository.SaveGeozonesChanges(new GeozonesChangesRequest { AddedGroups = new[] { new GeozonesGroupCreateRequest { Group = new GeozoneGroupDto { Name = "Tracks" }, Zones = new[] { corridor } } } });
+
+                Assert.Equal(new object[] { 5, 50 }, new object[] { response.AddedGroupsInfo.Single().GroupId, response.AddedGroupsInfo.Single().ZonesIds.Single() });
+                var zone = saved.AddedGroups.Single().Zones.Single();
+                Assert.Equal(new object[] { "Tracks", "Route 7", GeozoneType.Tunnel, 50.0, 2 }, new object[] { saved.AddedGroups.Single().Group.Name, zone.Name, zone.Type, zone.Thickness, zone.Locations.Length });
+                Assert.Equal(new[] { "GET /V0/geozones/R/groups ", "PUT /V0/geozones/W/changes " }, server.Requests.ToArray());
             }
         }
 
