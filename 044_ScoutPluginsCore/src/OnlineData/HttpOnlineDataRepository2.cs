@@ -11,9 +11,11 @@ namespace Scout.Plugins.Core.OnlineData
     public class HttpOnlineDataRepository2 : IOnlineDataRepository2
     {
         private readonly ScoutHttpProxy _proxy;
+        private readonly ScoutHttpConnection _connection;
 
         public HttpOnlineDataRepository2(ScoutHttpConnection connection)
         {
+            _connection = connection;
             _proxy = new ScoutHttpProxy(connection, "onlinedata2", false);
 
             // One writer and one reader instance serve all four request and response types
@@ -39,12 +41,12 @@ namespace Scout.Plugins.Core.OnlineData
         }
 
         /// <summary>
-        /// The "onlinedata2" service has no sensor customs call (HttpOnlineDataRepositoryGuid has it), so
-        /// the answer is an unsuccessful response.
+        /// The "onlinedata2" service has no sensor customs call: it is asked of the service that has
+        /// it (HttpOnlineDataRepositoryGuid) on the same connection.
         /// </summary>
         public UnitOnlineDataSensorCustomsResponse GetUnitOnlineDataSensorCustoms(UnitOnlineDataSensorCustomsRequest request)
         {
-            return new UnitOnlineDataSensorCustomsResponse(false, null, null);
+            return new HttpOnlineDataRepositoryGuid(_connection).GetUnitOnlineDataSensorCustoms(request);
         }
     }
 }
