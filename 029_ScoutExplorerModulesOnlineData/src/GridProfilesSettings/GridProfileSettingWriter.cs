@@ -85,6 +85,7 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
 
         private void WriteGroupSettings(SerializationStream stream, GridGroupSettings groupSettings)
         {
+            stream.Write(groupSettings.GroupId);
             stream.WriteNullable(groupSettings.AutoUpdatePeriod, stream.Write);
         }
 
