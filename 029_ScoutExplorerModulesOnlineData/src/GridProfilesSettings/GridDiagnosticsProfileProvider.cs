@@ -1,4 +1,5 @@
 using Scout.Explorer.Modules.OnlineData.Properties;
+using Scout.Infrastructure.Globalization;
 using Scout.Plugins.Core.Client.Settings.GridProfilesSettings;
 using Scout.Plugins.Core.Sensors;
 using System;
@@ -8,11 +9,11 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
 {
     public class GridDiagnosticsProfileProvider : IGridProfileProvider
     {
-        public Scout.Plugins.Core.Client.Settings.GridProfilesSettings.GridProfile CreateProfile()
+        public GridProfile CreateProfile()
         {
             // Each call builds new column objects, so callers can change a profile without
             // affecting others.
-            return new Scout.Plugins.Core.Client.Settings.GridProfilesSettings.GridProfile(ProfileId, DefaultName, CreateDiagnosticsProfileColumns());
+            return new GridProfile(ProfileId, DefaultName, CreateDiagnosticsProfileColumns());
         }
 
         public Guid ProfileId
@@ -70,8 +71,8 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
                 new GridColumnOption(MetaInfo.COLUMN_POS){Width = -1, HeaderDisplayMode = GridDisplayMode.None, ContentDisplayMode = GridDisplayMode.Visible, CanUserEditHeader = true, CanUserEditContent = false, CanUserSearch = false, CanUserFilter = true},
                 new GridColumnOption(MetaInfo.COLUMN_POS_AGE){Width = -1, HeaderDisplayMode = GridDisplayMode.None, ContentDisplayMode = GridDisplayMode.Visible, CanUserEditHeader = true, CanUserEditContent = false, CanUserSearch = true, CanUserFilter = true},
 
-                CreateSensorColumn(SensorType.Power1, 0, Resources.GridColumnsEditor_Diagnostics_MainPowerColumnHeader),
-                CreateSensorColumn(SensorType.Power2, 0, Resources.GridColumnsEditor_Diagnostics_BackupPowerColumnHeader),
+                CreateSensorColumn(SensorType.MainPower, 0, Resources.GridColumnsEditor_Diagnostics_MainPowerColumnHeader),
+                CreateSensorColumn(SensorType.BackupPower, 0, Resources.GridColumnsEditor_Diagnostics_BackupPowerColumnHeader),
             };
 
             // Order follows list position, so moving an entry above changes its display order;

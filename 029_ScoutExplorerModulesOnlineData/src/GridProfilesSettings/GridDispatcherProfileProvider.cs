@@ -1,4 +1,5 @@
 using Scout.Explorer.Modules.OnlineData.Properties;
+using Scout.Infrastructure.Globalization;
 using Scout.Plugins.Core.Client.Settings.GridProfilesSettings;
 using Scout.Plugins.Core.Sensors;
 using System;
@@ -8,11 +9,11 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
 {
     public class GridDispatcherProfileProvider : IGridProfileProvider
     {
-        public Scout.Plugins.Core.Client.Settings.GridProfilesSettings.GridProfile CreateProfile()
+        public GridProfile CreateProfile()
         {
             // A fresh set of columns is created per call, so instances are never shared between
             // profiles.
-            return new Scout.Plugins.Core.Client.Settings.GridProfilesSettings.GridProfile(ProfileId, DefaultName, CreateDispatcherProfileColumns());
+            return new GridProfile(ProfileId, DefaultName, CreateDispatcherProfileColumns());
         }
 
         public Guid ProfileId

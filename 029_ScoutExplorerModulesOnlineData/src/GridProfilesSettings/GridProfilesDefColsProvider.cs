@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Scout.Explorer.Modules.OnlineData.Properties;
 using Scout.Plugins.Core.Client.Settings.GridProfilesSettings;
+using Scout.Plugins.Core.Operands;
 using Scout.Plugins.Core.Sensors;
 using Telerik.Windows.Data;
 
@@ -215,7 +216,7 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
                             CanUserFilter = true,
                         },
 
-                    CreateSensorColumn(SensorType.FuelLevel, number: 1, header: Resources.GridColumnsEditor_Dispatcher_FuelColumnHeader),
+                    CreateSensorColumn(SensorType.Fuel, number: 1, header: Resources.GridColumnsEditor_Dispatcher_FuelColumnHeader),
                     CreateSensorColumn(SensorType.EngineState, number: 1, header: Resources.GridColumnsEditor_Dispatcher_EngineColumnHeader),
 
                     new GridColumnOption(Operands.CustomerDeviceNumber)

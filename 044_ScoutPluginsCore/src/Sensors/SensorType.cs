@@ -195,6 +195,11 @@ namespace Scout.Plugins.Core.Sensors
         /// they take the next free numbers.
         /// </summary>
         IsPresent = 30089,
-        TrackId = 30090
+        TrackId = 30090,
+        /// <summary>
+        /// Named by the online grid's dispatcher profile and its default columns (029).
+        /// </summary>
+        EngineState = 30091,
+        EngineOverall = 30092
     }
 }

@@ -11,6 +11,11 @@ namespace Scout.Plugins.Core.Client.Settings.GridProfilesSettings
         Icon=1,
         TextAndIcon=2,
         Disabled=3,
+        Visible=4,
+        Highlighted=5,
+        Header=6,
+        Content=7,
+        None=8,
     }
 
     /// <summary>
