@@ -35,9 +35,9 @@ namespace Scout.Explorer.Modules.OnlineData
 {
     /// <summary>
     /// Plugin behind the online-data dock and the units layer (CoreModule plugs and starts it).
-    /// Plug registers the grid settings; Start builds the dock, the launcher button and the layer,
-    /// loads the unit groups and requests their online data, by hand or every update period of the
-    /// selected group; Stop undoes that.
+    /// Plug registers the grid settings; Start registers the grid presets, builds the dock, the
+    /// launcher button and the layer, loads the grid profiles and then the unit groups and requests
+    /// their online data, by hand or every update period of the selected group; Stop undoes that.
     /// </summary>
     public class OnlineDataModule : IPlugin
     {
@@ -55,22 +55,26 @@ namespace Scout.Explorer.Modules.OnlineData
 
         public void Plug()
         {
-            // The grid profiles setting (GridProfilesSettingInfo) and the dispatcher and diagnostics
-            // presets are not registered: their default columns provider is not in the build.
+            SettingsController.Instance.RegisterSettingsInfo(new GridProfilesSettingInfo());
             SettingsController.Instance.RegisterSettingsInfo(new OnlineDataSettingInfo());
             SettingsController.Instance.RegisterSettingsInfo(new UnitGroupSourceSettingInfo());
         }
 
         public void UnPlug()
         {
+            SettingsController.Instance.UnregisterSettingsInfo(new GridProfilesSettingInfo().SettingId);
             SettingsController.Instance.UnregisterSettingsInfo(new OnlineDataSettingInfo().SettingId);
             SettingsController.Instance.UnregisterSettingsInfo(new UnitGroupSourceSettingInfo().SettingId);
         }
 
         public void Start()
         {
-            // Same blocking capabilities call as TracksModule: the track period limit is needed
-            // before the view model is built.
+            // The dispatcher and diagnostics presets, which a new grid profiles setting starts with.
+            GridProfilesProvidersController.Instance.RegisterProvider(new GridDispatcherProfileProvider());
+            GridProfilesProvidersController.Instance.RegisterProvider(new GridDiagnosticsProfileProvider());
+
+            // The capabilities are read blocking: the track period limit is needed before the view
+            // model is built.
             var limitations = new ClientLimitationMetadataView(CapabilityModel.Instance.GetCapabilitiesAsync(ClientLimitationMetadataView.Key).Result);
             int? maxTrackDays = limitations.UseClientLimitations == true ? limitations.MaxTrackDurationDays : null;
 
@@ -120,18 +124,30 @@ namespace Scout.Explorer.Modules.OnlineData
             _updateTimer = new DispatcherTimer();
             _updateTimer.Tick += OnUpdateTimerTick;
 
-            UnitsModel.Instance.GetUnitGroups(groups => ThreadExtensions.BeginInvokeInUiThread(() =>
+            // The grid is built once the user's profiles have come: selecting a group saves the
+            // profiles setting, so a grid built before would store the presets over them.
+            SettingsController.Instance.GetSettings<GridProfilesSetting>(gridProfilesSetting =>
             {
                 if (_viewModel == null)
                 {
                     return;
                 }
 
-                // Init selects a group, and the selection change requests its online data.
-                _viewModel.Init(groups, null);
-                OpenView();
-                RestartTimer();
-            }));
+                _viewModel.GridProfilesSetting = gridProfilesSetting;
+                UnitsModel.Instance.GetUnitGroups(groups => ThreadExtensions.BeginInvokeInUiThread(() =>
+                {
+                    if (_viewModel == null)
+                    {
+                        return;
+                    }
+
+                    // Init selects the stored group, and the selection change requests its online
+                    // data.
+                    _viewModel.Init(groups, gridProfilesSetting.SelectedGroupId);
+                    OpenView();
+                    RestartTimer();
+                }));
+            });
         }
 
         /// <summary>
@@ -140,6 +156,9 @@ namespace Scout.Explorer.Modules.OnlineData
         /// </summary>
         public void Stop()
         {
+            GridProfilesProvidersController.Instance.UnregisterProvider(GridProfileIds.DispatcherProfileId);
+            GridProfilesProvidersController.Instance.UnregisterProvider(GridProfileIds.DiagnosticsProfileId);
+
             if (_updateTimer != null)
             {
                 _updateTimer.Stop();
