@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Scout.Explorer.Modules.OnlineData.ColumnsEditor.Gps;
+using Scout.Explorer.Modules.OnlineData.Properties;
 using Scout.Infrastructure.Client.Async;
 using Scout.Infrastructure.Client.Settings;
 using Scout.Plugins.Core.Client.Settings.GridProfilesSettings;
@@ -32,6 +33,7 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
             }
 
             SettingsView = new GridProfilesView { Model = model };
+            StandardSettingViewInfo.Title = Resources.GridColumnsEditor_Title;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
