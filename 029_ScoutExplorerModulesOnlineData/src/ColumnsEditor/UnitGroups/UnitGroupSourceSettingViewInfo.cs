@@ -1,3 +1,4 @@
+using Scout.Explorer.Modules.OnlineData.Properties;
 using Scout.Infrastructure.Client.Settings;
 using Scout.Plugins.Core.Client.UnitGroupSources;
 
@@ -13,6 +14,7 @@ namespace Scout.Explorer.Modules.OnlineData.ColumnsEditor.UnitGroups
             : base(UnitGroupSourceSetting.Id)
         {
             SettingsView = new UnitGroupSourceSettingView { Model = new UnitGroupSourceSettingViewModel(setting) };
+            StandardSettingViewInfo.Title = Resources.Settings_UnitGroupBox_Title;
         }
     }
 }
