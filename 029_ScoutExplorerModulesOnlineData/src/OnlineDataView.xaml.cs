@@ -7,6 +7,8 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using Scout.Explorer.Modules.OnlineData.GridProfilesSettings;
+using Scout.Explorer.Modules.OnlineData.TracksAndReports;
+using Scout.Infrastructure;
 
 namespace Scout.Explorer.Modules.OnlineData
 {
@@ -142,6 +144,31 @@ namespace Scout.Explorer.Modules.OnlineData
         }
 
         #endregion
+
+        /// <summary>
+        /// The quick report chosen beside the button, for the selected unit over the quick
+        /// requester's period, goes to the requester's report command.
+        /// </summary>
+        private void BuildReportButtonClick(object sender, RoutedEventArgs e)
+        {
+            var requester = Model?.QuickRequester;
+            var unit = Model?.SelectedUnit;
+            if (requester == null || unit == null)
+            {
+                return;
+            }
+
+            var request = new OnlineDataReportBuildRequest
+            {
+                QuickReportTypeInfo = requester.SelectedReport,
+                RequestingPeriod = new DateTimeRange(requester.BeginDateTime, requester.EndDateTime),
+                UnitId = unit.UnitId
+            };
+            if (requester.BuildReportCommand.CanExecute(request))
+            {
+                requester.BuildReportCommand.Execute(request);
+            }
+        }
 
         /// <summary>
         /// A double click on a row opens its unit on the map.
