@@ -1574,7 +1574,7 @@ namespace Scout.Explorer.Modules.OnlineData
                         item.SaveSetting(result => SettingsController.Instance.GetSettings<OnlineDataSetting>(onlineDataSetting => { OnlineDataSetting = onlineDataSetting; }));
                     else if (item.SettingId == GridProfilesSetting.Id)
                     {
-                        item.SaveSetting(result => SettingsController.Instance.GetSettings<GridProfilesSetting>(gridProfileSetting => { GridProfilesSetting = gridProfileSetting; }));
+                        item.SaveSetting(result => SettingsController.Instance.GetSettings<GridProfilesSetting>(gridProfileSetting => { GridProfilesSetting = gridProfileSetting; UpdateGrid(); }));
                     }
                     else
                         item.SaveSetting();
