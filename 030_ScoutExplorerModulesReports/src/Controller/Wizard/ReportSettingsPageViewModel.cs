@@ -409,8 +409,9 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
             RaisePropertyChanged("HasQuickBuildDefaultTemplate");
             RaisePropertyChanged("SettingsView");
             RaisePropertyChanged("HasSettings");
-            RaisePropertyChanged("ReportColumnViewModels");
-            RaisePropertyChanged("ReportTemplateContainerView");
+            RaisePropertyChanged("ReportColumns");
+            RaisePropertyChanged("ReportTemplates");
+            RaisePropertyChanged("SelectedTemplate");
             RaisePropertyChanged("AvailableCultures");
             InvalidateCommands();
         }
