@@ -568,7 +568,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
             get
             {
                 if ((columnName == null) ||
-                    (columnName == "AllowingTransitionIntervalSeconds"))
+                    (columnName == "AllowingSensorTransitionIntervalSeconds"))
                 {
                     if (!AllowingTransitionIntervalIsValid)
                     {
