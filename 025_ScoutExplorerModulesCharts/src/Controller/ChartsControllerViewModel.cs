@@ -454,7 +454,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
                 // Sensor types the SensorManager has no info for are left out, because no chart
                 // definition can be built for them.
                 if (SensorManager.Instance.GetSensorInfo(sensor.SensorType) == null) continue;
-                group.Charts.Add(new SensorChartViewModel(new SensorViewModel(sensor, true), SensorValueFormat.Value));
+                group.Charts.Add(new SensorChartViewModel(new SensorViewModel(sensor, true), SensorValueFormat.Original));
                 // A speed sensor gets a second entry, a synthetic number-0 speed sensor in
                 // Converted format, alongside the Original one.
                 // FillCurrentRequestWithChartSettings skips Converted entries, so the second one
@@ -468,7 +468,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
                         Name = speedSensorInfo?.GetDefaultName(0) + "kmh",
                         Number = 0
                     };
-                    group.Charts.Add(new SensorChartViewModel(new SensorViewModel(clientSpeedSensor, true), SensorValueFormat.RawValue));
+                    group.Charts.Add(new SensorChartViewModel(new SensorViewModel(clientSpeedSensor, true), SensorValueFormat.Converted));
                 }
             }
             return group;
@@ -862,7 +862,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
             var chart = new ChartInfo
             {
                 Lines = new[] {lines},
-                Title = ((sensor.Format == SensorValueFormat.RawValue) ? sensorViewModel.Name + "kmh" : sensorViewModel.Name),
+                Title = ((sensor.Format == SensorValueFormat.Converted) ? sensorViewModel.Name + "kmh" : sensorViewModel.Name),
                 DateTimeRange = request.RequestPeriod
             };
             return chart;
@@ -892,7 +892,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
             currentRequest.SensorCharts = sensorCharts;
             foreach (var chart in charts.Where(group => group != null).SelectMany(group => group.Charts).OfType<SensorChartViewModel>())
             {
-                if (chart.Format == SensorValueFormat.RawValue)
+                if (chart.Format == SensorValueFormat.Converted)
                 {
                     continue;
                 }

@@ -195,6 +195,8 @@ namespace Scout.Plugins.Core.Sensors
         /// they take the next free numbers.
         /// </summary>
         IsPresent = 30089,
-        TrackId = 30090
+        TrackId = 30090,
+        LogicalType = 30091,
+        BatteryVoltage = 30092
     }
 }

@@ -1,12 +1,17 @@
 namespace Scout.Plugins.Core.Sensors
 {
     /// <summary>
-    /// Picks the computed value or the raw value, matching GetSensorValue and GetSensorRawValue.
+    /// Value and RawValue pick the computed value or the raw value, matching GetSensorValue and
+    /// GetSensorRawValue; the charts ask for the original or the converted value, the fuel settings
+    /// for the values with their timestamps.
     /// </summary>
     public enum SensorValueFormat : byte
     {
         None = 0,
         Value,
-        RawValue
+        RawValue,
+        Original,
+        Converted,
+        TimestampAndValue
     }
 }

@@ -981,8 +981,8 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode
             StatisticsDefinition tpsd = new StatisticsDefinition(CoreStatisticsId.TrackPeriods, null);
             StatisticsDefinition nsd = new StatisticsDefinition(CoreStatisticsId.NavigationFiltration, null);
             StatisticsDefinition msd = new StatisticsDefinition(CoreStatisticsId.MotorModes, null);
-            var sensorDefinition = new SensorDefinition(SensorType.Fuel, fuelLevelSensor.Number,
-                SensorValueFormat.Value);
+            var sensorDefinition = new SensorDefinition(SensorType.LogicalType, fuelLevelSensor.Number,
+                SensorValueFormat.TimestampAndValue);
             var statisticsSettings = new SensorsStatisticsSettings(new[] {sensorDefinition});
             StatisticsDefinition ssd = new StatisticsDefinition(CoreStatisticsId.Sensors, statisticsSettings);
 

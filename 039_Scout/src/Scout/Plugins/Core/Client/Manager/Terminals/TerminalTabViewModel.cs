@@ -1363,7 +1363,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
 
             var sensors = new List<SensorDefinition>()
             {
-                new SensorDefinition(SensorType.Pwr, null, SensorValueFormat.Value),
+                new SensorDefinition(SensorType.BatteryVoltage, null, SensorValueFormat.Value),
                 new SensorDefinition(SensorType.GsmLevel, null, SensorValueFormat.Value),
                 new SensorDefinition(SensorType.SateliteCount, null, SensorValueFormat.Value)
             };
