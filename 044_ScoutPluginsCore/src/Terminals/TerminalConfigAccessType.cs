@@ -21,6 +21,11 @@ namespace Scout.Plugins.Core.Terminals
         /// NotChange (32) sits above every role bit, so it never overlaps a real access
         /// combination.
         /// </summary>
-        NotChange      = 32
+        NotChange      = 32,
+        /// <summary>
+        /// Configuration both ways; a bit of its own above the role bits, like NotChange. Terminals
+        /// added in the manager without a chosen access get it.
+        /// </summary>
+        BIDirectional  = 64
     }
 }

@@ -543,7 +543,7 @@ namespace Scout.Plugins.Core.Client.Manager
                 Password = Password,
                 FirmwareVersion = FirmwareVersion,
                 DeviceRevision = DeviceRevision,
-                ConfiguratorAccessType = SelectedConfigAccess?.ConfigAccessType ?? TerminalConfigAccessType.Any,
+                ConfiguratorAccessType = SelectedConfigAccess?.ConfigAccessType ?? TerminalConfigAccessType.BIDirectional,
                 EnableAutoUpdateFirmware = EnableAutoUpdateFirmware,
                 ForbidDataReceive = ForbidDataReceive
             };
@@ -598,7 +598,7 @@ namespace Scout.Plugins.Core.Client.Manager
                             Password = Password,
                             FirmwareVersion = FirmwareVersion,
                             DeviceRevision = DeviceRevision,
-                            ConfiguratorAccessType = SelectedConfigAccess?.ConfigAccessType ?? TerminalConfigAccessType.Any,
+                            ConfiguratorAccessType = SelectedConfigAccess?.ConfigAccessType ?? TerminalConfigAccessType.BIDirectional,
                             Role = PositionRole.Owner,
                             EnableAutoUpdateFirmware = EnableAutoUpdateFirmware,
                             ForbidDataReceive = ForbidDataReceive
