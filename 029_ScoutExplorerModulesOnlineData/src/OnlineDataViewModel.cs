@@ -1910,10 +1910,10 @@ namespace Scout.Explorer.Modules.OnlineData
             return role switch
             {
                 PositionRole.Unknown => OnlineDataContextPositionRole.Unknown,
-                PositionRole.Reader => OnlineDataContextPositionRole.Reader,
-                PositionRole.Member => OnlineDataContextPositionRole.Member,
-                PositionRole.Editor => OnlineDataContextPositionRole.Editor,
-                PositionRole.Owner => OnlineDataContextPositionRole.Owner,
+                PositionRole.Driver => OnlineDataContextPositionRole.Driver,
+                PositionRole.Conductor => OnlineDataContextPositionRole.Conductor,
+                PositionRole.Mechanic => OnlineDataContextPositionRole.Mechanic,
+                PositionRole.Dispatcher => OnlineDataContextPositionRole.Dispatcher,
                 _ => OnlineDataContextPositionRole.Unknown,
             };
         }

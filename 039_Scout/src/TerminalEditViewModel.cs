@@ -104,7 +104,7 @@ internal sealed class TerminalEditViewModel : ViewModelBase
             // CompanyId must be set before IsCreatingUnit, because that setter copies
             // terminalClone.CompanyId into the new unit it builds.
             terminalClone.CompanyId = CompanyId;
-            terminalClone.Role = PositionRole.Owner;
+            terminalClone.Role = PositionRole.Support;
             // This runs the setter, which clears IsBindingToUnit and reports a new unit, named
             // after the current serial, through UnitChanged.
             IsCreatingUnit = true;
@@ -305,7 +305,7 @@ internal sealed class TerminalEditViewModel : ViewModelBase
     /// This compares enum values, so it relies on the order of the PositionRole members. Dealers
     /// can always change it.
     /// </summary>
-    public bool CanChangeForbidDataReceive { get { return IsDealer || terminalClone.Role >= PositionRole.Owner; } }
+    public bool CanChangeForbidDataReceive { get { return IsDealer || terminalClone.Role >= PositionRole.Support; } }
 
     public bool EnableAutoUpdateFirmware
     {
@@ -448,7 +448,7 @@ internal sealed class TerminalEditViewModel : ViewModelBase
                 // This runs IsBindingToUnit's false branch. That branch sees isCreatingUnit
                 // already true, so it skips UnitChanged(null).
                 IsBindingToUnit = false;
-                var createUnit = new UnitDto() { Name = Serial, Role = PositionRole.Owner, CompanyId = terminalClone.CompanyId };
+                var createUnit = new UnitDto() { Name = Serial, Role = PositionRole.Support, CompanyId = terminalClone.CompanyId };
                 UnitChanged(createUnit);
             }
             else

@@ -25,6 +25,22 @@ namespace Scout.Infrastructure.Client.Explorer.OnlineDataExtension
         /// <summary>
         /// Владелец данного объекта
         /// </summary>
-        Owner = 4
+        Owner = 4,
+        /// <summary>
+        /// Driver of this object
+        /// </summary>
+        Driver = 5,
+        /// <summary>
+        /// Conductor of this object
+        /// </summary>
+        Conductor = 6,
+        /// <summary>
+        /// Mechanic of this object
+        /// </summary>
+        Mechanic = 7,
+        /// <summary>
+        /// Dispatcher of this object
+        /// </summary>
+        Dispatcher = 8
     }
 }

@@ -64,7 +64,7 @@ namespace Scout.Explorer.Modules.Units.Filtration
 			if (unit == null || unit.Unit == null)
 				CanEdit = false;
 			else
-				CanEdit = unit.Unit.Role > PositionRole.Member;
+				CanEdit = unit.Unit.Role > PositionRole.User;
 			DefaultCommand = new DelegateCommand(SetDefault);
 			ApplyForGroupCommand = new DelegateCommand(ApplyForGroup, CanApplyForGroup);
 		}
@@ -614,7 +614,7 @@ namespace Scout.Explorer.Modules.Units.Filtration
 			// Mass apply needs a loaded unit and a role above User, the same threshold that
 			// enables editing.
 			if (Unit == null || Unit.Unit == null) return false;
-			return Unit.Role > PositionRole.Member;
+			return Unit.Role > PositionRole.User;
 		}
 
 		private void ApplyForGroup()
@@ -631,8 +631,8 @@ namespace Scout.Explorer.Modules.Units.Filtration
 				int[] selectedUnits = null;
 				// The current unit is pre-checked in the tree only when the user is at least an
 				// Operator on it. Otherwise the tree opens with nothing selected.
-				if (Unit != null && Unit.Role >= PositionRole.Editor) selectedUnits = new[] { Unit.UnitId };
-				var baseItems = FilterSettingsCheckableTreeHelper.BuildUnitsTreeWithExpanding(units, selectedUnits, new Guid[0], PositionRole.Editor);
+				if (Unit != null && Unit.Role >= PositionRole.Operator) selectedUnits = new[] { Unit.UnitId };
+				var baseItems = FilterSettingsCheckableTreeHelper.BuildUnitsTreeWithExpanding(units, selectedUnits, new Guid[0], PositionRole.Operator);
 				var selectedItems = FilterSettingsCheckableTreeHelper.GetSelectedItems(baseItems);
 				var filterApplyTargetsViewModel = new FilterApplyTargetsViewModel(baseItems, selectedItems);
 				DialogHelper.ShowWindow(new FilterApplyTargetsView() { ViewModel = filterApplyTargetsViewModel }, filterApplyTargetsViewModel, dialogResult =>

@@ -264,11 +264,11 @@ namespace Scout.Explorer.Modules.Units.TerminalInformation
                     int[] currentUnitIds = null;
                     // The current unit is checked beforehand only when the user is at least a
                     // Dispatcher on it.
-                    if (Unit?.Role >= PositionRole.Editor)
+                    if (Unit?.Role >= PositionRole.Dispatcher)
                         currentUnitIds = new[] {Unit.UnitId};
 
                     var treeData = UnitProfileCheckableTreeHelper.BuildUnitsTreeWithExpanding(units, currentUnitIds,
-                        new Guid[] {}, PositionRole.Editor);
+                        new Guid[] {}, PositionRole.Dispatcher);
                     var treeDataSelected = UnitProfileCheckableTreeHelper.GetSelectedItems(treeData);
 
                     var filterApplyTargetsViewModel =

@@ -229,9 +229,9 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
         #region Add Driver group
         private void AddDriversGroup()
         {
-            // The user who creates a group owns it (PositionRole has no dispatcher role), so the
-            // new group can be edited; ManualCheckInCommandCanExecute compares this role too.
-            var groupTemplate = new DriversGroupDto { Role = PositionRole.Owner };
+            // New groups start with the dispatcher role. ManualCheckInCommandCanExecute compares
+            // this role against Driver.
+            var groupTemplate = new DriversGroupDto { Role = PositionRole.Disponent };
             var viewModel = new EditDriversGroupViewModel(groupTemplate, true);
             // Lets the dialog react to connection changes while it is open. The handler is removed
             // right after ShowWindow returns, so this pairing only spans the dialog's life if
@@ -656,10 +656,9 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
 
         private bool ManualCheckInCommandCanExecute()
         {
-            // Requires the driver's group role to rank at or above Member in the PositionRole
-            // ordering (it has no driver role). This throws if the selected item has no Driver or
-            // DriversGroup.
-            return SelectedItem != null && !SelectedItem.IsGroup && SelectedItem.Driver.DriversGroup.Role >= PositionRole.Member;
+            // Requires the driver's group role to rank at or above Driver in the PositionRole
+            // ordering. This throws if the selected item has no Driver or DriversGroup.
+            return SelectedItem != null && !SelectedItem.IsGroup && SelectedItem.Driver.DriversGroup.Role >= PositionRole.Driver;
         }
         #endregion
     }

@@ -68,7 +68,7 @@ namespace ExtendedAddManyTerminals
             _terminalTabViewModel = new TerminalTabs.ExtendedAddManyTerminalsViewModel(getScopes, terminalsLimit, companyId, isSystemAdmin, ValidateTabs, OnAddTerminals);
 
             // Unit template default role is server
-            var unitTemplateDeviceId = new UnitDto { Role = PositionRole.Owner, CompanyId = companyId };
+            var unitTemplateDeviceId = new UnitDto { Role = PositionRole.Server, CompanyId = companyId };
             _unitTabViewModel = new UnitEditorViewModel(unitTemplateDeviceId, unitTypes, timeZoneVms);
 
             _terminalLicensesTabViewModel = new ExtendedAddManyTerminalLicenseTabViewModel(terminalLicenses);

@@ -65,7 +65,7 @@ namespace ExtendedEdit
 
             // The unit proposed for a new terminal is named after the device serial id and belongs
             // to the given company. It is not saved yet, so its UnitId is still the default value.
-            var newUnit = new UnitDto { Name = terminal.DeviceId.SerialId, Role = PositionRole.Owner, CompanyId = companyId };
+            var newUnit = new UnitDto { Name = terminal.DeviceId.SerialId, Role = PositionRole.Vehicle, CompanyId = companyId };
             // When editing, the unit currently bound to the terminal is shown. This may be null.
             var unit = isCreatingTerminal ? newUnit : terminal.Unit;
 

@@ -66,7 +66,7 @@ namespace ExtendedEditUnitViewModels
             {
                 this._unit.CompanyId = currentCompanyId;
 
-                this._unit.Role = PositionRole.Member;
+                this._unit.Role = PositionRole.Employee;
 
                 // When adding, the passed template ids are replaced by the current company id plus
                 // the default template, if one is given. The rights list starts empty.

@@ -112,8 +112,7 @@ namespace PositionEditing
         {
             this.isNew = (position == null);
             // Roles ordered below VetoedPublisher get the scope assignment in vetoed-only mode.
-            // PositionRole has no VetoedPublisher; Administrator is the role the scope commands require (IsAdministratorSelected).
-            bool vetoed_only = role < PositionRole.Administrator;
+            bool vetoed_only = role < PositionRole.VetoedPublisher;
             this.okCommand = new DelegateCommand(this.Confirm, this.CanConfirm);
             this.cancelCommand = new DelegateCommand(this.Cancel);
             this.position = (position ?? new PositionDto

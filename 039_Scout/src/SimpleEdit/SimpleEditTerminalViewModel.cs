@@ -139,13 +139,13 @@ namespace SimpleEdit
             // Only units with no terminal yet are offered for binding.
             Units = new ObservableCollection<UnitViewModel>(sourceUnits.Where(u => u.Terminal == null).Select(u => new UnitViewModel(u)));
             int[] terminalScopes;
-            // In create mode the terminal gets the all-company scope and the Owner role.
+            // In create mode the terminal gets the all-company scope and the SystemGroupHead role.
             // Its visible scopes become the all-company scope plus the initial unit scope if one
             // is given, for example {allCompanyScope, 42}, and it starts with no assigned scopes.
             if (_canChangeEnableLog)
             {
                 _tempTerminal.CompanyId = allCompanyScope;
-                _tempTerminal.Role = PositionRole.Owner; 
+                _tempTerminal.Role = PositionRole.SystemGroupHead; 
                 visibleScopes = initialUnitScopeId.HasValue ? new[] { allCompanyScope, initialUnitScopeId.Value } : new[] { allCompanyScope };
                 terminalScopes = new int[0];
             }

@@ -502,7 +502,7 @@ namespace TerminalTabs
 				FirmwareVersion = FirmwareVersion,
 				DeviceRevision = DeviceRevision,
 				ConfiguratorAccessType = SelectedConfigAccess?.ConfigAccessType ?? TerminalConfigAccessType.Unknown,
-				Role = PositionRole.Member,
+				Role = PositionRole.User,
 				EnableAutoUpdateFirmware = EnableAutoUpdateFirmware,
 				ForbidDataReceive = ForbidDataReceive
 			};

@@ -632,7 +632,7 @@ namespace UserEditing
             {
                 return _authorizedScopeInfo.RoleId == null ?
                     false :
-                    (PositionRole)_authorizedScopeInfo.RoleId.Value >= PositionRole.Owner;
+                    (PositionRole)_authorizedScopeInfo.RoleId.Value >= PositionRole.ProjectManager;
             }
             return true;
         }

@@ -167,7 +167,7 @@ namespace Scout.Plugins.Core.Client.Drivers
 
         public bool CanDelete
         {
-            get { return Role >= PositionRole.Editor; }
+            get { return Role >= PositionRole.Delete; }
         }
 
         public bool CanAddDriver
@@ -177,7 +177,7 @@ namespace Scout.Plugins.Core.Client.Drivers
 
         public bool CanRemoveDriver
         {
-            get { return Role >= PositionRole.Editor; }
+            get { return Role >= PositionRole.Delete; }
         }
 
         #endregion

@@ -183,22 +183,22 @@ namespace Scout.Plugins.Core.Client.GeoZones
 
         public bool CanEditComment
         {
-            get { return IsNew || Role >= PositionRole.Editor; }
+            get { return IsNew || Role >= PositionRole.EditByUser; }
         }
 
         public bool CanEdit
         {
-            get { return IsNew || Role >= PositionRole.Editor; }
+            get { return IsNew || Role >= PositionRole.EditByUser; }
         }
 
         public bool CanDelete
         {
-            get { return IsNew || Role >= PositionRole.Editor; }
+            get { return IsNew || Role >= PositionRole.EditByUser; }
         }
 
         public bool CanAddZone
         {
-            get { return IsNew || Role >= PositionRole.Editor; }
+            get { return IsNew || Role >= PositionRole.EditByUser; }
         }
 
         public Color Color

@@ -208,7 +208,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.NotificationList
 
             // Relies on the PositionRole enum order: ApplicationAdmin and every higher role may
             // delete.
-            return vm.Role >= PositionRole.Administrator;
+            return vm.Role >= PositionRole.ApplicationAdmin;
         }
 
         private void RemoveNotification()

@@ -599,7 +599,7 @@ namespace Scout.Plugins.Core.Client.Manager
                             FirmwareVersion = FirmwareVersion,
                             DeviceRevision = DeviceRevision,
                             ConfiguratorAccessType = SelectedConfigAccess?.ConfigAccessType ?? TerminalConfigAccessType.BIDirectional,
-                            Role = PositionRole.Owner,
+                            Role = PositionRole.Controlled,
                             EnableAutoUpdateFirmware = EnableAutoUpdateFirmware,
                             ForbidDataReceive = ForbidDataReceive
                         };

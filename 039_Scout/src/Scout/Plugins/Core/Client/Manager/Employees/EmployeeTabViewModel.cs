@@ -440,7 +440,7 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
             // Sharing requires delete rights on the employee's group and a concrete scope. It is
             // disabled when the current scope is a position.
             return !IsBusy && IsEditable && IsConnected && selectedDriver != null
-                   && (selectedDriver.Driver != null) && parentDriversGroup != null && parentDriversGroup.Role >= PositionRole.Editor && currentScope != null && !currentScope.IsPosition;
+                   && (selectedDriver.Driver != null) && parentDriversGroup != null && parentDriversGroup.Role >= PositionRole.Delete && currentScope != null && !currentScope.IsPosition;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -758,7 +758,7 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
         {
             var currentScope = _currentScope;
             return currentScope != null && IsEditable && !currentScope.IsPosition &&
-                   (_selectedGroup != null && _selectedGroup.Group != null && _selectedGroup.Group.Role >= PositionRole.Editor);
+                   (_selectedGroup != null && _selectedGroup.Group != null && _selectedGroup.Group.Role >= PositionRole.Write);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -767,7 +767,7 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
             var currentScope = _currentScope;
             return (_selectedItem != null && IsEditable && currentScope != null &&
                     !currentScope.IsPosition &&
-                    (_selectedGroup != null && _selectedGroup.Group != null && _selectedGroup.Group.Role >= PositionRole.Editor));
+                    (_selectedGroup != null && _selectedGroup.Group != null && _selectedGroup.Group.Role >= PositionRole.Delete));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

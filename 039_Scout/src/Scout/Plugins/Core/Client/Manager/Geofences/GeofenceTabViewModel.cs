@@ -739,7 +739,7 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences
 
             // Delete does not check connection or busy state, and it needs ManageAllRights on the
             // group.
-            return this.selectedItem != null && currentScope != null && !currentScope.IsPosition && this.selectedGroup != null && this.selectedGroup.Role >= PositionRole.Administrator;
+            return this.selectedItem != null && currentScope != null && !currentScope.IsPosition && this.selectedGroup != null && this.selectedGroup.Role >= PositionRole.ManageAllRights;
         }
 
         /// <summary>

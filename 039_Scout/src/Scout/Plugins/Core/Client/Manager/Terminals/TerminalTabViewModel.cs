@@ -966,9 +966,9 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
 
         private void OnDownloadTerminalsProfilesCommand()
         {
-            // Profiles can be downloaded only for rows where the user is Editor or higher. If
+            // Profiles can be downloaded only for rows where the user is Manage or higher. If
             // there are none, the wizard does not open.
-            var tvms = this.Items.Where(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Editor).Select(x => new TerminalViewModel(x.Terminal)).ToList();
+            var tvms = this.Items.Where(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Manage).Select(x => new TerminalViewModel(x.Terminal)).ToList();
             if (tvms.Count == 0)
             {
                 return;
@@ -1002,7 +1002,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
         private bool CanDownloadTerminalsProfiles()
         {
             var scopeInfo = this.currentScopeInfo;
-            return this.CanStartChanges() && scopeInfo != null && !scopeInfo.IsPosition && this.Items.Any(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Editor);
+            return this.CanStartChanges() && scopeInfo != null && !scopeInfo.IsPosition && this.Items.Any(x => x.Terminal != null && x.Terminal.Role >= PositionRole.Manage);
         }
 
         private bool CanRefresh()
@@ -1572,7 +1572,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
             }
 
             var parentInfo = this.currentScopeInfo;
-            return !this.IsBusy && !this.IsReadOnly && this.IsConnected && parentInfo != null && !parentInfo.IsPosition && curItem.Terminal != null && curItem.Terminal.Role >= PositionRole.Editor;
+            return !this.IsBusy && !this.IsReadOnly && this.IsConnected && parentInfo != null && !parentInfo.IsPosition && curItem.Terminal != null && curItem.Terminal.Role >= PositionRole.Manage;
         }
 
         private bool CanEditMany()
@@ -1847,8 +1847,8 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
         private bool CanAdd()
         {
             var curItem = this.currentScopeInfo;
-            // Adding requires a scope that is not a position and a scope role of Editor or higher.
-            return this.IsConnected && !this.IsBusy && !this.IsReadOnly && curItem != null && !curItem.IsPosition && curItem.RoleId.HasValue && curItem.RoleId >= (int)PositionRole.Editor;
+            // Adding requires a scope that is not a position and a scope role of Manage or higher.
+            return this.IsConnected && !this.IsBusy && !this.IsReadOnly && curItem != null && !curItem.IsPosition && curItem.RoleId.HasValue && curItem.RoleId >= (int)PositionRole.Manage;
         }
 
         private void OnAddCommand()

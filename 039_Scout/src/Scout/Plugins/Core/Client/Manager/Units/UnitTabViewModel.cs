@@ -1261,11 +1261,11 @@ namespace Scout.Plugins.Core.Client.Manager.Units
                     return;
                 }
 
-                // A new unit starts with the Member role and the scope's company.
+                // A new unit starts with the AccessAndCommands role and the scope's company.
                 // Adding needs a company id, so scopes without one do nothing.
                 var unitDto = new UnitDto
                 {
-                    Role = PositionRole.Member,
+                    Role = PositionRole.AccessAndCommands,
                     CompanyId = currentScopeInfo.CompanyId.Value,
                 };
 

@@ -138,7 +138,7 @@ namespace Scout.Plugins.Core.Client.Manager.Users
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal bool IsOwnerManagerScope(ScopeDto s)
             {
-                return s.ScopeId == position.OwnerId && s.Role == PositionRole.Member;
+                return s.ScopeId == position.OwnerId && s.Role == PositionRole.User;
             }
         }
     }

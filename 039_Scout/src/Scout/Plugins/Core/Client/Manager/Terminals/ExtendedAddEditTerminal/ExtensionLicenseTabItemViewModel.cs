@@ -64,9 +64,9 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.ExtendedAddEditTerminal
             // and no binding at open, it is false.
             var isEmptyOrEnabled = ((UnitCount < UnitMaxCount) || IsBindedAtInit);
             var isEnabled = license.BindingStatus == LicensingStatusId.Enabled;
-            var isAllowed = companyPositionRole >= PositionRole.Editor;
+            var isAllowed = companyPositionRole >= PositionRole.Copartner;
             // All three must hold: the binding status is Enabled, a slot is free or already held,
-            // and the role ranks at or above Editor.
+            // and the role ranks at or above Copartner.
             CanChangeBound = isEnabled && isEmptyOrEnabled && isAllowed;
 
             CompanyName = companyName;

@@ -153,8 +153,8 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.ExtendedAddEditTerminal
                 {
                     if (temp.CompanyId.HasValue)
                     {
-                        // A scope without a role is given no role (Unknown).
-                        var role = temp.RoleId == null ? PositionRole.Unknown : (PositionRole)temp.RoleId;
+                        // A scope without a role is treated as a partner.
+                        var role = temp.RoleId == null ? PositionRole.Partners : (PositionRole)temp.RoleId;
 
                         var companyInfo = new CompanyInfo(temp.Id, temp.Name, role);
                         companyInfos[temp.Id] = companyInfo;
