@@ -52,9 +52,9 @@ namespace Scout.Plugins.Core.Client.Manager.Statistics
 
         public IEnumerable<string> FindUniqueVersions()
         {
-            // Firmware versions sort by version order rather than as text, unparsed (empty)
-            // versions first, as in CountEqualAndGreaterVersions.
-            return FindUniqueElements(f => f.Version, new VersionComparer());
+            // Firmware versions sort by version order rather than as text; the comparer is built
+            // with terminalsMode off here.
+            return FindUniqueElements(f => f.Version, new VersionComparer(terminalsMode: false));
         }
 
         public IEnumerable<StatisticsUnitInfo> Find(ISpecification<StatisticsUnitInfo> specification)

@@ -44,6 +44,19 @@ namespace Scout.Plugins.Core.Client.Manager.Statistics.Helpers
             this._isEmptyStringLess = isEmptyStringLess;
         }
 
+        /// <summary>
+        /// Initializes a new instance for the versions of terminals, where an empty version (firmware
+        /// that could not be read) is less than every version, or, with terminalsMode off, for a list
+        /// of versions, which puts an empty one last. Nullable so that it stands beside the
+        /// isEmptyStringLess constructor; null counts as terminals mode.
+        /// </summary>
+        /// <param name="terminalsMode">Terminals mode</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public VersionComparer(bool? terminalsMode) : this(isEmptyStringLess: terminalsMode != false)
+        {
+
+        }
+
         /// <summary>Compares two strings and returns a value that indicates whether one is less than, equal to, or greater than the other.</summary>
         /// <returns>A signed integer that indicates the relative values of <paramref name="x" /> and <paramref name="y" />, as shown in the following table.Value Meaning Less than zero<paramref name="x" /> is less than <paramref name="y" />.Zero<paramref name="x" /> equals <paramref name="y" />.Greater than zero<paramref name="x" /> is greater than <paramref name="y" />.</returns>
         /// <param name="x">The first string to compare.</param>
