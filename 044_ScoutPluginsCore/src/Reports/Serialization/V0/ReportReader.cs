@@ -5,6 +5,7 @@ using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.Reports.DataSourceReports;
 using Scout.Plugins.Core.Reports.Rendering;
 using Scout.Plugins.Core.Reports.Settings;
+using Scout.Plugins.Core.Reports.Settings.Serialization;
 using Scout.Plugins.Core.Reports.Targets;
 
 namespace Scout.Plugins.Core.Reports.Serialization.V0
@@ -34,6 +35,24 @@ namespace Scout.Plugins.Core.Reports.Serialization.V0
 		public ReportReader(bool noVersionControl = false)
 		{
 			_noVersionControl = noVersionControl;
+		}
+
+		/// <summary>
+		/// When true, the report's column settings follow the typed settings, as in the settings
+		/// templates of versions 1 and 2.
+		/// </summary>
+		private readonly bool _doContainColumnSettings;
+
+		private readonly ReportColumnsReader _columnsReader = new ReportColumnsReader();
+
+		/// <summary>
+		/// Creates a reader for settings that carry the report's column settings after the typed
+		/// settings, or, with doContainColumnSettings off, settings without them.
+		/// </summary>
+		public ReportReader(bool doContainColumnSettings, bool noVersionControl = false)
+			: this(noVersionControl)
+		{
+			_doContainColumnSettings = doContainColumnSettings;
 		}
 
 		/// <summary>
@@ -319,7 +338,12 @@ namespace Scout.Plugins.Core.Reports.Serialization.V0
 						string.Format("Десериализатор настроек отчёта типа {0} не зарегистрирован.", reportTypeId));
 				}
 
-				return CustomSerializer.Instance.Deserialize(customReader, stream);
+				var settings = CustomSerializer.Instance.Deserialize(customReader, stream);
+				// Column settings kept with the settings are read past, so the stream stays aligned;
+				// in the framed form below the byte array holds them.
+				if (_doContainColumnSettings)
+					_columnsReader.Read(stream);
+				return settings;
 			}
 			else
 			{

@@ -19,16 +19,16 @@ namespace Scout.Plugins.Core.Reports.Settings.Serialization
         private readonly bool _noVersionControl;
 
         /// <summary>
-        /// Versions 1 and 2 store column settings inside the report settings; the settings come as
-        /// one length-prefixed blob, so the stream stays aligned whatever the blob holds.
+        /// Versions 1 and 2 store column settings inside the report settings, so this reader is
+        /// built to expect them there.
         /// </summary>
-        private readonly ReportReader _reportObsoleteReader = new ReportReader();
+        private readonly ReportReader _reportObsoleteReader = new ReportReader(doContainColumnSettings: true);
         
         /// <summary>
         /// Version 3 keeps columns separate from report settings, so this reader skips column
         /// settings.
         /// </summary>
-        private readonly ReportReader _reportReader = new ReportReader();
+        private readonly ReportReader _reportReader = new ReportReader(doContainColumnSettings: false);
 
         private readonly ReportColumnsReader _reportColumnsReader = new ReportColumnsReader();
         
