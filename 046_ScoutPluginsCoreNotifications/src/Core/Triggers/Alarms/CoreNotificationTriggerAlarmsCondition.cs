@@ -19,6 +19,14 @@ namespace Scout.Plugins.Core.Notifications.Core.Triggers.Alarms
             TimeFilter = timeFilter;
         }
 
+        /// <summary>
+        /// A condition with no unit, geofence or time filter set.
+        /// </summary>
+        public CoreNotificationTriggerAlarmsCondition()
+            : this(null, null, null)
+        {
+        }
+
 
         public CoreNotificationTriggerUnitFilterCondition UnitFilter
         {

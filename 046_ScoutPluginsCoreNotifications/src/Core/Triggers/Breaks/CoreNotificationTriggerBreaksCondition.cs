@@ -21,6 +21,14 @@ namespace Scout.Plugins.Core.Notifications.Core.Triggers.Breaks
 			GeofenceFilter = geofenceFilter;
 		}
 
+		/// <summary>
+		/// A condition with the given minimal duration and no unit, geofence or time filter set.
+		/// </summary>
+		public CoreNotificationTriggerBreaksCondition(CoreNotificationTriggerMinEventDurationCondition minEventDuration)
+			: this(minEventDuration, null, null, null)
+		{
+		}
+
 		#region Implementation of INotificationTriggerCondition
 
 		/// <summary>

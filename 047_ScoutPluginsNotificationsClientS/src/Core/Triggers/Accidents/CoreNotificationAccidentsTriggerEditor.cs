@@ -78,7 +78,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Accidents
       var settingsView = new CoreNotificationAccidentsTriggerSettingsView() { ViewModel = settingsPage };
 
       _unitFilterPage = new CoreNotificationTriggerUnitFilterPage(c.UnitFilter);
-      _geofenceFilterPage = new CoreNotificationTriggerGeofenceFilterPage(c.GeofenceFilter, isOnlyInside: true);
+      _geofenceFilterPage = new CoreNotificationTriggerGeofenceFilterPage(c.GeofenceFilter, isMultiMode: false);
       _settingsPage = settingsPage;
       _timeFilterPage = new CoreNotificationTriggerTimeFilterPage(c.TimeFilter);
 

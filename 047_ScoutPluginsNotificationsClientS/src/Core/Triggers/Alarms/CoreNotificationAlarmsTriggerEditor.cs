@@ -62,7 +62,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Alarms
       var c = condition as CoreNotificationTriggerAlarmsCondition ?? CreateDefaultCondition();
 
       _unitFilterPage = new CoreNotificationTriggerUnitFilterPage(c.UnitFilter);
-      _geofenceFilterPage = new CoreNotificationTriggerGeofenceFilterPage(c.GeofenceFilter, isOnlyInside: true);
+      _geofenceFilterPage = new CoreNotificationTriggerGeofenceFilterPage(c.GeofenceFilter, isMultiMode: false);
       _timeFilterPage = new CoreNotificationTriggerTimeFilterPage(c.TimeFilter);
 
       _pages = new ReadOnlyList<NotificationTriggerViewPage>(new[] {
@@ -80,7 +80,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Alarms
 
     private CoreNotificationTriggerAlarmsCondition CreateDefaultCondition()
     {
-      return new CoreNotificationTriggerAlarmsCondition(null, null, null);
+      return new CoreNotificationTriggerAlarmsCondition();
     }
 
     /// <summary>

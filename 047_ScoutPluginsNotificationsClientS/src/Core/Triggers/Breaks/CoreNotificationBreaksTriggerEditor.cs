@@ -69,7 +69,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Breaks
 
       _unitFilterPage = new CoreNotificationTriggerUnitFilterPage(c.UnitFilter);
       _timeFilterPage = new CoreNotificationTriggerTimeFilterPage(c.TimeFilter);
-      _geofenceFilterPage = new CoreNotificationTriggerGeofenceFilterPage(c.GeofenceFilter, isOnlyInside: true);
+      _geofenceFilterPage = new CoreNotificationTriggerGeofenceFilterPage(c.GeofenceFilter, isMultiMode: false);
       // A stored condition without a duration falls back to the default, so the settings page
       // never opens empty from that source.
       _settingsPage = new CoreNotificationBreaksTriggerSettingsViewModel(c.MinEventDuration?.Duration ?? _defaultMinEventDuration);
@@ -92,7 +92,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Breaks
 
     private CoreNotificationTriggerBreaksCondition CreateDefaultCondition()
     {
-      return new CoreNotificationTriggerBreaksCondition(new CoreNotificationTriggerMinEventDurationCondition(_defaultMinEventDuration), null, null, null);
+      return new CoreNotificationTriggerBreaksCondition(new CoreNotificationTriggerMinEventDurationCondition(_defaultMinEventDuration));
     }
 
     /// <summary>

@@ -29,6 +29,15 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.Geofenc
         }
 
         /// <summary>
+        /// A page in multi mode offers the outside modes beside the inside ones; otherwise only the
+        /// inside modes. At least one zone must be selected.
+        /// </summary>
+        public CoreNotificationTriggerGeofenceFilterPage(CoreNotificationTriggerGeofenceFilterCondition initialCondition, bool isMultiMode)
+            : this(initialCondition, isOnlyInside: !isMultiMode)
+        {
+        }
+
+        /// <summary>
         /// Собирает значения всех полей в объект CoreNotificationTriggerGeofenceFilterCondition.
         /// </summary>
         /// <returns>Значения всех полей.</returns>
