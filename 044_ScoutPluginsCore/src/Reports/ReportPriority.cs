@@ -5,6 +5,7 @@ namespace Scout.Plugins.Core.Reports
         Unknown = 0,
         Low,
         Normal,
-        High
+        High,
+        UserProcess
     }
 }

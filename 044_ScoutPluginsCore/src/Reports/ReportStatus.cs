@@ -3,7 +3,8 @@ using System.Runtime.Serialization;
 namespace Scout.Plugins.Core.Reports
 {
     /// <summary>
-    /// Finished, Error and Cancelled end a report's life; the other named states can still change.
+    /// Finished, Error, Cancelled and CommandFailed end a report's life; the other named states can
+    /// still change. Created is a report the server has taken but not yet started.
     /// </summary>
     [DataContract]
     public enum ReportStatus : byte
@@ -14,6 +15,8 @@ namespace Scout.Plugins.Core.Reports
         [EnumMember]PartialFinished,
         [EnumMember]Finished,
         [EnumMember]Error,
-        [EnumMember]Cancelled
+        [EnumMember]Cancelled,
+        [EnumMember]CommandFailed,
+        [EnumMember]Created
     }
 }

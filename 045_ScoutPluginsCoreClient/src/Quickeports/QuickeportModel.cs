@@ -128,6 +128,7 @@ namespace Scout.Plugins.Core.Client.Quickeports
                         break;
                     case ReportStatus.Finished:
                     case ReportStatus.Error:
+                    case ReportStatus.CommandFailed:
                         var result2 = _createQuickReportDataDelegate.Invoke(state.ServerReportId.Value, response.ReportData, state.RequestInfo.ReportTypeId);
                         OnReportStopped(state, result2);
                         break;
@@ -151,8 +152,8 @@ namespace Scout.Plugins.Core.Client.Quickeports
             // Only a status past Created with a report id counts as started; anything else frees
             // the slot at once.
             if(response.Status == ReportStatus.Cancelled || 
-                response.Status == ReportStatus.Error || 
-                response.Status == ReportStatus.Unknown ||
+                response.Status == ReportStatus.CommandFailed || 
+                response.Status == ReportStatus.Created ||
                 response.ReportId.HasValue == false)
             {
                 OnReportStopped(state, null);

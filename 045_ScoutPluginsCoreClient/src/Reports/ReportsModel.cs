@@ -43,7 +43,7 @@ namespace Scout.Plugins.Core.Client.Reports
 
         private static readonly Lazy<ReportsModel> InstanceFactory = new Lazy<ReportsModel>(() => new ReportsModel(), true);
 
-        private static readonly ReportPriority _reportsPriority = ReportPriority.High;
+        private static readonly ReportPriority _reportsPriority = ReportPriority.UserProcess;
 
         /// <summary>
         /// Формат рендеринга отчета на сервере.
