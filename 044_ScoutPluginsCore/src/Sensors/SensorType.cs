@@ -200,6 +200,8 @@ namespace Scout.Plugins.Core.Sensors
         /// Named by the online grid's dispatcher profile and its default columns (029).
         /// </summary>
         EngineState = 30091,
-        EngineOverall = 30092
+        EngineOverall = 30092,
+        LogicalType = 30093,
+        BatteryVoltage = 30094
     }
 }
