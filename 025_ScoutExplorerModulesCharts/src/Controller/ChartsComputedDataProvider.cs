@@ -373,6 +373,8 @@ namespace Scout.Explorer.Modules.Charts.Controller
                 case ChartStatisticsErrorCode.NoData:
                     return ChartsErrorCode.NoData;
                 case ChartStatisticsErrorCode.ProcessingError:
+                // An inactive archive file is shown as an ordinary processing error.
+                case ChartStatisticsErrorCode.InactiveArchiveFileError:
                     return ChartsErrorCode.ProcessingError;
             }
 

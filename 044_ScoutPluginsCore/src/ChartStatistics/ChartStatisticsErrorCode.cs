@@ -10,6 +10,7 @@ namespace Scout.Plugins.Core.ChartStatistics
         NotLicensed = 2,
         ProcessingError = 3,
         NoData = 4,
-        BadRequest = 5
+        BadRequest = 5,
+        InactiveArchiveFileError = 6
     }
 }

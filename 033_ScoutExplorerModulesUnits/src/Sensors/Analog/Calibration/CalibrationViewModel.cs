@@ -350,7 +350,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Analog.Calibration
             {
                 IsTrackable = false,
                 Points = barPoints.ToArray(),
-                LineType = ChartLineType.Steps,
+                LineType = ChartLineType.Bar,
                 Thickness = 0,
                 Stroke = new ChartColorInfo(0, 0, 0, 0),
                 Fill = IgnitionColor
