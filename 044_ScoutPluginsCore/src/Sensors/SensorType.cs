@@ -195,6 +195,15 @@ namespace Scout.Plugins.Core.Sensors
         /// they take the next free numbers.
         /// </summary>
         IsPresent = 30089,
-        TrackId = 30090
+        TrackId = 30090,
+        /// <summary>
+        /// Named by the units' active-work and ignition sensors and the fuel report (033, 030); the
+        /// tree holds no code for them, so they take the next free numbers.
+        /// </summary>
+        SpecificDriversBehaviorEventSensor = 30091,
+        PrenotationEvent = 30092,
+        BankSensor = 30093,
+        SensorDrivingModeFuelLevel = 30094,
+        SensorMotorPeriodsFuelLevel = 30095
     }
 }

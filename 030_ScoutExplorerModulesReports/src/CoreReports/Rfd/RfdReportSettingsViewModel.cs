@@ -336,7 +336,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rfd
                         {
                             // Only fuel level sensors of the driving mode and motor periods kinds
                             // are offered as consumption sensors.
-                            if (sensor.SensorType == SensorType.Fuel)
+                            if (sensor.SensorType == SensorType.SensorDrivingModeFuelLevel || sensor.SensorType == SensorType.SensorMotorPeriodsFuelLevel)
                             {
                                 sensorVms.Add(new SensorViewModel(sensor, true));
                             }

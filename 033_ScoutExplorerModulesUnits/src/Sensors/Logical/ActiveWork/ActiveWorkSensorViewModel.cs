@@ -1,11 +1,11 @@
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Scout.Plugins.Core.Client.Sensors;
 using Scout.Plugins.Core.Sensors;
 using Scout.Plugins.Core.Sensors.Base;
 using Scout.Plugins.Core.Sensors.LogicalSensors.ActiveWork;
+using Scout.Plugins.Core.Sensors.SensorEvents;
 using Scout.Plugins.Core.TerminalProfiles;
 
 namespace Scout.Explorer.Modules.Units.Sensors.Logical.ActiveWork
@@ -121,10 +121,8 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.ActiveWork
             _emptySensor = new SensorViewModel((Sensor) null, true);
             _speedSensor = new SensorViewModel(terminalProfile.SensorsSettings.SpeedSensor, true);
 
-            // SensorType has no driver-behaviour-event or prenotation-event types (their server
-            // values are not in the tree), so these lists stay empty.
-            var sensorsValue = new List<Sensor>();
-            var prenotationsValue = new List<Sensor>();
+            var sensorsValue = terminalProfile.SensorsSettings.Sensors.Where(s => s.SensorType == SensorTypeDto.SpecificDriversBehaviorEventSensor).ToList();
+            var prenotationsValue = terminalProfile.SensorsSettings.Sensors.Where(s => s.SensorType == SensorTypeDto.PrenotationEvent).ToList();
 
             DefiningAvailableSensors = new ObservableCollection<SensorViewModel> { _emptySensor, _speedSensor };
 

@@ -6,6 +6,7 @@ using Scout.Plugins.Core.Client.Sensors;
 using Scout.Plugins.Core.Sensors;
 using Scout.Plugins.Core.Sensors.Base;
 using Scout.Plugins.Core.Sensors.LogicalSensors.Ignition;
+using Scout.Plugins.Core.Sensors.SensorHelpers;
 using Scout.Plugins.Core.TerminalProfiles;
 
 namespace Scout.Explorer.Modules.Units.Sensors.Logical.Ignition
@@ -141,10 +142,8 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.Ignition
             _emptySensor = new SensorViewModel(null, true);
             _speedSensor = new SensorViewModel(terminalProfile.SensorsSettings.SpeedSensor, true);
 
-            List<Sensor> ignitionSensors = terminalProfile.SensorsSettings.Sensors.Where(s => s.SensorType == SensorType.Ignition).ToList();
-            // SensorType has no bank sensor type (its server value is not in the tree), so this
-            // list stays empty.
-            List<Sensor> banksSensors = terminalProfile.SensorsSettings.Sensors.Where(s => s.SensorType == SensorType.Unknown).ToList();
+            List<Sensor> ignitionSensors = terminalProfile.SensorsSettings.Sensors.Where(s => s.SensorType == SensorTypes.IgnitionSensor).ToList();
+            List<Sensor> banksSensors = terminalProfile.SensorsSettings.Sensors.Where(s => s.SensorType == SensorTypes.BankSensor).ToList();
 
             // List order is empty, speed, ignition, bank, discrete, then analog. The empty entry
             // must stay first because FirstOrDefault below picks it when nothing is set.
