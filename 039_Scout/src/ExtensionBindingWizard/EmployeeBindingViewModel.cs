@@ -143,11 +143,11 @@ namespace ExtensionBindingWizard {
 
                 if (_context.Scopes == null || _context.Scopes.Length == 0) {
                     ScopesModel.Instance.RequestGetAvailableScopes(scopesCollection => {
-                        LoadEmployeesForScopes(scopesCollection.Scopes, DriverLicenseFilter.All);
+                        LoadEmployeesForScopes(scopesCollection.Scopes, DriverLicenseFilter.exceptExpired);
                     });
                 } else {
 
-                    LoadEmployeesForScopes(_context.Scopes, DriverLicenseFilter.All);
+                    LoadEmployeesForScopes(_context.Scopes, DriverLicenseFilter.exceptExpired);
                 }
             } catch (Exception ex) {
                 IsValid = false;

@@ -7,6 +7,7 @@ namespace Scout.Plugins.Core.Drivers
     {
         All = 0x00,
         Licensed = 0x01,
-        NotLicensed = 0x02
+        NotLicensed = 0x02,
+        exceptExpired = 0x03
     }
 }

@@ -7,6 +7,7 @@ namespace Scout.Plugins.Core.Terminals
     {
         All,
         Licensed,
-        NotLicensed
+        NotLicensed,
+        Binding
     }
 }

@@ -255,7 +255,7 @@ namespace Scout.Plugins.Core.Client.Manager.Licensing.BasicLicense.BindingWizard
                         // all selectable terminals:
                         TerminalPreviewDto[] terminals = TerminalsModel.Instance.GetLicenseAssignableTerminals(
                             this._context.BindingId,
-                            TerminalLicenseFilter.All);
+                            TerminalLicenseFilter.Binding);
                         
                         // A null result ends the load with empty scopes and items and IsValid
                         // false; Header, Comment and the retry button are left as OnInit set them.
