@@ -350,6 +350,8 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
                         return new Image { Source = new BitmapImage(new Uri("/Scout.Plugins.Core.Client;component/Gateways/Assets/Power/220.png", UriKind.Relative)) };
                     case PowerState.Reserve:
                         return new Image { Source = new BitmapImage(new Uri("/Scout.Plugins.Core.Client;component/Gateways/Assets/Power/12.png", UriKind.Relative)) };
+                    case PowerState.BatteryFailure:
+                        return new Image { Source = new BitmapImage(new Uri("/Scout.Plugins.Core.Client;component/Gateways/Assets/Power/Fail.png", UriKind.Relative)) };
                     default:
                         return new Image { Source = new BitmapImage(new Uri("/Scout.Plugins.Core.Client;component/Gateways/Assets/Power/Unknown.png", UriKind.Relative)) };
                 }
