@@ -8,6 +8,10 @@ namespace Scout.Plugins.Core.Billings
 		Unknown,
 		Standart,
 		Universal,
-		Protocol
+		Protocol,
+		Demo,
+		Trial,
+		Testing,
+		Commercial
 	}
 }

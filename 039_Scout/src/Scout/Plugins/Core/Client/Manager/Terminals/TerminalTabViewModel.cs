@@ -1272,11 +1272,24 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
 
         private string GetLicenseInfoText(LicenseInfoType licenseInfoType)
         {
-            // 044's LicenseInfoType (the server's byte values) holds Standart, Universal and Protocol;
-            // the Demo, Trial, Testing and Commercial names this was written against exist nowhere.
-            if (licenseInfoType != LicenseInfoType.Unknown)
+            if (licenseInfoType == LicenseInfoType.Demo)
             {
-                return licenseInfoType.ToString();
+                return "Demo";
+            }
+
+            if (licenseInfoType == LicenseInfoType.Trial)
+            {
+                return "Trial";
+            }
+
+            if(licenseInfoType == LicenseInfoType.Testing)
+            {
+                return "Testing";
+            }
+
+            if (licenseInfoType == LicenseInfoType.Commercial)
+            {
+                return "Commercial";
             }
 
 
