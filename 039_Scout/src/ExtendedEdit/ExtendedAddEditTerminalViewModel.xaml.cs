@@ -192,6 +192,11 @@ namespace ExtendedEdit
 
         public bool IsUnitListRefreshPending { get; private set; }
 
+        /// <summary>
+        /// Whether a save of this dialog created a unit; it stays set when a later retry only binds it.
+        /// </summary>
+        public bool IsUnitCreated { get; private set; }
+
         #endregion
 
         #region Properties
@@ -395,6 +400,7 @@ namespace ExtendedEdit
                                 return;
                             }
                             dtoUnit.UnitId = response.Id.Value;
+                            IsUnitCreated = true;
                             unitCreateUpdateTask.SetResult(true);
                         });
                 }

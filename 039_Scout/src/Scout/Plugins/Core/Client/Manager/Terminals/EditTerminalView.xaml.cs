@@ -386,6 +386,16 @@ namespace TerminalEditing
             _isUnitListRefreshPending = value;
         }
 
+        /// <summary>
+        /// Whether the save created a unit; only the extended mode creates one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool IsUnitCreated()
+        {
+            ExtendedAddEditTerminalViewModel editTerminalModel = this._currentModel as ExtendedAddEditTerminalViewModel;
+            return editTerminalModel != null && editTerminalModel.IsUnitCreated;
+        }
+
         public event EventHandler<DialogResultEventArgs> Completed;
 
         public DialogHeaderSettings HeaderSettings

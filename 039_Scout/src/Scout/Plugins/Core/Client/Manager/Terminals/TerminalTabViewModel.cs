@@ -1630,7 +1630,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
                         var terminal = viewModel.GetTerminal();
                         this.ReloadTerminals(refresh: false, callback: () =>
                         {
-                            if (viewModel.IsUnitListRefreshPending())
+                            if (viewModel.IsUnitCreated())
                             {
                                 this.coreContext.NotifyCreatedUnits(new[] { terminal.Unit });
                             }
@@ -1892,7 +1892,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
                         var terminal = viewModel.GetTerminal();
                         this.ReloadTerminals(refresh: false, callback: () =>
                         {
-                            if (viewModel.IsUnitListRefreshPending())
+                            if (viewModel.IsUnitCreated())
                             {
                                 this.coreContext.NotifyCreatedUnits(new[] { terminal.Unit });
                             }
