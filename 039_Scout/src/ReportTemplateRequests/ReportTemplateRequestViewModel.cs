@@ -204,7 +204,7 @@ namespace ReportTemplateRequests
             // templates are shown.
             this.FirstRowtHeight = showOilChangingReportTemlates ? new GridLength(40) : new GridLength(0);
             // A null loader is treated as having no scopes.
-            this.AccessViewModel = new ScopeAccessRightAssignmentViewModel(scopesLoader?.Invoke() ?? new ScopeDto[] { }, unitTypes, unitKinds, null);
+            this.AccessViewModel = new ScopeAccessRightAssignmentViewModel(scopesLoader?.Invoke() ?? new ScopeDto[] { }, unitTypes, unitKinds, forceAddDefaultScopes: true);
 
             this.TemplateModels = new List<ReportTemplateModel>();
 

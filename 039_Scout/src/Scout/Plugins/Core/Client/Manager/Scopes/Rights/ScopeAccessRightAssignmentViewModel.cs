@@ -34,6 +34,7 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes.Rights
         private bool _selectAllNotificationIsEnabled;
         private string _selectAllNotificationMessageText;
         private FilterableCheckOnlySharedScopeViewModel _selectedItem;
+        private readonly bool _forceAddDefaultScopes;
         
         /// <summary>
         /// Метод, возвращающий количество выбранных областей доступа
@@ -73,11 +74,15 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes.Rights
                 oldAssignmentScopeIds.Add(i);
             }
 
+            // With forceAddDefaultScopes the scopes ticked from the start stay in the added list while
+            // ticked, even when the old assignment holds them, so a template saved as new gets them.
+            var forcedScopeIds = _forceAddDefaultScopes && _assignedScopes != null ? new HashSet<int>(_assignedScopes) : new HashSet<int>();
+
             // Returns only the difference: ids ticked now but not before go first, ids ticked
             // before but not now go second. Example: old {1,2}, ticked {2,3} gives added {3} and
             // removed {1}.
             return new ObjectScopesAssignment(id,
-                newAssignmentScopeIds.Where(ns => !oldAssignmentScopeIds.Contains(ns)).ToArray(),
+                newAssignmentScopeIds.Where(ns => forcedScopeIds.Contains(ns) || !oldAssignmentScopeIds.Contains(ns)).ToArray(),
                 oldAssignmentScopeIds.Where(os => !newAssignmentScopeIds.Contains(os)).ToArray());
         }
 
@@ -120,6 +125,20 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes.Rights
                     // ignored
                 }
             });
+        }
+
+        /// <summary>
+        /// Конструктор
+        /// </summary>
+        /// <param name="availableScopes">Доступные области доступа</param>
+        /// <param name="assignedScopes">Назначенные в данный момент области доступа</param>
+        /// <param name="oldAssignedScopes">Старые назначенные области доступа</param>
+        /// <param name="forceAddDefaultScopes">Whether the scopes assigned from the start are listed as added while ticked</param>
+        public ScopeAccessRightAssignmentViewModel(ScopeDto[] availableScopes, int[] assignedScopes,
+            int[] oldAssignedScopes, bool forceAddDefaultScopes)
+            : this(availableScopes, assignedScopes, oldAssignedScopes, null)
+        {
+            _forceAddDefaultScopes = forceAddDefaultScopes;
         }
 
         /// <summary>
