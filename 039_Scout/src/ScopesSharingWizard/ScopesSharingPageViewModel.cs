@@ -231,7 +231,7 @@ namespace ScopesSharingWizard
             {
                 // Raised on the page, not on the scope, so bindings to the page's Display refresh
                 // whenever any tick changes.
-                this.RaisePropertyChanged(nameof(IsValid));
+                this.RaisePropertyChanged(nameof(CheckOnlySharedScopeViewModel.Display));
             }
         }
 

@@ -58,6 +58,14 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes
             get { return Scope.Description; }
         }
 
+        /// <summary>
+        /// The text shown for the node: the scope's name.
+        /// </summary>
+        public string Display
+        {
+            get { return Scope.Name; }
+        }
+
         private bool _isChecked;
         public bool IsChecked
         {
