@@ -270,7 +270,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
 					ConvertToScheduledReportTargetCollection(reportTargets),
 					new ReadOnlyList<ScheduledReportSettingsTemplateData>(new[]
 					{
-						ConvertToScheduledReportSettingsTemplateData(context.SelectedReport?.CurrentDataSource ?? ReportDataSourceType.Unknown, selectedTemplate)
+						ConvertToScheduledReportSettingsTemplateData(context.SelectedReport?.CurrentDataSource ?? ReportDataSourceType.Timescan, selectedTemplate)
 					}),
 					SchedulingPeriod.OneTime,
 					new SchedulingOneTimePeriodSettings

@@ -8,6 +8,7 @@ namespace Scout.Plugins.Core.Reports
         Unknown = 0,
         RawData,
         ComputedData,
-        Statistics
+        Statistics,
+        Timescan
     }
 }
