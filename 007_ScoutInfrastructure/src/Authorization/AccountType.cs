@@ -21,6 +21,10 @@ namespace Scout.Infrastructure.Authorization
         // Used by the notifications list (047) to keep API accounts from creating rules;
         // the next free value: the tree holds no wire value for it.
         [EnumMember]
-        Api = 5
+        Api = 5,
+        // Read by the online data's unit group setting (029) to lock it for read-only accounts;
+        // the next free value.
+        [EnumMember]
+        ReadOnly = 6
     }
 }

@@ -89,8 +89,8 @@ namespace Scout.Explorer.Modules.OnlineData.ColumnsEditor.UnitGroups
             InitSource(sourceSetting);
 
             var cookie = ScoutServerConnection.Instance.CurrentSession;
-            // With no session the setting stays editable; only virtual (read-only) accounts are locked.
-            IsEditable = cookie == null || (cookie.AccountType != AccountType.Virtual);
+            // With no session the setting stays editable; only ReadOnly accounts are locked.
+            IsEditable = cookie == null || (cookie.AccountType != AccountType.ReadOnly);
 
             // A null setting also shows the comment, because null is not equal to true.
             IsNextLoginCommentVisible = sourceSetting?.FirstChangeToServerHandled != true;
