@@ -9,5 +9,10 @@ namespace Scout.Infrastructure.Configuration
         /// The application server the user signed in to.
         /// </summary>
         public const string ScoutServerUrl = "ScoutServerUrl";
+
+        /// <summary>
+        /// The Nominatim search address the map's address search asks for places.
+        /// </summary>
+        public const string NominatimSearchUrl = "NominatimSearchUrl";
     }
 }

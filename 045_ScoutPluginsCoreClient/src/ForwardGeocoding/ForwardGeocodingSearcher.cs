@@ -1,7 +1,5 @@
-using System;
 using System.Threading.Tasks;
-using Scout.Infrastructure.Logging;
-using Scout.Infrastructure.Repositories;
+using Scout.Platform.External.Nominatim;
 using Scout.Plugins.Core.ForwardGeocoding;
 
 namespace Scout.Plugins.Core.Client.ForwardGeocoding
@@ -25,22 +23,7 @@ namespace Scout.Plugins.Core.Client.ForwardGeocoding
                 if (request == null)
                     return null;
 
-                // The places come from the server's forward-geocoding service, which queries
-                // OpenStreetMap (Nominatim); without the repository the result is null.
-                var repository = RepositoryController.Instance?.GetRepository<IForwardGeofcodingRepository>();
-                if (repository == null)
-                    return null;
-
-                try
-                {
-                    return repository.Search(request);
-                }
-                catch (Exception exception)
-                {
-                    // A failed exchange is returned as an error response so the caller shows it.
-                    LogManager.DebugLog?.Error(exception);
-                    return ForwardGeocodingResponse.FromError(ForwardGeocodingErrorCode.ConnectionFailure, exception.Message);
-                }
+                return NominatimGeocodingSearcher.FindPlaces(request);
             });
         }
     }
