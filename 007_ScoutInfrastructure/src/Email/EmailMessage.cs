@@ -34,5 +34,13 @@ namespace Scout.Infrastructure.Email
             Attachments = attachments;
             IsBodyHtml = isBodyHtml;
         }
+
+        /// <summary>
+        /// A message that names no addressees; EmailWriter writes them as an empty collection.
+        /// </summary>
+        public EmailMessage(string subject, string text, bool isBodyHtml)
+            : this(subject, text, isBodyHtml, null)
+        {
+        }
     }
 }

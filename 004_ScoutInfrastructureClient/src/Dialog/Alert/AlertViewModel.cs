@@ -350,7 +350,7 @@ namespace Scout.Infrastructure.Client.Dialog.Alert
         /// </summary>
         private void OnSendMailCommandExecute()
         {
-            var message = new EmailMessage(Properties.Resources.Alert_MailTitle, FormattedMessage, false, null);
+            var message = new EmailMessage(Properties.Resources.Alert_MailTitle, FormattedMessage, false);
             IEmailRepository repo = RepositoryController.Instance.GetRepository<IEmailRepository>();
             repo.SendMessage(message);
         }
