@@ -60,7 +60,7 @@ namespace Scout.Plugins.Notifications.Client.Api
             {
                 var repository = RepositoryController.Instance?.GetRepository<INotificationAddresseeGroupRepository>();
                 if (repository == null)
-                    return new ObjectIdResponse(false, null);
+                    return new ObjectIdResponse(false);
                 return repository.CreateAddresseeGroup(group);
             });
         }

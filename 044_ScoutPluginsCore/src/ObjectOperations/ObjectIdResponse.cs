@@ -10,6 +10,14 @@ namespace Scout.Plugins.Core.ObjectOperations
         }
 
         /// <summary>
+        /// A response that carries no object id, such as a failed operation.
+        /// </summary>
+        public ObjectIdResponse(bool result)
+            : this(result, null)
+        {
+        }
+
+        /// <summary>
         /// ErrorText is not set here and stays null.
         /// </summary>
         public ObjectIdResponse(bool result, int? id)
