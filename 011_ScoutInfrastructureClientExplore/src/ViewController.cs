@@ -116,6 +116,11 @@ namespace Scout.Infrastructure.Client.Explorer
         /// </summary>
         public bool Dock(IDockable dockable, FrameworkElement content, DockingPlace place, Action loadedCallback = null) => _dockingHost != null && _dockingHost.Dock(dockable, content, place, loadedCallback);
 
+        /// <summary>
+        /// Without a place the content is docked in the document area.
+        /// </summary>
+        public bool Dock(IDockable dockable, FrameworkElement content) => Dock(dockable, content, DockingPlace.Document);
+
         public bool Undock(IDockable dockable) => _dockingHost != null && _dockingHost.Undock(dockable);
 
         public bool Activate(IDockable dockable) => _dockingHost != null && _dockingHost.Activate(dockable);

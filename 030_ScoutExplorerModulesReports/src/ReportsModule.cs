@@ -690,7 +690,7 @@ namespace Scout.Explorer.Modules.Reports {
             // so reopening an already visible panel brings it to the front.
             if(!reportController.IsVisible) {
                 reportController.Invalidate();
-                ViewController.Instance.Dock(reportController, _reportControllerView, DockingPlace.Left);
+                ViewController.Instance.Dock(reportController, _reportControllerView);
             }
             reportController.IsVisible = true;
             LauncherToggleButton controllerButton = _controllerButton;
@@ -753,7 +753,7 @@ namespace Scout.Explorer.Modules.Reports {
             SchedulerControllerViewModel reportScheduler = _reportScheduler;
             if(reportScheduler != null) {
                 if(!reportScheduler.IsVisible) {
-                    ViewController.Instance.Dock(reportScheduler, _reportSchedulerView, DockingPlace.Document);
+                    ViewController.Instance.Dock(reportScheduler, _reportSchedulerView);
                 }
                 reportScheduler.IsVisible = true;
             }
