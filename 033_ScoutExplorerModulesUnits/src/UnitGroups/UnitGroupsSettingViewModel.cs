@@ -1441,7 +1441,7 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
                 return;
             }
 
-            var defaultIcons = UnitIconSetHelper.GetDefaultIcons(IconSize.s32x32)?.Select(icon => new IconViewModel(icon, true));
+            var defaultIcons = UnitIconSetHelper.GetDefaultIcons()?.Select(icon => new IconViewModel(icon, true));
 
             foreach (var icon in defaultIcons ?? new List<IconViewModel>(0))
             {
@@ -1460,7 +1460,7 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
 
             // Default sets receive their position i in the default list. User sets are appended
             // after them.
-            var defaultIconSets = UnitIconSetHelper.GetDefaultIconSets(IconSize.s32x32)?
+            var defaultIconSets = UnitIconSetHelper.GetDefaultIconSets()?
                 .Select((iconSet, i) => new UnitIconSetViewModel(iconSet, i, UnitIcons.ToArray(),true));
             foreach (var i in defaultIconSets ?? new List<UnitIconSetViewModel>(0))
             {

@@ -259,6 +259,14 @@ namespace Scout.Plugins.Core.Client.Settings.IconSettings
         }
 
         /// <summary>
+        /// The built-in sets at the smallest size, 32x32, as the settings lists show them.
+        /// </summary>
+        public static IEnumerable<UnitIconSet> GetDefaultIconSets()
+        {
+            return GetDefaultIconSets(IconSize.s32x32);
+        }
+
+        /// <summary>
         /// Returns the blue car set, built from icons 0 to 3.
         /// </summary>
         public static UnitIconSet GetDefaultIconSet(IconSize iconSize)
@@ -286,6 +294,14 @@ namespace Scout.Plugins.Core.Client.Settings.IconSettings
                 StoppedIcon = defaultIcons[index + 2],
                 StoppedSelectedIcon = defaultIcons[index + 3],
             };
+        }
+
+        /// <summary>
+        /// The built-in icons at the smallest size, 32x32, as the settings lists show them.
+        /// </summary>
+        public static List<ImageInfo> GetDefaultIcons()
+        {
+            return GetDefaultIcons(IconSize.s32x32);
         }
 
         /// <summary>
