@@ -405,7 +405,7 @@ namespace Scout.Explorer.Modules.Units.LogicRules
                     if (item is LogicalSensorItemViewModel)
                     {
                         var sensorItem = item as LogicalSensorItemViewModel;
-                        var sensorView = new LogicRuleItemSensorEditor(null)
+                        var sensorView = new LogicRuleItemSensorEditor
                         {
                             SensorType = (int)sensorItem.SensorType,
                             SensorNumber = sensorItem.SensorNumber,
@@ -417,7 +417,7 @@ namespace Scout.Explorer.Modules.Units.LogicRules
                     else if (item is UniversalSensorItemViewModel)
                     {
                         var sensorItem = item as UniversalSensorItemViewModel;
-                        var sensorView = new LogicRuleItemSensorEditor(null)
+                        var sensorView = new LogicRuleItemSensorEditor
                         {
                             SensorType = (int)sensorItem.SensorType,
                             SensorNumber = sensorItem.SensorNumber,
@@ -429,7 +429,7 @@ namespace Scout.Explorer.Modules.Units.LogicRules
                     else if (item is DriverValueItemViewModel)
                     {
                         var driverItem = item as DriverValueItemViewModel;
-                        var driverEditor = new LogicRuleItemDriverEditor(null)
+                        var driverEditor = new LogicRuleItemDriverEditor
                         {
                             Value = driverItem.GetDriverValue()
                         }.Save();

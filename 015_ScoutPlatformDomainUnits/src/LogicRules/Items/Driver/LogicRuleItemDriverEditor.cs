@@ -38,6 +38,14 @@ namespace Scout.Platform.Domain.Units.LogicRules.Items.Driver
 		}
 
 		/// <summary>
+		/// Starts from empty options, for a new condition.
+		/// </summary>
+		public LogicRuleItemDriverEditor()
+			: this(null)
+		{
+		}
+
+		/// <summary>
 		/// Builds a new container and does not change the source options.
 		/// </summary>
 		public PropertyContainer Save()

@@ -78,6 +78,14 @@ namespace Scout.Platform.Domain.Units.LogicRules.Items.Sensor
 		}
 
 		/// <summary>
+		/// Starts from empty options, for a new condition.
+		/// </summary>
+		public LogicRuleItemSensorEditor()
+			: this(null)
+		{
+		}
+
+		/// <summary>
 		/// Builds a new container from the current values and does not change the source options.
 		/// </summary>
 		public PropertyContainer Save()
