@@ -132,7 +132,7 @@ namespace CloneUser
             if (account == null)
             {
                 // A new account starts enabled and bound to the given company, if one was passed.
-                this.account = new AccountExtraDataDto(0, null).ToEditor();
+                this.account = new AccountExtraDataDto(0).ToEditor();
                 this.account.IsEnabled = true;
 
                 if (companyId != null)

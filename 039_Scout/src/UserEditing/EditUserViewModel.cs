@@ -558,7 +558,7 @@ namespace UserEditing
                 _isNewAccount = true;
                 // A new account starts enabled, as a regular user, in the company of the signed-in
                 // user.
-                _account = new AccountExtraDataDto(0, null).ToEditor();
+                _account = new AccountExtraDataDto().ToEditor();
                 _account.IsEnabled = true;
                 _account.CompanyId = authorizedScopeInfo.CompanyId;
                 _account.UserType = (int)AccountType.User;

@@ -29,6 +29,13 @@ namespace Scout.Plugins.Core.Accounts
 			Properties = properties ?? new PropertyContainer(null);
 		}
 
+		/// <summary> Создаёт DTO учётной записи с пустыми свойствами (a new account has id 0). </summary>
+		/// <param name="accountId"> Id учётной записи. </param>
+		public AccountExtraDataDto(int accountId = 0)
+			: this(accountId, null)
+		{
+		}
+
 		/// <remarks> Доступ на чтение к свойствам. </remarks>
 		public AccountExtraDataDtoView ToView()
 		{
