@@ -312,6 +312,19 @@ namespace Scout.Plugins.Core.Client.Drivers
         }
 
         /// <summary>
+        /// Loads the drivers and returns when the load has ended, for callers off the UI thread
+        /// (the callback of the load then runs on the calling pool thread, not through the UI).
+        /// </summary>
+        public void Load()
+        {
+            using (var loaded = new ManualResetEventSlim())
+            {
+                Load(loaded.Set);
+                loaded.Wait();
+            }
+        }
+
+        /// <summary>
         /// The callback runs once whether the group is already loaded, already loading or just
         /// finished; with Loadding set it runs before that load is done.
         /// </summary>

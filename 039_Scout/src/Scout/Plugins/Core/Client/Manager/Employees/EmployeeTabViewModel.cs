@@ -362,7 +362,7 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
                             // on the pool thread.
                             if (!driversGroupViewModel.Loaded)
                             {
-                                driversGroupViewModel.Load(null);
+                                driversGroupViewModel.Load();
                             }
 
                             foreach (DriverViewModel driver in driversGroupViewModel.Drivers)
