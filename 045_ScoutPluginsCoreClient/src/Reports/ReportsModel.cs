@@ -145,6 +145,14 @@ namespace Scout.Plugins.Core.Client.Reports
             _allowParallelChunkingReports = allowParallelChunkingReportsServer;
         }
 
+        /// <summary>
+        /// As above, leaving parallel chunked requests as they are (off unless a caller allowed them).
+        /// </summary>
+        public static void Init(bool useComputingServer, TimeSpan? pollingPeriodFirst, TimeSpan? pollingPeriodSecond, TimeSpan? pollingPeriodRegular, TimeSpan? buildTimeout, int? quickRawDataDays, int? quickComputingDays)
+        {
+            Init(useComputingServer, pollingPeriodFirst, pollingPeriodSecond, pollingPeriodRegular, buildTimeout, quickRawDataDays, quickComputingDays, _allowParallelChunkingReports);
+        }
+
         #endregion
 
         #region Report Scheduler

@@ -44,9 +44,7 @@ namespace Scout.Plugins.Core.Client.Manager
                 queueResponseMinPollingPeriod,
                 buildTimeout,
                 null,
-                queuePollingThreshold,
-                // Passed as the explorer's reports module passes it: only an explicit true allows it.
-                supported.AllowParallelChunkingReportRequesting == true);
+                queuePollingThreshold);
         }
 
         public void Stop()
