@@ -11,6 +11,11 @@ namespace Scout.Plugins.Core.Translations
         /// gateway reports its state; shown like Unknown. The next free value: the tree holds no server
         /// value for it.
         /// </summary>
-        NotRunning = 4
+        NotRunning = 4,
+        /// <summary>
+        /// The state a translation view starts in until its state is read; shown like Unknown. The
+        /// next free value.
+        /// </summary>
+        Stopped = 5
     }
 }

@@ -21,6 +21,14 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayTranslations
             SetState(state, stateDescription);
         }
 
+        /// <summary>
+        /// A state without a description of its own, shown with the state's default text.
+        /// </summary>
+        public GatewayTranslationStateViewModel(GatewayTranslationState state)
+            : this(state, null)
+        {
+        }
+
         public Color StateColor { get; private set; }
         public string StateText { get; private set; }
         public string StateDescription { get; private set; }

@@ -70,7 +70,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayTranslations
             Terminals = terminals;
 
             if (TranslationState == null)
-                TranslationState = new GatewayTranslationStateViewModel(GatewayTranslationState.NotRunning, null);
+                TranslationState = new GatewayTranslationStateViewModel(GatewayTranslationState.Stopped);
         }
 
         /// <summary>
