@@ -197,6 +197,14 @@ namespace Scout.Infrastructure.Net.ScoutHttp
         }
 
         /// <summary>
+        /// POST to the service's own address, with no method path.
+        /// </summary>
+        public TOut Post<TIn, TOut>(TIn input)
+        {
+            return Post<TIn, TOut>(input, string.Empty);
+        }
+
+        /// <summary>
         /// PUT запрос. Отправка данных
         /// </summary>
         /// <typeparam name="TIn">тип отправляемых данных</typeparam>
@@ -225,6 +233,14 @@ namespace Scout.Infrastructure.Net.ScoutHttp
 
             var result = Deserialize<TOut>(data);
             return (TOut)result;
+        }
+
+        /// <summary>
+        /// PUT to the service's own address, with no method path.
+        /// </summary>
+        public TOut Put<TIn, TOut>(TIn input)
+        {
+            return Put<TIn, TOut>(input, string.Empty);
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace Scout.Plugins.Core.Dashboard
 
          public ReportResponse StartReport(ReportRequest startRequest)
          {
-             return _proxy.Put<ReportRequest, ReportResponse>(startRequest, ScoutHttpUriHelper.CreateAnnexMethodUri(@"/"));
+             return _proxy.Put<ReportRequest, ReportResponse>(startRequest);
          }
 
         public DashboardReportDescriptor[] GetAvaliablesReports()

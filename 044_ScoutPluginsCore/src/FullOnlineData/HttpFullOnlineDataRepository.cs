@@ -26,7 +26,7 @@ namespace Scout.Plugins.Core.FullOnlineData
 
         public FullOnlineDataResponse GetFullOnlineData(FullOnlineDataRequest request)
         {
-            var response = _proxy.Post<FullOnlineDataRequest, FullOnlineDataResponse>(request, string.Empty);
+            var response = _proxy.Post<FullOnlineDataRequest, FullOnlineDataResponse>(request);
             return response;
         }
     }
