@@ -1059,9 +1059,9 @@ namespace Scout.Plugins.Core.Sensors
             // Each SensorType maps to exactly one concrete sensor class. A type missing from this
             // chain, or one added later, falls through to null.
             if (sensorType == SensorType.Analog)
-                return new AnalogSensor(null, null);
+                return new AnalogSensor();
             if (sensorType == SensorType.Discrete)
-                return new DiscreteSensor(null, null);
+                return new DiscreteSensor();
 
             if (sensorType == SensorType.Fuel)
                 return new FuelLevelSensor();
@@ -1122,7 +1122,7 @@ namespace Scout.Plugins.Core.Sensors
                 return new DrivingSafetySensor();
 
             if (sensorType == SensorType.Digital)
-                return new DigitalSensor(null, null);
+                return new DigitalSensor();
 
             if (sensorType == SensorType.Accidents)
                 return new AccidentsSensor();

@@ -7,6 +7,13 @@ namespace Scout.Plugins.Core.Sensors.Base {
 
     #region Constructor
 
+    /// <summary>
+    /// A sensor with no data source or port yet; reading its settings sets them.
+    /// </summary>
+    public AnalogSensor() : this(null, null)
+    {
+    }
+
     public AnalogSensor(DeviceSensorDataType? dataSourceType, ushort? sensorPort) : base(dataSourceType, sensorPort)
     {
       // The default table maps -65535 to -65535 and 65535 to 65535, an identity line, so raw

@@ -14,6 +14,13 @@ namespace Scout.Plugins.Core.Sensors.Base {
     {
     }
 
+    /// <summary>
+    /// A sensor with no data source or port yet; reading its settings sets them.
+    /// </summary>
+    public DigitalSensor() : this(null, null)
+    {
+    }
+
     public override string GetDisplayText(ScoutString? value)
     {
         if (!value.HasValue)

@@ -25,6 +25,13 @@ namespace Scout.Plugins.Core.Sensors.Base {
     {
     }
 
+    /// <summary>
+    /// A sensor with no data source or port yet; reading its settings sets them.
+    /// </summary>
+    public DiscreteSensor() : this(null, null)
+    {
+    }
+
     #region Overrides of Sensor<bool>
 
     public override bool? GetValue(IDeviceData data) {
