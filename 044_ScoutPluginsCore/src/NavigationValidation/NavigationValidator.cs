@@ -18,11 +18,7 @@ namespace Scout.Plugins.Core.NavigationValidation
         {
             _maxSpeed = filterOptions.MaxMovementSpeedKmh;
             _satellitesCount = filterOptions.MinSatelliteCount;
-            // Unset place counts keep the calculator's own defaults (5, 2 and 2).
-            _calculator = new CoreNavigationCalculator(new NavigationMetadata(
-                filterOptions.LocationAccuracyPlacesCount ?? 5,
-                filterOptions.AltitudeMAccuracyPlacesCount ?? 2,
-                filterOptions.SpeedKmhAccuracyPlacesCount ?? 2));
+            _calculator = new CoreNavigationCalculator(filterOptions);
         }
 
         /// <summary>

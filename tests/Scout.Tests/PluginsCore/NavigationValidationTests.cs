@@ -26,6 +26,11 @@ namespace Scout.Tests.PluginsCore
             Assert.False(validator.ValidateNavigation(new Navigation(satellitesCount: 9, location: here)));
             // Unset accuracies round like the calculator's defaults: 5 places for coordinates.
             Assert.Equal(new Location(55.12346, 37.00001), validator.NormalizeLocation(new Location(55.123456, 37.000012)));
+
+            // Accuracies the options give replace those defaults.
+            var coarse = new NavigationValidator(new NavigationValidationOptions { LocationAccuracyPlacesCount = 3, SpeedKmhAccuracyPlacesCount = 0 });
+            Assert.Equal(new Location(55.123, 37.001), coarse.NormalizeLocation(new Location(55.123456, 37.000612)));
+            Assert.Equal(60, coarse.NormalizeSpeedKmh(59.6));
         }
 
         [Fact]

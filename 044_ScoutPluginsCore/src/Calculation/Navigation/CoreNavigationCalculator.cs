@@ -1,6 +1,7 @@
 using System;
 using Scout.Infrastructure.Calculation;
 using Scout.Infrastructure.Geo;
+using Scout.Plugins.Core.NavigationValidation;
 
 namespace Scout.Plugins.Core.Calculation.Navigation
 {
@@ -12,6 +13,17 @@ namespace Scout.Plugins.Core.Calculation.Navigation
             // By default, coordinates are rounded to 5 decimal places, while altitude and speed
             // are rounded to 2.
             _metadata = metadata ?? new NavigationMetadata(5, 2, 2);
+        }
+
+        /// <summary>
+        /// Rounds to the accuracies the validation options give; an unset one keeps its default.
+        /// </summary>
+        public CoreNavigationCalculator(NavigationValidationOptions filterOptions)
+            : this(new NavigationMetadata(
+                filterOptions.LocationAccuracyPlacesCount ?? 5,
+                filterOptions.AltitudeMAccuracyPlacesCount ?? 2,
+                filterOptions.SpeedKmhAccuracyPlacesCount ?? 2))
+        {
         }
 
         public Location NormalizeLocation(Location location)
