@@ -202,6 +202,14 @@ namespace Scout.Plugins.Core.Sensors
         EngineState = 30091,
         EngineOverall = 30092,
         LogicalType = 30093,
-        BatteryVoltage = 30094
+        BatteryVoltage = 30094,
+        /// <summary>
+        /// Named by the units' active-work and ignition sensors and the fuel report (033, 030).
+        /// </summary>
+        SpecificDriversBehaviorEventSensor = 30095,
+        PrenotationEvent = 30096,
+        BankSensor = 30097,
+        SensorDrivingModeFuelLevel = 30098,
+        SensorMotorPeriodsFuelLevel = 30099
     }
 }

@@ -1272,11 +1272,24 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
 
         private string GetLicenseInfoText(LicenseInfoType licenseInfoType)
         {
-            // 044's LicenseInfoType (the server's byte values) holds Standart, Universal and Protocol;
-            // the Demo, Trial, Testing and Commercial names this was written against exist nowhere.
-            if (licenseInfoType != LicenseInfoType.Unknown)
+            if (licenseInfoType == LicenseInfoType.Demo)
             {
-                return licenseInfoType.ToString();
+                return "Demo";
+            }
+
+            if (licenseInfoType == LicenseInfoType.Trial)
+            {
+                return "Trial";
+            }
+
+            if(licenseInfoType == LicenseInfoType.Testing)
+            {
+                return "Testing";
+            }
+
+            if (licenseInfoType == LicenseInfoType.Commercial)
+            {
+                return "Commercial";
             }
 
 
@@ -1617,7 +1630,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
                         var terminal = viewModel.GetTerminal();
                         this.ReloadTerminals(refresh: false, callback: () =>
                         {
-                            if (viewModel.IsUnitListRefreshPending())
+                            if (viewModel.IsUnitCreated())
                             {
                                 this.coreContext.NotifyCreatedUnits(new[] { terminal.Unit });
                             }
@@ -1879,7 +1892,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
                         var terminal = viewModel.GetTerminal();
                         this.ReloadTerminals(refresh: false, callback: () =>
                         {
-                            if (viewModel.IsUnitListRefreshPending())
+                            if (viewModel.IsUnitCreated())
                             {
                                 this.coreContext.NotifyCreatedUnits(new[] { terminal.Unit });
                             }
