@@ -91,6 +91,7 @@ namespace Scout.Plugins.Notifications.Client.Studio
 		private NotificationBrowserViewModel _browser;
 		private NotificationJournalViewModel _journal;
 		private NotificationModuleViewModel _module;
+		private NotificationModuleView _moduleView;
 		private NotificationsLauncherButton _browserButton;
 		private NotificationsLauncherButton _moduleButton;
 
@@ -153,6 +154,9 @@ namespace Scout.Plugins.Notifications.Client.Studio
 			_journal = new NotificationJournalViewModel(_trackProvider);
 			_browser = new NotificationBrowserViewModel(_trackProvider, TaskBarController.Instance.SetTaskBarNumber, ShowJournal);
 			_module = new NotificationModuleViewModel();
+			// One host view for the module's life: it follows the module's View (list or editor),
+			// which can stand in one parent only.
+			_moduleView = new NotificationModuleView { ViewModel = _module };
 
 			_browserButton = CreateLauncherButton(1, Resources.LauncherButton_Title, ShowBrowser, CloseBrowser);
 			_moduleButton = CreateLauncherButton(2, Resources.LauncherSettingsButton_Title, ShowModule, CloseModule);
@@ -192,6 +196,7 @@ namespace Scout.Plugins.Notifications.Client.Studio
 			_browser = null;
 			_journal = null;
 			_module = null;
+			_moduleView = null;
 
 			_trackProvider?.Stop();
 			_trackProvider = null;
@@ -265,7 +270,7 @@ namespace Scout.Plugins.Notifications.Client.Studio
 			if (!_module.IsVisible)
 			{
 				_module.Init();
-				ViewController.Instance.Dock(_module, _module.View, DockingPlace.Document);
+				ViewController.Instance.Dock(_module, _moduleView, DockingPlace.Document);
 				_module.IsVisible = true;
 			}
 			ViewController.Instance.Activate(_module);
