@@ -170,8 +170,8 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Editor.Scenario
 				return;
 			}
 			FrameworkElement element = sender as FrameworkElement;
-			// Only the checked radio button carries the mode; the binding is OneWay, so the mode's
-			// selection is set here by hand.
+			// Only the checked radio button carries the mode; its group clears the other modes'
+			// selection through the binding, and the view model's selected mode is set here.
 			if (element == null)
 			{
 				return;
