@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// The V5 detectors and filters are internal; the tests run them directly.
+[assembly: InternalsVisibleTo("Scout.Tests")]
