@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Scout.Infrastructure.Client.Commands;
@@ -9,15 +10,25 @@ namespace Scout.Plugins.Core.Client.Manager.Units.EditManyWizard
     /// <summary>
     /// Units page of the unit mass edit wizard: the context's units, ticked from the tab's
     /// selection. The ticks stay on the context's units, which the later pages read
-    /// (GetValidSelectedUnits).
+    /// (GetValidSelectedUnits). The recalculation wizard's units page is the same page over its
+    /// own context.
     /// </summary>
     public class UnitsPageViewModel : WizardPageViewModelBase
     {
-        private readonly UnitMassEditWizardContext _context;
+        private readonly Func<IList<UnitViewModel>> _getUnits;
+        private readonly Func<HashSet<int>> _getSelectedUnitIds;
+        private readonly Action<HashSet<int>> _setSelectedUnitIds;
 
         public UnitsPageViewModel(UnitMassEditWizardContext context)
+            : this(() => context.Units, () => context.SelectedUnitIds, ids => context.SelectedUnitIds = ids)
         {
-            _context = context;
+        }
+
+        protected UnitsPageViewModel(Func<IList<UnitViewModel>> getUnits, Func<HashSet<int>> getSelectedUnitIds, Action<HashSet<int>> setSelectedUnitIds)
+        {
+            _getUnits = getUnits;
+            _getSelectedUnitIds = getSelectedUnitIds;
+            _setSelectedUnitIds = setSelectedUnitIds;
             CheckAllCommand = new DelegateCommand(() => CheckAll(true));
             UncheckAllCommand = new DelegateCommand(() => CheckAll(false));
         }
@@ -26,18 +37,19 @@ namespace Scout.Plugins.Core.Client.Manager.Units.EditManyWizard
 
         public DelegateCommand UncheckAllCommand { get; private set; }
 
-        public UnitViewModel[] Units
+        public IList<UnitViewModel> Units
         {
-            get { return _context.Units; }
+            get { return _getUnits(); }
         }
 
         public override void OnInit()
         {
+            var selectedUnitIds = _getSelectedUnitIds();
             foreach (var unit in Units)
             {
                 unit.PropertyChanged -= Unit_PropertyChanged;
                 unit.PropertyChanged += Unit_PropertyChanged;
-                if (_context.SelectedUnitIds != null && _context.SelectedUnitIds.Contains(unit.UnitId))
+                if (selectedUnitIds != null && selectedUnitIds.Contains(unit.UnitId))
                 {
                     unit.IsSelected = true;
                 }
@@ -48,7 +60,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.EditManyWizard
 
         public override bool ApplyPageChanges()
         {
-            _context.SelectedUnitIds = new HashSet<int>(Units.Where(unit => unit.IsSelected).Select(unit => unit.UnitId));
+            _setSelectedUnitIds(new HashSet<int>(Units.Where(unit => unit.IsSelected).Select(unit => unit.UnitId)));
             return IsValid;
         }
 
