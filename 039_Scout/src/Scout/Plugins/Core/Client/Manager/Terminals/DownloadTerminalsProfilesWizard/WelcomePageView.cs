@@ -1,18 +1,9 @@
-using System.Windows.Controls;
-
 namespace Scout.Plugins.Core.Client.Manager.Terminals.DownloadTerminalsProfilesWizard
 {
-  public partial class WelcomePageView : UserControl
+  /// <summary>
+  /// The terminal wizards' welcome page, shown by the profile wizard.
+  /// </summary>
+  public class WelcomePageView : EditManyWizard.WelcomePageView
   {
-    public WelcomePageView()
-    {
-      InitializeComponent();
-    }
-
-    public WelcomePageViewModel ViewModel
-    {
-      get { return DataContext as WelcomePageViewModel; }
-      set { DataContext = value; }
-    }
   }
 }

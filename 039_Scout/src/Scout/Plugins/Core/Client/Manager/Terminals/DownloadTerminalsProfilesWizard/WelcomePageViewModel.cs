@@ -1,27 +1,13 @@
-using Scout.Infrastructure.Client.Wizards;
-using Scout.Plugins.Core.Client.Manager.Properties;
-
 namespace Scout.Plugins.Core.Client.Manager.Terminals.DownloadTerminalsProfilesWizard
 {
   /// <summary>
-  /// First page of the profile wizard: the terminals are already in the context, so it only says
-  /// what follows.
+  /// First page of the profile wizard.
   /// </summary>
-  public class WelcomePageViewModel : WizardPageViewModelBase
+  public class WelcomePageViewModel : TerminalsWelcomePageViewModel
   {
     public WelcomePageViewModel(WizardContext context)
+      : base(context)
     {
-      IsValid = context != null;
-    }
-
-    public string Header
-    {
-      get { return Resources.WelcomePageViewModel_PrepairedHeader; }
-    }
-
-    public string Comment
-    {
-      get { return Resources.WelcomePageViewModel_PrepairedComment; }
     }
   }
 }

@@ -2,6 +2,9 @@ using System.Windows.Controls;
 
 namespace Scout.Plugins.Core.Client.Manager.Terminals.EditManyWizard
 {
+    /// <summary>
+    /// The welcome page of the terminal wizards (the profile wizard's view derives from it).
+    /// </summary>
     public partial class WelcomePageView : UserControl
     {
         public WelcomePageView()
@@ -9,9 +12,9 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.EditManyWizard
             InitializeComponent();
         }
 
-        public WelcomePageViewModel ViewModel
+        public TerminalsWelcomePageViewModel ViewModel
         {
-            get { return DataContext as WelcomePageViewModel; }
+            get { return DataContext as TerminalsWelcomePageViewModel; }
             set { DataContext = value; }
         }
     }
