@@ -32,6 +32,17 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
             Context.Layer.UpdateGeozone(geofence);
         }
 
+        /// <summary>
+        /// After a save: a later revert returns to the saved zone, which is no longer changed and
+        /// is drawn anew.
+        /// </summary>
+        protected void OnSaved(GeofenceViewModel geofence)
+        {
+            geofence.SaveNewInitialState();
+            geofence.IsChanged = false;
+            UpdateOnLayer(geofence);
+        }
+
         protected static IGeofencesRepository GetRepository()
         {
             return RepositoryController.Instance?.GetRepository<IGeofencesRepository>();

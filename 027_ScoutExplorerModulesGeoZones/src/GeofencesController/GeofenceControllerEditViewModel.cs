@@ -90,9 +90,7 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
 
         private void Saved(GeofenceViewModel geofence)
         {
-            geofence.SaveNewInitialState();
-            geofence.IsChanged = false;
-            UpdateOnLayer(geofence);
+            OnSaved(geofence);
             Geofences.Remove(geofence);
             InvalidateCommands();
             if (Geofences.Count == 0)

@@ -238,9 +238,7 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
                 }
                 foreach (var geofence in updated)
                 {
-                    geofence.SaveNewInitialState();
-                    geofence.IsChanged = false;
-                    UpdateOnLayer(geofence);
+                    OnSaved(geofence);
                 }
                 foreach (var geofence in deleted)
                 {
@@ -328,9 +326,7 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
                     for (var i = 0; i < copies.Length && i < response.Ids.Length; i++)
                     {
                         copies[i].GeofenceId = response.Ids[i];
-                        copies[i].SaveNewInitialState();
-                        copies[i].IsChanged = false;
-                        UpdateOnLayer(copies[i]);
+                        OnSaved(copies[i]);
                     }
                 });
             });
