@@ -208,26 +208,24 @@ namespace Scout.Infrastructure.Net.ScoutHttp
                     if (refreshTokenFunc != null)
                     {
                         sessionCookie = refreshTokenFunc(session?.RefreshToken);
-                        var isRenewed = sessionCookie != null && sessionCookie.IsAuthenticated && sessionCookie.IsAuthorized;
-                        if (isRenewed)
+                        if (sessionCookie != null && sessionCookie.IsAuthenticated && sessionCookie.IsAuthorized)
                         {
                             StartSession(user, sessionCookie);
                         }
-
-                        _inRelogin = false;
-                        return isRenewed;
                     }
-
-                    var repository = RepositoryController.Instance.GetRepository<ILoginRepository>();
-                    if (repository == null)
+                    else
                     {
-                        _inRelogin = false;
-                        return false;
-                    }
+                        var repository = RepositoryController.Instance.GetRepository<ILoginRepository>();
+                        if (repository == null)
+                        {
+                            _inRelogin = false;
+                            return false;
+                        }
 
-                    // The login runs with _inRelogin set, so StartSession called meanwhile sets
-                    // the session without taking the lock already held here.
-                    sessionCookie = repository.Login(user);
+                        // The login runs with _inRelogin set, so StartSession called meanwhile sets
+                        // the session without taking the lock already held here.
+                        sessionCookie = repository.Login(user);
+                    }
 
                     _inRelogin = false;
 
