@@ -149,68 +149,41 @@ namespace Scout.Plugins.Core.Statistics.Serialization
                 (s, settings) => WriteStatisticsSettings(s, settings, definition.StatisticsTypeId));
         }
 
-        /// <summary>
-        /// The settings go as length-prefixed bytes of the plugin serializer; raw settings read
-        /// for an unknown type go back unchanged.
-        /// </summary>
         public void WriteStatisticsSettings(SerializationStream stream, IStatisticsSettings settings, Guid statisticsTypeId)
         {
-            var serializer = StatisticsSerializationController.Instance.GetSerializer(statisticsTypeId);
-            if(serializer == null)
-            {
-                var rawSettings = settings as RawStatisticsSettings;
-                if(rawSettings == null)
-                {
-                    var message = string.Format(
-                        "Сериализатор настроек статистики типа {0} не зарегистрирован.", statisticsTypeId);
-                    throw new SerializationException(message);
-                }
+            var raw = settings as RawStatisticsSettings;
+            WritePluginData(stream, settings, raw != null, raw?.Data, statisticsTypeId, serializer => serializer.GetStatisticsSettingsWriter());
+        }
 
-                stream.Write(rawSettings.Data);
-                return;
-            }
-
-            var writer = serializer.GetStatisticsSettingsWriter();
-            if(writer == null)
-            {
-                var message = string.Format(
-                    "Сериализатор настроек статистики типа {0} не зарегистрирован.", statisticsTypeId);
-                throw new SerializationException(message);
-            }
-
-            stream.Write(CustomSerializer.Instance.Serialize(writer, settings).ToByteArray());
+        public void WriteStatistics(SerializationStream stream, IStatistics statistics, Guid statisticsTypeId)
+        {
+            var raw = statistics as RawStatistics;
+            WritePluginData(stream, statistics, raw != null, raw?.Data, statisticsTypeId, serializer => serializer.GetStatisticsWriter());
         }
 
         /// <summary>
-        /// Like the settings, the statistics go as length-prefixed bytes so the reader can keep an
-        /// unknown type raw.
+        /// Statistics and their settings go as length-prefixed bytes of the plugin serializer, so
+        /// the reader can keep an unknown type raw; raw data read for an unknown type goes back
+        /// unchanged.
         /// </summary>
-        public void WriteStatistics(SerializationStream stream, IStatistics statistics, Guid statisticsTypeId)
+        private static void WritePluginData<T>(SerializationStream stream, T data, bool isRaw, byte[] rawData, Guid statisticsTypeId, Func<IStatisticsSerializer, ICustomWriter<T>> getWriter)
         {
             var serializer = StatisticsSerializationController.Instance.GetSerializer(statisticsTypeId);
-            if(serializer == null)
+            if(serializer == null && isRaw)
             {
-                var rawStatistics = statistics as RawStatistics;
-                if(rawStatistics == null)
-                {
-                    var message = string.Format(
-                        "Статистика типа {0} не зарегистрирована.", statisticsTypeId);
-                    throw new SerializationException(message);
-                }
-
-                stream.Write(rawStatistics.Data);
+                stream.Write(rawData);
                 return;
             }
 
-            var writer = serializer.GetStatisticsWriter();
+            var writer = serializer == null ? null : getWriter(serializer);
             if(writer == null)
             {
                 var message = string.Format(
-                    "Сериализатор статистики типа {0} не зарегистрирован.", statisticsTypeId);
+                    "Сериализатор {0} типа {1} не зарегистрирован.", typeof(T).Name, statisticsTypeId);
                 throw new SerializationException(message);
             }
 
-            stream.Write(CustomSerializer.Instance.Serialize(writer, statistics).ToByteArray());
+            stream.Write(CustomSerializer.Instance.Serialize(writer, data).ToByteArray());
         }
 
         #endregion
