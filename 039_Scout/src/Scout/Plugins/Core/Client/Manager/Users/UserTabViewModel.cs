@@ -27,6 +27,7 @@ using Scout.Plugins.Core.DomainObjectCustomData;
 using Scout.Plugins.Core.ObjectOperations;
 using Scout.Plugins.Core.Positions;
 using Scout.Plugins.Core.Scopes;
+using Scout.Plugins.Core.Terminals;
 using CloneUser;
 using UserEditing;
 using Microsoft.Win32;
@@ -383,7 +384,7 @@ namespace Scout.Plugins.Core.Client.Manager.Users
             var usersPage = new UsersWizardViewModel(context);
             var usersView = new UsersPageView();
             usersView.SetViewModel(usersPage);
-            var massEditPage = new MassEditViewModel(context, option => option == Resources.OptionMode_Enable);
+            var massEditPage = new MassEditViewModel(context, option => context.GetOptionMode(option) == OptionMode.Enable);
             var massEditView = new MassEditView { Model = massEditPage };
             var finishPage = new FinishPageViewModel();
             var finishView = new FinishPageView { ViewModel = finishPage };
@@ -410,18 +411,18 @@ namespace Scout.Plugins.Core.Client.Manager.Users
             var accounts = context.Users.Where(u => context.SelectedUserIds.Contains(u.Id)).Select(u =>
             {
                 var account = u.GetUser().ToEditor();
-                bool? isEnabled = GetOption(context.SelectedConfigIsEnabled);
+                bool? isEnabled = GetOption(context, context.SelectedConfigIsEnabled);
                 if (isEnabled.HasValue)
                 {
                     account.IsEnabled = isEnabled;
                     account.BlockingDescription = isEnabled.Value ? null : context.SelectedConfigBlockingDescription;
                 }
-                bool? isTemplated = GetOption(context.SelectedConfigIsTemplatedUser);
+                bool? isTemplated = GetOption(context, context.SelectedConfigIsTemplatedUser);
                 if (isTemplated.HasValue)
                 {
                     account.UserType = isTemplated.Value ? (int)AccountType.Template : (int)AccountType.User;
                 }
-                bool? isExtended = GetOption(context.SelectedConfigIsExtendedFunctionality);
+                bool? isExtended = GetOption(context, context.SelectedConfigIsExtendedFunctionality);
                 if (isExtended.HasValue)
                 {
                     account.IsExtendedFunctionalityModeEnabled = isExtended;
@@ -456,13 +457,10 @@ namespace Scout.Plugins.Core.Client.Manager.Users
         /// <summary>
         /// Null for "leave unchanged" (or no choice), else whether the option switches the property on.
         /// </summary>
-        private static bool? GetOption(string option)
+        private static bool? GetOption(UserMassEditWizardContext context, string option)
         {
-            if (string.IsNullOrEmpty(option) || option == Resources.OptionMode_NotChange)
-            {
-                return null;
-            }
-            return option == Resources.OptionMode_Enable;
+            OptionMode mode = context.GetOptionMode(option);
+            return mode == OptionMode.NotChange ? (bool?)null : mode == OptionMode.Enable;
         }
 
         private void Delete()

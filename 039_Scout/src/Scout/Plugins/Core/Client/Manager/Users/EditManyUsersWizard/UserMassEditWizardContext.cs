@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using Scout.Plugins.Core.Client.Manager.Properties;
+using Scout.Plugins.Core.Terminals;
 
 namespace Scout.Plugins.Core.Client.Manager.Users.EditManyUsersWizard
 {
@@ -9,13 +11,26 @@ namespace Scout.Plugins.Core.Client.Manager.Users.EditManyUsersWizard
     /// </summary>
     public sealed class UserMassEditWizardContext
     {
+        private readonly string[] _options;
+
         public UserMassEditWizardContext()
         {
-            // Each property is left as it is, switched on or switched off.
-            var options = new[] { Resources.OptionMode_NotChange, Resources.OptionMode_Enable, Resources.OptionMode_Disable };
-            AvailableConfigIsEnabled = options;
-            AvailableConfigIsTemplatedUser = options;
-            AvailableConfigIsExtendedFunctionality = options;
+            // Each property is left as it is, switched on or switched off: the options stand in
+            // the order of OptionMode.
+            _options = new[] { Resources.OptionMode_NotChange, Resources.OptionMode_Enable, Resources.OptionMode_Disable };
+            AvailableConfigIsEnabled = _options;
+            AvailableConfigIsTemplatedUser = _options;
+            AvailableConfigIsExtendedFunctionality = _options;
+        }
+
+        /// <summary>
+        /// What a chosen option does, by its place in the offered list; no choice leaves the
+        /// property unchanged.
+        /// </summary>
+        public OptionMode GetOptionMode(string option)
+        {
+            int index = option == null ? -1 : Array.IndexOf(_options, option);
+            return index < 0 ? OptionMode.NotChange : (OptionMode)index;
         }
 
         public UserViewModel[] Users { get; set; }
