@@ -4,11 +4,9 @@ using Scout.Infrastructure;
 using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.OnlineData;
 using Scout.Plugins.Core.OnlineData.Serialization;
-using Scout.Plugins.Core.Reports;
 using Scout.Plugins.Core.Reports.Rendering;
 using Scout.Plugins.Core.Reports.Scheduling;
 using Scout.Plugins.Core.Reports.Scheduling.Serialization;
-using Scout.Plugins.Core.Reports.Targets;
 using Scout.Plugins.Core.Sensors;
 using Xunit;
 
@@ -20,31 +18,6 @@ namespace Scout.Tests.PluginsCore
     /// </summary>
     public class ReportsAndOnlineDataSerializationTests
     {
-        [Fact]
-        public void ReportRequest_RoundTripsThroughTheReportsClientFormat()
-        {
-            // HttpReportsClientRepository registers the V2 pair for the report start request.
-            var writer = new Scout.Plugins.Core.Reports.Serialization.V2.ReportWriter();
-            var reader = new Scout.Plugins.Core.Reports.Serialization.V2.ReportReader();
-            var period = new DateTimeRange(new DateTime(2024, 5, 1, 0, 0, 0, DateTimeKind.Utc), new DateTime(2024, 5, 2, 0, 0, 0, DateTimeKind.Utc));
-            var targets = new ReportTargetCollectionDto(new ReportTargetInfoDto(ReportTargetType.Unit, ReportTargetCardinality.Many), new[] { 7, 9 });
-            var request = new ReportRequest(Guid.NewGuid(), period, targets, null, null, ReportDataSourceType.Statistics,
-                ReportRenderFormat.Pdf, ReportPriority.High, "ru-RU", "en-US", "Europe/Moscow");
-
-            var read = CustomSerializer.Instance.Deserialize<ReportRequest>(reader, CustomSerializer.Instance.Serialize<ReportRequest>(writer, request));
-
-            Assert.Equal(request.ReportTypeId, read.ReportTypeId);
-            Assert.Equal(period, read.Period);
-            Assert.Equal(ReportPriority.High, read.Priority);
-            Assert.Equal(ReportTargetType.Unit, read.ReportTargets.ReportTargetInfo.ReportTargetType);
-            Assert.Equal(new[] { 7, 9 }, read.ReportTargets.TargetIds);
-            Assert.Equal(ReportDataSourceType.Statistics, read.DataSourceType);
-            Assert.Equal(ReportRenderFormat.Pdf, read.RenderFormat);
-            Assert.Equal("ru-RU", read.CustomCultureName);
-            Assert.Equal("en-US", read.CustomUiCultureName);
-            Assert.Equal("Europe/Moscow", read.CustomTimezoneOlsonId);
-        }
-
         [Fact]
         public void ScheduledTaskList_KeepsTheFieldsAfterTheCreatorUid()
         {

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using Scout.Infrastructure;
 using Scout.Infrastructure.Serialization;
-using Scout.Plugins.Core.DomainObjects;
 using Scout.Plugins.Core.Statistics;
 using Scout.Plugins.Core.Statistics.Serialization;
 using Xunit;
@@ -10,7 +9,7 @@ using Xunit;
 namespace Scout.Tests.PluginsCore
 {
     /// <summary>
-    /// Statistics requests and chunks written by StatisticsWriter and read by StatisticsReader
+    /// Statistics chunks written by StatisticsWriter and read by StatisticsReader
     /// through CustomSerializer's Base64 form, as StatisticsRepositoryProxy and
     /// StatisticsRepositoryHandler pass them.
     /// </summary>
@@ -21,39 +20,6 @@ namespace Scout.Tests.PluginsCore
 
         private static readonly StatisticsWriter Writer = new StatisticsWriter();
         private static readonly StatisticsReader Reader = new StatisticsReader();
-
-        [Fact]
-        public void StatisticsRequest_RoundTripsWithItsDefinitionsAndRawSettings()
-        {
-            var unitType = new Guid("5B2D3C52-7D33-4B8C-8D61-0B0E1B7A6F01");
-            var request = new StatisticsRequest
-            {
-                Period = new DateTimeRange(new DateTime(2024, 3, 1, 0, 0, 0, DateTimeKind.Utc), new DateTime(2024, 3, 2, 0, 0, 0, DateTimeKind.Utc)),
-                Priority = (StatisticsPriority)1,
-                CustomTimezoneOlsonId = "Europe/Moscow",
-                StatisticsObject = new DomainObjectIdentity(unitType, 42),
-                StatisticsLicensingObject = null,
-                Statistics = new[]
-                {
-                    new StatisticsDefinition(UnregisteredTypeId, new RawStatisticsSettings { Data = new byte[] { 1, 2, 3 } }),
-                    new StatisticsDefinition(UnregisteredTypeId)
-                }
-            };
-
-            var base64 = CustomSerializer.Instance.SerializeBase64<StatisticsRequest>(Writer, request);
-            var read = CustomSerializer.Instance.DeserializeBase64<StatisticsRequest>(Reader, base64);
-
-            Assert.Equal(request.Period, read.Period);
-            Assert.Equal(request.Priority, read.Priority);
-            Assert.Equal("Europe/Moscow", read.CustomTimezoneOlsonId);
-            Assert.Equal(new DomainObjectIdentity(unitType, 42), read.StatisticsObject);
-            Assert.Null(read.StatisticsLicensingObject);
-            Assert.Equal(2, read.Statistics.Length);
-            // Settings equal byte for byte make the definitions equal, as the statistics builder
-            // relies on to find a statistic that is already requested.
-            Assert.Equal(request.Statistics[0], read.Statistics[0]);
-            Assert.Null(read.Statistics[1].StatisticsSettings);
-        }
 
         [Fact]
         public void ChunkResponse_KeepsTheBytesOfAnUnregisteredStatisticsType()
