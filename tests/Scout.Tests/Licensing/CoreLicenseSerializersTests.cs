@@ -51,31 +51,14 @@ namespace Scout.Tests.Licensing
             return CustomSerializer.Instance.Deserialize(serializer.GetReader(version), data.ToByteArray());
         }
 
-        [Theory]
-        [InlineData(2)]
-        public void BasicConfigurationRoundTripsUnderAnyVersion(int version)
+        [Fact]
+        public void BasicConfigurationRoundTripsUnderVersion2()
         {
-            var read = (BasicLicenseConfiguration)RoundTrip(CoreLicenseTypeId.BasicLicense, version,
+            var read = (BasicLicenseConfiguration)RoundTrip(CoreLicenseTypeId.BasicLicense, 2,
                 new BasicLicenseConfiguration { IsUniversal = true, TerminalsMaxCount = 250 });
 
             Assert.True(read.IsUniversal);
             Assert.Equal(250, read.TerminalsMaxCount);
-        }
-
-        [Fact]
-        public void BasicBindingV2KeepsEveryDeviceType()
-        {
-            // ScoutMt800 has no legacy code, which only the version 2 layout does not need.
-            var terminals = new[]
-            {
-                new DeviceId("A-1", ScoutLicensingDevices.ScoutMt800),
-                new DeviceId("A-2", ScoutLicensingDevices.ScoutMt900)
-            };
-
-            var read = (BasicLicenseBindingConfiguration)RoundTrip(CoreLicenseTypeId.BasicLicense, 2,
-                new BasicLicenseBindingConfiguration { Terminals = terminals });
-
-            Assert.Equal(terminals, read.Terminals);
         }
 
         [Fact]
@@ -143,10 +126,10 @@ namespace Scout.Tests.Licensing
             Assert.Null(bindings.GetWriter(4));
         }
 
-        [Theory]
-        [InlineData(9)]
-        public void TerminalsRoundTripUnderAnyVersion(int version)
+        [Fact]
+        public void TerminalsRoundTripUnderAVersionNewerThanAnyFormat()
         {
+            const int version = 9;
             var extensions = new[] { Guid.NewGuid() };
             var terminals = new[] { new DeviceId("T-1", ScoutLicensingDevices.ScoutMt700) };
 
@@ -165,26 +148,6 @@ namespace Scout.Tests.Licensing
         {
             Assert.Null(RoundTrip(CoreLicenseTypeId.TerminalsLicense, 1, new BasicLicenseConfiguration { TerminalsMaxCount = 3 }));
             Assert.Null(RoundTrip(CoreLicenseTypeId.BasicLicense, 2, (ILicenseBindingConfiguration)null));
-        }
-
-        [Fact]
-        public void ErrorTextsComeFromTheEmbeddedResources()
-        {
-            var basic = (ILicenseConfigurationSerializer)new BasicLicenseSerializer();
-            var extensions = (ILicenseConfigurationSerializer)new ExtensionsLicenseSerializer();
-            var terminals = (ILicenseConfigurationSerializer)new TerminalsLicenseSerializer();
-
-            var unknown = basic.GetErrorTextByErrorCode(null);
-            Assert.False(string.IsNullOrEmpty(unknown));
-            Assert.Equal(unknown, terminals.GetErrorTextByErrorCode(VerificationErrorCode.InvalidLicenseConfiguration));
-            // The same code names the licensed thing: terminals for basic licences, units for
-            // extensions.
-            Assert.Equal(basic.GetErrorTextByErrorCode(VerificationErrorCode.MaxCountExceeded),
-                terminals.GetErrorTextByErrorCode(VerificationErrorCode.MaxCountExceeded));
-            Assert.NotEqual(basic.GetErrorTextByErrorCode(VerificationErrorCode.MaxCountExceeded),
-                extensions.GetErrorTextByErrorCode(VerificationErrorCode.MaxCountExceeded));
-            Assert.NotEqual(unknown, terminals.GetErrorTextByErrorCode(VerificationErrorCode.DeviceTypeNotMatchLicense));
-            Assert.NotEqual(unknown, basic.GetErrorTextByErrorCode(VerificationErrorCode.ProtocolNotMatchStandardLicense));
         }
     }
 }

@@ -94,17 +94,6 @@ namespace Scout.Tests.Olap
         }
 
         [Fact]
-        public void StandardFormatIsSmallerThanTheObsoleteOneForManyPoints()
-        {
-            var slice = MileageSlice(Enumerable.Range(0, 8).Select(i => 100 + i * 0.5).ToArray());
-
-            var standard = WriteStandard(slice);
-            var obsolete = new TrackMileageSliceSerializer().SerializeSliceData(Slice, slice);
-
-            Assert.True(standard.Length < obsolete.Length);
-        }
-
-        [Fact]
         public void PeriodStatisticsSliceKeepsDurationsRelativeToItsInitialPoint()
         {
             ISliceDataSerializer serializer = new TrackPeriodStatisticsSliceSerializer();

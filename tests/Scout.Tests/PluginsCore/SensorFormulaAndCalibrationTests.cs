@@ -37,7 +37,8 @@ namespace Scout.Tests.PluginsCore
         [Fact]
         public void Formula_WithAnUnclosedVariableIsRejected()
         {
-            Assert.ThrowsAny<System.Exception>(() => new AnalogFormulaParser().Parse("[x + 1"));
+            var error = Assert.Throws<System.Exception>(() => new AnalogFormulaParser().Parse("[x + 1"));
+            Assert.StartsWith("Недопустимый для переменной символ '+'", error.Message);
         }
 
         [Fact]
