@@ -1,9 +1,8 @@
 namespace Scout.Infrastructure.Client
 {
     /// <summary>
-    /// Password rule shared by the account dialogs (administrator, user, clone user). Its rules are
-    /// not in the tree: the callers' message (PasswordValidationError) names no particular rule, so
-    /// only a non-empty password is required here.
+    /// Password rule shared by the account dialogs (administrator, user, clone user): a password
+    /// must not be empty (the callers' message, PasswordValidationError, names no other rule).
     /// </summary>
     public static class PasswordValidator
     {

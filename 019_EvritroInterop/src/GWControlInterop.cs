@@ -1,7 +1,7 @@
 // The rest of the generated interop assembly Evritro.Interop (the Ingit GW ActiveX type library) that the fragment in
 // gwxControlw64.cs names but does not declare: the source interface, its event provider, the keyboard-action enum and
-// the coordinate-grid delegate; and the mouse-type enum that 024 (IngitMap) and the AxGWControl stand-in (stubs/Ingit)
-// use. Only what this tree names is here, and there is no COM behind it.
+// the coordinate-grid delegate; and the mouse-type enum that 024 (IngitMap) and AxGWControl (stubs/Ingit) use. Only
+// the members those files name are declared, and there is no COM behind them.
 namespace Evritro.Interop
 {
     // Source interface of the control's events; gwxControlw64.cs only names it in ComEventInterface.

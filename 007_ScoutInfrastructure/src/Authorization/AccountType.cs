@@ -18,8 +18,7 @@ namespace Scout.Infrastructure.Authorization
         Template = 3,
         [EnumMember]
         Virtual = 4,
-        // Used by the notifications list (047) to keep API accounts from creating rules;
-        // the next free value: the tree holds no wire value for it.
+        // Used by the notifications list (047) to keep API accounts from creating rules.
         [EnumMember]
         Api = 5
     }

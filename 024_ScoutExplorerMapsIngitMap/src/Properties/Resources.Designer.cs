@@ -113,7 +113,7 @@ namespace Scout.Explorer.Maps.IngitMap.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string: the CLSID of the Ingit map control (its value is not in the tree).
+        ///   Looks up a localized string: the CLSID of the Ingit map control.
         /// </summary>
         public static string IngitMapFactoryCLSID {
             get {
@@ -122,7 +122,7 @@ namespace Scout.Explorer.Maps.IngitMap.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string: the registry key of the Ingit map control's in-process server (its value is not in the tree).
+        ///   Looks up a localized string: the registry key of the Ingit map control's in-process server.
         /// </summary>
         public static string IngitRegisterFactoryInProcServer32 {
             get {

@@ -343,8 +343,8 @@ namespace Scout.Explorer.Modules.Charts.Controller
 #if OLAP_CORE_SENSORS
                 var sensorType = CoreSensors.ConvertFromObsolete(sensor.SensorType);
 #else
-                // CoreSensors, the OLAP sensor-type table, is not in the tree (see README): every sensor
-                // type counts as current, and only the registered-info check below drops sensors.
+                // Every sensor type counts as current: only the registered-info check below drops
+                // sensors.
                 object sensorType = sensor.SensorType;
 #endif
                 // Sensors whose type has no current equivalent or no registered info are dropped

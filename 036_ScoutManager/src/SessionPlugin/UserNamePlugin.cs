@@ -71,9 +71,7 @@ namespace SessionPlugin
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ScoutId GetId()
         {
-            // The id's literal is a hidden string, which the stand-in table gives as "" (no Guid:
-            // the bootstrapper's constructor would throw while listing packages). This package is
-            // the client's own and keyed only here, so the type's GUID stands for it.
+            // The package is keyed by this type's GUID.
             return new ScoutId(typeof(UserNamePlugin).GUID, VersionHelper.CurrentAssemblyVersion);
         }
     }

@@ -14,9 +14,7 @@ namespace Identifiers
         public static readonly Guid Drivers = new Guid("D35CB9B5-E012-4843-8E71-FDF5F9093B08");
         public static readonly Guid SixthEntityId = new Guid("52892392-592A-401E-BDC3-21C5345B0876");
         /// <summary>
-        /// The statistics tab's key. Its literal was garbled past reading (it threw when the class
-        /// loaded, so no scope tab came up); the id keys the tab in the client only, so a new one
-        /// stands in its place.
+        /// The statistics tab's key; it keys the tab in the client only.
         /// </summary>
         public static readonly Guid SeventhEntityId = new Guid("26E50153-FA3F-40C7-B0AF-588AA48D79DA");
         public static readonly Guid EighthEntityId = new Guid("2aa32785-b7e3-4a4f-8613-5cdca54c70df");

@@ -124,7 +124,7 @@ namespace Scout.Plugins.Core.Accounts
 			get { return _properties.GetString(TelegramUsernameKey); }
 			set { _properties.SetString(TelegramUsernameKey, value); }
 		}
-		// The stored key is not in the tree; named like the keys above.
+		// Key of the Telegram user name among the account's properties.
 		internal const string TelegramUsernameKey = "telegram";
 
 

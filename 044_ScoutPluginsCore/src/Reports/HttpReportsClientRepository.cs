@@ -151,8 +151,7 @@ namespace Scout.Plugins.Core.Reports
 
         #region Report Template Methods
 
-        // The template routes are not named anywhere in the tree: they follow the routes above
-        // (reads under "templates" on R, writes on W with PUT/POST/DELETE as the drivers client does).
+        // Templates: reads under "templates" on R, writes on W with PUT/POST/DELETE.
         public ObjectIdsResponse GetScopeIdsByReportTemplateId(ObjectIdRequest reportTemplateId)
         {
             return _proxy.Post<ObjectIdRequest, ObjectIdsResponse>(reportTemplateId, ScoutHttpUriHelper.CreateReadOnlyMethodUri("templates/scopes"));

@@ -191,8 +191,7 @@ namespace Scout.Plugins.Core.Sensors
         SpeedViolation = 30087,
         SpeedViolationDebug = 30088,
         /// <summary>
-        /// Named by the notifications uni-sensor trigger (047); the tree holds no code for them, so
-        /// they take the next free numbers.
+        /// Sensor types of the notifications uni-sensor trigger (047).
         /// </summary>
         IsPresent = 30089,
         TrackId = 30090

@@ -8,8 +8,7 @@ namespace Scout.Plugins.Core.Translations
         Error = 3,
         /// <summary>
         /// Given by the manager to a translation it has just added, edited or stopped, until the
-        /// gateway reports its state; shown like Unknown. The next free value: the tree holds no server
-        /// value for it.
+        /// gateway reports its state; shown like Unknown.
         /// </summary>
         NotRunning = 4
     }

@@ -4,8 +4,8 @@ using Xunit;
 
 namespace Scout.Tests.Tools
 {
-    // The merge itself is not run here: under Mono its save fails (see README, "Known limits
-    // under Mono"); these are the paths that end before any file is opened.
+    // The merge itself is not run here: under Mono its save fails; these are the paths that end
+    // before any file is opened.
     public class ClientConfigurationMergerTests : IDisposable
     {
         private const string Merger = "Scout.ClientConfigurationMerger.exe";

@@ -6,8 +6,7 @@ namespace Scout.Plugins.Core.Fuel.IxvoZo.V5
 {
 	/// <summary>
 	/// The thresholds the V5 detectors and filters read, worked out once per run from the user
-	/// settings and the tank. (IxvozoV5FuelAlgorithmParameters.cs is the later model with
-	/// coefficient settings, left out of the build: see README.)
+	/// settings and the tank.
 	/// </summary>
 	internal class IxvozoV5FuelAlgorithmParameters
 	{

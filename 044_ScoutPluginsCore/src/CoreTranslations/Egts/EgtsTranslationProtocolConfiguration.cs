@@ -59,7 +59,7 @@ namespace Scout.Plugins.Core.CoreTranslations.Egts
         public static readonly int DefaultMaxInternalQueueSize = 10000000;
 
         /// <summary>
-        /// Pack settings of the EGTS editor. The binary format in the tree (version 3) does not
+        /// Pack settings of the EGTS editor. The binary format (version 3) does not
         /// carry them, so data read from it keeps these defaults.
         /// </summary>
         [DataMember(EmitDefaultValue = false)]

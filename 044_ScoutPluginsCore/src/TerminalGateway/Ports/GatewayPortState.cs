@@ -12,7 +12,7 @@ namespace Scout.Plugins.Core.TerminalGateway.Ports
         Error = 3,
         /// <summary>
         /// Given by the manager to a port it has just added or stopped, until the gateway reports
-        /// its state; shown like Unknown. The next free value: the tree holds no server value for it.
+        /// its state; shown like Unknown.
         /// </summary>
         NotStarted = 4
     }

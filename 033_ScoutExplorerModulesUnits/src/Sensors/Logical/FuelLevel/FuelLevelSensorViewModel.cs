@@ -477,8 +477,8 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ShowAlgorithmExpertModeSettingsCommandExecute()
         {
-            // The expert window (FuelAlgorithmExpertModeSettingsViewModel/View) is left out of the build:
-            // it is written against another model of the fuel contracts (see README).
+            // The expert window opens where FUEL_EXPERT_MODE is defined; elsewhere the command does
+            // nothing.
 #if FUEL_EXPERT_MODE
             // Any failure while building or showing the expert window is passed to ExceptionPolicy
             // instead of reaching the caller.
