@@ -71,8 +71,7 @@ namespace SessionPlugin
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ScoutId GetId()
         {
-            // The package is keyed by this type's GUID.
-            return new ScoutId(typeof(UserNamePlugin).GUID, VersionHelper.CurrentAssemblyVersion);
+            return new ScoutId(new Guid(StringTable.YLPM1s0aCa(8)), VersionHelper.CurrentAssemblyVersion);
         }
     }
 }
