@@ -28,6 +28,21 @@ namespace Scout.Plugins.Core.CoreDevices
         public static readonly Guid Egts = new Guid("{8FFEBAB2-D29C-43CA-95EF-354C0AC1D73B}");
         public static readonly Guid ScoutAt100 = new Guid("645E6C04-4990-4FA3-93B3-E16B0407371F");
 
+        /// <summary>
+        /// Device types of this client; a server that stores them must be given the same values.
+        /// </summary>
+        public static readonly Guid ScoutMt800 = new Guid("972CD8A0-248D-4773-9A38-8701BBF8DF4F");
+        public static readonly Guid ScoutMt900 = new Guid("DE2783CA-A051-4840-B093-BF0226F6CF73");
+        public static readonly Guid ScoutMt900_Dvr = new Guid("1CEC2023-FA78-43C7-9BA8-FD38E9D777BD");
+        public static readonly Guid ScoutMt850Plus = new Guid("83A07B4C-1619-4428-9761-F2FDBFEFBFFB");
+        public static readonly Guid Navtelecom = new Guid("EAFA967C-97A1-40FC-A179-BFA1D7AA85FF");
+        public static readonly Guid Teltonika = new Guid("0009240F-5A58-44EA-97FB-2807CD826736");
+        public static readonly Guid Adm = new Guid("E407D2CB-9B04-409D-88D3-275A2773455A");
+        public static readonly Guid ArusNavi = new Guid("560B17A6-EBB8-43E4-9C2C-5F2E567C5266");
+        public static readonly Guid Galileo = new Guid("E43A2905-4698-4E39-8AE3-AA2A69416216");
+        public static readonly Guid Omnicomm = new Guid("34024ADF-4652-43AC-A066-6A7FB33511BE");
+        public static readonly Guid TaltetixIPS_2_0 = new Guid("C35ABA1B-BD41-4558-A014-A6D3E26C6D17");
+
         // резервные значения системы для типов устройств - 
         public static readonly Guid Reserve0 = new Guid("{994D5658-543E-445D-BC2B-919880211802}");
         /// <summary>

@@ -26,6 +26,19 @@ namespace Scout.Plugins.Core.CoreProtocols
         public static readonly Guid ScoutAt100 = new Guid("645E6C04-4990-4FA3-93B3-E16B0407371F");
 
         /// <summary>
+        /// Protocols of this client; a server that stores them must be given the same values.
+        /// </summary>
+        public static readonly Guid ScoutMt800 = new Guid("960AB660-9BFA-4F60-B37C-5AC5B265FBE5");
+        public static readonly Guid Navtelecom = new Guid("B33EB9A4-4678-4025-896D-C40C40DCDE80");
+        public static readonly Guid ScoutTranslation = new Guid("7573BC3D-AEB2-4531-BA02-0047D1000FF6");
+        public static readonly Guid Teltonika = new Guid("2075569A-FAFD-41EB-842F-2654118B72F1");
+        public static readonly Guid ArusNavi = new Guid("6BD740DB-9218-40EC-9E92-3CC23BE5A65C");
+        public static readonly Guid Omnicomm = new Guid("289910A3-9936-47C4-A8D9-DBDFD8A57008");
+        public static readonly Guid Galileo = new Guid("C7A80835-3EC2-4CFF-8B05-5FA4CDF5DD6B");
+        public static readonly Guid TaltetixIPS_2_0 = new Guid("C2DCB34D-1029-4536-BA15-1B66880D66A8");
+        public static readonly Guid Adm = new Guid("C823219B-33F7-4546-8007-106961137958");
+
+        /// <summary>
         /// Maps legacy numeric codes to GUIDs; several codes can map to one protocol, and any
         /// unknown code falls back to ScoutOpen.
         /// </summary>

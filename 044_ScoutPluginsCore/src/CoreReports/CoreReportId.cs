@@ -40,6 +40,12 @@ namespace Scout.Plugins.Core.CoreReports
         public static readonly Guid SensorReport = new Guid("FC8EC966-3779-47D7-B579-9514541B0566");
 
         /// <summary>
+        /// The report built from a custom template; an id of this client, which a server that
+        /// builds it must be given.
+        /// </summary>
+        public static readonly Guid CustomReport = new Guid("1FF492CA-8EBF-4D4A-B313-0E72E73F06E7");
+
+        /// <summary>
         /// Every report type this plugin supports. A new identifier must be added here too, or
         /// IsCoreSupportedReport rejects it.
         /// </summary>

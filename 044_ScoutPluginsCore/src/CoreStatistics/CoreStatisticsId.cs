@@ -40,5 +40,12 @@ namespace Scout.Plugins.Core.CoreStatistics
 
         public static readonly Guid DeviceMessagesCount         = new Guid("1C2C1046-FA11-4320-B8B8-62D42A9564FE");
         public static readonly Guid SensorReportStatistic       = new Guid("7A6E588F-6791-4254-BDF6-E58A84A60A19");
+
+        /// <summary>
+        /// The custom reports' statistics, ids of this client; a server that computes them must be
+        /// given the same values.
+        /// </summary>
+        public static readonly Guid MovementAndParkings         = new Guid("3BCEAE47-7933-4461-820F-BF30525BD93B");
+        public static readonly Guid MovementAndParkingsSummary  = new Guid("5576CA95-FB0A-4367-8392-667FB7C3DC12");
     }
 }

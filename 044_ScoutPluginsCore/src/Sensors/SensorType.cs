@@ -195,6 +195,12 @@ namespace Scout.Plugins.Core.Sensors
         /// they take the next free numbers.
         /// </summary>
         IsPresent = 30089,
-        TrackId = 30090
+        TrackId = 30090,
+        /// <summary>
+        /// The per-day 64-bit counters a gateway's terminal list asks for (SensorCore, SensorEx).
+        /// </summary>
+        DayU64Local = 30091,
+        DayU64LocalTerminal = 30092,
+        DayU64Pakets = 30093
     }
 }
