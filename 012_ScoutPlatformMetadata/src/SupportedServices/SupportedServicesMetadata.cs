@@ -92,6 +92,14 @@ namespace Scout.Platform.Metadata.SupportedServices
         }
 
         /// <summary>
+        /// Address of the report statistics service that builds the custom reports' data.
+        /// </summary>
+        public string ODataServiceAddress
+        {
+            get { return Properties.GetString(ODataServiceAddressKey); }
+        }
+
+        /// <summary>
         /// Name under which this group of settings sits in the larger metadata store.
         /// </summary>
         public static readonly string Key = "supported_services";
@@ -103,5 +111,6 @@ namespace Scout.Platform.Metadata.SupportedServices
         internal static readonly string UseRetranslationServerKey = "use_retranslation_server";
         internal static readonly string UseComputingServerKey = "use_computing_server";
         internal static readonly string AllowParallelChunkingReportRequestingKey = "allow_parallel_chunking_report_requesting";
+        internal static readonly string ODataServiceAddressKey = "odata_service_address";
     }
 }

@@ -23,6 +23,10 @@ namespace Scout.Plugins.Core.Reports
         /// <summary>
         /// Appended last; adding new codes at the end keeps existing numeric values stable.
         /// </summary>
-        [EnumMember]DataOverflow
+        [EnumMember]DataOverflow,
+        /// <summary>
+        /// The request names more objects than the report is built for.
+        /// </summary>
+        [EnumMember]TooManyObjectsRequested
     }
 }

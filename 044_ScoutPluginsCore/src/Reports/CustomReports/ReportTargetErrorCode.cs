@@ -17,6 +17,10 @@ namespace Scout.Plugins.Core.Reports.CustomReports
 		Canceled,
 		NoDataAccess,
 		TransportError,
-		DataOverflow
+		DataOverflow,
+		/// <summary>
+		/// The user has no access to the target.
+		/// </summary>
+		AccessDenied
 	}
 }

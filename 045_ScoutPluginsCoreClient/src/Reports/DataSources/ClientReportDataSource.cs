@@ -19,5 +19,8 @@ namespace Scout.Plugins.Core.Client.Reports.DataSources
 
         /// <summary> Статистика данных. </summary>
         Statistics,
+
+        /// <summary> The data of a report built from a custom template. </summary>
+        Report,
     }
 }

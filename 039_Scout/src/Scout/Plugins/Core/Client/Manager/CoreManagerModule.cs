@@ -66,10 +66,7 @@ using Scout.Plugins.Core.OnlineData;
 using Scout.Plugins.Core.Platform2;
 using Scout.Plugins.Core.Protocols.Common;
 using Scout.Plugins.Core.Reports;
-// The custom reports (044 Reports/CustomReports) are left out of the build (see README).
-#if CUSTOM_REPORTS
 using Scout.Plugins.Core.Reports.CustomReports.Serialization;
-#endif
 using Scout.Plugins.Core.Reports.Serialization;
 using Scout.Plugins.Core.Retranslations;
 using Scout.Plugins.Core.Scopes;
@@ -138,16 +135,10 @@ namespace Scout.Plugins.Core.Client.Manager
                 DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutMt700, new Plugins.Core.CoreDevices.ScoutMt700DeviceTypeDescriptor());
                 DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutMt700_285, new Plugins.Core.CoreDevices.ScoutMt700_285DeviceTypeDescriptor());
                 DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutMt700_Dvr, new Plugins.Core.CoreDevices.ScoutMt700_DvrDeviceTypeDescriptor());
-                // The server's ids of these devices/protocols are not in the tree (see README).
-#if SERVER_IDS
                 DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutMt900_Dvr, new Plugins.Core.CoreDevices.ScoutMt900_DvrDeviceTypeDescriptor());
                 DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutMt800, new Plugins.Core.CoreDevices.ScoutMt800DeviceTypeDescriptor());
-#endif
-                DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutMt850_860, new Plugins.Core.CoreDevices.ScoutMt850_860DeviceTypeDescriptor());
-                // The server's ids of these devices/protocols are not in the tree (see README).
-#if SERVER_IDS
+                DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutMt850Plus, new Plugins.Core.CoreDevices.ScoutMt850_860DeviceTypeDescriptor());
                 DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutMt900, new Plugins.Core.CoreDevices.ScoutMt900DeviceTypeDescriptor());
-#endif
                 DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutAt100, new Plugins.Core.CoreDevices.ScoutAt100DeviceTypeDescriptor());
                 DeviceTypeDescriptionController.Instance.RegisterDescriptor(ScoutDevices.ScoutBeacon, new Plugins.Core.CoreDevices.ScoutBeaconDeviceTypeDescriptor());
 
@@ -169,10 +160,7 @@ namespace Scout.Plugins.Core.Client.Manager
                 DeviceDataProtocolDescriptionController.Instance.RegisterDescriptor(ScoutProtocols.ScoutMt600, new ScoutMt600ProtocolDescriptor());
                 DeviceDataProtocolDescriptionController.Instance.RegisterDescriptor(ScoutProtocols.ScoutMt700, new ScoutMt700ProtocolDescriptor());
                 DeviceDataProtocolDescriptionController.Instance.RegisterDescriptor(ScoutProtocols.ScoutMt700_285, new ScoutMt700_285ProtocolDescriptor());
-                // The server's ids of these devices/protocols are not in the tree (see README).
-#if SERVER_IDS
                 DeviceDataProtocolDescriptionController.Instance.RegisterDescriptor(ScoutProtocols.ScoutMt800, new ScoutMt800ProtocolDescriptor());
-#endif
                 DeviceDataProtocolDescriptionController.Instance.RegisterDescriptor(ScoutProtocols.ScoutAt100, new ScoutAt100ProtocolDescriptor());
                 DeviceDataProtocolDescriptionController.Instance.RegisterDescriptor(ScoutProtocols.ScoutBeacon, new ScoutBeaconProtocolDescriptor());
                 DeviceDataProtocolDescriptionController.Instance.RegisterDescriptor(ScoutProtocols.Egts, new EgtsProtocolDescriptor());
@@ -223,11 +211,8 @@ namespace Scout.Plugins.Core.Client.Manager
 				DeviceDataProtocolSerializationController.Instance.RegisterSerializer(ScoutProtocols.Egts, new EgtsProtocolConfigurationSerializer());
 				DeviceDataProtocolViewController.Instance.RegisterConfigurationEditor(ScoutProtocols.Egts, new EgtsEditorAdapters.EgtsProtocolEditor());
 
-				// The server's ids of these devices/protocols are not in the tree (see README).
-#if SERVER_IDS
 				DeviceDataProtocolSerializationController.Instance.RegisterSerializer(ScoutProtocols.Navtelecom, new NavtelecomProtocolConfigurationSerializer());
 				DeviceDataProtocolViewController.Instance.RegisterConfigurationEditor(ScoutProtocols.Navtelecom, new NavtelecomProtocolConfigurationEditor());
-#endif
 
                 DeviceDataProtocolSerializationController.Instance.RegisterSerializer(ScoutProtocols.ScoutOpen, new ScoutOpenProtocolConfigurationSerializer());
                 DeviceDataProtocolViewController.Instance.RegisterConfigurationEditor(ScoutProtocols.ScoutOpen, new ScoutOpenProtocolConfigurationEditor());
@@ -245,11 +230,8 @@ namespace Scout.Plugins.Core.Client.Manager
                 DeviceDataProtocolViewController.Instance.RegisterConfigurationEditor(ScoutProtocols.ScoutMt700, new ScoutDataProtocolConfigurationEditor());
                 DeviceDataProtocolSerializationController.Instance.RegisterSerializer(ScoutProtocols.ScoutMt700_285, new ScoutDataProtocolConfigurationSerializer());
                 DeviceDataProtocolViewController.Instance.RegisterConfigurationEditor(ScoutProtocols.ScoutMt700_285, new ScoutDataProtocolConfigurationEditor());
-                // The server's ids of these devices/protocols are not in the tree (see README).
-#if SERVER_IDS
                 DeviceDataProtocolSerializationController.Instance.RegisterSerializer(ScoutProtocols.ScoutMt800, new ScoutDataProtocolConfigurationSerializer());
                 DeviceDataProtocolViewController.Instance.RegisterConfigurationEditor(ScoutProtocols.ScoutMt800, new ScoutDataProtocolConfigurationEditor());
-#endif
 
                 RepositoryController.Instance.RegisterRepository<IPackageRepository>(new HttpPackageRepository(currentHttpConnection));
                 RepositoryController.Instance.RegisterRepository<ILoginRepository>(new HttpLoginRepository(currentHttpConnection));
@@ -320,10 +302,7 @@ namespace Scout.Plugins.Core.Client.Manager
 
             DriverTokenConverterController.Instance.RegisterDriverTokenConverter(Scout.Plugins.Core.DriverTokens.Core.CoreTokenSystemId.TokenSystemId, new DefaultDriverTokenConverter());
 
-            // The custom report serializer is left out of the build (see README).
-#if CUSTOM_REPORTS
             ReportSerializationController.Instance.RegisterSerializer(CoreReportId.CustomReport, new CustomReportSerializer());
-#endif
         }
 
         /// <summary>
@@ -347,53 +326,32 @@ namespace Scout.Plugins.Core.Client.Manager
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutMt500);
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutMt600);
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutMt700);
-            DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutMt850_860);
-            // The server's ids of these devices/protocols are not in the tree (see README).
-#if SERVER_IDS
+            DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutMt850Plus);
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutMt900);
-#endif
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutMt700_285);
-            // The server's ids of these devices/protocols are not in the tree (see README).
-#if SERVER_IDS
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutMt800);
-#endif
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutOpen);
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.GelixLite);
-            // The server's ids of these devices/protocols are not in the tree (see README).
-#if SERVER_IDS
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.Navtelecom);
-#endif
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutBeacon);
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.Egts);
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.ScoutAt100);
-            // The server's ids of these devices/protocols are not in the tree (see README).
-#if SERVER_IDS
             DeviceTypeDescriptionController.Instance.UnregisterDescriptor(ScoutDevices.Teltonika);
-#endif
 
             DeviceDataProtocolDescriptionController.Instance.UnregisterDescriptor(ScoutProtocols.ScoutMt500);
             DeviceDataProtocolDescriptionController.Instance.UnregisterDescriptor(ScoutProtocols.ScoutMt600);
             DeviceDataProtocolDescriptionController.Instance.UnregisterDescriptor(ScoutProtocols.ScoutMt700);
             DeviceDataProtocolDescriptionController.Instance.UnregisterDescriptor(ScoutProtocols.ScoutMt700_285);
-            // The server's ids of these devices/protocols are not in the tree (see README).
-#if SERVER_IDS
             DeviceDataProtocolDescriptionController.Instance.UnregisterDescriptor(ScoutProtocols.ScoutMt800);
-#endif
             DeviceDataProtocolDescriptionController.Instance.UnregisterDescriptor(ScoutProtocols.ScoutData);
             DeviceDataProtocolDescriptionController.Instance.UnregisterDescriptor(ScoutProtocols.ScoutOpen);
             DeviceDataProtocolDescriptionController.Instance.UnregisterDescriptor(ScoutProtocols.GelixLite);
-            // The server's ids of these devices/protocols are not in the tree (see README).
-#if SERVER_IDS
             DeviceDataProtocolDescriptionController.Instance.UnregisterDescriptor(ScoutProtocols.Navtelecom);
-#endif
             DeviceDataProtocolDescriptionController.Instance.UnregisterDescriptor(ScoutProtocols.ScoutBeacon);
             DeviceDataProtocolDescriptionController.Instance.UnregisterDescriptor(ScoutProtocols.Egts);
             DeviceDataProtocolDescriptionController.Instance.UnregisterDescriptor(ScoutProtocols.ScoutAt100);
-            // The server's ids of these devices/protocols are not in the tree (see README).
-#if SERVER_IDS
             DeviceDataProtocolDescriptionController.Instance.UnregisterDescriptor(ScoutProtocols.ScoutTranslation);
             DeviceDataProtocolDescriptionController.Instance.UnregisterDescriptor(ScoutProtocols.Teltonika);
-#endif
 
             DeviceDataProtocolSerializationController.Instance.UnregisterSerializer(ScoutProtocols.GelixLite);
             DeviceDataProtocolViewController.Instance.UnregisterConfigurationEditor(ScoutProtocols.GelixLite);
@@ -419,14 +377,11 @@ namespace Scout.Plugins.Core.Client.Manager
             DeviceDataProtocolSerializationController.Instance.UnregisterSerializer(ScoutProtocols.ScoutMt700_285);
             DeviceDataProtocolViewController.Instance.UnregisterConfigurationEditor(ScoutProtocols.ScoutMt700_285);
 
-            // The server's ids of these devices/protocols are not in the tree (see README).
-#if SERVER_IDS
             DeviceDataProtocolSerializationController.Instance.UnregisterSerializer(ScoutProtocols.ScoutMt800);
             DeviceDataProtocolViewController.Instance.UnregisterConfigurationEditor(ScoutProtocols.ScoutMt800);
 
             DeviceDataProtocolSerializationController.Instance.UnregisterSerializer(ScoutProtocols.Navtelecom);
             DeviceDataProtocolViewController.Instance.UnregisterConfigurationEditor(ScoutProtocols.Navtelecom);
-#endif
 
             DeviceDataProtocolSerializationController.Instance.UnregisterSerializer(ScoutProtocols.ScoutOpen);
             DeviceDataProtocolViewController.Instance.UnregisterConfigurationEditor(ScoutProtocols.ScoutOpen);
@@ -458,10 +413,7 @@ namespace Scout.Plugins.Core.Client.Manager
                 }
             }
 
-            // The custom report serializer is left out of the build (see README).
-#if CUSTOM_REPORTS
             ReportSerializationController.Instance.UnregisterSerializer(CoreReportId.CustomReport);
-#endif
         }
 
         /// <summary>
@@ -646,15 +598,12 @@ namespace Scout.Plugins.Core.Client.Manager
         /// </summary>
         ConcurrentDictionary<Guid, IDeviceDataProtocolEditor> protocolEditors = new ConcurrentDictionary<Guid, IDeviceDataProtocolEditor>
         {
-            // The server's ids of these devices/protocols are not in the tree (see README).
-#if SERVER_IDS
             [CoreProtocols.ScoutProtocols.ArusNavi] = new ArusNaviProtocolConfigurationEditor(),
             [CoreProtocols.ScoutProtocols.Teltonika] = new TeltonikaProtocolConfigurationEditor(),
             [CoreProtocols.ScoutProtocols.Omnicomm] = new OmnicommEditors.OmnicommProtocolEditor(),
             [CoreProtocols.ScoutProtocols.Galileo] = new GalileoEditors.GalileoProtocolEditor(),
             [CoreProtocols.ScoutProtocols.TaltetixIPS_2_0] = new TaltetixProtocolEditors.TaltetixProtocolConfigurationEditor(),
             [CoreProtocols.ScoutProtocols.Adm] = new AdmProtocolConfigurationEditor(),
-#endif
         };
 
 		/// <summary>

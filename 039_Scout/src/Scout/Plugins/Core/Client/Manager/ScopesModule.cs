@@ -238,10 +238,7 @@ namespace Scout.Plugins.Core.Client.Manager
 			scopeTabRepository.RegisterTab(new ScopeTabInfo(Identifiers.EntityIds.Users, new UsersTabProvider(this.m_ScopeContext)));
 			scopeTabRepository.RegisterTab(new ScopeTabInfo(Identifiers.EntityIds.Drivers, new EmployeeScopeTabProvider()));
 			scopeTabRepository.RegisterTab(new ScopeTabInfo(Identifiers.EntityIds.SixthEntityId, new ExtensionLicensesScopeTabProvider()));
-			// The report-templates tab is built on the custom reports, left out of the build (see README).
-#if CUSTOM_REPORTS
 			scopeTabRepository.RegisterTab(new ScopeTabInfo(Identifiers.EntityIds.EighthEntityId, new ReportsTabProvider()));
-#endif
 			// The repository is published for other plug-ins and also kept here for the scopes
 			// view and for UnPlug.
 			RepositoryController.Instance.RegisterRepository<IScopeTabRepository>(scopeTabRepository);

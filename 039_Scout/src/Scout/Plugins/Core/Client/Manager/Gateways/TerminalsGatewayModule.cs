@@ -15,6 +15,8 @@ using Scout.Plugins.Core.CoreDataProviders;
 using Scout.Plugins.Core.CoreTranslations;
 using Scout.Plugins.Core.CoreTranslations.Scout3;
 using Scout.Plugins.Core.CoreTranslations.Scout3.Serialization;
+using Scout.Plugins.Core.CoreTranslations.ScoutOpen2;
+using Scout.Plugins.Core.CoreTranslations.ScoutOpen2.Serialization;
 using Scout.Plugins.Core.Translations.Protocol.Configuration.Serialization;
 using Scout.Plugins.Core.CoreTranslations.Egts;
 using Scout.Plugins.Core.CoreTranslations.Egts.Serialization;
@@ -60,14 +62,11 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways
             Scout3TranslationChannelConfigurationEditor scout3TranslationChannelConfigurationEditor = new Scout3TranslationChannelConfigurationEditor();
             GatewayTranslationChannelConfigurationViewController.Instance?.RegisterConfigurationEditor(ScoutTranslations.Scout3, scout3TranslationChannelConfigurationEditor);
 
-            // The server's ids of these translations are not in the tree (see README).
-#if SERVER_IDS
             // ScoutOpen2
             ScoutOpen2TranslationProtocolConfigurationEditor scoutOpen2TranslationProtocolConfigurationEditor = new ScoutOpen2TranslationProtocolConfigurationEditor();
             GatewayTranslationProtocolConfigurationViewController.Instance?.RegisterConfigurationEditor(ScoutTranslations.ScoutOpen2, scoutOpen2TranslationProtocolConfigurationEditor);
             ScoutOpen2TranslationChannelConfigurationEditor tScoutOpen2TranslationChannelConfigurationEditor = new ScoutOpen2TranslationChannelConfigurationEditor();
             GatewayTranslationChannelConfigurationViewController.Instance?.RegisterConfigurationEditor(ScoutTranslations.ScoutOpen2, tScoutOpen2TranslationChannelConfigurationEditor);
-#endif
 
             //Scout 3
             GatewayTranslationChannelSerializationController.Instance?.RegisterSerializer(ScoutTranslations.Scout3, new Scout3TranslationChannelConfigurationSerializer());
@@ -75,15 +74,12 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways
             GatewayTranslationChannelDescriptionController.Instance?.RegisterDescriptor(ScoutTranslations.Scout3, new Scout3TranslationChannelDescriptor());
             GatewayTranslationProtocolDescriptionController.Instance?.RegisterDescriptor(ScoutTranslations.Scout3, new Scout3TranslationProtocolDescriptor());
 
-            // The server's ids of these translations are not in the tree (see README).
-#if SERVER_IDS
             //ScoutOpen 2
             GatewayTranslationChannelSerializationController.Instance?.RegisterSerializer(ScoutTranslations.ScoutOpen2, new ScoutOpen2TranslationChannelConfigurationSerializer());
             GatewayTranslationProtocolSerializationController.Instance?.RegisterSerializer(ScoutTranslations.ScoutOpen2, new ScoutOpen2TranslationProtocolConfigurationSerializer());
             // ScoutOpen2 registers no channel descriptor, unlike Scout3, so UnPlug removes only
             // its protocol descriptor.
             GatewayTranslationProtocolDescriptionController.Instance?.RegisterDescriptor(ScoutTranslations.ScoutOpen2, new ScoutOpen2TranslationProtocolDescriptor());
-#endif
 
             // Egts
             EgtsTranslationProtocolConfigurationEditor egtsTranslationProtocolConfigurationEditor = new EgtsTranslationProtocolConfigurationEditor();
@@ -91,15 +87,12 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways
             GatewayTranslationProtocolSerializationController.Instance?.RegisterSerializer(ScoutTranslations.Egts, new EgtsTranslationProtocolConfigurationSerializer());
             GatewayTranslationProtocolDescriptionController.Instance?.RegisterDescriptor(ScoutTranslations.Egts, new EgtsTranslationProtocolDescriptor());
 
-            // The server's ids of these translations are not in the tree (see README).
-#if SERVER_IDS
             EgtsSmaBrdTranslationProtocolConfigurationEditor egtsSmaBrdTranslationProtocolConfigurationEditor = new EgtsSmaBrdTranslationProtocolConfigurationEditor();
             GatewayTranslationProtocolConfigurationViewController.Instance?.RegisterConfigurationEditor(ScoutTranslations.EgtsSmaBrd, egtsSmaBrdTranslationProtocolConfigurationEditor);
             // EgtsSmaBrd reuses the Egts protocol serializer, so both keys hold the same
             // serialized form and only the editor and descriptor differ.
             GatewayTranslationProtocolSerializationController.Instance?.RegisterSerializer(ScoutTranslations.EgtsSmaBrd, new EgtsTranslationProtocolConfigurationSerializer());
             GatewayTranslationProtocolDescriptionController.Instance?.RegisterDescriptor(ScoutTranslations.EgtsSmaBrd, new EgtsSmaBrdTranslationProtocolDescriptor());
-#endif
 
 
             // GatewayPortTask
@@ -126,43 +119,31 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways
             GatewayTranslationProtocolSerializationController.Instance?.UnregisterSerializer(ScoutTranslations.Scout3);
             GatewayTranslationChannelSerializationController.Instance?.UnregisterSerializer(ScoutTranslations.Scout3);
 
-            // The server's ids of these translations are not in the tree (see README).
-#if SERVER_IDS
             //ScoutOpen 2
             GatewayTranslationProtocolSerializationController.Instance?.UnregisterSerializer(ScoutTranslations.ScoutOpen2);
             GatewayTranslationChannelSerializationController.Instance?.UnregisterSerializer(ScoutTranslations.ScoutOpen2);
-#endif
 
             GatewayTranslationProtocolConfigurationViewController.Instance?.UnregisterConfigurationEditor(ScoutTranslations.Scout3);
             GatewayTranslationChannelConfigurationViewController.Instance?.UnregisterConfigurationEditor(ScoutTranslations.Scout3);
 
-            // The server's ids of these translations are not in the tree (see README).
-#if SERVER_IDS
             GatewayTranslationProtocolConfigurationViewController.Instance?.UnregisterConfigurationEditor(ScoutTranslations.ScoutOpen2);
             GatewayTranslationChannelConfigurationViewController.Instance?.UnregisterConfigurationEditor(ScoutTranslations.ScoutOpen2);
-#endif
 
             GatewayTranslationProtocolDescriptionController.Instance?.UnregisterDescriptor(ScoutTranslations.Scout3);
             // Scout3 is the only translation with a channel descriptor, so this is the only
             // channel descriptor removal.
             GatewayTranslationChannelDescriptionController.Instance?.UnregisterDescriptor(ScoutTranslations.Scout3);
 
-            // The server's ids of these translations are not in the tree (see README).
-#if SERVER_IDS
             GatewayTranslationProtocolDescriptionController.Instance?.UnregisterDescriptor(ScoutTranslations.ScoutOpen2);
-#endif
 
             // Egts
             GatewayTranslationProtocolSerializationController.Instance?.UnregisterSerializer(ScoutTranslations.Egts);
             GatewayTranslationProtocolConfigurationViewController.Instance?.UnregisterConfigurationEditor(ScoutTranslations.Egts);
             GatewayTranslationProtocolDescriptionController.Instance?.UnregisterDescriptor(ScoutTranslations.Egts);
 
-            // The server's ids of these translations are not in the tree (see README).
-#if SERVER_IDS
             GatewayTranslationProtocolSerializationController.Instance?.UnregisterSerializer(ScoutTranslations.EgtsSmaBrd);
             GatewayTranslationProtocolConfigurationViewController.Instance?.UnregisterConfigurationEditor(ScoutTranslations.EgtsSmaBrd);
             GatewayTranslationProtocolDescriptionController.Instance?.UnregisterDescriptor(ScoutTranslations.EgtsSmaBrd);
-#endif
 
             GatewayTaskSerializationController.Instance?.UnregisterSerializer(CoreGatewayTaskType.PortsTask);
 

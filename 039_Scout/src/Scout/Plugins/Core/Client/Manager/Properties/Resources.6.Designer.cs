@@ -274,6 +274,42 @@ namespace Scout.Plugins.Core.Client.Manager.Properties {
             }
         }
         
+        public static string ReportTemplatesViewModel_RequestReportTemplateDataSourceBusyIndicator {
+            get {
+                return ResourceManager.GetString("ReportTemplatesViewModel_RequestReportTemplateDataSourceBusyIndicator", resourceCulture);
+            }
+        }
+        
+        public static string ReportTemplatesViewModel_ErrorDataSource {
+            get {
+                return ResourceManager.GetString("ReportTemplatesViewModel_ErrorDataSource", resourceCulture);
+            }
+        }
+        
+        public static string ReportTemplatesViewModel_TooManyObjectsRequested {
+            get {
+                return ResourceManager.GetString("ReportTemplatesViewModel_TooManyObjectsRequested", resourceCulture);
+            }
+        }
+        
+        public static string ReportTemplatesViewModel_NoUnitsSelectedMessage {
+            get {
+                return ResourceManager.GetString("ReportTemplatesViewModel_NoUnitsSelectedMessage", resourceCulture);
+            }
+        }
+        
+        public static string ReportTemplatesViewModel_GetUnitScopesPreviewsFailure {
+            get {
+                return ResourceManager.GetString("ReportTemplatesViewModel_GetUnitScopesPreviewsFailure", resourceCulture);
+            }
+        }
+        
+        public static string ReportTemplatesViewModel_SaveChangesError {
+            get {
+                return ResourceManager.GetString("ReportTemplatesViewModel_SaveChangesError", resourceCulture);
+            }
+        }
+        
         public static string RetranslationCreateOrEditView_BasicSettingsTabHeader {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {

@@ -8,7 +8,7 @@ namespace Scout.Plugins.Core.Client.Manager.Reports
     public partial class ReportTemplatesTabView : UserControl
     {
         /// <summary>
-        /// Builds the control from its XAML; the markup declares no child elements.
+        /// Builds the control from its XAML: the template grid and its context menu.
         /// </summary>
         public ReportTemplatesTabView()
         {

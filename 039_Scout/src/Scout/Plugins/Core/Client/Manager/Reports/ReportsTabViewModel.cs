@@ -42,6 +42,7 @@ using Scout.Plugins.Core.CoreReports;
 using ReportTemplateRequests;
 using ReportTemplateDialogs;
 using ScopeCheckWizard;
+using ReportTargetErrorCode = Scout.Plugins.Core.Reports.CustomReports.ReportTargetErrorCode;
 
 namespace Scout.Plugins.Core.Client.Manager.Reports
 {
@@ -239,7 +240,7 @@ namespace Scout.Plugins.Core.Client.Manager.Reports
 		{
 			var units = reportTemplateRequest.Units.Select(u => u.Id).ToArray();
 
-			var targets = new ReportTargetCollection(new ReportTargetInfo(ReportTargetType.Unit, ReportTargetCardinality.Multiple), units);
+			var targets = new ReportTargetCollection(new ReportTargetInfo(ReportTargetType.Unit, ReportTargetCardinality.Many), units);
 
 			var response = await ReportsModel.Instance.RequestReport(
 				new ReportRequestInfo(CoreReportId.CustomReport, new DateTimeRange(reportTemplateRequest.Begin, reportTemplateRequest.End), targets,
@@ -656,7 +657,7 @@ namespace Scout.Plugins.Core.Client.Manager.Reports
 			var isSuccess = false;
 			if (reportTemplateDto.IsNew())
 			{
-				reportTemplateDto.ReportTypeId = ReportTypeId.CustomReport;
+				reportTemplateDto.ReportTypeId = CoreReportId.CustomReport;
 				var createResponse = _reportTemplatesRepository.CreateReportTemplate(reportTemplateDto);
 				isSuccess = createResponse?.Result == true && createResponse.Id != null;
 				if (isSuccess)

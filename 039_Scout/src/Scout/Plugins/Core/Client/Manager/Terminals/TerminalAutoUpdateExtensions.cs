@@ -20,12 +20,9 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
                     ScoutDevices.ScoutMt700,
                     ScoutDevices.ScoutMt700_285,
                     ScoutDevices.ScoutAt100,
-#if SERVER_IDS
-                    // Device-type ids the server holds and ScoutDevices lacks (021's licence ids are another set).
                     ScoutDevices.ScoutMt850Plus,
                     ScoutDevices.ScoutMt800
                     ,ScoutDevices.ScoutMt900
-#endif
                 };
             }
         }

@@ -216,12 +216,9 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Terminals
 
             var sensorCollection = new List<SensorDefinition>
             {
-                // The server's ids of these sensors are not in the tree (see README).
-#if SERVER_IDS
                 new SensorDefinition(SensorCore.DAY_U64_LOCAL),
                 new SensorDefinition(SensorEx.DAY_U64_LOCAL_TERMINAL),
                 new SensorDefinition(SensorCore.DAY_U64_PAKETS)
-#endif
             };
 
             // Requests the three per-day sensors for every listed terminal; an empty key array is

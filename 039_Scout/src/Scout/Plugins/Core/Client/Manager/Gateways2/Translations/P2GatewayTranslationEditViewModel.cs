@@ -107,13 +107,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations
             {
                 var protocolTypes = TranslationProtocolTypeModel.Instance.GetProtocolTypes();
                 // EgtsSmaBrd is never offered as a protocol. Null entries are dropped too.
-                // The server's ids of these translations are not in the tree (see README).
-#if SERVER_IDS
                 this.availableProtocols = protocolTypes?.Where(p => p != null && p.ProtocolTypeId != ScoutTranslations.EgtsSmaBrd).ToArray();
-#else
-                // Without its id TerminalsGatewayModule registers no EgtsSmaBrd descriptor, so none is listed.
-                this.availableProtocols = protocolTypes?.Where(p => p != null).ToArray();
-#endif
             }
 
             this.availableChannels = TranslationChannelTypeModel.Instance.GetChannelTypes();

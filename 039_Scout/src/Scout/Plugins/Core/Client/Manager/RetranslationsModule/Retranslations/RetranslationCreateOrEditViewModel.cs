@@ -498,14 +498,9 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
                         // given to the constructor is not among them, _protocolType stays null,
                         // while its Guid is still used for the editor.
                         if (type.ProtocolTypeId == ScoutTranslations.Scout3 ||
-                            // The server's ids of ScoutOpen2 and EgtsSmaBrd are not in the tree (see README).
-#if SERVER_IDS
                             type.ProtocolTypeId == ScoutTranslations.ScoutOpen2 ||
-#endif
                             type.ProtocolTypeId == ScoutTranslations.Egts ||
-#if SERVER_IDS
                             type.ProtocolTypeId == ScoutTranslations.EgtsSmaBrd ||
-#endif
                             type.ProtocolTypeId == ScoutVersion3Guid)
                         {
                             scoutProtocolTypes.Add(type);

@@ -100,8 +100,6 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.ExtendedAddEditTerminal
                 IEnumerable<GatewayPort> filteredPorts = ports;
 
                 // An empty device type means no filter, so every port is shown.
-#if SERVER_IDS
-                // ScoutMt800's device-type and protocol ids are held by the server, not by ScoutDevices/ScoutProtocols.
                 if (a_deviceType != Guid.Empty)
                 {
                     // The ScoutMt800 device sees only ScoutMt800 protocol ports; every other
@@ -110,7 +108,6 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.ExtendedAddEditTerminal
                         ? ports.Where(p => p.ProtocolTypeId == ScoutProtocols.ScoutMt800)
                         : ports.Where(p => p.ProtocolTypeId != ScoutProtocols.ScoutMt800);
                 }
-#endif
 
                 var terminalGatewayViewModels =
                     filteredPorts.Select(port => new TerminalGatewayPortViewModel(port, a_terminalId)).ToArray();
