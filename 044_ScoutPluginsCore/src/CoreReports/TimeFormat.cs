@@ -7,6 +7,11 @@ namespace Scout.Plugins.Core.CoreReports
     {
         Unknown = 0,
         HoursMinutesSeconds = 1,
-        DaysHoursMinutesSeconds = 2
+        DaysHoursMinutesSeconds = 2,
+        /// <summary>
+        /// The formats the custom movement-and-parkings summary offers.
+        /// </summary>
+        Epoch = 3,
+        Milliseconds = 4
     }
 }

@@ -201,6 +201,10 @@ namespace Scout.Plugins.Core.Sensors
         /// </summary>
         DayU64Local = 30091,
         DayU64LocalTerminal = 30092,
-        DayU64Pakets = 30093
+        DayU64Pakets = 30093,
+        /// <summary>
+        /// The cabin air temperature the custom sensor report offers.
+        /// </summary>
+        AirCabTemp = 30094
     }
 }

@@ -53,7 +53,7 @@ namespace Scout.Explorer.Modules.Reports.CustomReports.Settings
                 {
                     if (string.IsNullOrEmpty(Description))
                     {
-                        result = Resources.Validation_PropertyIsEmpty;
+                        result = Resources.Validation_EmptyFieldError;
                     }
                     else if (Description.Length < 5)
                     {

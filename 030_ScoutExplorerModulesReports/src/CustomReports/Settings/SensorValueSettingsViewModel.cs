@@ -32,7 +32,7 @@ namespace Scout.Explorer.Modules.Reports.CustomReports.Settings
                 {
                     new SensorTypeModel {Name = "Уровень топлива", SensorType = SensorType.Fuel},
                     new SensorTypeModel {Name = "Температура воздуха в кабине", SensorType = SensorType.AirCabTemp},
-                    new SensorTypeModel {Name = "Температура хладагента", SensorType = SensorType.CoolingLiquideTemp}
+                    new SensorTypeModel {Name = "Температура хладагента", SensorType = SensorType.EngineCoolantTemperature}
                 }.OrderBy(s => s.Name);
 
             // The list is sorted by display name, so its order does not follow the enum.

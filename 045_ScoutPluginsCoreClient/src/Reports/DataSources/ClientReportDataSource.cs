@@ -22,5 +22,8 @@ namespace Scout.Plugins.Core.Client.Reports.DataSources
 
         /// <summary> The data of a report built from a custom template. </summary>
         Report,
+
+        /// <summary> Custom report data, rendered from the report's own template. </summary>
+        Custom,
     }
 }
