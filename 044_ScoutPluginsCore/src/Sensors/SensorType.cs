@@ -200,6 +200,9 @@ namespace Scout.Plugins.Core.Sensors
         /// </summary>
         EngineState = 30091,
         EngineOverall = 30092,
+        /// <summary>
+        /// Named by the fuel-level expert mode (033) and the terminals tab's battery column (039).
+        /// </summary>
         LogicalType = 30093,
         BatteryVoltage = 30094,
         /// <summary>
@@ -209,6 +212,16 @@ namespace Scout.Plugins.Core.Sensors
         PrenotationEvent = 30096,
         BankSensor = 30097,
         SensorDrivingModeFuelLevel = 30098,
-        SensorMotorPeriodsFuelLevel = 30099
+        SensorMotorPeriodsFuelLevel = 30099,
+        /// <summary>
+        /// The per-day 64-bit counters a gateway's terminal list asks for (SensorCore, SensorEx).
+        /// </summary>
+        DayU64Local = 30100,
+        DayU64LocalTerminal = 30101,
+        DayU64Pakets = 30102,
+        /// <summary>
+        /// The cabin air temperature the custom sensor report offers.
+        /// </summary>
+        AirCabTemp = 30103
     }
 }

@@ -19,5 +19,11 @@ namespace Scout.Plugins.Core.Client.Reports.DataSources
 
         /// <summary> Статистика данных. </summary>
         Statistics,
+
+        /// <summary> The data of a report built from a custom template. </summary>
+        Report,
+
+        /// <summary> Custom report data, rendered from the report's own template. </summary>
+        Custom,
     }
 }
