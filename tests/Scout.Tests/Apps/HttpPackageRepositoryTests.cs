@@ -102,7 +102,7 @@ namespace Scout.Tests.Apps
                             body = reader.ReadToEnd();
 
                         LastAuthorization = context.Request.Headers["Authorization"];
-                        Requests.Enqueue(context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " " + context.Request.Headers["ScoutAuthorization"]);
+                        Requests.Enqueue(context.Request.HttpMethod + " " + context.Request.Url.PathAndQuery + " " + context.Request.Headers["ScoutAuthorization"]);
                         var answer = reply(context.Request.Url.AbsolutePath, body);
                         if (answer == null)
                         {
@@ -123,7 +123,7 @@ namespace Scout.Tests.Apps
             public string LastAuthorization { get; private set; }
 
             /// <summary>
-            /// "METHOD path session" of each request, in arrival order.
+            /// "METHOD path?query session" of each request, in arrival order.
             /// </summary>
             public System.Collections.Concurrent.ConcurrentQueue<string> Requests { get; } = new System.Collections.Concurrent.ConcurrentQueue<string>();
 

@@ -16,7 +16,6 @@ using Scout.Plugins.Core.DomainObjects;
 using Scout.Plugins.Core.Drivers;
 using Scout.Plugins.Core.Drivers.Serialization;
 using Scout.Plugins.Core.ForwardGeocoding;
-using Scout.Plugins.Core.ForwardGeocoding.Serialization;
 using Scout.Plugins.Core.GeoZones;
 using Scout.Plugins.Core.GeoZones.Changes;
 using Scout.Plugins.Core.GeoZones.Serialization;
@@ -117,22 +116,17 @@ namespace Scout.Tests.Studio
         [Fact]
         public void PlacesAreFoundByTheirText()
         {
-            // The map's address search goes through ForwardGeocodingSearcher, which asks the server near the visible area.
-            ForwardGeocodingRequest asked = null;
+            // The map's address search goes through ForwardGeocodingSearcher to the Nominatim search service the settings name.
             using (var server = new Server((path, body) =>
+                "[{\"lat\":\"55.75\",\"lon\":\"37.61\",\"class\":\"place\",\"type\":\"house\",\"address\":{\"road\":\"Tverskaya\",\"house_number\":\"1\",\"city\":\"Moscow\"}}]"))
             {
-                // The request travels as a JSON string holding the Base64 binary; the answer as the bare Base64.
-                asked = Scout.Platform.Library.BinarySerialization.BinarySerializer.DeserializeString<ForwardGeocodingRequest>(new ForwardGeocodingReader(), body.Trim('"').Replace("\\/", "/"));
-                return Scout.Platform.Library.BinarySerialization.BinarySerializer.SerializeString<ForwardGeocodingResponse>(new ForwardGeocodingWriter(), ForwardGeocodingResponse.FromResult(new[] {
-                    new ForwardGeocodingPlaceInfo("Tverskaya", "1", null, "Moscow", null, null, "Russia", "place", "house", new Location(55.75, 37.61), null) }));
-            }))
-            {
-                var response = new Scout.Plugins.Core.Client.ForwardGeocoding.HttpForwardGeofcodingRepository(Connect(server)).Search(new ForwardGeocodingRequest(new Area(56, 37, 55, 38), "Tverskaya 1"));
+                Scout.Infrastructure.Configuration.ConfigurationController.Instance.SetConnectionString(Scout.Infrastructure.Configuration.Configuration.NominatimSearchUrl, server.Address + "/search");
 
-                Assert.Equal(new object[] { "Tverskaya 1", new Area(56, 37, 55, 38) }, new object[] { asked.SearchText, asked.PreferredArea });
+                var response = Scout.Plugins.Core.Client.ForwardGeocoding.ForwardGeocodingSearcher.Search(new ForwardGeocodingRequest(new Area(56, 37, 55, 38), "Tverskaya 1")).Result;
+
                 var place = response.PlacesInfo.Single();
-                Assert.Equal(new object[] { null, "Tverskaya", "Moscow", new Location(55.75, 37.61) }, new object[] { response.ErrorCode, place.Road, place.City, place.Location });
-                Assert.Equal("POST /V0/forward_geocoding/R/search ", server.Requests.Single());
+                Assert.Equal(new object[] { null, "Tverskaya", "1", "Moscow", new Location(55.75, 37.61) }, new object[] { response.ErrorCode, place.Road, place.HouseNumber, place.City, place.Location });
+                Assert.Equal("GET /search?q=Tverskaya%201&format=json&addressdetails=1&polygon_geojson=1&viewbox=37,56,38,55 ", server.Requests.Single());
             }
         }
 
