@@ -35,9 +35,9 @@ namespace Scout.Explorer.Modules.OnlineData
 {
     /// <summary>
     /// Plugin behind the online-data dock and the units layer (CoreModule plugs and starts it).
-    /// Plug registers the grid settings; Start registers the grid presets, builds the dock, the
-    /// launcher button and the layer, loads the grid profiles and then the unit groups and requests
-    /// their online data, by hand or every update period of the selected group; Stop undoes that.
+    /// Plug registers the grid presets and settings; Start builds the dock, the launcher button and
+    /// the layer, loads the grid profiles and then the unit groups and requests their online data,
+    /// by hand or every update period of the selected group; Stop undoes that.
     /// </summary>
     public class OnlineDataModule : IPlugin
     {
@@ -55,6 +55,11 @@ namespace Scout.Explorer.Modules.OnlineData
 
         public void Plug()
         {
+            // The dispatcher and diagnostics presets, which a new grid profiles setting starts with,
+            // in this order: registered once, so a logout and login does not register them again
+            // in another order.
+            GridProfilesProvidersController.Instance.RegisterProvider(new GridDispatcherProfileProvider());
+            GridProfilesProvidersController.Instance.RegisterProvider(new GridDiagnosticsProfileProvider());
             SettingsController.Instance.RegisterSettingsInfo(new GridProfilesSettingInfo());
             SettingsController.Instance.RegisterSettingsInfo(new OnlineDataSettingInfo());
             SettingsController.Instance.RegisterSettingsInfo(new UnitGroupSourceSettingInfo());
@@ -62,6 +67,8 @@ namespace Scout.Explorer.Modules.OnlineData
 
         public void UnPlug()
         {
+            GridProfilesProvidersController.Instance.UnregisterProvider(GridProfileIds.DispatcherProfileId);
+            GridProfilesProvidersController.Instance.UnregisterProvider(GridProfileIds.DiagnosticsProfileId);
             SettingsController.Instance.UnregisterSettingsInfo(new GridProfilesSettingInfo().SettingId);
             SettingsController.Instance.UnregisterSettingsInfo(new OnlineDataSettingInfo().SettingId);
             SettingsController.Instance.UnregisterSettingsInfo(new UnitGroupSourceSettingInfo().SettingId);
@@ -69,10 +76,6 @@ namespace Scout.Explorer.Modules.OnlineData
 
         public void Start()
         {
-            // The dispatcher and diagnostics presets, which a new grid profiles setting starts with.
-            GridProfilesProvidersController.Instance.RegisterProvider(new GridDispatcherProfileProvider());
-            GridProfilesProvidersController.Instance.RegisterProvider(new GridDiagnosticsProfileProvider());
-
             // The capabilities are read blocking: the track period limit is needed before the view
             // model is built.
             var limitations = new ClientLimitationMetadataView(CapabilityModel.Instance.GetCapabilitiesAsync(ClientLimitationMetadataView.Key).Result);
@@ -156,9 +159,6 @@ namespace Scout.Explorer.Modules.OnlineData
         /// </summary>
         public void Stop()
         {
-            GridProfilesProvidersController.Instance.UnregisterProvider(GridProfileIds.DispatcherProfileId);
-            GridProfilesProvidersController.Instance.UnregisterProvider(GridProfileIds.DiagnosticsProfileId);
-
             if (_updateTimer != null)
             {
                 _updateTimer.Stop();
