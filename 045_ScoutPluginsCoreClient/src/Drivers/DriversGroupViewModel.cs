@@ -312,16 +312,12 @@ namespace Scout.Plugins.Core.Client.Drivers
         }
 
         /// <summary>
-        /// Loads the drivers and returns when the load has ended, for callers off the UI thread
-        /// (the callback of the load then runs on the calling pool thread, not through the UI).
+        /// Loads the drivers and returns when the load has ended, for callers off the UI thread; a
+        /// failed request also ends it, leaving the group not loaded.
         /// </summary>
         public void Load()
         {
-            using (var loaded = new ManualResetEventSlim())
-            {
-                Load(loaded.Set);
-                loaded.Wait();
-            }
+            LoadMassAsync(new Dictionary<int, DriversGroupViewModel> { { Id, this } }, CancellationToken.None).Wait();
         }
 
         /// <summary>
