@@ -21,8 +21,7 @@ namespace Scout.Infrastructure.Authorization
         // Used by the notifications list (047) to keep API accounts from creating rules.
         [EnumMember]
         Api = 5,
-        // Read by the online data's unit group setting (029) to lock it for read-only accounts;
-        // the next free value.
+        // Read by the online data's unit group setting (029) to lock it for read-only accounts.
         [EnumMember]
         ReadOnly = 6
     }

@@ -12,8 +12,7 @@ namespace Scout.Plugins.Core.Translations
         /// </summary>
         NotRunning = 4,
         /// <summary>
-        /// The state a translation view starts in until its state is read; shown like Unknown. The
-        /// next free value.
+        /// The state a translation view starts in until its state is read; shown like Unknown.
         /// </summary>
         Stopped = 5
     }
