@@ -1,7 +1,7 @@
 namespace Scout.Plugins.Core.Terminals
 {
     /// <summary>
-    /// The values are implicit, 0 to 2, with All as the default.
+    /// The values are implicit, 0 to 3, with All as the default.
     /// </summary>
     public enum TerminalLicenseFilter: byte
     {
