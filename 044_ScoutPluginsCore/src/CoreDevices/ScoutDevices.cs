@@ -20,6 +20,11 @@ namespace Scout.Plugins.Core.CoreDevices
         public static readonly Guid ScoutMt700 = new Guid("5EA09AFB-0467-4E2F-B9A5-FA59D62D8720");
         public static readonly Guid ScoutMt700_285 = new Guid("4B7CEB9E-49E7-4D64-A6F6-E22FD3571F52");
         public static readonly Guid ScoutMt850_860 = new Guid("997F8609-A475-4A07-BD38-2E26517965FF");
+        /// <summary>
+        /// The Scout MT-850/860 under the name the manager's descriptor registration and the
+        /// terminals' auto-update list give it.
+        /// </summary>
+        public static readonly Guid ScoutMt850Plus = ScoutMt850_860;
         public static readonly Guid ScoutMt700_Dvr = new Guid("E4461E33-D383-4C5A-A926-CDC31CE9F34B");
         public static readonly Guid ScoutBeacon = new Guid("D5408DD3-A991-4A85-AE92-58FCBB750E37");
         public static readonly Guid ScoutNavigatorLight = new Guid("007AFD31-20F5-4111-B6CD-94A1A891CF26");
@@ -34,7 +39,6 @@ namespace Scout.Plugins.Core.CoreDevices
         public static readonly Guid ScoutMt800 = new Guid("972CD8A0-248D-4773-9A38-8701BBF8DF4F");
         public static readonly Guid ScoutMt900 = new Guid("DE2783CA-A051-4840-B093-BF0226F6CF73");
         public static readonly Guid ScoutMt900_Dvr = new Guid("1CEC2023-FA78-43C7-9BA8-FD38E9D777BD");
-        public static readonly Guid ScoutMt850Plus = new Guid("83A07B4C-1619-4428-9761-F2FDBFEFBFFB");
         public static readonly Guid Navtelecom = new Guid("EAFA967C-97A1-40FC-A179-BFA1D7AA85FF");
         public static readonly Guid Teltonika = new Guid("0009240F-5A58-44EA-97FB-2807CD826736");
         public static readonly Guid Adm = new Guid("E407D2CB-9B04-409D-88D3-275A2773455A");
