@@ -183,7 +183,6 @@ namespace Scout.Plugins.Core.Client.Explorer
 			RepositoryController.Instance?.RegisterRepository<IDriverSessionsRepository>(driversRepo);
 			RepositoryController.Instance?.RegisterRepository<ICustomDataRepository>(new HttpCustomDataRepository(connection));
 			RepositoryController.Instance?.RegisterRepository<IGeocodingRepository>(new GeocodingHttpRepository(connection));
-			RepositoryController.Instance?.RegisterRepository<Client.ForwardGeocoding.IForwardGeofcodingRepository>(new Client.ForwardGeocoding.HttpForwardGeofcodingRepository(connection));
 			// The client-side pair (045), which ReportsModel asks the controller for; 044 has a
 			// namesake pair in Scout.Plugins.Core.Reports.
 			RepositoryController.Instance?.RegisterRepository<Client.Reports.IReportsClientRepository>(new Client.Reports.HttpReportsClientRepository(connection));
