@@ -883,6 +883,9 @@ namespace Scout.Infrastructure.Client.Settings
                 return;
             }
 
+            // A loaded setting is handed back at once on the calling thread, so a caller may wait
+            // for it there; one loaded from the server comes back through the UI dispatcher.
+            var isLoaded = SettingsCache != null;
             GetCache(settings =>
             {
                 ISetting setting;
@@ -891,13 +894,21 @@ namespace Scout.Infrastructure.Client.Settings
                 {
                     setting = new TSetting();
                 }
-                ThreadExtensions.BeginInvokeInUiThread(() =>
+                Action handOver = () =>
                 {
                     // Consumers always get a clone. If Clone returns another type, the `as` cast
                     // yields null and a fresh instance is used.
                     var item = (setting.Clone() as TSetting) ?? new TSetting();
                     callback(item);
-                });
+                };
+                if (isLoaded)
+                {
+                    handOver();
+                }
+                else
+                {
+                    ThreadExtensions.BeginInvokeInUiThread(handOver);
+                }
             });
         }
 
