@@ -102,8 +102,10 @@ namespace Scout.Explorer.Modules.OnlineData
 
         private void OnColumnWidthChanged(object sender, EventArgs e)
         {
+            // An auto column sizing itself keeps the Auto unit on every layout pass; a width the
+            // user drags is in pixels, and only that is stored.
             var column = sender as DataGridColumn;
-            if (column == null || Model == null || !_columnIds.TryGetValue(column, out var columnId))
+            if (column == null || column.Width.IsAuto || Model == null || !_columnIds.TryGetValue(column, out var columnId))
             {
                 return;
             }

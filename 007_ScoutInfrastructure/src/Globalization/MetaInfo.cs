@@ -19,7 +19,7 @@ namespace Scout.Infrastructure.Globalization
         public const string COLUMN_ACCOUNT = "COLUMN_ACCOUNT";
         public const string COLUMN_COLOR = "Color";
         public const string COLUMN_TECH = "COLUMN_TECH";
-        public const string COLUMN_POS = "Location";
+        public const string COLUMN_POS = "UnitOnlineData.Address";
         public const string COLUMN_POS_AGE = "COLUMN_POS_AGE";
         public const string COLUMN_CEMETERY_DISTANCE = "COLUMN_CEMETERY_DISTANCE";
     }
