@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.Serialization.Json;
 using System.Text;
 using System.Threading.Tasks;
 using Scout.Infrastructure;
@@ -61,7 +62,9 @@ namespace Scout.Tests.Apps
                 Assert.Equal(new[] { packageId }, infos[0].PackagesIds);
 
                 var received = repository.GetPackage(new ApplicationPackageRequest(ScoutApplicationId.StudioId, extensionId, packageId));
-                Assert.Contains(ScoutApplicationId.StudioId.ToString(), packageRequestBody, StringComparison.OrdinalIgnoreCase);
+                // The request goes as the proxy's DataContract JSON.
+                var request = (ApplicationPackageRequest)new DataContractJsonSerializer(typeof(ApplicationPackageRequest)).ReadObject(new MemoryStream(Encoding.UTF8.GetBytes(packageRequestBody)));
+                Assert.Equal(new object[] { ScoutApplicationId.StudioId, extensionId, packageId }, new object[] { request.ApplicationId, request.ExtensionId, request.PackageId });
                 Assert.Equal("Notifications", received.Name);
                 Assert.Equal(packageId, received.PackageId);
                 Assert.Equal(extensionId, received.ExtensionId);

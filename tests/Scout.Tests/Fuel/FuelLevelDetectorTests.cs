@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Scout.Infrastructure;
 using Scout.Plugins.Core.Fuel.Contracts;
 using Scout.Plugins.Core.Fuel.Contracts.Data;
@@ -37,7 +38,8 @@ namespace Scout.Tests.Fuel
             var events = new VolumeFilter().Filter(new IxvozoV5FuelData(candidates, fuelData.RawPoints, points), trackData, parameters, settings).Candidates;
 
             // The splash gives a small rise and fall, which the tank's minimum volumes drop.
-            Assert.Equal(3, candidates.Count);
+            Assert.Equal(new[] { (FuelEventType.Fueling, 4, 5), (FuelEventType.Defueling, 5, 6), (FuelEventType.Fueling, 15, 18) },
+                candidates.Select(c => (c.EventType, c.OriginalBeginIndex, c.OriginalEndIndex)));
             var refuelling = Assert.Single(events);
             Assert.Equal(FuelEventType.Fueling, refuelling.EventType);
             Assert.Equal(new[] { 15, 18 }, new[] { refuelling.OriginalBeginIndex, refuelling.OriginalEndIndex });

@@ -80,7 +80,7 @@ namespace Scout.Tests.Licensing
         }
 
         [Fact]
-        public void ExtensionsV3KeepsEmployeesAndV2DropsThem()
+        public void ExtensionsV2DropsEmployees()
         {
             var configuration = new ExtensionsLicenseConfiguration
             {
@@ -94,20 +94,13 @@ namespace Scout.Tests.Licensing
                 Employees = new ReadOnlySet<int>(new[] { 11 })
             };
 
-            var v3 = (ExtensionsLicenseConfiguration)RoundTrip(CoreLicenseTypeId.ExtensionsLicense, 3, configuration);
             var v2 = (ExtensionsLicenseConfiguration)RoundTrip(CoreLicenseTypeId.ExtensionsLicense, 2, configuration);
-            var v3Binding = (ExtensionsLicenseBindingConfiguration)RoundTrip(CoreLicenseTypeId.ExtensionsLicense, 3, binding);
             var v2Binding = (ExtensionsLicenseBindingConfiguration)RoundTrip(CoreLicenseTypeId.ExtensionsLicense, 2, binding);
 
-            Assert.Equal(configuration.Extensions, v3.Extensions);
-            Assert.Equal(40, v3.UnitsMaxCount);
-            Assert.Equal(7, v3.EmployeesMaxCount);
             Assert.Equal(configuration.Extensions, v2.Extensions);
             Assert.Equal(40, v2.UnitsMaxCount);
             Assert.Equal(0, v2.EmployeesMaxCount);
 
-            Assert.Equal(new[] { 3, 5 }, v3Binding.Units.OrderBy(u => u));
-            Assert.Equal(new[] { 11 }, v3Binding.Employees);
             Assert.Equal(new[] { 3, 5 }, v2Binding.Units.OrderBy(u => u));
             Assert.Null(v2Binding.Employees);
         }

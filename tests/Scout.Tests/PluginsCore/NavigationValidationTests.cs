@@ -60,14 +60,14 @@ namespace Scout.Tests.PluginsCore
         }
 
         [Theory]
-        [InlineData("20-10")]
-        [InlineData("1,5")]
-        [InlineData("=5")]
-        [InlineData(">x")]
-        public void MalformedRangesAreRefusedWithAMessage(string expression)
+        [InlineData("20-10", "В выражении '20-10' начало больше конца")]
+        [InlineData("1,5", "Недопустимое выражение: '1,5'")]
+        [InlineData("=5", "Недопустимое выражение: '=5'")]
+        [InlineData(">x", "Недопустимое выражение: '>x'")]
+        public void MalformedRangesAreRefusedWithAMessage(string expression, string message)
         {
             Assert.Null(new RangesExpressionParser().TryParse(expression, out var error));
-            Assert.False(string.IsNullOrEmpty(error));
+            Assert.Equal(message, error);
         }
     }
 }
