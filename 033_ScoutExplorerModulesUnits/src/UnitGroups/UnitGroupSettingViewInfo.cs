@@ -27,6 +27,7 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
         public UnitGroupSettingViewInfo(UnitGroupsSetting setting)
             : base(UnitGroupsSetting.Id)
         {
+            StandardSettingViewInfo.Title = Resources.UnitsDictionary_Title;
         }
 
         #endregion
