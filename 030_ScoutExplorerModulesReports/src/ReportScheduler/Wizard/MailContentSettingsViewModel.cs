@@ -51,8 +51,8 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
         #region Public Properties
 
         /// <summary>
-        /// Private setter target; it raises change notice for MailBody only, not for
-        /// MailBodyContent.
+        /// Private setter target; it raises change notice for MailBody and for MailBodyContent,
+        /// which shows the same text.
         /// </summary>
         private string MailBody
         {
@@ -61,6 +61,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
             {
                 _mailBody = value;
                 RaisePropertyChanged(nameof(MailBody)); 
+                RaisePropertyChanged(nameof(MailBodyContent));
             }
         }
 
