@@ -71,7 +71,7 @@ namespace SessionPlugin
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ScoutId GetId()
         {
-            return new ScoutId(new Guid(StringTable.YLPM1s0aCa(8)), VersionHelper.CurrentAssemblyVersion);
+            return new ScoutId(typeof(UserNamePlugin).GUID, VersionHelper.CurrentAssemblyVersion);
         }
     }
 }
