@@ -252,6 +252,9 @@ namespace Scout.Plugins.Core.Client.Manager
                 RepositoryController.Instance.RegisterRepository<IClientRetranslationsRepository>(new HttpRetranslationsRepository(currentHttpConnection));
                 RepositoryController.Instance.RegisterRepository<ITerminalAutoUpdateRepository>(new HttpTerminalAutoUpdateRepository(currentHttpConnection));
                 RepositoryController.Instance.RegisterRepository<IRecalculationRepository>(new HttpRecalculationRepository(currentHttpConnection));
+                // The client-side namesake of the report interfaces below, which ReportsModel asks the
+                // controller for when the report-templates tab adds or edits a template.
+                RepositoryController.Instance.RegisterRepository<Client.Reports.IReportsClientRepository>(new Client.Reports.HttpReportsClientRepository(currentHttpConnection));
                 // The same concrete type backs both report interfaces. Two separate instances are
                 // created, so they share no state through this registration.
                 RepositoryController.Instance.RegisterRepository<IReportTemplatesRepository>(new HttpReportsClientRepository(currentHttpConnection));
@@ -414,6 +417,7 @@ namespace Scout.Plugins.Core.Client.Manager
             }
 
             ReportSerializationController.Instance.UnregisterSerializer(CoreReportId.CustomReport);
+            RepositoryController.Instance.UnRegisterRepository<Client.Reports.IReportsClientRepository>();
         }
 
         /// <summary>
