@@ -92,7 +92,7 @@ namespace Scout.Plugins.Core.Client.Manager.Users
         public UserViewModel SelectedItem
         {
             get { return _selectedItem; }
-            set { _selectedItem = value; RaisePropertyChanged("SelectedItem"); RaiseCanExecutesChanged(); }
+            set { _selectedItem = value; _selectedItems = value == null ? new UserViewModel[0] : new[] { value }; RaisePropertyChanged("SelectedItem"); RaiseCanExecutesChanged(); }
         }
 
         /// <summary>
@@ -218,6 +218,19 @@ namespace Scout.Plugins.Core.Client.Manager.Users
 
         private void Edit()
         {
+            OpenWithAssignedPositions((user, assigned) =>
+            {
+                user.AssignedPositions = assigned;
+                ShowEditDialog(user, assigned);
+            });
+        }
+
+        /// <summary>
+        /// Reads the selected account's positions before a dialog opens, as the edit and clone dialogs
+        /// mark them in their position assignment.
+        /// </summary>
+        private void OpenWithAssignedPositions(Action<UserViewModel, int[]> showDialog)
+        {
             var user = _selectedItem;
             if (user == null)
             {
@@ -225,15 +238,12 @@ namespace Scout.Plugins.Core.Client.Manager.Users
             }
 
             IsBusy = true;
-            // The account's positions are read before the dialog opens, as the dialog marks them
-            // in its position assignment.
             ScopesModel.Instance.RequestGetAccountAssignedPositions((ObjectIdRequest)user.Id, positions =>
             {
                 ThreadExtensions.BeginInvokeInUiThread(() =>
                 {
                     IsBusy = false;
-                    user.AssignedPositions = positions?.Positions?.Select(p => p.PositionId).ToArray() ?? new int[0];
-                    ShowEditDialog(user, user.AssignedPositions);
+                    showDialog(user, positions?.Positions?.Select(p => p.PositionId).ToArray() ?? new int[0]);
                 });
             });
         }
@@ -285,46 +295,34 @@ namespace Scout.Plugins.Core.Client.Manager.Users
 
         private void CloneUser()
         {
-            var user = _selectedItem;
-            if (user == null)
+            OpenWithAssignedPositions((user, assigned) =>
             {
-                return;
-            }
+                var viewModel = new CloneUserViewModel(_getScopes, _getPositions, assigned, user.GetUser(), GetCurrentUserId(), user.CompanyItemId);
 
-            IsBusy = true;
-            ScopesModel.Instance.RequestGetAccountAssignedPositions((ObjectIdRequest)user.Id, positions =>
-            {
-                ThreadExtensions.BeginInvokeInUiThread(() =>
+                DialogHelper.ShowWindow(new CloneUserView { Model = viewModel }, viewModel, result =>
                 {
-                    IsBusy = false;
-                    int[] assigned = positions?.Positions?.Select(p => p.PositionId).ToArray() ?? new int[0];
-                    var viewModel = new CloneUserViewModel(_getScopes, _getPositions, assigned, user.GetUser(), GetCurrentUserId(), user.CompanyItemId);
-
-                    DialogHelper.ShowWindow(new CloneUserView { Model = viewModel }, viewModel, result =>
+                    if (result != true)
                     {
-                        if (result != true)
+                        return;
+                    }
+
+                    var account = viewModel.SaveAccount();
+                    var assignment = viewModel.GetAccountPositionsAssignment();
+                    var customData = viewModel.GetCustomDataToSave();
+                    int sourceAccountId = user.Id;
+                    IsBusy = true;
+
+                    ScopesModel.Instance.RequestCreateAccount(new SaveAccountRequestV3(account), response =>
+                    {
+                        if (response == null || !response.Id.HasValue || response.Id.Value <= 0)
                         {
+                            ThreadExtensions.BeginInvokeInUiThread(() => IsBusy = false);
                             return;
                         }
-
-                        var account = viewModel.SaveAccount();
-                        var assignment = viewModel.GetAccountPositionsAssignment();
-                        var customData = viewModel.GetCustomDataToSave();
-                        int sourceAccountId = user.Id;
-                        IsBusy = true;
-
-                        ScopesModel.Instance.RequestCreateAccount(new SaveAccountRequestV3(account), response =>
-                        {
-                            if (response == null || !response.Id.HasValue || response.Id.Value <= 0)
-                            {
-                                ThreadExtensions.BeginInvokeInUiThread(() => IsBusy = false);
-                                return;
-                            }
-                            int newAccountId = response.Id.Value;
-                            // The copy takes over the source account's client settings.
-                            SaveAssignmentsAndCustomData(newAccountId, assignment, customData,
-                                () => ClientSettingsModel.Instance.CloneSettings(new CloneClientSettingsRequest(sourceAccountId, newAccountId), cloned => { }));
-                        });
+                        int newAccountId = response.Id.Value;
+                        // The copy takes over the source account's client settings.
+                        SaveAssignmentsAndCustomData(newAccountId, assignment, customData,
+                            () => ClientSettingsModel.Instance.CloneSettings(new CloneClientSettingsRequest(sourceAccountId, newAccountId), cloned => { }));
                     });
                 });
             });
