@@ -72,7 +72,6 @@ namespace Scout.Plugins.Core.Client.Manager.Statistics.ViewModels
         public void SetCurrentScope(IScopeInfo scopeInfo)
         {
             _scopeInfo = scopeInfo;
-            Refresh();
         }
 
         public void Refresh()
@@ -149,7 +148,7 @@ namespace Scout.Plugins.Core.Client.Manager.Statistics.ViewModels
             if (firmwares == null || companies == null)
                 return;
 
-            var saveDialog = new SaveFileDialog { DefaultExt = ".xlsx", Filter = "Excel files (*.xlsx)|*.xlsx" };
+            var saveDialog = new SaveFileDialog { DefaultExt = ".xlsx", Filter = Properties.Resources.ExcelFile_Filter };
             if (saveDialog.ShowDialog() != true)
                 return;
 
