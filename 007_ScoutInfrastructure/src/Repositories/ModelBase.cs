@@ -28,7 +28,8 @@ namespace Scout.Infrastructure.Repositories
         /// <summary>
         /// Runs the call like <see cref="ExecuteAsync{T}"/> and hands its result to the callback, by
         /// default in the caller's context (the UI thread when called from it). An exception from the
-        /// call goes to ExceptionPolicy and the callback is not called.
+        /// call goes to ExceptionPolicy and the callback then gets default(T), so a caller waiting
+        /// for it (a busy screen) hears back.
         /// </summary>
         protected void AsyncMethodExecute<T>(Func<T> executeFunction, Action<T> callback, bool callbackInUiThread = true)
         {
@@ -38,7 +39,6 @@ namespace Scout.Infrastructure.Repositories
                 if (task.IsFaulted)
                 {
                     ExceptionPolicy.Instance.HandleException(task.Exception.GetBaseException());
-                    return;
                 }
 
                 if (callback == null)
@@ -46,13 +46,14 @@ namespace Scout.Infrastructure.Repositories
                     return;
                 }
 
+                var result = task.IsFaulted ? default(T) : task.Result;
                 if (context != null)
                 {
-                    context.Post(state => callback(task.Result), null);
+                    context.Post(state => callback(result), null);
                 }
                 else
                 {
-                    callback(task.Result);
+                    callback(result);
                 }
             }, TaskContinuationOptions.NotOnCanceled);
         }
