@@ -143,7 +143,7 @@ namespace ExtensionBindingWizard {
 
                 if (_context.Scopes == null || _context.Scopes.Length == 0) {
                     ScopesModel.Instance.RequestGetAvailableScopes(scopesCollection => {
-                        LoadEmployeesForScopes(scopesCollection.Scopes, DriverLicenseFilter.exceptExpired);
+                        LoadEmployeesForScopes(scopesCollection?.Scopes, DriverLicenseFilter.exceptExpired);
                     });
                 } else {
 

@@ -249,7 +249,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayPorts
         private void LoadTerminalsTree(DeviceDataProtocolViewModel protocol)
         {
             IsBusy = true;
-            ScopesModel.Instance.RequestGetAvailableScopes(collection => BuildTerminalsTree(protocol.ProtocolId, collection.Scopes));
+            ScopesModel.Instance.RequestGetAvailableScopes(collection => BuildTerminalsTree(protocol.ProtocolId, collection?.Scopes));
         }
 
         private void BuildTerminalsTree(Guid protocolId, ScopeDto[] scopes)

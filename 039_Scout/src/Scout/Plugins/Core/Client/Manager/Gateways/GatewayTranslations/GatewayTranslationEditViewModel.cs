@@ -671,7 +671,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayTranslations
             var scopesModel = ScopesModel.Instance;
             // The tree is built in the callback once the available scopes have arrived. IsBusy
             // stays true until that build ends.
-            scopesModel.RequestGetAvailableScopes(collection => this.AsyncUpdateUI(collection.Scopes));
+            scopesModel.RequestGetAvailableScopes(collection => this.AsyncUpdateUI(collection?.Scopes));
         }
 
         /// <summary>

@@ -603,7 +603,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations
         {
             this.IsBusy = true;
 
-            ScopesModel.Instance.RequestGetAvailableScopes(r => this.UpdateCheckableTerminalsCollection(r.Scopes));
+            ScopesModel.Instance.RequestGetAvailableScopes(r => this.UpdateCheckableTerminalsCollection(r?.Scopes));
         }
 
         /// <summary>
