@@ -265,7 +265,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
                                    Points = chartPoints.ToArray(),
                                    Stroke = new ChartColorInfo(0, 0, 255),
                                    LineType =
-                                       ChartLineType.Line
+                                       ChartLineType.SmoothLine
                                };
 
             var sensorViewModel = new SensorViewModel(sensor, true);
@@ -356,7 +356,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
 
                 var sensorViewModel = new SensorViewModel(sensor, true);
 
-                result.Charts.Add(new SensorChartViewModel(sensorViewModel, SensorValueFormat.Value));
+                result.Charts.Add(new SensorChartViewModel(sensorViewModel, SensorValueFormat.ValueWithAbbreviation));
             }
 
             return result;

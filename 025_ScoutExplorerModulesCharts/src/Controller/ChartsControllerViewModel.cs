@@ -447,14 +447,14 @@ namespace Scout.Explorer.Modules.Charts.Controller
 
         private static ChartGroupViewModel CreateSensorsChartViewModelGroup(IEnumerable<Sensor> sensors, string name)
         {
-            var group = new ChartGroupViewModel(name, isBold: false);
+            var group = new ChartGroupViewModel(name, containsCustomCharts: false);
             foreach (var sensor in sensors ?? new Sensor[0])
             {
                 if (sensor == null) continue;
                 // Sensor types the SensorManager has no info for are left out, because no chart
                 // definition can be built for them.
                 if (SensorManager.Instance.GetSensorInfo(sensor.SensorType) == null) continue;
-                group.Charts.Add(new SensorChartViewModel(new SensorViewModel(sensor, true), SensorValueFormat.Original));
+                group.Charts.Add(new SensorChartViewModel(new SensorViewModel(sensor, isFormattable: true), SensorValueFormat.Original));
                 // A speed sensor gets a second entry, a synthetic number-0 speed sensor in
                 // Converted format, alongside the Original one.
                 // FillCurrentRequestWithChartSettings skips Converted entries, so the second one
@@ -468,7 +468,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
                         Name = speedSensorInfo?.GetDefaultName(0) + "kmh",
                         Number = 0
                     };
-                    group.Charts.Add(new SensorChartViewModel(new SensorViewModel(clientSpeedSensor, true), SensorValueFormat.Converted));
+                    group.Charts.Add(new SensorChartViewModel(new SensorViewModel(clientSpeedSensor, isFormattable: true), SensorValueFormat.Converted));
                 }
             }
             return group;
@@ -490,7 +490,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
             var userCharts = request.CustomCharts ?? new Dictionary<ChartInfo, bool>();
             if (userCharts.Count > 0)
             {
-                var customChartsGroup = new ChartGroupViewModel(Resources.ChartSelector_CustomChartsGroupHeader, isBold: true);
+                var customChartsGroup = new ChartGroupViewModel(Resources.ChartSelector_CustomChartsGroupHeader, containsCustomCharts: true);
                 foreach (var userChart in userCharts)
                 {
                     customChartsGroup.Charts.Add(new CustomChartViewModel(userChart.Key, userChart.Key?.Title));
@@ -856,9 +856,9 @@ namespace Scout.Explorer.Modules.Charts.Controller
             {
                 Points = chartPoints.ToArray(),
                 Stroke = new ChartColorInfo(0, 0, 255),
-                LineType = isNumericSensor ? ChartLineType.Steps : ChartLineType.Line
+                LineType = isNumericSensor ? ChartLineType.Histogram : ChartLineType.Curve
             };
-            var sensorViewModel = new SensorViewModel(sensorDefinition, true);
+            var sensorViewModel = new SensorViewModel(sensorDefinition, isFormattable: true);
             var chart = new ChartInfo
             {
                 Lines = new[] {lines},

@@ -519,7 +519,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
                     }
                     break;
 
-                case ReportTargetType.Company:
+                case ReportTargetType.ScopeUnits:
                     foreach (var unitScopeId in reportTargets.TargetIds ?? new int[0])
                     {
                         string unitScopeName = null;
@@ -960,7 +960,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
                 case ReportTargetErrorCode.NotProcessed:
                     return Plugins.Core.Properties.Resources.ReportTargetError_NotProcessed;
 
-                case ReportTargetErrorCode.CustomError:
+                case ReportTargetErrorCode.InternalError:
                     // InternalError reuses the processing error resource.
                     return Plugins.Core.Properties.Resources.ReportTargetError_ProcessingError;
 
@@ -1013,7 +1013,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
                 case ReportErrorCode.QueueingError:
                     return Plugins.Core.Properties.Resources.ReportError_QueueingError;
 
-                case ReportErrorCode.CustomError:
+                case ReportErrorCode.InternalError:
                     return Plugins.Core.Properties.Resources.ReportError_ProcessingError;
 
                 case ReportErrorCode.RenderError:
@@ -1071,7 +1071,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
                 case ReportErrorCode.QueueingError:
                     return Plugins.Core.Properties.Resources.ReportError_QueueingError;
 
-                case ReportErrorCode.CustomError:
+                case ReportErrorCode.InternalError:
                     return Plugins.Core.Properties.Resources.ReportError_ProcessingError;
 
                 case ReportErrorCode.RenderError:

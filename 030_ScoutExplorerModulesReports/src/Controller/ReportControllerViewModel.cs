@@ -159,7 +159,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
 								{
 									savings.SelectedUnitIds = request.ReportTargets.TargetIds;
 								}
-								else if (request.ReportTargets.ReportTargetInfo.ReportTargetType == ReportTargetType.Company)
+								else if (request.ReportTargets.ReportTargetInfo.ReportTargetType == ReportTargetType.Scope)
 								{
 									savings.SelectedScopeIds = request.ReportTargets.TargetIds;
 								}

@@ -29,6 +29,21 @@ namespace Scout.Plugins.Core.Charts {
         ///     Столбчатый (the calibration chart draws the ignition-off marks with it)
         /// </summary>
         [EnumMember]
-        Bar = 3
+        Bar = 3,
+
+        /// <summary>
+        ///     Smoothed line (the computed data charts)
+        /// </summary>
+        [EnumMember]
+        SmoothLine = 4,
+
+        /// <summary>
+        ///     Histogram (numeric sensors) and curve (the other sensors) of the sensor charts
+        /// </summary>
+        [EnumMember]
+        Histogram = 5,
+
+        [EnumMember]
+        Curve = 6
     }
 }

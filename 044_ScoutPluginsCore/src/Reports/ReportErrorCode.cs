@@ -27,6 +27,11 @@ namespace Scout.Plugins.Core.Reports
         /// <summary>
         /// The request names more objects than the report is built for.
         /// </summary>
-        [EnumMember]TooManyObjectsRequested
+        [EnumMember]TooManyObjectsRequested,
+        /// <summary>
+        /// No answer came to the start request; the reports model tries the start again, and the
+        /// report list shows the processing error text.
+        /// </summary>
+        [EnumMember]InternalError
     }
 }

@@ -17,6 +17,14 @@ namespace Scout.Plugins.Core.Reports
         [EnumMember]Error,
         [EnumMember]Cancelled,
         [EnumMember]CommandFailed,
-        [EnumMember]Created
+        [EnumMember]Created,
+        /// <summary>
+        /// Not started yet: the reports model keeps polling it like a queued report.
+        /// </summary>
+        [EnumMember]NotStarted,
+        /// <summary>
+        /// Dropped by the server: a quick report ends with only its id, type and status.
+        /// </summary>
+        [EnumMember]Dropped
     }
 }

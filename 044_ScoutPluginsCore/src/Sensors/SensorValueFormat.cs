@@ -12,6 +12,8 @@ namespace Scout.Plugins.Core.Sensors
         RawValue,
         Original,
         Converted,
-        TimestampAndValue
+        TimestampAndValue,
+        // The value with its unit abbreviation, as the charts of the computed data show it.
+        ValueWithAbbreviation
     }
 }

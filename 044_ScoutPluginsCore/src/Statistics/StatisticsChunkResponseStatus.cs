@@ -1,8 +1,7 @@
 namespace Scout.Plugins.Core.Statistics
 {
     /// <summary>
-    /// No member uses the value 1. Enqueued and Processing are still running, and the other named
-    /// states are final.
+    /// Enqueued, Processing and InProgress are still running, and the other named states are final.
     /// </summary>
     public enum StatisticsChunkResponseStatus : byte
     {
@@ -14,6 +13,13 @@ namespace Scout.Plugins.Core.Statistics
         Finished = 4,
         PartialFinished = 5,
         Error = 6,
-        Cancelled = 7
+        Cancelled = 7,
+        // The session was not found, or it has expired: polling stops.
+        NotFound = 8,
+        Expired = 9,
+        // Still building, with a chunk that is read like a finished one.
+        InProgress = 10,
+        // The session is not in the server's cache: the track request ends with nothing.
+        CacheMiss = 11
     }
 }

@@ -8,6 +8,12 @@ namespace Scout.Plugins.Core.Statistics
         Unknown = 0,
         OK = 1,
         Busy = 2,
-        Error = 3
+        Error = 3,
+        // The server has built the statistics: the start attempts stop.
+        ServerStatisticsBuild = 4,
+        // The request was cancelled: the track request ends with nothing.
+        Cancelled = 5,
+        // With a session id the track start attempts stop and its chunks are polled.
+        NoData = 6
     }
 }

@@ -120,7 +120,7 @@ namespace Scout.Plugins.Core.Client.Quickeports
                 // the next tick.
                 switch(response.ReportData.Status)
                 {
-                    case ReportStatus.Cancelled:
+                    case ReportStatus.Dropped:
                         // A dropped report yields a result that carries only id, type and status.
                         var result = new ReportData(state.ServerReportId.Value, state.RequestInfo.ReportTypeId, response.ReportData.Status, 
                             null, null, null, null, null, null);
@@ -151,7 +151,7 @@ namespace Scout.Plugins.Core.Client.Quickeports
             }
             // Only a status past Created with a report id counts as started; anything else frees
             // the slot at once.
-            if(response.Status == ReportStatus.Cancelled || 
+            if(response.Status == ReportStatus.Dropped || 
                 response.Status == ReportStatus.CommandFailed || 
                 response.Status == ReportStatus.Created ||
                 response.ReportId.HasValue == false)

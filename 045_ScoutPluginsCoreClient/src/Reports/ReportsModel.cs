@@ -787,7 +787,7 @@ namespace Scout.Plugins.Core.Client.Reports
                 // Reports that are still running are left pending until a later poll.
                 if (status == ReportStatus.Enqueued
                     || status == ReportStatus.Processing
-                    || status == ReportStatus.Unknown)
+                    || status == ReportStatus.NotStarted)
                 {
                     continue;
                 }
@@ -861,7 +861,7 @@ namespace Scout.Plugins.Core.Client.Reports
                 // With _serverRenderType fixed at None, only the cached template is attached.
                 if (responseData.Status == ReportStatus.Finished || responseData.Status == ReportStatus.PartialFinished)
                 {
-                    if (_serverRenderType == ReportRenderFormat.Stimulsoft)
+                    if (_serverRenderType == ReportRenderFormat.Complete)
                     {
                         if (report is IRawReport raw) { reportRender = new ReportRenderResponse(raw.Data); }
                         else { reportRender = repository.GetRenderedReport(response.ReportId); }
@@ -945,12 +945,12 @@ namespace Scout.Plugins.Core.Client.Reports
                     && request.DataSourceType == ClientReportDataSource.RawDataFast)
                 {
                     response = repository.StartReportParallel(repeatRequest) ?? 
-                        new ReportResponse(null, ReportStatus.Error, ReportErrorCode.CustomError);
+                        new ReportResponse(null, ReportStatus.Error, ReportErrorCode.InternalError);
                 }
                 else
                 {
                     response = repository.StartReport(repeatRequest) ?? 
-                        new ReportResponse(null, ReportStatus.Error, ReportErrorCode.CustomError);
+                        new ReportResponse(null, ReportStatus.Error, ReportErrorCode.InternalError);
                 }
 
                 if (response.Status == ReportStatus.Enqueued
@@ -981,7 +981,7 @@ namespace Scout.Plugins.Core.Client.Reports
 
                 if (response.Status == ReportStatus.Error
                      && 
-                     (response.ErrorCode == ReportErrorCode.CustomError
+                     (response.ErrorCode == ReportErrorCode.InternalError
                       || response.ErrorCode == ReportErrorCode.Unknown))
                 {
                     tryCount++;

@@ -84,10 +84,11 @@ namespace Scout.Plugins.Core.Client.Sensors
             base.RaiseAllPropertiesChanged();
         }
 
-        public SensorViewModel(Sensor sensor, bool canEdit = true)
+        public SensorViewModel(Sensor sensor, bool canEdit = true, bool isFormattable = false)
         {
             Sensor = sensor;
             CanEdit = canEdit;
+            IsFormattable = isFormattable;
             // Looked up once, so a later change of the sensor type does not change the default
             // name source.
             _sensorInfo = sensor == null ? null : SensorManager.Instance.GetSensorInfo(sensor.SensorType);
@@ -95,6 +96,11 @@ namespace Scout.Plugins.Core.Client.Sensors
         }
 
         public bool CanEdit { get; private set; }
+
+        /// <summary>
+        /// True where the sensor's values are shown formatted, as the charts show them.
+        /// </summary>
+        public bool IsFormattable { get; private set; }
 
         /// <summary>
         /// Two sensors are the same when type and number match; names and the enabled flag are

@@ -162,7 +162,7 @@ namespace Scout.Plugins.Core.Client.Statistics
             {
                 statisticsStartResponse = repository.StartStatistics(statisticsRequest);
                 if (statisticsStartResponse == null || statisticsStartResponse.Status == StatisticsResponseStatus.Error) { return null; }
-                if (statisticsStartResponse.Status == StatisticsResponseStatus.OK) { break; }
+                if (statisticsStartResponse.Status == StatisticsResponseStatus.ServerStatisticsBuild) { break; }
             }
             // The server must echo one build entry per definition and give a session id; otherwise
             // no results can be matched.
@@ -215,11 +215,11 @@ namespace Scout.Plugins.Core.Client.Statistics
                 statisticsChunkResponse = repository.GetStatisticsChunk(new StatisticsChunkRequest(statisticsSessionId));
                 if (statisticsChunkResponse == null
                     || statisticsChunkResponse.Status == StatisticsChunkResponseStatus.Error
-                    || statisticsChunkResponse.Status == StatisticsChunkResponseStatus.None
-                    || statisticsChunkResponse.Status == StatisticsChunkResponseStatus.Cancelled) { break; }
+                    || statisticsChunkResponse.Status == StatisticsChunkResponseStatus.NotFound
+                    || statisticsChunkResponse.Status == StatisticsChunkResponseStatus.Expired) { break; }
                 // Any status besides Ok or InProgress keeps polling without reading the chunk.
                 if (statisticsChunkResponse.Status != StatisticsChunkResponseStatus.Finished
-                    && statisticsChunkResponse.Status != StatisticsChunkResponseStatus.PartialFinished) { continue; }
+                    && statisticsChunkResponse.Status != StatisticsChunkResponseStatus.InProgress) { continue; }
 
                 var statisticsChunk = statisticsChunkResponse.StatisticsChunk;
                 // A chunk with no statistics ends polling, even if it is not marked final.

@@ -225,12 +225,12 @@ namespace Scout.Plugins.Core.Client.TrackStatistics
                     response = repository.StartStatistics(request);
 
                     if (response == null
-                        || response.Status == StatisticsResponseStatus.Error)
+                        || response.Status == StatisticsResponseStatus.Cancelled)
                     {
                         return null;
                     }
 
-                    if (response.Status == StatisticsResponseStatus.OK)
+                    if (response.Status == StatisticsResponseStatus.NoData)
                     {
                         if (response.SessionId.HasValue)
                         {
@@ -246,7 +246,7 @@ namespace Scout.Plugins.Core.Client.TrackStatistics
                 // The last reply must carry a session id and one build entry per definition;
                 // otherwise there is nothing to poll.
                 if (response == null
-                    || response.Status == StatisticsResponseStatus.Error
+                    || response.Status == StatisticsResponseStatus.Cancelled
                     || !response.SessionId.HasValue
                     || response.Statistics == null
                     || response.Statistics.Length != statisticsDefinitions.Length)
@@ -303,7 +303,7 @@ namespace Scout.Plugins.Core.Client.TrackStatistics
                    
                     if (chunkResponse == null
                         || chunkResponse.Status == StatisticsChunkResponseStatus.Cancelled
-                        || chunkResponse.Status == StatisticsChunkResponseStatus.None
+                        || chunkResponse.Status == StatisticsChunkResponseStatus.CacheMiss
                         || chunkResponse.Status == StatisticsChunkResponseStatus.Error)     // if something went wrong return null
                     {
                         return null;

@@ -209,12 +209,12 @@ namespace Scout.Plugins.Core.Client.TrackStatistics
                 response = repository.StartStatistics(request);
 
                 if (response == null
-                    || response.Status == StatisticsResponseStatus.Error)
+                    || response.Status == StatisticsResponseStatus.Cancelled)
                 {
                     return null;
                 }
 
-                if (response.Status == StatisticsResponseStatus.OK)
+                if (response.Status == StatisticsResponseStatus.NoData)
                 {
                     if (response.SessionId.HasValue)
                     {
@@ -230,7 +230,7 @@ namespace Scout.Plugins.Core.Client.TrackStatistics
             // The reply must carry a session id and one build entry per definition before any
             // chunk can be matched.
             if (response == null
-                || response.Status == StatisticsResponseStatus.Error
+                || response.Status == StatisticsResponseStatus.Cancelled
                 || !response.SessionId.HasValue
                 || response.Statistics == null
                 || response.Statistics.Length != statisticsDefinitions.Length)
@@ -299,7 +299,7 @@ namespace Scout.Plugins.Core.Client.TrackStatistics
                 // already received are still aggregated. finishCallback may then receive null.
                 if (chunkResponse == null
                     || chunkResponse.Status == StatisticsChunkResponseStatus.Cancelled
-                    || chunkResponse.Status == StatisticsChunkResponseStatus.None
+                    || chunkResponse.Status == StatisticsChunkResponseStatus.CacheMiss
                     || chunkResponse.Status == StatisticsChunkResponseStatus.Error)
                 {
                     break;

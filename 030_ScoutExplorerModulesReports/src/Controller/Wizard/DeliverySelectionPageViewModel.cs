@@ -486,7 +486,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
 
             switch (reportTargetType)
             {
-                case ReportTargetType.Unit:
+                case ReportTargetType.IdentifierPerformance:
                     // No selected units gives null work units, which makes the result null rather
                     // than zero.
                     reportRowsCount = context.SelectedUnits?.Length;
@@ -497,14 +497,14 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                     workUnits *= dateRangeDays;
                     break;
 
-                case ReportTargetType.Driver:
+                case ReportTargetType.DriverPerformance:
                     reportRowsCount = context.SelectedDrivers?.Length;
                     workUnits = reportRowsCount;
                     dateRangeDays = (context.EndDateTime - context.BeginDateTime).TotalDays;
                     workUnits *= dateRangeDays;
                     break;
                 // No estimate is made for this target type, so it always yields null.
-                case ReportTargetType.Company:
+                case ReportTargetType.TrafficConsumption:
                     break;
             }
 

@@ -344,16 +344,16 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
             if (info1.ReportTargetType != ReportTargetType.UnitsGroup && info2.ReportTargetType == ReportTargetType.UnitsGroup)
                 return 1;
 
-            if (info1.ReportTargetType == ReportTargetType.Company && info2.ReportTargetType != ReportTargetType.Company)
+            if (info1.ReportTargetType == ReportTargetType.ScopesUnits && info2.ReportTargetType != ReportTargetType.ScopesUnits)
                 return -1;
 
             if (info1.ReportTargetType == ReportTargetType.Driver && info2.ReportTargetType == ReportTargetType.EmployeeGroup)
                 return -1;
 
-            if (info1.ReportTargetType == ReportTargetType.Driver && (info2.ReportTargetType == ReportTargetType.UnitsGroup || info2.ReportTargetType == ReportTargetType.Company))
+            if (info1.ReportTargetType == ReportTargetType.Driver && (info2.ReportTargetType == ReportTargetType.UnitsGroup || info2.ReportTargetType == ReportTargetType.ScopesUnits))
                 return 1;
 
-            if (info1.ReportTargetType == ReportTargetType.EmployeeGroup && (info2.ReportTargetType == ReportTargetType.Driver || info2.ReportTargetType == ReportTargetType.UnitsGroup || info2.ReportTargetType == ReportTargetType.Company))
+            if (info1.ReportTargetType == ReportTargetType.EmployeeGroup && (info2.ReportTargetType == ReportTargetType.Driver || info2.ReportTargetType == ReportTargetType.UnitsGroup || info2.ReportTargetType == ReportTargetType.ScopesUnits))
                 return 1;
 
             if (info1.ReportTargetType == info2.ReportTargetType)
@@ -618,7 +618,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                     UnitGroups = ReportsCheckableTreeHelper.BuildUnitsTree(_unitGroups, new int[0]);
                     ScopesUnitsGroups = ReportsCheckableTreeHelper.BuildUnitGroupsTree(_scopesUnitsGroups, new int[0], new int[0]);
                     break;
-                case ReportTargetType.Company:
+                case ReportTargetType.ScopesUnits:
                     var scopeIds = new List<int>(reportTargets.TargetIds).ToArray();
                     // For scopes the same ids are passed as both arguments of the tree builder.
                     ScopesUnitsGroups = ReportsCheckableTreeHelper.BuildUnitGroupsTree(_scopesUnitsGroups, scopeIds, scopeIds);
@@ -747,7 +747,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                     TargetsCount = ReportsCheckableTreeHelper.GetReportTargetsCount(this.SelectedReportTargetType, this.SelectedEmployeesGroups);
                 }
 
-                if (this.SelectedReportTargetType.TargetInfo.ReportTargetType == ReportTargetType.Company)
+                if (this.SelectedReportTargetType.TargetInfo.ReportTargetType == ReportTargetType.ScopesUnits)
                 {
                     TargetsCount = ReportsCheckableTreeHelper.GetReportTargetsCount(this.SelectedReportTargetType, this.SelectedScopesUnitsGroup);
                 }

@@ -78,9 +78,9 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                         return _context.UnitGroups;
                     case ReportTargetType.Driver:
                         return _context.DriverGroups;
-                    case ReportTargetType.EmployeeGroup:
+                    case ReportTargetType.Employee:
                         return _context.EmployeesGroups;
-                    case ReportTargetType.Company:
+                    case ReportTargetType.ScopeUnitGroup:
                         return _context.ScopesUnitsGroups;
                     default:
                         return new CheckableTreeItem[0];
@@ -101,10 +101,10 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                         case ReportTargetType.Driver:
                             _context.DriverGroups = value;
                             break;
-                        case ReportTargetType.EmployeeGroup:
+                        case ReportTargetType.Employee:
                             _context.EmployeesGroups = value;
                             break;
-                        case ReportTargetType.Company:
+                        case ReportTargetType.ScopeUnitGroup:
                             _context.ScopesUnitsGroups = value;
                             break;
                     }
@@ -160,9 +160,9 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                         return _context.SelectedUnits;
                     case ReportTargetType.Driver:
                         return _context.SelectedDrivers;
-                    case ReportTargetType.EmployeeGroup:
+                    case ReportTargetType.Employee:
                         return _context.SelectedEmployeesGroups;
-                    case ReportTargetType.Company:
+                    case ReportTargetType.ScopeUnitGroup:
                         return _context.SelectedScopesUnitsGroup;
                     default:
                         return new CheckableTreeItem[0];
@@ -183,10 +183,10 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                         case ReportTargetType.Driver:
                             _context.SelectedDrivers = value;
                             break;
-                        case ReportTargetType.EmployeeGroup:
+                        case ReportTargetType.Employee:
                             _context.SelectedEmployeesGroups = value;
                             break;
-                        case ReportTargetType.Company:
+                        case ReportTargetType.ScopeUnitGroup:
                             _context.SelectedScopesUnitsGroup = value;
                             break;
                     }

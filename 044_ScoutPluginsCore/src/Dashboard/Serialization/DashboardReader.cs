@@ -17,12 +17,12 @@ namespace Scout.Plugins.Core.Dashboard.Serialization
     public class DashboardReader : ICustomReader<DashboardReportDescriptor>, ICustomReader<ICollection<DashboardReportDescriptor>>, ICustomReader<DashboardReportDescriptor[]>
     {
         /// <summary>
-        /// Built with the same defaults as DashboardWriter's writers, so both sides frame targets and
-        /// templates alike.
+        /// Single-target and single-log-source readers are used, so the writer side has to produce
+        /// data that fits these settings.
         /// </summary>
-        private static readonly ReportTargetsReader ReportTargetsReader = new ReportTargetsReader();
+        private static readonly ReportTargetsReader ReportTargetsReader = new ReportTargetsReader(supportMultipleTargets: false);
         private static readonly ReportDescriptionReader ReportDescriptionReader = new ReportDescriptionReader();
-        private static readonly ReportSettingsTemplateReader ReportSettingsTemplateReader = new ReportSettingsTemplateReader();
+        private static readonly ReportSettingsTemplateReader ReportSettingsTemplateReader = new ReportSettingsTemplateReader(supportMultipleLogSources: false);
 
         public DashboardReportDescriptor Read(DeserializationStream stream)
         {

@@ -11,6 +11,8 @@ namespace Scout.Plugins.Core.Reports.Rendering
         Pdf,
         Csv,
         Xlsx,
-        Json
+        Json,
+        // The server renders the complete report and the client fetches the rendered result.
+        Complete
     }
 }

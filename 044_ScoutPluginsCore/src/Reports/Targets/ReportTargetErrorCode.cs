@@ -20,6 +20,10 @@ namespace Scout.Plugins.Core.Reports.Targets
         [EnumMember]Canceled,
         [EnumMember]NoDataAccess,
         [EnumMember]TransportError,
-        [EnumMember]DataOverflow
+        [EnumMember]DataOverflow,
+        /// <summary>
+        /// An internal error while building the target; shown with the processing error text.
+        /// </summary>
+        [EnumMember]InternalError
     }
 }
