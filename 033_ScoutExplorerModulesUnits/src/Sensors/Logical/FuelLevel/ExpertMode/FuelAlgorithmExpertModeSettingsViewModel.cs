@@ -1508,19 +1508,19 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode
         {
             switch (trackPeriodType)
             {
-                case TrackPeriodType.Movement:
-                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Movement;
-                case TrackPeriodType.Parking:
-                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Parking;
-                case TrackPeriodType.Break:
-                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Break;
-                case TrackPeriodType.Unknown:
-                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Unknown;
+                case TrackPeriodType.Move:
+                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Move;
+                case TrackPeriodType.Halt:
+                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Halt;
+                case TrackPeriodType.TimeLack:
+                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.TimeLack;
+                case TrackPeriodType.Obscure:
+                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Obscure;
                 case TrackPeriodType.NoData:
                     return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.NoData;
                 default:
                     // Unknown track period types are treated as movement.
-                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Movement;
+                    return Scout.Plugins.Core.Fuel.Contracts.Data.TrackPeriodType.Move;
             }
         }
 

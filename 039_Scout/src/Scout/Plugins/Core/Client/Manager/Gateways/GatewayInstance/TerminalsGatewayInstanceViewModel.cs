@@ -274,7 +274,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
 						state =>
 						{
 							if (state != null &&
-								state.Status != GatewayTaskStatus.Failure)
+								state.Status != GatewayTaskStatus.Failed)
 							{
 								if (state.Configuration is GatewayPortTaskStateConfiguration createConfiguration)
 								{
@@ -361,7 +361,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
 						state =>
 						{
 							if (state != null &&
-								state.Status != GatewayTaskStatus.Failure)
+								state.Status != GatewayTaskStatus.Failed)
 							{
 								// The existing model is updated in place and marked Edited, so
 								// reconciliation keeps it until the update task finishes.
@@ -416,7 +416,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
 								state =>
 								{
 									if (state != null &&
-										state.Status != GatewayTaskStatus.Failure)
+										state.Status != GatewayTaskStatus.Failed)
 									{
 										// The port stays in the list marked Deleted; it disappears
 										// only when its task finishes and the gateway state no
@@ -465,7 +465,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
 					state =>
 					{
 						if (state != null &&
-							state.Status != GatewayTaskStatus.Failure)
+							state.Status != GatewayTaskStatus.Failed)
 						{
 							// Starting and Stopping block further commands on this port until the
 							// task finishes and the model returns to Real.
@@ -510,7 +510,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
 					state =>
 					{
 						if (state != null &&
-							state.Status != GatewayTaskStatus.Failure)
+							state.Status != GatewayTaskStatus.Failed)
 						{
 							selectedPort.Status = GatewayPortStatus.Stopping;
 							selectedPort.TaskId = state.TaskId;
@@ -658,7 +658,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
 							state =>
 							{
 								if (state != null &&
-									state.Status != GatewayTaskStatus.Failure)
+									state.Status != GatewayTaskStatus.Failed)
 								{
 									if (state.Configuration is GatewayTranslationTaskStateConfiguration createConfiguration)
 									{
@@ -769,7 +769,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
 							state =>
 							{
 								if (state != null &&
-									state.Status != GatewayTaskStatus.Failure)
+									state.Status != GatewayTaskStatus.Failed)
 								{
 									// Updated in place and marked Edited; reconciliation keeps
 									// this instance until the update task finishes.
@@ -841,7 +841,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
 							TerminalGatewaysModel.Instance.RequestDeleteGatewayTranslation(this.GatewayId, translationId, state =>
 							{
 								if (state != null &&
-									state.Status != GatewayTaskStatus.Failure)
+									state.Status != GatewayTaskStatus.Failed)
 								{
 									// Kept in the list marked Deleted until its task finishes.
 									selectedTranslation.Status = GatewayTranslationStatus.Deleted;
@@ -926,7 +926,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
 					state =>
 						{
 							if (state != null &&
-								state.Status != GatewayTaskStatus.Failure)
+								state.Status != GatewayTaskStatus.Failed)
 							{
 								selectedTranslation.Status = GatewayTranslationStatus.Starting;
 								selectedTranslation.TaskId = state.TaskId;
@@ -969,7 +969,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
 					state =>
 					{
 						if (state != null &&
-							state.Status != GatewayTaskStatus.Failure)
+							state.Status != GatewayTaskStatus.Failed)
 						{
 							selectedTranslation.Status = GatewayTranslationStatus.Stopping;
 							selectedTranslation.TaskId = state.TaskId;
@@ -1366,8 +1366,8 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
 							continue;
 						}
 
-						if (task_o.Status == GatewayTaskStatus.Succeed ||
-							task_o.Status == GatewayTaskStatus.Failure)
+						if (task_o.Status == GatewayTaskStatus.Completed ||
+							task_o.Status == GatewayTaskStatus.Failed)
 						{
 							if (taskIds.TryGetValue(task_o.TaskId, out var portId))
 							{
@@ -1566,8 +1566,8 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
 						// Completed or Failed; pending tasks keep the local status.
 						if (taskIds.TryGetValue(task_o.TaskId, out var translationId))
 						{
-							if (task_o.Status == GatewayTaskStatus.Succeed ||
-								task_o.Status == GatewayTaskStatus.Failure)
+							if (task_o.Status == GatewayTaskStatus.Completed ||
+								task_o.Status == GatewayTaskStatus.Failed)
 							{
 								dictionary.Remove(translationId);
 							}
