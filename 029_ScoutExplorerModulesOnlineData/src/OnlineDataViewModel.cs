@@ -740,7 +740,7 @@ namespace Scout.Explorer.Modules.OnlineData
                 RequestPeriod = new Infrastructure.DateTimeRange(QuickRequester.BeginDateTime, QuickRequester.EndDateTime),
             };
 
-            ChartsModel.Instance.RequestSelectCharts(chartsRequest, hasAssociatedTrack: false);
+            ChartsModel.Instance.RequestSelectCharts(chartsRequest, openExistsPanel: false);
         }
 
         /// <summary>
@@ -757,7 +757,7 @@ namespace Scout.Explorer.Modules.OnlineData
                 RequestPeriod = new Infrastructure.DateTimeRange(QuickRequester.BeginDateTime, QuickRequester.EndDateTime),
             };
 
-            ChartsModel.Instance.RequestSelectComputedCharts(chartsRequest, hasAssociatedTrack: false);
+            ChartsModel.Instance.RequestSelectComputedCharts(chartsRequest, openExistsPanel: false);
         }
 
         #endregion

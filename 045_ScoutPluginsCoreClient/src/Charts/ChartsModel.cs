@@ -61,21 +61,23 @@ namespace Scout.Plugins.Core.Client.Charts
 
         /// <summary>
         /// hasAssociatedTrack travels with the request so subscribers can tell whether a track is
-        /// linked to it.
+        /// linked to it; openExistsPanel asks them to show the open panel instead of a new selection.
         /// </summary>
-        public void RequestSelectCharts(ChartsRequest request, bool hasAssociatedTrack)
+        public void RequestSelectCharts(ChartsRequest request, bool hasAssociatedTrack = false, bool openExistsPanel = false)
         {
             RaiseSelectChartsRequestEvent(new SelectChartsRequestEventArgs(hasAssociatedTrack)
             {
-                ChartsRequest = request
+                ChartsRequest = request,
+                OpenExistsPanel = openExistsPanel
             });
         }
 
-        public void RequestSelectComputedCharts(ChartsRequest request, bool hasAssociatedTrack)
+        public void RequestSelectComputedCharts(ChartsRequest request, bool hasAssociatedTrack = false, bool openExistsPanel = false)
         {
             RaiseSelectComputedChartsRequestEvent(new SelectChartsRequestEventArgs(hasAssociatedTrack)
             {
-                ChartsRequest = request
+                ChartsRequest = request,
+                OpenExistsPanel = openExistsPanel
             });
         }
     }
@@ -123,6 +125,7 @@ namespace Scout.Plugins.Core.Client.Charts
     public sealed class SelectChartsRequestEventArgs : EventArgs
     {
         public bool HasAssociatedTrack;
+        public bool OpenExistsPanel;
         public ChartsRequest ChartsRequest { get; set; }
 
         public SelectChartsRequestEventArgs(bool hasAssociatedTrack)
