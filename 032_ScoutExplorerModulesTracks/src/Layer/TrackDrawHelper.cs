@@ -589,8 +589,8 @@ namespace Scout.Explorer.Modules.Tracks.Layer {
 		}
 
 		private static IEnumerable<object> RenderTrackLine(ITrackDrawer drawer, TrackViewModel track, TrackPeriodType periodType,int beginIndex, int endIndex, TrackColoringInfo coloringInfo, IDictionary<Location, Point /*Screen Point*/> screenPositions) {
-			// No-data periods are drawn like breaks: dashed and grey.
-			bool isBreak = periodType == TrackPeriodType.Break || periodType == TrackPeriodType.NoData;
+			// Voltmeter periods are drawn like breaks: dashed and grey.
+			bool isBreak = periodType == TrackPeriodType.Break || periodType == TrackPeriodType.Voltmeter;
 			bool isStop = periodType == TrackPeriodType.Parking;
 			
 			bool isDashed = isBreak || isStop;
@@ -637,7 +637,7 @@ namespace Scout.Explorer.Modules.Tracks.Layer {
 		}
 
 		private static IEnumerable<object> RenderTrackLineBorder(ITrackDrawer drawer, TrackViewModel track, TrackPeriodType periodType,int beginIndex, int endIndex, TrackColoringInfo coloringInfo, IDictionary<Location, Point /*Screen Point*/> screenPositions) {
-			bool isBreak = periodType == TrackPeriodType.Break || periodType == TrackPeriodType.NoData;
+			bool isBreak = periodType == TrackPeriodType.Break || periodType == TrackPeriodType.Voltmeter;
 			bool isStop = periodType == TrackPeriodType.Parking;
 
 			bool isDashed = isBreak || isStop;

@@ -16,6 +16,8 @@ namespace Scout.Plugins.Core.CoreStatistics.Smm
         ActiveWorkParking    = 0x06, // Активная работа автомобиля на месте
         Break                = 0x07,  // Разрыв
         IdleMovement         = 0x08,  // Простои в движении
-        NoData               = 0x09
+        NoData               = 0x09,
+        StableSpeedMovement  = 0x0A, // movement at a steady speed, coloured as movement
+        Tracking             = 0x0B
     }
 }

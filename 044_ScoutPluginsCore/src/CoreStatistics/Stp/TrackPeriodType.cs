@@ -11,5 +11,7 @@ namespace Scout.Plugins.Core.CoreStatistics.Stp
         Parking      = 2,
         Break        = 3,
         NoData       = 4,
+        Voltmeter    = 5, // drawn like a break
+        Tracking     = 6,
     }
 }

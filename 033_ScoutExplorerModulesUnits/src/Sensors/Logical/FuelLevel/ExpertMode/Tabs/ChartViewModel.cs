@@ -538,8 +538,8 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
         }
 
         /// <summary>
-        /// Several types share a colour. IdleMovement uses the plain movement colour, and
-        /// NoData and unlisted values fall back to UnknownColor.
+        /// Several types share a colour. StableSpeedMovement uses the plain movement colour, and
+        /// Tracking and unlisted values fall back to UnknownColor.
         /// </summary>
         private static System.Windows.Media.Color GetMotorPeriodColor(MotorPeriodType periodType)
         {
@@ -562,12 +562,12 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
                 case MotorPeriodType.ActiveWorkParking:
                     return ColorSettings.MotorWorkloadParkingColor;
 
-                case MotorPeriodType.IdleMovement:
+                case MotorPeriodType.StableSpeedMovement:
                     return ColorSettings.MotorMovementColor;
                 case MotorPeriodType.Break:
                     return ColorSettings.MotorBreakColor;
 
-                case MotorPeriodType.NoData:
+                case MotorPeriodType.Tracking:
                     return ColorSettings.UnknownColor;
             }
             return ColorSettings.UnknownColor;
@@ -606,7 +606,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
         }
 
         /// <summary>
-        /// NoData and any unlisted type are drawn in UnknownColor.
+        /// Tracking and any unlisted type are drawn in UnknownColor.
         /// </summary>
         private static System.Windows.Media.Color GetTrackPeriodColor(TrackPeriodType periodType)
         {
@@ -621,7 +621,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
                     return ColorSettings.ParkingColor;
                 case TrackPeriodType.Break:
                     return ColorSettings.BreakColor;
-                case TrackPeriodType.NoData:
+                case TrackPeriodType.Tracking:
                     return ColorSettings.UnknownColor;
             }
             return ColorSettings.UnknownColor;
