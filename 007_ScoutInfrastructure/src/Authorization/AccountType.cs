@@ -18,10 +18,10 @@ namespace Scout.Infrastructure.Authorization
         Template = 3,
         [EnumMember]
         Virtual = 4,
-        // Used by the notifications list (047) to keep API accounts from creating rules.
+        // Used by the notifications list to keep API accounts from creating rules.
         [EnumMember]
         Api = 5,
-        // Read by the online data's unit group setting (029) to lock it for read-only accounts.
+        // Read by the online data's unit group setting to lock it for read-only accounts.
         [EnumMember]
         ReadOnly = 6
     }

@@ -203,8 +203,7 @@ namespace Scout.Plugins.Core.Devices
         IntegerValue          = 0x99,
         AnalogValue           = 0x9A,
         /// <summary>
-        /// Kinds SensorManager sorts into analog, digital, masked discrete and id sensors;
-        /// numbered on from 0x9A.
+        /// Kinds SensorManager sorts into analog, digital, masked discrete and id sensors.
         /// </summary>
         AOnly                 = 0x9B,
         SecuredBinary         = 0x9C,

@@ -175,7 +175,7 @@ namespace Scout.Plugins.Core.Sensors
         BaseStationId = 30074,
         Power = 30075,
         /// <summary>
-        /// Logical sensor kinds their sensors ask for, numbered on from 30076.
+        /// The kinds that logical sensors give as their own sensor type.
         /// </summary>
         ArbitraryAnalog = 30076,
         ArbitraryDiscrete = 30077,
@@ -191,22 +191,22 @@ namespace Scout.Plugins.Core.Sensors
         SpeedViolation = 30087,
         SpeedViolationDebug = 30088,
         /// <summary>
-        /// Sensor types of the notifications uni-sensor trigger (047).
+        /// Sensor types the notifications' uni-sensor trigger asks for.
         /// </summary>
         IsPresent = 30089,
         TrackId = 30090,
         /// <summary>
-        /// Named by the online grid's dispatcher profile and its default columns (029).
+        /// Named by the online grid's dispatcher profile and its default columns.
         /// </summary>
         EngineState = 30091,
         EngineOverall = 30092,
         /// <summary>
-        /// Named by the fuel-level expert mode (033) and the terminals tab's battery column (039).
+        /// Named by the fuel-level expert mode and the terminals tab's battery column.
         /// </summary>
         LogicalType = 30093,
         BatteryVoltage = 30094,
         /// <summary>
-        /// Named by the units' active-work and ignition sensors and the fuel report (033, 030).
+        /// Named by the units' active-work and ignition sensors and the fuel report.
         /// </summary>
         SpecificDriversBehaviorEventSensor = 30095,
         PrenotationEvent = 30096,

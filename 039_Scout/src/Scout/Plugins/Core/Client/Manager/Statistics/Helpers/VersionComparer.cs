@@ -47,8 +47,8 @@ namespace Scout.Plugins.Core.Client.Manager.Statistics.Helpers
         /// <summary>
         /// Initializes a new instance for the versions of terminals, where an empty version (firmware
         /// that could not be read) is less than every version, or, with terminalsMode off, for a list
-        /// of versions, which puts an empty one last. Nullable so that it stands beside the
-        /// isEmptyStringLess constructor; null counts as terminals mode.
+        /// of versions, which puts an empty one last. A null terminalsMode counts as terminals
+        /// mode.
         /// </summary>
         /// <param name="terminalsMode">Terminals mode</param>
         [MethodImpl(MethodImplOptions.NoInlining)]

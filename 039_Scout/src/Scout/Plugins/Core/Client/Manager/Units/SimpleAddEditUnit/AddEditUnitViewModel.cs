@@ -26,8 +26,8 @@ namespace Scout.Plugins.Core.Client.Manager.Units.SimpleAddEditUnit
     /// <summary>
     /// The simple unit form: the unit's own data and scopes, its terminal password and the custom
     /// data tabs, without the terminal, licence, port and history tabs of the extended form. The
-    /// dialog host (<c>CBd27rIMxREO7cUfkk.AddEditUnitViewModel</c>) calls it by the obfuscated
-    /// member names below and hands the field masks on to the extended form when switching.
+    /// dialog host (<c>CBd27rIMxREO7cUfkk.AddEditUnitViewModel</c>) calls the members below and
+    /// hands the field masks on to the extended form when switching.
     /// </summary>
     internal sealed class AddEditUnitViewModel : ViewModelBase
     {
