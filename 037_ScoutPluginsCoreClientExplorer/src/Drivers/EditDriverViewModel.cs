@@ -429,7 +429,7 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
                     var response = task.Result;
                     // A null error code counts as success. Any other non-NoError code, or missing
                     // data, gives the callback a null view.
-                    if (response?.CustomData == null || response.ErrorCode != null && response.ErrorCode != CustomDataErrorCode.Unknown)
+                    if (response?.CustomData == null || response.ErrorCode != null && response.ErrorCode != CustomDataErrorCode.NoError)
                     {
                         DoFrameworkElementCallback(callback, null);
                         return;

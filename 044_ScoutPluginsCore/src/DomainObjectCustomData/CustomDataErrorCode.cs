@@ -16,6 +16,10 @@ namespace Scout.Plugins.Core.DomainObjectCustomData
         /// <summary>
         /// Пользовательские данные для доменного объекта не найдены
         /// </summary>
-        NotFound
+        NotFound,
+        /// <summary>
+        /// The custom data was read without an error.
+        /// </summary>
+        NoError
     }
 }
