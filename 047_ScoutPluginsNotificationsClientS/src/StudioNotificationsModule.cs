@@ -165,11 +165,21 @@ namespace Scout.Plugins.Notifications.Client.Studio
 			_module.Closed += (s, e) => CloseModule();
 			_journal.Closed += (s, e) => _journal.IsVisible = false;
 
-			_notificationsController = new StudioNotificationsController(
+			// The browser waits on the UI thread for these settings, and a load from the server hands
+			// them back there, so polling starts once they are loaded; a Stop or a new login before
+			// then leaves this controller unstarted.
+			var controller = new StudioNotificationsController(
 				NotificationCheckPeriod,
 				RepositoryController.Instance.GetRepository<IStudioNotificationRepository>(),
 				OnNewNotifications);
-			_notificationsController.Start();
+			_notificationsController = controller;
+			SettingsController.Instance.GetSettings<StudioNotificationSettings>(settings =>
+			{
+				if (_notificationsController == controller)
+				{
+					controller.Start();
+				}
+			});
 		}
 
 		public void Stop()
