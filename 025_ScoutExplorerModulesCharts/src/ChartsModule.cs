@@ -95,10 +95,6 @@ namespace Scout.Explorer.Modules.Charts
                 if (_controller == null || chartRequest == null || !_controller.SelectChartsCommand.CanExecute())
                     return;
 
-                // A request for the open panel shows it as it stands, without a new selection.
-                if (chartRequest.OpenExistsPanel && _controller.IsVisible)
-                    return;
-
                 // OpenController is passed as a callback, so the panel opens only when the
                 // selection step calls it back.
                 _controller.SelectCharts(chartRequest.ChartsRequest, chartRequest.HasAssociatedTrack, false, OpenController);
@@ -111,9 +107,6 @@ namespace Scout.Explorer.Modules.Charts
             ThreadExtensions.BeginInvokeInUiThread(() =>
             {
                 if (_controller == null || chartRequest == null || !_controller.SelectChartsCommand.CanExecute())
-                    return;
-
-                if (chartRequest.OpenExistsPanel && _controller.IsVisible)
                     return;
 
                 // Same as the plain selection, but the true flag asks for computed charts.

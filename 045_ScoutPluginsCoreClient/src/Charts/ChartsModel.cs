@@ -61,14 +61,13 @@ namespace Scout.Plugins.Core.Client.Charts
 
         /// <summary>
         /// hasAssociatedTrack travels with the request so subscribers can tell whether a track is
-        /// linked to it; openExistsPanel asks them to show the open panel instead of a new selection.
+        /// linked to it.
         /// </summary>
         public void RequestSelectCharts(ChartsRequest request, bool hasAssociatedTrack = false, bool openExistsPanel = false)
         {
             RaiseSelectChartsRequestEvent(new SelectChartsRequestEventArgs(hasAssociatedTrack)
             {
-                ChartsRequest = request,
-                OpenExistsPanel = openExistsPanel
+                ChartsRequest = request
             });
         }
 
@@ -76,8 +75,7 @@ namespace Scout.Plugins.Core.Client.Charts
         {
             RaiseSelectComputedChartsRequestEvent(new SelectChartsRequestEventArgs(hasAssociatedTrack)
             {
-                ChartsRequest = request,
-                OpenExistsPanel = openExistsPanel
+                ChartsRequest = request
             });
         }
     }
@@ -125,7 +123,6 @@ namespace Scout.Plugins.Core.Client.Charts
     public sealed class SelectChartsRequestEventArgs : EventArgs
     {
         public bool HasAssociatedTrack;
-        public bool OpenExistsPanel;
         public ChartsRequest ChartsRequest { get; set; }
 
         public SelectChartsRequestEventArgs(bool hasAssociatedTrack)

@@ -88,7 +88,6 @@ namespace Scout.Plugins.Core.Client.Sensors
         {
             Sensor = sensor;
             CanEdit = canEdit;
-            IsFormattable = isFormattable;
             // Looked up once, so a later change of the sensor type does not change the default
             // name source.
             _sensorInfo = sensor == null ? null : SensorManager.Instance.GetSensorInfo(sensor.SensorType);
@@ -96,11 +95,6 @@ namespace Scout.Plugins.Core.Client.Sensors
         }
 
         public bool CanEdit { get; private set; }
-
-        /// <summary>
-        /// True where the sensor's values are shown formatted, as the charts show them.
-        /// </summary>
-        public bool IsFormattable { get; private set; }
 
         /// <summary>
         /// Two sensors are the same when type and number match; names and the enabled flag are

@@ -29,17 +29,11 @@ namespace Scout.Explorer.Modules.Charts.ChartsSelector.Charts
         }
 
         /// <summary>
-        /// True for the group of the user's own charts.
-        /// </summary>
-        public bool ContainsCustomCharts { get; private set; }
-
-        /// <summary>
         /// IsBold only chooses the font weight, Bold or Normal; the chart list always starts empty.
         /// </summary>
         public ChartGroupViewModel(string groupName, bool isBold = false, bool containsCustomCharts = false)
         {
             Title = groupName;
-            ContainsCustomCharts = containsCustomCharts;
             _charts = new ObservableCollection<ChartViewModel>();
             _fontWeight = isBold ? FontWeights.Bold : FontWeights.Normal;
         }

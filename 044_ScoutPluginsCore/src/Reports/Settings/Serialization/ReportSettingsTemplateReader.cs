@@ -32,16 +32,9 @@ namespace Scout.Plugins.Core.Reports.Settings.Serialization
 
         private readonly ReportColumnsReader _reportColumnsReader = new ReportColumnsReader();
         
-        /// <summary>
-        /// False where the caller takes templates written for one log source (the dashboards); the
-        /// layout read is the same either way.
-        /// </summary>
-        public bool SupportMultipleLogSources { get; private set; }
-
         public ReportSettingsTemplateReader(bool noVersionControl = false, bool supportMultipleLogSources = true)
         {
             _noVersionControl = noVersionControl;
-            SupportMultipleLogSources = supportMultipleLogSources;
         }
 
         public ReportSettingsTemplate Read(DeserializationStream stream)

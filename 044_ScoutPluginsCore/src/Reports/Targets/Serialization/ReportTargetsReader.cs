@@ -15,18 +15,11 @@ namespace Scout.Plugins.Core.Reports.Targets.Serialization
         private readonly bool _noVersionControl;
 
         /// <summary>
-        /// False where the caller takes data written for one target (the dashboards); the layout
-        /// read is the same either way.
-        /// </summary>
-        public bool SupportMultipleTargets { get; private set; }
-
-        /// <summary>
         /// With no version control, no version int is read and version 1 is assumed.
         /// </summary>
         public ReportTargetsReader(bool noVersionControl = false, bool supportMultipleTargets = true)
         {
             _noVersionControl = noVersionControl;
-            SupportMultipleTargets = supportMultipleTargets;
         }
 
         ReportTargetCollection ICustomReader<ReportTargetCollection>.Read(DeserializationStream stream)
