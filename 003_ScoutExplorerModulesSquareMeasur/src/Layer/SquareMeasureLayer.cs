@@ -477,12 +477,13 @@ namespace Scout.Explorer.Modules.SquareMeasure.Layer
                     var edgeLocation = new Location((prevLocation.Value.Latitude + location.Latitude) / 2,
                                                     (prevLocation.Value.Longitude + location.Longitude) / 2);
                     screenPoint = _map.ToScreenCoordinates(edgeLocation);
-                    if (!screenPoint.HasValue)
-                        continue;
-                    var edgeMarker = new Marker(MarkerType.Edge, edgeLocation, screenPoint.Value,
-                                                squareMeasureStyle.MarkerStyle);
-                    _markers.Add(edgeMarker);
-                    _drawedMarkers.Add(edgeMarker, null);
+                    if (screenPoint.HasValue)
+                    {
+                        var edgeMarker = new Marker(MarkerType.Edge, edgeLocation, screenPoint.Value,
+                                                    squareMeasureStyle.MarkerStyle);
+                        _markers.Add(edgeMarker);
+                        _drawedMarkers.Add(edgeMarker, null);
+                    }
                 }
 
                 // This is updated before the corner's own screen check, so the next edge still
