@@ -252,7 +252,8 @@ namespace Scout.Infrastructure.Client.Controls
 
                 // Further typing is blocked once the text is as long as the maximum's digits. A
                 // selection still allows typing, because it replaces the selected text.
-                if (textBox != null && textBox.Text.Length >= maxValue.ToString(CultureInfo.InvariantCulture).Length && textBox.SelectionLength == 0)
+                if (textBox != null && textBox.Text.Length >= maxValue.ToString(CultureInfo.InvariantCulture).Length && textBox.SelectionLength == 0
+                    && e.Key != Key.Back && e.Key != Key.Delete && e.Key != Key.Up && e.Key != Key.Down)
                     e.Handled = true;
             }
         }
@@ -437,8 +438,8 @@ namespace Scout.Infrastructure.Client.Controls
             // count when a minute changes.
             editor.SelectedTime = new TimeSpan((int)editor.SelectedTime.TotalHours, editor.SelectedMinute ?? 0, editor.SelectedTime.Seconds);
 
-            // The seconds cap applies only at the minute that matches MaxMinutes.
-            if (editor.SelectedMinute == editor.MaxMinutes)
+            // The seconds cap applies only at the highest hour and the minute that matches MaxMinutes.
+            if (editor.SelectedHour == editor.MaxHours && editor.SelectedMinute == editor.MaxMinutes)
             {
                 editor.MaxSeconds = editor.MaxTime.Seconds;
             }
@@ -447,7 +448,7 @@ namespace Scout.Infrastructure.Client.Controls
                 editor.MaxSeconds = 59;
             }
 
-            if (editor.SelectedMinute == editor.MinMinutes)
+            if (editor.SelectedHour == editor.MinHours && editor.SelectedMinute == editor.MinMinutes)
             {
                 editor.MinSeconds = editor.MinTime.Seconds;
             }
