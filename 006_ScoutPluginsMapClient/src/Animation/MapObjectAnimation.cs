@@ -48,9 +48,9 @@ namespace Scout.Plugins.Map.Client.Animation
             get { return _storyboard.SpeedRatio; }
             set
             {
-                // Values of 1 or below are ignored, so playback can only be sped up and never
-                // slowed or reversed through this property.
-                if (value <= 1) return;
+                // Values of 0 or below are ignored, since the storyboard accepts only positive
+                // speed ratios.
+                if (value <= 0) return;
                 _storyboard.SpeedRatio = value;
             }
         }
