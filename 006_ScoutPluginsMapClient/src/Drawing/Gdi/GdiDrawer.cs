@@ -325,6 +325,8 @@ namespace Scout.Plugins.Map.Client.Drawing.Gdi
                     if (point != null)
                         screenLocations.Add(point.Value);
                 }
+                if (screenLocations.Count < 2)
+                    return;
                 graphics.DrawLines(pen, screenLocations.ToArray());
             };
         }
