@@ -381,17 +381,23 @@ namespace Scout.Plugins.Map.Client.Map.Gdi
             {
                 // A new bitmap on each refresh, sized to the current clip; width or height of zero
                 // makes the Bitmap constructor throw.
+                var previous = _bufferedGraphics;
                 _bufferedGraphics = new Bitmap(bufferWidth, bufferHeight);
-                var graphics = Graphics.FromImage(_bufferedGraphics);
+                if (previous != null)
+                {
+                    previous.Dispose();
+                }
+                using (var graphics = Graphics.FromImage(_bufferedGraphics))
+                {
+                    graphics.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighSpeed;
+                    graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
+                    graphics.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighSpeed;
+                    graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Low;
 
-                graphics.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighSpeed;
-                graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-                graphics.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighSpeed;
-                graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Low;
+                    drawer(graphics);
 
-                drawer(graphics);
-
-                graphics.Flush();
+                    graphics.Flush();
+                }
             }
         }
 
