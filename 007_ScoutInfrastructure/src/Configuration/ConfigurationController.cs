@@ -296,17 +296,20 @@ namespace Scout.Infrastructure.Configuration
         /// <summary>
         /// Looks up the exact key, then its lower-case form. On a miss, the lookup is repeated
         /// under the lock before reading ConfigurationManager. A missing or blank file value
-        /// returns null and is not cached. A value read here is cached exactly as stored in the
-        /// file; Decrypt is not applied.
+        /// returns null and is not cached. A value read here is decrypted the same way Load does
+        /// before it is cached.
         /// </summary>
         public string GetAppSetting(string key)
         {
             var lowerCaseInvariantKey = key.ToLowerInvariant();
 
             string value;
-            if (_appSettings.TryGetValue(key, out value) || _appSettings.TryGetValue(lowerCaseInvariantKey, out value))
+            lock (_appSettingsLocker)
             {
-                return value;
+                if (_appSettings.TryGetValue(key, out value) || _appSettings.TryGetValue(lowerCaseInvariantKey, out value))
+                {
+                    return value;
+                }
             }
 
             lock (_appSettingsLocker)
@@ -330,6 +333,9 @@ namespace Scout.Infrastructure.Configuration
                 if (string.IsNullOrWhiteSpace(value))
                     return null;
 
+                if (!key.StartsWith("_"))
+                    value = _securityProvider.Decrypt(value) ?? value;
+
                 _appSettings[key] = value;
                 
                 return value;
@@ -346,9 +352,12 @@ namespace Scout.Infrastructure.Configuration
             var lowerCaseInvariantKey = key.ToLowerInvariant();
 
             ConfigurationConnectionStringSettings value;
-            if (_connectionStrings.TryGetValue(key, out value) || _connectionStrings.TryGetValue(lowerCaseInvariantKey, out value))
+            lock (_connectionStringsLocker)
             {
-                return value.ConnectionString;
+                if (_connectionStrings.TryGetValue(key, out value) || _connectionStrings.TryGetValue(lowerCaseInvariantKey, out value))
+                {
+                    return value.ConnectionString;
+                }
             }
 
             lock (_connectionStringsLocker)
