@@ -137,10 +137,10 @@ namespace Scout.Infrastructure.Geo
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public double For(double value)
         {
-            // Index of the piece holding value, counted from min; subtracting the floored min
+            // Index of the piece holding value, counted from min; measuring the offset from min
             // keeps it correct when min is not zero. A value below min gives a negative index and
             // fails on array access.
-            var start = (int) Math.Floor(value / _step) - (int) Math.Floor(_min / _step);
+            var start = (int) Math.Floor((value - _min) / _step);
             var xMin = _min + (start * _step);
             var yMin = _tables[start / _itemsPerTable].Value[start % _itemsPerTable];
             // Reading end needs the point after the last piece, which is why the constructor adds
