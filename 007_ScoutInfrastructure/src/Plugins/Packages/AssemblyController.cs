@@ -46,7 +46,12 @@ namespace Scout.Infrastructure.Plugins.Packages
 			Assembly result;
 			// Matching is exact on the full name, so a request that differs in version or key
 			// returns null, and the runtime carries on resolving.
-			if(!_assemblies.TryGetValue(assemblyFullName, out result))
+			bool found;
+			lock(_assemblies)
+			{
+				found = _assemblies.TryGetValue(assemblyFullName, out result);
+			}
+			if(!found)
 			{
 				return null;
 			}
@@ -61,13 +66,16 @@ namespace Scout.Infrastructure.Plugins.Packages
 				return;
 			}
 
-			// The first registration for a full name wins, and later ones are ignored.
-			if(_assemblies.ContainsKey(assembly.FullName))
+			lock(_assemblies)
 			{
-				return;
-			}
+				// The first registration for a full name wins, and later ones are ignored.
+				if(_assemblies.ContainsKey(assembly.FullName))
+				{
+					return;
+				}
 
-			_assemblies[assembly.FullName] = assembly;
+				_assemblies[assembly.FullName] = assembly;
+			}
 		}
 
 		private static readonly Lazy<AssemblyController> InstanceFactory = 
