@@ -734,7 +734,7 @@ namespace Scout.Infrastructure.Plugins.Packages
 
                 foreach (var pluginContainer in GetCurrentPlugins())
                 {
-                    if (pluginContainer.PluginState == PluginState.Stopped && pluginContainer.Plugin != null)
+                    if (pluginContainer.PluginState != PluginState.Unplugged && pluginContainer.Plugin != null)
                     {
                         try
                         {
@@ -772,7 +772,7 @@ namespace Scout.Infrastructure.Plugins.Packages
 
                 foreach (var pluginContainer in GetCurrentPlugins())
                 {
-                    if (pluginContainer.PluginState == PluginState.Stopped && pluginContainer.Plugin != null)
+                    if (pluginContainer.PluginState != PluginState.Started && pluginContainer.Plugin != null)
                     {
                         try
                         {
