@@ -72,7 +72,10 @@ namespace Scout.Infrastructure.Repositories
 			Type type = typeof (T);
 
 			IRepository repository;
-			_repositories.TryGetValue(type, out repository);
+			lock (Locker)
+			{
+				_repositories.TryGetValue(type, out repository);
+			}
 
 			// Returns null when nothing is registered for T.
 			return repository as T;
