@@ -206,6 +206,12 @@ namespace Scout.Infrastructure.Client.Manager
             {
                 NavigationPanelItems.Remove(item);
             }
+
+            NavigationPanelItem parentNode = FindNode(NavigationPanelItems, item.ParentGuid);
+            if (parentNode != null)
+            {
+                parentNode.Children.Remove(item);
+            }
         }
 
         public void ClearNavigation()
