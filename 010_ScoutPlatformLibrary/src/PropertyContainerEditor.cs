@@ -612,10 +612,10 @@ namespace Scout.Platform.Library
 			}
 			foreach (var container in containers)
 			{
-				// A null entry stops the merge; containers after it are not applied.
+				// A null entry is skipped; containers after it are still applied.
 				if (container == null)
 				{
-					break;
+					continue;
 				}
 				foreach (var property in container)
 				{
