@@ -139,6 +139,7 @@ namespace Scout.Infrastructure.Net.Http
             var restBinding = new WebHttpBinding
             {
                 MaxReceivedMessageSize = _customMaxSizeLimit ?? 1000000000,
+                ContentTypeMapper = new ContentTypeMapper(),
                 Security = { Mode = WebHttpSecurityMode.Transport }
             };
 
