@@ -217,7 +217,9 @@ namespace Scout.Infrastructure.Net.Pipe
             int threadId = context.ThreadId;
             // Removal by thread id also covers a context left by a call that failed after
             // creation.
-            _channels.TryRemove(threadId, out context);
+            ChannelContext removed;
+            if (_channels.TryRemove(threadId, out removed))
+                context = removed;
             CloseChannel(context.Channel as IClientChannel);
         }
 
