@@ -46,8 +46,8 @@ namespace Scout.Infrastructure.Net.PlatformHttp
 		}
 
 		/// <summary>
-		/// Returns null for null input and for any failure, which callers then wrap in quotes, so a
-		/// failed serialization is sent as the text "".
+		/// Returns null for null input, which callers then wrap in quotes; any failure is logged
+		/// and rethrown.
 		/// </summary>
 		private string Serialize<T>(T data)
 		{
@@ -82,23 +82,23 @@ namespace Scout.Infrastructure.Net.PlatformHttp
 			catch (IOException e)
 			{
 				LogManager.ExceptionLog.ErrorException(e);
-				return null;
+				throw;
 			}
 			catch (SerializationException e)
 			{
 				LogManager.ExceptionLog.ErrorException(e);
-				return null;
+				throw;
 			}
 			catch (Exception e)
 			{
 				LogManager.ExceptionLog.ErrorException(e);
-				return null;
+				throw;
 			}
 		}
 
 		/// <summary>
-		/// Empty or null input yields default(T); every exception is logged and swallowed, so
-		/// callers never see a SerializationException from here.
+		/// Empty or null input yields default(T); every exception is logged and surfaced to
+		/// callers as a SerializationException.
 		/// </summary>
 		private T Deserialize<T>(byte[] data)
 		{
@@ -125,17 +125,17 @@ namespace Scout.Infrastructure.Net.PlatformHttp
 			catch (IOException e)
 			{
 				LogManager.ExceptionLog.ErrorException(e);
-				return default(T);
+				throw new SerializationException(e.Message, e);
 			}
 			catch (SerializationException e)
 			{
 				LogManager.ExceptionLog.ErrorException(e);
-				return default(T);
+				throw;
 			}
 			catch (Exception e)
 			{
 				LogManager.ExceptionLog.ErrorException(e);
-				return default(T);
+				throw new SerializationException(e.Message, e);
 			}
 		}
 
@@ -180,8 +180,8 @@ namespace Scout.Infrastructure.Net.PlatformHttp
 				{
 					return default(TOut);
 				}
-				// Deserialize already swallows SerializationException, so this handler is reached
-				// only if that changes.
+				// Deserialize reports its failures as SerializationException, which this handler
+				// maps to InvalidOperationException.
 				try
 				{
 					return Deserialize<TOut>(data);
