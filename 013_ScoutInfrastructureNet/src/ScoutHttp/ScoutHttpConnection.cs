@@ -239,8 +239,9 @@ namespace Scout.Infrastructure.Net.ScoutHttp
             }
             catch (Exception ex)
             {
-                // _inRelogin is not cleared on this path, so an exception thrown by Login leaves
-                // it set.
+                // _inRelogin is cleared on this path too, so an exception thrown by Login does not
+                // leave it set.
+                _inRelogin = false;
                 LogManager.ExceptionLog.ErrorException(ex);
                 return false;
             }
@@ -348,6 +349,11 @@ namespace Scout.Infrastructure.Net.ScoutHttp
         {
             SessionCookie session;
             var result = TryRelogin(out session);
+            // A rejected login marks the connection Disconnected, so NotifyFailure below reports it.
+            if (result == false)
+            {
+                ConnectionState = ScoutHttpConnectionState.Disconnected;
+            }
             // A null cookie also covers the null result when another thread is logging in, so that
             // case is reported as BadGateway as well.
             if (session == null)
