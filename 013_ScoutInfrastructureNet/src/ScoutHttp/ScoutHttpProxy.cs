@@ -91,12 +91,12 @@ namespace Scout.Infrastructure.Net.ScoutHttp
             catch (SerializationException ex)
             {
                 LogManager.ExceptionLog.ErrorException(ex);
-                return default(T);
+                throw;
             }
             catch (Exception ex)
             {
                 LogManager.ExceptionLog.ErrorException(ex);
-                return default(T);
+                throw;
             }
         }
 
@@ -136,12 +136,12 @@ namespace Scout.Infrastructure.Net.ScoutHttp
             catch (SerializationException ex)
             {
                 LogManager.ExceptionLog.ErrorException(ex);
-                return null;
+                throw;
             }
             catch (Exception ex)
             {
                 LogManager.ExceptionLog.ErrorException(ex);
-                return null;
+                throw;
             }
         }
 
