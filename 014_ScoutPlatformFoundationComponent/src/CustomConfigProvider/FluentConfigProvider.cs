@@ -147,9 +147,13 @@ namespace Scout.Platform.Foundation.Components.CustomConfigProvider
             try
             {
                 var json = File.ReadAllText(_configPath);
-                // Config is replaced before success is known; a file holding only "null"
-                // deserializes to null, which is then stored and reported as success.
-                Config = JsonConvert.DeserializeObject<T>(json);
+                // Config is replaced only when the file deserializes to a non-null value.
+                var config = JsonConvert.DeserializeObject<T>(json);
+                if (config == null)
+                {
+                    throw new InvalidDataException("Файл конфига пуст");
+                }
+                Config = config;
             }
             catch (Exception e)
             {
