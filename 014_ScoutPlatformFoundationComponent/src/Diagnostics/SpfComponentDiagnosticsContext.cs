@@ -189,10 +189,9 @@ namespace Scout.Platform.Foundation.Components.Diagnostics
                     hasLocalError = true;
                     hasError = true;
                 }
-                else
+                else if (errorInfo.ErrorLevel != SpfErrorLevel.Error)
                 {
-                    // Clean children, and errors after the first, land here; each counts as a
-                    // reason not to raise to error.
+                    // Clean children land here; each counts as a reason not to raise to error.
                     hasWarning = true;
                 }
             }
