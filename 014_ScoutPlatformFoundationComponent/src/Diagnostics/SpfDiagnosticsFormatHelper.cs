@@ -42,9 +42,8 @@ namespace Scout.Platform.Foundation.Components.Diagnostics
             // Example: 1536 gives index 1 and remainder 1.5, printed as "1.50 Кб" (separator
             // depends on culture).
             var index = (int)Math.Log(bytesCount, 1024);
-            // Near the top of the range the shift can exceed 64 bits or the decimal conversion can
-            // overflow; the suffix list stops before that.
-            var remainder = (decimal)bytesCount / (1L << index * 10);
+            // The division is done in double, so only the scaled value is converted to decimal.
+            var remainder = (decimal)(bytesCount / Math.Pow(1024, index));
 
             if (index < ByteSizeSuffixes.Length)
             {
@@ -85,7 +84,7 @@ namespace Scout.Platform.Foundation.Components.Diagnostics
 
             // Example: 2500000 gives index 2 and remainder 2.5, printed as "2.50 млн.".
             var index = (int)Math.Log(count, 1000);
-            var remainder = (decimal)count / (decimal)Math.Pow(1000, index);
+            var remainder = (decimal)(count / Math.Pow(1000, index));
 
             if (index < ObjectCountSuffixes.Length)
             {
