@@ -200,7 +200,7 @@ namespace Scout.Platform.Domain.Units.ExtraData
 			{
 				byte? storedValue = _properties.GetByte(ConfigurationAccessTypeKey);
 				// Missing or unrecognised stored values read as Unknown, not as an exception.
-				if (!storedValue.HasValue || !Enum.IsDefined(typeof(DomainTerminalConfigAccessType), storedValue))
+				if (!storedValue.HasValue || !(Enum.IsDefined(typeof(DomainTerminalConfigAccessType), storedValue) || IsKnownFlagCombination(storedValue.Value)))
 				{
 					return DomainTerminalConfigAccessType.Unknown;
 				}
@@ -211,6 +211,20 @@ namespace Scout.Platform.Domain.Units.ExtraData
 				// Unknown is written as its own byte value; it is not a removal of the key.
 				_properties.SetByte(ConfigurationAccessTypeKey, (byte)value);
 			}
+		}
+
+		private static bool IsKnownFlagCombination(byte value)
+		{
+			if (!typeof(DomainTerminalConfigAccessType).IsDefined(typeof(FlagsAttribute), false))
+			{
+				return false;
+			}
+			long known = 0;
+			foreach (object member in Enum.GetValues(typeof(DomainTerminalConfigAccessType)))
+			{
+				known |= Convert.ToInt64(member);
+			}
+			return (value & ~known) == 0;
 		}
 
 		/// <summary>
