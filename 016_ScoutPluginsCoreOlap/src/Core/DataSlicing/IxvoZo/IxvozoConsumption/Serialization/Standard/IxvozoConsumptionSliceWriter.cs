@@ -89,13 +89,13 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumption.Seri
             {
                 if (lastTimestampUtcMs == null)
                 {
-                    // Despite the Ms names, this loop keeps raw ticks; they are converted to
-                    // milliseconds only when the bounds object is built.
-                    lastTimestampUtcMs = point.TimestampUtc.Ticks;
+                    // Timestamps are truncated to milliseconds first, as the adaptive writer does,
+                    // so the bounds cover the deltas actually written.
+                    lastTimestampUtcMs = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond;
                 }
                 else
                 {
-                    var timestampChangeMs = point.TimestampUtc.Ticks - lastTimestampUtcMs;
+                    var timestampChangeMs = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond - lastTimestampUtcMs;
 
                     if (!minTimestampChangeBoundMs.HasValue || minTimestampChangeBoundMs.Value > timestampChangeMs)
                     {
@@ -107,7 +107,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumption.Seri
                         maxTimestampChangeBoundMs = timestampChangeMs;
                     }
 
-                    lastTimestampUtcMs = point.TimestampUtc.Ticks;
+                    lastTimestampUtcMs = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond;
                 }
 
                 if (lastTotalFuelL == null)
@@ -134,17 +134,17 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumption.Seri
                 }
             }
 
-            // Tick deltas are divided down to milliseconds, e.g. 15,000,000 ticks gives 1,500 ms.
+            // Deltas are already in milliseconds, computed from truncated timestamps.
             // Values left null fall back to 0, which happens only with fewer than two points.
             var boundsInfo = new IxvozoConsumptionSliceBoundsInfo
                 {
                     TimestampMinChangeMs =
                         minTimestampChangeBoundMs != null
-                            ? minTimestampChangeBoundMs.Value / TimeSpan.TicksPerMillisecond
+                            ? minTimestampChangeBoundMs.Value
                             : 0,
                     TimestampMaxChangeMs =
                         maxTimestampChangeBoundMs != null
-                            ? maxTimestampChangeBoundMs.Value / TimeSpan.TicksPerMillisecond
+                            ? maxTimestampChangeBoundMs.Value
                             : 0,
                     TotalFuelMinChangeL =
                         minTotalFuelLChangeBoundL != null ? minTotalFuelLChangeBoundL.Value : 0.0, 
