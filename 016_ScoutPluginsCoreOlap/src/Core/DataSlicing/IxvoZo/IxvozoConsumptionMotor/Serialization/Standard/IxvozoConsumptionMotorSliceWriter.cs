@@ -99,9 +99,10 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumptionMotor
           prevTimestampUtc = point.TimestampUtc.Ticks;
         else
         {
-          // The difference is taken in ticks and converted to milliseconds only at the end. For
-          // example, 25,000,000 ticks becomes 2,500 ms.
-          var diff = point.TimestampUtc.Ticks - prevTimestampUtc;
+          // The difference is taken between whole milliseconds, held in ticks, and converted to
+          // milliseconds only at the end. For example, 25,000,000 ticks becomes 2,500 ms.
+          var diff = (point.TimestampUtc.Ticks/TimeSpan.TicksPerMillisecond -
+                      prevTimestampUtc/TimeSpan.TicksPerMillisecond)*TimeSpan.TicksPerMillisecond;
           if ((timestampMsMin == null) || (timestampMsMin > diff))
             timestampMsMin = diff;
           if ((timestampMsMax == null) || (timestampMsMax < diff))
@@ -114,9 +115,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumptionMotor
         else
         {
           var diff = point.TotalFuelVolumeL - prevTotalFuelVolume.Value;
-          if ((totalFuelVolumeMin == null) || (totalFuelVolumeMin < diff))
+          if ((totalFuelVolumeMin == null) || (totalFuelVolumeMin > diff))
             totalFuelVolumeMin = diff;
-          if ((totalFuelVolumeMax == null) || (totalFuelVolumeMax > diff))
+          if ((totalFuelVolumeMax == null) || (totalFuelVolumeMax < diff))
             totalFuelVolumeMax = diff;
           prevTotalFuelVolume = point.TotalFuelVolumeL;
         }
