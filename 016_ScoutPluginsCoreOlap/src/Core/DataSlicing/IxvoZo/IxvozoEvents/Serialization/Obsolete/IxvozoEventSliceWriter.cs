@@ -35,7 +35,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
             {
                 // A null slice or null tank map is written as a zero count and nothing more, so it
                 // reads back as a slice with no tanks.
-                writer.WriteLength(0);
+                writer.WriteInt32(0);
                 return;
             }
 
