@@ -385,6 +385,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
                         events[eventIndex] = new IxvozoEventSliceEvent(type, periodBegin, periodEnd, timestamp, beginFuelVolumeL2,
                             endFuelVolumeL, eventVolumeL, location, geocodingOlapAddress, geofences);
                     }
+                    else
+                        events[eventIndex] = new IxvozoEventSliceEvent(type, periodBegin, periodEnd, timestamp, beginFuelVolumeL2,
+                            endFuelVolumeL, eventVolumeL, (Location?)null, (GeocodingOlapAddress?)null, new List<IxvozoEventGeofenceInfo>());
                 }
 
                 // The indexer is used, so a repeated tank id replaces the earlier tank. The last
@@ -502,6 +505,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
                         events[eventIndex] = new IxvozoEventSliceEvent(type, periodBegin, periodEnd, timestamp, beginFuelVolumeL2,
                             endFuelVolumeL, eventVolumeL, location, geocodingOlapAddress, geofences);
                     }
+                    else
+                        events[eventIndex] = new IxvozoEventSliceEvent(type, periodBegin, periodEnd, timestamp, beginFuelVolumeL2,
+                            endFuelVolumeL, eventVolumeL, (Location?)null, (GeocodingOlapAddress?)null, new List<IxvozoEventGeofenceInfo>());
                 }
 
                 tanks[tankId] = new IxvozoEventSliceTank(eventCount, beginFuelVolumeL, refuelEventCount, refuelVolumeL, events);
