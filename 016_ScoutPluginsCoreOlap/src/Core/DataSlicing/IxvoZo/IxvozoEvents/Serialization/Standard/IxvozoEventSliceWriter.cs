@@ -33,7 +33,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
             var sliceEventsCount = 0;
             foreach(var tank in slice.Tanks)
             {
-                sliceEventsCount += tank.Value.Events.Count;
+                sliceEventsCount += tank.Value.Events == null ? 0 : tank.Value.Events.Count;
             }
 
             // With fewer than five events in the whole slice the plain layout is used. For that
@@ -144,7 +144,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
             int? geofenceCountMax = null;
             foreach(var tank in tanks)
             {
-                foreach(var ixvozoEvent in tank.Value.Events)
+                foreach(var ixvozoEvent in tank.Value.Events ?? new IxvozoEventSliceEvent[0])
                 {
                     // Times are compared in ticks here and only reduced to milliseconds at the
                     // end, so min and max pick the same events as the later truncated values.
@@ -253,8 +253,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
                 writer.WriteDouble(tank.Value.InitialFuelingTotalVolumeL);
                 writer.WriteCount(tank.Value.InitialDefuelingCount);
                 writer.WriteDouble(tank.Value.InitialDefuelingTotalVolumeL);
-                writer.WriteCount(tank.Value.Events.Count);
-                foreach(var ixvozoEvent in tank.Value.Events)
+                var events = tank.Value.Events ?? new IxvozoEventSliceEvent[0];
+                writer.WriteCount(events.Count);
+                foreach(var ixvozoEvent in events)
                 {
                     writer.WriteByte((byte) ixvozoEvent.EventType);
                     // Period times lose sub-millisecond precision here. The plain layout writes
