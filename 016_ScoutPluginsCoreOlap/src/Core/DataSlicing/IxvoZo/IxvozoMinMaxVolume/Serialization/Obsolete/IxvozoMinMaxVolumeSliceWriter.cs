@@ -21,7 +21,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoMinMaxVolume.Ser
             // sees a slice with no tanks.
             if (slice == null || slice.Tanks == null)
             {
-                writer.WriteLength(0);
+                writer.WriteInt32(0);
                 return;
             }
 
