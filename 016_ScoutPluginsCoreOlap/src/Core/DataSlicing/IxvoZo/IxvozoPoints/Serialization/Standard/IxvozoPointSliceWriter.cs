@@ -114,7 +114,8 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoPoints.Serializa
                 {
                     // Example: readings at 10:00:00.000 and 10:00:01.500 give a step of 15,000,000
                     // ticks, which becomes 1500 ms below.
-                    var timestampChange = point.TimestampUtc.Ticks - lastTicks.Value;
+                    var timestampChange = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond * TimeSpan.TicksPerMillisecond
+                        - lastTicks.Value / TimeSpan.TicksPerMillisecond * TimeSpan.TicksPerMillisecond;
 
                     if (!minTimestampChangeTicks.HasValue
                         || minTimestampChangeTicks > timestampChange)
