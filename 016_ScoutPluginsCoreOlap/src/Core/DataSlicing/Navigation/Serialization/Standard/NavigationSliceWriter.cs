@@ -157,9 +157,10 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Navigation.Serialization.Stan
 				}
 				else
 				{
-					// Despite the Ms names, these hold tick differences until the division after
-					// the loop. Example: a 1.5 s step is 15,000,000 ticks, which becomes 1,500 ms.
-					var timestampChange = point.TimestampUtc.Ticks - previousPointTimestampTicks;
+					// Despite the Ms names, these hold tick differences between whole-millisecond
+					// timestamps until the division after the loop. Example: a 1.5 s step is
+					// 15,000,000 ticks, which becomes 1,500 ms.
+					var timestampChange = (point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond - previousPointTimestampTicks / TimeSpan.TicksPerMillisecond) * TimeSpan.TicksPerMillisecond;
 
 					if (timestampMinChangeMs == null || timestampMinChangeMs > timestampChange) { timestampMinChangeMs = timestampChange; }
 					if (timestampMaxChangeMs == null || timestampMaxChangeMs < timestampChange) { timestampMaxChangeMs = timestampChange; }
@@ -242,8 +243,8 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Navigation.Serialization.Stan
 				if (point.Navigation.HardwareValidation != hardwareValidation) { hardwareValidationIsConstant = false; }
 			}
 
-			// Converting after the loop keeps the comparisons in ticks. Integer division
-			// truncates, so a step of 1.9999 ms yields 1 ms here.
+			// Converting after the loop keeps the comparisons in ticks. The differences are
+			// whole milliseconds, so this division is exact.
 			timestampMinChangeMs /= TimeSpan.TicksPerMillisecond;
 			timestampMaxChangeMs /= TimeSpan.TicksPerMillisecond;
 
@@ -337,7 +338,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Navigation.Serialization.Stan
 				else
 				{
 					// The delta is computed on truncated milliseconds, not raw ticks. Its range
-					// should still fall inside the bounds, which were also truncated.
+					// falls inside the bounds, which were computed from truncated milliseconds too.
 					writer.WriteInt64((point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond) - previousTimestampMs, timestampBounds);
 				}
 
