@@ -46,10 +46,10 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.SafeDriving.Serialization.Obs
 
             for (var i = 0; i < profileCount; i++)
             {
-                // Only version 3 uses the V3 layout. Versions 2 and 4 both read the V2 layout
-                // here, while the writer always emits version 4 with the V4 defiance layout. A
-                // profile written by this writer therefore reads back through ReadDefianceV2.
-                var profile = version == 3 ? ReadSpeedProfileV3(reader, timestamp) : ReadSpeedProfileV2(reader, timestamp);
+                // Version 3 uses the V3 layout, version 4 the V4 layout and version 2 the V2
+                // layout. The writer always emits version 4 with the V4 defiance layout, so a
+                // profile written by this writer reads back through ReadDefianceV4.
+                var profile = version == 3 ? ReadSpeedProfileV3(reader, timestamp) : version == 4 ? ReadSpeedProfileV4(reader, timestamp) : ReadSpeedProfileV2(reader, timestamp);
                 // Profiles with no speed data or no profile info are dropped. Profiles sharing an
                 // Id overwrite each other, so the last one read wins.
                 if (profile != null && profile.SpeedDefiances != null && profile.SpeedDefiances.Profile != null)
@@ -61,9 +61,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.SafeDriving.Serialization.Obs
             var defaultSpeedProfileDefiances = new Dictionary<int, SafeDrivingSliceProfileSpeed>();
             for (var i = 0; i < defaultCount; i++)
             {
-                // The same version split applies here as for the named profiles: V3 only for
-                // version 3, V2 otherwise.
-                var defaultSpeedProfileStatistics = version == 3 ? ReadSpeedDefiancesV3(reader, timestamp) : ReadSpeedDefiancesV2(reader, timestamp);
+                // The same version split applies here as for the named profiles: V3 for
+                // version 3, V4 for version 4, V2 otherwise.
+                var defaultSpeedProfileStatistics = version == 3 ? ReadSpeedDefiancesV3(reader, timestamp) : version == 4 ? ReadSpeedDefiancesV4(reader, timestamp) : ReadSpeedDefiancesV2(reader, timestamp);
                 if (defaultSpeedProfileStatistics != null && defaultSpeedProfileStatistics.Profile != null)
                 {
                     defaultSpeedProfileDefiances[defaultSpeedProfileStatistics.Profile.Id] = defaultSpeedProfileStatistics;
@@ -201,6 +201,13 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.SafeDriving.Serialization.Obs
             return new SafeDrivingSliceProfile(statistics, analyzePeriods);
         }
 
+        private SafeDrivingSliceProfile ReadSpeedProfileV4(OlapReader reader, SliceTimestamp timestamp)
+        {
+            var statistics = this.ReadSpeedDefiancesV4(reader, timestamp);
+            var analyzePeriods = this.ReadAnalyzePeriods(reader, timestamp);
+            return new SafeDrivingSliceProfile(statistics, analyzePeriods);
+        }
+
         /// <summary>
         /// Метод десериализации периодов расчетов.
         /// </summary>
@@ -256,6 +263,16 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.SafeDriving.Serialization.Obs
 
             var allowedSpeedDefiances = this.ReadArray(reader, timestamp, this.ReadDefianceV3);
             var criticalSpeedDefiances = this.ReadArray(reader, timestamp, this.ReadDefianceV3);
+
+            return new SafeDrivingSliceProfileSpeed(profile, allowedSpeedDefiances, criticalSpeedDefiances);
+        }
+
+        private SafeDrivingSliceProfileSpeed ReadSpeedDefiancesV4(OlapReader reader, SliceTimestamp timestamp)
+        {
+            var profile = this.ReadSpeedProfileInfo(reader);
+
+            var allowedSpeedDefiances = this.ReadArray(reader, timestamp, this.ReadDefianceV4);
+            var criticalSpeedDefiances = this.ReadArray(reader, timestamp, this.ReadDefianceV4);
 
             return new SafeDrivingSliceProfileSpeed(profile, allowedSpeedDefiances, criticalSpeedDefiances);
         }
