@@ -85,8 +85,8 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors.Serial
 			// types; other types have no value bounds.
 			if (IsInteger(valueType))
 			{
-				info.IntegerValueMin = (Int64)reader.ReadValueType(valueType);
-				info.IntegerValueMax = (Int64)reader.ReadValueType(valueType);
+				info.IntegerValueMin = Convert.ToInt64(reader.ReadValueType(valueType));
+				info.IntegerValueMax = Convert.ToInt64(reader.ReadValueType(valueType));
 			}
 
 			if (IsReal(valueType))
