@@ -105,7 +105,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors.Serial
                 {
                     // Gaps are taken in ticks and in collection order, so unordered points give
                     // negative gaps.
-                    var timestampChange = point.TimestampUtc.Ticks - previousTimestamp.Value;
+                    var timestampChange = (point.TimestampUtc.Ticks / 10000 - previousTimestamp.Value / 10000) * 10000;
 
                     if (timestampMinChange == null || timestampMinChange > timestampChange)
                     {
@@ -211,9 +211,8 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors.Serial
             bool isInitialPoint = true;
             long previousTimestamp = 0;
 
-            // Gap bounds come from tick gaps truncated to milliseconds, while the gaps written
-            // here are differences of truncated timestamps, so the two may differ by a
-            // millisecond.
+            // Gap bounds come from differences of timestamps truncated to milliseconds, the same
+            // gaps that are written here.
             var timestampValidationBounds = new CoreValidationIntegerValueBounds(boundsInfo.TimestampMinChangeMs, boundsInfo.TimestampMaxChangeMs);
 
             var valueIsInteger = IsInteger(valueType);
