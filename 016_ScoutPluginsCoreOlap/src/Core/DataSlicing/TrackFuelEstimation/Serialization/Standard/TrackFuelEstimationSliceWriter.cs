@@ -102,11 +102,11 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackFuelEstimation.Serializa
 			{
 				if (timestampPrevValue == null)
 				{
-					timestampPrevValue = point.TimestampUtc.Ticks;
+					timestampPrevValue = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond;
 				}
 				else
 				{
-					var timestampChange = point.TimestampUtc.Ticks - timestampPrevValue;
+					var timestampChange = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond - timestampPrevValue;
 
 					if (timestampMinChange == null || timestampMinChange > timestampChange)
 					{
@@ -118,7 +118,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackFuelEstimation.Serializa
 						timestampMaxChange = timestampChange;
 					}
 
-					timestampPrevValue = point.TimestampUtc.Ticks;
+					timestampPrevValue = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond;
 				}
 
 				if (totalFuelPrevValue == null)
@@ -153,12 +153,12 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackFuelEstimation.Serializa
 				}
 			}
 
-			// Tick deltas become whole milliseconds by truncation, e.g. 15000 ticks give 1 ms.
+			// Timestamps are truncated to whole milliseconds before taking deltas, as in WriteAdaptive.
 			// With one point there are no deltas and both bounds are zero.
 			return new TrackFuelEstimationSliceBoundsInfo
 			{
-				TimestampMinChangeMs = timestampMinChange.HasValue ? timestampMinChange.Value / TimeSpan.TicksPerMillisecond : 0,
-				TimestampMaxChangeMs = timestampMaxChange.HasValue ? timestampMaxChange.Value / TimeSpan.TicksPerMillisecond : 0,
+				TimestampMinChangeMs = timestampMinChange ?? 0,
+				TimestampMaxChangeMs = timestampMaxChange ?? 0,
 				TotalFuelMinChangeL = totalFuelMinChange ?? 0,
 				TotalFuelMaxChangeL = totalFuelMaxChange ?? 0,
 				IsOpened = isOpened
