@@ -91,17 +91,18 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMicroPeriods.Serializati
                 // With one period no change is recorded and the defaults below apply.
                 if (! timeMaxBefore.HasValue)
                 {
-                    timeMaxBefore = period.PartRangeUtc.End.Ticks;
+                    timeMaxBefore = period.PartRangeUtc.End.Ticks / TimeSpan.TicksPerMillisecond * TimeSpan.TicksPerMillisecond;
                 }
                 else
                 {
-                    // Deltas are in ticks here and turned into milliseconds below. Ends 1,500 ms
-                    // and 4,000 ms apart give a minimum of 1,500 and a maximum of 4,000.
-                    var timeChange = period.PartRangeUtc.End.Ticks - timeMaxBefore;
+                    // Deltas are in ticks between ends cut to whole milliseconds here and turned
+                    // into milliseconds below. Ends 1,500 ms and 4,000 ms apart give a minimum of
+                    // 1,500 and a maximum of 4,000.
+                    var timeChange = period.PartRangeUtc.End.Ticks / TimeSpan.TicksPerMillisecond * TimeSpan.TicksPerMillisecond - timeMaxBefore;
                     if (!timeMin.HasValue || timeMin > timeChange) timeMin = timeChange;
                     if (!timeMax.HasValue || timeMax < timeChange) timeMax = timeChange;
 
-                    timeMaxBefore = period.PartRangeUtc.End.Ticks;
+                    timeMaxBefore = period.PartRangeUtc.End.Ticks / TimeSpan.TicksPerMillisecond * TimeSpan.TicksPerMillisecond;
                 }
 
                 var location = period.FirstLocation.Location;
@@ -178,9 +179,8 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMicroPeriods.Serializati
                 }
                 else
                 {
-                    // This delta is cut to whole milliseconds per end, while the bounds were taken
-                    // from tick deltas, so it can come out one millisecond off the range computed
-                    // above.
+                    // This delta is cut to whole milliseconds per end, the same way the bounds
+                    // were taken, so it stays within the range computed above.
                     writer.WriteInt64(period.PartRangeUtc.End.Ticks/TimeSpan.TicksPerMillisecond - timestampUtcFromMsPrevious, timeIntegerBounds);
                 }
                 // Kept after the first period too, so the next delta has a base.
