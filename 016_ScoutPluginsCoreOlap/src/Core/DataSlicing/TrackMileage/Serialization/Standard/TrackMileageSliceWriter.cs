@@ -97,7 +97,8 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
                 }
                 else
                 {
-                    long timestampChange = point.TimestampUtc.Ticks - previousTimestampTicks.Value;
+                    long timestampChange =
+                        (point.TimestampUtc.Ticks / 10000 - previousTimestampTicks.Value / 10000) * 10000;
                     if (timestampMinChange == null || timestampChange < timestampMinChange)
                     {
                         timestampMinChange = timestampChange;
