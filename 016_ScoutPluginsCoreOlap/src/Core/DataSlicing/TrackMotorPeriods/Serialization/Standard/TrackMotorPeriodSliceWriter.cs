@@ -69,23 +69,23 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMotorPeriods.Serializati
             {
                 if (prevVal == null)
                 {
-                    prevVal = period.PartRangeUtc.End.Ticks;
+                    prevVal = period.PartRangeUtc.End.Ticks / TimeSpan.TicksPerMillisecond;
                     continue;
                 }
-                // The gap is taken in ticks and only turned into milliseconds at the end; e.g.
+                // The gap is taken between truncated milliseconds, as the deltas are written; e.g.
                 // ends at 0 and 30 000 000 ticks give 3000 ms.
-                var diffVal = period.PartRangeUtc.End.Ticks - prevVal;
+                var diffVal = period.PartRangeUtc.End.Ticks / TimeSpan.TicksPerMillisecond - prevVal;
 
                 if ((minDiffVal == null || minDiffVal > diffVal) && diffVal != null)
                     minDiffVal = diffVal;
                 if ((maxDiffVal == null || maxDiffVal < diffVal) && diffVal != null)
                     maxDiffVal = diffVal;
-                prevVal = period.PartRangeUtc.End.Ticks;
+                prevVal = period.PartRangeUtc.End.Ticks / TimeSpan.TicksPerMillisecond;
             }
             return new TrackMotorPeriodSliceBoundsInfo
             {
-                TimestampMinChangeMs = minDiffVal != null ? minDiffVal.Value / TimeSpan.TicksPerMillisecond : 0,
-                TimestampMaxChangeMs = maxDiffVal != null ? maxDiffVal.Value / TimeSpan.TicksPerMillisecond : (long)CoreValdiationSliceDataBounds.TotalDuration.Max.TotalMilliseconds,
+                TimestampMinChangeMs = minDiffVal != null ? minDiffVal.Value : 0,
+                TimestampMaxChangeMs = maxDiffVal != null ? maxDiffVal.Value : (long)CoreValdiationSliceDataBounds.TotalDuration.Max.TotalMilliseconds,
             };
         }
 
