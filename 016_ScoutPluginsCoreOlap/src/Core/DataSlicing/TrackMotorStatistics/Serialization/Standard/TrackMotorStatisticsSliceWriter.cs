@@ -85,7 +85,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMotorStatistics.Serializ
                 if (currentTimestampTicks == null) {
                     currentTimestampTicks = p.TimestampUtc.Ticks;
                 } else {
-                    var currentTimestampTicksChange = p.TimestampUtc.Ticks - currentTimestampTicks.Value;
+                    var currentTimestampTicksChange = (p.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond - currentTimestampTicks.Value / TimeSpan.TicksPerMillisecond) * TimeSpan.TicksPerMillisecond;
                     if (tickTimestampMinChange == null || currentTimestampTicksChange < tickTimestampMinChange) {
                         tickTimestampMinChange = currentTimestampTicksChange;
                     }
@@ -100,7 +100,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMotorStatistics.Serializ
                 } else {
                     // Despite the Ms in their names, these variables hold tick differences until
                     // the division at the end.
-                    var currentDurationTicksChange = p.TotalDuration.Ticks - currentDurationTicks;
+                    var currentDurationTicksChange = ((long) p.TotalDuration.TotalMilliseconds - (long) TimeSpan.FromTicks(currentDurationTicks.Value).TotalMilliseconds) * TimeSpan.TicksPerMillisecond;
                     if (durationMsMaxChange == null || currentDurationTicksChange > durationMsMaxChange) {
                         durationMsMaxChange = currentDurationTicksChange;
                     }
@@ -114,8 +114,8 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMotorStatistics.Serializ
                 #endregion
             }
 
-            // Integer division truncates toward zero, e.g. a change of 15000 ticks becomes 1 ms. A
-            // series with a single point would get bounds of 0.
+            // Changes are taken between values truncated to whole milliseconds, as WriteAdaptive
+            // does, so the division is exact. A series with a single point would get bounds of 0.
             return new TrackMotorStatisticsSliceBoundsInfo {
                 TimestampMinChangeMs = tickTimestampMinChange == null ? 0 : tickTimestampMinChange.Value / TimeSpan.TicksPerMillisecond,
                 TimestampMaxChangeMs = tickTimestampMaxChange == null ? 0 : tickTimestampMaxChange.Value / TimeSpan.TicksPerMillisecond,
