@@ -89,7 +89,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackPeriodStatistics.Seriali
                     previousTimestampTicks = point.TimestampUtc.Ticks;
                 else
                 {
-                    long newTimestampChange = point.TimestampUtc.Ticks - previousTimestampTicks.Value;
+                    long newTimestampChange = (point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond - previousTimestampTicks.Value / TimeSpan.TicksPerMillisecond) * TimeSpan.TicksPerMillisecond;
 
                     if (timestampMinChange == null || newTimestampChange < timestampMinChange)
                         timestampMinChange = newTimestampChange;
