@@ -94,7 +94,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackSpeed.Serialization.Stan
                     previousTimestampTicks = point.TimestampUtc.Ticks;
                 else
                 {
-                    long newTimestampChange = point.TimestampUtc.Ticks - previousTimestampTicks.Value;
+                    long newTimestampChange = (point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond -
+                                               previousTimestampTicks.Value / TimeSpan.TicksPerMillisecond) *
+                                              TimeSpan.TicksPerMillisecond;
 
                     if (timestampMinChange == null || newTimestampChange < timestampMinChange)
                         timestampMinChange = newTimestampChange;
@@ -122,8 +124,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackSpeed.Serialization.Stan
             if (isOpennedConst != null)
                 isOpennedConst = previousIsOpenned;
 
-            // Gaps are cut down from ticks to whole milliseconds by integer division, so 25,000
-            // ticks give a 2 ms gap. With a single point there is no gap and both bounds are 0.
+            // Gaps are taken between timestamps cut down to whole milliseconds, as the written gaps
+            // are, so the division here is exact. With a single point there is no gap and both
+            // bounds are 0.
             return new TrackSpeedSliceBoundsInfo
                        {
                            TimestampMinChangeMs =
