@@ -425,9 +425,9 @@ namespace Scout.Plugins.Core.Olap.DataSlicing.Serialization.Standard
 			case ClrType.UInt64:
 				throw new System.Runtime.Serialization.SerializationException();
 			case ClrType.Float:
-				// Float is also read as a 64-bit double, so the boxed result is a double, not a
+				// Float is also read as a 64-bit double, then narrowed so the boxed result is a
 				// float.
-				return ReadDouble();
+				return (float)ReadDouble();
 			case ClrType.Double:
 				return ReadDouble();
 			case ClrType.Boolean:
