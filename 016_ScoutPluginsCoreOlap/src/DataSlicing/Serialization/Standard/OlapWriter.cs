@@ -254,7 +254,8 @@ namespace Scout.Plugins.Core.Olap.DataSlicing.Serialization.Standard
 			#region Chart V1
 			Byte dec = (Byte) decimalPlaces;
 			Int32 multiplier = (Int32) Math.Round(Math.Pow(10.0D, dec));
-			Int64 dataValue = (Int64) (Math.Round(data, dec)*multiplier);
+			Int64 dataValue = (Int64) Math.Round(Math.Round(data, dec)*multiplier);
+			// The bounds are truncated exactly as OlapReader.ReadDouble truncates them.
 			Int64 boundsMin = (Int64) (Math.Round(bounds.Min, dec)*multiplier);
 			Int64 boundsMax = (Int64) (Math.Round(bounds.Max, dec)*multiplier);
 			WriteInt64(dataValue, new CoreValidationIntegerValueBounds(boundsMin, boundsMax));
