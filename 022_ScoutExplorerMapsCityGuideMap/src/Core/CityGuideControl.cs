@@ -534,10 +534,10 @@ namespace Scout.Explorer.Maps.CityGuideMap.Core
 
             //Для того что-бы были видны подписи объектов, которые находятся
             //по краям выбранной области, увеличиваем ее.
-            _core.ShowGeoArea(beginLoc.Latitude - latOffset,
-                beginLoc.Longitude + lonOffset,
-                endLoc.Latitude + latOffset,
-                endLoc.Longitude - lonOffset);
+            _core.ShowGeoArea(beginLoc.Latitude + latOffset,
+                beginLoc.Longitude - lonOffset,
+                endLoc.Latitude - latOffset,
+                endLoc.Longitude + lonOffset);
 
             //Обновляем и выбранную область пунктиром и картинку, когда появится файл.
             Refresh();
