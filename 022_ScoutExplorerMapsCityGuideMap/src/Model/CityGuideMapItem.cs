@@ -104,11 +104,11 @@ namespace Scout.Explorer.Maps.CityGuideMap.Model
         }
 
         /// <summary>
-        /// This calls the base (id, fileName) constructor, so Name becomes id and the name argument
-        /// is stored as FileName.
+        /// This calls the base (id, name, fileName) constructor with no file name, so Name becomes
+        /// the name argument and the atlas files are kept in FileNames.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public CityGuideMapAtlasItem(string id, string name) : base(id, name)
+        public CityGuideMapAtlasItem(string id, string name) : base(id, name, null)
         {
             FileNames = new List<string>();
         }
