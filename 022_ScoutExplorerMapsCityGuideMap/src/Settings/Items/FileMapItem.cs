@@ -17,8 +17,7 @@ namespace Scout.Explorer.Maps.CityGuideMap.Settings.Items
         #region Public Methods and Operators
 
         /// <summary>
-        /// This override compares by Name, while Equals(FileMapItem) and GetHashCode use FileName,
-        /// so which rule applies depends on the static type of the argument.
+        /// This override compares by FileName, the same rule used by Equals(FileMapItem) and GetHashCode.
         /// </summary>
         public override bool Equals(Object obj)
         {
@@ -28,7 +27,7 @@ namespace Scout.Explorer.Maps.CityGuideMap.Settings.Items
                 return false;
             }
 
-            return item.Name == Name;
+            return Equals(item);
         }
 
         /// <summary>
