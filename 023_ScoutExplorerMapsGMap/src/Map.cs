@@ -637,6 +637,8 @@ namespace Scout.Explorer.Maps.GMap
         /// <param name="e">Мышь</param>
         private void OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
+            _leftButtonPressed = false;
+
             LocationEventArgs args = ProcessEventAndGetLocation(e);
             // A left release is always reported as a click as well, and the click is raised before
             // the button-up.
