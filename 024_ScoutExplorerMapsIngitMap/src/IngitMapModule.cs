@@ -55,11 +55,11 @@ namespace Scout.Explorer.Maps.IngitMap
             // ingit版本检查
             System.Diagnostics.FileVersionInfo fileVersionInfo =
                 System.Diagnostics.FileVersionInfo.GetVersionInfo(ingitPath);
-            // Only the major part is compared: 5, 6 or 7 pass, so 2.5, 2.6 and 2.7 are accepted by
-            // their second digit alone.
-            var version = fileVersionInfo.FileMajorPart;
+            // The major part must be 2 and the minor part 5, 6 or 7, so 2.5, 2.6 and 2.7 are
+            // accepted.
+            var version = fileVersionInfo.FileMinorPart;
             // 三个主版本 2.5, 2.6, 2.7 都可以
-            if (version != 5 && version != 6 && version != 7)
+            if (fileVersionInfo.FileMajorPart != 2 || (version != 5 && version != 6 && version != 7))
                 return false;
 
             return true;
