@@ -438,11 +438,18 @@ namespace Scout.Explorer.Maps.IngitMap
                 if (core == null)
                     return;
 
-                // When the host is not loaded yet, the change is retried on Loaded; each such call
-                // adds another handler that is never removed.
+                // When the host is not loaded yet, the change is retried on Loaded; the handler
+                // removes itself after its first run.
                 if (!MapControl.IsLoaded)
                 {
-                    MapControl.Loaded += (s, e) => ChangeMap(mapItem);
+                    var control = MapControl;
+                    RoutedEventHandler handler = null;
+                    handler = (s, e) =>
+                    {
+                        control.Loaded -= handler;
+                        ChangeMap(mapItem);
+                    };
+                    control.Loaded += handler;
                     return;
                 }
 
