@@ -27,10 +27,10 @@ namespace Scout.Explorer.Maps.IngitMap.Settings
 
                 // The getter builds a new list on every call, so adding to or removing from the
                 // returned list leaves the stored maps unchanged.
-                var mapsToWork = _ingitMaps.Where(map => map.Name == "ALL");
+                var mapsToWork = _ingitMaps.Where(map => map.Name == "ALL" || map.Name == "All");
                 var result = new List<BaseMapItem>();
 
-                // A combined entry is prepended only when no map is named exactly "ALL" and at
+                // A combined entry is prepended only when no map is named "ALL" or "All" and at
                 // least one map exists; an empty list is returned as is.
                 if (!mapsToWork.Any() && _ingitMaps.Count > 0)
                 {
@@ -44,8 +44,8 @@ namespace Scout.Explorer.Maps.IngitMap.Settings
                             atlasMapitem.FileNames.Add(((FileMapItem)item).FileName);
                         }
 
-                        // The generated entry is named "All", which the "ALL" check above does not
-                        // match, so the generated entry never satisfies that check.
+                        // The generated entry is named "All", which the check above matches, so a
+                        // list read back from this getter gets no second combined entry.
                         atlasMapitem.Name = "All";
                         atlasMapitem.IsAvailable = true;
                     }
