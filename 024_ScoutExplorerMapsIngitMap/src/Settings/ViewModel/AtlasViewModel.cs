@@ -116,6 +116,7 @@ namespace Scout.Explorer.Maps.IngitMap.Settings.ViewModel
                   item.PropertyChanged += OnAtlasItemsProppertyChanged;
                }
             }
+            OkCommand.RaiseCanExecuteChanged();
          }         
       }
 
