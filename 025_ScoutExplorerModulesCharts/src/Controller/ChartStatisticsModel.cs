@@ -30,22 +30,29 @@ namespace Scout.Explorer.Modules.Charts.Controller
 			// it, so no caller waits forever.
 			FinalizeRequest(null);
 
-			// The start call runs off the calling thread. If it fails or returns null, the worker
-			// is never started, and the task stays pending until the next request finalizes it.
+			// The completion source is set before StartNew is scheduled, so a worker tick that
+			// finishes very quickly always finds it.
+			var completionSource = new TaskCompletionSource<ChartStatisticsResult>();
+			_getChartStatisticsTaskCompletionSource = completionSource;
+
+			// The start call runs off the calling thread. If it fails or returns null, the request
+			// is finalized with an empty result. A start that ends after a newer request is ignored.
 			Task.Factory.StartNew(() =>
 			{
 				var response = Try<StartChartStatisticsResponse>(() => GetRepository()?.StartStatistics(startRequest), $"{nameof(StartChartStatisticsRequest)}: error on calling {nameof(IChartStatisticsClientRepository.StartStatistics)}");
-				if (response == null)
+				if (completionSource != _getChartStatisticsTaskCompletionSource)
 					return;
+				if (response == null)
+				{
+					FinalizeRequest(null);
+					return;
+				}
 
 				_сhartStatisticsId = response.ChartStatisticsId;
 				_worker.Start();
 			});
 
-			// The completion source is set only after StartNew is scheduled. A worker tick that
-			// finishes very quickly may find it still null, and its result would then be dropped.
-			_getChartStatisticsTaskCompletionSource = new TaskCompletionSource<ChartStatisticsResult>();
-			return _getChartStatisticsTaskCompletionSource.Task;
+			return completionSource.Task;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
