@@ -233,6 +233,13 @@ namespace Scout.Explorer.Modules.Charts.Controller
                                     }
                                 }
                             }
+                            else
+                            {
+                                while (trackPointIndex < trackPoints.Length && trackPoints[trackPointIndex].Timestamp < chartSensorPointStat.Timestamp)
+                                {
+                                    trackPointIndex++;
+                                }
+                            }
 
                             // Motion sensors are forced onto 0 or 1: a raw value of 1 gives 1 and
                             // any other byte gives 0, so a value outside the byte range throws
