@@ -663,7 +663,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
             // and IsBusy stays set.
             TrackStatisticsModel.Instance.RequestStatistics(unit.UnitId, currentRequest.RequestPeriod, new[] {sensorsStatistics, navigationStatistics, trackMileageStatistics})?.ContinueWith(task =>
             {
-                if (task == null)
+                if (task == null || task.IsFaulted || task.IsCanceled)
                 {
                     onErrorCallback(ChartsErrorCode.ProcessingError);
                     return;
