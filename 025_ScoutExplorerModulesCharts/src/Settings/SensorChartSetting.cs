@@ -37,9 +37,9 @@ namespace Scout.Explorer.Modules.Charts.Settings
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ISetting Clone()
         {
-            // The clone shares the same dictionary instance, so a change through one object shows
-            // through the other.
-            return new SensorChartSetting(SensorSettingsByUnit);
+            // The clone gets its own dictionary, so a change to one object's map does not show
+            // through the other; the read-only sensor lists are shared.
+            return new SensorChartSetting(new Dictionary<int, IReadOnlyList<SensorSettingData>>(SensorSettingsByUnit));
         }
     }
 }
