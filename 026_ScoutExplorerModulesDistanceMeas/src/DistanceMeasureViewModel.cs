@@ -65,13 +65,14 @@ namespace Scout.Explorer.Modules.DistanceMeasure
         {
             Locations = new ObservableCollection<Location>();
             // Every add, remove or clear raises change notices for the list, the distance and the
-            // area values. SquareText is not among them.
+            // area values.
             Locations.CollectionChanged += (s, e) =>
             {
                 RaisePropertyChanged(nameof(Locations));
                 RaisePropertyChanged(nameof(Distance));
                 RaisePropertyChanged(nameof(Square));
                 RaisePropertyChanged(nameof(DistanceText));
+                RaisePropertyChanged(nameof(SquareText));
             };
             RemoveLastLocationCommand = new DelegateCommand(RemoveLastCommandExecute);
             ClearCommand = new DelegateCommand(ClearCommandExecute);
