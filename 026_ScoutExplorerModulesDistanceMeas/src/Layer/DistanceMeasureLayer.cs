@@ -82,6 +82,7 @@ namespace Scout.Explorer.Modules.DistanceMeasure.Layer
                 // The drawer may be null for a graphic system with no drawer; then drawing and
                 // clearing do nothing.
                 _drawer = DrawerProvider.CreateDrawer(map, this);
+                map.AddHandlerZoomChanged(this, OnMapZoomChanged);
                 map.AddHandlerMouseLeftButtonDown(this, OnMouseLeftButtonDown);
                 map.AddHandlerMouseLeftButtonUp(this, OnMouseLeftButtonUp);
                 DrawLayer();
@@ -133,7 +134,8 @@ namespace Scout.Explorer.Modules.DistanceMeasure.Layer
             
             _locations.Add(location);
             // The line runs from the last added location, so points chain in click order.
-            _drawedObjects.Add(new KeyValuePair<Location, object[]>(location, DistanceDrawHelper.DrawPoint(_drawer, previous, location)));
+            var drawer = _drawer;
+            _drawedObjects.Add(new KeyValuePair<Location, object[]>(location, drawer == null ? new object[0] : DistanceDrawHelper.DrawPoint(drawer, previous, location)));
         }
 
         private void OnMouseLeftButtonDown(object sender, LocationEventArgs e)
