@@ -328,6 +328,7 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesController
                 IsChanged = true;
                 RaisePropertyChanged("IsChanged");
                 RaisePropertyChanged("OuterArea");
+                RaisePropertyChanged("SouthEast");
                 RaisePointsChanged();
             }
         }
