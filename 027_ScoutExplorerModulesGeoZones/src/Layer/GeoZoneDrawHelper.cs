@@ -15,6 +15,14 @@ namespace Scout.Explorer.Modules.GeoZones.Layer
       var left = new List<Point>();
       var right = new List<Point>();
 
+      var distinctPoints = new List<Point>();
+      foreach (var point in tunnelPoints)
+      {
+        if (distinctPoints.Count == 0 || distinctPoints[distinctPoints.Count - 1] != point)
+          distinctPoints.Add(point);
+      }
+      tunnelPoints = distinctPoints.ToArray();
+
       var halfThickness = tunnelThickness/2;
 
       for (var i = 1; i < tunnelPoints.Length; i++)
@@ -24,8 +32,7 @@ namespace Scout.Explorer.Modules.GeoZones.Layer
         // Y is negated so the normal is worked out in Y-up axes; the offsets below negate it back.
         var route = new Vector(q.X - p.X, -(q.Y - p.Y));
         var normalLeft = new Vector(-route.Y, route.X);
-        // Two identical consecutive points give a zero vector, and normalizing it yields NaN
-        // coordinates.
+        // Identical consecutive points were dropped above, so the route vector is never zero.
         normalLeft.Normalize();
         normalLeft *= halfThickness;
 
