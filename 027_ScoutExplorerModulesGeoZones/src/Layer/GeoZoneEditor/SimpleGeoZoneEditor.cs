@@ -301,7 +301,7 @@ namespace Scout.Explorer.Modules.GeoZones.Layer.GeoZoneEditor
                 _geofence.NorthWest = new Location(southLat, _geofence.NorthWest.Longitude);
                 _geofence.SouthEast = new Location(northLat, _geofence.SouthEast.Longitude);
                 // The copies are built from the marker1..marker4 locals, which hold the pre-swap
-                // order even when the longitude check below runs after this block.
+                // order.
                 _markers[0] = new Marker(marker4);
                 _markers[1] = new Marker(marker3);
                 _markers[2] = new Marker(marker2);
@@ -325,10 +325,11 @@ namespace Scout.Explorer.Modules.GeoZones.Layer.GeoZoneEditor
             {
                 _geofence.NorthWest = new Location(_geofence.NorthWest.Latitude, eastLon);
                 _geofence.SouthEast = new Location(_geofence.SouthEast.Latitude, westLon);
-                _markers[0] = new Marker(marker2);
-                _markers[1] = new Marker(marker1);
-                _markers[2] = new Marker(marker4);
-                _markers[3] = new Marker(marker3);
+                Marker[] currentMarkers = _markers.ToArray();
+                _markers[0] = new Marker(currentMarkers[1]);
+                _markers[1] = new Marker(currentMarkers[0]);
+                _markers[2] = new Marker(currentMarkers[3]);
+                _markers[3] = new Marker(currentMarkers[2]);
                 // Even indices move up by one and odd ones down by one: 0->1, 1->0, 2->3, 3->2.
                 if (_draggedMarkerIndex % 2 == 0)
                 {
