@@ -227,7 +227,7 @@ namespace Scout.Explorer.Modules.GeoZones.Layer
     {
       // Capture the selection before Clear, which undraws it and sets SelectedGeofence to null.
       // Because of that, the SelectGeofence call below never returns early and always reapplies
-      // the highlight. The zone is re-tracked even if it is missing from geoZones.
+      // the highlight. The selection is restored on the new object with the same id, if present.
       var selectedGeofence = SelectedGeofence;
 
       Clear();
@@ -237,7 +237,8 @@ namespace Scout.Explorer.Modules.GeoZones.Layer
 
       FullRedraw();
 
-      SelectGeofence(selectedGeofence);
+      if (selectedGeofence != null && _geofences.TryGetValue(selectedGeofence.GeofenceId, out var freshGeofence))
+        SelectGeofence(freshGeofence);
     }
 
     public void DrawGeofence(GeofenceViewModel geofence)
@@ -314,7 +315,10 @@ namespace Scout.Explorer.Modules.GeoZones.Layer
       // UndrawGeofence clears the selection, so remember it and restore it after the redraw.
       var wasSelected = geofence == SelectedGeofence;
       UndrawGeofence(geofence);
-      DrawGeofence(geofence);
+      if (geofence.IsVisible || wasSelected)
+        DrawGeofence(geofence);
+      else
+        AddGeofence(geofence);
       if (wasSelected)
         SelectedGeofence = geofence;
     }
