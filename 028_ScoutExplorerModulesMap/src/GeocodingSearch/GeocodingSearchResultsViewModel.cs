@@ -79,6 +79,7 @@ namespace Scout.Explorer.Modules.Map.GeocodingSearch
 			private set
 			{
 				_isVisible = value;
+				RaisePropertyChanged(nameof(IsVisible));
 
 				// Update the view's binding to the has-any-result property, because it might have been changed in the previous search result
 				RaisePropertyChanged(nameof(HasAnyResult));
