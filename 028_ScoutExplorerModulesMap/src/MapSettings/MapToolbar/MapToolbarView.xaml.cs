@@ -45,6 +45,7 @@ namespace Scout.Explorer.Modules.Map.MapSettings.MapToolbar
                 // switches, while Model still returns the old model.
                 if (Model != null)
                 {
+                    Model.ToolbarItems.CollectionChanged -= OnToolbarItemsCollectionChanged;
                     foreach (var itemToRemove in Model.ToolbarItems)
                     {
                         MainToolBar.Items.Remove(itemToRemove.Control);
