@@ -37,7 +37,7 @@ namespace Scout.Explorer.Modules.Map.MapSettings.MapToolbar
             // setter below returns early when the value already matches the manager.
             _mapManager.CurrentMapChanged += (sender, args) =>
                 {
-                    CurrentMap = _mapManager.CurrentMap;
+                    RaisePropertyChanged(() => CurrentMap);
                 };
 
             // Map rotator
@@ -258,16 +258,28 @@ namespace Scout.Explorer.Modules.Map.MapSettings.MapToolbar
 
         private void ZoomIn()
         {
+            if (CurrentMap == null)
+            {
+                return;
+            }
             CurrentMap.ZoomIn();
         }
 
         private void ZoomOut()
         {
+            if (CurrentMap == null)
+            {
+                return;
+            }
             CurrentMap.ZoomOut();
         }
 
         private void ShowAll()
         {
+            if (CurrentMap == null)
+            {
+                return;
+            }
             CurrentMap.ShowAllMap();
         }
 
