@@ -49,7 +49,7 @@ namespace Scout.Explorer.Modules.Map.MapToolbar
                 {
                     foreach (var button in Model.ToolbarItems)
                     {
-                        MainToolBar.Items.Remove(button);
+                        MainToolBar.Items.Remove(button.Control);
                     }
                 }
 
@@ -80,9 +80,17 @@ namespace Scout.Explorer.Modules.Map.MapToolbar
 
             // Every change rebuilds the whole list instead of applying the change, so adds,
             // removes and moves all end in the model's order.
+            if (e.OldItems != null)
+            {
+                foreach (IMapToolbarItem button in e.OldItems)
+                {
+                    MainToolBar.Items.Remove(button.Control);
+                }
+            }
+
             foreach (var button in Model.ToolbarItems)
             {
-                MainToolBar.Items.Remove(button);
+                MainToolBar.Items.Remove(button.Control);
             }
 
             foreach (var button in Model.ToolbarItems)
