@@ -75,7 +75,10 @@ namespace Scout.Explorer.Modules.Map.MapToolbar
                 // Without this guard, RefreshMaps assigning the manager's own map would call
                 // SetCurrentMap again on every refresh.
                 if (_mapManager.CurrentMap == value)
+                {
+                    RaisePropertyChanged(nameof(CurrentMap));
                     return;
+                }
                 _mapManager.SetCurrentMap(value);
                 RaisePropertyChanged(nameof(CurrentMap));
             }
