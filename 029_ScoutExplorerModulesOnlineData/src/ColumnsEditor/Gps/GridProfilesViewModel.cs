@@ -270,7 +270,7 @@ namespace Scout.Explorer.Modules.OnlineData.ColumnsEditor.Gps
                 _selectedProfile = value;
 
                 var group = SelectedGroup;
-                if (group != null)
+                if (group != null && _selectedProfile != null)
                 {
                     _profilesMapping[group.Id] = _selectedProfile.Id;
                     group.IsChanged = true;
@@ -279,8 +279,11 @@ namespace Scout.Explorer.Modules.OnlineData.ColumnsEditor.Gps
                 // Available columns are rebuilt before sorting so they exclude exactly this
                 // profile's selected columns.
                 SetupAvailableColumns(value);
-                _selectedProfile.CurrentSelectedColumn = _selectedProfile.SelectedColumns.FirstOrDefault();
-                _selectedProfile.SortColumnsByOrder();
+                if (_selectedProfile != null)
+                {
+                    _selectedProfile.CurrentSelectedColumn = _selectedProfile.SelectedColumns.FirstOrDefault();
+                    _selectedProfile.SortColumnsByOrder();
+                }
                 RaisePropertyChanged(() => SelectedProfile);
                 InvalidateCommands();
                 IsChanged = !reset;
@@ -315,6 +318,10 @@ namespace Scout.Explorer.Modules.OnlineData.ColumnsEditor.Gps
 
         private void CloneProfileCommandExecute()
         {
+            if (SelectedProfile == null)
+            {
+                return;
+            }
             // The copy takes cloned column options, so editing the new profile does not change the
             // source profile's columns.
             ApplyProfileName((name) => AddProfile(name, new List<GridColumnOption>(SelectedProfile.ProfileSetting.SelectedColumns.Select(item => item.Clone()))), string.Format(Resources.GridColumnEditor_CloneProfileNameDefault, SelectedProfile.Name));
@@ -510,7 +517,7 @@ namespace Scout.Explorer.Modules.OnlineData.ColumnsEditor.Gps
                 // The id has the form Sensor{type}_{number}, for example Sensor{type}_3 for number
                 // 3. It must not match any available or selected column of the current profile.
                 string columnId = string.Format("Sensor{0}_{1}", SelectedSensor.SensorType, number);
-                if (AvailableColumns.Any(item => item.ColumnId == columnId) || SelectedProfile.SelectedColumns.Any(item => item.ColumnId == columnId))
+                if (AvailableColumns.Any(item => item.ColumnId == columnId) || (SelectedProfile != null && SelectedProfile.SelectedColumns.Any(item => item.ColumnId == columnId)))
                 {
                     return Resources.GridColumnsEditor_NumberIsBusyText;
                 }
