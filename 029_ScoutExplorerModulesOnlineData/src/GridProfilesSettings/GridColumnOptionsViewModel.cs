@@ -34,7 +34,7 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
         {
             get
             {
-                if (!string.IsNullOrEmpty(_setting.Name)) return _setting.Header;
+                if (!string.IsNullOrEmpty(_setting.Name)) return _setting.Name;
                 return _setting.IsSensorColumn 
                     ? GetDefaultSensorCollumnHeader(_setting.SensorType, _setting.SensorNumber) 
                     : GetDefaultColumnHeader(_setting.ColumnId);
