@@ -98,12 +98,12 @@ namespace Scout.Explorer.Modules.OnlineData.TracksAndReports
                     return baseError;
                 }
 
-                if (columnName == "BeginDateTime")
+                if (columnName == "BeginDateTime" && _beginDateTime > _endDateTime)
                 {
                     return Infrastructure.Client.Properties.Resources.Validation_DateTimeError;
                 }
 
-                if (columnName == "EndDateTime")
+                if (columnName == "EndDateTime" && _beginDateTime > _endDateTime)
                 {
                     return Infrastructure.Client.Properties.Resources.Validation_DateTimeError;
                 }
