@@ -399,8 +399,13 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
         {
             var countedTime = CountExpectedBuildTime(defaultReportWorkloadPerformanceMs, context);
 
-            // Thresholds are in minutes; a null estimate fails every comparison and falls through
-            // to the "more than two hours" text.
+            if (countedTime == null)
+            {
+                return null;
+            }
+
+            // Thresholds are in minutes; a null estimate returns null so the caller shows the
+            // "unknown" text.
             if (countedTime < 1)
             {
                 return Resources.ReportWizard_DeliveryPage_EstimatedTime_LessAMinute;
