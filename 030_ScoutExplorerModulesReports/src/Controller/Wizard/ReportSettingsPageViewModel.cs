@@ -97,6 +97,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                 // Applies the template's columns, culture and settings straight away, then
                 // refreshes validity and command states that depend on the selection.
                 _selectedTemplate = value;
+                RaisePropertyChanged("SelectedTemplate");
                 ApplySelectedTemplate();
                 RaisePropertyChanged("HasTemplateSelected");
                 RaiseIsValidChanged();
@@ -400,10 +401,14 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
 
             // The stored quick-build template is marked again because the template view models
             // were recreated above.
-            if (_context.QuickBuildDefaultTemplates.ContainsKey(reportType.ReportTypeId))
+            if (reportType != null && _context.QuickBuildDefaultTemplates.ContainsKey(reportType.ReportTypeId))
             {
                 QuickBuildDefaultTemplate = _context.QuickBuildDefaultTemplates[reportType.ReportTypeId];
                 QuickBuildDefaultTemplate.IsQuickBuildDefault = true;
+            }
+            else
+            {
+                QuickBuildDefaultTemplate = null;
             }
 
             RaisePropertyChanged("HasQuickBuildDefaultTemplate");
