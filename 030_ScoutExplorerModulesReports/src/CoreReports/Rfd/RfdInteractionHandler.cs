@@ -162,7 +162,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rfd
                 : new Location();
 
             double value;
-            var result = headerValid & pointValid & ConvertHelper.TryParseToDouble(volume, out value);
+            var result = headerValid & pointValid & (volume == null | ConvertHelper.TryParseToDouble(volume, out value));
             fuelEvent = new FuelMapEvent
             {
                 DateTime = fuelEventDateTime,
