@@ -38,9 +38,10 @@ namespace Scout.Explorer.Modules.Reports.CustomReports.Settings
             // The list is sorted by display name, so its order does not follow the enum.
             SensorTypeModels = new ObservableCollection<SensorTypeModel>(sensorItems);
 
-            // The first item after sorting is the default choice, which keeps
+            // The stored sensor type is selected; otherwise the first item after sorting is the default choice, which keeps
             // SelectedSensorTypeModel non-null for GetSettings.
-            SelectedSensorTypeModel = sensorItems.First();
+            SelectedSensorTypeModel = sensorItems.FirstOrDefault(s => s.SensorType.ToString() == _settingsDto.SensorType)
+                                      ?? sensorItems.First();
         }
 
         public override ICustomReportSettings GetSettings()
