@@ -963,13 +963,13 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler
         return;
 
       List<ScheduledReportTaskDtoV2> runningTaskDtos = null;
-      List<ScheduledReportTaskDtoV2> interruptedTaskDtos = null;
-      // Tasks are split only when there are running tasks. When RunningTasks is empty, interrupted
-      // tasks are ignored too and the grid becomes empty.
+      List<ScheduledReportTaskDtoV2> interruptedTaskDtos = tasks.InterruptedTasks != null ? new List<ScheduledReportTaskDtoV2>(tasks.InterruptedTasks) : null;
+      // Running tasks are split only when there are any. Interrupted tasks from the server are
+      // kept either way.
       if (tasks.RunningTasks != null && tasks.RunningTasks.Count != 0)
       {
         runningTaskDtos = new List<ScheduledReportTaskDtoV2>(tasks.RunningTasks.Count);
-        interruptedTaskDtos = tasks.InterruptedTasks != null ? new List<ScheduledReportTaskDtoV2>(tasks.InterruptedTasks) : new List<ScheduledReportTaskDtoV2>();
+        interruptedTaskDtos = interruptedTaskDtos ?? new List<ScheduledReportTaskDtoV2>();
         foreach (var taskDto in tasks.RunningTasks)
         {
           if (taskDto == null)
