@@ -588,7 +588,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods")]
         private void SetSelectedReportTargets(ScheduledReportTargetCollectionDto reportTargets)
         {
-            if (reportTargets?.TargetIds == null)
+            if (reportTargets?.TargetIds == null || SelectedReportTargetType == null)
             {
                 UnitGroups = ReportsCheckableTreeHelper.BuildUnitsTree(_unitGroups, new int[0]);
                 DriverGroups = ReportsCheckableTreeHelper.BuildDriversTree(_driverGroups, new int[0]);
