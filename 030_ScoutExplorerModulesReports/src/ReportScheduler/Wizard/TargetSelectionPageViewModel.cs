@@ -49,6 +49,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                 // The tree, the selection and the count all depend on the kind, so each one is
                 // raised again when the kind changes.
                 RaisePropertyChanged(() => SelectedReportTargetType);
+                RaisePropertyChanged(() => IsValid);
                 RaisePropertyChanged(() => TargetTreeViewModel);
                 RaisePropertyChanged(() => SelectedTargets);
                 RaisePropertyChanged(() => ReportTargetsCountText);
