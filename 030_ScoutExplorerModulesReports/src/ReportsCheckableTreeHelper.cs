@@ -592,6 +592,7 @@ namespace Scout.Explorer.Modules.Reports
 
 			var all = new Dictionary<int, CheckableTreeItem>();
 			CheckableTreeItem virtual_root = null;
+			var roots = new List<CheckableTreeItem>();
 
 			//Добавление дочерних и корневых веток
 			foreach (var item in unitGroups)
@@ -600,11 +601,11 @@ namespace Scout.Explorer.Modules.Reports
 					continue;
 				//Если у элемента нет родительского id то он hoot и его просим в virtual_root
 				var model = new CheckableTreeItem(item.Title, item, false) { IsChecked = false };
-				// If several items have no ParentId, the last one becomes the root and the earlier
-				// ones are not attached to it.
+				// Every item with no ParentId is a root. The last one also takes the orphans.
 				if (!item.ParentId.HasValue)
 				{
 					virtual_root = model;
+					roots.Add(model);
 				}
 
 				// The root also goes into the map, so it can be checked and expanded by id like
@@ -618,6 +619,7 @@ namespace Scout.Explorer.Modules.Reports
 				// The placeholder root has null Data and is not in the map, so selection ids can
 				// never check it and target extraction drops it.
 				virtual_root = new CheckableTreeItem(Resources.Units_GroupAllName, null, false);
+				roots.Add(virtual_root);
 			}
 
 			// This is a second pass because a child may come before its parent in the input, and
@@ -657,8 +659,8 @@ namespace Scout.Explorer.Modules.Reports
 				}
 			}
 
-			// The root is always expanded, whatever the saved state says.
-			virtual_root.IsExpanded = true;
+			// The roots are always expanded, whatever the saved state says.
+			roots.ForEach(x => x.IsExpanded = true);
 
 			//Выделение (чтобы оставить чекбокс важно и корневой элемент - см выше)
 			foreach (var item in selected ?? new int[0])
@@ -668,8 +670,8 @@ namespace Scout.Explorer.Modules.Reports
 					current_item.IsChecked = true;
 				}
 			}
-			// The result is always a single-element array: the real root or the placeholder.
-			return new[] { virtual_root };
+			// The result holds all real roots, or only the placeholder when there are none.
+			return roots.ToArray();
 		}
 	}
 }
