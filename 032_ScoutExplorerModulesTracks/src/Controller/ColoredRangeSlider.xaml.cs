@@ -252,6 +252,10 @@ namespace Scout.Explorer.Modules.Tracks.Controller
             }
 
             @this.RaisePropertyChanged("FirstValueText");
+            if (@this._thumbs != null && @this.ActualWidth >= 1)
+            {
+                @this.UpdateTrack();
+            }
         }
         private static void OnSecondValueChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
@@ -262,6 +266,10 @@ namespace Scout.Explorer.Modules.Tracks.Controller
             }
 
             @this.RaisePropertyChanged("SecondValueText");
+            if (@this._thumbs != null && @this.ActualWidth >= 1)
+            {
+                @this.UpdateTrack();
+            }
         }
         private static void OnThirdValueChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
@@ -272,6 +280,10 @@ namespace Scout.Explorer.Modules.Tracks.Controller
             }
 
             @this.RaisePropertyChanged("ThirdValueText");
+            if (@this._thumbs != null && @this.ActualWidth >= 1)
+            {
+                @this.UpdateTrack();
+            }
         }
 
         private void OnReady(object sender, RoutedEventArgs e)
