@@ -30,6 +30,7 @@ namespace Scout.Explorer.Modules.Tracks.Layer
 			private readonly Action<System.Drawing.Graphics, Dictionary<Location, System.Drawing.Point>> _action;
 			private readonly Location _location;
 			private readonly Area _area;
+			private readonly bool _hasArea;
 
 
 			[MethodImpl(MethodImplOptions.NoInlining)]public LocatedAction(Location location, Action<System.Drawing.Graphics, Dictionary<Location, System.Drawing.Point>> action)
@@ -44,6 +45,7 @@ namespace Scout.Explorer.Modules.Tracks.Layer
 			[MethodImpl(MethodImplOptions.NoInlining)]public LocatedAction(Area area, Action<System.Drawing.Graphics, Dictionary<Location, System.Drawing.Point>> action)
 			{
 				_area = area;
+				_hasArea = true;
 				_action = action;
 			}
 
@@ -51,14 +53,12 @@ namespace Scout.Explorer.Modules.Tracks.Layer
 
 
 			/// <summary>
-			/// Both the area test and the location test must pass. An action built from a location
-			/// leaves _area at its default, and one built from an area leaves _location at its
-			/// default, so each test then runs on a default value.
+			/// An action built from an area runs the area test, and one built from a location runs
+			/// the location test. Only the test for the field that was set is used.
 			/// </summary>
 			[MethodImpl(MethodImplOptions.NoInlining)]public void Invoke(Area viewArea, System.Drawing.Graphics graphics, Dictionary<Location, System.Drawing.Point> points)
 			{
-				if (!viewArea.IsIntersectsWith(_area)) return;
-				if (!viewArea.Contains(_location)) return;
+				if (_hasArea ? !viewArea.IsIntersectsWith(_area) : !viewArea.Contains(_location)) return;
 
 				// A null action is allowed and draws nothing.
 				if (_action != null)
