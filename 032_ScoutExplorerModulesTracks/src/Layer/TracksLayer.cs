@@ -52,6 +52,8 @@ private readonly AnimatedUnitLayer _unitSubLayer;
 private MapObjectAnimation _animation;
 private TrackViewModel _animatedTrack;
 
+private readonly HashSet<TrackViewModel> _deferredTracks = new HashSet<TrackViewModel>();
+
 #endregion
 
 /// <summary>
@@ -192,6 +194,9 @@ private void DrawLayer()
 
     foreach (KeyValuePair<TrackViewModel, TrackDrawObject> track in tracks)
     {
+        track.Key.PropertyChanged -= OnTrackPropertyChanged;
+        track.Key.DrawOptions.PropertyChanged -= OnTrackDrawOptionsPropertyChanged;
+        _tracksDrawOptions.Remove(track.Key);
         AddTrack(track.Key);
     }
 }
@@ -451,6 +456,7 @@ public void StartAnimation(TrackViewModel track, MapObjectAnimation animation)
     // Any earlier animation of this track is stopped before a new one starts. ResumeAnimation
     // skips this step.
     StopAnimation(track);
+    _unitSubLayer.Clear();
 
     var trackPoints = track.Points;
     if (trackPoints == null)
@@ -521,15 +527,15 @@ public void StopAnimation(TrackViewModel track)
         return;
     }
 
-    // The sub-layer is cleared for any track that has a unit. The animation object is stopped only
-    // when the track's RequestId matches the animated track's.
-    _unitSubLayer.Clear();
-
+    // The sub-layer is cleared and the animation object is stopped only when the track's
+    // RequestId matches the animated track's.
     var animatedTrack = _animatedTrack;
     if (animatedTrack == null || animatedTrack.RequestId != track.RequestId)
     {
         return;
     }
+
+    _unitSubLayer.Clear();
 
     var animation = _animation;
     if (animation == null)
@@ -569,10 +575,17 @@ public void AddTrack(TrackViewModel track)
             // until it intersects the view. Tracks with no area are drawn at once.
             if (mapArea == null || !mapArea.Value.IsIntersectsWith(trackArea.Value))
             {
+                _deferredTracks.Add(track);
                 Task.Factory.StartNew(() =>
                 {
                     Thread.Sleep(1000);
-                    ThreadExtensions.BeginInvokeInUiThread(() => AddTrack(track));
+                    ThreadExtensions.BeginInvokeInUiThread(() =>
+                    {
+                        if (_deferredTracks.Remove(track))
+                        {
+                            AddTrack(track);
+                        }
+                    });
                 });
 
                 return;
@@ -612,6 +625,7 @@ public void RemoveTrack(TrackViewModel track)
 
     track.PropertyChanged -= OnTrackPropertyChanged;
     track.DrawOptions.PropertyChanged -= OnTrackDrawOptionsPropertyChanged;
+    _deferredTracks.Remove(track);
 
     if (_tracksDrawOptions.ContainsKey(track))
     {
@@ -644,7 +658,15 @@ public void Clear()
     // afterwards.
     ClearLayer();
 
+    foreach (TrackViewModel track in _tracks.Keys)
+    {
+        track.PropertyChanged -= OnTrackPropertyChanged;
+        track.DrawOptions.PropertyChanged -= OnTrackDrawOptionsPropertyChanged;
+    }
+
+    _tracksDrawOptions.Clear();
     _tracks.Clear();
+    _deferredTracks.Clear();
 }
 
 /// <summary>
