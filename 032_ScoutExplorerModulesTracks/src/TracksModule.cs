@@ -253,7 +253,8 @@ namespace Scout.Explorer.Modules.Tracks
         /// </summary>
         private void OnViewSettingChanged(ViewSetting setting)
         {
-            foreach (var track in _controller.Tracks)
+            var readyTracks = _controller.Tracks.Where(track => !track.IsBusy).ToList();
+            foreach (var track in readyTracks)
             {
                 track.IsBusy = true;
             }
@@ -270,7 +271,7 @@ namespace Scout.Explorer.Modules.Tracks
                 }
             }
 
-            foreach (var track in _controller.Tracks)
+            foreach (var track in readyTracks)
             {
                 track.IsBusy = false;
             }
