@@ -46,8 +46,7 @@ namespace Scout.Explorer.Modules.Units.Filtration
 		{
 			get { return _terminalProfile; }
 			// Setting the profile repopulates every field from it. The setters write the values
-			// back into the same profile and set IsChanged wherever a field differs from what it
-			// held before.
+			// back into the same profile, and IsChanged keeps the value it had before.
 			set { _terminalProfile = value; FillFromTerminalProfile(); }
 		}
 
@@ -717,8 +716,7 @@ namespace Scout.Explorer.Modules.Units.Filtration
 			// because they would otherwise keep the old values.
 			TerminalProfile.FilterOptions.SetDefaults();
 			FillFromTerminalProfile();
-			// IsChanged is set explicitly because the refill only marks a change when some value
-			// actually differs.
+			// IsChanged is set explicitly because the refill does not mark a change.
 			IsChanged = true;
 			UpdateIsValid();
 			// All properties are raised so that the bound validation texts and limits are
@@ -728,6 +726,7 @@ namespace Scout.Explorer.Modules.Units.Filtration
 
 		private void FillFromTerminalProfile()
 		{
+			var isChanged = IsChanged;
 			UseEngineFilter = TerminalProfile.FilterOptions.MotorSensorAdjustment;
 			MinSatteliteCount = TerminalProfile.FilterOptions.MinSatelliteCount;
 			// The profile holds kilometres and the screen shows metres. Example: 0.25 km becomes
@@ -741,6 +740,7 @@ namespace Scout.Explorer.Modules.Units.Filtration
 			SmoothingAccelerationThresholdKmhs = TerminalProfile.FilterOptions.SmoothingAccelerationThresholdKmhs;
 			MinTralMileageM = TerminalProfile.FilterOptions.MinTralMileageKm*1000;
 			UseAltitude = TerminalProfile.FilterOptions.MileageUseAltitude;
+			IsChanged = isChanged;
 		}
 
 		/// <summary>
