@@ -34,11 +34,11 @@ namespace Scout.Explorer.Modules.Units
             get { return _selectedUnit; }
             set
             {
-                // A null value throws when building the event args below, since the setter reads
-                // _selectedUnit.Unit without a check.
+                // A null value clears the selection without raising UnitSelected, since there is
+                // no unit to pass in the event args.
                 _selectedUnit = value;
                 RaisePropertyChanged("SelectedUnit");
-                OnUnitSelected(new UnitEventArgs(_selectedUnit.Unit));
+                if (_selectedUnit != null) OnUnitSelected(new UnitEventArgs(_selectedUnit.Unit));
             }
         }
 
