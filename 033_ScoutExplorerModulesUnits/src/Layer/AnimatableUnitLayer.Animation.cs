@@ -157,6 +157,9 @@ namespace Scout.Explorer.Modules.Units.Layer
         /// <param name="newMap">Новая карта</param>
         public void ChangeMap(IMap oldMap, IMap newMap)
         {
+            var unit = _unit;
+            var isDrawed = unit != null && unit.IsDrawed;
+
             // The handlers and drawn objects are removed from the old map while _map and _drawer
             // still point to it.
             if (_map != null)
@@ -183,6 +186,8 @@ namespace Scout.Explorer.Modules.Units.Layer
                 _map.AddHandlerViewAreaChanged(this, OnMapViewAreaChanged);
 
                 // Отрисовка слоя
+                if (unit != null && unit == _unit)
+                    unit.IsDrawed = isDrawed;
                 DrawLayer();
             }
             else
@@ -287,7 +292,7 @@ namespace Scout.Explorer.Modules.Units.Layer
                     UnitDrawHelper.RemoveLayer(drawer, _drawedLayer);
 
                     // Отрисовка слоя
-                    UnitDrawHelper.DrawLayer(drawer, drawedUnits, new GroupLayerItem[] { });
+                    _drawedLayer = UnitDrawHelper.DrawLayer(drawer, drawedUnits, new GroupLayerItem[] { });
                 }
             }
         }
