@@ -30,7 +30,7 @@ namespace Scout.Explorer.Modules.Units.Layer.Data
         }
         public bool Equals(GroupLayerItem other)
         {
-            return other != null;
+            return other != null && object.Equals(Group, other.Group);
         }
         /// <summary>
         /// Group does not override GetHashCode here, so the hash follows the Group reference. A
