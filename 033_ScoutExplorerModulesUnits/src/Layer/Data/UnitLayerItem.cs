@@ -55,7 +55,7 @@ namespace Scout.Explorer.Modules.Units.Layer.Data
 		}
 		public bool Equals(UnitLayerItem other)
 		{
-			return other != null;
+			return other != null && UnitId == other.UnitId;
 		}
 		/// <summary>
 		/// Hash depends only on UnitId, so items for the same unit hash alike.
