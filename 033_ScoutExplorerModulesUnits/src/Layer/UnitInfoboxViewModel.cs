@@ -50,7 +50,7 @@ namespace Scout.Explorer.Modules.Units.Layer
             // This shortens the address on the shared data object itself. An 80-character address
             // keeps its first 65 characters, gets the "Address: " prefix and ends in "...".
             // Addresses of 65 characters or fewer are left as they are.
-            if (Data.Address.Length > 65) {
+            if (Data.Address.Length > 65 && !(Data.Address.StartsWith("Address: ") && Data.Address.EndsWith("..."))) {
                
                 Data.Address = string.Format("Address: {0}...", this.Data.Address.Substring(0, 65));
             }
