@@ -83,6 +83,8 @@ namespace Scout.Explorer.Modules.Units.Layer
 				item.Located = true;
 				layerDrawingObject.AnimatedUnits[item.Id] = item;
 
+				if (panel != null)
+					panel.Tag = basePoint;
 				if (canvas != null && panel != null)
 					canvas.Children.Add(panel);
 
@@ -180,6 +182,20 @@ namespace Scout.Explorer.Modules.Units.Layer
 				layerDrawingObject.HiddenUnits.Remove(unitId);
 				return layerDrawingObject;
 			}
+
+			if (layerDrawingObject.AnimatedUnits.TryGetValue(unitId, out drawObject))
+			{
+				layerDrawingObject.AnimatedUnits.Remove(unitId);
+				UnrenderUnit(drawObject);
+
+				var panel = drawObject.DrawingObject as FrameworkElement;
+				if (panel != null)
+				{
+					var canvas = layerDrawingObject.DrawingContainer as Canvas;
+					if (canvas != null)
+						canvas.Children.Remove(panel);
+				}
+			}
 			return layerDrawingObject;
 		}
 
@@ -210,6 +226,7 @@ namespace Scout.Explorer.Modules.Units.Layer
 			if (viewArea == null)
 				return;
 
+			RemoveInfobox(layerDrawingObject);
 			layerDrawingObject.VisibleInfobox = new UnitInfoBoxView() { Model = item.Infobox };
 			var panel = (FrameworkElement) layerDrawingObject.VisibleInfobox;
 			var itemLocation = item.Location;
@@ -231,7 +248,6 @@ namespace Scout.Explorer.Modules.Units.Layer
 
 				if (canvas != null)
 				{
-					RemoveInfobox(layerDrawingObject);
 					canvas.Children.Add(panel);
 				}
 			}
