@@ -327,9 +327,9 @@ namespace Scout.Explorer.Modules.Units.Sensors.Analog.Calibration
                         barPoints.Add(new ChartPoint(navigationPoints[navIdx].Timestamp, lastIgnitionTruePoint.Value));
                     }
                 }
-                // Unlike the line pass, the ignition values themselves are never added to
-                // barPoints; only the gap markers are. The bar series is non-empty only when some
-                // navigation point is invalid after the first ignition point.
+                // Like the line pass, each ignition value is added to barPoints after the gap
+                // markers that come before it.
+                barPoints.Add(new ChartPoint(ignitionPoint.Timestamp, ignitionPoint.Value));
                 lastIgnitionTruePoint = ignitionPoint.Value;
             }
 
@@ -385,12 +385,16 @@ namespace Scout.Explorer.Modules.Units.Sensors.Analog.Calibration
                 CalibrationTable.Clear();
 
             // points must not be null. An empty table is seeded with the two end points (0,0) and
-            // (0xFFFF,0xFFFF), an identity map over the 16-bit range. These seeded rows get no
-            // ValueChanged or PropertyChanged handlers.
+            // (0xFFFF,0xFFFF), an identity map over the 16-bit range. These seeded rows get the
+            // same ValueChanged and PropertyChanged handlers as loaded rows.
             if (!points.Any())
             {
-                CalibrationTable.Add(new CalibrationDataViewModel(new CalibrationPoint(0, 0)));
-                CalibrationTable.Add(new CalibrationDataViewModel(new CalibrationPoint(0xFFFF, 0xFFFF)));
+                foreach (CalibrationDataViewModel cdvm in new[] { new CalibrationDataViewModel(new CalibrationPoint(0, 0)), new CalibrationDataViewModel(new CalibrationPoint(0xFFFF, 0xFFFF)) })
+                {
+                    cdvm.ValueChanged += OnCalibrationTablePointValueChanged;
+                    cdvm.PropertyChanged += OnCalibrationTablePointPropertyChanged;
+                    CalibrationTable.Add(cdvm);
+                }
             }
             else
             {
@@ -543,12 +547,17 @@ namespace Scout.Explorer.Modules.Units.Sensors.Analog.Calibration
             StatisticsDefinition sensorsStatisticsDefinition = new StatisticsDefinition(CoreStatisticsId.Sensors, new SensorsStatisticsSettings(new[] { analogSensorDescriptor, ignitionSensorDescriptor }));
             StatisticsDefinition navigationStatisticsDefinition = new StatisticsDefinition(CoreStatisticsId.NavigationValidation, null);
             // The continuation runs without a captured synchronization context, so the callback
-            // and any UI work it triggers may run off the dispatcher thread. Any fault in the task
-            // rethrows from task.Result inside it.
+            // and any UI work it triggers may run off the dispatcher thread. A faulted or
+            // cancelled task passes nulls to the callback.
             TrackStatisticsModel.Instance.RequestStatistics(unit.UnitId, new DateTimeRange(dateTimeNullable.Value, endDateTimeNullable.Value), new[] { sensorsStatisticsDefinition, navigationStatisticsDefinition }, null, null)
                 .ContinueWith(
                 task =>
                 {
+                    if (task.Exception != null || task.IsCanceled)
+                    {
+                        callback(null, null);
+                        return;
+                    }
                     // The result is read by position: index 0 is the sensors statistics and index
                     // 1 is the navigation validation, matching the order of the definitions in the
                     // request. A short array gives null for the missing items.
@@ -851,12 +860,16 @@ namespace Scout.Explorer.Modules.Units.Sensors.Analog.Calibration
             if (calibrationPoints == null)
                 return;
 
-            // Paste replaces the whole table. Pasted rows get no ValueChanged or PropertyChanged
-            // handlers, so later edits to them do not redraw the chart or mark the dialog changed.
+            // Paste replaces the whole table. Pasted rows get the same ValueChanged and
+            // PropertyChanged handlers as rows added by hand.
             table.Clear();
             foreach (CalibrationDataViewModel item in calibrationPoints)
                 if (item != null)
+                {
+                    item.ValueChanged += OnCalibrationTablePointValueChanged;
+                    item.PropertyChanged += OnCalibrationTablePointPropertyChanged;
                     table.Add(item);
+                }
         }
 
         [SuppressMessage("ReSharper", "ExceptionNotDocumented")]
