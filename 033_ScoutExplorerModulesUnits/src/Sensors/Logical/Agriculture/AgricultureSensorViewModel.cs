@@ -77,6 +77,17 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.Agriculture
 
             this.AvailableHESensors = new ObservableCollection<SensorViewModel>(availableHingedEquipmentSensors);
 
+            if (agricultureSensor.HingedEquipmentSensor != null)
+            {
+                this.SelectedHingedEquipmentSensor = this.AvailableHESensors.FirstOrDefault(
+                    item => item != null && item.Sensor != null && item.Sensor.Equals(agricultureSensor.HingedEquipmentSensor));
+            }
+
+            if (this.SelectedHingedEquipmentSensor == null)
+            {
+                this.SelectedHingedEquipmentSensor = EmptySensor;
+            }
+
             // The match uses Equals against the stored sensor. A stored sensor that is no longer
             // in the profile finds nothing and falls through to the placeholder below.
             if (agricultureSensor.DefiningSensor != null)
@@ -249,7 +260,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.Agriculture
             {
                 this._selectedHingedEquipmentSensor = value;
 
-                if (this.SelectedHingedEquipmentSensorIsValid)
+                if (this.SelectedHingedEquipmentSensorIsValid && _selectedHingedEquipmentSensor != null)
                 {
                     // This line runs only when validation passes. In manual mode that can include
                     // a selection whose Sensor is null, and that null is stored as is.
