@@ -281,7 +281,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.ArbitraryAnalog
                     {
                         linkedSensors.Add(new FormulaSensorItem()
                         {
-                            Sensor = formulaParameter.SelectedSensor.Sensor,
+                            Sensor = formulaParameter.SelectedSensor?.Sensor,
                             ParameterName = formulaParameter.Name,
                         });
                     }
