@@ -334,7 +334,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.ArbitraryDiscrete
 
                     var item = new FormulaSensorItem
                     {
-                        Sensor = formulaDefiningSensor.SelectedSensor.Sensor,
+                        Sensor = formulaDefiningSensor.SelectedSensor?.Sensor,
                         ParameterName = formulaDefiningSensor.Name
                     };
 
