@@ -114,17 +114,18 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelFlow
                     // Another row already holds this analog input, so the change is undone by
                     // moving this row to the first free input. Rows whose selection is the empty
                     // entry are skipped, so any number of rows may stay unlinked.
-                    if (Items.Any(fls => fls != newItem && fls.SelectedSensor.Sensor != null && fls.SelectedSensor.HasSameSensor(newItem.SelectedSensor)))
+                    if (Items.Any(fls => fls != newItem && fls.SelectedSensor?.Sensor != null && fls.SelectedSensor.HasSameSensor(newItem.SelectedSensor)))
                     {
-                        newItem.SelectedSensor = GetFirstFreeSensor();
+                        newItem.SelectedSensor = GetFirstFreeSensor() ?? _emptySensor;
                         return;
                     }
                     UpdateLinkedSensors();
+                    newItem.CalibrationButtonVisible = CanCalibrate(newItem);
                     if (newItem.SelectedSensor.Sensor == null)
                         newItem.IsEnabled = false;
                 }
                 if (e.PropertyName == nameof(newItem.IsEnabled) && newItem.IsEnabled &&
-                    Items.Any(item => item != newItem && item.IsEnabled && item.SelectedSensor.HasSameSensor(newItem.SelectedSensor)))
+                    Items.Any(item => item != newItem && item.IsEnabled && item.SelectedSensor?.HasSameSensor(newItem.SelectedSensor) == true))
                 {
                     // Enabling a row that shares its input with another enabled row moves it to a
                     // free input, or to the empty entry when none is left.
@@ -156,7 +157,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelFlow
         {
             // A sensor counts as free only when it is real and no row has selected it. The result
             // is null when every analog input is taken.
-            return ItemsAvailableSensors.FirstOrDefault(s => s.Sensor != null && Items.All(i => !i.SelectedSensor.HasSameSensor(s)));
+            return ItemsAvailableSensors.FirstOrDefault(s => s.Sensor != null && Items.All(i => i.SelectedSensor?.HasSameSensor(s) != true));
         }
 
         private void OnAdd()
