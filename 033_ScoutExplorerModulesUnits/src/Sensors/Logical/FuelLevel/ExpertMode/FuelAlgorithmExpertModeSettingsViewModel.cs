@@ -1771,9 +1771,9 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode
             for (int i = 0; i < plan.StagePlanItems.Count; i++)
             {
                 StagePlanItem planItem = plan.StagePlanItems[i];
-                // The reference values per stage are taken from the current plan at the same
-                // index, not from the reference plan, so each stage is compared with itself.
-                StagePlanItem prevPlanItem = plan.StagePlanItems[i];
+                // The reference values per stage are taken from the reference plan at the same
+                // index; a stage the reference plan lacks is compared with itself.
+                StagePlanItem prevPlanItem = i < prevPlan.StagePlanItems.Count ? prevPlan.StagePlanItems[i] : planItem;
                 StageDescriptor descriptor = planItem.Descriptor;
                 StageDescriptor prevDescriptor = prevPlanItem.Descriptor;
                 IReadOnlyList<SettingViewModel> settings = GenerateSettings(descriptor.UsedSettings, planItem.SettingsContainer);
