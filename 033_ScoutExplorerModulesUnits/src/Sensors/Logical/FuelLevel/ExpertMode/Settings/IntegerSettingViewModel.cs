@@ -35,9 +35,10 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Sett
                     value = MinValue;
                 }
 
-                // Unlike the decimal setting, this setter does not invoke the change callback.
+                // Like the decimal setting, this setter invokes the change callback.
                 _value = value;
                 RaisePropertyChanged(nameof(IntegerSettingViewModel.Value));
+                _wasChanged?.Invoke();
             }
         }
 
