@@ -50,7 +50,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
             var result = new List<IReadOnlyList<EventViewModel>>(processingData.Plan.StagePlanItems.Count + 1);
             var log = processingData.DebugLog;
             // Without stage data or output there are no stages to show, so the table stays empty.
-            if (log?.StageData == null || processingData.Output == null)
+            if (log?.StageData == null || log.StageData.Count == 0 || processingData.Output == null)
             {
                 return result;
             }
