@@ -78,7 +78,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
             {
                 _correctionIntervalDurationMinutesText = value;
                 double durationMinutes;
-                if (Double.TryParse(_correctionIntervalDurationMinutesText, NumberStyles.Any, CultureInfo.CurrentUICulture, out durationMinutes))
+                if (Double.TryParse(_correctionIntervalDurationMinutesText, NumberStyles.Any, CultureInfo.CurrentCulture, out durationMinutes))
                 {
                     _correctionIntervalDurationMinutes = durationMinutes;
 
@@ -157,7 +157,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
             {
                 _minDurationBetweenEventsMinutesText = value;
                 double durationMinutes;
-                if (Double.TryParse(_minDurationBetweenEventsMinutesText, NumberStyles.Any, CultureInfo.CurrentUICulture, out durationMinutes))
+                if (Double.TryParse(_minDurationBetweenEventsMinutesText, NumberStyles.Any, CultureInfo.CurrentCulture, out durationMinutes))
                 {
                     _minDurationBetweenEventsMinutes = durationMinutes;
 
@@ -228,7 +228,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
             {
                 _minParkingDurationSecondsText = value;
                 double durationSeconds;
-                if (Double.TryParse(_minParkingDurationSecondsText, NumberStyles.Any, CultureInfo.CurrentUICulture, out durationSeconds))
+                if (Double.TryParse(_minParkingDurationSecondsText, NumberStyles.Any, CultureInfo.CurrentCulture, out durationSeconds))
                 {
                     _minParkingDurationSeconds = durationSeconds;
 
@@ -299,7 +299,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
             {
                 _minDefuelingVolumePercentsOfTankVolumeText = value;
                 double minDefuelingVolumePercentsOfTankVolume;
-                if (Double.TryParse(_minDefuelingVolumePercentsOfTankVolumeText, NumberStyles.Any, CultureInfo.CurrentUICulture, out minDefuelingVolumePercentsOfTankVolume))
+                if (Double.TryParse(_minDefuelingVolumePercentsOfTankVolumeText, NumberStyles.Any, CultureInfo.CurrentCulture, out minDefuelingVolumePercentsOfTankVolume))
                 {
                     _minDefuelingVolumePercentsOfTankVolume = minDefuelingVolumePercentsOfTankVolume;
 
@@ -370,7 +370,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
             {
                 _minFuelingVolumePercentsOfTankVolumeText = value;
                 double minFuelingVolumePercentsOfTankVolume;
-                if (Double.TryParse(_minFuelingVolumePercentsOfTankVolumeText, NumberStyles.Any, CultureInfo.CurrentUICulture, out minFuelingVolumePercentsOfTankVolume))
+                if (Double.TryParse(_minFuelingVolumePercentsOfTankVolumeText, NumberStyles.Any, CultureInfo.CurrentCulture, out minFuelingVolumePercentsOfTankVolume))
                 {
                     _minFuelingVolumePercentsOfTankVolume = minFuelingVolumePercentsOfTankVolume;
 
@@ -484,7 +484,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
             {
                 _minDefuelingVolumeLPerHourText = value;
                 double minDefuelingVolumeLPerHour;
-                if (Double.TryParse(_minDefuelingVolumeLPerHourText, NumberStyles.Any, CultureInfo.CurrentUICulture, out minDefuelingVolumeLPerHour))
+                if (Double.TryParse(_minDefuelingVolumeLPerHourText, NumberStyles.Any, CultureInfo.CurrentCulture, out minDefuelingVolumeLPerHour))
                 {
                     _minDefuelingVolumeLPerHour = minDefuelingVolumeLPerHour;
 
@@ -637,6 +637,14 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
             {
                 // DeserializeSettings turns any parse failure into a SerializationException, so
                 // malformed values land here.
+                DialogHelper.ShowAlertMessage(Resources.FuelLevelAlgorithm_SettingsLoadError);
+            }
+            catch (XmlException)
+            {
+                DialogHelper.ShowAlertMessage(Resources.FuelLevelAlgorithm_SettingsLoadError);
+            }
+            catch (IOException)
+            {
                 DialogHelper.ShowAlertMessage(Resources.FuelLevelAlgorithm_SettingsLoadError);
             }
         }
