@@ -289,9 +289,18 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical
                         sensors.Remove(sensorVM);
                         profile.SensorsSettings.RemoveSensor(sensorVM.Sensor);
 
+                        LogicalSensorViewModel removedViewModel;
+                        if(_sensorViewModels.TryGetValue(sensorVM, out removedViewModel))
+                        {
+                            if(removedViewModel != null)
+                                removedViewModel.PropertyChanged -= SensorPropertyChanged;
+                            _sensorViewModels.Remove(sensorVM);
+                        }
+
                         // Setting SelectedSensor builds a new editor; the removed sensor's entry
-                        // stays in _sensorViewModels and still counts toward IsValid.
+                        // is gone from _sensorViewModels and no longer counts toward IsValid.
                         SelectedSensor = Sensors.Count > index ? Sensors[index] : Sensors.LastOrDefault();
+                        IsValid = _sensorViewModels.All(p => p.Value?.IsValid ?? false);
 
                         IsChanged = true;
                         RemoveSensorCommand.RaiseCanExecuteChanged();
@@ -332,12 +341,10 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical
 
         private void SensorPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs args)
         {
-            if(args?.PropertyName == "Model")
-            {
-                // A null editor counts as invalid, so one sensor with no editor makes the whole
-                // screen invalid.
-                IsValid = _sensorViewModels.All(p => p.Value?.IsValid ?? false);
-            }
+            // Editors raise no IsValid notification of their own, so validity is recomputed on
+            // every editor property change. A null editor counts as invalid, so one sensor with
+            // no editor makes the whole screen invalid.
+            IsValid = _sensorViewModels.All(p => p.Value?.IsValid ?? false);
 
             // Any editor property change, including the one raised on selection, marks the screen
             // changed.
