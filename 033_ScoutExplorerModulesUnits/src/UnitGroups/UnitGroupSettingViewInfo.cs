@@ -78,9 +78,9 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
                     SettingsController.Instance.SaveSettings(settings.ToArray(),
                         settingsSaved => SaveCustomData(viewModel, result =>
                         {
-                            // A custom-data failure only shows an alert. The caller's callback
-                            // still receives the settings result, not this one.
-                            if (!result)
+                            // A unit-save or custom-data failure shows an alert. The caller's
+                            // callback does not receive the custom-data result.
+                            if (!result || !(unitsSaved?.Result ?? false))
                                 ThreadExtensions.BeginInvokeInUiThread(() => DialogHelper.ShowAlertMessage(ErrorLevel.Error,
                                     Resources.UnitGroupEditor_CantSave, null, null));
 
@@ -89,9 +89,9 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
                             {
                                 try
                                 {
-                                    // Only settingsSaved reaches the caller. The outcome of the
-                                    // unit save is never checked.
-                                    callback?.Invoke(settingsSaved);
+                                    // The caller receives success only when both the unit save
+                                    // and the settings save succeeded.
+                                    callback?.Invoke(settingsSaved && (unitsSaved?.Result ?? false));
                                 }
                                 catch (Exception ex)
                                 {
@@ -209,9 +209,8 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
                 {
                     try
                     {
-                        // A null response counts as failure. If the task faulted, task.Result
-                        // throws and the callback is skipped by the empty catch.
-                        callback?.Invoke(task.Result != null && task.Result.Result);
+                        // A null response, a faulted task or a cancelled task counts as failure.
+                        callback?.Invoke(!task.IsFaulted && !task.IsCanceled && task.Result != null && task.Result.Result);
                     }
                     catch
                     {
