@@ -643,7 +643,7 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
                         Resources.UnitGroupsSettingView_BasicSensorDeviceEntryText);
 
                     var sensorSettingsText = new StringBuilder();
-                    sensorSettingsText.Append(headerLine);
+                    sensorSettingsText.AppendLine(headerLine);
 
                     // Profiles are fetched asynchronously, and the three continuations split the
                     // outcomes. On success the file is written and the user is told on the UI
@@ -748,7 +748,7 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
                         Resources.UnitGroupsSettingView_UseAltitudeText);
 
                     var filterOptionsText = new StringBuilder();
-                    filterOptionsText.Append(headerLine);
+                    filterOptionsText.AppendLine(headerLine);
 
                     var taskTerminalProfile = UnitsModel.Instance?.GetTerminalProfilesAsync(group.Units.ToArray());
                     taskTerminalProfile.ContinueWith((x) => Scout.Infrastructure.Client.Async.ThreadExtensions.BeginInvokeInUiThread(() =>
