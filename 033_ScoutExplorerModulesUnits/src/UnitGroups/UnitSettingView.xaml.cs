@@ -31,6 +31,7 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
         /// a model is assigned.
         /// </summary>
         private readonly Dictionary<SecondarySettingRadTabItem, Guid> _customTabsItems;
+        private int _customSettingsGeneration;
         private UnitInformationView UnitInformation { get; set; }
         public static Thickness SecondaryTabsPadding { get; } = new Thickness(9, 6, 9, 6);
 
@@ -104,6 +105,7 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
             // Captured before the old tabs are removed so the same plugin page can stay selected
             // when the model changes.
             var selectedIndex = PluginsTabView.SelectedIndex;
+            var generation = ++_customSettingsGeneration;
 
             foreach (var customTab in _customTabsItems)
             {
@@ -137,6 +139,9 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
                     {
                         ThreadExtensions.BeginInvokeInUiThread(() =>
                         {
+                            if (generation != _customSettingsGeneration)
+                                return;
+
                             var tabItem = new SecondarySettingRadTabItem
                             {
                                 Header = customViewHeader.Value,
