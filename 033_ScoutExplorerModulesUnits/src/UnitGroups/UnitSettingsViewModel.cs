@@ -271,19 +271,18 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
 	    }
 
 	    /// <summary>
-	    /// The editor is used when the unit can be edited, otherwise the viewer; if the needed
-	    /// provider is missing, the callback is never called.
+	    /// The editor is used when the unit can be edited and one exists, otherwise the viewer; if
+	    /// neither provider is found, the callback is never called.
 	    /// </summary>
 	    public void GetCustomSettingsView(Guid customType, Action<FrameworkElement> callback)
 	    {
 	        var container = new CustomDataViewsContainer(customType, !Unit.CanEdit);
-	        if (Unit.CanEdit && container.Editor == null ||
-	            !Unit.CanEdit && container.Viewer == null)
+	        if (container.Editor == null && container.Viewer == null)
 	        {
 	            return;
 	        }
 
-            var customDataView = Unit.CanEdit ? (IShowCustomDataViewProvider) container.Editor : (IShowCustomDataViewProvider)container.Viewer;
+            var customDataView = container.Editor != null ? (IShowCustomDataViewProvider) container.Editor : (IShowCustomDataViewProvider)container.Viewer;
             
 	        var request = new CustomDataRequest
 	        {
@@ -570,9 +569,8 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
 	            }
 	            catch (Exception ex)
 	            {
-	                // customDataResponse.CustomData is read here, so a response without CustomData
-	                // makes this log line throw.
-	                Debug.WriteLine($"Render failed for editProvider [{editProvider}] and data [{customDataResponse.CustomData.Data}], exception: {ex}");
+	                // customDataResponse.CustomData may be absent here, so it is read conditionally.
+	                Debug.WriteLine($"Render failed for editProvider [{editProvider}] and data [{customDataResponse?.CustomData?.Data}], exception: {ex}");
 	            }
 	        }
 
