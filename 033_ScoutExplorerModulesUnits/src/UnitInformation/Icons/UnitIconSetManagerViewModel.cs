@@ -273,7 +273,16 @@ namespace Scout.Explorer.Modules.Units.UnitInformation.Icons
         {
             DialogHelper.ShowLoadFileDialog(LoadFileSettings.Image, bytes =>
             {
-                BitmapImage bi = CreateImageSource(bytes);
+                BitmapImage bi;
+                try
+                {
+                    bi = CreateImageSource(bytes);
+                }
+                catch (Exception ex)
+                {
+                    DialogHelper.ShowMessage(ex.Message);
+                    return;
+                }
 
                 double cw = bi.PixelWidth;
                 double ch = bi.PixelHeight;
