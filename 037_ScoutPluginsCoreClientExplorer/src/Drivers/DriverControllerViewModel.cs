@@ -141,8 +141,10 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
                 // succeeds. The save request below still runs either way.
                 if (driver.DriversGroup.RemoveDriver(driver))
                 {
+                    driver.DriversGroup.DriversCount = driver.DriversGroup.DriversCount - 1;
                     driver.DriversGroup = destination;
                     destination.AddDrivers(driver);
+                    destination.DriversCount = destination.DriversCount + 1;
                 }
 
                 // Clears the selection before the asynchronous save so no command stays enabled
@@ -284,10 +286,9 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
                 {
                     if (b != null && b.Result)
                     {
-                        // SelectedItem is read when the response arrives, not when the dialog
-                        // opened. If the selection changed or was cleared meanwhile, this writes
-                        // to another item or throws.
-                        SelectedItem.Group.Name = groupViewModel.Group.Name;
+                        // The group edited in the dialog is updated, whatever is selected when
+                        // the response arrives.
+                        groupViewModel.Name = groupViewModel.Group.Name;
                     }
                 });
             });
@@ -312,6 +313,7 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
             var groupViewModel = SelectedItem.Group;
             if (groupViewModel == null) return;
 
+            var groupItem = SelectedItem;
             var model = new DriversDeleteQuestionsViewModel();
             var view = new DriversDeleteQuestionsView { Model = model };
             model.MessageText = Resources.DriverController_DeleteDriverGroupConfirmationText;
@@ -323,7 +325,7 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
                 {
                     if (deleted != null && deleted.Result)
                     {
-                        DriversTreeViewModel.Remove(SelectedItem);
+                        DriversTreeViewModel.Remove(groupItem);
                     }
                     InvalidateCommands();
                 });
@@ -444,6 +446,7 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
                     DialogHelper.ShowWindow(editDriverView, viewModel, dialogResult =>
                     {
                         if (dialogResult != true) return;
+                        var editedDriver = driverViewModel;
                         driverViewModel = viewModel.Driver;
                         DriversModel.Instance.RequestUpdateDriver(driverViewModel.Driver, res =>
                         {
@@ -459,11 +462,12 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
                             {
                                 ThreadExtensions.BeginInvokeInUiThread(() =>
                                 {
-                                    // Applies the result to whatever driver is selected when it
-                                    // arrives, which may differ from the one that was edited.
-                                    if (SelectedItem == null || !SelectedItem.IsDriver) return;
-                                    SelectedItem.Driver.Driver = driverViewModel.Driver;
-                                    UpdateSelectedUnitAndDate(viewModel.DriverIdentifications.AssignedUnit, viewModel.DriverIdentifications.AssignedDateTime);
+                                    // Applies the result to the tree item of the driver that was
+                                    // edited, whatever is selected when it arrives.
+                                    var item = DriversTreeViewModel?.SelectMany(g => g?.Items ?? Enumerable.Empty<DriverTreeItemViewModel>()).FirstOrDefault(i => i != null && i.Driver == editedDriver);
+                                    if (item == null) return;
+                                    item.Driver.Driver = driverViewModel.Driver;
+                                    UpdateUnitAndDate(item, viewModel.DriverIdentifications.AssignedUnit, viewModel.DriverIdentifications.AssignedDateTime);
                                 });
                             });
                         });
@@ -489,6 +493,7 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
             if (!SelectedItem.IsDriver) return;
 
             var driverViewModel = SelectedItem.Driver;
+            var driverItem = SelectedItem;
 
             var model = new DriversDeleteQuestionsViewModel();
             var view = new DriversDeleteQuestionsView { Model = model };
@@ -501,12 +506,12 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
                 {
                     if (deleted != null && deleted.Result)
                     {
-                        // The selection is read at response time. The removal only happens if a
-                        // driver under a group is still selected.
-                        if (SelectedItem.Parent?.Group != null)
+                        // The item selected when the delete started is removed, if it sits
+                        // under a group.
+                        if (driverItem.Parent?.Group != null)
                         {
-                            var driversGroup = SelectedItem.Parent.Group;
-                            var driver = SelectedItem.Driver;
+                            var driversGroup = driverItem.Parent.Group;
+                            var driver = driverItem.Driver;
                             driversGroup.Drivers.Remove(driver);
                             driversGroup.DriversCount = driversGroup.DriversCount - 1;
                         }
@@ -541,8 +546,9 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
         private void ManualCheckInCommandExecute()
         {
             if (SelectedItem == null || SelectedItem.IsGroup) return;
+            var driverItem = SelectedItem;
 
-            DriversModel.Instance.RequestDriverAvailableUnits(SelectedItem.Driver.Id).ContinueWithUi(collection =>
+            DriversModel.Instance.RequestDriverAvailableUnits(driverItem.Driver.Id).ContinueWithUi(collection =>
             {
                 // A null collection or an empty unit list just shows a message; no dialog opens.
                 if (collection == null || collection.Units.Length == 0)
@@ -563,7 +569,7 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
                     }
                 }
                 var availableUnits = new ObservableCollection<DriverAvailableUnitViewModel>(units);
-                var viewModel = new ManualCheckInViewModel(SelectedItem.Driver, availableUnits);
+                var viewModel = new ManualCheckInViewModel(driverItem.Driver, availableUnits);
                 DialogHelper.ShowWindow(new ManualCheckInView { ViewModel = viewModel }, viewModel, dialogResult =>
                 {
                     if (dialogResult != true) return;
@@ -584,16 +590,16 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
                                     // Ignores a check-in older than the assignment already shown.
                                     // For example, a result created at 10:00 does not replace an
                                     // assignment dated 10:05.
-                                    if (SelectedItem.AssignedDateTime.HasValue)
+                                    if (driverItem.AssignedDateTime.HasValue)
                                     {
-                                        if (result.CreationDateTime.Value < SelectedItem.AssignedDateTime.Value)
+                                        if (result.CreationDateTime.Value < driverItem.AssignedDateTime.Value)
                                         {
                                             return;
                                         }
                                     }
                                 }
 
-                                UpdateSelectedUnitAndDate(viewModel.SelectedUnit, result.CreationDateTime);
+                                UpdateUnitAndDate(driverItem, viewModel.SelectedUnit, result.CreationDateTime);
                             }
                             else
                             {
@@ -609,13 +615,12 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
         }
 
         /// <summary>
-        /// Records the unit and time on the selected item and clears that same unit from every
+        /// Records the unit and time on the given item and clears that same unit from every
         /// other driver, so a unit appears assigned to at most one driver in the tree. Null
         /// arguments leave the matching field unchanged.
         /// </summary>
-        private void UpdateSelectedUnitAndDate(DriverAvailableUnitViewModel unit, DateTime? dateTime)
+        private void UpdateUnitAndDate(DriverTreeItemViewModel item, DriverAvailableUnitViewModel unit, DateTime? dateTime)
         {
-            var item = SelectedItem;
             if (item == null) return;
             if (unit != null)
             {
