@@ -87,7 +87,13 @@ namespace Scout.Plugins.Core.Client.Login.Authenticators
 					// read leave it empty and the description null.
 					if (!string.IsNullOrEmpty(errorResponse))
 					{
-						authenticationError = JsonConvert.DeserializeObject<AuthenticationError>(errorResponse);
+						try
+						{
+							authenticationError = JsonConvert.DeserializeObject<AuthenticationError>(errorResponse);
+						}
+						catch (JsonException)
+						{
+						}
 					}
 					LogManager.ExceptionLog.Error(e);
 
@@ -139,7 +145,13 @@ namespace Scout.Plugins.Core.Client.Login.Authenticators
 					AuthenticationError authenticationError = null;
 					if (!string.IsNullOrEmpty(errorResponse))
 					{
-						authenticationError = JsonConvert.DeserializeObject<AuthenticationError>(errorResponse);
+						try
+						{
+							authenticationError = JsonConvert.DeserializeObject<AuthenticationError>(errorResponse);
+						}
+						catch (JsonException)
+						{
+						}
 					}
 					LogManager.ExceptionLog.Error(e);
 
