@@ -288,7 +288,13 @@ namespace Scout.Plugins.Core.Client.Login {
 			if(!HostUrl.StartsWith("http://", StringComparison.InvariantCultureIgnoreCase) && !HostUrl.StartsWith("https://", StringComparison.InvariantCultureIgnoreCase))
 				HostUrl = "http://" + HostUrl;
 
-			Connection = new ScoutHttpConnection(new Uri(HostUrl, UriKind.Absolute), false);
+			Uri hostUri;
+			if(!Uri.TryCreate(HostUrl, UriKind.Absolute, out hostUri)) {
+				LoginErrorMessage = Scout.Infrastructure.Client.Properties.Resources.HttpStatus_Unavailable;
+				return;
+			}
+
+			Connection = new ScoutHttpConnection(hostUri, false);
 
 			//Start Login operation
 			Authenticator = new KerberosAuthenticator(Connection.Uri, ClientType);
@@ -403,7 +409,7 @@ namespace Scout.Plugins.Core.Client.Login {
 				Path.Combine(location, "Updater_Obsolete"),
 				Environment.NewLine);
 				txt.AppendFormat(
-				@"{0} {1}{2}",
+				@"""{0}"" {1}{2}",
 				fileName,
 				location,
 				Environment.NewLine);
