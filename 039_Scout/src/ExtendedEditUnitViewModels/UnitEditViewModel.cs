@@ -56,7 +56,9 @@ namespace ExtendedEditUnitViewModels
             AvailableTimeZones = availableTimeZones ?? new OlsonTimeZoneViewModel[0];
             // An empty OlsonId selects the entry whose TimeZone is null. An id not in the list
             // leaves the selection null.
+            var wasChanged = IsChanged;
             SelectedTimeZone = string.IsNullOrEmpty(this._unit?.OlsonId) ? AvailableTimeZones.FirstOrDefault(z => z.TimeZone == null) : AvailableTimeZones.FirstOrDefault(z => z?.TimeZone != null && z.TimeZone.OlsonId == this._unit.OlsonId);
+            IsChanged = wasChanged;
 
             // A null scope provider yields an empty scope list rather than failing.
             var scopes = availableScopesFunc?.Invoke() ?? new ScopeDto[0];
@@ -286,8 +288,8 @@ namespace ExtendedEditUnitViewModels
 
                 RaisePropertyChanged(nameof(this.SelectedTimeZone));
 
-                // The setter marks the model changed even when the same zone is set again, and the
-                // constructor's initial selection counts too.
+                // The setter marks the model changed even when the same zone is set again; the
+                // constructor restores the previous state after its initial selection.
                 IsChanged = true;
 
                 if (this._unit == null) return;
