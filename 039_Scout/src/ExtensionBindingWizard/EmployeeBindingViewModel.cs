@@ -438,7 +438,7 @@ namespace ExtensionBindingWizard {
 
         /// <summary>
         /// Stores the ids of every driver now on the assigned side. Ids that exist only as "not
-        /// found" placeholders are not included. Always returns true.
+        /// found" placeholders are kept unless they were removed. Always returns true.
         /// </summary>
         public bool CommitAddedEmployees() {
             List<int> ids = new List<int>(_selectedAdditionItems.Count);
@@ -448,6 +448,12 @@ namespace ExtensionBindingWizard {
                     continue;
                 }
                 ids.Add(pair.Key);
+            }
+
+            foreach (int wrongId in _resultMapItems.Keys) {
+                if (!ids.Contains(wrongId)) {
+                    ids.Add(wrongId);
+                }
             }
 
             _context.AddedEmployees = ids.ToArray();
