@@ -121,6 +121,14 @@ namespace GeoZoneFileTransfer
 								fileNameToErrorDictionary.Add(fileName, ex .Message);
 							}
 						}
+						catch (Exception ex)
+						{
+							LogManager.ExceptionLog.ErrorException(ex);
+							if (!fileNameToErrorDictionary .ContainsKey(fileName))
+							{
+								fileNameToErrorDictionary.Add(fileName, ex .Message);
+							}
+						}
 					}
 
 					if (fileNameToErrorDictionary .Count > 0)
@@ -160,7 +168,6 @@ namespace GeoZoneFileTransfer
 					}
 					return;
 				}
-				var groupId = 0;
 				// Without a scope nothing is saved at all, because a created group must be
 				// attached to a scope before its zones are added.
 				if( !scopeId.HasValue )
@@ -179,6 +186,7 @@ namespace GeoZoneFileTransfer
 				foreach( var geozoneGroup in geozonesGroups )
 				{				
 					var fileEvent = new ManualResetEvent(false);
+					var groupId = 0;
 					var request = new GeozonesChangesRequest()
 					{
 						AddedGroups = new[] { new GeozonesGroupCreateRequest() { Group = geozoneGroup.GetGroup() } }
