@@ -30,6 +30,7 @@ namespace PositionEditing
         private readonly System.Collections.Generic.Dictionary<System.Guid, IEditCustomDataViewProvider> viewProviders;
         private readonly PositionDto position;
         private bool isConfirmed;
+        private int pendingLoads;
         private readonly DelegateCommand okCommand;
         private readonly DelegateCommand cancelCommand;
         private readonly DialogHeaderSettings headerSettings;
@@ -293,13 +294,19 @@ namespace PositionEditing
             try
             {
                 // IsBusy makes CanConfirm false, so OK is disabled while tab data loads, and the
-                // finally block clears it even when loading throws.
+                // finally block clears it once no load is pending, even when loading throws.
+                this.pendingLoads++;
                 base.IsBusy = true;
                 CustomDataResponse customDataResponse = await this.LoadCustomDataAsync(viewProvider);
+                ViewInfo loadedViewInfo;
+                if (this.views.TryGetValue(customDataType, out loadedViewInfo) && loadedViewInfo != null)
+                {
+                    return loadedViewInfo.View;
+                }
                 viewInfo = viewProvider.GetViewToEdit(customDataResponse);
                 // If loading throws, nothing is added here, so a later request for the same tab
                 // tries again.
-                this.views.Add(viewProvider.GetCustomDataType(), viewInfo);
+                this.views[viewProvider.GetCustomDataType()] = viewInfo;
                 if (viewInfo != null && viewInfo.ViewModel != null)
                 {
                     // Validity changes in the tab raise OnCustomDataViewModelPropertyChanged,
@@ -309,7 +316,8 @@ namespace PositionEditing
             }
             finally
             {
-                base.IsBusy = false;
+                this.pendingLoads--;
+                base.IsBusy = this.pendingLoads > 0;
             }
             return (viewInfo == null) ? null : viewInfo.View;
         }
