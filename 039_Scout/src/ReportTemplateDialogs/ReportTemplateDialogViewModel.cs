@@ -92,7 +92,7 @@ namespace ReportTemplateDialogs
             SetCancelCommand(new DelegateCommand(ExecuteCancelCommand));
 
             // A new template gets the add title, an existing one the edit title.
-            string title = _dto.IsNew()
+            string title = _dto == null || _dto.IsNew()
                 ? Resources.ReportTemplatesViewModel_AddReportTemplateTitle
                 : Resources.ReportTemplatesViewModel_EditReportTemplateTitle;
 
