@@ -104,7 +104,7 @@ namespace ScopeAssignmentViews
             this.sharedScopes = new Dictionary<int, SharedScopeViewModel>(0);
             this.sharedScopesList = new SharedScopeViewModel[0];
             
-            this.state = new SearchState(new SharedScopeTreeItemViewModel[0], string.Empty, new CancellationTokenSource(), false);
+            this.state = new SearchState(new SharedScopeTreeItemViewModel[0], null, new CancellationTokenSource(), false);
             // IsBusy is cleared only after the first filter task ends, including when it is
             // cancelled or fails, because those cases are handled inside the task.
             this.OnSearchTextChanged(string.Empty)
@@ -371,9 +371,8 @@ namespace ScopeAssignmentViews
             { 
                 SearchState oldState = this.State;
 
-                // An identical text starts no new pass. The constructor seeds the state with an
-                // empty text, so the initial call with an empty string returns here and the tree
-                // is never built by that call.
+                // An identical text starts no new pass. The constructor seeds the state with no
+                // text, so the initial call with an empty string builds the tree.
                 if (string.CompareOrdinal(text, oldState.Text) == 0)
                 {
                     return;
@@ -402,13 +401,11 @@ namespace ScopeAssignmentViews
 
             #region Prepare the filtered tree
 
-            // The flag is set before the lookup is built, so a concurrent pass that arrives
-            // meanwhile skips the build and filters the empty collections from the constructor.
-            // Its result is normally discarded because the later state wins.
+            // The lookup is built once under the lock and the flag is set after it is stored,
+            // so a concurrent pass waits for the build instead of filtering empty collections.
+            lock (this.syncLock)
             if (!hasBuilt)
             {
-                hasBuilt = true;
-
                 TreeLookup<int, SharedScopeViewModel> scopesLookup = ScopesHelper.BuildSharedScopesLookup(this.items, this.roles, sortShared);
 
                 if (scopesLookup != null)
@@ -421,6 +418,8 @@ namespace ScopeAssignmentViews
                         this.sharedScopesList = scopesLookup.GetItemList();
                     }
                 }
+
+                hasBuilt = true;
             }
 
             Stopwatch stopwatch = new Stopwatch();
