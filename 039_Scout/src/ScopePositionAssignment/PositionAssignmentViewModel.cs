@@ -55,7 +55,7 @@ namespace ScopePositionAssignment
 			_idToPositionsFlatTreeItemMap = new Dictionary<Int32, PositionsTreeItemViewModel>(0);
 			_idToPositionsFlatTreeItemMapForPositionTreeItems = new Dictionary<Int32, PositionsTreeItemViewModel>(0);
 			_treeTreePresentation = new PositionsTreeItemViewModel[0];
-			_state = new SearchState(new FilterablePositionsTreeItemViewModel[0], String.Empty, new CancellationTokenSource(), false);
+			_state = new SearchState(new FilterablePositionsTreeItemViewModel[0], null, new CancellationTokenSource(), false);
 
 			// The first build runs on a worker thread; IsBusy is cleared and the callback runs
 			// whether it succeeded or not, and any exception from the callback is ignored.
@@ -79,7 +79,7 @@ namespace ScopePositionAssignment
 			// effect.
 			foreach (var item in _flatTreePresentation ?? new PositionsTreeItemViewModel[0])
 			{
-				if (item.Id == positionId)
+				if (item.IsPosition && item.Id == positionId)
 					item.IsChecked = true;
 			}
 		}
@@ -241,10 +241,8 @@ namespace ScopePositionAssignment
 			{
 				var localState = State;
 
-				// Same text as the current state means nothing to do; this also makes the first
-				// empty-text build return at once if the initial state's text is already empty, so
-				// the constructor's call relies on that text comparing unequal only when it
-				// differs.
+				// Same text as the current state means nothing to do. The initial state has no
+				// text, so the constructor's empty-text call builds the tree.
 				if (String.CompareOrdinal(searchText, localState.Text) == 0)
 					return;
 
@@ -262,6 +260,7 @@ namespace ScopePositionAssignment
 			}
 
 			//already expensive, but is called once
+			lock (_positionsTreeBuildSyncRoot)
 			if (!_initialBuildFinished)
 			{
 				_initialBuildFinished = true;
