@@ -241,7 +241,7 @@ namespace ScopeSearchWizard
             }
             
             // Filtrovani.
-            UpdateSearchBox(_state.Text, false);
+            UpdateSearchBox(_state.Text, true);
         }
 
         /// <summary>
