@@ -214,7 +214,11 @@ namespace ScopesPages
 				assignedScopeIds.Add(scopeId);
 			}
 
-			countdown.Signal();
+			var currentCountdown = countdown;
+			if (currentCountdown != null)
+			{
+				currentCountdown.Signal();
+			}
 		}
 
 		public void LoadScopes(TreeLookup<int, CheckOnlySharedScopeViewModel> scopesLookup)
@@ -426,7 +430,7 @@ namespace ScopesPages
 					if (scope.IsChecked)
 						initialScopes.Add(scope);
 				}
-				StartSearch(state.Text, false);
+				StartSearch(state.Text, true);
 			}
 
 		}
