@@ -388,6 +388,7 @@ namespace Scout.Plugins.Core.Client.Manager.Administrators
                                     // overwrites its fields in place. Because of that, the grid
                                     // row updates without replacing the item.
                                     CreateItems(account);
+                                    selectedUser.AdditionalData = null;
                                 }
                             });
                         });
