@@ -87,13 +87,15 @@ namespace Scout.Plugins.Core.Client.Manager.Employees.DriverBindingWizard
             {
                 var driverResult = DriversModel.Instance.SetDriverBindingUnits(collection);
                  
-                // A failed result with empty ErrorText, or a null result, falls through to the
-                // success branch.
-                if (driverResult != null && (!driverResult.Result && !String.IsNullOrEmpty(driverResult.ErrorText)))
+                // A failed result, with or without ErrorText, or a null result, is shown as an
+                // error.
+                if (driverResult == null || !driverResult.Result)
                 {
                     IsValid = false;
                     Header = Resources.DriverBindingWizard_FinishPage_ErrorHeader;
-                    Comment = driverResult.ErrorText;
+                    Comment = driverResult != null && !String.IsNullOrEmpty(driverResult.ErrorText)
+                                  ? driverResult.ErrorText
+                                  : Resources.DriverBindingWizard_FinishPage_ErrorComment;
                 }
                 else
                 {
