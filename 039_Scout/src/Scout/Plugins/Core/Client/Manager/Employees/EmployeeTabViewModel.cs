@@ -295,9 +295,10 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
                 }
 
                 // The filtered groups are loaded in bulk before any tokens are collected. The
-                // driver list was built from Drivers before this call, so groups whose drivers
-                // were not yet loaded contribute no rows to the token lookup.
+                // driver list is rebuilt from Drivers after this call, so drivers of groups loaded
+                // here are included in the token lookup.
                 await DriversGroupViewModel.LoadMassAsync(groupsById, CancellationToken.None);
+                drivers = driversGroupViewModels.Where(group => group?.Drivers != null).SelectMany(group => group.Drivers).ToList();
 
                 // Only drivers whose tokens have not been fetched yet are requested. Drivers that
                 // already have tokens keep their cached list.
@@ -728,6 +729,7 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
 
             if (newState.IsSearching)
             {
+                State = newState;
                 return SearchApropriateItems(newState.GetGroups(), newState.Text, newState.GetCancellationSource().Token).ContinueWithUi(filteredSet =>
                 {
                     var currentState = State;
@@ -1458,11 +1460,18 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
                 return;
             }
 
-            // The search result is discarded when this state's cancellation source has been
-            // cancelled, because setting State to a newer search cancels the previous one. In that
-            // case the full group list is stored as the filtered list, so a cancelled search never
-            // leaves a partial filter behind.
+            this.State = newState;
+
+            // The search result is discarded when this state is no longer current, because setting
+            // State to a newer search cancels the previous one. If the source is cancelled while
+            // this state is still current, the full group list is stored as the filtered list, so
+            // a cancelled search never leaves a partial filter behind.
             var filteredSet = await this.SearchApropriateItems(newState.GetGroups(), newState.GetFilteredGroups(), text, oldText, newState.GetCancellationSource().Token);
+            if (this.State != newState)
+            {
+                return;
+            }
+
             this.State = new GroupsSearchState(newState.GetGroups(), newState.GetCancellationSource().IsCancellationRequested ? newState.GetGroups() : filteredSet, newState.Text, newState.GetCancellationSource(), false);
         }
 
