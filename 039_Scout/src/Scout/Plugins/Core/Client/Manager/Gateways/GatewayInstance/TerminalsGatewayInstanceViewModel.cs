@@ -1766,6 +1766,21 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
 
 				TerminalGatewaysModel.Instance.RequestGatewayState(this.GatewayId).ContinueWith(x =>
 				{
+					if (x.IsFaulted || x.IsCanceled)
+					{
+						if (x.Exception != null)
+						{
+							LogManager.ExceptionLog.ErrorException(x.Exception);
+						}
+
+						ThreadExtensions.BeginInvokeInUiThread(new Action(() =>
+						{
+							this.IsBusy = false;
+							this.RefreshEditCommands();
+						}));
+						return;
+					}
+
 					// Вынимаем полученный объект состояния
 					var state = x.Result;
 
@@ -1782,6 +1797,12 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
 
 					ThreadExtensions.BeginInvokeInUiThread(new Action(() =>
 					{
+						if (state != null)
+						{
+							this.State = state;
+							this.RaiseEditPropertiesChanged();
+						}
+
 						this.IsBusy = false;
 						this.RefreshEditCommands();
 					}));
