@@ -45,6 +45,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayPorts
 
         private ObservableCollection<CheckableTreeItem> _terminals;
         private Dictionary<DeviceId, CheckableTreeItem> _terminalsTreeDictionary;
+        private volatile bool _areTerminalsValid = true;
 
         #region Constructors
 
@@ -268,7 +269,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayPorts
                     // marked invalid.
                     if (terminals == null)
                     {
-                        IsValid = false;
+                        SetTerminalsValid(false);
                         return;
                     }
                     //Отображение терминалов в виде дерева.
@@ -401,14 +402,14 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayPorts
                     Scout.Infrastructure.Client.Async.ThreadExtensions.BeginInvokeInUiThread(() =>
                     {
                         Terminals = terminalsTree;
-                        IsValid = true;
+                        SetTerminalsValid(true);
                     });
 
                 }
                 catch (Exception ex)
                 {
                     LogManager.ExceptionLog.ErrorException(ex);
-                    IsValid = false;
+                    SetTerminalsValid(false);
                 }
                 finally
                 {
@@ -562,7 +563,17 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayPorts
 
         private bool AreTerminalsValid()
         {
-            return true;
+            return _areTerminalsValid;
+        }
+
+        private void SetTerminalsValid(bool value)
+        {
+            _areTerminalsValid = value;
+            Scout.Infrastructure.Client.Async.ThreadExtensions.BeginInvokeInUiThread(() =>
+            {
+                RaisePropertyChanged("IsValid");
+                SaveCommand.RaiseCanExecuteChanged();
+            });
         }
         #endregion
 
