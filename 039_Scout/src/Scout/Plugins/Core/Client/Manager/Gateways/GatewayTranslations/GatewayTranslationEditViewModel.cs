@@ -52,6 +52,8 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayTranslations
 
         private Dictionary<DeviceId, CheckableTreeItem> _terminalsMap;
 
+        private bool _terminalsLoaded;
+
         private readonly TerminalPreviewDto[] _modelTerminals;
 
         private readonly HashSet<DeviceId> _currentTranslationTerminalsSet;
@@ -868,6 +870,8 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayTranslations
                     {
                         this.Terminals = terminalsTree;
                         this.IsValid = true;
+                        this._terminalsLoaded = true;
+                        this.SaveCommand.RaiseCanExecuteChanged();
                     });
                     #endregion
                 }
@@ -973,8 +977,9 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayTranslations
         /// </summary>
         private bool CanSave()
         {
-            // Save is enabled only while both configuration editors report themselves valid.
-            return this.IsValid;
+            // Save is enabled only while both configuration editors report themselves valid and
+            // the terminals tree has been loaded.
+            return this.IsValid && this._terminalsLoaded;
         }
         #endregion
 
