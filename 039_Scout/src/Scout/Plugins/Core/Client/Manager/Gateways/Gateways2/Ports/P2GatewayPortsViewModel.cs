@@ -128,10 +128,11 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.Gateways2.Ports
 
         /// <summary>
         /// The null-conditionals let this run before SetupCommands has assigned the commands.
-        /// RefreshCommand is not re-raised here.
+        /// RefreshCommand is re-raised here as well.
         /// </summary>
         private void UpdateAvailableCommands()
         {
+            this.RefreshCommand?.RaiseCanExecuteChanged();
             this.AddPortCommand?.RaiseCanExecuteChanged();
             this.EditPortCommand?.RaiseCanExecuteChanged();
             this.RemovePortCommand?.RaiseCanExecuteChanged();
