@@ -225,9 +225,9 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Terminals
 			// 80-unit column.
 			column.Width = (opts.Width < 1) ? GridViewLength.Auto : opts.Width;
 			column.IsSortable = true;
-			// Custom sorting is switched on for every column, so sorting goes through the grid's
-			// custom sorting path rather than its built-in one.
-			column.IsCustomSortingEnabled = true;
+			// Custom sorting is switched off for every column, so sorting goes through the grid's
+			// built-in sorting path.
+			column.IsCustomSortingEnabled = false;
 			column.IsFilterable = false;
 			column.IsGroupable = false;
 			return column;
