@@ -213,7 +213,7 @@ namespace Scout.Platform.Domain.Units.ExtraData
 			}
 		}
 
-		private static bool IsKnownFlagCombination(byte value)
+		internal static bool IsKnownFlagCombination(byte value)
 		{
 			if (!typeof(DomainTerminalConfigAccessType).IsDefined(typeof(FlagsAttribute), false))
 			{

@@ -116,7 +116,7 @@ namespace Scout.Platform.Domain.Units.ExtraData
 			{
 				byte? storedValue = _properties.GetByte("confacc");
 				// Missing or unrecognised values read as Unknown, the same as in the editor.
-				if (!storedValue.HasValue || !Enum.IsDefined(typeof(DomainTerminalConfigAccessType), storedValue))
+				if (!storedValue.HasValue || !(Enum.IsDefined(typeof(DomainTerminalConfigAccessType), storedValue) || DomainTerminalExtraDataEditor.IsKnownFlagCombination(storedValue.Value)))
 				{
 					return DomainTerminalConfigAccessType.Unknown;
 				}
