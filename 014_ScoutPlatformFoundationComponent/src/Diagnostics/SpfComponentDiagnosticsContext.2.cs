@@ -195,7 +195,7 @@ namespace Scout.Platform.Foundation.Components.Diagnostics
                     hasLocalError = true;
                     hasError = true;
                 }
-                else
+                else if (errorInfo.ErrorLevel != SpfErrorLevel.Error)
                 {
                     hasWarning = true;
                 }
