@@ -35,9 +35,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumption.Seri
             // count.
             if (slice == null || slice.Tanks == null)
             {
-                // The empty case uses WriteLength while the normal path uses WriteInt32, and the
-                // obsolete reader reads an Int32 in both cases.
-                writer.WriteLength(0);
+                // The empty case uses WriteInt32 like the normal path, since the obsolete reader
+                // reads an Int32 in both cases.
+                writer.WriteInt32(0);
                 return;
             }
 

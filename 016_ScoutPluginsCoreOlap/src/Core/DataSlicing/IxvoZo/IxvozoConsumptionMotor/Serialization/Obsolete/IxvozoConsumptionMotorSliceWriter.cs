@@ -16,11 +16,11 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumptionMotor
 
       // The version byte is written even when the slice is null.
       writer.WriteByte(Version);
-      // A null slice or null tank map is written as a version byte followed by a zero-length
-      // marker.
+      // A null slice or null tank map is written as a version byte followed by a zero tank
+      // count.
       if (slice == null || slice.Tanks == null)
       {
-        writer.WriteLength(0);
+        writer.WriteInt32(0);
         return;
       }
 

@@ -25,9 +25,8 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoPoints.Serializa
 
             if (slice == null || slice.Tanks == null)
             {
-                // This stands in for the tank count, so the reader expects the value that
-                // WriteLength produces here to be readable by ReadInt32.
-                writer.WriteLength(0);
+                // This stands in for the tank count, which the reader reads with ReadInt32.
+                writer.WriteInt32(0);
                 return;                
             }
 
