@@ -138,6 +138,8 @@ namespace Scout.Explorer.Maps.CityGuideMap.Settings.Items.Atlas
                         atlasItemViewModel.PropertyChanged += OnAtlasItemsProppertyChanged;
                     }
                 }
+
+                OkCommand.RaiseCanExecuteChanged();
             }
         }
 
