@@ -5,14 +5,15 @@ namespace Scout.Explorer.Maps.IngitMap.Settings
 		public string FileName { get; set; }
 
         /// <summary>
-        /// The object overload matches on Name alone; null or any other type is unequal.
+        /// The object overload compares FileName, as the typed overload and GetHashCode do; null
+        /// or any other type is unequal.
         /// </summary>
         public override bool Equals(object obj) {
             var other = obj as FileMapItem;
             if (other == null) {
                 return false;
             }
-            return other.Name == this.Name;
+            return Equals(other);
         }
 
         /// <summary>
