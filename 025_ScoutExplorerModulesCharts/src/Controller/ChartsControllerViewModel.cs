@@ -812,6 +812,11 @@ namespace Scout.Explorer.Modules.Charts.Controller
                         }
                     }
                 }
+                else
+                {
+                    while (nextNavigationPointIndex < nextNavigationPoints.Length && nextNavigationPoints[nextNavigationPointIndex].Timestamp < newValue.Timestamp)
+                        ++nextNavigationPointIndex;
+                }
                 ChartPoint? point = null;
                 if (newValue.Value == null)
                 {
