@@ -411,8 +411,8 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFil
 			return groupsTree.ToArray();
 		}
 		/// <summary>
-		/// Builds a scope tree under a single root; the flat list also contains a synthetic root
-		/// when no scope lacks a parent.
+		/// Builds a scope tree with every scope that lacks a parent as a root; the flat list also
+		/// contains a synthetic root when no scope lacks a parent.
 		/// </summary>
 		private static CheckableTreeItem[] BuildUnitGroupsTree(IReadOnlyList<ScopeUnitsCountViewModel> unitGroups, List<int> selected, out List<CheckableTreeItem> groups)
 		{
@@ -426,6 +426,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFil
 			var selection = selected;
 			var items = new Dictionary<int, CheckableTreeItem>();
 			CheckableTreeItem root = null;
+			var roots = new List<CheckableTreeItem>();
 			foreach (var scope in unitGroups)
 			{
 				if (scope == null)
@@ -434,11 +435,11 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFil
 				}
 
 				var groupItem = new CheckableTreeItem(scope.Title, scope, false, false) { IsChecked = false };
-				// If several scopes lack a parent, the last one becomes the root and the others
-				// remain unattached.
+				// Every scope without a parent is a root. The last one also takes the orphans.
 				if (!scope.ParentId.HasValue)
 				{
 					root = groupItem;
+					roots.Add(groupItem);
 				}
 
 				items[scope.ScopeId] = groupItem;
@@ -449,6 +450,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFil
 			{
 				root = new CheckableTreeItem(Scout.Plugins.Core.Client.Properties.Resources.Units_GroupAllName, null, false);
 				groups.Add(root);
+				roots.Add(root);
 			}
 
 			// Parents are linked in a second pass so a child can appear before its parent in the
@@ -498,8 +500,8 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFil
 				}
 			}
 
-			//ensure that root item is always expanded
-			root.IsExpanded = true;
+			//ensure that root items are always expanded
+			roots.ForEach(item => item.IsExpanded = true);
 
 			// Checking happens after expansion and after all links exist, so parent items see
 			// their children when state is set.
@@ -513,10 +515,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFil
 				groupItem.IsChecked = true;
 			}
 
-			return new[]
-			{
-				root
-			};
+			return roots.ToArray();
 		}
 	}
 }
