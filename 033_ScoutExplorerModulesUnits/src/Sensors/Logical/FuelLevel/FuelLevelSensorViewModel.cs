@@ -313,9 +313,9 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
                         // One analog input may be bound to only one row. A duplicate choice is
                         // replaced by the first sensor no row uses yet, and that assignment raises
                         // SelectedSensor again and re-enters this handler.
-                        if (Items.Any(fls => fls != newItem && fls.SelectedSensor.Sensor != null && fls.SelectedSensor.HasSameSensor(newItem.SelectedSensor)))
+                        if (Items.Any(fls => fls != newItem && fls.SelectedSensor?.Sensor != null && fls.SelectedSensor.HasSameSensor(newItem.SelectedSensor)))
                         {
-                            newItem.SelectedSensor = GetFirstFreeSensor();
+                            newItem.SelectedSensor = GetFirstFreeSensor() ?? _emptySensor;
                         }
                         else
                         {
@@ -335,7 +335,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
                     // to a free sensor. When none is free, it moves to the placeholder.
                     if (e.PropertyName == "IsEnabled" && newItem.IsEnabled)
                     {
-                        if (Items.Any(item => item != newItem && item.IsEnabled && item.SelectedSensor.HasSameSensor(newItem.SelectedSensor)))
+                        if (Items.Any(item => item != newItem && item.IsEnabled && item.SelectedSensor?.HasSameSensor(newItem.SelectedSensor) == true))
                         {
                             newItem.SelectedSensor = GetFirstFreeSensor() ?? _emptySensor;
                         }
@@ -375,7 +375,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
         {
             // Returns the first real sensor that no row has selected. It returns null when all are
             // taken; the placeholder is never returned.
-            return ItemsAvailableSensors.FirstOrDefault(s => s.Sensor != null && Items.All(i => !i.SelectedSensor.HasSameSensor(s)));
+            return ItemsAvailableSensors.FirstOrDefault(s => s.Sensor != null && Items.All(i => i.SelectedSensor?.HasSameSensor(s) != true));
         }
 
         /// <summary>
