@@ -445,14 +445,18 @@ namespace ExtensionBindingWizard2 {
         }
 
         /// <summary>
-        /// Only non-null entries are saved. Wrong units are never in selectedUnitItems, so they are
-        /// dropped from the binding.
+        /// Only non-null entries are saved. Wrong units are kept unless they were removed.
         /// </summary>
         public bool CommitAddedUnits() {
             List<int> patt = new List<int>(selectedUnitItems.Count);
             foreach(KeyValuePair<int, CheckableTreeItem> pair in selectedUnitItems) {
                 if (pair.Value != null) {
                     patt.Add(pair.Key);
+                }
+            }
+            foreach (int wrongId in wrongUnitItems.Keys) {
+                if (!patt.Contains(wrongId)) {
+                    patt.Add(wrongId);
                 }
             }
             context.AddedUnits = patt.ToArray();
