@@ -354,7 +354,7 @@ namespace ScopeSelection
                         this._checkedScopes.Add(scope);                                        
                 }
 
-                this.OnRebuildInternal(this.State.Text);
+                this.OnRebuildInternal(this.State.Text, true);
             }
         }
 
