@@ -107,7 +107,7 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes.Rights
             SelectAllNotificationMessageText = selectAllNotificationMessageText;
             _treeNodesDictionary = new Dictionary<int, CheckOnlySharedScopeViewModel>(0);
             _treeNodes = new CheckOnlySharedScopeViewModel[0];
-            _state = new SearchState(new FilterableCheckOnlySharedScopeViewModel[0], Guid.Empty, string.Empty,
+            _state = new SearchState(new FilterableCheckOnlySharedScopeViewModel[0], Guid.Empty, null,
                 new CancellationTokenSource(), false);
             SelectAllCommand = new DelegateCommand(SelectAllExecute, SelectAllCanExecute);
             ClearAllCommand = new DelegateCommand(ClearAllExecute, ClearAllCanExecute);
@@ -243,11 +243,12 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes.Rights
                 }
             }
 
-            // The tree is built only on the first pass to get past the lock; later searches filter
-            // the same node objects, so ticks survive a change of search text.
+            // The tree is built once, under the lock, by the first pass; a concurrent pass waits for
+            // it. Later searches filter the same node objects, so ticks survive a change of search
+            // text.
+            lock (_lockObj)
             if (!_isTreeInitialized)
             {
-                _isTreeInitialized = true;
                 var builderResult = ScopesHelper.BuildCheckOnlyScopeLookup(_availableScopes, _assignedScopes);
                 if (builderResult != null)
                 {
@@ -257,6 +258,8 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes.Rights
                         _treeNodes = builderResult.GetItemList();
                     }
                 }
+
+                _isTreeInitialized = true;
             }
 
             // построение отфильтрованного дерева
