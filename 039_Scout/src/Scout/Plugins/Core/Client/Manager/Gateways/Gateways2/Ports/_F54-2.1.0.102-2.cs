@@ -490,6 +490,8 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.Gateways2.Ports
 
         private bool _isTerminalListUpdating;
 
+        private volatile bool _isTerminalListValid = true;
+
         private Visibility _terminalTreeVisibility;
         private Visibility _terminalButtonVisibility;
 
@@ -558,7 +560,8 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.Gateways2.Ports
         {
             get
             {
-                // An empty name passes; only null fails. Terminal validation always passes.
+                // An empty name passes; only null fails. The terminals fail while the last
+                // terminal list could not be loaded.
                 var isInputDataValid = this.Name != null &&
                                        this.IsDataProviderConfigurationValid() &&
                                        this.IsProtocolConfigurationValid() &&
@@ -597,7 +600,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.Gateways2.Ports
 
         private bool IsTerminalsConfigurationValid()
         {
-            return true;
+            return _isTerminalListValid;
         }
 
         #endregion Private
@@ -647,7 +650,8 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.Gateways2.Ports
                     if (terminals == null)
                     {
                         // A null terminal list leaves the previous tree and _treeTerminals as they
-                        // were. The finally block still clears the busy flags.
+                        // were and blocks saving. The finally block still clears the busy flags.
+                        _isTerminalListValid = false;
                         IsValid = false;
                         return;
                     }
@@ -750,12 +754,14 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.Gateways2.Ports
                         Terminals = terminalsTree;
                         RaisePropertyChanged(nameof(Terminals));
 
+                        _isTerminalListValid = true;
                         IsValid = true;
                     });
                 }
                 catch (Exception exc)
                 {
                     LogManager.ExceptionLog?.ErrorException(exc);
+                    _isTerminalListValid = false;
                     IsValid = false;
                 }
                 finally
