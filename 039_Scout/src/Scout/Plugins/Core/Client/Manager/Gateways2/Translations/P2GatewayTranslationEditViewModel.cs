@@ -41,6 +41,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations
         private readonly P2GatewayTranslationViewModel translationViewModel;
         private ObservableCollection<CheckableTreeItem> terminals;
         private Dictionary<int, CheckableTreeItem> terminalItems;
+        private bool terminalsLoaded;
         private readonly TerminalPreviewDto[] assignedTerminals;
         private HashSet<int> initialCheckedTerminals;
         private bool showAllTerminals;
@@ -795,6 +796,8 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations
                     {
                         this.Terminals = newTerminals;
                         this.IsValid = true;
+                        this.terminalsLoaded = true;
+                        this.SaveCommand.RaiseCanExecuteChanged();
                     });
                 }
                 catch (Exception ex)
@@ -920,12 +923,12 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations
         }
 
         /// <summary>
-        /// Save depends only on the editors' validity. A missing name or an empty set of ticked
-        /// terminals does not disable it.
+        /// Save depends on the editors' validity and on the terminals tree having been loaded. A
+        /// missing name or an empty set of ticked terminals does not disable it.
         /// </summary>
         private bool OnCanSaveCommand()
         {
-            return this.IsValid;
+            return this.IsValid && this.terminalsLoaded;
         }
 
         /// <summary>
