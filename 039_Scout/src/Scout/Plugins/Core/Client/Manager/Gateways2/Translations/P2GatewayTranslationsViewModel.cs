@@ -43,8 +43,8 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations
 			}
 			set
 			{
-				// Add, start and stop also depend on the connection, so they are re-evaluated
-				// here.
+				// Add, start, stop and refresh also depend on the connection, so they are
+				// re-evaluated here.
 				this.isConnected = value;
 				this.RaisePropertyChanged(nameof(this.IsConnected));
 
@@ -99,6 +99,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations
 			this.removeTranslationCommand.RaiseCanExecuteChanged();
 			this.startTranslationCommand.RaiseCanExecuteChanged();
 			this.stopTranslationCommand.RaiseCanExecuteChanged();
+			this.refreshCommand.RaiseCanExecuteChanged();
 		}
 
 		public DelegateCommand AddTranslationCommand
