@@ -245,7 +245,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayInstance
             column.Width = options.Width < 1 ? GridViewLength.Auto : options.Width;
 
             column.IsSortable = true;
-            column.IsCustomSortingEnabled = true;
+            column.IsCustomSortingEnabled = false;
             column.IsFilterable = false;
             column.IsGroupable = false;
 
