@@ -1,12 +1,22 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Scout.Infrastructure;
+using Scout.Infrastructure.Geo;
+using Scout.Infrastructure.Serialization;
+using Scout.Plugins.Core.Olap.Core.DataSlicing.SafeDriving;
+using Scout.Plugins.Core.Olap.Core.DataSlicing.SafeDriving.Serialization;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.TrackPeriodStatistics;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.TrackPeriodStatistics.Serialization;
+using Scout.Plugins.Core.Olap.Core.DataValidation;
 using Scout.Plugins.Core.Olap.Core.DataValidation.TrackMileage;
+using Scout.Plugins.Core.Olap.Core.Geocoding;
+using Scout.Plugins.Core.Olap.Core.SafeDriving;
 using Scout.Plugins.Core.Olap.DataSlicing;
+using Scout.Plugins.Core.Olap.DataSlicing.Serialization.Standard;
 using Scout.Plugins.Core.Olap.DataValidation;
 using Xunit;
 using StandardMileageReader = Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.Standard.TrackMileageSliceReader;
@@ -91,6 +101,67 @@ namespace Scout.Tests.Olap
             // Deltas keep three decimal places (MileagePlacesCount); for these totals their
             // rounding stays within a thousandth.
             AssertSame(slice, read, 0.001);
+        }
+
+        [Fact]
+        public void MileageSliceWithSubMillisecondTimestampsKeepsItsMillisecondGaps()
+        {
+            // 0.9 ms and 2.0 ms are 1.1 ms apart, but 2 ms apart once each is cut to whole
+            // milliseconds as the written gaps are.
+            var points = new long[] { 9000, 20000, 30000, 40000, 50000 }
+                .Select((ticks, i) => new TrackMileageSlicePoint(At(1).AddTicks(ticks), 100 + i, true)).ToArray();
+            var slice = new TrackMileageSlice(null, points, null, new TrackMileageSlicePoint[0]);
+
+            var read = ReadStandard(WriteStandard(slice));
+
+            Assert.Equal(
+                points.Select(p => p.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond * TimeSpan.TicksPerMillisecond),
+                read.MovementPoints.Select(p => p.TimestampUtc.Ticks));
+        }
+
+        [Fact]
+        public void OlapBoundedDoubleKeepsItsLastDecimalAndSingleReadsBackAsFloat()
+        {
+            // 0.29 * 100 is 28.999999999999996 in doubles: the value must round to 29 while the
+            // bound stays 28, as the reader takes it.
+            var bounds = new CoreValidationRealValueBounds(0.29, 1);
+            byte[] data;
+            using (var stream = new MemoryStream())
+            {
+                using (var writer = new StandardOlapWriter(stream))
+                {
+                    writer.WriteDouble(0.29, bounds, DecimalPlaces.Two);
+                    writer.WriteValueType(1.5f, ClrType.Single);
+                }
+                data = stream.ToArray();
+            }
+
+            using (var reader = new StandardOlapReader(new MemoryStream(data)))
+            {
+                Assert.Equal(0.29, reader.ReadDouble(bounds, DecimalPlaces.Two));
+                Assert.Equal(1.5f, Assert.IsType<float>(reader.ReadValueType(ClrType.Single)));
+            }
+        }
+
+        [Fact]
+        public void SafeDrivingSpeedProfileDefianceKeepsItsAddress()
+        {
+            ISliceDataSerializer serializer = new SafeDrivingSliceSerializer();
+            var address = new GeocodingOlapAddress(GeocodingOlapAddressType.Street, "Main street", 12.5);
+            var defiance = new SafeDrivingSliceDefiance(DefianceOlapType.AllowedSpeedOverdraft,
+                new DateTimeRange(At(1), At(2)), 95, null, new Location(55.75, 37.61), address);
+            var speed = new SafeDrivingSliceProfileSpeed(new SafeDrivingSliceProfileInfo(7, "Town", 60, 90),
+                new[] { defiance }, new SafeDrivingSliceDefiance[0]);
+            var slice = new SafeDrivingSlice(new SafeDrivingSliceAnalyzePeriod[0],
+                new Dictionary<int, SafeDrivingSliceProfile> { { 7, new SafeDrivingSliceProfile(speed, new SafeDrivingSliceAnalyzePeriod[0]) } },
+                new Dictionary<int, SafeDrivingSliceProfileSpeed>(),
+                new Dictionary<DefianceOlapType, IReadOnlyList<SafeDrivingSliceDefiance>>());
+
+            var read = (SafeDrivingSlice)serializer.DeserializeSliceData(Slice, serializer.SerializeSliceData(Slice, slice));
+
+            var readDefiance = read.SpeedProfileDefiances[7].SpeedDefiances.AllowedSpeedDefiances.Single();
+            Assert.Equal(address, readDefiance.Address);
+            Assert.Equal(defiance.PeriodUtc, readDefiance.PeriodUtc);
         }
 
         [Fact]
