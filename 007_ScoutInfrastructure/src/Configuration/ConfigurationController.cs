@@ -294,8 +294,8 @@ namespace Scout.Infrastructure.Configuration
         }
 
         /// <summary>
-        /// Looks up the exact key, then its lower-case form. On a miss, the lookup is repeated
-        /// under the lock before reading ConfigurationManager. A missing or blank file value
+        /// Looks up the exact key, then its lower-case form, under the lock, before reading
+        /// ConfigurationManager. A missing or blank file value
         /// returns null and is not cached. A value read here is decrypted the same way Load does
         /// before it is cached.
         /// </summary>
@@ -304,14 +304,6 @@ namespace Scout.Infrastructure.Configuration
             var lowerCaseInvariantKey = key.ToLowerInvariant();
 
             string value;
-            lock (_appSettingsLocker)
-            {
-                if (_appSettings.TryGetValue(key, out value) || _appSettings.TryGetValue(lowerCaseInvariantKey, out value))
-                {
-                    return value;
-                }
-            }
-
             lock (_appSettingsLocker)
             {
                 if (_appSettings.TryGetValue(key, out value) || _appSettings.TryGetValue(lowerCaseInvariantKey, out value))
@@ -352,14 +344,6 @@ namespace Scout.Infrastructure.Configuration
             var lowerCaseInvariantKey = key.ToLowerInvariant();
 
             ConfigurationConnectionStringSettings value;
-            lock (_connectionStringsLocker)
-            {
-                if (_connectionStrings.TryGetValue(key, out value) || _connectionStrings.TryGetValue(lowerCaseInvariantKey, out value))
-                {
-                    return value.ConnectionString;
-                }
-            }
-
             lock (_connectionStringsLocker)
             {
                 if (_connectionStrings.TryGetValue(key, out value) || _connectionStrings.TryGetValue(lowerCaseInvariantKey, out value))
