@@ -45,6 +45,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations
         private readonly TerminalPreviewDto[] assignedTerminals;
         private HashSet<int> initialCheckedTerminals;
         private bool showAllTerminals;
+        private bool terminalTreeValid = true;
         private TranslationProtocolTypeViewModel protocolType;
         private Guid protocolTypeId;
         private readonly IEnumerable<TranslationProtocolTypeViewModel> availableProtocols;
@@ -795,6 +796,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations
                     ThreadExtensions.BeginInvokeInUiThread(() =>
                     {
                         this.Terminals = newTerminals;
+                        this.terminalTreeValid = true;
                         this.IsValid = true;
                         this.terminalsLoaded = true;
                         this.SaveCommand.RaiseCanExecuteChanged();
@@ -804,7 +806,9 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations
                 {
 
                     LogManager.ExceptionLog.ErrorException(ex);
+                    this.terminalTreeValid = false;
                     this.IsValid = false;
+                    ThreadExtensions.BeginInvokeInUiThread(() => this.SaveCommand.RaiseCanExecuteChanged());
                 }
                 finally
                 {
@@ -932,8 +936,8 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations
         }
 
         /// <summary>
-        /// A missing editor or edit view counts as valid. The result is true only when every
-        /// present editor view model reports valid.
+        /// A missing editor or edit view counts as valid. The result is true only when the terminal
+        /// tree was built and every present editor view model reports valid.
         /// </summary>
         public override bool IsValid
         {
@@ -954,6 +958,8 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations
                 {
                     isValid &= channelConfigurationInfo.ViewModel.IsValid;
                 }
+
+                isValid &= this.terminalTreeValid;
 
                 return isValid;
             }
