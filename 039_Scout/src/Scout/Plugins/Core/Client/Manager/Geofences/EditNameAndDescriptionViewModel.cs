@@ -341,9 +341,9 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences
                 if (viewProvider == null)
                     continue;
 
-                // For an existing object (id other than 0), providers without
+                // For a new object (id 0), providers without
                 // IsCreationTimeAvailable are skipped.
-                if (!viewProvider.IsCreationTimeAvailable && this.customDataDomainObjectId != 0)
+                if (!viewProvider.IsCreationTimeAvailable && this.customDataDomainObjectId == 0)
                 {
 
                     continue;
