@@ -97,6 +97,7 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences.MapZones
             }
         }
 
+        [XmlIgnore]
         public virtual GeoZone GeoZone
         {
             get
