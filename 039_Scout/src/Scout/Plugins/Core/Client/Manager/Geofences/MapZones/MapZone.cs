@@ -159,6 +159,9 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences.MapZones
         {
             get
             {
+                if (_initialized)
+                    _Init();
+
                 return new LatLon { Lon = _centerLon, Lat = _centerLat };
             }
         }
@@ -406,9 +409,9 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences.MapZones
 
             if (ShapeType == MapZoneShapeType.Ellipse)
             {
-                // c is the larger semi-axis, so _yy = d - c is the smaller and _b = d - _yy the
-                // larger; with a = 2, b = 1: _yy = 1, _b = 2.
-                c = Math.Max(a, b);
+                // c is the longitude semi-axis, so _yy = d - c is the latitude semi-axis and
+                // _b = d - _yy the longitude one; with a = 2, b = 1: _yy = 1, _b = 2.
+                c = a;
                 d = a + b;
 
                 _yy = d - c;
