@@ -48,6 +48,24 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences.MapZones
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                MapZone oldZone = (MapZone)base.List[index];
+                oldZone.PrevZone = null;
+                oldZone.NextZone = null;
+                MapZone prevZone = index > 0 ? (MapZone)base.List[index - 1] : null;
+                MapZone nextZone = index < base.Count - 1 ? (MapZone)base.List[index + 1] : null;
+                if (value != null)
+                {
+                    value.PrevZone = prevZone;
+                    value.NextZone = nextZone;
+                }
+                if (prevZone != null)
+                {
+                    prevZone.NextZone = value;
+                }
+                if (nextZone != null)
+                {
+                    nextZone.PrevZone = value;
+                }
                 base.List[index] = value;
             }
         }
