@@ -104,7 +104,7 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences.MapZones
                 {
                     return MapZoneFile.LoadKml(fileName, out error);
                 }
-                using (FileStream fileStream = new FileStream(fileName, FileMode.Open))
+                using (FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
                 {
                     // Any deserialisation failure is swallowed, leaving an empty file object with
                     // error still null, so callers cannot tell a broken file from an empty one.
@@ -162,9 +162,7 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences.MapZones
                             }
                             foreach (XElement coordinatesElement in placemark.Descendants(ns + "coordinates"))
                             {
-                                // Each coordinate tuple is expected on its own line. Tuples
-                                // separated only by spaces on one line end up as one entry and
-                                // fail to parse.
+                                // Coordinate tuples are separated by line breaks, spaces or tabs.
                                 string[] lines = coordinatesElement.Value.Trim(new char[]
                                 {
                                     ' ',
@@ -172,7 +170,9 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences.MapZones
                                 }).Split(new string[]
                                 {
                                     "\r\n",
-                                    "\n"
+                                    "\n",
+                                    " ",
+                                    "\t"
                                 }, StringSplitOptions.RemoveEmptyEntries);
                                 LatLon[] coordinates = new LatLon[lines.Length];
                                 Location[] locations = new Location[lines.Length];
@@ -192,11 +192,9 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences.MapZones
                                         bool latParsed = double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out lat);
                                         double lon;
                                         bool lonParsed = double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out lon);
-                                        // A point with both values at or below zero aborts the
-                                        // whole import, which also rejects valid points in the
-                                        // southern and western hemispheres together. A failed
-                                        // parse leaves 0 and so lands here too.
-                                        if (lat < double.Epsilon && lon < double.Epsilon)
+                                        // A point with both values at zero aborts the whole
+                                        // import. A failed parse leaves 0 and so lands here too.
+                                        if (Math.Abs(lat) < double.Epsilon && Math.Abs(lon) < double.Epsilon)
                                         {
                                             error = "IMPOSSIBLE_TO_IMPORT";
                                             MapZoneFile result = null;
@@ -224,8 +222,9 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences.MapZones
                                         break;
                                     }
                                 }
-                                // Arrays are sized from the line count, not from count, so
-                                // unparsed slots still reach the zone as default coordinates.
+                                // Arrays are trimmed to count, so only parsed points reach the zone.
+                                Array.Resize(ref coordinates, count);
+                                Array.Resize(ref locations, count);
                                 if (locations.Length > 1)
                                 {
                                     // The bounding box comes from the points; if no outer area is
