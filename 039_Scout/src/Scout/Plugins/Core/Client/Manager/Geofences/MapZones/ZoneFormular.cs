@@ -195,8 +195,8 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences.MapZones
         public override string ToString()
         {
             // Only the first two array items fill the placeholders; the output time is never
-            // shown. Zone must be set, since Zone.ZoneName is read without a null check.
-            return string.Format("Волна входа: {0}, Волна выхода: {1}", new object[] { Zone.ZoneName, InputDateTime.TimeOfDay, OutputDateTime.TimeOfDay });
+            // shown. The zone name is empty when no zone is attached.
+            return string.Format("Волна входа: {0}, Волна выхода: {1}", new object[] { GeoZoneName, InputDateTime.TimeOfDay, OutputDateTime.TimeOfDay });
         }
 
         #region ICloneable Members
