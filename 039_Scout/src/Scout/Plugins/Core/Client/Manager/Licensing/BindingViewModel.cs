@@ -125,9 +125,20 @@ namespace Scout.Plugins.Core.Client.Manager.Licensing
                         }
                     }
                 }
-                // Always adds a new parent node, even when a node for the same company already
-                // exists on the right.
-                ResultsItems.Add(_result);
+                // Checked children go into an existing company node on the right when there is one.
+                var scope = item.Data as ScopeDto;
+                CheckableTreeItem company = scope != null ? ResultsItems.SingleOrDefault(s => ((ScopeDto)s.Data).CompanyId == scope.CompanyId) : null;
+                if (company != null)
+                {
+                    for (int i = 0; i < _result.Items.Count; i++)
+                    {
+                        company.Items.Add(_result.Items[i]);
+                    }
+                }
+                else
+                {
+                    ResultsItems.Add(_result);
+                }
             }
         }
 
@@ -223,8 +234,8 @@ namespace Scout.Plugins.Core.Client.Manager.Licensing
                         }
                     }
                 }
-                // Unlike the right move, checked children go back into an existing company node
-                // when there is one; a non-scope parent loses them.
+                // As in the right move, checked children go back into an existing company node
+                // when there is one; otherwise they are added under a new parent node.
                 var scope = item.Data as ScopeDto;
                 CheckableTreeItem company;
                 if (scope != null)
@@ -242,6 +253,10 @@ namespace Scout.Plugins.Core.Client.Manager.Licensing
                     {
                         AllItems.Add(_result);
                     }
+                }
+                else
+                {
+                    AllItems.Add(_result);
                 }
             }
         }
