@@ -460,6 +460,8 @@ namespace Scout.Plugins.Core.Client.Manager.Licensing.ExtensionLicense.BindingWi
             {
                 LogManager.ExceptionLog.ErrorException(ex);
                 IsValid = false;
+                Header = Resources.WizardBasic_terminalsLoadError;
+                RetryButtonVisibility = Visibility.Visible;
             }
             finally
             {
