@@ -79,9 +79,10 @@ namespace Scout.Plugins.Core.Client.Manager.Licensing.Models
             set
             {
                 _unitCount = value;
-                // The fraction text is rebuilt from the new count, but no change is raised for it.
+                // The fraction text is rebuilt from the new count, and a change is raised for it.
                 UnitMaxToUsedFraction = GetMaxToUsedFraction(UnitMaxCount, value);
                 RaisePropertyChanged("UnitCount");
+                RaisePropertyChanged("UnitMaxToUsedFraction");
                 // Raised with the count, although the value depends only on UnitMaxCount.
                 RaisePropertyChanged("IsLicensingUnits");
             }
@@ -103,6 +104,7 @@ namespace Scout.Plugins.Core.Client.Manager.Licensing.Models
                 _employeeCount = value;
                 EmployeeMaxToUsedFraction = GetMaxToUsedFraction(EmployeeMaxCount, value);
                 RaisePropertyChanged("EmployeeCount");
+                RaisePropertyChanged("EmployeeMaxToUsedFraction");
                 // Raised with the count, although the value depends only on EmployeeMaxCount.
                 RaisePropertyChanged("IsLicensingEmployees");
             }
