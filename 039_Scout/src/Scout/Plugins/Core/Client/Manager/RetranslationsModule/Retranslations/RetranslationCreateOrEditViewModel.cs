@@ -544,9 +544,12 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
 
         private bool CanExecuteSaveCommand()
         {
-            // Save depends only on IsValid. That value is set by the terminal ID checks and the
-            // tree build, and re-raised from editor changes.
-            return IsValid;
+            // Save depends on IsValid and on the validity of the channel and protocol editors.
+            // IsValid is set by the terminal ID checks and the tree build, and re-raised from
+            // editor changes.
+            return IsValid
+                && (_channelEditView?.ViewModel as ViewModelBase)?.IsValid != false
+                && (_protocolEditView?.ViewModel as ViewModelBase)?.IsValid != false;
         }
 
         private bool CanExecuteCancelCommand()
@@ -1011,11 +1014,12 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
             // thread. Readers of _terminals can see the new map before the tree appears.
             _terminals = terminals;
             // Terminals is bound in the UI, so the new collection is published on the UI thread.
-            // IsValid becomes true only after a successful build.
+            // IsValid becomes true only after a successful build, unless a terminal ID check
+            // has failed.
             ThreadExtensions.BeginInvokeInUiThread(() =>
             {
                 Terminals = treeTerminals;
-                IsValid = true;
+                IsValid = string.IsNullOrEmpty(ValidationText);
             });
         }
 
