@@ -235,11 +235,13 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
 
             if (!response.Id.HasValue) return;
 
-            // The locally built view model is added and selected as it is; the returned id is only
-            // checked for presence.
-            Retranslations?.Add(retranslation);
+            // The locally built view model is rebuilt with the id returned by the server, then
+            // added and selected.
+            var createdRetranslation = new RetranslationViewModel(response.Id.Value, retranslation.IsStarted, retranslation.HasError, retranslation.ErrorColorType, retranslation.Name, retranslation.Description, retranslation.ChannelConfiguration, retranslation.ChannelTypeGuid, retranslation.ProtocolConfiguration, retranslation.ProtocolTypeGuid, retranslation.AssignedTerminals, retranslation.RetranslationTerminalIds, retranslation.RetranslatedMessagesCount, retranslation.EnqueuedMessagesCount);
 
-            SelectedRetranslation = retranslation;
+            Retranslations?.Add(createdRetranslation);
+
+            SelectedRetranslation = createdRetranslation;
 
             RaiseAllCommandsCanExecuteChanged();
         }
@@ -292,7 +294,7 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
                                                                 protocolConfiguration, 
                                                                 originallyAssingedTerminalIds?.Ids,
                                                                 allLicensedTerminals.TerminalPreviews, 
-                                                                retranslationCustomSerialIds.RetranslationTerminalIds, 
+                                                                retranslationCustomSerialIds?.RetranslationTerminalIds, 
                                                                 retranslationToEdit.RetranslatedMessagesCount,
                                                                 retranslationToEdit.EnqueuedMessagesCount
                                                                 );
@@ -392,8 +394,8 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
         }
 
         /// <summary>
-        /// Deletion runs inside the confirmation callback. Only an explicit false answer cancels,
-        /// and a null answer proceeds. The item captured before the question is the one removed,
+        /// Deletion runs inside the confirmation callback. Anything but an explicit yes, including
+        /// a closed dialog, cancels. The item captured before the question is the one removed,
         /// even if the selection changes while the question is open.
         /// </summary>
         private void DeleteCommand_OnExecute()
@@ -404,7 +406,7 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
 
             DialogHelper.ShowQuestion(Resources.DeleteConfirmationText, async (isOk) =>
             {
-                if (isOk.HasValue && !isOk.Value) return;
+                if (!isOk.HasValue || !isOk.Value) return;
 
                 IsBusy = true;
 
