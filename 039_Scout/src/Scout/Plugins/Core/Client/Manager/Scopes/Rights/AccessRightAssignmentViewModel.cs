@@ -193,7 +193,10 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes.Rights
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ShowSelectedScopes(object sender, EventArgs e)
         {
-            this.TreeListView?.FilterDescriptors.Add(this.filterDescriptor);
+            if (this.TreeListView != null && !this.TreeListView.FilterDescriptors.Contains(this.filterDescriptor))
+            {
+                this.TreeListView.FilterDescriptors.Add(this.filterDescriptor);
+            }
             this.DropDownButton.IsOpen = false;
         }
 
