@@ -87,8 +87,11 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes.Rights
         {
             if (TreeListView != null)
             {
-                // Calling this twice adds the descriptor twice; the filter is the same either way.
-                TreeListView.FilterDescriptors.Add(_showOnlySelectedFilter);
+                // The descriptor is added only once, so a single Remove in ShowAllScopes clears it.
+                if (!TreeListView.FilterDescriptors.Contains(_showOnlySelectedFilter))
+                {
+                    TreeListView.FilterDescriptors.Add(_showOnlySelectedFilter);
+                }
             }
 
             DropDownButton.IsOpen = false;
