@@ -83,7 +83,7 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes.Rights
 
         private void ShowSelectedScopes(object sender, EventArgs e)
         {
-            if (TreeListView != null)
+            if (TreeListView != null && !TreeListView.FilterDescriptors.Contains(_showOnlySelectedFilter))
             {
                 TreeListView.FilterDescriptors.Add(_showOnlySelectedFilter);
             }
