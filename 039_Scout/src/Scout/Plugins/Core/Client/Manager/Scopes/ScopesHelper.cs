@@ -927,9 +927,12 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes
                         rootNodes.Add(filterableTreeViewModel);
                     }
 
-                    // processed is a single id set for scopes and positions, so a position and a
-                    // scope sharing an id count as the same entry here.
-                    processed.Add(filterableTreeViewModel.Id);
+                    // processed holds scope ids only; a position may share an id with a scope,
+                    // so positions are kept out of it.
+                    if (!filterableTreeViewModel.IsPosition)
+                    {
+                        processed.Add(filterableTreeViewModel.Id);
+                    }
 
                     if (cancelToken.IsCancellationRequested)
                     {
@@ -994,7 +997,10 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes
                         if (fsn == null)
                             continue;
 
-                        processed.Add(fsn.Id);
+                        if (!fsn.IsPosition)
+                        {
+                            processed.Add(fsn.Id);
+                        }
 
                         foreach (var child in fsn.Children)
                         {
