@@ -957,7 +957,8 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes
         {
             if (!IsBusy && ScoutServerConnection.Instance.IsConnected && (SelectedItem != null) && (SelectedItem.ScopeType != null) && IsAdministratorSelected())
             {
-                return ValidAddTypes[SelectedItem.ScopeType.Value].Contains(SelectedItem.ScopeType.Value);
+                // A position goes under a scope that the tree lets hold children.
+                return CanHaveChildren(SelectedItem);
             }
             return false;
         }       
