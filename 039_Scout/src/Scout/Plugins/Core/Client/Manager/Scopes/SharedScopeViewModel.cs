@@ -102,6 +102,10 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes
                 // Sets the field directly, so no change notification is raised and children are
                 // not cascaded. It stays null when the id is not among the available roles.
                 _selectedRole = _availableRoles.FirstOrDefault(ar => ar.RoleId == parentRoleId);
+
+                // The offered roles are then narrowed to those at or above the parent's role; the
+                // role picked above stays selected.
+                UpdateRoles();
             }
         }
         
