@@ -17,7 +17,7 @@ namespace Scout.Plugins.Core.Client.Manager.Statistics.ViewModels
             total = items.Count;
             // A fleet of zero units gives 0 instead of dividing by zero.
             percentage = allUnitCount == 0 ? 0 : StatisticsCalculator.Percentage(Total, allUnitCount);
-            var groups = items.GroupBy(u => string.IsNullOrEmpty(u.Firmware?.Firmware) ? Properties.Resources.StatisticViewModel_Unknown : u.Firmware.Version).ToDictionary(g => g.Key, g => g.ToArray());
+            var groups = items.GroupBy(u => string.IsNullOrEmpty(u.Firmware?.Version) ? Properties.Resources.StatisticViewModel_Unknown : u.Firmware.Version).ToDictionary(g => g.Key, g => g.ToArray());
             firmwares = groups.Select(kvp => new FirmwareViewModel(kvp.Key, kvp.Value.Length, StatisticsCalculator.Percentage(kvp.Value.Length, allUnitCount)));
         }
         public IEnumerable<FirmwareViewModel> Firmwares => firmwares;
