@@ -82,14 +82,14 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.EditManyWizard
             GridView.FilterDescriptors.Clear();
 
             // Every column descriptor sits in this one group, so all of them are combined with
-            // AND.
-            var dr = new CompositeFilterDescriptor //Udělá AND
+            // OR.
+            var dr = new CompositeFilterDescriptor //Udělá OR
             {
-                LogicalOperator = FilterCompositionLogicalOperator.And
+                LogicalOperator = FilterCompositionLogicalOperator.Or
             };
             dr.FilterDescriptors.AddRange(_ColumnsFilterDescriptors);
 
-            // This OR group holds only the AND group, so at present it adds no extra condition.
+            // This OR group holds only the column group, so at present it adds no extra condition.
             // Any further alternative search groups would go in here.
             var cr = new CompositeFilterDescriptor //Udělá OR
             {
@@ -99,7 +99,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.EditManyWizard
 
 
             GridView.FilterDescriptors.Add(cr);
-            //Filterdescriptors ma nastaveno toto: OR -> [AND-> [vyfiltrované sloupečky]]
+            //Filterdescriptors ma nastaveno toto: OR -> [OR-> [vyfiltrované sloupečky]]
         }
 
 
