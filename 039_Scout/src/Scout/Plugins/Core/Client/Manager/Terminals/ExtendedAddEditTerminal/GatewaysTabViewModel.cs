@@ -20,6 +20,8 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.ExtendedAddEditTerminal
     /// </summary>
     public class GatewaysTabViewModel : ViewModelBase
     {
+        private readonly int _terminalId;
+
         private ObservableCollection<TerminalGatewayPortViewModel> _gatewayPorts;
         public ObservableCollection<TerminalGatewayPortViewModel> GatewayPorts
         {
@@ -65,6 +67,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.ExtendedAddEditTerminal
         public GatewaysTabViewModel(TerminalDto terminal, bool isAdmin)
         {
             IsTabEnabled = isAdmin;
+            _terminalId = terminal.TerminalId;
             // Passing the terminal id lets each port view model record its assignment at load
             // time, which GetAssignmentRequests diffs against.
             LoadGatewayPortsAsync(terminal.DeviceId.DeviceType, terminal.TerminalId);
@@ -73,9 +76,9 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.ExtendedAddEditTerminal
 
         public void OnDeviceTypeChanged(Guid deviceType)
         {
-            // No terminal id is passed here, so the default of 0 is used and the reloaded ports
-            // are built against terminal 0.
-            LoadGatewayPortsAsync(deviceType);
+            // The terminal id recorded at construction is passed, so the reloaded ports keep
+            // their assignment state for this terminal.
+            LoadGatewayPortsAsync(deviceType, _terminalId);
         }
 
         /// <summary>
