@@ -195,7 +195,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.EditManyWizard
         /// Null data counts as failure, while an empty dictionary counts as success with nothing to
         /// save.
         /// </summary>
-        private ObjectOperationResponse OperateCustomDataMass(Dictionary<Guid, CustomDataCollection> customData)
+        private bool OperateCustomDataMass(Dictionary<Guid, CustomDataCollection> customData)
         {
             try
             {
