@@ -193,7 +193,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.EditManyWizard
 
         private void UnitFieldsValidationForChange(UnitViewModel unitModel)
         {
-            foreach (var scopeId in unitModel.AssignedScopes)
+            foreach (var scopeId in unitModel.AssignedScopes ?? Enumerable.Empty<int>())
             {
                 // Masks are keyed by scope id and filled by the callback from
                 // UnitsModel.RequestMasks; a scope with no mask entry is skipped rather than
@@ -415,6 +415,10 @@ namespace Scout.Plugins.Core.Client.Manager.Units.EditManyWizard
                 selectedViewInfo.ViewInfo = editViewProvider.GetViewToMassEdit(copiedDataResponses);
 
                 SetCustomDataCollection(customDataResponse);
+            }
+            catch (Exception ex)
+            {
+                LogManager.ExceptionLog.Error(ex);
             }
             finally
             {
