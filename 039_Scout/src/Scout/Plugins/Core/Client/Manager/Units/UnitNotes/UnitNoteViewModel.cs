@@ -54,8 +54,8 @@ namespace Scout.Plugins.Core.Client.Manager.Units.UnitNotes
         }
 
         /// <summary>
-        /// Base validation wins; otherwise Text always reports the empty-field error, whatever its
-        /// current value.
+        /// Base validation wins; otherwise Text reports the empty-field error when its
+        /// current value is empty.
         /// </summary>
         public override string this[string columnName]
         {
@@ -63,7 +63,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.UnitNotes
             {
                 var message = base[columnName];
                 if (!string.IsNullOrEmpty(message)) return message;
-                if (columnName == "Text") return Resources.Validation_EmptyFieldError;
+                if (columnName == "Text" && string.IsNullOrEmpty(Text)) return Resources.Validation_EmptyFieldError;
                 return null;
             }
         }
