@@ -1338,6 +1338,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units
             AddCommand.RaiseCanExecuteChanged();
 
             EditCommand.RaiseCanExecuteChanged();
+            ShowNotesCommand.RaiseCanExecuteChanged();
             DeleteCommand.RaiseCanExecuteChanged();
             RefreshCommand.RaiseCanExecuteChanged();
             ShareCommand.RaiseCanExecuteChanged();
@@ -1424,6 +1425,9 @@ namespace Scout.Plugins.Core.Client.Manager.Units
                     false,
                     () =>
                     {
+                        if (isSuccess != true)
+                            return;
+
                         // Rows are removed by instance. A row that a terminal event replaced in
                         // the meantime is a different instance and stays in the list.
                         foreach (var unit in deleteUnits)
