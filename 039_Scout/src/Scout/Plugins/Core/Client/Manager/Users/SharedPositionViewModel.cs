@@ -52,7 +52,7 @@ namespace Scout.Plugins.Core.Client.Manager.Users
             // PositionId. With an empty list it is false.
             _isShared = userAssignedPositions.Any<PositionDto>(matcher.MatchesPosition);
             // The position is editable only when an available scope has the position's OwnerId as
-            // its ScopeId and its Role is PositionRole.User. Both conditions must hold on the same
+            // its ScopeId and its Role is PositionRole.Manage. Both conditions must hold on the same
             // scope.
             _isEditable = availableScopes.Any<ScopeDto>(matcher.IsOwnerManagerScope);
             // The fields were written directly, not through the setters, so one notification is
@@ -138,7 +138,7 @@ namespace Scout.Plugins.Core.Client.Manager.Users
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal bool IsOwnerManagerScope(ScopeDto s)
             {
-                return s.ScopeId == position.OwnerId && s.Role == PositionRole.User;
+                return s.ScopeId == position.OwnerId && s.Role == PositionRole.Manage;
             }
         }
     }
