@@ -367,6 +367,10 @@ namespace SimpleEdit
                     // the combo box receives an item that belongs to its own source.
                     _selectedUnit = Units.FirstOrDefault(unit => unit.UnitId == value.UnitId);
                 }
+                else
+                {
+                    _selectedUnit = null;
+                }
 
                 // если в выпадающем списке было выбрано значение или после нажатия на кнопку [x] чтобы очистить выбранное значение
                 if (_selectedUnit != null)
@@ -670,7 +674,7 @@ namespace SimpleEdit
             var terminal = _tempTerminal;
             if (terminal == null)
             {
-                return false;
+                return new ObjectOperationResponse(false);
             }
 
             var errorTextStringBuilder = new StringBuilder();
