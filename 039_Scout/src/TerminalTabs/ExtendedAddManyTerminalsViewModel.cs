@@ -114,20 +114,24 @@ namespace TerminalTabs
 					{
 						return new ObjectOperationResponse(false,Resources.AddTerminalsViewModel_BigRange);
 					}
-					// If end is ulong.MaxValue, i++ wraps to zero and the loop never ends; the
-					// range check does not stop this when begin is close to end.
-					for (ulong i = begin; i <= end; i++)
+					// The loop stops once end has been added, before i++ could wrap past
+					// ulong.MaxValue.
+					for (ulong i = begin; ; i++)
 					{
 						serialsCollection.Add(i.ToString().PadLeft(padding,'0'));
+						if (i == end)
+						{
+							break;
+						}
 					}
 				}
 				else
 				{
 					if (ulong.TryParse(ser,out _))
 					{
-						// Single serials are kept as typed, including any spaces ulong.TryParse
-						// accepted, unlike range bounds, which are re-rendered from numbers.
-						serialsCollection.Add(ser);
+						// Single serials are kept as typed without the surrounding spaces that
+						// ulong.TryParse accepted, unlike range bounds, which are re-rendered from numbers.
+						serialsCollection.Add(ser.Trim());
 					}
 					else
 					{
