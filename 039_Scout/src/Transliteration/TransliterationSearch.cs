@@ -37,9 +37,9 @@ namespace Transliteration
                 new Dictionary<string, IReadOnlyCollection<string>>(),
                 (m, t) =>
                 {
-                    var withoutSpaces = RemoveSpaces(t);
-                    // The key keeps its case and alphabet but loses its spaces; the
-                    // case-insensitive search still finds it in either spelling of a value.
+                    var withoutSpaces = Convert(Normalize(t), EnglishRussianMap);
+                    // The key loses its spaces and is spelled in uppercase Cyrillic, so the
+                    // search finds it in the all-Cyrillic spelling of a value.
                     var variousLanguages = valueToVariousLanguages.Where(
                         kvp => kvp.Value.Any(v => v.IndexOf(withoutSpaces, System.StringComparison.InvariantCultureIgnoreCase) != -1)).Select(kvp => kvp.Key).ToArray();
                     if (variousLanguages.Any())
