@@ -529,7 +529,7 @@ namespace UnitEditing
 
                 var portAssignmentTask = P2GatewaysModel.Instance.ApplyTerminalPortAssignments(portAssignments);
 
-                await Task.WhenAll(portAssignmentTask);
+                await Task.WhenAny(portAssignmentTask);
 
                 // Ports count as failed until a reply is received and every entry in it succeeds.
                 isPortsApplied = false;
