@@ -709,19 +709,22 @@ namespace UserEditing
                 ScopeRoleAssignments = result.ScopeRoleAssignments,
                 UnassignedScopeIds = result.UnassignedScopeIds 
             }, isCompleted => { 
-                // The assignment view model is rebuilt with the new position added to a copy of
-                // _positions; _positions itself is not changed. A later rebuild starts again from
-                // the original list.
+                // The assignment view model is rebuilt with the positions created earlier and the
+                // new position added to a copy of _positions; _positions itself is not changed.
                 var projects = _projects;
-                var positions = new List<PositionDto>(_positions) { newPosition }.ToArray();
+                var positions = new List<PositionDto>(_positions.Concat(_createdPositions)) { newPosition }.Distinct().ToArray();
                 AccessViewModel = new PositionAssignmentViewModel(projects, positions, _assignedAccounts, _account.CompanyId ?? 0, !(_account.AccountId == _authorizedAccountId), 
                     () => ThreadExtensions.BeginInvokeInUiThread(() =>
                     {
                         // This callback runs on the UI thread once the new assignment model
-                        // reports a state change. It checks the new position and records it in
-                        // _createdPositions, which GetPositions returns.
-                        AccessViewModel.CheckPosition(positionId.Id.Value);
+                        // reports a state change. It records the new position in _createdPositions,
+                        // which GetPositions returns, and checks every position created so far,
+                        // since the rebuilt model starts from the account's stored assignments.
                         _createdPositions.Add(newPosition);
+                        foreach (var createdPosition in _createdPositions)
+                        {
+                            AccessViewModel.CheckPosition(createdPosition.PositionId);
+                        }
                         IsBusy = false;
                         GetSaveCommand().RaiseCanExecuteChanged();
                         GetCancelCommand().RaiseCanExecuteChanged();
@@ -829,6 +832,13 @@ namespace UserEditing
                 await CustomDataSavingExtension.SaveAsync(_customDataViewProviders.Values.OfType<ISavingCustomDataViewProvider>().ToArray(), 
                                                         UpdateUserSpecificData, _cancellationTokenSource.Token);
             }
+            catch (OperationCanceledException)
+            {
+            }
+            catch (Exception exception)
+            {
+                ExceptionPolicy.Instance?.HandleException(exception);
+            }
             finally
             {
                 // IsBusy is cleared even if saving throws, so the command's guard against a second
@@ -844,9 +854,9 @@ namespace UserEditing
         /// </summary>
         private void UpdateUserSpecificData()
         {
-            // The raw _login is written back here, so the value the dialog returns is the text as
-            // typed, not the trimmed value stored by the Login setter.
-            _account.Login = _login;
+            // The trimmed _login is written back here, matching the value stored by the Login
+            // setter.
+            _account.Login = _login.Trim();
             var handler = Completed;
             // Completed is raised on the UI thread because this callback may run after awaited
             // work. The handler is read before scheduling, so the subscribers at that moment are
