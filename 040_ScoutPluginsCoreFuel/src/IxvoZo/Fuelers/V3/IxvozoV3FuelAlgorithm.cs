@@ -30,8 +30,14 @@ namespace Scout.Plugins.Core.Fuel.IxvoZo.Fuelers.V3
             // С помощью импульсного метода извлекаем топливные события.
             var eventsByPulseMethod = FindCandidates( fuelPoints, minFuelingVolumeLPerMinute, minDefuelingVolumeLPerMinute );
 
+            // Ограничиваем найденные события с учетом интервала коррекции.
+            var filteredEvents = FilterCandidates( eventsByPulseMethod, fuelPoints, correctionInterval, minFuelingVolumeLPerMinute, minDefuelingVolumeLPerMinute );
+
+            // Расширяем список событий длительными заправками.
+            var extendedEvents = ExtendCandidatesByLongFueling( fuelPoints, filteredEvents, minDurationBetweenEvents, minFuelingVolumeLPerMinute );
+
             // Возвращаем найденные топливные события.
-            return eventsByPulseMethod;
+            return extendedEvents;
         }
 
         // Импульсный метод извлечения топливных событий из данных о топливе.
