@@ -31,7 +31,7 @@ namespace Scout.Studio
 
         public App()
         {
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls |
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls |
                                                    SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
             var culture = new System.Globalization.CultureInfo("ru-RU");
