@@ -387,12 +387,13 @@ namespace Scout.Studio.Shell {
 
     [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
     private void RadDockingPreviewClose(object sender, StateChangeEventArgs e) {
-      // Setting Handled cancels the close. In either case the pane's dockable is taken out of
-      // _views.
+      // Setting Handled cancels the close. A pane whose dockable vetoes the close stays in
+      // _views; otherwise its dockable is taken out of _views.
       foreach (RadPane radPane in e.Panes) {
         radPane.Loaded -= OnPaneLoaded;
         if (!OnPaneClosing(radPane)) {
           e.Handled = true;
+          continue;
         }
         var iDockable = radPane.Tag as IDockable;
         if (iDockable != null) {
