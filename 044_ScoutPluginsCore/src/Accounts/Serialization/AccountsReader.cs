@@ -96,7 +96,7 @@ namespace Scout.Plugins.Core.Accounts.Serialization
 			// value comes through as an unnamed AccountType.
 			AccountType accountType = (AccountType)stream.ReadByte();
 
-			return new AccountPreviewDto(accountId, login, name, accountType);
+			return new AccountPreviewDto(accountId, name, login, accountType);
 		}
 
 		private static AccountDtoCollection ReadAccountDtoCollection(DeserializationStream stream)
