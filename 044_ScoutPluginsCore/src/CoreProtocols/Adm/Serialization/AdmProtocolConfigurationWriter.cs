@@ -13,9 +13,9 @@ namespace Scout.Plugins.Core.CoreProtocols.Adm.Serialization
 
 		public void Write(SerializationStream stream, IDeviceDataProtocolConfiguration data)
 		{
-			// Types other than AdmProtocolConfiguration, and null, produce no output.
+			// Types other than AdmProtocolConfiguration produce no output.
 			var protocolConfiguration = data as AdmProtocolConfiguration;
-			if (protocolConfiguration == null)
+			if (protocolConfiguration == null && data != null)
 			{
 				return;
 			}
