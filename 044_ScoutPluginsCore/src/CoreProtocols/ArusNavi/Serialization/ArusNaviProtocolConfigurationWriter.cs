@@ -6,14 +6,15 @@ namespace Scout.Plugins.Core.CoreProtocols.ArusNavi.Serialization
 	public class ArusNaviProtocolConfigurationWriter : ICustomWriter<IDeviceDataProtocolConfiguration>
 	{
 		/// <summary>
-		/// Writes nothing at all when data is not an ArusNaviProtocolConfiguration, including null,
-		/// so the reader will find no marker for that case.
+		/// Writes only the null marker when data is not an ArusNaviProtocolConfiguration, including null,
+		/// so the reader will find a null marker for that case.
 		/// </summary>
 		public void Write(SerializationStream stream, IDeviceDataProtocolConfiguration data)
 		{
 			var protocolConfiguration = data as ArusNaviProtocolConfiguration;
 			if (protocolConfiguration == null)
 			{
+				stream.WriteNullableClass(protocolConfiguration, WriteProtocolConfiguration);
 				return;
 			}
 			// No version byte is written; any format change must still be readable by the
