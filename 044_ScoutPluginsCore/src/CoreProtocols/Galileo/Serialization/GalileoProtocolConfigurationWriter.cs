@@ -7,14 +7,15 @@ namespace Scout.Plugins.Core.CoreProtocols.Galileo.Serialization
     public class GalileoProtocolConfigurationWriter : ICustomWriter<IDeviceDataProtocolConfiguration>
     {
         /// <summary>
-        /// Null or a configuration of another protocol writes nothing at all, not even a null
-        /// marker, so Read cannot read such output back symmetrically.
+        /// Null or a configuration of another protocol is written as a null marker,
+        /// so Read can read such output back symmetrically.
         /// </summary>
         public void Write(SerializationStream stream, IDeviceDataProtocolConfiguration data)
         {
             var configuration = data as GalileoProtocolConfiguration;
             if (configuration == null)
             {
+                stream.WriteNullableClass(configuration, WriteProtocolConfiguration);
                 return;
             }
 
