@@ -14,10 +14,10 @@ namespace Scout.Plugins.Core.CoreProtocols.Navtelecom.Serialization
         public void Write(SerializationStream stream, IDeviceDataProtocolConfiguration data)
         {
             var protocolConfiguration = data as NavtelecomProtocolConfiguration;
-            // Any other configuration type, or null, writes nothing at all, not even a null
-            // marker.
+            // Any other configuration type, or null, is written as a null marker.
             if (protocolConfiguration == null)
             {
+                stream.WriteNullableClassWithVersion(protocolConfiguration, WriterVersion, WriteProtocolConfiguration);
                 return;
             }
 
