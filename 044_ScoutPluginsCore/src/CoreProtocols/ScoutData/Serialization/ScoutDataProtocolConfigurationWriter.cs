@@ -13,10 +13,12 @@ namespace Scout.Plugins.Core.CoreProtocols.ScoutData.Serialization
         public void Write(SerializationStream stream, IDeviceDataProtocolConfiguration data)
         {
             var config = data as ScoutDataProtocolConfiguration;
-            // A null or foreign config writes nothing at all, not even a null marker, so the
-            // reader would consume the next bytes.
+            // A null or foreign config is written as a null marker so the reader stays aligned.
             if (config == null)
+            {
+                stream.WriteNullableClassWithVersion(config, WriterVersion, WriteProtocolConfiguration);
                 return;
+            }
 
             stream.WriteNullableClassWithVersion(config, WriterVersion, WriteProtocolConfiguration);
         }
