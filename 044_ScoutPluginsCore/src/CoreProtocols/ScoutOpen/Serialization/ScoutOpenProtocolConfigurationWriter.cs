@@ -8,7 +8,7 @@ namespace Scout.Plugins.Core.CoreProtocols.ScoutOpen.Serialization
         internal const byte WriterVersion = 1;
 
         /// <summary>
-        /// Data of any other configuration type, or null, writes nothing at all, not even a null
+        /// Data of any other configuration type, or null, writes only a null
         /// marker.
         /// </summary>
         public void Write(SerializationStream stream, IDeviceDataProtocolConfiguration data)
@@ -16,7 +16,10 @@ namespace Scout.Plugins.Core.CoreProtocols.ScoutOpen.Serialization
             var protocolConfiguration = data as ScoutOpenProtocolConfiguration;
 
             if(protocolConfiguration == null)
+            {
+                stream.WriteNullableClassWithVersion(protocolConfiguration, WriterVersion, WriteProtocolConfiguration);
                 return;
+            }
 
             // The version byte lets the reader reject layouts it does not know; raise
             // WriterVersion whenever the field list changes.
