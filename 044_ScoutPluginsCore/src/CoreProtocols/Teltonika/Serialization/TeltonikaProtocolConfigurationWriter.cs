@@ -12,7 +12,7 @@ namespace Scout.Plugins.Core.CoreProtocols.Teltonika.Serialization {
     {
       {
         var teltonikaConfiguration = data as TeltonikaProtocolConfiguration;
-        if (teltonikaConfiguration == null)
+        if (teltonikaConfiguration == null && data != null)
           return;
         // The nullable wrapper lets ReadNullableClass on the reader side restore the object.
         stream.WriteNullableClass(teltonikaConfiguration, WriteProtocolConfiguration);
