@@ -53,7 +53,7 @@ namespace Scout.Plugins.Core.CoreReports.Rdm.Serialization
             // which may be null.
             stream.WriteArray(report.UnitReports, WriteUnitReport);
 
-            WriteTitles(stream, report.Titles);
+            WriteTitles(stream, report.Titles ?? new RdmReportTitles());
         }
 
         /// <summary>
