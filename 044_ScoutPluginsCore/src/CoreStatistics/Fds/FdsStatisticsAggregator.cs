@@ -121,9 +121,9 @@ namespace Scout.Plugins.Core.CoreStatistics.Fds
             resultData.DefuelingsCount = helper.GetSum(statistics.UnitData.DefuelingsCount, statisticsToAdd.UnitData.DefuelingsCount);
             resultData.DefuelingsVolume = helper.GetSum(statistics.UnitData.DefuelingsVolume, statisticsToAdd.UnitData.DefuelingsVolume);
 
-            // The earlier of the two engine-on times is kept. If either side is null, the lifted
-            // comparison is false and the first argument's value is taken.
-            if (statistics.UnitData.EngineOnTime > statisticsToAdd.UnitData.EngineOnTime)
+            // The earlier of the two engine-on times is kept. If one side is null, the other
+            // side's value is taken.
+            if ((statistics.UnitData.EngineOnTime == null) || (statistics.UnitData.EngineOnTime > statisticsToAdd.UnitData.EngineOnTime))
             {
                 resultData.EngineOnTime = statisticsToAdd.UnitData.EngineOnTime;
             }
@@ -132,9 +132,9 @@ namespace Scout.Plugins.Core.CoreStatistics.Fds
                 resultData.EngineOnTime = statistics.UnitData.EngineOnTime;
             }
 
-            // The later of the two engine-off times is kept. If either side is null, the
-            // comparison is false and the second argument's value is taken.
-            if (statistics.UnitData.EngineOffTime > statisticsToAdd.UnitData.EngineOffTime)
+            // The later of the two engine-off times is kept. If one side is null, the other
+            // side's value is taken.
+            if ((statisticsToAdd.UnitData.EngineOffTime == null) || (statistics.UnitData.EngineOffTime > statisticsToAdd.UnitData.EngineOffTime))
             {
                 resultData.EngineOffTime = statistics.UnitData.EngineOffTime;
             }
