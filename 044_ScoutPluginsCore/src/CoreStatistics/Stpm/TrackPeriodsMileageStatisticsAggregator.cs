@@ -61,6 +61,7 @@ namespace Scout.Plugins.Core.CoreStatistics.Stpm
 
             var periods = new TrackPeriodMileage[periodsCount];
             var periodIndex = 0;
+            var previousChunkHasPeriods = false;
             var movementDuration = TimeSpan.Zero;
             var parkingDuration = TimeSpan.Zero;
             var breakDuration = TimeSpan.Zero;
@@ -86,7 +87,7 @@ namespace Scout.Plugins.Core.CoreStatistics.Stpm
                 {
                     // The first period of this chunk continues the previous one when their types
                     // match, so both collapse into one period instead of two.
-                    if (periodIndex > 0 && periods[periodIndex - 1].PeriodType == chunk.Periods[0].PeriodType)
+                    if (previousChunkHasPeriods && periodIndex > 0 && periods[periodIndex - 1].PeriodType == chunk.Periods[0].PeriodType)
                     {
                         var mergedPeriod = MergePeriods(periods[periodIndex - 1], chunk.Periods[0]);
                         periods[periodIndex - 1] = mergedPeriod;
@@ -102,6 +103,7 @@ namespace Scout.Plugins.Core.CoreStatistics.Stpm
                         periodIndex += chunk.Periods.Length;
                     }
                 }
+                previousChunkHasPeriods = chunk.Periods != null && chunk.Periods.Length != 0;
 
                 // Minimum and maximum speeds ignore chunks that have no value; the result stays
                 // null only if no chunk has one.
