@@ -109,12 +109,11 @@ namespace Scout.Plugins.Core.CoreStatistics.Stpm
 		}
 
 		/// <summary>
-		/// This path reads no outer null marker, unlike the IStatisticsSettings path below, so it
-		/// suits only streams written without one.
+		/// This path reads the outer null marker, like the IStatisticsSettings path below.
 		/// </summary>
 		TrackPeriodsMileageStatisticsSettings ICustomReader<TrackPeriodsMileageStatisticsSettings>.Read(DeserializationStream stream)
 		{
-			return ReadSettings(stream);
+			return stream.ReadNullableClass(ReadSettings);
 		}
 
 		IStatisticsSettings ICustomReader<IStatisticsSettings>.Read(DeserializationStream stream)
