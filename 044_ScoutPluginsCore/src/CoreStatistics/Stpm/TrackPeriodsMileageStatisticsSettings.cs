@@ -34,7 +34,7 @@ namespace Scout.Plugins.Core.CoreStatistics.Stpm
 				return true;
 			}
 
-			if (other.WorkTime == null)
+			if (WorkTime == null || other.WorkTime == null)
 			{
 				return false;
 			}
