@@ -54,16 +54,19 @@ namespace Scout.Plugins.Core.DomainObjectCustomData.Serialization
 		}
 
 		/// <summary>
-		/// Lookups take no lock, while register and unregister do.
+		/// Lookups take the same lock as register and unregister.
 		/// </summary>
 		public ICustomDataSerializer GetCustomDataSerializer(Guid customDataType)
 		{
 			if (_customDataSerializers == null)
 				return null;
 			ICustomDataSerializer serializer;
-			if (_customDataSerializers.TryGetValue(customDataType, out serializer))
+			lock (_lockObject)
 			{
-				return serializer;
+				if (_customDataSerializers.TryGetValue(customDataType, out serializer))
+				{
+					return serializer;
+				}
 			}
 			// Null here makes the reader fall back to raw bytes and the writer accept only
 			// RawCustomData.
