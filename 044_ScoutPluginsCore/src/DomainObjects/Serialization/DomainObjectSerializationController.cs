@@ -61,7 +61,10 @@ namespace Scout.Plugins.Core.DomainObjects.Serialization
 
             IDomainObjectSerializer serializer;
             // Returns null for an unknown type; callers then fall back to raw bytes.
-            return _domainObjectSerializers.TryGetValue(domainObjectType, out serializer) ? serializer : null;
+            lock (_lockObject)
+            {
+                return _domainObjectSerializers.TryGetValue(domainObjectType, out serializer) ? serializer : null;
+            }
         }
     }
 }
