@@ -53,7 +53,10 @@ namespace Scout.Plugins.Core.DriverTokens
         public IDriverTokenConverter GetDriverTokenConverter(Guid tokenSystemId)
         {
             IDriverTokenConverter driverTokenConverter;
-            _driverTokenConverters.TryGetValue(tokenSystemId, out driverTokenConverter);
+            lock (_locker)
+            {
+                _driverTokenConverters.TryGetValue(tokenSystemId, out driverTokenConverter);
+            }
             return driverTokenConverter;
         }
     }
