@@ -27,7 +27,7 @@ namespace Scout.Plugins.Core.Drivers.DriverCheckin
         /// </summary>
         private static DriverCheckinDto ReadDriverCheckinDtoV1(DeserializationStream stream)
         {
-            var id = stream.ReadInt32();
+            var id = stream.ReadInt64();
             var terminalId = stream.ReadNullable(stream.ReadInt32);
             var driverId = stream.ReadNullable(stream.ReadInt32);
             var tokenId = stream.ReadNullable(stream.ReadInt32);
