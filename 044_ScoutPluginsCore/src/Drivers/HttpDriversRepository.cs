@@ -37,6 +37,8 @@ namespace Scout.Plugins.Core.Drivers
             // Each type sent or received through the proxy needs a registration here. A request or
             // response type left out here is not covered by these custom serializers.
             _proxy.RegisterCustomSerialization<DriverDtoCollection>(driversWriter, driversReader);
+            _proxy.RegisterCustomSerialization<GetSingleDriverRequest>(driversWriter, driversReader);
+            _proxy.RegisterCustomSerialization<GetSingleDriverResponse>(driversWriter, driversReader);
             _proxy.RegisterCustomSerialization<DriverPreviewDto>(driversWriter, driversReader);
             _proxy.RegisterCustomSerialization<DriverPreviewDtoCollection>(driversWriter, driversReader);
             _proxy.RegisterCustomSerialization<DriverInfo>(driversWriter, driversReader);
@@ -150,8 +152,9 @@ namespace Scout.Plugins.Core.Drivers
         /// <returns>Ответ репозитория.</returns>
         public GetSingleDriverResponse GetSingleDriverByToken(GetSingleDriverRequest request)
         {
-            // GET with no body, so the request's TokenData is not put into this call.
-            return _proxy.Get<GetSingleDriverResponse>(
+            // Sent as POST so that the request's TokenData travels in the body.
+            return _proxy.Post<GetSingleDriverRequest, GetSingleDriverResponse>(
+                request,
                 ScoutHttpUriHelper.CreateReadOnlyMethodUri("/drivers/bytoken/single"));
         }
 
