@@ -148,25 +148,13 @@ namespace Scout.Plugins.Core.GeoZones
 
         public bool Contains(Location location)
         {
-            // The cached box is checked before the rebuild so that a miss on the cheap rectangle
-            // test avoids recomputing the outline.
+            // The outline is rebuilt first so that the cheap rectangle test runs against the
+            // current box.
+            Invalidate();
             var outerArea = _outerArea;
-            if (!outerArea.HasValue)
-            {
-                // No box yet, so rebuild first; a zone that still has no box contains nothing.
-                Invalidate();
-                outerArea = _outerArea;
-                if (!outerArea.HasValue || !outerArea.Value.Contains(location))
-                    return false;
-            }
-            else
-            {
-                if (!outerArea.Value.Contains(location))
-                    return false;
-                // The rebuild can replace the bounding box, so the test above may have run against
-                // a stale box.
-                Invalidate();
-            }
+            // A zone that still has no box contains nothing.
+            if (!outerArea.HasValue || !outerArea.Value.Contains(location))
+                return false;
 
             switch (GeozoneType)
             {
