@@ -28,9 +28,11 @@ namespace Scout.Plugins.Core.Protocols.Common
                     // the scan of the others.
                     try
                     {
-                        // Abstract classes or other interfaces deriving from IProtocol would make
-                        // CreateInstance throw, which drops the rest of that assembly.
-                        var validTypes = assembly.GetTypes().Where(t => typeof(IProtocol).IsAssignableFrom(t) && t != typeof(IProtocol)).ToArray();
+                        // Abstract classes, other interfaces deriving from IProtocol and types without
+                        // a public parameterless constructor are skipped, since CreateInstance would throw.
+                        var validTypes = assembly.GetTypes().Where(t => typeof(IProtocol).IsAssignableFrom(t) && t != typeof(IProtocol)
+                            && !t.IsAbstract && !t.IsInterface && !t.ContainsGenericParameters
+                            && (t.IsValueType || t.GetConstructor(Type.EmptyTypes) != null)).ToArray();
                         foreach (var type in validTypes)
                         {
                             var protocol = (IProtocol) Activator.CreateInstance(type);
