@@ -67,9 +67,12 @@ namespace Scout.Plugins.Core.Reports.CustomReports
 
         public ICustomReportSettings Clone()
         {
-            // The clone is a new empty object. FuelEventType and FuelMaxConsuption are not carried
-            // over.
-            return new FuelDefuelSettingsDto();
+            // FuelEventType and FuelMaxConsuption are carried over to the clone.
+            return new FuelDefuelSettingsDto
+            {
+                FuelEventType = FuelEventType,
+                FuelMaxConsuption = FuelMaxConsuption
+            };
         }
     }
 
@@ -79,8 +82,8 @@ namespace Scout.Plugins.Core.Reports.CustomReports
 
         public ICustomReportSettings Clone()
         {
-            // Duration is not carried over to the clone.
-            return new MoveParkingSettingsDto();
+            // Duration is carried over to the clone.
+            return new MoveParkingSettingsDto { Duration = Duration };
         }
 
         public double Duration { get; set; }
@@ -92,8 +95,8 @@ namespace Scout.Plugins.Core.Reports.CustomReports
 
         public ICustomReportSettings Clone()
         {
-            // SensorType and SensorNumber are not carried over to the clone.
-            return new SensorValueSettingsDto();
+            // SensorType and SensorNumber are carried over to the clone.
+            return new SensorValueSettingsDto { SensorType = SensorType, SensorNumber = SensorNumber };
         }
 
         public string SensorType { get; set; }
