@@ -9,7 +9,7 @@ namespace Scout.Plugins.Core.Reports.CustomReports
 {
     /// <summary>
     /// Converts between statistic ids, template filters and custom report settings. The settings
-    /// objects are held in instance fields, so they are shared across calls on the same converter.
+    /// objects are held in instance fields, which are reset at the start of each call.
     /// </summary>
     public class CustomReportTemplateSettingsConverter
     {
@@ -20,6 +20,8 @@ namespace Scout.Plugins.Core.Reports.CustomReports
         public List<ICustomReportSettings> Convert(IReadOnlyCollection<Guid> statisticsType)
         {
             var result = new List<ICustomReportSettings>();
+            _moveParkingSettingsDto = null;
+            _movementAndParkingsSummarySettingsDto = null;
 
             if (statisticsType == null)
             {
@@ -58,6 +60,10 @@ namespace Scout.Plugins.Core.Reports.CustomReports
         public List<ICustomReportSettings> Convert(IReadOnlyCollection<IFilterSettings> filterSettings)
         {
             var result = new List<ICustomReportSettings>();
+            _fuelDefuelSettingsDto = null;
+            _moveParkingSettingsDto = null;
+            _sensorValueSettingsDto = null;
+            _movementAndParkingsSummarySettingsDto = null;
             if (filterSettings == null)
             {
                 return result;
@@ -116,8 +122,8 @@ namespace Scout.Plugins.Core.Reports.CustomReports
                 }
             }
 
-            // The output order is fixed: fuel, movement-and-parkings, sensors, then summary. An
-            // object made in an earlier call on this converter is added again here.
+            // The output order is fixed: fuel, movement-and-parkings, sensors, then summary. Only
+            // objects made in this call are added here.
             if (_fuelDefuelSettingsDto != null)
             {
                 result.Add(_fuelDefuelSettingsDto);
@@ -181,8 +187,8 @@ namespace Scout.Plugins.Core.Reports.CustomReports
         #region Private fields, properties, constants, enums
 
         /// <summary>
-        /// These objects live as long as the converter, so results from different calls share the
-        /// same instances.
+        /// These objects are reset at the start of each call, so results from different calls do
+        /// not share instances.
         /// </summary>
         private FuelDefuelSettingsDto _fuelDefuelSettingsDto;
         private MoveParkingSettingsDto _moveParkingSettingsDto;
