@@ -331,9 +331,14 @@ namespace Scout.Plugins.Core.Reports
                 externalRegistrar.UnregisterDescriptor(reportTypeId);
                 return;
             }
+            var wasRegistered = _descriptors.ContainsKey(reportTypeId);
             UnregisterInternal(ref _descriptors, reportTypeId);
             UnregisterInternal(ref _enDescriptions, reportTypeId);
             UnregisterInternal(ref _ruDescriptions, reportTypeId);
+            if (wasRegistered)
+            {
+                Changed?.Invoke(this, EventArgs.Empty);
+            }
         }
 
         /// <summary>
