@@ -71,18 +71,38 @@ namespace Scout.Plugins.Core.Reports
             // unchanged.
             var ruTask = Task<ReportDescription>.Factory.StartNew(() =>
                                                                    {
-                                                                       Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(ruCultureName);
-                                                                       Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(ruCultureName);
+                                                                       var previousCulture = Thread.CurrentThread.CurrentCulture;
+                                                                       var previousUICulture = Thread.CurrentThread.CurrentUICulture;
+                                                                       try
+                                                                       {
+                                                                           Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(ruCultureName);
+                                                                           Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(ruCultureName);
 
-                                                                       return descriptor.GetReportDescription();
+                                                                           return descriptor.GetReportDescription();
+                                                                       }
+                                                                       finally
+                                                                       {
+                                                                           Thread.CurrentThread.CurrentCulture = previousCulture;
+                                                                           Thread.CurrentThread.CurrentUICulture = previousUICulture;
+                                                                       }
                                                                    });
 
             var enTask = Task<ReportDescription>.Factory.StartNew(() =>
                                                                    {
-                                                                       Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(enCultureName);
-                                                                       Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(enCultureName);
+                                                                       var previousCulture = Thread.CurrentThread.CurrentCulture;
+                                                                       var previousUICulture = Thread.CurrentThread.CurrentUICulture;
+                                                                       try
+                                                                       {
+                                                                           Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(enCultureName);
+                                                                           Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(enCultureName);
 
-                                                                       return descriptor.GetReportDescription();
+                                                                           return descriptor.GetReportDescription();
+                                                                       }
+                                                                       finally
+                                                                       {
+                                                                           Thread.CurrentThread.CurrentCulture = previousCulture;
+                                                                           Thread.CurrentThread.CurrentUICulture = previousUICulture;
+                                                                       }
                                                                    });
             // WaitAll throws if either task faulted, so one failing culture makes the whole call
             // throw here.
