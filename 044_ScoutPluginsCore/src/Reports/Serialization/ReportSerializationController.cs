@@ -58,9 +58,8 @@ namespace Scout.Plugins.Core.Reports.Serialization
         /// <returns></returns>
         public bool RegisterSerializer(Guid reportTypeId, IReportSerializer serializer)
         {
-            // This check outside the lock is only a fast path; the check under the lock decides.
             // Registering an id a second time returns false and keeps the first serializer.
-            if (serializer == null || _serializers.ContainsKey(reportTypeId))
+            if (serializer == null)
                 return false;
             lock (_locker)
             {
@@ -77,15 +76,11 @@ namespace Scout.Plugins.Core.Reports.Serialization
         /// <param name="reportTypeId">Report id</param>
         public void UnregisterSerializer(Guid reportTypeId)
         {
-            // The check outside the lock only skips locking when the id is absent; removal happens
-            // under the lock.
-            if (_serializers.ContainsKey(reportTypeId))
+            // The check and the removal both run under the lock.
+            lock (_locker)
             {
-                lock (_locker)
-                {
-                    if (_serializers.ContainsKey(reportTypeId))
-                        _serializers.Remove(reportTypeId);
-                }
+                if (_serializers.ContainsKey(reportTypeId))
+                    _serializers.Remove(reportTypeId);
             }
         }
 
@@ -97,11 +92,14 @@ namespace Scout.Plugins.Core.Reports.Serialization
         public IReportSerializer GetSerializer(Guid reportTypeId)
         {
             IReportSerializer serializer;
-            // Reads without taking the lock, while register and unregister change the dictionary
+            // Reads under the lock, since register and unregister change the dictionary
             // under it.
-            return _serializers.TryGetValue(reportTypeId, out serializer)
-                ? serializer
-                : null;
+            lock (_locker)
+            {
+                return _serializers.TryGetValue(reportTypeId, out serializer)
+                    ? serializer
+                    : null;
+            }
         }
         #endregion
     }
