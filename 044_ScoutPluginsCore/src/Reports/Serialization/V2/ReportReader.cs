@@ -260,7 +260,7 @@ namespace Scout.Plugins.Core.Reports.Serialization.V2 {
 
 			var defaultSettingsTemplate = stream.ReadNullableClass(ReadReportSettingsTemplateInfo);
 			var settingsTemplates = stream.ReadNullableCollection(ReadReportSettingsTemplateInfo);
-			var defaultTemplateId = defaultSettingsTemplate.Id;
+			var defaultTemplateId = defaultSettingsTemplate != null ? defaultSettingsTemplate.Id : Guid.Empty;
 
 			return new ReportInfoDto(reportTypeId, name, description, targetInfoCollection, supportsCancellation,
 				supportsCustomPageParameters, dataSources, defaultSettingsTemplate, defaultTemplateId, settingsTemplates);
