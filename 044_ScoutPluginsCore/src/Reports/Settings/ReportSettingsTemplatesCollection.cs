@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Scout.Plugins.Core.Reports.Settings
 {
     /// <summary>
-    /// Either property may be null; the V1 to V4 readers never set the default template map.
+    /// Either property may be null; the V1 to V3 readers never set the default template map.
     /// </summary>
     public class ReportSettingsTemplatesCollection
     {

@@ -80,8 +80,8 @@ namespace Scout.Plugins.Core.Reports.Settings.Serialization
         }
 
         /// <summary>
-        /// The map is built only to consume its data; it is not returned, so
-        /// QuickBuildDefaultTemplateIds stays null.
+        /// The map is returned as QuickBuildDefaultTemplateIds; entries with a null value are
+        /// skipped.
         /// </summary>
         private ReportSettingsTemplatesCollection ReadTemplatesSettingV4(DeserializationStream stream)
         {
@@ -97,7 +97,10 @@ namespace Scout.Plugins.Core.Reports.Settings.Serialization
 
             return new ReportSettingsTemplatesCollection
             {
-                Templates = templates
+                Templates = templates,
+                QuickBuildDefaultTemplateIds = dictionary
+                    .Where(p => p.Value.HasValue)
+                    .ToDictionary(p => p.Key, p => p.Value.Value)
             };
         }
 
