@@ -17,9 +17,9 @@ namespace Scout.Plugins.Core.Reports.Settings.Serialization
             stream.WriteArray(collection.Templates, _reportSettingsTemplateWriter.Write);
 
             // Keys and Values of one unmodified dictionary enumerate in matching order, which
-            // keeps the two arrays paired.
-            var keys = collection.QuickBuildDefaultTemplateIds.Keys;
-            var values = collection.QuickBuildDefaultTemplateIds.Values;
+            // keeps the two arrays paired. A null map is written as two empty arrays.
+            var keys = collection.QuickBuildDefaultTemplateIds?.Keys;
+            var values = collection.QuickBuildDefaultTemplateIds?.Values;
             // Keys and values go out as two parallel arrays, not as pairs.
             stream.WriteArray(keys, stream.Write);
             stream.WriteArray(values, stream.Write);
