@@ -15,7 +15,7 @@ namespace Scout.Plugins.Core.Reports.Templates
                 throw new ArgumentNullException(string.Format("{0} can't be null", "dto"));
 
             // ReportTemplateId будет равен 0 перед сохранением объекта
-            return (dto.ReportTypeId == Guid.Empty) && (dto.ReportTemplateId == 0);
+            return dto.ReportTemplateId == 0;
         }
 
         /// <summary>
