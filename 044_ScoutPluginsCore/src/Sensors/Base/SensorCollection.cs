@@ -272,8 +272,8 @@ namespace Scout.Plugins.Core.Sensors.Base
 				var sensorType = (SensorType)Convert.ToInt32(typeAttr.Value);
 				var sensor = SensorManager.Instance.CreateSensor(sensorType, 0);
 
-				// Created sensors otherwise would have no validator; only speed and altitude types
-				// receive one here.
+				// Created sensors otherwise would have no validator; speed, altitude, angle and
+				// satellite-count types receive one here.
 				if (sensor is SpeedSensor)
 				{
 					(sensor as SpeedSensor).NavigationValidator = NavigationValidator;
@@ -282,6 +282,16 @@ namespace Scout.Plugins.Core.Sensors.Base
 				if (sensor is AltitudeSensor)
 				{
 					(sensor as AltitudeSensor).NavigationValidator = NavigationValidator;
+				}
+				
+				if (sensor is AngleSensor)
+				{
+					(sensor as AngleSensor).NavigationValidator = NavigationValidator;
+				}
+				
+				if (sensor is SateliteCountSensor)
+				{
+					(sensor as SateliteCountSensor).NavigationValidator = NavigationValidator;
 				}
 				
 				if (sensor == null)
