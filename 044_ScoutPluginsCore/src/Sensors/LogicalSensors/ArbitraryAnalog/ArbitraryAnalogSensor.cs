@@ -262,7 +262,7 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.ArbitraryAnalog
                 {
                     var paramName = FormulaItems?.FirstOrDefault(
                         x =>
-                            (x != null) && (x.Sensor.Number == item.Number) &&
+                            (x?.Sensor != null) && (item != null) && (x.Sensor.Number == item.Number) &&
                             (x.Sensor.SensorType == item.SensorType))?.ParameterName;
                     newFormulaSensorItems.Add(new FormulaSensorItem
                     {
