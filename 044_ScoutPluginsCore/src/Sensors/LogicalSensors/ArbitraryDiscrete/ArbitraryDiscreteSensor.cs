@@ -158,12 +158,14 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.ArbitraryDiscrete
             StringBuilder sb = new StringBuilder();
             // Names are joined with ';' in item order; a null item still adds a separator, which
             // keeps the positions aligned with FormulaItems on reload.
+            bool isFirst = true;
             foreach (var item in FormulaItems ?? new FormulaSensorItem[] { })
             {
-                if (sb.Length > 0)
+                if (!isFirst)
                 {
                     sb.Append(';');
                 }
+                isFirst = false;
                 if (item != null)
                 {
                     sb.Append(item.ParameterName);
@@ -315,7 +317,7 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.ArbitraryDiscrete
                     // Fallback: each new sensor takes the name of the first old item with the same
                     // type and number, or null if there is none; duplicate sensors all get the
                     // first one's name.
-                    var paramNameToAssign = FormulaItems?.FirstOrDefault(x => x != null && x.Sensor != null && x.Sensor.Number == item.Number && x.Sensor.SensorType == item.SensorType)?.ParameterName;
+                    var paramNameToAssign = FormulaItems?.FirstOrDefault(x => item != null && x != null && x.Sensor != null && x.Sensor.Number == item.Number && x.Sensor.SensorType == item.SensorType)?.ParameterName;
                     dst.Add(new FormulaSensorItem() { Sensor = item, ParameterName = paramNameToAssign });
                 }
                 FormulaItems = dst.ToArray();
