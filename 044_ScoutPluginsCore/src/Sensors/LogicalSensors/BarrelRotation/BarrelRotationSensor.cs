@@ -59,7 +59,7 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.BarrelRotation
 
         /// <summary>
         /// Maps the two discrete inputs to a state: false/false is Stopped, true/false Forward,
-        /// false/true Backward, and true/true Error. A missing sensor or a missing reading on
+        /// false/true Backward (these two swapped when IsInverted is set), and true/true Error. A missing sensor or a missing reading on
         /// either side gives null.
         /// </summary>
         public override BarrelRotationState? GetValue(IDeviceData data)
@@ -79,12 +79,12 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.BarrelRotation
 
             if (forwardStateValue == true && backwardStateValue == false)
             {
-                return BarrelRotationState.Forward;
+                return IsInverted ? BarrelRotationState.Backward : BarrelRotationState.Forward;
             }
 
             if (forwardStateValue == false && backwardStateValue == true)
             {
-                return BarrelRotationState.Backward;
+                return IsInverted ? BarrelRotationState.Forward : BarrelRotationState.Backward;
             }
 
             // Reached only when both inputs are true.
@@ -111,12 +111,12 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.BarrelRotation
 
             if (forwardStateValue == true && backwardStateValue == false)
             {
-                return BarrelRotationState.Forward;
+                return IsInverted ? BarrelRotationState.Backward : BarrelRotationState.Forward;
             }
 
             if (forwardStateValue == false && backwardStateValue == true)
             {
-                return BarrelRotationState.Backward;
+                return IsInverted ? BarrelRotationState.Forward : BarrelRotationState.Backward;
             }
 
             return BarrelRotationState.Error;
