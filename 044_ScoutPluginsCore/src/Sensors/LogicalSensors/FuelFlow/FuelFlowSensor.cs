@@ -297,12 +297,15 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.FuelFlow
 
 				if (sensorValue == null) continue;
 
+				// Если коэффициент пересчета слишком мал - пропускаем элемент.
+				if (item.ImpulseCountByLiter < 1e-8) continue;
+
 				// Счет вычислен.
 				calculated = true;
 
-				// The raw path does not divide by the impulse count, so it sums signed raw
-				// readings, not litres.
-				double itemVolume = item.IsReturnFlow ? -sensorValue.Value : sensorValue.Value;
+				// The raw path divides by the impulse count like the cached path, so it sums
+				// signed litres.
+				double itemVolume = (item.IsReturnFlow ? -sensorValue.Value : sensorValue.Value) / item.ImpulseCountByLiter;
 
 				sum = calculator.NormalizeFuelVolumeL(sum + calculator.NormalizeFuelVolumeL(itemVolume));
 			}
