@@ -453,9 +453,9 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.FuelLevel
                 var oldItems = Items;
 
                 // Slot 0 holds the allowing sensor and slot 1 may hold the accelerometer, so an
-                // analog sensor at index k is matched to the old item at k - 1. When an
-                // accelerometer is present, start is 2 and the offset stays k - 1, so old items
-                // are paired by position in the array, not by probe order.
+                // analog sensor at index k is matched to the old item at k - start. When an
+                // accelerometer is present, start is 2, so old items are still paired by probe
+                // order.
                 for (var k = start; k < value.Length; k++)
                 {
                     // Non-analog entries after the fixed slots are skipped, so they never become
@@ -464,9 +464,9 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.FuelLevel
                     {
                         // Если сохранялась информация о компонентах, то повторно их не создаём, только обновляем ссылки на датчики
                         // Но если число дочерних датчиков стало больше, то всё равно придётся создавать новые компоненты
-                        if (k <= oldItems.Length)
+                        if (k - start < oldItems.Length)
                         {
-                            var item = oldItems[k - 1];
+                            var item = oldItems[k - start];
                             if (item != null)
                             {
                                 item.Sensor = value[k];
