@@ -116,14 +116,14 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.Ignition
 			bool? value = null;
 
 			// определим тип входного сенсора
-			if (DefiningSensor is Sensor<bool>) value = (DefiningSensor as Sensor<bool>).GetValue(data);
+			if (DefiningSensor is Sensor<bool>) value = (DefiningSensor as Sensor<bool>).GetRawValue(data);
 
-			// This reads the defining sensor through GetValue, not GetRawValue, so the raw path
-			// gives the same result as the processed one.
+			// This reads the defining sensor through GetRawValue, so the raw path works on
+			// unprocessed data.
 			if (DefiningSensor is Sensor<double>)
 			{
 				// вычисление ДА/НЕТ на основе аналогового сенсора
-				var sensorValue = (DefiningSensor as Sensor<double>).GetValue(data);
+				var sensorValue = (DefiningSensor as Sensor<double>).GetRawValue(data);
 				value = (sensorValue == null) ? null : (bool?)(sensorValue.Value > MinDefiningSensorValue);
 			}
 
