@@ -31,9 +31,9 @@ namespace Scout.Plugins.Core.Statistics.Serialization
 
         public bool RegisterSerializer(Guid statisticsTypeId, IStatisticsSerializer serializer)
         {
-            // This unlocked pre-check lets a duplicate fail fast; the check is repeated under the
+            // A null serializer is rejected up front; the duplicate check runs under the
             // lock so two concurrent registrations cannot both succeed.
-            if(serializer == null || _serializers.ContainsKey(statisticsTypeId))
+            if(serializer == null)
             {
                 return false;
             }
@@ -54,29 +54,29 @@ namespace Scout.Plugins.Core.Statistics.Serialization
 
         public void UnregisterSerializer(Guid statisticsTypeId)
         {
-            // The check is repeated under the lock because another thread may remove the entry
-            // between the two checks.
-            if(_serializers.ContainsKey(statisticsTypeId))
+            // The check runs under the lock so the dictionary is never read while another
+            // thread changes it.
+            lock(_locker)
             {
-                lock(_locker)
+                if(_serializers.ContainsKey(statisticsTypeId))
                 {
-                    if(_serializers.ContainsKey(statisticsTypeId))
-                    {
-                        _serializers.Remove(statisticsTypeId);
-                    }
+                    _serializers.Remove(statisticsTypeId);
                 }
             }
         }
 
         /// <summary>
         /// This returns null for an unknown type, and readers then fall back to raw bytes. The read
-        /// is done without the lock.
+        /// is done under the lock.
         /// </summary>
         public IStatisticsSerializer GetSerializer(Guid statisticsTypeId)
         {
             IStatisticsSerializer serializer;
-            return _serializers.TryGetValue(statisticsTypeId, out serializer)
-                ? serializer : null;
+            lock(_locker)
+            {
+                return _serializers.TryGetValue(statisticsTypeId, out serializer)
+                    ? serializer : null;
+            }
         }
     }
 }
