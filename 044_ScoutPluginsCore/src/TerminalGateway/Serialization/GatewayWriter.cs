@@ -153,14 +153,13 @@ namespace Scout.Plugins.Core.TerminalGateway.Serialization
 
         private void WriteGatewayPortInfo(SerializationStream stream, GatewayPortInfo data)
         {
-            // Serializes through CustomSerializer with the port writer; the stream argument passed
-            // here goes unused.
-            CustomSerializer.Instance.Serialize(this._gatewayPortWriter, data);
+            // Serializes through the shared port writer into the given stream.
+            this._gatewayPortWriter.Write(stream, data);
         }
 
         private void WriteGatewayTranslationInfo(SerializationStream stream, GatewayTranslationInfo data)
         {
-            CustomSerializer.Instance.Serialize(this._translationWriter, data);
+            this._translationWriter.Write(stream, data);
         }
 
         private void WriteTerminalGatewayInfoDtoCollection(SerializationStream stream, GatewayInfoDtoCollection data)
