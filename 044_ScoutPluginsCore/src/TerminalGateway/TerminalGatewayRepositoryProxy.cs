@@ -296,9 +296,9 @@ namespace Scout.Plugins.Core.TerminalGateway
         /// </summary>
         public ObjectOperationResponse CheckLogin(string login)
         {
-            // The login is sent as it is, without encoding, and the operation name is
-            // GetOnlineData, not CheckLogin, so the server must read a raw login under that name.
-            string response = _communicator.Send(Handler, "GetOnlineData", login);
+            // The login is sent as it is, without encoding, so the server must read a raw login
+            // under the CheckLogin operation name.
+            string response = _communicator.Send(Handler, "CheckLogin", login);
             return CustomSerializer.Instance.DeserializeBase64<ObjectOperationResponse>(_objectRequestReader, response);
         }
     }
