@@ -80,6 +80,13 @@ namespace Scout.Plugins.Core.Terminals.AutoUpdate.Dto
                         return true;
                     }
                 }
+                else if (ConditionType == ConditionType.Equal)
+                {
+                    if (bootloader == botloader)
+                    {
+                        return true;
+                    }
+                }
                 
             }
             return false;
