@@ -25,6 +25,7 @@ namespace Scout.Plugins.Core.Terminals.AutoUpdate.Dto
 							var rulePassed = true;
 							// With no conditions the loop is skipped and rulePassed stays true, so
 							// that rule matches any version.
+							if (rule.Conditions != null)
 							foreach (var condition in rule.Conditions)
 							{
 								rulePassed &= condition.IsRight(bootloader, firmware, buildNumber);
