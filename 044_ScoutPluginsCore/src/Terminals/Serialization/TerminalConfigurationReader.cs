@@ -34,7 +34,7 @@ namespace Scout.Plugins.Core.Terminals.Serialization
 
         DeviceConfigurationCalibration[] ICustomReader<DeviceConfigurationCalibration[]>.Read(DeserializationStream stream)
         {
-            return ReadSensorCalibrationTableItems(stream);
+            return stream.ReadNullableClass(ReadSensorCalibrationTableItems);
         }
 
         TerminalInfo ICustomReader<TerminalInfo>.Read(DeserializationStream stream)
