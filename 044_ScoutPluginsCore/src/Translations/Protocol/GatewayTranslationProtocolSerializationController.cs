@@ -23,7 +23,7 @@ namespace Scout.Plugins.Core.Translations.Protocol
                     ()=> new GatewayTranslationProtocolSerializationController(), true);
 
         /// <summary>
-        /// This is a plain Dictionary with no locking, so registration is not guarded against
+        /// This is a plain Dictionary; every access locks on it, so registration is guarded against
         /// concurrent lookups.
         /// </summary>
         private readonly Dictionary<Guid, IGatewayTranslationProtocolConfigurationSerializer>
@@ -38,25 +38,34 @@ namespace Scout.Plugins.Core.Translations.Protocol
                                       IGatewayTranslationProtocolConfigurationSerializer serializer)
         {
             // Registering again under the same id replaces the earlier serializer.
-            _serializers[protocolTypeId] = serializer;
+            lock (_serializers)
+            {
+                _serializers[protocolTypeId] = serializer;
+            }
         }
 
         public void UnregisterSerializer(Guid protocolTypeId)
         {
-            if (_serializers.ContainsKey(protocolTypeId))
+            lock (_serializers)
             {
-                _serializers.Remove(protocolTypeId);
+                if (_serializers.ContainsKey(protocolTypeId))
+                {
+                    _serializers.Remove(protocolTypeId);
+                }
             }
         }
 
         public IGatewayTranslationProtocolConfigurationSerializer GetSerializer(Guid protocolTypeId)
         {
             IGatewayTranslationProtocolConfigurationSerializer result;
-            if (!_serializers.TryGetValue(protocolTypeId, out result))
+            lock (_serializers)
             {
-                // A null result means "unregistered", which the reader and writer treat as the
-                // raw-bytes path.
-                return null;
+                if (!_serializers.TryGetValue(protocolTypeId, out result))
+                {
+                    // A null result means "unregistered", which the reader and writer treat as the
+                    // raw-bytes path.
+                    return null;
+                }
             }
             return result;
         }
