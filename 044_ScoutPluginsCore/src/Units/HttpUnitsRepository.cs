@@ -663,7 +663,7 @@ namespace Scout.Plugins.Core.Units
 
         public ObjectOperationResponse SetTerminalFirmwareInformation(ScoutTerminalFirmwareInfo firmwareInfo)
         {
-            return _proxy.Post<ScoutTerminalFirmwareInfo, ObjectOperationResponse>(firmwareInfo, "/terminals/firmware");
+            return _proxy.Post<ScoutTerminalFirmwareInfo, ObjectOperationResponse>(firmwareInfo, ScoutHttpUriHelper.CreateWriteOnlyMethodUri("/terminals/firmware"));
         }
 
         public ObjectOperationResponse DeleteTerminal(ObjectIdRequest terminalId)
