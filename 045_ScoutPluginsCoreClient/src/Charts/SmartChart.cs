@@ -1520,6 +1520,7 @@ namespace Scout.Plugins.Core.Client.Charts
                 || xSmartChartSelectionRange.Value.SelectionEndOffset < 0
                 || Math.Abs(xSmartChartSelectionRange.Value.SelectionEndOffset - xSmartChartSelectionRange.Value.SelectionBeginOffset) < double.Epsilon)
             {
+                SelectionAreaXRange = null;
                 return;
             }
 
