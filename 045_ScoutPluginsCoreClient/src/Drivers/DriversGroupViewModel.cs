@@ -420,9 +420,9 @@ namespace Scout.Plugins.Core.Client.Drivers
 
         public DriversGroupViewModel Clone()
         {
-            // Drivers are passed in, so the clone starts as loaded and never makes a server
-            // request.
-            return new DriversGroupViewModel(Group?.Clone(), Drivers.Select(driver => driver.Clone()).ToArray());
+            // Drivers are passed in only when loaded, so a loaded clone never makes a server
+            // request and an unloaded clone starts with placeholders.
+            return new DriversGroupViewModel(Group?.Clone(), Loaded ? Drivers.Select(driver => driver.Clone()).ToArray() : null);
         }
 
         public int[] AssignedScopes { get; set; }
