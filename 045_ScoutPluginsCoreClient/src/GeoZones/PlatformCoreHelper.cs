@@ -501,6 +501,7 @@ namespace Scout.Plugins.Core.Client.GeoZones
                         return;
 
                     var groupsToLoad = new List<int>(groups.Count);
+                    var filledGroups = new HashSet<int>();
                     bool loadSucceded = false;
                     try
                     {
@@ -545,36 +546,65 @@ namespace Scout.Plugins.Core.Client.GeoZones
                         if (groupGeofences == null || groupGeofences.Count == 0)
                             return;
 
-                        foreach (var record in groupGeofences)
+                        var waiter = new System.Threading.ManualResetEvent(false);
+                        ThreadExtensions.BeginInvokeInUiThread(() =>
                         {
-                            GeoZoneGroupViewModel group;
-                            if (record.Value == null)
-                                continue;
-                            if (!groups.TryGetValue(record.Key, out group))
-                                continue;
+                            try
+                            {
+                                foreach (var record in groupGeofences)
+                                {
+                                    GeoZoneGroupViewModel group;
+                                    if (record.Value == null)
+                                        continue;
+                                    if (!groups.TryGetValue(record.Key, out group))
+                                        continue;
 
-                            // The list is replaced straight from the pool thread, not on the UI
-                            // thread, and the server instances are used as they are, so their
-                            // GeoZoneGroup is not set here.
-                            group._geozones = new ObservableCollection<GeoZoneViewModel>(record.Value);
-                            group.GeozoneCount = record.Value.Count;
-                            group.RaisePropertyChanged(nameof(GeoZoneGroupViewModel.Geozones));
-                            group.RaisePropertyChanged(nameof(GeoZoneGroupViewModel.GeozoneCount));
-                        }
+                                    // The list is replaced on the UI thread, and each server
+                                    // instance is linked back to its group.
+                                    foreach (var zone in record.Value)
+                                    {
+                                        if (zone != null)
+                                            zone.GeoZoneGroup = group;
+                                    }
+                                    group._geozones = new ObservableCollection<GeoZoneViewModel>(record.Value);
+                                    group.GeozoneCount = record.Value.Count;
+                                    group.RaisePropertyChanged(nameof(GeoZoneGroupViewModel.Geozones));
+                                    group.RaisePropertyChanged(nameof(GeoZoneGroupViewModel.GeozoneCount));
+                                    lock (filledGroups)
+                                    {
+                                        filledGroups.Add(record.Key);
+                                    }
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                LogManager.ExceptionLog.ErrorException(ex);
+                            }
+                            finally
+                            {
+                                waiter.Set();
+                            }
+                        });
+                        waiter.WaitOne(TimeSpan.FromSeconds(60));
 
                         loadSucceded = true;
                     }
                     finally
                     {
                         // Runs on success, failure and cancellation alike; only a full pass marks
-                        // groups loaded, even those missing from the response.
+                        // groups loaded, and only those whose zones the response filled.
                         foreach (var groupId in groupsToLoad)
                         {
                             var loadedGroup = groups[groupId];
                             lock (loadedGroup._loadingLocker)
                             {
                                 loadedGroup._loading = false;
-                                if (loadSucceded)
+                                bool filled;
+                                lock (filledGroups)
+                                {
+                                    filled = filledGroups.Contains(groupId);
+                                }
+                                if (loadSucceded && filled)
                                 {
                                     loadedGroup._loaded = true;
                                 }
