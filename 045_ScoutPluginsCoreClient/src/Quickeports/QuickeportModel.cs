@@ -203,11 +203,11 @@ namespace Scout.Plugins.Core.Client.Quickeports
 
                 if(state.ServerReportId.HasValue)
                 {
-                    ReportFinished?.Invoke(this, new ReportDataEventArgs2(timestamp, state.ServerReportId.Value, state.RequestInfo, reportData));
+                    // The removed value is written into a local that is not used afterwards.
+                    QuickeportState removed;
+                    _processingReports.TryRemove(state.ServerReportId.Value, out removed);
 
-                    // The removed value is written into the local state, which is not used
-                    // afterwards.
-                    _processingReports.TryRemove(state.ServerReportId.Value, out state);
+                    ReportFinished?.Invoke(this, new ReportDataEventArgs2(timestamp, state.ServerReportId.Value, state.RequestInfo, reportData));
                 }
             }
             catch(Exception exc)
