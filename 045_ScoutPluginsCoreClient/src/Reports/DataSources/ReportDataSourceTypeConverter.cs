@@ -27,8 +27,7 @@ namespace Scout.Plugins.Core.Client.Reports.DataSources
         }
 
         /// <summary>
-        /// Not a round trip: RawDataFast collapses to RawData, and Statistics has no case here so
-        /// it maps to Unknown.
+        /// Not a round trip: RawDataFast collapses to RawData.
         /// </summary>
         public static Core.Reports.ReportDataSourceType Convert(ClientReportDataSource type)
         {
@@ -41,6 +40,8 @@ namespace Scout.Plugins.Core.Client.Reports.DataSources
                     return Core.Reports.ReportDataSourceType.RawData;
                 case ClientReportDataSource.ComputedData:
                     return Core.Reports.ReportDataSourceType.ComputedData;
+                case ClientReportDataSource.Statistics:
+                    return Core.Reports.ReportDataSourceType.Statistics;
                 default:
                     return Core.Reports.ReportDataSourceType.Unknown;
             }
