@@ -415,7 +415,7 @@ namespace Scout.Plugins.Core.Client.Reports
                    task =>
                    {
                        // A faulted or cancelled capabilities task is handled as no metadata.
-                       ClientLimitationMetadataView clientLimitationMetadataView = new ClientLimitationMetadataView(task?.IsCompleted == true ? task.Result : null);
+                       ClientLimitationMetadataView clientLimitationMetadataView = new ClientLimitationMetadataView(task?.Status == TaskStatus.RanToCompletion ? task.Result : null);
 
                        if (clientLimitationMetadataView.UseClientLimitations == true)
                        {
@@ -986,6 +986,10 @@ namespace Scout.Plugins.Core.Client.Reports
                 {
                     tryCount++;
                     if (tryCount > 3) { break; }
+                }
+                else
+                {
+                    break;
                 }
             }
 
