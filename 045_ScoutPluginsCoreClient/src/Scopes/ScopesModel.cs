@@ -32,6 +32,8 @@ namespace Scout.Plugins.Core.Client.Scopes
         public bool? IsXl { get; private set; }
 
         private AccountPreviewCollectionDto _cachedAccountPreviews;
+        private readonly object _previewLock = new object();
+        private int _previewGeneration;
 
         static ScopesModel()
         {
@@ -54,7 +56,11 @@ namespace Scout.Plugins.Core.Client.Scopes
         /// </summary>
         private void OnLogoutRequestedEvent(object sender, LogoutEventArgs args)
         {
-            _cachedAccountPreviews = null;
+            lock (_previewLock)
+            {
+                _cachedAccountPreviews = null;
+                _previewGeneration++;
+            }
         }
 
         /// <summary>
@@ -154,7 +160,13 @@ namespace Scout.Plugins.Core.Client.Scopes
                     // The preview cache is reused until logout; a cached result is returned
                     // without contacting the repository, so changes made elsewhere are not seen
                     // until the next logout.
-                    AccountPreviewCollectionDto result = _cachedAccountPreviews;
+                    AccountPreviewCollectionDto result;
+                    int generation;
+                    lock (_previewLock)
+                    {
+                        result = _cachedAccountPreviews;
+                        generation = _previewGeneration;
+                    }
 
                     if (result != null) return result;
 
@@ -169,7 +181,10 @@ namespace Scout.Plugins.Core.Client.Scopes
                     // Only a result with a non-null Accounts array is cached. Failures, a missing
                     // repository and empty replies return a fresh (false, null) object each time
                     // and are retried on the next call.
-                    _cachedAccountPreviews = result;
+                    lock (_previewLock)
+                    {
+                        if (generation == _previewGeneration) _cachedAccountPreviews = result;
+                    }
 
                     return result;
                 }
