@@ -45,6 +45,7 @@ namespace Scout.Plugins.Core.Client.Settings.GridProfilesSettings
         /// Marks the column as a sensor column, so the binding paths below come from Order.
         /// </summary>
         public GridColumnOption(string columnId, SensorType sensorType, int sensorNumber)
+            : this()
         {
             ColumnId = columnId;
             SensorType = sensorType;
