@@ -190,8 +190,12 @@ namespace Scout.Plugins.Core.Client.Terminals
                     catch (Exception)
                     {
                     }
-                    // If the server returns an empty chunk, count becomes 0 and the offset never
-                    // advances, so the loop requests the same chunk again without end.
+                    // If the server returns an empty chunk, count becomes 0 and loading stops;
+                    // the remaining slots keep their empty TerminalDto.
+                    if (count == 0)
+                    {
+                        break;
+                    }
                     offset += count;
 
                     // Short pause between chunk requests; it runs on the caller's thread, which is
@@ -465,9 +469,9 @@ namespace Scout.Plugins.Core.Client.Terminals
                 }
                 catch (Exception exp)
                 {
-                    // A thrown exception falls through to the success response below, so the
-                    // callback receives Result = true even when deletion failed.
+                    // A thrown exception is reported to the callback as a failed operation.
                     ExceptionPolicy.Instance.HandleException(exp);
+                    return new ObjectOperationResponse(false);
                 }
 
                 return new ObjectOperationResponse
