@@ -219,7 +219,7 @@ namespace Scout.Plugins.Core.Client.TrackStatistics
 
                 // Up to three start attempts. A null or Cancelled reply ends the request with
                 // null. NoData with a session id stops the attempts; NoData without one returns
-                // null.
+                // null. Any other reply with a session id also stops them.
                 for (; n < 3; n++)
                 {
                     response = repository.StartStatistics(request);
@@ -240,6 +240,11 @@ namespace Scout.Plugins.Core.Client.TrackStatistics
                         {
                             return null;
                         }
+                    }
+
+                    if (response.SessionId.HasValue)
+                    {
+                        break;
                     }
                 }
 
