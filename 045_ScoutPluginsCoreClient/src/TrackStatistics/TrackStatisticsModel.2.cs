@@ -401,7 +401,6 @@ namespace Scout.Plugins.Core.Client.TrackStatistics
 				// below.
 				if (chunkResponse == null
 					 || chunkResponse.Status == StatisticsChunkResponseStatus.Aborted
-					 || chunkResponse.Status == StatisticsChunkResponseStatus.Preparing
 					 || chunkResponse.Status == StatisticsChunkResponseStatus.Deleted)
 				{
 					break;
