@@ -270,9 +270,9 @@ namespace Scout.Plugins.Core.Client.Tracks
 
                 StatisticsErrorCode? lastStatisticsErrorCode = null;
                 string lastStatisticsErrorText = null;
-                // The server is queried only when no usable statistics were supplied. If any were
-                // supplied, the track is built from those alone.
-                if (result.Count == 0)
+                // The server is queried only for the statistics that were not supplied. If all
+                // were supplied, the track is built from those alone.
+                if (requested.Count > 0)
                 {
                     var getStatisticsTask = TrackStatisticsModel.Instance.RequestStatistics(unitId, period, requested.ToArray(),
                         response =>
