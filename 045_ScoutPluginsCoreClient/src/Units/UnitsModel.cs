@@ -597,10 +597,10 @@ namespace Scout.Plugins.Core.Client.Units
                                     if (response == null || !response.Result)
                                     {
                                         isActionFailed = true;
+                                        continue;
                                     }
-                                    // The view model is queued for the cache even when the server
-                                    // reply is missing or negative. Only an exception keeps it
-                                    // out.
+                                    // The view model is queued for the cache only when the server
+                                    // accepts the update.
                                     succeedUnits.Add(viewModel);
                                 }
                                 catch (Exception exception)
@@ -1518,9 +1518,12 @@ namespace Scout.Plugins.Core.Client.Units
                             else if (UnitGroupIdConverter.IsGuidBasedOnInt(group.Id))
                             {
                                 var groupId = UnitGroupIdConverter.GuidToInt(group.Id);
-                                if (groupId < nextIdNumber)
+                                if (groupId < 0)
                                 {
-                                    nextIdNumber = groupId;
+                                    if (groupId < nextIdNumber)
+                                    {
+                                        nextIdNumber = groupId;
+                                    }
                                     groupsList.Add(group);
                                 }
                             }
@@ -1947,6 +1950,7 @@ namespace Scout.Plugins.Core.Client.Units
                         var response = GetRepository()?.GetAllUnits(new ObjectChunkRequest(startingWith, iCount));
                         if (response?.Units == null || response.Units.Length == 0)
                         {
+                            loadedCallback?.Invoke(new UnitGroupViewModel[0], new Dictionary<int, UnitViewModel>());
                             return;
                         }
 
