@@ -18,6 +18,8 @@ namespace Scout.Plugins.Core.Notifications.Triggers
 
         private ReadOnlyDictionary<Guid, NotificationTriggerDescriptor> _descriptors;
 
+        private readonly object _writeLock = new object();
+
         private NotificationTriggerDescriptionController()
         {
             _descriptors = new ReadOnlyDictionary<Guid, NotificationTriggerDescriptor>(new Dictionary<Guid, NotificationTriggerDescriptor>());
@@ -25,9 +27,9 @@ namespace Scout.Plugins.Core.Notifications.Triggers
 
         public void RegisterDescriptor(Guid triggerType, NotificationTriggerDescriptor descriptor)
         {
-            // Each write replaces _descriptors, so later writers lock a different object than
-            // earlier ones did. Two writers can therefore overlap, and one update can be lost.
-            lock (_descriptors)
+            // Each write replaces _descriptors, so writers lock a separate object that does not
+            // change.
+            lock (_writeLock)
             {
                 var dict = new Dictionary<Guid, NotificationTriggerDescriptor>(_descriptors);
                 // Registering a type that is already present replaces its descriptor rather than
@@ -44,7 +46,7 @@ namespace Scout.Plugins.Core.Notifications.Triggers
             if (!_descriptors.ContainsKey(triggerType))
                 return;
 
-            lock (_descriptors)
+            lock (_writeLock)
             {
                 var dict = new Dictionary<Guid, NotificationTriggerDescriptor>(_descriptors);
 
