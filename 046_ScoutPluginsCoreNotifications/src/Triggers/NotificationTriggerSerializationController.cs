@@ -21,14 +21,16 @@ namespace Scout.Plugins.Core.Notifications.Triggers
         private ReadOnlyDictionary<Guid, INotificationTriggerConditionSerializer> _conditionSerializers = new ReadOnlyDictionary<Guid, INotificationTriggerConditionSerializer>(
             new Dictionary<Guid, INotificationTriggerConditionSerializer>());
 
+        private readonly object _conditionSerializersLock = new object();
+
         /// <summary>
         /// Registers the new serializer for the specified trigger type.
         /// </summary>
         public void RegisterConditionSerializer(Guid triggerTypeId, INotificationTriggerConditionSerializer serializer)
         {
-            // The lock object is the dictionary that the write then replaces, so writers that
-            // follow one another may not block each other.
-            lock (_conditionSerializers)
+            // The lock object is a dedicated field that the write never replaces, so writers
+            // exclude each other.
+            lock (_conditionSerializersLock)
             {
                 var dict = new Dictionary<Guid, INotificationTriggerConditionSerializer>(_conditionSerializers);
                 // Registering again for the same trigger type replaces the existing serializer.
@@ -46,7 +48,7 @@ namespace Scout.Plugins.Core.Notifications.Triggers
             if (!_conditionSerializers.ContainsKey(triggerTypeId))
                 return;
 
-            lock (_conditionSerializers)
+            lock (_conditionSerializersLock)
             {
                 var dict = new Dictionary<Guid, INotificationTriggerConditionSerializer>(_conditionSerializers);
 
