@@ -223,6 +223,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Channels.Email
 
             // Makes the body the tag target and puts the caret at its end, e.g. at 12 for a
             // 12-character body.
+            IsSubjectSelected = false;
             IsTextSelected = true;
             TextPositionIndex = Text?.Length ?? 0;
 
