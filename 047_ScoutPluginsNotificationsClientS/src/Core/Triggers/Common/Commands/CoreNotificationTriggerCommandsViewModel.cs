@@ -85,7 +85,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.Command
 			get { return (!_isCommandsDisabled && !_isCommandsFromTemplate); }
             set
             {
-                _isCommandsFromTemplate = !value;
+                _isCommandsFromTemplate = !value && !_isCommandsDisabled;
                 if (value)
                 {
                     _isCommandsDisabled = false;
