@@ -256,14 +256,13 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.FuelingDefueli
         {
             CheckDefueling = checkDefueling;
             _minDefuelingVolumePercentsOfTankVolume = minDefuelingVolumePercents;
-            // "F1" is formatted with the current culture and parsed back with the UI culture. If
-            // those cultures use different decimal separators, the text can fail to parse or parse
-            // to a different number.
-            MinDefuelingVolumePercentsOfTankVolumeText = minDefuelingVolumePercents.ToString("F1");
+            // "F1" is formatted and parsed back with the UI culture, so both use the same decimal
+            // separator.
+            MinDefuelingVolumePercentsOfTankVolumeText = minDefuelingVolumePercents.ToString("F1", CultureInfo.CurrentUICulture);
 
             CheckFueling = checkFueling;
             _minFuelingVolumePercentsOfTankVolume = minFuelingVolumePercents;
-            MinFuelingVolumePercentsOfTankVolumeText = minFuelingVolumePercents.ToString("F1");
+            MinFuelingVolumePercentsOfTankVolumeText = minFuelingVolumePercents.ToString("F1", CultureInfo.CurrentUICulture);
 
             RepeatedFuelingDefuelingEventIgnorePeriod = repeatEventIgnorePeriod;
 
