@@ -102,13 +102,19 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Browser
                                 ShowTrackOnMap, customization).ContinueWith(task =>
                             {
                                 // Runs on a pool thread; task.Result rethrows if the request
-                                // failed, and then IsBusy is never reset.
-                                onBuildTrackCallback(task.Result);
-                                ThreadExtensions.BeginInvokeInUiThread(()=>
+                                // failed, and IsBusy is reset either way.
+                                try
                                 {
-                                    IsBusy = false;
-                                    BuildTrackCommand.RaiseCanExecuteChanged();
-                                });
+                                    onBuildTrackCallback(task.Result);
+                                }
+                                finally
+                                {
+                                    ThreadExtensions.BeginInvokeInUiThread(()=>
+                                    {
+                                        IsBusy = false;
+                                        BuildTrackCommand.RaiseCanExecuteChanged();
+                                    });
+                                }
                             });
                     },()=>
                     {
