@@ -23,6 +23,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Browser
         private readonly NotificationTrackProvider _notificationTrackProvider;
         private bool _isVisible;
         private bool _canShowJournal;
+        private static volatile int _maxNotificationsCount = StudioNotificationSettingDefinitions.DefaultMaxVisibleNotificationCount;
 
         public int NotificationCount => _notifications.Count;
 
@@ -192,11 +193,10 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Browser
         private static int GetMaxNotificationsCount()
         {
             
-            var tcs = new TaskCompletionSource<StudioNotificationSettings>();
-            SettingsController.Instance?.GetSettings<StudioNotificationSettings>((settings) =>  tcs.SetResult(settings));
-            var tmp = tcs.Task?.Result;
+            SettingsController.Instance?.GetSettings<StudioNotificationSettings>((tmp) =>
+                _maxNotificationsCount = tmp == null? StudioNotificationSettingDefinitions.DefaultMaxVisibleNotificationCount: tmp.MaxVisibleNotificationCount);
 
-                    return tmp == null? StudioNotificationSettingDefinitions.DefaultMaxVisibleNotificationCount: tmp.MaxVisibleNotificationCount;
+                    return _maxNotificationsCount;
 
         }
 
