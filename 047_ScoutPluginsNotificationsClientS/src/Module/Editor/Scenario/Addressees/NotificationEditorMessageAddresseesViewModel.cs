@@ -553,6 +553,8 @@ public class NotificationEditorMessageAddresseesViewModel : ViewModelBase
                 _virtualAddresseeRoot = null;
             }
         }
+
+        Validate();
     }
 
     private void AddVirtualAddresssee()
