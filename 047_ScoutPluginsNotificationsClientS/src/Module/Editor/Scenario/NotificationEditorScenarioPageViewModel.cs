@@ -134,6 +134,10 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Editor.Scenario
                 {
                     OpenMessageContent(value);
                 }
+                else
+                {
+                    OpenMessageContent(null);
+                }
                 Validate();
             }
         }
