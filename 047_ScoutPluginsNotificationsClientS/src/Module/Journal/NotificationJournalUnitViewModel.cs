@@ -312,8 +312,9 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Journal
                         }
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    LogManager.ExceptionLog?.ErrorException("[journal.refresh] request error.", ex);
                 }
                 finally
                 {
@@ -531,7 +532,10 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Journal
                 // If RequestTrack returns null, no continuation is attached and IsBusy stays set.
                 TracksModel.Instance.RequestTrack(unit, new DateTimeRange(begin1, end1), ShowTrackOnMap, customizationInfo)?.ContinueWith(task =>
                 {
-                    _notificationTrackProvider?.OnTrackBuilt(task?.Result);
+                    if (task.Status == TaskStatus.RanToCompletion)
+                    {
+                        _notificationTrackProvider?.OnTrackBuilt(task.Result);
+                    }
 
                     ThreadExtensions.BeginInvokeInUiThread(() =>
                     {
