@@ -610,15 +610,26 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Journal
                         task =>
                         {
                             // This continuation runs on a pool thread. task.Result rethrows if the
-                            // request faulted, and in that case IsBusy is never reset.
-                            _notificationTrackProvider?.OnTrackBuilt(task?.Result);
-
-                            ThreadExtensions.BeginInvokeInUiThread(
-                                    () =>
-                                    {
-                                        IsBusy = false;
-                                        BuildTrackCommand.RaiseCanExecuteChanged();
-                                    });
+                            // request faulted or was cancelled; IsBusy is reset in every case.
+                            try
+                            {
+                                _notificationTrackProvider?.OnTrackBuilt(task?.Result);
+                            }
+                            catch (Exception ex)
+                            {
+                                LogManager
+                                    .ExceptionLog?
+                                    .ErrorException("[journal.track] request error.", ex);
+                            }
+                            finally
+                            {
+                                ThreadExtensions.BeginInvokeInUiThread(
+                                        () =>
+                                        {
+                                            IsBusy = false;
+                                            BuildTrackCommand.RaiseCanExecuteChanged();
+                                        });
+                            }
                         });
         }
 
