@@ -86,7 +86,7 @@ namespace Scout.Utils.Auth.Identity
         ///     Gets the user culture. CurrentCulture is used if not specified by claims.
         /// </summary>
         public CultureInfo Culture =>
-            !string.IsNullOrEmpty(Locale) ? new CultureInfo(Locale) : Thread.CurrentThread.CurrentCulture;
+            !string.IsNullOrEmpty(Locale) ? new CultureInfo(Locale.Replace('_', '-')) : Thread.CurrentThread.CurrentCulture;
 
         /// <summary>
         ///     Gets a Scout user login. Could be null if not specified.
