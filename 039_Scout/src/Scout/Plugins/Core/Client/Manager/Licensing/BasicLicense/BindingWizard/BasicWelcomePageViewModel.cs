@@ -454,9 +454,9 @@ namespace Scout.Plugins.Core.Client.Manager.Licensing.BasicLicense.BindingWizard
                     catch (Exception exc)
                     {
                         LogManager.ExceptionLog.ErrorException(exc);
-                        // Unlike the error path in OnInit, this leaves Header and the retry button
-                        // as they were.
                         this.IsValid = false;
+                        this.Header = Resources.WizardBasic_terminalsLoadError;
+                        this.RetryButtonVisibility = Visibility.Visible;
                     }
                     finally
                     {
