@@ -339,6 +339,8 @@ namespace Scout.Plugins.Core.Client.Manager.Licensing.TerminalsLicense.BindingWi
                 {
                     LogManager.ExceptionLog.ErrorException(ex);
                     IsValid = false;
+                    Header = Resources.WizardBasic_terminalsLoadError;
+                    RetryButtonVisibility = Visibility.Visible;
                 }
                 finally
                 {
