@@ -1827,6 +1827,11 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals
                 {
                     this.ReloadTerminals(refresh: false, callback: () =>
                     {
+                        if (response == null || !response.Result)
+                        {
+                            return;
+                        }
+
                         var rebuiltUnpluggedUnits = new List<UnitDto>(this.unpluggedUnits ?? new UnitDto[0]);
 
                         foreach (var terminal in deleteTerminals)
