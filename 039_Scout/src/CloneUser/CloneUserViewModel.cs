@@ -569,7 +569,7 @@ namespace CloneUser
         private void OkCommand_Execute()
         {
             // Обновление лоигина для корректного создания пользовательских представлений.
-            this.account.Login = this.login;
+            this.account.Login = this.login.Trim();
 
             this.completedEvent?.Invoke(this, new DialogResultEventArgs(true));
         }
