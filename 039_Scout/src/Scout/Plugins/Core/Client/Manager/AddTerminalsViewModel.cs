@@ -457,17 +457,21 @@ namespace Scout.Plugins.Core.Client.Manager
                     if (to - from > 1000)
                         return new ObjectOperationResponse(false, Resources.AddTerminalsViewModel_BigRange);
 
-                    for (ulong i = from; i <= to; i++)
+                    // The loop stops once to has been added, before i++ could wrap past
+                    // ulong.MaxValue.
+                    for (ulong i = from; ; i++)
                     {
                         newSerials.Add(i.ToString().PadLeft(minLength, '0'));
+                        if (i == to)
+                            break;
                     }
                 }
                 else
                 {
-                    // A single serial is added as typed, not reformatted, so its leading zeros are
-                    // kept.
+                    // A single serial is added as typed without the surrounding spaces that
+                    // ulong.TryParse accepts, not reformatted, so its leading zeros are kept.
                     if (ulong.TryParse(part, out var _))
-                        newSerials.Add(part);
+                        newSerials.Add(part.Trim());
                     else
                         return new ObjectOperationResponse(false, Resources.AddTerminalsViewModel_InvalidSerial);
                 }
