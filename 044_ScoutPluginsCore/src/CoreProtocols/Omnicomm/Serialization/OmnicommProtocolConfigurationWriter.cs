@@ -12,7 +12,7 @@ namespace Scout.Plugins.Core.CoreProtocols.Omnicomm.Serialization {
       {
         var omnicommConfiguration = data as OmnicommProtocolConfiguration;
         // Other configuration types are skipped without writing anything.
-        if (omnicommConfiguration == null)
+        if (omnicommConfiguration == null && data != null)
           return;
         stream.WriteNullableClass(omnicommConfiguration, WriteProtocolConfiguration);
       }
