@@ -242,16 +242,36 @@ namespace Scout.Plugins.Core.Reports
             // the calling thread.
             var ruTask = Task.Factory.StartNew(() =>
             {
-                Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
-                Thread.CurrentThread.CurrentUICulture = new CultureInfo("ru-RU");
-                return descriptor.GetReportDescription();
+                var previousCulture = Thread.CurrentThread.CurrentCulture;
+                var previousUICulture = Thread.CurrentThread.CurrentUICulture;
+                try
+                {
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
+                    Thread.CurrentThread.CurrentUICulture = new CultureInfo("ru-RU");
+                    return descriptor.GetReportDescription();
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = previousCulture;
+                    Thread.CurrentThread.CurrentUICulture = previousUICulture;
+                }
             });
 
             var enTask = Task.Factory.StartNew(() =>
             {
-                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-                Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
-                return descriptor.GetReportDescription();
+                var previousCulture = Thread.CurrentThread.CurrentCulture;
+                var previousUICulture = Thread.CurrentThread.CurrentUICulture;
+                try
+                {
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                    Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
+                    return descriptor.GetReportDescription();
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = previousCulture;
+                    Thread.CurrentThread.CurrentUICulture = previousUICulture;
+                }
             });
 
             // A faulted task makes WaitAll throw an AggregateException, so the status checks below
