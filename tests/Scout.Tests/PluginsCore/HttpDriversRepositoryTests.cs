@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization.Json;
+using System.Text;
+using Scout.Infrastructure.Net.ScoutHttp;
+using Scout.Infrastructure.Serialization;
+using Scout.Plugins.Core.Drivers;
+using Scout.Plugins.Core.Drivers.Serialization;
+using Xunit;
+using static Scout.Tests.Apps.HttpPackageRepositoryTests;
+
+namespace Scout.Tests.PluginsCore
+{
+    /// <summary>
+    /// HttpDriversRepository against a local server that answers in the drivers wire format.
+    /// </summary>
+    public class HttpDriversRepositoryTests
+    {
+        [Fact]
+        public void GetSingleDriverByToken_SendsTheTokenAndReadsTheAnswer()
+        {
+            string receivedToken = null;
+            using (var server = new PackageServer((path, body) =>
+            {
+                if (!path.EndsWith("/drivers/bytoken/single") || string.IsNullOrEmpty(body))
+                    return null;
+                // The request body is the base64 of the drivers format, as a JSON string.
+                var base64 = (string)new DataContractJsonSerializer(typeof(string)).ReadObject(new MemoryStream(Encoding.UTF8.GetBytes(body)));
+                receivedToken = CustomSerializer.Instance.DeserializeBase64<GetSingleDriverRequest>(new DriversReader(), base64).TokenData;
+                return CustomSerializer.Instance.SerializeBase64<GetSingleDriverResponse>(new DriversWriter(),
+                    new GetSingleDriverResponse(GetSingleDriverErrorCode.MultipleDriversAvailable));
+            }))
+            {
+                var repository = new HttpDriversRepository(new ScoutHttpConnection(new Uri(server.Address), false));
+
+                var response = repository.GetSingleDriverByToken(new GetSingleDriverRequest("card-0042"));
+
+                Assert.Equal("card-0042", receivedToken);
+                Assert.Equal(GetSingleDriverErrorCode.MultipleDriversAvailable, response.ErrorCode);
+                Assert.Null(response.Driver);
+            }
+        }
+    }
+}
