@@ -123,12 +123,14 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.ArbitraryAnalog
             var paramNamesSb = new StringBuilder();
             // Parameter names are kept by position and joined with ';'. A null item still takes a
             // slot, e.g. A, null, C gives "A;;C".
+            var isFirst = true;
             foreach (var i in FormulaItems ?? (new FormulaSensorItem[0]))
             {
-                if (paramNamesSb.Length > 0)
+                if (!isFirst)
                 {
                     paramNamesSb.Append(';');
                 }
+                isFirst = false;
                 if (i != null)
                 {
                     paramNamesSb.Append(i.ParameterName);
