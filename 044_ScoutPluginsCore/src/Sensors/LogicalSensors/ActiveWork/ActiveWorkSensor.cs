@@ -104,12 +104,12 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.ActiveWork
 
             if (this.DefiningSensor is Sensor<bool>)
             {
-                state = (this.DefiningSensor as Sensor<bool>).GetValue(data);
+                state = (this.DefiningSensor as Sensor<bool>).GetRawValue(data);
             }
 
             if (this.DefiningSensor is Sensor<Single>)
             {
-                Single? state2 = (this.DefiningSensor as Sensor<Single>).GetValue(data);
+                Single? state2 = (this.DefiningSensor as Sensor<Single>).GetRawValue(data);
                 state = state2.HasValue ? state2.Value > this.MinDefiningSensorValue : (bool?)null;
             }
 
