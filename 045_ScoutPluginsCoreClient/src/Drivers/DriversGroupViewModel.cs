@@ -221,6 +221,7 @@ namespace Scout.Plugins.Core.Client.Drivers
                     if (cancellationToken.IsCancellationRequested) return;
 
                     var groupIds = new List<int>(groups.Count);
+                    var filledGroupIds = new HashSet<int>();
                     bool sucsess = false;
 
                     try
@@ -277,6 +278,7 @@ namespace Scout.Plugins.Core.Client.Drivers
                                 gr.Group.DriversCount = idGroupPair.Value.Count;
                                 gr.RaisePropertyChanged("Drivers");
                                 gr.RaisePropertyChanged("DriversCount");
+                                filledGroupIds.Add(idGroupPair.Key);
                             }
                         }
 
@@ -293,9 +295,9 @@ namespace Scout.Plugins.Core.Client.Drivers
                             lock (group._loadingLocker)
                             {
                                 group.Loadding = false;
-                                // Groups missing from the reply are still marked loaded when the
-                                // request succeeds, keeping their placeholders.
-                                if (sucsess)
+                                // Only groups whose drivers the reply filled are marked loaded;
+                                // the others keep their placeholders and are requested again.
+                                if (sucsess && filledGroupIds.Contains(idx))
                                     group.Loaded = true;
                             }
                         }
