@@ -77,11 +77,8 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
             IsSensorColumn = false;
             }
 
-        /// <summary>
-        /// Does not chain to the private constructor, so sensor columns start with width 0, both
-        /// display modes at the enum default, and header and content not editable.
-        /// </summary>
         public ColumnOption(string columnId, SensorType sensorType, int sensorNumber)
+            : this()
             {
             ColumnId = columnId;
             SensorType = sensorType;
