@@ -203,7 +203,8 @@ namespace Scout.Plugins.Core.Client.TrackStatistics
             StatisticsResponse response = null;
 
             // Up to three start attempts. A null or Cancelled reply returns null. NoData with a
-            // session id stops the attempts; NoData without one returns null.
+            // session id stops the attempts; NoData without one returns null. Any other reply
+            // with a session id also stops them.
             for (; n < 3; n++)
             {
                 response = repository.StartStatistics(request);
@@ -224,6 +225,11 @@ namespace Scout.Plugins.Core.Client.TrackStatistics
                     {
                         return null;
                     }
+                }
+
+                if (response.SessionId.HasValue)
+                {
+                    break;
                 }
             }
 
