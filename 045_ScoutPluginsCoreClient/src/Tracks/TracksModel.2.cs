@@ -231,8 +231,8 @@ namespace Scout.Plugins.Core.Client.Tracks
                 };
                 StatisticsErrorCode? errorCode = null;
                 string errorText = null;
-                if (existingStatistics.Count == 0) {
-                    // Запрашиваем статистику, только если надо загрузить все пакеты
+                if (definitionsToLoad.Count > 0) {
+                    // Only the statistics that were not supplied are requested.
                     Task<IStatistics[]> loadStatisticsTask = TrackStatisticsProxyModel.Instance.RequestStatistics(unitId, period, definitionsToLoad.ToArray(),
                         response => {
                             // Only a successful response with a session id registers the loading
