@@ -33,6 +33,10 @@ namespace Scout.Plugins.Core.Notifications.Channels
             new ReadOnlyDictionary<Guid, INotificationChannelMessageTemplateSerializer>(
                 new Dictionary<Guid, INotificationChannelMessageTemplateSerializer>());
 
+        private readonly object _channelSerializersLock = new object();
+
+        private readonly object _scenarioSerializersLock = new object();
+
         #endregion
 
         /// <summary>
@@ -40,9 +44,9 @@ namespace Scout.Plugins.Core.Notifications.Channels
         /// </summary>
         public void RegisterChannelConfigurationSerializer(Guid channelTypeId, INotificationChannelConfigurationSerializer serializer)
         {
-            // The lock is taken on the dictionary instance that is then replaced, so two writers
-            // can end up holding locks on different objects.
-            lock (_channelSerializers)
+            // The lock is a dedicated object that the write never replaces, so writers exclude
+            // each other.
+            lock (_channelSerializersLock)
             {
                 var serializersTemp = new Dictionary<Guid, INotificationChannelConfigurationSerializer>(_channelSerializers);
                 serializersTemp[channelTypeId] = serializer;
@@ -57,7 +61,7 @@ namespace Scout.Plugins.Core.Notifications.Channels
         /// </summary>
         public void RegisterScenarioChannelSettingsSerializer(Guid channelTypeId, INotificationChannelMessageTemplateSerializer serializer)
         {
-            lock (_scenarioSerializers)
+            lock (_scenarioSerializersLock)
             {
                 var serializersTemp = new Dictionary<Guid, INotificationChannelMessageTemplateSerializer>(_scenarioSerializers);
                 serializersTemp[channelTypeId] = serializer;
@@ -76,7 +80,7 @@ namespace Scout.Plugins.Core.Notifications.Channels
                 return;
             }
 
-            lock (_channelSerializers)
+            lock (_channelSerializersLock)
             {
                 var serializersTemp = new Dictionary<Guid, INotificationChannelConfigurationSerializer>(_channelSerializers);
                 if (serializersTemp.ContainsKey(channelTypeId))
@@ -95,7 +99,7 @@ namespace Scout.Plugins.Core.Notifications.Channels
                 return;
             }
 
-            lock (_scenarioSerializers)
+            lock (_scenarioSerializersLock)
             {
                 var serializersTemp = new Dictionary<Guid, INotificationChannelMessageTemplateSerializer>(_scenarioSerializers);
                 if (serializersTemp.ContainsKey(channelTypeId))
