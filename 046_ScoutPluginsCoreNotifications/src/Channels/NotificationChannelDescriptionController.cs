@@ -22,6 +22,8 @@ namespace Scout.Plugins.Core.Notifications.Channels
 
         private ReadOnlyDictionary<Guid, NotificationChannelDescriptor> _descriptors;
 
+        private readonly object _writeLock = new object();
+
         private NotificationChannelDescriptionController()
         {
             _descriptors = new ReadOnlyDictionary<Guid, NotificationChannelDescriptor>(
@@ -34,9 +36,9 @@ namespace Scout.Plugins.Core.Notifications.Channels
         /// </summary>
         public void RegisterDescriptor(Guid channelType, NotificationChannelDescriptor descriptor)
         {
-            // The lock is taken on the current dictionary, and that object is swapped inside the
-            // lock, so a later caller may lock a different object.
-            lock (_descriptors)
+            // The dictionary is swapped inside the lock, so writers lock a separate object that
+            // does not change.
+            lock (_writeLock)
             {
                 var descriptorsTemp = new Dictionary<Guid, NotificationChannelDescriptor>(_descriptors)
                 {
@@ -56,7 +58,7 @@ namespace Scout.Plugins.Core.Notifications.Channels
                 return;
             }
 
-            lock (_descriptors)
+            lock (_writeLock)
             {
                 var descriptorsTemp = new Dictionary<Guid, NotificationChannelDescriptor>(_descriptors);
 
