@@ -13,6 +13,8 @@ namespace Scout.Plugins.Core.Notifications.Tags
 
         private ReadOnlyDictionary<Guid, NotificationTagContext> _descriptors;
 
+        private readonly object _writeLock = new object();
+
         private NotificationTagDescriptionController()
         {
             _descriptors = new ReadOnlyDictionary<Guid, NotificationTagContext>(new Dictionary<Guid, NotificationTagContext>());
@@ -26,7 +28,7 @@ namespace Scout.Plugins.Core.Notifications.Tags
             if (descriptors == null)
                 return;
 
-            lock (_descriptors)
+            lock (_writeLock)
             {
                 // Copy-on-write. Registering the same trigger type again replaces its context.
                 var dict = new Dictionary<Guid, NotificationTagContext>(_descriptors) {[triggerType] = descriptors};
@@ -40,7 +42,7 @@ namespace Scout.Plugins.Core.Notifications.Tags
             if (!_descriptors.ContainsKey(triggerType))
                 return;
 
-            lock (_descriptors)
+            lock (_writeLock)
             {
                 var descriptorsDictionary = new Dictionary<Guid, NotificationTagContext>(_descriptors);
 
