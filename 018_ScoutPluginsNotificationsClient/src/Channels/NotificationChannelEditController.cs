@@ -19,6 +19,8 @@ namespace Scout.Plugins.Notifications.Client.Channels
         /// </summary>
         private ReadOnlyDictionary<Guid, INotificationChannelEditor> _editors;
 
+        private readonly object _writeLock = new object();
+
         private NotificationChannelEditController()
         {
             _editors = new ReadOnlyDictionary<Guid, INotificationChannelEditor>(new Dictionary<Guid, INotificationChannelEditor>());
@@ -29,9 +31,9 @@ namespace Scout.Plugins.Notifications.Client.Channels
         /// </summary>
         public void RegisterEditor(Guid triggerType, INotificationChannelEditor editor)
         {
-            // The lock is taken on the current snapshot, and that object changes after each write.
-            // Two writers can end up holding locks on different objects.
-            lock (_editors)
+            // The snapshot changes after each write, so writers lock a separate object that does
+            // not change.
+            lock (_writeLock)
             {
                 var dictionary = new Dictionary<Guid, INotificationChannelEditor>(_editors)
                 {
@@ -49,7 +51,7 @@ namespace Scout.Plugins.Notifications.Client.Channels
         {
             if(!_editors.ContainsKey(triggerType))
                 return;
-            lock (_editors)
+            lock (_writeLock)
             {
                 var dictionary = new Dictionary<Guid, INotificationChannelEditor>(_editors);
                 if (dictionary.ContainsKey(triggerType))
