@@ -19,6 +19,8 @@ namespace Scout.Plugins.Notifications.Client.Messages
         /// </summary>
         private ReadOnlyDictionary<Guid, INotificationMessageEditor> _editors;
 
+        private readonly object _writeLock = new object();
+
         private NotificationMessageEditController()
         {
             _editors = new ReadOnlyDictionary<Guid, INotificationMessageEditor>(new Dictionary<Guid, INotificationMessageEditor>());
@@ -29,9 +31,9 @@ namespace Scout.Plugins.Notifications.Client.Messages
         /// </summary>
         public void RegisterEditor(Guid triggerType, INotificationMessageEditor editor)
         {
-            // The lock is taken on the current snapshot, and that object changes after each write.
-            // Two writers can end up holding locks on different objects.
-            lock (_editors)
+            // The snapshot changes after each write, so writers lock a separate object that does
+            // not change.
+            lock (_writeLock)
             {
                 var dictionary = new Dictionary<Guid, INotificationMessageEditor>(_editors)
                 {
@@ -49,7 +51,7 @@ namespace Scout.Plugins.Notifications.Client.Messages
         {
             if(!_editors.ContainsKey(triggerType))
                 return;
-            lock (_editors)
+            lock (_writeLock)
             {
                 var dictionary = new Dictionary<Guid, INotificationMessageEditor>(_editors);
                 if (dictionary.ContainsKey(triggerType))
