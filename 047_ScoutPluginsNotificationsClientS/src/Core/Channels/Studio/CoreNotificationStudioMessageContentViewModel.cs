@@ -221,6 +221,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Channels.Studio
             PlaySound = content.PlaySound;
             // Selects the body and puts the caret at its end, so a tag inserted first is appended
             // to the body.
+            IsSubjectSelected = false;
             IsTextSelected = true;
             TextPositionIndex = Text != null ? Text.Length : 0;
             MessageColor = Color.FromArgb(content.Color.Alpha, content.Color.Red, content.Color.Green, content.Color.Blue);
