@@ -106,6 +106,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Channels.Kafka {
 
             // Focus moves to the body with the caret at its end, so a tag inserted next is
             // appended there.
+            IsSubjectSelected = false;
             IsTextSelected = true;
             TextPositionIndex = Text?.Length ?? 0;
 
