@@ -153,6 +153,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Channels.Telegram
 
             // Places the caret at the end of the body and marks the body as the target, so a tag
             // can be inserted at once. For example, a 12-character body gives caret 12.
+            IsSubjectSelected = false;
             IsTextSelected = true;
             TextPositionIndex = Text?.Length ?? 0;
 
