@@ -135,6 +135,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Channels.Max
             Text = NotificationTagProcessor.GetDisplayText(content.Text, _tagContext);
             // After content is applied, the body becomes the target for tag insertion and the
             // caret goes to its end, so the next tag is appended to the body.
+            IsSubjectSelected = false;
             IsTextSelected = true;
             TextPositionIndex = Text?.Length ?? 0;
             // The setters already validate; this call keeps IsValid current even if the display
