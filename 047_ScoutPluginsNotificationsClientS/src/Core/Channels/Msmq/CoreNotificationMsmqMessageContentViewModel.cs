@@ -199,6 +199,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Channels.Msmq
             Text = NotificationTagProcessor.GetDisplayText(content.Text, _tagContext);
 
             // Targets the body and puts the caret at its end.
+            IsSubjectSelected = false;
             IsTextSelected = true;
             TextPositionIndex = Text?.Length ?? 0;
 
