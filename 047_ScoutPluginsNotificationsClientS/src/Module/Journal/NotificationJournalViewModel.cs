@@ -326,10 +326,13 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Journal
                              (currentReceivedCount == NotificationsChunkSize));
 
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-                    // Any failure ends loading silently and keeps the chunks already added. The
+                    // Any failure ends loading, is logged and keeps the chunks already added. The
                     // finally block still clears IsRefreshing.
+                    LogManager
+                        .ExceptionLog?
+                        .ErrorException("[journal.refresh] request error.", ex);
                     return;
                 }
                 finally
