@@ -12,11 +12,6 @@ namespace Scout.Plugins.Core.CoreProtocols.ArusNavi.Serialization
 		public void Write(SerializationStream stream, IDeviceDataProtocolConfiguration data)
 		{
 			var protocolConfiguration = data as ArusNaviProtocolConfiguration;
-			if (protocolConfiguration == null)
-			{
-				stream.WriteNullableClass(protocolConfiguration, WriteProtocolConfiguration);
-				return;
-			}
 			// No version byte is written; any format change must still be readable by the
 			// unversioned reader.
 			stream.WriteNullableClass(protocolConfiguration, WriteProtocolConfiguration);

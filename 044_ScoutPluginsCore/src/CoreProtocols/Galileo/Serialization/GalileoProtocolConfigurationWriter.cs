@@ -13,12 +13,6 @@ namespace Scout.Plugins.Core.CoreProtocols.Galileo.Serialization
         public void Write(SerializationStream stream, IDeviceDataProtocolConfiguration data)
         {
             var configuration = data as GalileoProtocolConfiguration;
-            if (configuration == null)
-            {
-                stream.WriteNullableClass(configuration, WriteProtocolConfiguration);
-                return;
-            }
-
             stream.WriteNullableClass(configuration, WriteProtocolConfiguration);
         }
 

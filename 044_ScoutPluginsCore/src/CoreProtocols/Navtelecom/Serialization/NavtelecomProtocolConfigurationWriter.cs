@@ -15,12 +15,6 @@ namespace Scout.Plugins.Core.CoreProtocols.Navtelecom.Serialization
         {
             var protocolConfiguration = data as NavtelecomProtocolConfiguration;
             // Any other configuration type, or null, is written as a null marker.
-            if (protocolConfiguration == null)
-            {
-                stream.WriteNullableClassWithVersion(protocolConfiguration, WriterVersion, WriteProtocolConfiguration);
-                return;
-            }
-
             stream.WriteNullableClassWithVersion(protocolConfiguration, WriterVersion, WriteProtocolConfiguration);
         }
 

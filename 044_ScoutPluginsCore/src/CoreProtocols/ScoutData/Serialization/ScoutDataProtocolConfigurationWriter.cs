@@ -14,12 +14,6 @@ namespace Scout.Plugins.Core.CoreProtocols.ScoutData.Serialization
         {
             var config = data as ScoutDataProtocolConfiguration;
             // A null or foreign config is written as a null marker so the reader stays aligned.
-            if (config == null)
-            {
-                stream.WriteNullableClassWithVersion(config, WriterVersion, WriteProtocolConfiguration);
-                return;
-            }
-
             stream.WriteNullableClassWithVersion(config, WriterVersion, WriteProtocolConfiguration);
         }
 

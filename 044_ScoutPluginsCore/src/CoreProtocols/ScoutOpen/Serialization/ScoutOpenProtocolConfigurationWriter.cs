@@ -15,12 +15,6 @@ namespace Scout.Plugins.Core.CoreProtocols.ScoutOpen.Serialization
         {
             var protocolConfiguration = data as ScoutOpenProtocolConfiguration;
 
-            if(protocolConfiguration == null)
-            {
-                stream.WriteNullableClassWithVersion(protocolConfiguration, WriterVersion, WriteProtocolConfiguration);
-                return;
-            }
-
             // The version byte lets the reader reject layouts it does not know; raise
             // WriterVersion whenever the field list changes.
             stream.WriteNullableClassWithVersion(protocolConfiguration, WriterVersion, WriteProtocolConfiguration);

@@ -10,12 +10,6 @@ namespace Scout.Plugins.Core.CoreProtocols.TaltetixIPS_2_0.Serialization
             var protocolConfiguration = data as TaltetixIPS_2_0_ProtocolConfiguration;
 
             // Data of any other configuration type, or null, writes only a null marker to the stream.
-            if(protocolConfiguration == null)
-            {
-                stream.WriteNullableClass(protocolConfiguration, WriteProtocolConfiguration);
-                return;
-            }
-
             stream.WriteNullableClass(protocolConfiguration, WriteProtocolConfiguration);
         }
 
