@@ -219,6 +219,27 @@ namespace Scout.Plugins.Core.Reports
         }
 
         /// <summary>
+        /// Reads the description under the given culture, then restores the thread's own cultures,
+        /// so later work on the same pool thread is not affected.
+        /// </summary>
+        private static ReportDescription GetReportDescription(IReportDescriptor descriptor, string cultureName)
+        {
+            var previousCulture = Thread.CurrentThread.CurrentCulture;
+            var previousUICulture = Thread.CurrentThread.CurrentUICulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo(cultureName);
+                Thread.CurrentThread.CurrentUICulture = new CultureInfo(cultureName);
+                return descriptor.GetReportDescription();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = previousCulture;
+                Thread.CurrentThread.CurrentUICulture = previousUICulture;
+            }
+        }
+
+        /// <summary>
         /// Turns a live descriptor into a ReportDescriptorInfo by asking for its description under
         /// each of the two cultures.
         /// </summary>
@@ -240,39 +261,9 @@ namespace Scout.Plugins.Core.Reports
             }
             // Each culture runs on its own task so that changing the thread cultures cannot affect
             // the calling thread.
-            var ruTask = Task.Factory.StartNew(() =>
-            {
-                var previousCulture = Thread.CurrentThread.CurrentCulture;
-                var previousUICulture = Thread.CurrentThread.CurrentUICulture;
-                try
-                {
-                    Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
-                    Thread.CurrentThread.CurrentUICulture = new CultureInfo("ru-RU");
-                    return descriptor.GetReportDescription();
-                }
-                finally
-                {
-                    Thread.CurrentThread.CurrentCulture = previousCulture;
-                    Thread.CurrentThread.CurrentUICulture = previousUICulture;
-                }
-            });
+            var ruTask = Task.Factory.StartNew(() => GetReportDescription(descriptor, "ru-RU"));
 
-            var enTask = Task.Factory.StartNew(() =>
-            {
-                var previousCulture = Thread.CurrentThread.CurrentCulture;
-                var previousUICulture = Thread.CurrentThread.CurrentUICulture;
-                try
-                {
-                    Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-                    Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
-                    return descriptor.GetReportDescription();
-                }
-                finally
-                {
-                    Thread.CurrentThread.CurrentCulture = previousCulture;
-                    Thread.CurrentThread.CurrentUICulture = previousUICulture;
-                }
-            });
+            var enTask = Task.Factory.StartNew(() => GetReportDescription(descriptor, "en-US"));
 
             // A faulted task makes WaitAll throw an AggregateException, so the status checks below
             // only pass over tasks that completed with a null result.

@@ -57,6 +57,27 @@ namespace Scout.Plugins.Core.Reports
         }
 
         /// <summary>
+        /// Reads the description under the given culture, then restores the thread's own cultures,
+        /// so later work on the same pool thread is not affected.
+        /// </summary>
+        private static ReportDescription GetReportDescription(IReportDescriptor descriptor, string cultureName)
+        {
+            var previousCulture = Thread.CurrentThread.CurrentCulture;
+            var previousUICulture = Thread.CurrentThread.CurrentUICulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(cultureName);
+                Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(cultureName);
+                return descriptor.GetReportDescription();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = previousCulture;
+                Thread.CurrentThread.CurrentUICulture = previousUICulture;
+            }
+        }
+
+        /// <summary>
         /// Builds the Russian and English descriptions locally, then registers them with the same
         /// message as RegisterDescriptorInfo, so the server needs nothing from this descriptor
         /// after the call.
@@ -69,41 +90,9 @@ namespace Scout.Plugins.Core.Reports
             // Each culture runs on its own task because GetReportDescription reads the culture of
             // the current thread. Setting the culture inside the task leaves the caller's thread
             // unchanged.
-            var ruTask = Task<ReportDescription>.Factory.StartNew(() =>
-                                                                   {
-                                                                       var previousCulture = Thread.CurrentThread.CurrentCulture;
-                                                                       var previousUICulture = Thread.CurrentThread.CurrentUICulture;
-                                                                       try
-                                                                       {
-                                                                           Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(ruCultureName);
-                                                                           Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(ruCultureName);
+            var ruTask = Task<ReportDescription>.Factory.StartNew(() => GetReportDescription(descriptor, ruCultureName));
 
-                                                                           return descriptor.GetReportDescription();
-                                                                       }
-                                                                       finally
-                                                                       {
-                                                                           Thread.CurrentThread.CurrentCulture = previousCulture;
-                                                                           Thread.CurrentThread.CurrentUICulture = previousUICulture;
-                                                                       }
-                                                                   });
-
-            var enTask = Task<ReportDescription>.Factory.StartNew(() =>
-                                                                   {
-                                                                       var previousCulture = Thread.CurrentThread.CurrentCulture;
-                                                                       var previousUICulture = Thread.CurrentThread.CurrentUICulture;
-                                                                       try
-                                                                       {
-                                                                           Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(enCultureName);
-                                                                           Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(enCultureName);
-
-                                                                           return descriptor.GetReportDescription();
-                                                                       }
-                                                                       finally
-                                                                       {
-                                                                           Thread.CurrentThread.CurrentCulture = previousCulture;
-                                                                           Thread.CurrentThread.CurrentUICulture = previousUICulture;
-                                                                       }
-                                                                   });
+            var enTask = Task<ReportDescription>.Factory.StartNew(() => GetReportDescription(descriptor, enCultureName));
             // WaitAll throws if either task faulted, so one failing culture makes the whole call
             // throw here.
             Task.WaitAll(enTask, ruTask);
