@@ -54,11 +54,11 @@ namespace Scout.Plugins.Core.CoreStatistics.Sfd
             // The event type is stored as a single byte, so enum values must fit in 0 to 255.
             var eventType = (RfdStatisticsFuelEventType)stream.ReadByte();
 
-            var beginFuelVolumeL = (double)stream.ReadDouble();
-            var endFuelVolumeL = (double)stream.ReadDouble();
+            var beginFuelVolumeL = stream.ReadDouble();
+            var endFuelVolumeL = stream.ReadDouble();
 
-            var originalBeginFuelVolumeL = (double)stream.ReadDouble();
-            var originalEndFuelVolumeL = (double)stream.ReadDouble();
+            var originalBeginFuelVolumeL = stream.ReadDouble();
+            var originalEndFuelVolumeL = stream.ReadDouble();
 
             // Location is the only optional field of an event; all other fields are always
             // present.
@@ -154,8 +154,8 @@ namespace Scout.Plugins.Core.CoreStatistics.Sfd
         /// </summary>
         private static FuelPoint ReadFuelPoint(DeserializationStream stream)
         {
-            var timestamp = (DateTime)stream.ReadDateTime();
-            var fuelVolumeL = (double)stream.ReadDouble();
+            var timestamp = stream.ReadDateTime();
+            var fuelVolumeL = stream.ReadDouble();
 
             return new FuelPoint(timestamp, fuelVolumeL);
         }
