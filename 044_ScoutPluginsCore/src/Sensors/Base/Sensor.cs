@@ -212,7 +212,7 @@ namespace Scout.Plugins.Core.Sensors.Base
 			// A boxed value of another type yields null here and falls back to the plain ToString
 			// text.
 			var val = value.Value as T?;
-			return val != null ? GetDisplayText((T?)val) : base.GetDisplayText(value);
+			return val != null ? GetDisplayText(val) : base.GetDisplayText(value);
 		}
 
 	}
