@@ -26,14 +26,14 @@ namespace Scout.Plugins.Core.GeoZones
         [EnumMember]
         Poi = 0x05,
         /// <summary>
-        /// The polygon of an area measured on the map (003); it is never stored as a zone.
+        /// The polygon of an area measured on the map by the square measure module; it is never stored as a zone.
         /// </summary>
         [EnumMember]
         Measure = 0x06,
         [EnumMember]
         Street = 0x07,
         /// <summary>
-        /// The names the geofence panel (027) uses for the same shapes; unmarked, so they are
+        /// The names the geofences module uses for the same shapes; unmarked, so they are
         /// written under the marked names above.
         /// </summary>
         Circle = Ellipse,
