@@ -65,18 +65,18 @@ namespace Scout.Plugins.Core.Authentication
 
             using (HttpClient client = new HttpClient())
             {
-                HttpResponseMessage rrr = await client.SendAsync(request).ConfigureAwait(false);
+                HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false);
 
-                switch (rrr.StatusCode)
+                switch (response.StatusCode)
                 {
                     case HttpStatusCode.OK: 
-                        var s = await rrr.Content.ReadAsStringAsync().ConfigureAwait(false);
+                        var responseText = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 
                         // The reply is scanned with a pattern instead of being parsed as JSON; the
                         // first key named access_token wins, and the value stops at any character
                         // outside the allowed set.
                         Regex r = new Regex("\"(?<Key>[\\w]*)\":\"?(?<Value>([\\s\\w\\d\\.\\\\\\-/:_\\+]+(,[,\\s\\w\\d\\.\\\\\\-/:_\\+]*)?)*)\"?");
-                        foreach (Match m in r.Matches(s))
+                        foreach (Match m in r.Matches(responseText))
                         {
                             if (m.Groups["Key"].Value == "access_token")
                             {
