@@ -107,8 +107,8 @@ namespace Scout.Plugins.Core.Terminals.AutoUpdate.Dto
                 var result = 0;
                 // A minor part that is not an integer yields null. A Version with no dot throws
                 // IndexOutOfRangeException here.
-                var b = int.TryParse(Version.Split('.')[1], out result);
-                if (b) return result;
+                var isNumber = int.TryParse(Version.Split('.')[1], out result);
+                if (isNumber) return result;
                 return null;
             }
         }
