@@ -117,9 +117,9 @@ namespace Scout.Plugins.Core.Terminals.Serialization
             var points = new CalibrationPoint[arrayLength];
             for (var i = 0; i < arrayLength; i++)
             {
-                var a = stream.ReadDouble();
-                var b = stream.ReadDouble();
-                points[i] = new CalibrationPoint(a, b);
+                var inputValue = stream.ReadDouble();
+                var outputValue = stream.ReadDouble();
+                points[i] = new CalibrationPoint(inputValue, outputValue);
             }
             return new CalibrationTable(points);
         }
