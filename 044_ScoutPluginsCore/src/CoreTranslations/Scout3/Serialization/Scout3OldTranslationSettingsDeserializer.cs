@@ -102,10 +102,10 @@ namespace Scout.Plugins.Core.CoreTranslations.Scout3.Serialization
 
                     if (key == "b")
                     {
-                        var b = 0;
-                        if (Int32.TryParse(value, out b))
+                        var bufferSize = 0;
+                        if (Int32.TryParse(value, out bufferSize))
                         {
-                            protocolConfiguration.TranslationMaxBufferSize = Math.Max(0, b);
+                            protocolConfiguration.TranslationMaxBufferSize = Math.Max(0, bufferSize);
                         }
                         else
                         {
