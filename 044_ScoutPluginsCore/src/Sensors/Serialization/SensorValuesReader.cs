@@ -12,14 +12,13 @@ namespace Scout.Plugins.Core.Sensors.Serialization {
       // The field order here (type, port, format, value type, value) must match
       // SensorValuesWriter.WriteSensorValue exactly; reordering either side corrupts every value
       // that follows in the stream.
-      var typ = (SensorType)stream.ReadUInt16();
+      var sensorType = (SensorType)stream.ReadUInt16();
       var port = stream.ReadUInt16();
       var format = (SensorValueFormat)stream.ReadByte();
       var valueType = (ClrType)stream.ReadByte();
       // The value's CLR type is read first because it decides how many bytes ReadObject consumes.
-      var obj = stream.ReadObject(valueType);
-      var sv = new SensorValue(typ, port, format, valueType, (ValueType)obj);
-      return sv;
+      var value = stream.ReadObject(valueType);
+      return new SensorValue(sensorType, port, format, valueType, (ValueType)value);
     }
 
     SensorValue[] ICustomReader<SensorValue[]>.Read(DeserializationStream stream) {
@@ -27,13 +26,12 @@ namespace Scout.Plugins.Core.Sensors.Serialization {
     }
 
     public SensorDefinition ReadSensorValueDefinition(DeserializationStream stream) {
-      var typ = (SensorType)stream.ReadUInt16();
+      var sensorType = (SensorType)stream.ReadUInt16();
       // Unlike SensorValue, a definition's port is nullable, so it carries a presence marker
       // written by WriteNullable.
       var port = stream.ReadNullable(stream.ReadUInt16);
       var format = (SensorValueFormat)stream.ReadByte();
-      var sv = new SensorDefinition(typ, port, format);
-      return sv;
+      return new SensorDefinition(sensorType, port, format);
     }
     SensorDefinition ICustomReader<SensorDefinition>.Read(DeserializationStream stream) {
       return ReadSensorValueDefinition(stream);
