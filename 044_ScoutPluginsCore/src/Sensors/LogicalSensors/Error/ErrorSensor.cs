@@ -41,18 +41,18 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.Error
             return Sensor<double>.GetValue<double>(value);
         }
 
-        public override string GetDisplayText(double? str)
+        public override string GetDisplayText(double? value)
         {
-            if (str != null)
+            if (value != null)
             {
                 // The value is truncated to int, so only bit positions 0 to 31 can be tested.
-                int value = (int)str.Value;
+                int mask = (int)value.Value;
 
                 var sb = new StringBuilder();
                 for (int i = 0; i < _errorTypes.Length; i++)
                 {
                     // For example, a member with value 3 is shown when bit 8 of the mask is set.
-                    if ((value & (1 << _errorTypesByte[i])) != 0)
+                    if ((mask & (1 << _errorTypesByte[i])) != 0)
                     {
                         if (sb.Length > 0)
                         {

@@ -34,12 +34,12 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.ErrorDut
 		/// </summary>
 		private static readonly byte[] _errorTypesByte = Enum.GetValues(typeof(ErrorDutSensorType)).Cast<byte>().ToArray();
 
-		public override string GetDisplayText(double? str)
+		public override string GetDisplayText(double? value)
 		{
-			if (str != null)
+			if (value != null)
 			{
 				// The double is truncated to int, so only bit positions 0 to 31 can be tested.
-				var value = (int)str.Value;
+				var mask = (int)value.Value;
 
 				var builder = new System.Text.StringBuilder();
 				// Every set bit adds one line; a value of 5 with members at bits 0 and 2 yields
@@ -47,12 +47,12 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.ErrorDut
 				for (int i = 0; i < _errorTypesByte.Length; i++)
 				{
 					// если в ошибках присутвует данная ошибка
-					if ((value & (1 << _errorTypesByte[i])) != 0)
+					if ((mask & (1 << _errorTypesByte[i])) != 0)
 					{
 						if (builder.Length > 0)
 						{
 							builder.AppendLine();
-							//MOD#2579: для привидения к формату ИТЛ, в котором в описании используется/может быть код(MsgCntnt) в т.ч. с перносом
+							//для привидения к формату ИТЛ, в котором в описании используется/может быть код(MsgCntnt) в т.ч. с перносом
 							//требуется отступ в случае если MsgCntnt содержит несколько строк
 							builder.Append(' ');
 						}
