@@ -20,14 +20,14 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.BackupPower
             return Sensor<double>.GetValue<double>(value);
         }
 
-        public override string GetDisplayText(double? str)
+        public override string GetDisplayText(double? value)
         {
-            if (!str.HasValue)
+            if (!value.HasValue)
                 return string.Empty;
 
             // Divides by 1000 and keeps three decimals, so 12345 shows as "12.345" followed by the
             // unit text.
-            return (str.Value / 1000.0).ToString("0.000 " + Properties.Resources.BackupPowerSensor_MeasureText);
+            return (value.Value / 1000.0).ToString("0.000 " + Properties.Resources.BackupPowerSensor_MeasureText);
         }
     }
 }

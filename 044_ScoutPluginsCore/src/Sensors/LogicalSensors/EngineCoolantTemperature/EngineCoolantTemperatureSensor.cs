@@ -19,15 +19,15 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.EngineCoolantTemperature
             }
         }
 
-        public override string GetDisplayText(double? str)
+        public override string GetDisplayText(double? value)
         {
-            if (str == null)
+            if (value == null)
             {
                 return String.Empty;
             }
 
             // Math.Round uses banker's rounding, so a value of x.5 goes to the even neighbour.
-            return String.Format("{0} {1}", Math.Round(str.Value), Resources.Sensors_TemperatureMeasureUnit);
+            return String.Format("{0} {1}", Math.Round(value.Value), Resources.Sensors_TemperatureMeasureUnit);
         }
     }
 }

@@ -18,15 +18,15 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.EngineTemperature
             }
         }
 
-        public override string GetDisplayText(double? str)
+        public override string GetDisplayText(double? value)
         {
-            if (str == null)
+            if (value == null)
             {
                 return String.Empty;
             }
 
             // Math.Round uses banker's rounding, so 2.5 is shown as 2 and 3.5 as 4.
-            return String.Format("{0} {1}", Math.Round(str.Value), Resources.Sensors_TemperatureMeasureUnit);
+            return String.Format("{0} {1}", Math.Round(value.Value), Resources.Sensors_TemperatureMeasureUnit);
         }
     }
 }

@@ -24,17 +24,17 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.MainPower
         }
 
         #endregion Public methods
-        public override string GetDisplayText(double? str)
+        public override string GetDisplayText(double? value)
         {
 
-            if (!str.HasValue)
+            if (!value.HasValue)
             {
                 return string.Empty;
             }
 
             // The unit text is put into the format string, so any format characters in it would be
             // read as format codes; for example 12345 shows as 12.345 followed by the unit.
-            return ((double)str/1000).ToString("0.000 " + Resources.Sensors_MainPowerMeasureText);
+            return ((double)value/1000).ToString("0.000 " + Resources.Sensors_MainPowerMeasureText);
         }
     }
 }

@@ -36,15 +36,15 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.Odometer
             return value;
         }
 
-        public override string GetDisplayText(double? str)
+        public override string GetDisplayText(double? value)
         {
-            if (!str.HasValue)
+            if (!value.HasValue)
             {
                 return string.Empty;
             }
             // One decimal place and a space before the unit, for example 1234.56 shows as 1234.6
             // followed by the unit.
-            return str.Value.ToString("0.0 ") + Resources.Sensors_OdometerMeasureUnit;
+            return value.Value.ToString("0.0 ") + Resources.Sensors_OdometerMeasureUnit;
         }
 
         #endregion Public methods

@@ -22,13 +22,13 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.Power
 			return GetValue<double>(value);
 		}
 
-		public override string GetDisplayText(double? str)
+		public override string GetDisplayText(double? value)
 		{
-			if (str != null)
+			if (value != null)
 			{
 				// The raw value is divided by 1000 and rounded to two places, so 12345 shows as
 				// 12.35 with the power unit.
-				var val = str.Value / 1000;
+				var val = value.Value / 1000;
 				return string.Format("{0} {1}", Math.Round(val, 2), Properties.Resources.Sensors_PowerMeasureUnit);
 			}
 

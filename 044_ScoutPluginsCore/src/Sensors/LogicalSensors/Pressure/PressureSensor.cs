@@ -14,15 +14,15 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.Pressure
             get { return Scout.Plugins.Core.Sensors.SensorType.Pressure; }
         }
 
-        public override string GetDisplayText(double? str)
+        public override string GetDisplayText(double? value)
         {
-            if (!str.HasValue)
+            if (!value.HasValue)
             {
                 return string.Empty;
             }
 
             // Math.Round uses banker's rounding here, so 2.5 shows as 2 and 3.5 as 4.
-            return string.Format("{0} {1}", Math.Round(str.Value), Resources.Sensors_PressureMeasureUnit);
+            return string.Format("{0} {1}", Math.Round(value.Value), Resources.Sensors_PressureMeasureUnit);
         }
     }
 }

@@ -17,13 +17,13 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.Temperature
 	        return value.GetValue<double>();
         }
 
-		public override string GetDisplayText(double? str)
+		public override string GetDisplayText(double? value)
 		{
-			if (!str.HasValue)
+			if (!value.HasValue)
 				return string.Empty;
 			// Formats with one decimal place followed by the localized unit, e.g. 21.46 shows as
 			// "21.5 " plus the unit.
-			return str.Value.ToString("0.0 " + Resources.Sensors_TemperatureMeasureUnit);
+			return value.Value.ToString("0.0 " + Resources.Sensors_TemperatureMeasureUnit);
 		}
 
     }
