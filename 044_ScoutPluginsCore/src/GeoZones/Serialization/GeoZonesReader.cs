@@ -127,7 +127,7 @@ namespace Scout.Plugins.Core.GeoZones.Serialization
             // The outer area and the thickness may be absent and are read as nullable values.
             var outerArea = stream.ReadNullable(stream.ReadArea);
             var locations = stream.ReadArray(stream.ReadLocation);
-            var thk = stream.ReadNullable(stream.ReadDouble);
+            var thickness = stream.ReadNullable(stream.ReadDouble);
             return new GeozoneDto
             {
                 Id = id,
@@ -141,7 +141,7 @@ namespace Scout.Plugins.Core.GeoZones.Serialization
                 Color = color,
                 OuterArea = outerArea,
                 Locations = locations,
-                Thickness = thk,
+                Thickness = thickness,
             };
         }
 
