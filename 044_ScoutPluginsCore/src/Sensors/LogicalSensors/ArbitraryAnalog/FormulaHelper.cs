@@ -385,12 +385,12 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.ArbitraryAnalog
                 if (!funcNode.CheckIsOk(out funcError))
                     throw new Exception(String.Format("Ошибка функции '{0}' на позиции {1}: {2}", operatorItem.Text, operatorItem.Position, funcError));
 
-                ExpressionContext currentContext1 = null;
-                _stackOfContext.TryPeek(out currentContext1);
-                if (currentContext1 == null)
+                ExpressionContext outerContext = null;
+                _stackOfContext.TryPeek(out outerContext);
+                if (outerContext == null)
                     throw new Exception("Ошибка в выражении");
 
-                currentContext1.NodeStack.Push(funcNode);
+                outerContext.NodeStack.Push(funcNode);
             }
 
         }
