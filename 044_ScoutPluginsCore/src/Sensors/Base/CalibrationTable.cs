@@ -42,9 +42,9 @@ namespace Scout.Plugins.Core.Sensors.Base
         return new[] { points[0], points[1] };
       }
       // The input is cloned before sorting so the caller's array is not reordered.
-      var points1 = (CalibrationPoint[])points.Clone();
-      Array.Sort(points1, (point1, point2) => point1.InputValue.CompareTo(point2.InputValue));
-      return points1;
+      var sortedPoints = (CalibrationPoint[])points.Clone();
+      Array.Sort(sortedPoints, (point1, point2) => point1.InputValue.CompareTo(point2.InputValue));
+      return sortedPoints;
     }
 
     #region Constructors
