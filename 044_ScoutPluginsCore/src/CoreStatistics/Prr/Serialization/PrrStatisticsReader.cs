@@ -172,8 +172,7 @@ namespace Scout.Plugins.Core.CoreStatistics.Prr.Serialization
 
 			var hasData = stream.ReadBoolean();
 
-			IReadOnlyList<PrrStatisticOnRoad> l = prrStatisticsOnRoad;
-			return new PrrStatistics(l,
+			return new PrrStatistics(prrStatisticsOnRoad,
 				prrStatisticsOnUnit, hasData);
 		}
 
