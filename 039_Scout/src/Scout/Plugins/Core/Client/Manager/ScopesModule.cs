@@ -291,9 +291,9 @@ namespace Scout.Plugins.Core.Client.Manager
 		public void Start()
 		{
 			ClientAccountInfo currentAccountInfo = ScopesModel.Instance.CurrentAccountInfo;
-			bool flag = currentAccountInfo?.IsAdmin ?? false;
-			bool flag2 = currentAccountInfo?.IsExtendedFunctionalityModeEnabled ?? false;
-			if (flag)
+			bool isAdmin = currentAccountInfo?.IsAdmin ?? false;
+			bool isExtendedMode = currentAccountInfo?.IsExtendedFunctionalityModeEnabled ?? false;
+			if (isAdmin)
 			{
 				this.m_AdministratorsItem = new NavigationPanelItem
 				{
@@ -311,7 +311,7 @@ namespace Scout.Plugins.Core.Client.Manager
 				UpdateCountingStatus();
 				this.m_RefreshCountingsWorker = WorkerController.Instance.StartWorker(this.m_RefreshCountingsPeriod, UpdateCountingStatus);
 			}
-			if (flag || flag2)
+			if (isAdmin || isExtendedMode)
 			{
 				this.m_LicensesItem = new NavigationPanelItem
 				{
@@ -416,21 +416,21 @@ namespace Scout.Plugins.Core.Client.Manager
 		/// </summary>
 		private string GetUsersCountingString(UsersCountingInfo usersCountingInfo)
 		{
-			string text;
-			string text2;
+			string onlineCount;
+			string totalCount;
 			// A missing result or one without HasResult shows "-" for both numbers, never a
 			// partial pair.
 			if (usersCountingInfo == null || !usersCountingInfo.HasResult)
 			{
-				text = (text2 = "-");
+				onlineCount = (totalCount = "-");
 			}
 			else
 			{
 				// Invariant culture keeps the numbers free of culture-specific formatting.
-				text = usersCountingInfo.OnlineUsersCount.ToString(CultureInfo.InvariantCulture);
-				text2 = usersCountingInfo.TotalUsersCount.ToString(CultureInfo.InvariantCulture);
+				onlineCount = usersCountingInfo.OnlineUsersCount.ToString(CultureInfo.InvariantCulture);
+				totalCount = usersCountingInfo.TotalUsersCount.ToString(CultureInfo.InvariantCulture);
 			}
-			return Resources.StatusBar_UsersCountingStatusString_DispatchersOnline + text + Resources.StatusBar_UsersCountingStatusString_from + text2;
+			return Resources.StatusBar_UsersCountingStatusString_DispatchersOnline + onlineCount + Resources.StatusBar_UsersCountingStatusString_from + totalCount;
 		}
 
 		/// <summary>
@@ -439,18 +439,18 @@ namespace Scout.Plugins.Core.Client.Manager
 		/// </summary>
 		private string GetTerminalsCountingString(GatewaysCountingInfoDto gatewaysCountingInfo)
 		{
-			string text;
-			string text2;
+			string onlineCount;
+			string totalCount;
 			if (gatewaysCountingInfo == null || !gatewaysCountingInfo.HasResult)
 			{
-				text = (text2 = "-");
+				onlineCount = (totalCount = "-");
 			}
 			else
 			{
-				text = gatewaysCountingInfo.TerminalsOnlineCount.ToString(CultureInfo.InvariantCulture);
-				text2 = gatewaysCountingInfo.TotalTerminalsCount.ToString(CultureInfo.InvariantCulture);
+				onlineCount = gatewaysCountingInfo.TerminalsOnlineCount.ToString(CultureInfo.InvariantCulture);
+				totalCount = gatewaysCountingInfo.TotalTerminalsCount.ToString(CultureInfo.InvariantCulture);
 			}
-			return Resources.StatusBar_TrminalsCountingString_Terminals_Online + text + Resources.StatusBar_TrminalsCountingString__from + text2;
+			return Resources.StatusBar_TrminalsCountingString_Terminals_Online + onlineCount + Resources.StatusBar_TrminalsCountingString__from + totalCount;
 		}
 
 		/// <summary>
