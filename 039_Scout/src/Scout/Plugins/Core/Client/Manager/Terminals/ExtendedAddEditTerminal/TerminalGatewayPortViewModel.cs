@@ -158,7 +158,7 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.ExtendedAddEditTerminal
 			CanChangeAssignment = port.CanChangeAssignment;
 			// Without a terminal id, as when adding a new terminal, the port always starts
 			// unassigned.
-			bool flag = false;
+			bool isAssigned = false;
 			// A null assigned list counts as no assignments.
 			if (port.AssignedTerminals != null)
 			{
@@ -167,15 +167,15 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.ExtendedAddEditTerminal
 					// Stops at the first match, so duplicate ids in the list do not matter.
 					if (terminalId.HasValue && terminalId.Value == assignedTerminal)
 					{
-						flag = true;
+						isAssigned = true;
 						break;
 					}
 				}
 			}
 			// Both flags start equal; later edits change only IsTerminalAssignedNow, so comparing
 			// the two tells whether this port's assignment was changed.
-			IsTerminalAssignedAtInit = flag;
-			IsTerminalAssignedNow = flag;
+			IsTerminalAssignedAtInit = isAssigned;
+			IsTerminalAssignedNow = isAssigned;
 		}
 	}
 }
