@@ -431,19 +431,18 @@ namespace Validation
                 errorText = Resources.Validation_EmptyField;
                 return false;
             }
-            bool flag = true;
-            string str1 = val;
-            for (int index = 0; index < str1.Length; ++index)
+            bool isValid = true;
+            for (int index = 0; index < val.Length; ++index)
             {
-                UnicodeCategory unicodeCategory = char.GetUnicodeCategory(str1[index]);
+                UnicodeCategory unicodeCategory = char.GetUnicodeCategory(val[index]);
                 if (unicodeCategory == UnicodeCategory.Format || unicodeCategory == UnicodeCategory.Control)
                 {
-                    flag = false;
+                    isValid = false;
                     errorText = Resources.Validation_FieldContainsHiddenSymbols;
                     break;
                 }
             }
-            return flag;
+            return isValid;
         }
 
         /// <summary>
