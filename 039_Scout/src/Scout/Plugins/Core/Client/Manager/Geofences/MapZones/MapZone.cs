@@ -590,17 +590,17 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences.MapZones
         /// </summary>
         public bool Equals(IMapZone other)
         {
-            MapZone tmp = other as MapZone;
+            MapZone zone = other as MapZone;
 
-            if (tmp == null)
+            if (zone == null)
                 return false;
 
-            return tmp.WestLon == WestLon &&
-                tmp.EastLon == EastLon &&
-                tmp.NorthLat == NorthLat &&
-                tmp.SouthLat == SouthLat &&
-                tmp.ShapeType == ShapeType &&
-                tmp.ZoneName == ZoneName;
+            return zone.WestLon == WestLon &&
+                zone.EastLon == EastLon &&
+                zone.NorthLat == NorthLat &&
+                zone.SouthLat == SouthLat &&
+                zone.ShapeType == ShapeType &&
+                zone.ZoneName == ZoneName;
         }
 
         #endregion
