@@ -29,10 +29,10 @@ namespace Scout.Plugins.Core.Client.Manager.Units.UnitNotes
 
         private void OnFinishCommand()
         {
-            var tmp = this.Completed;
-            if( tmp != null )
+            var handler = this.Completed;
+            if( handler != null )
             {
-                tmp( this, new DialogResultEventArgs( null ) );
+                handler( this, new DialogResultEventArgs( null ) );
             }
         }
 
@@ -143,10 +143,10 @@ namespace Scout.Plugins.Core.Client.Manager.Units.UnitNotes
 
         public void ScrollToTheEnd()
         {
-            var tmp = this.ScrollToTheEndRequested;
-            if( tmp != null )
+            var handler = this.ScrollToTheEndRequested;
+            if( handler != null )
             {
-                tmp( this, EventArgs.Empty );
+                handler( this, EventArgs.Empty );
             }
         }
         public void Refresh()
