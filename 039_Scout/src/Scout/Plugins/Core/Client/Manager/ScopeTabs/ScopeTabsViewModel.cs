@@ -235,7 +235,7 @@ namespace Scout.Plugins.Core.Client.Manager.ScopeTabs
 		{
 			add
 			{
-				EventHandler<ScopeTabBusyState> original, value2;
+				EventHandler<ScopeTabBusyState> original, expected;
 				EventHandler<ScopeTabBusyState> combined;
 
 				original = this.busyChanged;
@@ -243,24 +243,24 @@ namespace Scout.Plugins.Core.Client.Manager.ScopeTabs
 				// between, so no subscriber is lost.
 				do
 				{
-					value2 = original;
-					combined = ( EventHandler<ScopeTabBusyState> )Delegate.Combine(value2, value);
-					original = System.Threading.Interlocked.CompareExchange(ref this.busyChanged, combined, value2);
-				} while (original != value2);
+					expected = original;
+					combined = ( EventHandler<ScopeTabBusyState> )Delegate.Combine(expected, value);
+					original = System.Threading.Interlocked.CompareExchange(ref this.busyChanged, combined, expected);
+				} while (original != expected);
 			}
 			remove
 			{
-				EventHandler<ScopeTabBusyState> original, value2;
+				EventHandler<ScopeTabBusyState> original, expected;
 				EventHandler<ScopeTabBusyState> combined;
 
 				original = this.busyChanged;
 				do
 				{
 					// Same compare-and-retry loop as add, for removal.
-					value2 = original;
-					combined = ( EventHandler<ScopeTabBusyState> )Delegate.Remove(value2, value);
-					original = System.Threading.Interlocked.CompareExchange(ref this.busyChanged, combined, value2);
-				} while (original != value2);
+					expected = original;
+					combined = ( EventHandler<ScopeTabBusyState> )Delegate.Remove(expected, value);
+					original = System.Threading.Interlocked.CompareExchange(ref this.busyChanged, combined, expected);
+				} while (original != expected);
 			}
 		}
 
@@ -330,29 +330,29 @@ namespace Scout.Plugins.Core.Client.Manager.ScopeTabs
 		{
 			add
 			{
-				EventHandler original, value2;
+				EventHandler original, expected;
 				EventHandler combined;
 
 				original = this.fullTextSearchCompleted;
 				do
 				{
-					value2 = original;
-					combined = ( EventHandler )Delegate.Combine(value2, value);
-					original = System.Threading.Interlocked.CompareExchange(ref this.fullTextSearchCompleted, combined, value2);
-				} while (original != value2);
+					expected = original;
+					combined = ( EventHandler )Delegate.Combine(expected, value);
+					original = System.Threading.Interlocked.CompareExchange(ref this.fullTextSearchCompleted, combined, expected);
+				} while (original != expected);
 			}
 			remove
 			{
-				EventHandler original, value2;
+				EventHandler original, expected;
 				EventHandler combined;
 
 				original = this.fullTextSearchCompleted;
 				do
 				{
-					value2 = original;
-					combined = ( EventHandler )Delegate.Remove(value2, value);
-					original = System.Threading.Interlocked.CompareExchange(ref this.fullTextSearchCompleted, combined, value2);
-				} while (original != value2);
+					expected = original;
+					combined = ( EventHandler )Delegate.Remove(expected, value);
+					original = System.Threading.Interlocked.CompareExchange(ref this.fullTextSearchCompleted, combined, expected);
+				} while (original != expected);
 			}
 		}
 
