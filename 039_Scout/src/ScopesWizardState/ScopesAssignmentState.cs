@@ -82,8 +82,8 @@ namespace ScopesWizardState
         {
             // A null provider or a null result both give an empty array, so GetScopeDtos never
             // returns null after construction.
-            ScopeDto[] array = scopesProvider?.Invoke() ?? new ScopeDto[0];
-            SetScopeDtos(array);
+            ScopeDto[] scopeDtos = scopesProvider?.Invoke() ?? new ScopeDto[0];
+            SetScopeDtos(scopeDtos);
         }
     }
 }
