@@ -319,7 +319,7 @@ namespace Scout.Plugins.Core.Client.Manager.CustomizableMasks
         private void No()
         {
           if (this.Completed != null)
-            this.Completed.Invoke((object) this, new DialogResultEventArgs(new bool?(false)));
+            this.Completed.Invoke(this, new DialogResultEventArgs(false));
         }
 
         /// <summary>
@@ -329,7 +329,7 @@ namespace Scout.Plugins.Core.Client.Manager.CustomizableMasks
         private void Yes()
         {
           if (this.Completed != null)
-            this.Completed.Invoke((object) this, new DialogResultEventArgs(new bool?(true)));
+            this.Completed.Invoke(this, new DialogResultEventArgs(true));
         }
         private readonly DialogHeaderSettings headerSettings;
         private readonly DialogFooterSettings footerSettings;
