@@ -23,7 +23,7 @@ namespace UnitEditor
             _unitTypes = new ObservableCollection<UnitTypeDto>(unitTypes);
             // With a null unit nothing else is set up, so _unit stays null, AvailableTimeZones
             // stays null and every property setter throws until SetUnit supplies a unit.
-            if ((object)unit != null)
+            if (unit != null)
             {
                 // Working on a clone means cancelling an edit just drops this object and leaves
                 // the caller's unit untouched.
@@ -45,7 +45,7 @@ namespace UnitEditor
                 AvailableTimeZones = timeZones ?? new OlsonTimeZoneViewModel[0];
                 // An empty OlsonId selects the entry whose TimeZone is null; otherwise the first
                 // entry whose id matches, or none when the id is not in the list.
-                _selectedTimeZone = (string.IsNullOrEmpty(_unit?.OlsonId) ? AvailableTimeZones.FirstOrDefault((OlsonTimeZoneViewModel z) => z.TimeZone == null) : AvailableTimeZones.FirstOrDefault((OlsonTimeZoneViewModel z) => (object)z?.TimeZone != null && z.TimeZone.OlsonId == _unit.OlsonId));
+                _selectedTimeZone = (string.IsNullOrEmpty(_unit?.OlsonId) ? AvailableTimeZones.FirstOrDefault((OlsonTimeZoneViewModel z) => z.TimeZone == null) : AvailableTimeZones.FirstOrDefault((OlsonTimeZoneViewModel z) => z?.TimeZone != null && z.TimeZone.OlsonId == _unit.OlsonId));
             }
         }
         public string Description
@@ -213,7 +213,7 @@ namespace UnitEditor
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                if ((object)_unitTypes != value)
+                if (_unitTypes != value)
                 {
                     _unitTypes = value;
                     RaisePropertyChanged("UnitTypes");
@@ -294,7 +294,7 @@ namespace UnitEditor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetUnit(UnitDto unit)
         {
-            if ((object)unit != null)
+            if (unit != null)
             {
                 _unit = unit.Clone(false);
                 RaiseAllPropertiesChanged();
