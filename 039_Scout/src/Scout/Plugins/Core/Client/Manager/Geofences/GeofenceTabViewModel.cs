@@ -168,12 +168,12 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences
             }
         }
 
-        private void RaiseBusyChanged(ScopeTabBusyState obj)
+        private void RaiseBusyChanged(ScopeTabBusyState busyState)
         {
             var handler = this.busyChanged;
             if (handler != null)
             {
-                handler(this, obj);
+                handler(this, busyState);
             }
         }
 
@@ -769,11 +769,11 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences
         /// </summary>
         private void DeleteCommandAction()
         {
-            var obj = this.SelectedItem;
+            var selectedItem = this.SelectedItem;
 
-            if (obj is GeoZoneGroupViewModel)
+            if (selectedItem is GeoZoneGroupViewModel)
             {
-                var geoGroup = obj as GeoZoneGroupViewModel;
+                var geoGroup = selectedItem as GeoZoneGroupViewModel;
 
                 var deleteGeoGroupQuestionViewModel = new DeleteGeofenceGroupQuestionViewModel
                                                           {
@@ -818,9 +818,9 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences
                 });
             }
 
-            if (obj is GeoZoneViewModel)
+            if (selectedItem is GeoZoneViewModel)
             {
-                var geoZone = obj as GeoZoneViewModel;
+                var geoZone = selectedItem as GeoZoneViewModel;
 
                 var deleteQuestionViewModel = new DeleteGeofenceQuestionViewModel
                                                   {
@@ -1337,8 +1337,7 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences
                 return initialSet;
             }
 
-            var searchResult = searchResultByGroup.Select(x => x.Value).ToArray();
-            return searchResult;
+            return searchResultByGroup.Select(x => x.Value).ToArray();
         }
 
         #endregion
@@ -1385,18 +1384,18 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences
 
         private void EditCommandAction()
         {
-            var obj = this.SelectedItem;
+            var selectedItem = this.SelectedItem;
 
-            if (obj is GeoZoneGroupViewModel)
+            if (selectedItem is GeoZoneGroupViewModel)
             {
-                var geoGrizone = obj as GeoZoneGroupViewModel;
-                this.ChangeGeoGroup(geoGrizone);
+                var geoGroup = selectedItem as GeoZoneGroupViewModel;
+                this.ChangeGeoGroup(geoGroup);
                 return;
             }
 
             // Anything that is not a group is treated as a geofence; a null or other type is
             // ignored by ChangeGeoZone.
-            var geozone = obj as GeoZoneViewModel;
+            var geozone = selectedItem as GeoZoneViewModel;
             this.ChangeGeoZone(geozone);
         }
 
