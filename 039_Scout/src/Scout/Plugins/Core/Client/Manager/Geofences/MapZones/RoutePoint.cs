@@ -197,15 +197,13 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences.MapZones
         private string UTF8ByteArrayToString(byte[] characters)
         {
             System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
-            String constructedString = encoding.GetString(characters);
-            return (constructedString);
+            return encoding.GetString(characters);
         }
 
         private static Byte[] StringToUTF8ByteArray(String str)
         {
             System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
-            Byte[] byteArray = encoding.GetBytes(str);
-            return byteArray;
+            return encoding.GetBytes(str);
         }
 
         public static RoutePoint FromXmlString(string text)
