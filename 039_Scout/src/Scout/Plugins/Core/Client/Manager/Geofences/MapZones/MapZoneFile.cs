@@ -197,8 +197,7 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences.MapZones
                                         if (Math.Abs(lat) < double.Epsilon && Math.Abs(lon) < double.Epsilon)
                                         {
                                             error = "IMPOSSIBLE_TO_IMPORT";
-                                            MapZoneFile result = null;
-                                            return result;
+                                            return null;
                                         }
                                         if (latParsed && lonParsed)
                                         {
