@@ -48,8 +48,7 @@ namespace Scout.Plugins.Core.Client.Manager.ScopeTabs
             if (searchBox == null)
                 return false;
 
-            var focusResult = searchBox.Focus();
-            return focusResult;
+            return searchBox.Focus();
         }
 
         /// <summary>
