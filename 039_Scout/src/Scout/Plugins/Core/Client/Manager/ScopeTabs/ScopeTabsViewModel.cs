@@ -188,8 +188,7 @@ namespace Scout.Plugins.Core.Client.Manager.ScopeTabs
 					buttons.Add(button);
 				}
 
-				var tab = new ScopeTabViewModel(descriptor.View, descriptor.ViewModel, descriptor.HeaderText, buttons.ToArray());
-				return tab;
+				return new ScopeTabViewModel(descriptor.View, descriptor.ViewModel, descriptor.HeaderText, buttons.ToArray());
 			}
 			catch (Exception exc)
 			{
