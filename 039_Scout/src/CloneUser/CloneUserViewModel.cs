@@ -447,14 +447,14 @@ namespace CloneUser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                // UserType 3 marks a template account; clearing the flag sets 0, overwriting any
-                // other original type.
-                return this.account.UserType == 3;
+                // AccountType.Template marks a template account; clearing the flag sets User,
+                // overwriting any other original type.
+                return this.account.UserType == (int)AccountType.Template;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.account.UserType = value ? 3 : 0;
+                this.account.UserType = value ? (int)AccountType.Template : (int)AccountType.User;
 
                 this.RaisePropertyChanged(() => this.IsTepmlateAccount);
             }
