@@ -129,7 +129,7 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences.MapZones
         {
             foreach (object current in this)
             {
-                if (current == (object)zone)
+                if (current == zone)
                 {
                     return true;
                 }
