@@ -12,7 +12,7 @@ namespace ScopesWizardModels
 {
     internal sealed class ScopesPageViewModel : WizardPageViewModelBase
     {
-        private readonly ScopesAssignmentState _vm;
+        private readonly ScopesAssignmentState _state;
 
         private List<UnitViewModel> _devices;
         private QueryableCollectionView _filteredDevices;
@@ -33,9 +33,9 @@ namespace ScopesWizardModels
         }
         #endregion
 
-        public ScopesPageViewModel(ScopesAssignmentState vm)
+        public ScopesPageViewModel(ScopesAssignmentState state)
         {
-            _vm = vm;
+            _state = state;
 
             CheckAllDevicesCommand = new DelegateCommand(CheckAllDevices);
             UncheckAllDevicesCommand = new DelegateCommand(UncheckAllDevices);
@@ -45,7 +45,7 @@ namespace ScopesWizardModels
         {
             // Returns early when the same list is already attached, so handlers are not subscribed
             // twice on re-entry to the page.
-            if (_devices == _vm.Units)
+            if (_devices == _state.Units)
             {
                 return;
             }
@@ -60,7 +60,7 @@ namespace ScopesWizardModels
                 }
             }
 
-            _devices = _vm.Units;
+            _devices = _state.Units;
 
             if (_devices != null)
             {
@@ -70,7 +70,7 @@ namespace ScopesWizardModels
 
                     // Restores earlier selections from the shared state; units are only ever set
                     // selected here, never cleared.
-                    if (_vm.GetSelectedUnitIds().Contains(d.TerminalId))
+                    if (_state.GetSelectedUnitIds().Contains(d.TerminalId))
                     {
                         d.IsSelected = true;
                     }
@@ -131,7 +131,7 @@ namespace ScopesWizardModels
         {
             // Selected units without a terminal map to id 0, and the set collapses duplicates, so
             // several such units give a single 0.
-            _vm.SetSelectedUnitIds(new HashSet<int>(_devices.Where(d => d.IsSelected).Select(d => d.Terminal != null ? d.TerminalId : 0)));
+            _state.SetSelectedUnitIds(new HashSet<int>(_devices.Where(d => d.IsSelected).Select(d => d.Terminal != null ? d.TerminalId : 0)));
             
             return true;
         }
