@@ -16,7 +16,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.ScopesWizards
     /// </summary>
     internal sealed class ScopesUnitsModel : WizardPageViewModelBase
     {
-        private readonly UnitScopeState _vm;
+        private readonly UnitScopeState _state;
 
         private List<UnitViewModel> _devices;
         private QueryableCollectionView _filteredDevices;
@@ -37,9 +37,9 @@ namespace Scout.Plugins.Core.Client.Manager.Units.ScopesWizards
         }
         #endregion
 
-        public ScopesUnitsModel(UnitScopeState vm)
+        public ScopesUnitsModel(UnitScopeState state)
         {
-            _vm = vm;
+            _state = state;
 
             CheckAllDevicesCommand = new DelegateCommand(CheckAllDevices);
             UncheckAllDevicesCommand = new DelegateCommand(UncheckAllDevices);
@@ -49,7 +49,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.ScopesWizards
         {
             // Returns early when the same list is already attached, so handlers are not subscribed
             // twice on re-entry to the page.
-            if (_devices == _vm.Units)
+            if (_devices == _state.Units)
             {
                 return;
             }
@@ -64,7 +64,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.ScopesWizards
                 }
             }
 
-            _devices = _vm.Units;
+            _devices = _state.Units;
 
             if (_devices != null)
             {
@@ -74,7 +74,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.ScopesWizards
 
                     // Restores earlier selections from the shared state; units are only ever set
                     // selected here, never cleared.
-                    if (_vm.SelectedUnitIds != null && _vm.SelectedUnitIds.Contains(d.UnitId))
+                    if (_state.SelectedUnitIds != null && _state.SelectedUnitIds.Contains(d.UnitId))
                     {
                         d.IsSelected = true;
                     }
@@ -134,7 +134,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.ScopesWizards
         public override bool ApplyPageChanges()
         {
             // The unit tab keys its selection by unit id, so the page does too.
-            _vm.SelectedUnitIds = new HashSet<int>(_devices.Where(d => d.IsSelected).Select(d => d.UnitId));
+            _state.SelectedUnitIds = new HashSet<int>(_devices.Where(d => d.IsSelected).Select(d => d.UnitId));
             
             return true;
         }
