@@ -79,10 +79,9 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes
             set
             {               
                 _parent = value;
-                ScopeDto parentScope;
-                // Despite its name, parentScope is this scope's own assignment. When it exists,
-                // its stored role wins over the parent's role.
-                _assignedScopes.TryGetValue(_scope.ScopeId, out parentScope);
+                ScopeDto assignedScope;
+                // This scope's own assignment, when it exists, wins over the parent's role.
+                _assignedScopes.TryGetValue(_scope.ScopeId, out assignedScope);
 
                 // With no parent and no assignment, role id 1 is the default selection.
                 var parentRoleId = 1;
@@ -94,9 +93,9 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes
                     parentRoleId = _parent.SelectedRole.RoleId;
                 }
 
-                if (parentScope != null)
+                if (assignedScope != null)
                 {
-                    parentRoleId = (int) parentScope.Role;
+                    parentRoleId = (int) assignedScope.Role;
                 }
 
                 // Sets the field directly, so no change notification is raised and children are
