@@ -165,9 +165,9 @@ namespace Scout.Plugins.Core.Client.Manager.Units
                 dic[terminal.TerminalId] = terminal;
             }
 
-            for (var num = 0; num < this.Items.Count; num++)
+            for (var i = 0; i < this.Items.Count; i++)
             {
-                var unitViewModel = this.Items[num];
+                var unitViewModel = this.Items[i];
                 if (unitViewModel == null)
                     continue;
                 if (unitViewModel.Unit == null)
@@ -188,7 +188,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units
                 // collection raises a Replace change and the grid rebinds the row. AssignedScopes
                 // is copied across so the new row does not lose the scope list that was already
                 // loaded.
-                this.Items[num] = newVm;
+                this.Items[i] = newVm;
             }
 
             // A refresh without loading only posts the search and sort notifications to the UI
@@ -221,9 +221,9 @@ namespace Scout.Plugins.Core.Client.Manager.Units
                 }
             }
 
-            for (var num = 0; num < this.Items.Count; num++)
+            for (var i = 0; i < this.Items.Count; i++)
             {
-                var unitViewModel = this.Items[num];
+                var unitViewModel = this.Items[i];
                 if (unitViewModel == null)
                     continue;
                 if (unitViewModel.Unit == null)
@@ -246,7 +246,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units
                         {
                             AssignedScopes = unitViewModel.AssignedScopes
                         };
-                        this.Items[num] = newVm;
+                        this.Items[i] = newVm;
                     }
                 }
 
@@ -261,7 +261,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units
                     {
                         AssignedScopes = unitViewModel.AssignedScopes
                     };
-                    this.Items[num] = newVm;
+                    this.Items[i] = newVm;
                 }
             }
 
@@ -276,9 +276,9 @@ namespace Scout.Plugins.Core.Client.Manager.Units
             if (terminal == null || unit == null)
                 return;
 
-            for (var num = 0; num < this.Items.Count; num++)
+            for (var i = 0; i < this.Items.Count; i++)
             {
-                var unitViewModel = this.Items[num];
+                var unitViewModel = this.Items[i];
                 if (unitViewModel == null)
                     continue;
                 if (unitViewModel.Unit == null)
@@ -298,7 +298,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units
                 {
                     AssignedScopes = unitViewModel.AssignedScopes
                 };
-                this.Items[num] = newVm;
+                this.Items[i] = newVm;
                 // A unit id is expected once in the list, so the scan stops at the first match. If
                 // the same id appeared twice, only the first row would be updated.
                 break;
@@ -325,9 +325,9 @@ namespace Scout.Plugins.Core.Client.Manager.Units
                 dic[terminal.UnitId.Value] = terminal;
             }
 
-            for (var num = 0; num < this.Items.Count; num++)
+            for (var i = 0; i < this.Items.Count; i++)
             {
-                var unitViewModel = this.Items[num];
+                var unitViewModel = this.Items[i];
                 if (unitViewModel == null)
                     continue;
                 if (unitViewModel.Unit == null)
@@ -341,7 +341,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units
                     {
                         AssignedScopes = unitViewModel.AssignedScopes
                     };
-                    this.Items[num] = newVm;
+                    this.Items[i] = newVm;
                 }
             }
 
