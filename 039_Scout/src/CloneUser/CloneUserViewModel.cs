@@ -782,16 +782,16 @@ namespace CloneUser
 
             var result = new List<Tuple<Guid, string>>(dictionary.Count);
 
-            var enumerable = dictionary.ToArray();
-            for (var index = 0; index < enumerable.Length; index++)
+            var viewProviderPairs = dictionary.ToArray();
+            for (var index = 0; index < viewProviderPairs.Length; index++)
             {
-                var viewProvider = enumerable[index].Value;
+                var viewProvider = viewProviderPairs[index].Value;
                 if (viewProvider == null)
                 {
                     continue;
                 }
 
-                result.Add(new Tuple<Guid, string>(enumerable[index].Key, viewProvider.GetTitle()));
+                result.Add(new Tuple<Guid, string>(viewProviderPairs[index].Key, viewProvider.GetTitle()));
             }
 
             return result.ToArray();
