@@ -132,60 +132,60 @@ namespace Scout.Plugins.Core.Client.Manager.Units.EditManyWizard
             // Warnings are rebuilt from scratch on every apply so that repeated Next/Back passes
             // do not pile up duplicates.
             _context.NotValidationUnitFields.Clear();
-            foreach (var v in currentUnits)
+            foreach (var unitViewModel in currentUnits)
             {
-                var u = v.Unit;
+                var unit = unitViewModel.Unit;
                 // An empty or null text field means "no change" for that property, so a shared
                 // value can never be blanked out through this page.
                 if (!string.IsNullOrEmpty(_corePropertiesViewModel.Brand))
                 {
-                    u.Brand = _corePropertiesViewModel.Brand;
+                    unit.Brand = _corePropertiesViewModel.Brand;
                 }
 
                 if (!string.IsNullOrEmpty(_corePropertiesViewModel.Color))
                 {
-                    u.Color = _corePropertiesViewModel.Color;
+                    unit.Color = _corePropertiesViewModel.Color;
                 }
 
                 if (!string.IsNullOrEmpty(_corePropertiesViewModel.Description))
                 {
-                    u.Description = _corePropertiesViewModel.Description;
+                    unit.Description = _corePropertiesViewModel.Description;
                 }
 
                 if (!string.IsNullOrEmpty(_corePropertiesViewModel.Model))
                 {
-                    u.Model = _corePropertiesViewModel.Model;
+                    unit.Model = _corePropertiesViewModel.Model;
                 }
 
                 // UnitTypeId acts as a tri-state: positive sets that type, negative clears the
                 // type on every unit, and zero or null keeps each unit's own type.
                 if (_corePropertiesViewModel.UnitType != null && _corePropertiesViewModel.UnitType.UnitTypeId > 0)
                 {
-                    u.UnitType = _corePropertiesViewModel.UnitType;
-                    u.UnitTypeId = u.UnitType.UnitTypeId;
+                    unit.UnitType = _corePropertiesViewModel.UnitType;
+                    unit.UnitTypeId = unit.UnitType.UnitTypeId;
                 }
                 else if (_corePropertiesViewModel.UnitType != null && _corePropertiesViewModel.UnitType.UnitTypeId < 0)
                 {
-                    u.UnitType = null;
-                    u.UnitTypeId = null;
+                    unit.UnitType = null;
+                    unit.UnitTypeId = null;
                 }
 
                 if (isNeedSetOlsonId)
                 {
-                    u.OlsonId = _corePropertiesViewModel.SelectedTimeZone.TimeZoneId;
+                    unit.OlsonId = _corePropertiesViewModel.SelectedTimeZone.TimeZoneId;
                 }
 
                 if (!string.IsNullOrEmpty(_corePropertiesViewModel.Owner))
                 {
-                    u.Owner = _corePropertiesViewModel.Owner;
+                    unit.Owner = _corePropertiesViewModel.Owner;
                 }
 
                 if (!string.IsNullOrEmpty(_corePropertiesViewModel.Year))
                 {
-                    u.Year = _corePropertiesViewModel.Year;
+                    unit.Year = _corePropertiesViewModel.Year;
                     // Only units whose year was actually changed are checked against the scope
                     // masks, so warnings never mention units this page left alone.
-                    UnitFieldsValidationForChange(v);
+                    UnitFieldsValidationForChange(unitViewModel);
                 }
             }
             return result;
