@@ -34,10 +34,10 @@ internal class UnitTabProvider : IScopeTabProvider
         // The unit type and scope lookups are passed as delegates, so the view model reads them
         // from the context when it needs them rather than taking a copy now.
         var vm = new UnitTabViewModel( this.coreContext, this.olsonTimeZones, context.GetAllUnitTypes, context.GetAllScopes );
-        var v = new UnitTabView();
+        var view = new UnitTabView();
         var buttons = CreateButtons( vm );
 
-        return new ScopeTabDescriptor( CreateTabName(), v, vm, buttons );
+        return new ScopeTabDescriptor( CreateTabName(), view, vm, buttons );
     }
 
     private static ScopeTabButtonDescriptor[] CreateButtons(UnitTabViewModel unitTabViewModel)
