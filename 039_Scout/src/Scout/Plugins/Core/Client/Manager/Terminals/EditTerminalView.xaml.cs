@@ -266,7 +266,7 @@ namespace TerminalEditing
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ExecuteCancel()
         {
-            this.Completed?.Invoke(this, new DialogResultEventArgs(new bool?(false)));
+            this.Completed?.Invoke(this, new DialogResultEventArgs(false));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -303,7 +303,7 @@ namespace TerminalEditing
             _isSaving = false;
             if (objectOperationResponse != null && objectOperationResponse.Result)
             {
-                this.Completed?.Invoke(this, new DialogResultEventArgs(new bool?(true)));
+                this.Completed?.Invoke(this, new DialogResultEventArgs(true));
             }
             else
             {
