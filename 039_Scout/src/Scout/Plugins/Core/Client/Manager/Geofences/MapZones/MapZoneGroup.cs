@@ -118,8 +118,8 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences.MapZones
         {
             this.Name = name;
             this.Color = Colors.LightGreen;
-            this.IsVisible = new bool?(true);
-            this.IsAddressSearch = new bool?(true);
+            this.IsVisible = true;
+            this.IsAddressSearch = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
