@@ -142,9 +142,9 @@ namespace Scout.Plugins.Core.Client.Manager.Employees.DriverBindingWizard
           {
             // SingleOrDefault throws if two roots share a ScopeId, and the cast throws if a root
             // holds no ScopeDto.
-            var x2 = target.SingleOrDefault(s => ((ScopeDto)s.Data).ScopeId == ((ScopeDto)item.Data).ScopeId);
-            if (x2 != null)
-              ScopeToScopeCheckBoxesTransferrer(item, x2);
+            var existingRoot = target.SingleOrDefault(s => ((ScopeDto)s.Data).ScopeId == ((ScopeDto)item.Data).ScopeId);
+            if (existingRoot != null)
+              ScopeToScopeCheckBoxesTransferrer(item, existingRoot);
           }
         }
       else
@@ -156,16 +156,16 @@ namespace Scout.Plugins.Core.Client.Manager.Employees.DriverBindingWizard
         }
       }
     }
-    private CheckableTreeItem CheckIfScopeExists(CheckableTreeItem item, CheckableTreeItem x2)
+    private CheckableTreeItem CheckIfScopeExists(CheckableTreeItem item, CheckableTreeItem parent)
     {
       // Looks one level down only, for a child scope with the same ScopeId, or null.
-      for (int n = 0; n < x2.Items.Count; n++)
+      for (int n = 0; n < parent.Items.Count; n++)
       {
-        if (x2.Items[n].Data is ScopeDto && (item.Data is ScopeDto))
+        if (parent.Items[n].Data is ScopeDto && (item.Data is ScopeDto))
         {
-          if (((ScopeDto)x2.Items[n].Data).ScopeId == ((ScopeDto)item.Data).ScopeId)
+          if (((ScopeDto)parent.Items[n].Data).ScopeId == ((ScopeDto)item.Data).ScopeId)
           {
-            return x2.Items[n];
+            return parent.Items[n];
           }
         }
       }
@@ -186,10 +186,10 @@ namespace Scout.Plugins.Core.Client.Manager.Employees.DriverBindingWizard
           var dataX2 = x.Items[i].Data as UnitScopesPreviewDto;
           if (dataX != null && dataY != null)
           {
-            var okki = CheckIfScopeExists(x.Items[i], y);
-            if (okki != null)
+            var existingScope = CheckIfScopeExists(x.Items[i], y);
+            if (existingScope != null)
             {
-              ScopeToScopeCheckBoxesTransferrer(x.Items[i], okki);
+              ScopeToScopeCheckBoxesTransferrer(x.Items[i], existingScope);
               // The break keeps the inner loop to one pass per x child, so y.Items is compared
               // only through this first entry.
               break;
