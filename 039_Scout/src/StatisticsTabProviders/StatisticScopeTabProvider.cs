@@ -30,12 +30,12 @@ namespace StatisticsTabProviders
         /// <summary>
         /// Button order sets the toolbar order: refresh first, then spreadsheet export.
         /// </summary>
-        private static ScopeTabButtonDescriptor[] CreateButtons(StatisticTabViewModel x)
+        private static ScopeTabButtonDescriptor[] CreateButtons(StatisticTabViewModel viewModel)
         {
             return new[]
                        {
-                          new ScopeTabButtonDescriptor(Resources.MainView_RefreshCommandTooltip, x.RefreshCommand, ImageProvider.RefreshIcon),
-                          new ScopeTabButtonDescriptor(Resources.MainView_ExportTerminalsToXls, x.ExportToXlsCommand,
+                          new ScopeTabButtonDescriptor(Resources.MainView_RefreshCommandTooltip, viewModel.RefreshCommand, ImageProvider.RefreshIcon),
+                          new ScopeTabButtonDescriptor(Resources.MainView_ExportTerminalsToXls, viewModel.ExportToXlsCommand,
                                                      ImageProvider.ExportToXlsIcon),
                        };
         }
