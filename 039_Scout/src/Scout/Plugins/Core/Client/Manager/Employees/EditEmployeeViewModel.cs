@@ -330,16 +330,16 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
             // The dictionary is created in the constructor, so this null check only guards against
             // an unexpected state.
             if (needProviders == null) return new Tuple<Guid, string>[0];
-            var rETURN = new List<Tuple<Guid, string>>(needProviders.Count);
+            var headers = new List<Tuple<Guid, string>>(needProviders.Count);
             foreach (var pair in needProviders)
             {
                 if (pair.Value != null)
                 {
-                    rETURN.Add(new Tuple<Guid, string>(pair.Key, pair.Value.GetTitle()));
+                    headers.Add(new Tuple<Guid, string>(pair.Key, pair.Value.GetTitle()));
                 }
             }
 
-            return rETURN.ToArray();
+            return headers.ToArray();
         }
 
         public async Task<FrameworkElement> GetCustomSettingsView(Guid customDataType)
@@ -426,7 +426,7 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
             if (needProviders == null) return new CustomData[0];
             // Only tabs that were opened and cached are collected; a tab the user never opened
             // contributes no data, so its stored data is not sent.
-            var rETURN = new List<CustomData>(_editViewsCache.Count);
+            var result = new List<CustomData>(_editViewsCache.Count);
             //Не по _editViewsProviderByCustomDataType, т.к. кэш может быть уже существующий, но табы все равно должны загруситься (который _editViewsCache),
 
             foreach (var pair in _editViewsCache)
@@ -454,7 +454,7 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
                         DomainObjectId = Employee.Id,
                         Data = data
                     };
-                    rETURN.Add(dto);
+                    result.Add(dto);
                 }
                 catch (Exception exc)
                 {
@@ -464,7 +464,7 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
                 }
             }
 
-            return rETURN.ToArray();
+            return result.ToArray();
         }
 
         private void SetupEditCustomViewProviders()
