@@ -204,20 +204,20 @@ namespace Scout.Plugins.Core.Client.Manager.Units
             if (terminals == null)
                 return;
 
-            // Two lookups are built. dic is keyed by terminal id and finds rows whose current
-            // terminal changed. dic2 is keyed by the unit id the terminal now belongs to and finds
+            // Two lookups are built. terminalsById finds rows whose current terminal changed.
+            // terminalsByUnitId is keyed by the unit id the terminal now belongs to and finds
             // rows that should now show it. When a batch has duplicate keys, the last entry wins.
-            var dic = new Dictionary<int, TerminalDto>();
-            var dic2 = new Dictionary<int, TerminalDto>();
+            var terminalsById = new Dictionary<int, TerminalDto>();
+            var terminalsByUnitId = new Dictionary<int, TerminalDto>();
             foreach (var terminal in terminals)
             {
                 if (terminal == null)
                     continue;
-                dic[terminal.TerminalId] = terminal;
+                terminalsById[terminal.TerminalId] = terminal;
 
                 if (terminal.UnitId.HasValue)
                 {
-                    dic2[terminal.UnitId.Value] = terminal;
+                    terminalsByUnitId[terminal.UnitId.Value] = terminal;
                 }
             }
 
@@ -233,7 +233,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units
                 {
                     var terminal = unitViewModel.Unit.Terminal;
                     TerminalDto dtoFromAnotherUnit;
-                    if (dic.TryGetValue(terminal.TerminalId, out dtoFromAnotherUnit))
+                    if (terminalsById.TryGetValue(terminal.TerminalId, out dtoFromAnotherUnit))
                     {
                         // If the changed terminal now points to another unit, this row drops it.
                         // For example, row unit 5 shows terminal 9 and the event carries terminal
@@ -254,7 +254,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units
                 // This runs after the clearing step, so a terminal moved onto this unit replaces
                 // whatever the first step left. If unit 7 receives terminal 9, row 7 gets it even
                 // though row 5 just lost it.
-                if (dic2.TryGetValue(unitViewModel.UnitId, out dtoFromMyUnit))
+                if (terminalsByUnitId.TryGetValue(unitViewModel.UnitId, out dtoFromMyUnit))
                 {
                     unitViewModel.Unit.Terminal = dtoFromMyUnit;
                     var newVm = new UnitViewModel(unitViewModel.Unit)
