@@ -1084,11 +1084,11 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences
 
                     if (group != null)
                     {
-                        var gr = items.FirstOrDefault(group2 => @group2.GroupId == @group.GroupId);
+                        var loadedGroup = items.FirstOrDefault(group2 => @group2.GroupId == @group.GroupId);
 
-                        if (gr != null)
+                        if (loadedGroup != null)
                         {
-                            this.SelectedItem = gr;
+                            this.SelectedItem = loadedGroup;
                         }
                     }
                     var geofence = selectedItem as GeoZoneViewModel;
@@ -1097,27 +1097,27 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences
                         var geofenceId = geofence.GeozoneId;
                         var groupId = geofence.GroupId;
 
-                        var gr = items.FirstOrDefault(group2 => @group2.GroupId == @groupId);
+                        var loadedGroup = items.FirstOrDefault(group2 => @group2.GroupId == @groupId);
 
-                        if (gr != null)
+                        if (loadedGroup != null)
                         {
                             // A selected geofence is restored only after its group has loaded its
                             // geofences. The group is selected before the geofence so
                             // SelectedItem's group lookup stays consistent. The callback runs
                             // inside this continuation, and the return skips the second call
                             // below.
-                            Infrastructure.Client.Async.ThreadExtensions.ContinueWithUi(gr.Load(null), () =>
+                            Infrastructure.Client.Async.ThreadExtensions.ContinueWithUi(loadedGroup.Load(null), () =>
                             {
-                                var gf = gr.Geozones.FirstOrDefault(gZone => gZone.GeozoneId == geofenceId);
+                                var loadedGeofence = loadedGroup.Geozones.FirstOrDefault(gZone => gZone.GeozoneId == geofenceId);
 
-                                if (gf != null)
+                                if (loadedGeofence != null)
                                 {
-                                    this.SelectedItem = gr;
-                                    this.SelectedItem = gf;
+                                    this.SelectedItem = loadedGroup;
+                                    this.SelectedItem = loadedGeofence;
                                 }
                                 else
                                 {
-                                    this.SelectedItem = gr;
+                                    this.SelectedItem = loadedGroup;
                                 }
 
                                 if (loadedCallback != null)
