@@ -128,9 +128,9 @@ namespace FinishPageViewModels
 				var total = _scopesAssignmentState.GetSelectedUnitIds().Count;
 				// The scope sets are applied to each selected unit in turn. A failure stops the
 				// loop, and the units handled before it keep their assignment.
-				foreach (int t in _scopesAssignmentState.GetSelectedUnitIds())
+				foreach (int terminalId in _scopesAssignmentState.GetSelectedUnitIds())
 				{
-					var assignment = new ObjectScopesAssignment(t, _scopesAssignmentState.GetAssignment().AssignedScopeIds,
+					var assignment = new ObjectScopesAssignment(terminalId, _scopesAssignmentState.GetAssignment().AssignedScopeIds,
 						_scopesAssignmentState.GetAssignment().UnassignedScopeIds);
 					TerminalsModel.Instance.AssignScopes(assignment);
 					current++;
