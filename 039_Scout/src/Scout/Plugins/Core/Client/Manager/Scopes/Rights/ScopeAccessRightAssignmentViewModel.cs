@@ -69,9 +69,9 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes.Rights
             var oldAssignmentScopeIds = new HashSet<int>();
             
             // A null old list throws here.
-            foreach (var i in _oldAssignedScopes)
+            foreach (var scopeId in _oldAssignedScopes)
             {
-                oldAssignmentScopeIds.Add(i);
+                oldAssignmentScopeIds.Add(scopeId);
             }
 
             // With forceAddDefaultScopes the scopes ticked from the start stay in the added list while
