@@ -20,8 +20,8 @@ namespace Scout.Plugins.Core.Client.Manager
 
             // Asks for confirmation at 100 or more objects, with none at all, or when changes
             // reach half; e.g. 3 added + 2 removed of 10 is 0.5, so it asks.
-            if (NumberOfAllObjects >= 100 || NumberOfAllObjects == 0
-                || ((NumberOfAddedAmongAffectedObjects + NumberOfRemovedAmongAffectedObjects) / (double)NumberOfAllObjects) >= 0.5)
+            if (NumberOfAllObjects >= TerminalsAndUnitsInvolvingOperationsConstants.NumberToWarn || NumberOfAllObjects == 0
+                || ((NumberOfAddedAmongAffectedObjects + NumberOfRemovedAmongAffectedObjects) / (double)NumberOfAllObjects) >= TerminalsAndUnitsInvolvingOperationsConstants.RatioToWarn)
             {
 
                 // The result is taken from the callback, so true is returned only if the user

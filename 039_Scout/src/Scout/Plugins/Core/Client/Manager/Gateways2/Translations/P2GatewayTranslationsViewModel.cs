@@ -174,9 +174,9 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations
 					// (0.475) adds at once and 20 assigned (0.5) asks first. 100 or more
 					// terminals, or none at all, always ask. The double cast keeps the ratio from
 					// truncating to 0 under integer division.
-					if (terminalPreviews.TerminalPreviews.Length < 100 &&
+					if (terminalPreviews.TerminalPreviews.Length < TerminalsAndUnitsInvolvingOperationsConstants.NumberToWarn &&
 						terminalPreviews.TerminalPreviews.Length != 0 &&
-						translation.AssignedTerminals.Count / (double)terminalPreviews.TerminalPreviews.Length < 0.5)
+						translation.AssignedTerminals.Count / (double)terminalPreviews.TerminalPreviews.Length < TerminalsAndUnitsInvolvingOperationsConstants.RatioToWarn)
 					{
 						await this.AddTranslation(translation, viewModel)
 							.ConfigureAwait(true);
@@ -373,9 +373,9 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Translations
 					// {1,2,3} to {2,3,4} gives 1 removed and 1 added, so 2 changes. With 10
 					// terminals that is 0.2 and no question; with 4 terminals it is 0.5 and the
 					// operator is asked. The same 1..99 terminal rule as adding applies.
-					if (terminalPreviews.TerminalPreviews.Length < 100 &&
+					if (terminalPreviews.TerminalPreviews.Length < TerminalsAndUnitsInvolvingOperationsConstants.NumberToWarn &&
 						terminalPreviews.TerminalPreviews.Length != 0 &&
-						(removedTerminals.Count + addedTerminals.Count) / (double)terminalPreviews.TerminalPreviews.Length < 0.5)
+						(removedTerminals.Count + addedTerminals.Count) / (double)terminalPreviews.TerminalPreviews.Length < TerminalsAndUnitsInvolvingOperationsConstants.RatioToWarn)
 					{
 						isEditingEnded = true;
 

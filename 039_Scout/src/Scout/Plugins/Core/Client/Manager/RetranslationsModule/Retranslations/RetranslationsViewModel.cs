@@ -189,7 +189,7 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
                     // checked before the division, so the ratio never divides by zero. Example:
                     // with 40 licensed terminals, assigning 20 gives 0.5 and asks; assigning 19
                     // gives 0.475 and does not.
-                    if ((licensedTerminalsCount >= 100) || (licensedTerminalsCount == 0) || ((double)assingedTerminalsCount / (double)licensedTerminalsCount >= 0.5))
+                    if ((licensedTerminalsCount >= TerminalsAndUnitsInvolvingOperationsConstants.NumberToWarn) || (licensedTerminalsCount == 0) || ((double)assingedTerminalsCount / (double)licensedTerminalsCount >= TerminalsAndUnitsInvolvingOperationsConstants.RatioToWarn))
                     {
                         DialogHelper.ShowQuestion(ManagerResources.TerminalsOrUnitsInvolvingOperations_QuestionNewObjects + assingedTerminalsCount, async (isOk) =>
                         {
@@ -342,7 +342,7 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
 
                     // The same rule as creation applies: 100 or more licensed terminals, or none,
                     // always asks; otherwise it asks when changes reach half the licensed count.
-                    if ((licensedTerminalsCount >= 100) || (licensedTerminalsCount == 0) || ((double)(originallyAssingedTerminalsIdsToRemove.Count + originallyAssingedTerminalsIdsToAdd.Count) / (double)licensedTerminalsCount >= 0.5))
+                    if ((licensedTerminalsCount >= TerminalsAndUnitsInvolvingOperationsConstants.NumberToWarn) || (licensedTerminalsCount == 0) || ((double)(originallyAssingedTerminalsIdsToRemove.Count + originallyAssingedTerminalsIdsToAdd.Count) / (double)licensedTerminalsCount >= TerminalsAndUnitsInvolvingOperationsConstants.RatioToWarn))
                     {
                         DialogHelper.ShowQuestion($"{ManagerResources.TerminalsOrUnitsInvolvingOperations_QuestionNewObjects}{originallyAssingedTerminalsIdsToAdd.Count}{Environment.NewLine}{ManagerResources.TerminalsOrUnitsInvolvingOperations_QuestionRemovedObjects}{originallyAssingedTerminalsIdsToRemove.Count}", async (isOk) =>
                         {

@@ -221,9 +221,9 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.Gateways2.Ports
                         // assigning 5 asks (0.5) and assigning 4 does not (0.4). The zero test
                         // comes before the division, so a zero total never reaches it.
                         bool shouldConfirmUpdate = (viewModel.TerminalTreeVisibility == System.Windows.Visibility.Visible
-                            && (viewModel.TotalTerminalsNumber >= 100
+                            && (viewModel.TotalTerminalsNumber >= TerminalsAndUnitsInvolvingOperationsConstants.NumberToWarn
                                 || viewModel.TotalTerminalsNumber == 0
-                                || portModel.AssignedTerminals.Count * 1.0d / viewModel.TotalTerminalsNumber >= 0.5));
+                                || portModel.AssignedTerminals.Count * 1.0d / viewModel.TotalTerminalsNumber >= TerminalsAndUnitsInvolvingOperationsConstants.RatioToWarn));
 
                         // The duplicate check runs before the confirmation, so a clashing number
                         // is reported without asking about terminals. Closing the message sets the
@@ -446,10 +446,10 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.Gateways2.Ports
                         // the ratio counts both added and removed terminals. Example: with 20
                         // terminals in total, adding 10 and removing none gives 0.5 and asks.
                         bool shouldConfirmUpdate = (viewModel.TerminalTreeVisibility == System.Windows.Visibility.Visible
-                            && (viewModel.TotalTerminalsNumber >= 100
+                            && (viewModel.TotalTerminalsNumber >= TerminalsAndUnitsInvolvingOperationsConstants.NumberToWarn
                                 || viewModel.TotalTerminalsNumber == 0
                                 || removedAssignedTerminals.Count > 0
-                                || (removedAssignedTerminals.Count + addedAssignedTerminals.Count) * 1.0d / viewModel.TotalTerminalsNumber >= 0.5));
+                                || (removedAssignedTerminals.Count + addedAssignedTerminals.Count) * 1.0d / viewModel.TotalTerminalsNumber >= TerminalsAndUnitsInvolvingOperationsConstants.RatioToWarn));
 
                         if (isPortNumberDuplicated)
                         {
