@@ -1084,7 +1084,7 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences
 
                     if (group != null)
                     {
-                        var loadedGroup = items.FirstOrDefault(group2 => @group2.GroupId == @group.GroupId);
+                        var loadedGroup = items.FirstOrDefault(item => item.GroupId == group.GroupId);
 
                         if (loadedGroup != null)
                         {
@@ -1097,7 +1097,7 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences
                         var geofenceId = geofence.GeozoneId;
                         var groupId = geofence.GroupId;
 
-                        var loadedGroup = items.FirstOrDefault(group2 => @group2.GroupId == @groupId);
+                        var loadedGroup = items.FirstOrDefault(item => item.GroupId == groupId);
 
                         if (loadedGroup != null)
                         {
