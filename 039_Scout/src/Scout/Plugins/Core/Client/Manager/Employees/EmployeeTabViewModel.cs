@@ -660,7 +660,7 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
                         var oldGroup = oldSelectedItem as DriversGroupViewModel;
                         if (oldGroup != null)
                         {
-                            var newGroup = items.FirstOrDefault(group => @group.Id == oldGroup.Id);
+                            var newGroup = items.FirstOrDefault(group => group.Id == oldGroup.Id);
                             if (newGroup != null)
                             {
                                 SelectedItem = newGroup;
@@ -671,7 +671,7 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
                         if (oldDriver != null)
                         {
                             int groupId = oldDriver.GroupId;
-                            var newGroup = items.FirstOrDefault(@group => @group.Id == groupId);
+                            var newGroup = items.FirstOrDefault(group => group.Id == groupId);
                             if (newGroup != null)
                             {
                                 // The driver's group has to be loaded before the driver can be
