@@ -226,10 +226,10 @@ namespace CBd27rIMxREO7cUfkk
                 return;
             }
 
-            var text = response?.ErrorText;
+            var errorText = response?.ErrorText;
             // Uses the server's error text when there is one, otherwise a generic edit-error
             // message.
-            DialogHelper.ShowAlertMessage(!string.IsNullOrEmpty(text) ? text : Scout.Plugins.Core.Client.Manager.Properties.Resources.EditUnitViewModel_EditUnitError);
+            DialogHelper.ShowAlertMessage(!string.IsNullOrEmpty(errorText) ? errorText : Scout.Plugins.Core.Client.Manager.Properties.Resources.EditUnitViewModel_EditUnitError);
         }
 
         private async void EnableExtendedMode()
