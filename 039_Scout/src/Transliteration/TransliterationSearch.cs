@@ -27,55 +27,55 @@ namespace Transliteration
         {
             // Longer keys go first so they claim matching values before a shorter key that is
             // their substring can; each value lands in at most one group.
-            var keysEnumerator = sourceKeys.Distinct().OrderByDescending(v => v.Length);
+            var orderedKeys = sourceKeys.Distinct().OrderByDescending(v => v.Length);
 
             // Values are compared in uppercase without spaces, in both the all-Cyrillic and
             // all-Latin spellings, so "а 123" and "A123" give the same variants.
             var valueToVariousLanguages = sourceValues.Distinct().ToDictionary(v => v, v => GetTransliterations(Normalize(v)));
 
-            return keysEnumerator.Aggregate(
+            return orderedKeys.Aggregate(
                 new Dictionary<string, IReadOnlyCollection<string>>(),
                 (m, t) =>
                 {
                     var withoutSpaces = Convert(Normalize(t), EnglishRussianMap);
                     // The key loses its spaces and is spelled in uppercase Cyrillic, so the
                     // search finds it in the all-Cyrillic spelling of a value.
-                    var variousLanguages = valueToVariousLanguages.Where(
+                    var matchingValues = valueToVariousLanguages.Where(
                         kvp => kvp.Value.Any(v => v.IndexOf(withoutSpaces, System.StringComparison.InvariantCultureIgnoreCase) != -1)).Select(kvp => kvp.Key).ToArray();
-                    if (variousLanguages.Any())
+                    if (matchingValues.Any())
                     {
-                        foreach (var v in variousLanguages)
+                        foreach (var v in matchingValues)
                         {
                             // Claimed values are removed so later, shorter keys cannot take them
                             // again.
                             valueToVariousLanguages.Remove(v);
                         }
                         // Keys matching no remaining value get no entry at all.
-                        m.Add(t, variousLanguages);
+                        m.Add(t, matchingValues);
                     }
                     return m;
                 });
         }
 
         // по строке регистрационного номера генерируются варианты регистрационного номера на разных раскладках
-        public static IEnumerable<string> GetTransliterations(string type)
+        public static IEnumerable<string> GetTransliterations(string registrationNumber)
         {
             // A value that is empty, or only whitespace, yields no variants and so never matches
             // any key.
-            if (!type.Any())
+            if (!registrationNumber.Any())
             {
                 return Enumerable.Empty<string>();
             }
 
             // First variant turns look-alike Latin letters into Cyrillic, the second turns
             // Cyrillic into Latin.
-            return new[] { EnglishRussianMap, RussianEnglishMap }.Select(m => Convert(type, m));
+            return new[] { EnglishRussianMap, RussianEnglishMap }.Select(m => Convert(registrationNumber, m));
         }
 
         // по строке регистрационного номера генерируются варианты регистрационного номера на указанной раскладке
-        private static string Convert(string type, IReadOnlyDictionary<char, char> charMap)
+        private static string Convert(string registrationNumber, IReadOnlyDictionary<char, char> charMap)
         {
-            return type.Aggregate(new System.Text.StringBuilder(type.Length), (b, c) =>
+            return registrationNumber.Aggregate(new System.Text.StringBuilder(registrationNumber.Length), (b, c) =>
             {
                 char t;
                 if (!charMap.TryGetValue(c, out t))
@@ -88,15 +88,15 @@ namespace Transliteration
         }
 
         // по строке регистрационного номера генерируется строка без пробельных символов в верхнем регистре
-        private static string Normalize(string a)
+        private static string Normalize(string registrationNumber)
         {
-            return RemoveSpaces(a).ToUpperInvariant();
+            return RemoveSpaces(registrationNumber).ToUpperInvariant();
         }
 
         // по строке регистрационного номера генерируется строка, содержащая все символы, кроме пробельных
-        private static string RemoveSpaces(string a)
+        private static string RemoveSpaces(string registrationNumber)
         {
-            return new string(a.Where(c => !char.IsWhiteSpace(c)).ToArray());
+            return new string(registrationNumber.Where(c => !char.IsWhiteSpace(c)).ToArray());
         }
     }
 }
