@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 using Scout.Infrastructure.Client.Dialog;
-using EditUnitViewModel = CBd27rIMxREO7cUfkk.AddEditUnitViewModel;
+using EditUnitViewModel = Scout.Plugins.Core.Client.Manager.Units.AddEditUnitViewModel;
 
 namespace Scout.Plugins.Core.Client.Manager.Units
 {

@@ -26,7 +26,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.SimpleAddEditUnit
     /// <summary>
     /// The simple unit form: the unit's own data and scopes, its terminal password and the custom
     /// data tabs, without the terminal, licence, port and history tabs of the extended form. The
-    /// dialog host (<c>CBd27rIMxREO7cUfkk.AddEditUnitViewModel</c>) calls the members below and
+    /// dialog host (<c>Scout.Plugins.Core.Client.Manager.Units.AddEditUnitViewModel</c>) calls the members below and
     /// hands the field masks on to the extended form when switching.
     /// </summary>
     internal sealed class AddEditUnitViewModel : ViewModelBase
@@ -107,12 +107,12 @@ namespace Scout.Plugins.Core.Client.Manager.Units.SimpleAddEditUnit
 
         #endregion
 
-        #region Host members (called by the dialog host under these names)
+        #region Host members (called by the dialog host)
 
         /// <summary>
         /// Adds a handler of validation changes.
         /// </summary>
-        public void fa5vE51b11(EventHandler handler)
+        public void AddChanged(EventHandler handler)
         {
             _validationChanged += handler;
         }
@@ -120,7 +120,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.SimpleAddEditUnit
         /// <summary>
         /// Removes a handler of validation changes.
         /// </summary>
-        public void u4LvCq4SC7(EventHandler handler)
+        public void RemoveChanged(EventHandler handler)
         {
             _validationChanged -= handler;
         }
@@ -129,7 +129,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.SimpleAddEditUnit
         /// Saves the unit: create or update, then its scopes and the custom data of the opened
         /// tabs, as the extended form does without its terminal, licence and port steps.
         /// </summary>
-        public async Task<ObjectOperationResponse> N1KdbiJGDD()
+        public async Task<ObjectOperationResponse> SaveAsync()
         {
             var unit = _unitTabViewModel?.GetUnit();
             if (unit == null)
@@ -198,7 +198,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.SimpleAddEditUnit
             UnitsModel.Instance.RequestAssignScopes(_unitTabViewModel.BuildScopesAssignment(), () => unitAssignScopesUpdateTask.SetResult(true));
 
             Task<ObjectOperationResponse> updateCustomDataTask = null;
-            var customDatas = vupdAFaArO();
+            var customDatas = GetCustomDataForSave();
             if (customDatas.Length > 0)
             {
                 foreach (var customData in customDatas)
@@ -228,7 +228,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.SimpleAddEditUnit
         /// <summary>
         /// The scope changes of the unit.
         /// </summary>
-        public ObjectScopesAssignment B6ydkyjFSq()
+        public ObjectScopesAssignment GetScopesAssignment()
         {
             return _unitTabViewModel?.BuildScopesAssignment();
         }
@@ -236,7 +236,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.SimpleAddEditUnit
         /// <summary>
         /// The unit as edited.
         /// </summary>
-        public UnitDto QFadQX7KEB()
+        public UnitDto GetUnit()
         {
             return _unitTabViewModel?.GetUnit();
         }
@@ -244,9 +244,9 @@ namespace Scout.Plugins.Core.Client.Manager.Units.SimpleAddEditUnit
         /// <summary>
         /// The custom data of the tabs that were opened, for saving.
         /// </summary>
-        public CustomData[] vupdAFaArO()
+        public CustomData[] GetCustomDataForSave()
         {
-            var unitDto = QFadQX7KEB();
+            var unitDto = GetUnit();
             if (unitDto == null)
                 return new CustomData[0];
 
@@ -275,7 +275,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.SimpleAddEditUnit
         /// <summary>
         /// The field masks read for the unit's scopes, handed on to the extended form.
         /// </summary>
-        public List<FieldValidationCustomData> IfsdUu8JAV()
+        public List<FieldValidationCustomData> GetFieldValidationSchemas()
         {
             return _fieldValidationSchemas;
         }
@@ -341,7 +341,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units.SimpleAddEditUnit
         /// </summary>
         private async Task<CustomDataResponse> GetCustomDataEditTab(IShowCustomDataViewProvider viewProvider)
         {
-            var unit = QFadQX7KEB();
+            var unit = GetUnit();
             if (unit == null)
                 return new CustomDataResponse {ErrorCode = CustomDataErrorCode.NotFound};
 

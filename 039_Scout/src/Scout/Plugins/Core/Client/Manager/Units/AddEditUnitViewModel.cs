@@ -28,7 +28,7 @@ using Scout.Plugins.Core.Client.Manager.Properties;
 using UnitEditing;
 using SimpleAddEditUnitViewModel = Scout.Plugins.Core.Client.Manager.Units.SimpleAddEditUnit.AddEditUnitViewModel;
 
-namespace CBd27rIMxREO7cUfkk
+namespace Scout.Plugins.Core.Client.Manager.Units
 {
     /// <summary>
     /// Dialog host that shows the simple unit form first and can replace it with the extended form.
@@ -122,7 +122,7 @@ namespace CBd27rIMxREO7cUfkk
 
             // Keeps IsValid and the OK command's enabled state in step with the simple form's
             // validation.
-            viewModel.fa5vE51b11(this.ViewModelOnValidationResultChanged);
+            viewModel.AddChanged(this.ViewModelOnValidationResultChanged);
 
             this.IsBusy = false;
         }
@@ -212,7 +212,7 @@ namespace CBd27rIMxREO7cUfkk
                 if (viewModel == null)
                     return;
 
-                response = await viewModel.N1KdbiJGDD();
+                response = await viewModel.SaveAsync();
             }
 
             this.IsBusy = false;
@@ -243,7 +243,7 @@ namespace CBd27rIMxREO7cUfkk
             this.IsBusy = true;
             // The simple form's validation handler is detached before the awaits. From here on,
             // changes in the simple form no longer update IsValid or the OK command.
-            simpleAddUnitViewModel.u4LvCq4SC7(this.ViewModelOnValidationResultChanged);
+            simpleAddUnitViewModel.RemoveChanged(this.ViewModelOnValidationResultChanged);
 
             var companyIds = new List<int>();
             var portalCompanyNames = new Dictionary<int, string>();
@@ -299,7 +299,7 @@ namespace CBd27rIMxREO7cUfkk
                 bindingsTask.Result,
                 portalCompanyNames,
                 gatewayPortsTask.Result?.ToArray(),
-                simpleAddUnitViewModel.IfsdUu8JAV());
+                simpleAddUnitViewModel.GetFieldValidationSchemas());
 
             this.MainView = new ExtendedEditUnitView
                                 {
@@ -337,7 +337,7 @@ namespace CBd27rIMxREO7cUfkk
             if (this.IsExtendedModeEnabled)
                 return (this.mainViewModel as UnitEditViewModel)?.GetScopesAssignment();
             
-            return (this.mainViewModel as SimpleAddEditUnitViewModel)?.B6ydkyjFSq();
+            return (this.mainViewModel as SimpleAddEditUnitViewModel)?.GetScopesAssignment();
         }
 
         public UnitDto GetUnit()
@@ -345,7 +345,7 @@ namespace CBd27rIMxREO7cUfkk
             if (this.IsExtendedModeEnabled)
                 return (this.mainViewModel as UnitEditViewModel)?.GetUnit();
 
-            return (this.mainViewModel as SimpleAddEditUnitViewModel)?.QFadQX7KEB();
+            return (this.mainViewModel as SimpleAddEditUnitViewModel)?.GetUnit();
         }
 
         public CustomData[] GetCustomData()
@@ -353,7 +353,7 @@ namespace CBd27rIMxREO7cUfkk
             if (this.IsExtendedModeEnabled)
                 return (this.mainViewModel as UnitEditViewModel)?.GetCustomDataForSave();
 
-            return (this.mainViewModel as SimpleAddEditUnitViewModel)?.vupdAFaArO();
+            return (this.mainViewModel as SimpleAddEditUnitViewModel)?.GetCustomDataForSave();
         }
 
         public event EventHandler<DialogResultEventArgs> Completed;
