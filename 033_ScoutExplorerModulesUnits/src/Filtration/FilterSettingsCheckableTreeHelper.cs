@@ -42,7 +42,7 @@ namespace Scout.Explorer.Modules.Units.Filtration
                     {
                         // Null or empty groups get no tree item, so their Ids can never be
                         // expanded.
-                        if ((object)group == null || group.Units == null || group.Units.Count == 0)
+                        if (group == null || group.Units == null || group.Units.Count == 0)
                             continue;
                         var groupItem = new CheckableTreeItem(group.Name, group, false);
                         // If two groups share an Id, only the last one is expanded.
@@ -75,7 +75,7 @@ namespace Scout.Explorer.Modules.Units.Filtration
                     {
                         CheckableTreeItem item;
                         if (itemByUnitId.TryGetValue(selectedUnitId, out item))
-                            if ((object)item != null)
+                            if (item != null)
                             {
                                 item.IsChecked = true;
                             }
@@ -85,7 +85,7 @@ namespace Scout.Explorer.Modules.Units.Filtration
                     {
                         CheckableTreeItem item;
                         if (groupItemByKey.TryGetValue(key, out item))
-                            if ((object)item != null)
+                            if (item != null)
                             {
                                 item.IsExpanded = true;
                             }

@@ -525,7 +525,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel
                 if (_minDefuelingVolumeLPerHour == null)
                 {
                     // An empty field gives an error only while the rate rule is enabled.
-                    return UseMinDefuelingVolumeLPerHour ? Resources.FuelAlgorithmSettingsViewModel_MinDefuelingVolumeLPerHourInvalidText_Empty : (string) null;
+                    return UseMinDefuelingVolumeLPerHour ? Resources.FuelAlgorithmSettingsViewModel_MinDefuelingVolumeLPerHourInvalidText_Empty : null;
                 }
                 if (_minDefuelingVolumeLPerHour.Value <= 0)
                 {

@@ -58,15 +58,15 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelerSot
             // The same _emptySensor instance heads both this list and the fueler ID list.
             var fuelingSensors = new List<SensorViewModel>() { _emptySensor };
             fuelingSensors.AddRange(terminalProfile.SensorsSettings.GetLogicalSensors()
-                .Where(s => (int) (s).SensorType == (int) Scout.Plugins.Core.Sensors.SensorType.FuelCounting).Select(s => new SensorViewModel((s as FuelCountingSensor), true)));
+                .Where(s => s.SensorType == Scout.Plugins.Core.Sensors.SensorType.FuelCounting).Select(s => new SensorViewModel((s as FuelCountingSensor), true)));
 
             var sectSensors = new List<SensorSectViewModel>() { _emptySensorSect };
             sectSensors.AddRange(terminalProfile.SensorsSettings.GetLogicalSensors()
-                .Where(s => (int) (s).SensorType == (int) Scout.Plugins.Core.Sensors.SensorType.FuelerSect).Select(s => new SensorSectViewModel((s as FuelerSectSensor), true)));
+                .Where(s => s.SensorType == Scout.Plugins.Core.Sensors.SensorType.FuelerSect).Select(s => new SensorSectViewModel((s as FuelerSectSensor), true)));
 
             var fuelerSensors = new List<SensorViewModel>() { _emptySensor };
             fuelerSensors.AddRange(terminalProfile.SensorsSettings.GetLogicalSensors()
-                .Where(s => (int) s.SensorType == (int) Scout.Plugins.Core.Sensors.SensorType.FuelerId).Select(s => new SensorViewModel((s as FuelerIdSensor), true)));
+                .Where(s => s.SensorType == Scout.Plugins.Core.Sensors.SensorType.FuelerId).Select(s => new SensorViewModel((s as FuelerIdSensor), true)));
             
             // These collections must be built before the lookups below, which read them through
             // FuelerSectAvailableSensors and AvailableFuelerIdSensors.
