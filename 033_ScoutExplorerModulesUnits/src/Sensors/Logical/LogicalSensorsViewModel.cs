@@ -232,7 +232,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical
         {
             var sensorInfo = SensorManager.Instance?.GetSensorInfo(sensorType);
             // Starts at the type's default number, or 0 for an unknown type.
-            ushort num = sensorInfo != null ? sensorInfo.GetDefaultNumber() : (ushort)0;
+            ushort number = sensorInfo != null ? sensorInfo.GetDefaultNumber() : (ushort)0;
 
             // A singleton type always gets its default number, even if that number is taken.
             if(sensors != null && (sensorInfo == null || !sensorInfo.IsSingletone))
@@ -242,11 +242,11 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical
 
                 // Steps up from the default to the first free number, e.g. default 1 with 1 and 2
                 // taken gives 3; ushort wraps past 65535.
-                for(; numbers.ContainsKey(num); ++num)
+                for(; numbers.ContainsKey(number); ++number)
                 {}
             }
 
-            return num;
+            return number;
         }
 
         public void OnRemoveSensor()

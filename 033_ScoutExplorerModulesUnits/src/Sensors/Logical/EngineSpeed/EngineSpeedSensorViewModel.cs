@@ -47,10 +47,10 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.EngineSpeed
             get { return _engineSpeedSensor.CriticalSpeed.ToString(CultureInfo.InvariantCulture); }
             set
             {
-                int num;
+                int criticalSpeed;
                 // Empty, non-numeric, negative or out-of-range text stores 0. For example, "1500"
                 // gives 1500, while "-5" and "3000000000" give 0.
-                _engineSpeedSensor.CriticalSpeed = (!string.IsNullOrEmpty(value) && Int32.TryParse(value, out num) && num >= 0) ? num : 0;
+                _engineSpeedSensor.CriticalSpeed = (!string.IsNullOrEmpty(value) && Int32.TryParse(value, out criticalSpeed) && criticalSpeed >= 0) ? criticalSpeed : 0;
 
                 // Marked as changed on every assignment, even when the stored number stays the
                 // same.
