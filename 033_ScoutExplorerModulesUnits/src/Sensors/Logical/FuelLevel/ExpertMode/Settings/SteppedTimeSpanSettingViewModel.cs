@@ -101,27 +101,27 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Sett
                     return;
                 }
 
-                var val = TimeSpan.FromTicks(value.Value.Ticks);
+                var pickedTime = TimeSpan.FromTicks(value.Value.Ticks);
 
-                if (!_steps.Contains(val))
+                if (!_steps.Contains(pickedTime))
                 {
                     // Snaps to the nearest step; on a tie the later step in enumeration order
                     // wins. Throws if the step set is empty.
-                    val = _steps.Aggregate((x, y) => Math.Abs((x - val).TotalSeconds) < Math.Abs((y - val).TotalSeconds) ? x : y);
+                    pickedTime = _steps.Aggregate((x, y) => Math.Abs((x - pickedTime).TotalSeconds) < Math.Abs((y - pickedTime).TotalSeconds) ? x : y);
                 }
 
                 // Clamping runs after snapping, so a result outside the limits ends up on the
                 // limit even if the limit is not a step.
-                if (val > MaxValue)
+                if (pickedTime > MaxValue)
                 {
-                    val = MaxValue;
+                    pickedTime = MaxValue;
                 }
-                else if (val < MinValue)
+                else if (pickedTime < MinValue)
                 {
-                    val = MinValue;
+                    pickedTime = MinValue;
                 }
 
-                Value = val;
+                Value = pickedTime;
                 RaisePropertyChanged("TimePickerValue");
                 // The slider is also notified because the picker path changes the same value.
                 RaisePropertyChanged("SliderValue");

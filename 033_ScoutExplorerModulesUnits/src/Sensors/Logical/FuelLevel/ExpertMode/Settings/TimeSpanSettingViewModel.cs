@@ -87,19 +87,19 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Sett
                     return;
                 }
 
-                var val = TimeSpan.FromTicks(value.Value.Ticks);
+                var pickedTime = TimeSpan.FromTicks(value.Value.Ticks);
 
                 // Clamps the picked time into [MinValue, MaxValue].
-                if (val > MaxValue)
+                if (pickedTime > MaxValue)
                 {
-                    val = MaxValue;
+                    pickedTime = MaxValue;
                 }
-                else if (val < MinValue)
+                else if (pickedTime < MinValue)
                 {
-                    val = MinValue;
+                    pickedTime = MinValue;
                 }
 
-                Value = val;
+                Value = pickedTime;
                 // SliderValue is not notified here, so a bound slider may not refresh after a
                 // picker edit.
                 RaisePropertyChanged("TimePickerValue");
