@@ -129,8 +129,8 @@ namespace Scout.Plugins.Core.Client.Quickeports
                     case ReportStatus.Finished:
                     case ReportStatus.Error:
                     case ReportStatus.CommandFailed:
-                        var result2 = _createQuickReportDataDelegate.Invoke(state.ServerReportId.Value, response.ReportData, state.RequestInfo.ReportTypeId);
-                        OnReportStopped(state, result2);
+                        var reportData = _createQuickReportDataDelegate.Invoke(state.ServerReportId.Value, response.ReportData, state.RequestInfo.ReportTypeId);
+                        OnReportStopped(state, reportData);
                         break;
                 }
             }

@@ -202,15 +202,15 @@ namespace Scout.Plugins.Core.Client.Statistics
                 }
             }
 
-            var period2 = StatisticsFirstRequestPeriod;
+            var pollingPeriod = StatisticsFirstRequestPeriod;
             StatisticsChunkResponse statisticsChunkResponse = null;
             while (true)
             {
                 // The delay changes from 1 to 2 to 5 s. The 2 s check must come before the 1 s
                 // check; in the reverse order the second step would be skipped.
-                Thread.Sleep(period2);
-                if (period2 == StatisticsSecondRequestPeriod) { period2 = StatisticsRegularRequestPeriod; }
-                if (period2 == StatisticsFirstRequestPeriod) { period2 = StatisticsSecondRequestPeriod; }
+                Thread.Sleep(pollingPeriod);
+                if (pollingPeriod == StatisticsSecondRequestPeriod) { pollingPeriod = StatisticsRegularRequestPeriod; }
+                if (pollingPeriod == StatisticsFirstRequestPeriod) { pollingPeriod = StatisticsSecondRequestPeriod; }
 
                 statisticsChunkResponse = repository.GetStatisticsChunk(new StatisticsChunkRequest(statisticsSessionId));
                 if (statisticsChunkResponse == null
