@@ -920,7 +920,7 @@ namespace Scout.Plugins.Core.Client.Drivers
 		/// </summary>
 		public Task RequestMasks(int[] assignedScopes, Action<Dictionary<int, FieldValidationCustomData>> callback)
 		{
-			var task1 = CustomDataModel.Instance.GetCustomDataCollection(
+			var companyMasksTask = CustomDataModel.Instance.GetCustomDataCollection(
 				new CustomDataCollectionRequest
 				{
 					CustomDataType = FieldValidationIds.FieldValidationCustomTypeId,
@@ -928,7 +928,7 @@ namespace Scout.Plugins.Core.Client.Drivers
 					DomainObjectIds = assignedScopes
 				});
 
-			var task2 = CustomDataModel.Instance.GetCustomDataCollection(
+			var departmentMasksTask = CustomDataModel.Instance.GetCustomDataCollection(
 				new CustomDataCollectionRequest
 				{
 					CustomDataType = FieldValidationIds.FieldValidationCustomTypeId,
@@ -936,10 +936,10 @@ namespace Scout.Plugins.Core.Client.Drivers
 					DomainObjectIds = assignedScopes
 				});
 
-			return Task.Factory.ContinueWhenAll(new[] { task1, task2 }, tasks =>
+			return Task.Factory.ContinueWhenAll(new[] { companyMasksTask, departmentMasksTask }, tasks =>
 			{
-				var dictionaryCompany = GetFieldValidationData(task1.Result);
-				var dictionaryDepartment = GetFieldValidationData(task2.Result);
+				var dictionaryCompany = GetFieldValidationData(companyMasksTask.Result);
+				var dictionaryDepartment = GetFieldValidationData(departmentMasksTask.Result);
 
 				// Company entries overwrite department entries that have the same id.
 				foreach (var keyValuePair in dictionaryCompany)

@@ -884,14 +884,14 @@ namespace Scout.Plugins.Core.Client.Units
         /// <param name="callback">Метод обратного вызова, в который передаётся словарь с проверками</param>
         public Task RequestMasks(int[] assignedScopes, Action<Dictionary<int, FieldValidationCustomData>> callback)
         {
-            var task1 = CustomDataModel.Instance.GetCustomDataCollection(new CustomDataCollectionRequest
+            var companyMasksTask = CustomDataModel.Instance.GetCustomDataCollection(new CustomDataCollectionRequest
             {
                 CustomDataType = FieldValidationIds.FieldValidationCustomTypeId,
                 DomainObjectType = CoreDomainObject.Company,
                 DomainObjectIds = assignedScopes
             });
 
-            var task2 = CustomDataModel.Instance.GetCustomDataCollection(new CustomDataCollectionRequest
+            var departmentMasksTask = CustomDataModel.Instance.GetCustomDataCollection(new CustomDataCollectionRequest
             {
                 CustomDataType = FieldValidationIds.FieldValidationCustomTypeId,
                 DomainObjectType = CoreDomainObject.Department,
@@ -900,12 +900,12 @@ namespace Scout.Plugins.Core.Client.Units
 
             // Both requests must finish before merging. Department masks win, and a company mask
             // is used only for ids that have no department mask.
-            return Task.Factory.ContinueWhenAll(new[] { task1, task2 }, tasks =>
+            return Task.Factory.ContinueWhenAll(new[] { companyMasksTask, departmentMasksTask }, tasks =>
             {
-                var dict = GetFieldValidationData(task1.Result);
-                var masks = GetFieldValidationData(task2.Result);
+                var companyMasks = GetFieldValidationData(companyMasksTask.Result);
+                var masks = GetFieldValidationData(departmentMasksTask.Result);
 
-                dict.ToList()
+                companyMasks.ToList()
                     .ForEach(x1 =>
                     {
                         if (!masks.ContainsKey(x1.Key))
@@ -940,14 +940,14 @@ namespace Scout.Plugins.Core.Client.Units
 
         public Task RequestMasksCustomData(int[] assignedScopes, Action<Dictionary<int, CustomDataResponse>> callback)
         {
-            var task1 = CustomDataModel.Instance.GetCustomDataCollection(new CustomDataCollectionRequest
+            var companyMasksTask = CustomDataModel.Instance.GetCustomDataCollection(new CustomDataCollectionRequest
             {
                 CustomDataType = FieldValidationIds.FieldValidationCustomTypeId,
                 DomainObjectType = CoreDomainObject.Company,
                 DomainObjectIds = assignedScopes
             });
 
-            var task2 = CustomDataModel.Instance.GetCustomDataCollection(new CustomDataCollectionRequest
+            var departmentMasksTask = CustomDataModel.Instance.GetCustomDataCollection(new CustomDataCollectionRequest
             {
                 CustomDataType = FieldValidationIds.FieldValidationCustomTypeId,
                 DomainObjectType = CoreDomainObject.Department,
@@ -956,12 +956,12 @@ namespace Scout.Plugins.Core.Client.Units
 
             // Merged the same way as RequestMasks: department responses win over company responses
             // for the same id.
-            return Task.Factory.ContinueWhenAll(new[] { task1, task2 }, tasks =>
+            return Task.Factory.ContinueWhenAll(new[] { companyMasksTask, departmentMasksTask }, tasks =>
             {
-                var dict = GetCustomDataResponse(task1.Result);
-                var masks = GetCustomDataResponse(task2.Result);
+                var companyMasks = GetCustomDataResponse(companyMasksTask.Result);
+                var masks = GetCustomDataResponse(departmentMasksTask.Result);
 
-                dict
+                companyMasks
                     .ToList()
                     .ForEach(
                         x1 =>
@@ -1944,7 +1944,7 @@ namespace Scout.Plugins.Core.Client.Units
                 {
                     int iCount = count < counter + UnitsChunkSize ? count - counter : UnitsChunkSize;
                     int startingWith = counter;
-                    UnitDto[] units1;
+                    UnitDto[] unitsChunk;
                     if (loadUnitsFromServer)
                     {
                         var response = GetRepository()?.GetAllUnits(new ObjectChunkRequest(startingWith, iCount));
@@ -1954,14 +1954,14 @@ namespace Scout.Plugins.Core.Client.Units
                             return;
                         }
 
-                        units1 = response.Units;
+                        unitsChunk = response.Units;
                     }
                     else
                     {
                         // Without a server reload, the unit data comes from the previous cache. It
                         // is paged with the same Skip and Take offsets so the chunking stays the
                         // same.
-                        units1 = oldUnits?
+                        unitsChunk = oldUnits?
                             .Select(unit => unit.Value).Where(unit => unit != null).Select(unit => unit.Unit).Skip(counter).Take(iCount).ToArray() ??
                             new UnitDto[0];
                     }
@@ -1970,7 +1970,7 @@ namespace Scout.Plugins.Core.Client.Units
                     // loaded data. Nothing is assigned when changedUnits is null.
                     if (changedUnits != null)
                     {
-                        foreach (var unit in units1)
+                        foreach (var unit in unitsChunk)
                         {
                             if (unit != null && !changedUnits.ContainsKey(unit.UnitId) && units != null && units.TryGetValue(unit.UnitId, out var viewModel))
                             {
