@@ -96,9 +96,9 @@ namespace Scout.Explorer.Modules.Units.UnitInformation
                 CanEdit = false;
                 if (_unit?.Unit != null)
                 {
-                    // Editing needs a role value above 1. The branding flag can still veto it
+                    // Editing needs a role above Reader. The branding flag can still veto it
                     // through the CanEdit getter.
-                    CanEdit = (int)_unit.Unit.Role > 1;
+                    CanEdit = _unit.Unit.Role > Scout.Plugins.Core.Scopes.PositionRole.Reader;
 
                     // UnitIconSets is still null when this runs from the constructor, so the
                     // lookup only applies when Unit is replaced later.
