@@ -113,18 +113,18 @@ namespace Scout.Explorer.Modules.Units.Sensors.Analog
       DeleteCommand = new DelegateCommand<AnalogSensorViewModel>(DeleteExecute, CanDelete);
     }
 
-    private bool CanCalibrate(AnalogSensorViewModel obj)
+    private bool CanCalibrate(AnalogSensorViewModel sensorViewModel)
     {
-      return obj != null && !IsReadOnly;
+      return sensorViewModel != null && !IsReadOnly;
     }
 
-    private void CalibrateExecute(AnalogSensorViewModel obj)
+    private void CalibrateExecute(AnalogSensorViewModel sensorViewModel)
     {
-      var analogSensor = obj.AnalogSensor;
+      var analogSensor = sensorViewModel.AnalogSensor;
       if (analogSensor == null)
         return;
 
-      var viewModel = new CalibrationViewModel(Unit, obj.AnalogSensor, obj.CanEdit);
+      var viewModel = new CalibrationViewModel(Unit, sensorViewModel.AnalogSensor, sensorViewModel.CanEdit);
       var view = new CalibrationView { Model = viewModel };
       DialogHelper.ShowWindow(view, viewModel, dialogResult =>
       {

@@ -67,17 +67,17 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelFlow
 
         public DelegateCommand<FuelFlowSensorItemViewModel> CalibrationCommand { get; private set; }
 
-        private void OnCalibration(FuelFlowSensorItemViewModel obj)
+        private void OnCalibration(FuelFlowSensorItemViewModel sensorItem)
         {
-            if (obj == null)
+            if (sensorItem == null)
                 return;
-            var sensor = obj.SelectedSensor;
+            var sensor = sensorItem.SelectedSensor;
 
             if (sensor == null)
                 return;
             // CanCalibrate shows the button only for analog inputs, so the cast holds for rows
             // reached through that button.
-            var viewModel = new FuelCountingCalibrationViewModel(Unit, TerminalProfile, (AnalogSensor)sensor.Sensor, obj.ImpulseCountByLiter);
+            var viewModel = new FuelCountingCalibrationViewModel(Unit, TerminalProfile, (AnalogSensor)sensor.Sensor, sensorItem.ImpulseCountByLiter);
             var view = new FuelCountingCalibrationView { Model = viewModel };
             DialogHelper.ShowWindow(view, viewModel, dialogResult =>
             {
@@ -85,7 +85,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelFlow
                 {
                     // A calibration that returns no value stores 0 impulses per litre. The
                     // settings array is then rebuilt so the sensor picks up the new value.
-                    obj.ImpulseCountByLiter = viewModel.ImpulseCountByLitre ?? 0;
+                    sensorItem.ImpulseCountByLiter = viewModel.ImpulseCountByLitre ?? 0;
                     UpdateLinkedSensors();
                 }
             });
