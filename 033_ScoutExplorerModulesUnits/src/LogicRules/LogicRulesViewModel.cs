@@ -269,18 +269,18 @@ namespace Scout.Explorer.Modules.Units.LogicRules
                         // Deletion works on a copy and then assigns a new collection, because the
                         // selected items may be the collection being changed while it is
                         // enumerated.
-                        var tmp = new List<LogicRuleViewModel>(LogicRules);
+                        var remainingLogicRules = new List<LogicRuleViewModel>(LogicRules);
                         foreach (var item in _selectedItems)
                         {
-                            var m = item as LogicRuleViewModel;
-                            if (m != null)
+                            var logicRuleViewModel = item as LogicRuleViewModel;
+                            if (logicRuleViewModel != null)
                             {
-                                tmp.Remove(m);
+                                remainingLogicRules.Remove(logicRuleViewModel);
                             }
                         }
                         // Assigning a new collection raises the property change, so bindings move
                         // to the new list.
-                        LogicRules = new ObservableCollection<LogicRuleViewModel>(tmp);
+                        LogicRules = new ObservableCollection<LogicRuleViewModel>(remainingLogicRules);
                         IsChanged = true;
                         CreateLogicRuleCommand.RaiseCanExecuteChanged();
                     }
@@ -331,8 +331,8 @@ namespace Scout.Explorer.Modules.Units.LogicRules
                     }
                 }
 
-                var m = new LogicRuleViewModel(logicRuleItemViewModels, logicRuleName, logicRule.IsEnabled, sensors, onLogicRuleIsEnabledChangedCallback, isReadOnly);
-                logicRuleViewModels.Add(m);
+                var logicRuleViewModel = new LogicRuleViewModel(logicRuleItemViewModels, logicRuleName, logicRule.IsEnabled, sensors, onLogicRuleIsEnabledChangedCallback, isReadOnly);
+                logicRuleViewModels.Add(logicRuleViewModel);
             }
             return logicRuleViewModels;
         }
@@ -460,10 +460,10 @@ namespace Scout.Explorer.Modules.Units.LogicRules
             var logicRulesToCopy = new List<LogicRuleViewModel>();
             foreach (var item in _selectedItems)
             {
-                var m = item as LogicRuleViewModel;
-                if (m != null)
+                var logicRuleViewModel = item as LogicRuleViewModel;
+                if (logicRuleViewModel != null)
                 {
-                    logicRulesToCopy.Add(m);
+                    logicRulesToCopy.Add(logicRuleViewModel);
                 }
             }
 
