@@ -819,8 +819,8 @@ namespace Scout.Plugins.Core.Client.Units
             {
                 try
                 {
-                    var request = GetRepository()?.GetUnitAssignedScopes(new ObjectIdRequest(unitId));
-                    return request;
+                    var response = GetRepository()?.GetUnitAssignedScopes(new ObjectIdRequest(unitId));
+                    return response;
                 }
                 catch (Exception exception)
                 {
@@ -864,8 +864,8 @@ namespace Scout.Plugins.Core.Client.Units
             {
                 try
                 {
-                    var history = GetRepository()?.GetUnitNotes(new ObjectIdRequest(unitId));
-                    return history;
+                    var notes = GetRepository()?.GetUnitNotes(new ObjectIdRequest(unitId));
+                    return notes;
                 }
                 catch (Exception exception)
                 {
