@@ -256,10 +256,10 @@ namespace Scout.Explorer.Modules.Units.LogicRules
             this.IsChanged = other.IsChanged;
             // The copy holds the same item instances as the source rule, not clones, so changes
             // made to an item here also show through the other rule.
-            this._items = new ObservableCollection<ILogicRuleItemViewModel>((IEnumerable<ILogicRuleItemViewModel>) other.Items);
+            this._items = new ObservableCollection<ILogicRuleItemViewModel>(other.Items);
             // The selector is rebuilt after Items is replaced, because the one built by the
             // chained constructor was given no item collection.
-            this.LogicRuleItemsSelector = new LogicRuleItemsSelectorViewModel(sensors, (ICollection<ILogicRuleItemViewModel>) this.Items, new Action<ILogicRuleItemViewModel>(this.AddLogicRuleItem), isReadOnly);
+            this.LogicRuleItemsSelector = new LogicRuleItemsSelectorViewModel(sensors, this.Items, this.AddLogicRuleItem, isReadOnly);
             this.ValidateItems();
             this.ValidateName();
         }
@@ -274,7 +274,7 @@ namespace Scout.Explorer.Modules.Units.LogicRules
             // invoke it.
             this.IsLogicRuleEnabled = isEnabled;
             this._onIsEnabledChangedCallback = onIsEnabledChangedCallback;
-            this.LogicRuleItemsSelector = new LogicRuleItemsSelectorViewModel(sensors, (ICollection<ILogicRuleItemViewModel>) this.Items, new Action<ILogicRuleItemViewModel>(this.AddLogicRuleItem), isReadOnly);
+            this.LogicRuleItemsSelector = new LogicRuleItemsSelectorViewModel(sensors, this.Items, this.AddLogicRuleItem, isReadOnly);
             this.ValidateItems();
             this.ValidateName();
         }
@@ -301,7 +301,7 @@ namespace Scout.Explorer.Modules.Units.LogicRules
         {
             // A new selector is built for the new sensor set, and every item is checked again
             // against it.
-            this.LogicRuleItemsSelector = new LogicRuleItemsSelectorViewModel(sensors, (ICollection<ILogicRuleItemViewModel>) this.Items, new Action<ILogicRuleItemViewModel>(this.AddLogicRuleItem), this.IsReadOnly);
+            this.LogicRuleItemsSelector = new LogicRuleItemsSelectorViewModel(sensors, this.Items, this.AddLogicRuleItem, this.IsReadOnly);
             this.ValidateItems();
         }
 
