@@ -217,9 +217,9 @@ namespace Scout.Explorer.Modules.Units.LogicRules
         {
             this._items = new ObservableCollection<ILogicRuleItemViewModel>();
             this.IsLogicRuleEnabled = true;
-            this.DeleteItemCommand = new DelegateCommand<ILogicRuleItemViewModel>(new Action<ILogicRuleItemViewModel>(this.DeleteItem));
-            this.CancelCommand = new DelegateCommand(new Action(this.Cancel));
-            this.SaveCommand = new DelegateCommand(new Action(this.Save), new Func<bool>(this.CanSave));
+            this.DeleteItemCommand = new DelegateCommand<ILogicRuleItemViewModel>(this.DeleteItem);
+            this.CancelCommand = new DelegateCommand(this.Cancel);
+            this.SaveCommand = new DelegateCommand(this.Save, this.CanSave);
             this.LogicRuleItemsSelector = new LogicRuleItemsSelectorViewModel();
         }
 
@@ -229,7 +229,7 @@ namespace Scout.Explorer.Modules.Units.LogicRules
         {
             this._sensors = sensors;
             this._isReadOnly = isReadOnly;
-            this.LogicRuleItemsSelector = new LogicRuleItemsSelectorViewModel(sensors, new Action<ILogicRuleItemViewModel>(this.AddLogicRuleItem), isReadOnly);
+            this.LogicRuleItemsSelector = new LogicRuleItemsSelectorViewModel(sensors, this.AddLogicRuleItem, isReadOnly);
 
             //initialize footer
             var completionButtons = new[]
