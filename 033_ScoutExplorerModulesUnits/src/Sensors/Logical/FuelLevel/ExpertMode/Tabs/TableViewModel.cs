@@ -79,12 +79,12 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
             currentSet = new List<EventViewModel>();
             // Stage 1 reads the first stage's events only to pick up updated values; the rows
             // themselves follow detection order.
-            var currentEventsById = processingData.DebugLog.StageData[0].Events;
+            var firstStageEvents = processingData.DebugLog.StageData[0].Events;
             {   // Events on the first (0) stage. Use the detection data for the events (it contains updates).
-                var dict = new Dictionary<Guid, Plugins.Core.Fuel.Contracts.Data.FuelEvent>(currentEventsById.Count);
-                foreach (var item in currentEventsById)
+                var updatedEventsById = new Dictionary<Guid, Plugins.Core.Fuel.Contracts.Data.FuelEvent>(firstStageEvents.Count);
+                foreach (var item in firstStageEvents)
                 {
-                    dict[item.Id] = item;
+                    updatedEventsById[item.Id] = item;
                 }
 
                 foreach (var item in detectionEvents)
@@ -94,7 +94,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelLevel.ExpertMode.Tabs
                         continue;
                     }
                     var currentEvent = item.Event;
-                    if (dict.TryGetValue(currentEvent.Id, out var updatedEvent))
+                    if (updatedEventsById.TryGetValue(currentEvent.Id, out var updatedEvent))
                     {
                         currentEvent = updatedEvent;
                     }
