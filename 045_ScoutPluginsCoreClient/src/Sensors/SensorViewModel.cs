@@ -27,10 +27,10 @@ namespace Scout.Plugins.Core.Client.Sensors
         {
             get
             { 
-                var res = EditName;
+                var name = EditName;
                 // Adds the inactive note to the shown name only. EditName stays unmarked so that
                 // editing does not save the note.
-                return IsEnabled ? res : res + " (" + Scout.Plugins.Core.Client.Properties.Resources.Sensors_NotActiveText + ")"; 
+                return IsEnabled ? name : name + " (" + Scout.Plugins.Core.Client.Properties.Resources.Sensors_NotActiveText + ")"; 
             }
         }
         public string EditName
