@@ -222,7 +222,7 @@ namespace Scout.Plugins.Core.Client.Drivers
 
                     var groupIds = new List<int>(groups.Count);
                     var filledGroupIds = new HashSet<int>();
-                    bool sucsess = false;
+                    bool success = false;
 
                     try
                     {
@@ -282,22 +282,22 @@ namespace Scout.Plugins.Core.Client.Drivers
                             }
                         }
 
-                        sucsess = true;
+                        success = true;
                     }
                     finally
                     {
                         // Runs on every exit path, so a failed or cancelled request never leaves a
                         // group stuck with Loadding set.
-                        foreach (var idx in groupIds)
+                        foreach (var groupId in groupIds)
                         {
-                            var group = groups[idx];
+                            var group = groups[groupId];
 
                             lock (group._loadingLocker)
                             {
                                 group.Loadding = false;
                                 // Only groups whose drivers the reply filled are marked loaded;
                                 // the others keep their placeholders and are requested again.
-                                if (sucsess && filledGroupIds.Contains(idx))
+                                if (success && filledGroupIds.Contains(groupId))
                                     group.Loaded = true;
                             }
                         }
