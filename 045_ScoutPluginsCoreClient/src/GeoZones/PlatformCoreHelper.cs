@@ -502,7 +502,7 @@ namespace Scout.Plugins.Core.Client.GeoZones
 
                     var groupsToLoad = new List<int>(groups.Count);
                     var filledGroups = new HashSet<int>();
-                    bool loadSucceded = false;
+                    bool loadSucceeded = false;
                     try
                     {
                         foreach (var groupPair in groups)
@@ -541,7 +541,7 @@ namespace Scout.Plugins.Core.Client.GeoZones
                         // marking them loaded.
                         loadTask.Wait(cancellationToken);
                         var groupGeofences = loadTask.Result;
-                        // An empty or null result returns before loadSucceded is set, so every
+                        // An empty or null result returns before loadSucceeded is set, so every
                         // claimed group is released unloaded and can be fetched again.
                         if (groupGeofences == null || groupGeofences.Count == 0)
                             return;
@@ -587,7 +587,7 @@ namespace Scout.Plugins.Core.Client.GeoZones
                         });
                         waiter.WaitOne(TimeSpan.FromSeconds(60));
 
-                        loadSucceded = true;
+                        loadSucceeded = true;
                     }
                     finally
                     {
@@ -604,7 +604,7 @@ namespace Scout.Plugins.Core.Client.GeoZones
                                 {
                                     filled = filledGroups.Contains(groupId);
                                 }
-                                if (loadSucceded && filled)
+                                if (loadSucceeded && filled)
                                 {
                                     loadedGroup._loaded = true;
                                 }
