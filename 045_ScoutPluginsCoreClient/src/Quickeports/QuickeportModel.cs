@@ -203,9 +203,7 @@ namespace Scout.Plugins.Core.Client.Quickeports
 
                 if(state.ServerReportId.HasValue)
                 {
-                    // The removed value is written into a local that is not used afterwards.
-                    QuickeportState removed;
-                    _processingReports.TryRemove(state.ServerReportId.Value, out removed);
+                    _processingReports.TryRemove(state.ServerReportId.Value, out _);
 
                     ReportFinished?.Invoke(this, new ReportDataEventArgs2(timestamp, state.ServerReportId.Value, state.RequestInfo, reportData));
                 }
