@@ -368,7 +368,7 @@ namespace Scout.Explorer.Modules.Units.Layer
             // UseAnimationAngle instead.
             if ((unitItem.Animation == null) && unitItem.IsMoving)
             {
-                image.Angle = (double)unitItem.Unit.Direction;
+                image.Angle = unitItem.Unit.Direction;
             }
 
             var unit = new UnitInfo
