@@ -31,12 +31,12 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                 // Input is trimmed before comparing, so text differing only in surrounding spaces
                 // raises no change and the trimmed form is what gets stored and checked for
                 // duplicates.
-                string val = value;
-                if (val != null)
-                    val = val.Trim();
-                if (_newEmail == val) 
+                string email = value;
+                if (email != null)
+                    email = email.Trim();
+                if (_newEmail == email) 
                     return;
-                _newEmail = val;
+                _newEmail = email;
                 RaisePropertyChanged("NewEmail");
                 // CanAdd depends on this text, so the add buttons must re-query their state on
                 // every change.
@@ -48,12 +48,12 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
             get { return _newCopyEmail; }
             set
             {
-                string val = value;
-                if (val != null)
-                    val = val.Trim();
-                if (_newCopyEmail == val) 
+                string copyEmail = value;
+                if (copyEmail != null)
+                    copyEmail = copyEmail.Trim();
+                if (_newCopyEmail == copyEmail) 
                     return;
-                _newCopyEmail = val;
+                _newCopyEmail = copyEmail;
                 RaisePropertyChanged("NewCopyEmail");
                 InvalidateCommands();
             }
