@@ -342,9 +342,9 @@ public class WizardSessionSavings
 		{
 			return null;
 		}
-		int[] array2 = new int[array.Length];
-		Array.Copy(array, array2, array.Length);
-		return array2;
+		int[] copy = new int[array.Length];
+		Array.Copy(array, copy, array.Length);
+		return copy;
 	}
 
 	/// <summary>
@@ -356,8 +356,8 @@ public class WizardSessionSavings
 		{
 			return null;
 		}
-		Guid[] array2 = new Guid[array.Length];
-		Array.Copy(array, array2, array.Length);
-		return array2;
+		Guid[] copy = new Guid[array.Length];
+		Array.Copy(array, copy, array.Length);
+		return copy;
 	}
 }
