@@ -218,7 +218,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rfd
                 _settings.SelectedConsumptionSensor = new RfdSelectedConsumptionSensor
                 {
                     Type = selectedConsumptionSensor.SensorType,
-                    SensorNumber = (int)selectedConsumptionSensor.Number
+                    SensorNumber = selectedConsumptionSensor.Number
                 };
             }
             else
