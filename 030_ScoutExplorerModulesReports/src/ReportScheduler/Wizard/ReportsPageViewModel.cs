@@ -409,12 +409,10 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
             {
                 // An empty template array counts the same as null: the page is invalid until at
                 // least one template is ticked.
-                bool v = base.IsValid && 
+                return base.IsValid && 
                       SelectedTemplates != null && SelectedTemplates.Length != 0 &&
                       IsAnyTimeSettingsSelected() && 
                       IsAnyOutputFormatSelected();
-
-                return v;
             }
         }
 
