@@ -526,11 +526,8 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Journal
                 IsBusy = true;
                 BuildTrackCommand.RaiseCanExecuteChanged();
 
-                var begin1 = begin;
-                var end1 = end;
-
                 // If RequestTrack returns null, no continuation is attached and IsBusy stays set.
-                TracksModel.Instance.RequestTrack(unit, new DateTimeRange(begin1, end1), ShowTrackOnMap, customizationInfo)?.ContinueWith(task =>
+                TracksModel.Instance.RequestTrack(unit, new DateTimeRange(begin, end), ShowTrackOnMap, customizationInfo)?.ContinueWith(task =>
                 {
                     if (task.Status == TaskStatus.RanToCompletion)
                     {
