@@ -131,15 +131,15 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Editor.Scenario
 				}
 				else
 				{
-					NotificationEditorTagPropertyViewModel property2 = item as NotificationEditorTagPropertyViewModel;
-					if (property2 != null)
+					NotificationEditorTagPropertyViewModel property = item as NotificationEditorTagPropertyViewModel;
+					if (property != null)
 					{
-						string title = property2.Title;
+						string title = property.Title;
 						if (string.IsNullOrEmpty(title))
 						{
 							continue;
 						}
-						RadMenuItem titleItem = new RadMenuItem { Header = title, DataContext = property2 };
+						RadMenuItem titleItem = new RadMenuItem { Header = title, DataContext = property };
 						titleItem.Click += OnTagPropertyClick;
 						TagMenu.Items.Add(titleItem);
 					}
