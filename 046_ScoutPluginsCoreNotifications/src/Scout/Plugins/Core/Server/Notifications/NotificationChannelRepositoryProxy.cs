@@ -61,14 +61,13 @@ namespace Scout.Plugins.Core.Server.Notifications
 
         public NotificationChannelPreviewCollectionResponse GetNotificationChannels()
         {
-            // No argument is sent for this call, so the request content is null. The variable
-            // holds the reply.
-            string requestContent = _communicator.Send(HandlerName, "GetNotificationChannels", null);
+            // No argument is sent for this call, so the request content is null.
+            string responseContent = _communicator.Send(HandlerName, "GetNotificationChannels", null);
             
-            if (requestContent == null)
+            if (responseContent == null)
                 return null;
 
-            NotificationChannelPreviewCollectionResponse response = CustomSerializer.Instance.DeserializeBase64<NotificationChannelPreviewCollectionResponse>(_notificationChannelReader, requestContent);
+            NotificationChannelPreviewCollectionResponse response = CustomSerializer.Instance.DeserializeBase64<NotificationChannelPreviewCollectionResponse>(_notificationChannelReader, responseContent);
             return response;
         }
 
