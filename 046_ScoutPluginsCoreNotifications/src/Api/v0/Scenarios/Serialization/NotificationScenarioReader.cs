@@ -50,7 +50,7 @@ namespace Scout.Plugins.Core.Notifications.Api.v0.Scenarios.Serialization
             var addressees = stream.ReadNullableClass(ReadAddresseeSet);
             // The channel type must be read first, because it selects the serializer for the
             // template.
-            var template = stream.ReadNullableClass(() => ReadTriggerCondition(stream, channelType));
+            var template = stream.ReadNullableClass(() => ReadScenarioMessageContent(stream, channelType));
             var timezoneOlsonId = stream.ReadString();
             var culture = stream.ReadString();
             var uiCulture = stream.ReadString();
@@ -70,10 +70,10 @@ namespace Scout.Plugins.Core.Notifications.Api.v0.Scenarios.Serialization
                 virtualAddresseeIndexes: stream.ReadCollection(stream.ReadInt32));
         
         /// <summary>
-        /// Despite the name, this reads a message template: a length-prefixed blob, decoded by the
-        /// serializer for the channel type when one is registered.
+        /// Reads a message template: a length-prefixed blob, decoded by the serializer for the
+        /// channel type when one is registered.
         /// </summary>
-        private static INotificationChannelMessageTemplate ReadTriggerCondition(DeserializationStream stream, Guid channelType)
+        private static INotificationChannelMessageTemplate ReadScenarioMessageContent(DeserializationStream stream, Guid channelType)
         {
             var settings = stream.ReadByteArray();
             var serializer = NotificationChannelSerializationController.Instance.GetScenarioChannelSettingsSerializer(channelType);
@@ -91,8 +91,7 @@ namespace Scout.Plugins.Core.Notifications.Api.v0.Scenarios.Serialization
                     $"Notification trigger reader for type {channelType} is not registered.");
             }
 
-            var conditionReader = CustomSerializer.Instance;
-            return conditionReader.Deserialize<INotificationChannelMessageTemplate>(customReader, settings);
+            return CustomSerializer.Instance.Deserialize<INotificationChannelMessageTemplate>(customReader, settings);
         }
     }
 }
