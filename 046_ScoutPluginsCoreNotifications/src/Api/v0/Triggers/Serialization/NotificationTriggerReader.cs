@@ -54,8 +54,7 @@ namespace Scout.Plugins.Core.Notifications.Api.v0.Triggers.Serialization
                     $"Notification trigger reader for type {triggerType} is not registered.");
             }
 
-            var conditionReader = CustomSerializer.Instance;
-            return conditionReader.Deserialize<INotificationTriggerCondition>(customReader, conditionData);
+            return CustomSerializer.Instance.Deserialize<INotificationTriggerCondition>(customReader, conditionData);
         }
     }
 }
