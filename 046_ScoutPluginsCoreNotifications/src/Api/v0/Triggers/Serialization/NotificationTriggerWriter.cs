@@ -50,10 +50,9 @@ namespace Scout.Plugins.Core.Notifications.Api.v0.Triggers.Serialization
                     $"Trigger condition writer for type {triggerType} is not registered.");
             }
 
-            var conditionWriter = CustomSerializer.Instance;
             // The condition is serialized into its own buffer and embedded as a byte array,
             // matching ReadByteArray in the reader.
-            var conditionData = conditionWriter.Serialize(customWriter, condition).ToByteArray();
+            var conditionData = CustomSerializer.Instance.Serialize(customWriter, condition).ToByteArray();
             stream.Write(conditionData);
         }
     }
