@@ -35,56 +35,56 @@ namespace Scout.Plugins.Core.Notifications.Core
         private static void RegisterDescriptors()
         {
             // Unlike the serialization controller, this instance is used without a null check.
-            var c = NotificationChannelDescriptionController.Instance;
+            var descriptionController = NotificationChannelDescriptionController.Instance;
 
             // Titles are read from resources once, here, in the UI culture current at
             // registration; a later culture change does not retitle registered channels.
-            c.RegisterDescriptor(Email, new NotificationChannelDescriptor(Email.ToString(), Resources.Channel_Email_Title, null));
-            c.RegisterDescriptor(Msmq, new NotificationChannelDescriptor(Msmq.ToString(), Resources.Channel_Msmq_Title, null));
+            descriptionController.RegisterDescriptor(Email, new NotificationChannelDescriptor(Email.ToString(), Resources.Channel_Email_Title, null));
+            descriptionController.RegisterDescriptor(Msmq, new NotificationChannelDescriptor(Msmq.ToString(), Resources.Channel_Msmq_Title, null));
             // The Studio channel is titled with the popup resource text.
-            c.RegisterDescriptor(Studio, new NotificationChannelDescriptor(Studio.ToString(), Resources.Channel_StudioPopup_Title, null));
-            c.RegisterDescriptor(BeelineSms, new NotificationChannelDescriptor(BeelineSms.ToString(), Resources.Channel_BeelineSms_Title, null));
-            c.RegisterDescriptor(MtsSms, new NotificationChannelDescriptor(MtsSms.ToString(), Resources.Channel_MtsSms_Title, null));
-            c.RegisterDescriptor(Kafka, new NotificationChannelDescriptor(Kafka.ToString(), Resources.Channel_Kafka_Title, null));
+            descriptionController.RegisterDescriptor(Studio, new NotificationChannelDescriptor(Studio.ToString(), Resources.Channel_StudioPopup_Title, null));
+            descriptionController.RegisterDescriptor(BeelineSms, new NotificationChannelDescriptor(BeelineSms.ToString(), Resources.Channel_BeelineSms_Title, null));
+            descriptionController.RegisterDescriptor(MtsSms, new NotificationChannelDescriptor(MtsSms.ToString(), Resources.Channel_MtsSms_Title, null));
+            descriptionController.RegisterDescriptor(Kafka, new NotificationChannelDescriptor(Kafka.ToString(), Resources.Channel_Kafka_Title, null));
         }
 
         private static void RegisterSerializers()
         {
-            var c = NotificationChannelSerializationController.Instance;
+            var serializationController = NotificationChannelSerializationController.Instance;
 
             // When no serialization controller exists, serializer registration is skipped silently
             // while descriptors stay registered, so channels can appear without settings
             // serializers.
-            if (c == null)
+            if (serializationController == null)
             {
                 return;
             }
 
             // One serializer instance handles both the channel configuration and the per-scenario
             // channel settings; each channel below follows the same pattern.
-            var es = new CoreNotificationChannelEmailSerializer();
-            c.RegisterChannelConfigurationSerializer(Email, es);
-            c.RegisterScenarioChannelSettingsSerializer(Email, es);
+            var emailSerializer = new CoreNotificationChannelEmailSerializer();
+            serializationController.RegisterChannelConfigurationSerializer(Email, emailSerializer);
+            serializationController.RegisterScenarioChannelSettingsSerializer(Email, emailSerializer);
 
-            var ms = new CoreNotificationChannelMsmqSerializer();
-            c.RegisterChannelConfigurationSerializer(Msmq, ms);
-            c.RegisterScenarioChannelSettingsSerializer(Msmq, ms);
+            var msmqSerializer = new CoreNotificationChannelMsmqSerializer();
+            serializationController.RegisterChannelConfigurationSerializer(Msmq, msmqSerializer);
+            serializationController.RegisterScenarioChannelSettingsSerializer(Msmq, msmqSerializer);
 
-            var ss = new CoreNotificationChannelStudioSerializer();
-            c.RegisterChannelConfigurationSerializer(Studio, ss);
-            c.RegisterScenarioChannelSettingsSerializer(Studio, ss);
+            var studioSerializer = new CoreNotificationChannelStudioSerializer();
+            serializationController.RegisterChannelConfigurationSerializer(Studio, studioSerializer);
+            serializationController.RegisterScenarioChannelSettingsSerializer(Studio, studioSerializer);
 
-            var bs = new CoreNotificationChannelBeelineSmsSerializer();
-            c.RegisterChannelConfigurationSerializer(BeelineSms, bs);
-            c.RegisterScenarioChannelSettingsSerializer(BeelineSms, bs);
+            var beelineSmsSerializer = new CoreNotificationChannelBeelineSmsSerializer();
+            serializationController.RegisterChannelConfigurationSerializer(BeelineSms, beelineSmsSerializer);
+            serializationController.RegisterScenarioChannelSettingsSerializer(BeelineSms, beelineSmsSerializer);
 
-            var mts = new CoreNotificationChannelMtsSmsSerializer();
-            c.RegisterChannelConfigurationSerializer(MtsSms, mts);
-            c.RegisterScenarioChannelSettingsSerializer(MtsSms, mts);
+            var mtsSmsSerializer = new CoreNotificationChannelMtsSmsSerializer();
+            serializationController.RegisterChannelConfigurationSerializer(MtsSms, mtsSmsSerializer);
+            serializationController.RegisterScenarioChannelSettingsSerializer(MtsSms, mtsSmsSerializer);
 
-            var k = new CoreNotificationChannelKafkaSerializer();
-            c.RegisterChannelConfigurationSerializer(Kafka, k);
-            c.RegisterScenarioChannelSettingsSerializer(Kafka, k);
+            var kafkaSerializer = new CoreNotificationChannelKafkaSerializer();
+            serializationController.RegisterChannelConfigurationSerializer(Kafka, kafkaSerializer);
+            serializationController.RegisterScenarioChannelSettingsSerializer(Kafka, kafkaSerializer);
         }
 
         /// <summary>
@@ -98,44 +98,44 @@ namespace Scout.Plugins.Core.Notifications.Core
 
         private static void UnregisterDescriptors()
         {
-            var c = NotificationChannelDescriptionController.Instance;
+            var descriptionController = NotificationChannelDescriptionController.Instance;
 
-            c.UnregisterDescriptor(Email);
-            c.UnregisterDescriptor(Msmq);
-            c.UnregisterDescriptor(Studio);
-            c.UnregisterDescriptor(BeelineSms);
-            c.UnregisterDescriptor(MtsSms);
-            c.UnregisterDescriptor(Kafka);
+            descriptionController.UnregisterDescriptor(Email);
+            descriptionController.UnregisterDescriptor(Msmq);
+            descriptionController.UnregisterDescriptor(Studio);
+            descriptionController.UnregisterDescriptor(BeelineSms);
+            descriptionController.UnregisterDescriptor(MtsSms);
+            descriptionController.UnregisterDescriptor(Kafka);
         }
 
         private static void UnregisterSerializers()
         {
-            var c = NotificationChannelSerializationController.Instance;
+            var serializationController = NotificationChannelSerializationController.Instance;
 
             // Mirrors the registration guard, so a missing controller makes this a no-op rather
             // than a failure.
-            if (c == null)
+            if (serializationController == null)
             {
                 return;
             }
 
-            c.UnregisterChannelConfigurationSerializer(Email);
-            c.UnregisterScenarioChannelSettingsSerializer(Email);
+            serializationController.UnregisterChannelConfigurationSerializer(Email);
+            serializationController.UnregisterScenarioChannelSettingsSerializer(Email);
 
-            c.UnregisterChannelConfigurationSerializer(Msmq);
-            c.UnregisterScenarioChannelSettingsSerializer(Msmq);
+            serializationController.UnregisterChannelConfigurationSerializer(Msmq);
+            serializationController.UnregisterScenarioChannelSettingsSerializer(Msmq);
 
-            c.UnregisterChannelConfigurationSerializer(Studio);
-            c.UnregisterScenarioChannelSettingsSerializer(Studio);
+            serializationController.UnregisterChannelConfigurationSerializer(Studio);
+            serializationController.UnregisterScenarioChannelSettingsSerializer(Studio);
 
-            c.UnregisterChannelConfigurationSerializer(BeelineSms);
-            c.UnregisterScenarioChannelSettingsSerializer(BeelineSms);
+            serializationController.UnregisterChannelConfigurationSerializer(BeelineSms);
+            serializationController.UnregisterScenarioChannelSettingsSerializer(BeelineSms);
 
-            c.UnregisterChannelConfigurationSerializer(MtsSms);
-            c.UnregisterScenarioChannelSettingsSerializer(MtsSms);
+            serializationController.UnregisterChannelConfigurationSerializer(MtsSms);
+            serializationController.UnregisterScenarioChannelSettingsSerializer(MtsSms);
 
-            c.UnregisterChannelConfigurationSerializer(Kafka);
-            c.UnregisterScenarioChannelSettingsSerializer(Kafka);
+            serializationController.UnregisterChannelConfigurationSerializer(Kafka);
+            serializationController.UnregisterScenarioChannelSettingsSerializer(Kafka);
         }
     }
 }
