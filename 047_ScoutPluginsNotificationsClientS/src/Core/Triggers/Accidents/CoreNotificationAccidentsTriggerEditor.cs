@@ -73,14 +73,14 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Accidents
     {
       // The settings view model reads its starting values from the full condition, so it needs the
       // default when the input is null or of another type.
-      var c = condition as CoreNotificationTriggerAccidentsCondition ?? CreateDefaultCondition();
-      var settingsPage = new CoreNotificationAccidentsTriggerSettingsViewModel(c);
+      var accidentsCondition = condition as CoreNotificationTriggerAccidentsCondition ?? CreateDefaultCondition();
+      var settingsPage = new CoreNotificationAccidentsTriggerSettingsViewModel(accidentsCondition);
       var settingsView = new CoreNotificationAccidentsTriggerSettingsView() { ViewModel = settingsPage };
 
-      _unitFilterPage = new CoreNotificationTriggerUnitFilterPage(c.UnitFilter);
-      _geofenceFilterPage = new CoreNotificationTriggerGeofenceFilterPage(c.GeofenceFilter, isMultiMode: false);
+      _unitFilterPage = new CoreNotificationTriggerUnitFilterPage(accidentsCondition.UnitFilter);
+      _geofenceFilterPage = new CoreNotificationTriggerGeofenceFilterPage(accidentsCondition.GeofenceFilter, isMultiMode: false);
       _settingsPage = settingsPage;
-      _timeFilterPage = new CoreNotificationTriggerTimeFilterPage(c.TimeFilter);
+      _timeFilterPage = new CoreNotificationTriggerTimeFilterPage(accidentsCondition.TimeFilter);
 
       // Here the parameters page follows the zone page, unlike the breaks editor, where it comes
       // second.

@@ -59,11 +59,11 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Alarms
     {
       // Null or foreign conditions are swapped for a default so the filter pages always get a
       // value.
-      var c = condition as CoreNotificationTriggerAlarmsCondition ?? CreateDefaultCondition();
+      var alarmsCondition = condition as CoreNotificationTriggerAlarmsCondition ?? CreateDefaultCondition();
 
-      _unitFilterPage = new CoreNotificationTriggerUnitFilterPage(c.UnitFilter);
-      _geofenceFilterPage = new CoreNotificationTriggerGeofenceFilterPage(c.GeofenceFilter, isMultiMode: false);
-      _timeFilterPage = new CoreNotificationTriggerTimeFilterPage(c.TimeFilter);
+      _unitFilterPage = new CoreNotificationTriggerUnitFilterPage(alarmsCondition.UnitFilter);
+      _geofenceFilterPage = new CoreNotificationTriggerGeofenceFilterPage(alarmsCondition.GeofenceFilter, isMultiMode: false);
+      _timeFilterPage = new CoreNotificationTriggerTimeFilterPage(alarmsCondition.TimeFilter);
 
       _pages = new ReadOnlyList<NotificationTriggerViewPage>(new[] {
         _unitFilterPage.Page, 

@@ -65,14 +65,14 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Breaks
     {
       // Any condition of another type, or null, is replaced by a default one so the pages always
       // start from a breaks condition.
-      var c = condition as CoreNotificationTriggerBreaksCondition ?? CreateDefaultCondition();
+      var breaksCondition = condition as CoreNotificationTriggerBreaksCondition ?? CreateDefaultCondition();
 
-      _unitFilterPage = new CoreNotificationTriggerUnitFilterPage(c.UnitFilter);
-      _timeFilterPage = new CoreNotificationTriggerTimeFilterPage(c.TimeFilter);
-      _geofenceFilterPage = new CoreNotificationTriggerGeofenceFilterPage(c.GeofenceFilter, isMultiMode: false);
+      _unitFilterPage = new CoreNotificationTriggerUnitFilterPage(breaksCondition.UnitFilter);
+      _timeFilterPage = new CoreNotificationTriggerTimeFilterPage(breaksCondition.TimeFilter);
+      _geofenceFilterPage = new CoreNotificationTriggerGeofenceFilterPage(breaksCondition.GeofenceFilter, isMultiMode: false);
       // A stored condition without a duration falls back to the default, so the settings page
       // never opens empty from that source.
-      _settingsPage = new CoreNotificationBreaksTriggerSettingsViewModel(c.MinEventDuration?.Duration ?? _defaultMinEventDuration);
+      _settingsPage = new CoreNotificationBreaksTriggerSettingsViewModel(breaksCondition.MinEventDuration?.Duration ?? _defaultMinEventDuration);
       var settingsView = new CoreNotificationBreaksTriggerSettingsView() { ViewModel = _settingsPage };
 
       // Page order sets the order shown to the user: units, parameters, zones, then time.

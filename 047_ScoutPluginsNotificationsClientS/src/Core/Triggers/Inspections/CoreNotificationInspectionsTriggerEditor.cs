@@ -32,18 +32,18 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Inspections
         {
             // A null condition or one of another trigger type falls back to the defaults, so the
             // view always starts from an inspections condition.
-            var c = condition as CoreNotificationTriggerInspectionsCondition ?? CreateDefaultCondition();
+            var inspectionsCondition = condition as CoreNotificationTriggerInspectionsCondition ?? CreateDefaultCondition();
 
-            _unitFilterPage = new CoreNotificationTriggerUnitFilterPage(c.UnitFilter);
+            _unitFilterPage = new CoreNotificationTriggerUnitFilterPage(inspectionsCondition.UnitFilter);
             // The view model is the page's validation source and is also kept to read back the
             // edited values.
-            var vm = new CoreNotificationInspectionsTriggerSettingsViewModel(c.MileageBetweenInspectionsKm, c.MileageUntilNextInspectionKm);
-            var setting = new CoreNotificationInspectionsTriggerSettingsView { ViewModel = vm };
+            var vm = new CoreNotificationInspectionsTriggerSettingsViewModel(inspectionsCondition.MileageBetweenInspectionsKm, inspectionsCondition.MileageUntilNextInspectionKm);
+            var settingsView = new CoreNotificationInspectionsTriggerSettingsView { ViewModel = vm };
             _settingsPage = vm;
             _pages = new ReadOnlyList<NotificationTriggerViewPage>(new[]
             {
                 _unitFilterPage.Page,
-                new NotificationTriggerViewPage(Resources.CommonTrigger_Parameters_Title, setting, vm),
+                new NotificationTriggerViewPage(Resources.CommonTrigger_Parameters_Title, settingsView, vm),
             });
         }
 

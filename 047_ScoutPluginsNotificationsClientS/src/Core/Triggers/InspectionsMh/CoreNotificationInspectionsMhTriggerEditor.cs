@@ -32,18 +32,18 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.InspectionsMh
         {
             // A null condition or one of another trigger type falls back to defaults, so the view
             // always starts from an engine-hours condition.
-            var c = condition as CoreNotificationTriggerInspectionsMhCondition ?? CreateDefaultCondition();
+            var inspectionsMhCondition = condition as CoreNotificationTriggerInspectionsMhCondition ?? CreateDefaultCondition();
 
-            _unitFilterPage = new CoreNotificationTriggerUnitFilterPage(c.UnitFilter);
+            _unitFilterPage = new CoreNotificationTriggerUnitFilterPage(inspectionsMhCondition.UnitFilter);
             // The view model is the page's validation source and is also kept to read back the
             // edited values.
-            var vm = new CoreNotificationInspectionsMhTriggerSettingsViewModel(c.MotorhoursBetweenInspections, c.MotorhoursUntilNextInspection);
-            var setting = new CoreNotificationInspectionsMhTriggerSettingsView { ViewModel = vm };
+            var vm = new CoreNotificationInspectionsMhTriggerSettingsViewModel(inspectionsMhCondition.MotorhoursBetweenInspections, inspectionsMhCondition.MotorhoursUntilNextInspection);
+            var settingsView = new CoreNotificationInspectionsMhTriggerSettingsView { ViewModel = vm };
             _settingsPage = vm;
             _pages = new ReadOnlyList<NotificationTriggerViewPage>(new[]
             {
                 _unitFilterPage.Page,
-                new NotificationTriggerViewPage(Resources.CommonTrigger_Parameters_Title, setting, vm),
+                new NotificationTriggerViewPage(Resources.CommonTrigger_Parameters_Title, settingsView, vm),
             });
         }
 
