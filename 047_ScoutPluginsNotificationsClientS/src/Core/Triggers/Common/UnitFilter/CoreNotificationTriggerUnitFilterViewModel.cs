@@ -11,7 +11,7 @@ using Scout.Plugins.Notifications.Client.Studio.Properties;
 namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFilter
 {
 	/// <summary>
-	/// Page view model for choosing units or unit groups; All mode is shown as groups mode, and
+	/// Page view model for choosing units or unit groups; None mode is shown as groups mode, and
 	/// trees load lazily on first use.
 	/// </summary>
 	public class CoreNotificationTriggerUnitFilterViewModel : ViewModelBase, INotificationTriggerViewPage
@@ -154,7 +154,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFil
 			_initialCondition = initialCondition;
 			_requiredAtLeastOneSelected = requiredAtLeastOneSelected;
 
-			// A null condition counts as All, and All opens in groups mode, so a fresh rule starts
+			// A null condition counts as None, and None opens in groups mode, so a fresh rule starts
 			// on the group tree.
 			var mode = (int?)initialCondition?.Mode ?? (int)CoreNotificationTriggerUnitFilterConditionMode.None;
 			if (mode == (int)CoreNotificationTriggerUnitFilterConditionMode.None)
@@ -291,7 +291,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFil
 				var initialConditionIds = initialCondition?.Ids ?? new ReadOnlyList<int>();
 
 				var selectedGroupIds = new List<int>(initialConditionIds.Count);
-				// Saved ids only pre-check groups when the saved mode was UnitGroups; non-positive
+				// Saved ids only pre-check groups when the saved mode was Groups; non-positive
 				// ids are dropped.
 				if (initialCondition?.Mode == CoreNotificationTriggerUnitFilterConditionMode.Groups)
 				{
