@@ -211,8 +211,8 @@ namespace Scout.Explorer.Modules.Reports {
                         // Targets is read without the null guard used in the loop above, so a null
                         // Targets throws here and the exception handler drops the whole report.
                         if (reportTargetInfoCollection.Targets.Contains(new ReportTargetInfo(ReportTargetType.Export, ReportTargetCardinality.Many))) {
-                            // An Export target with Multiple cardinality also makes Hadoop file
-                            // system connections available, and an Archive target with Multiple
+                            // An Export target with Many cardinality also makes Hadoop file
+                            // system connections available, and an Archive target with Many
                             // cardinality makes archive connections available. No other pairing
                             // adds a target.
                             availableTargets.Add(new ReportTargetViewModel(new ReportTargetInfo(ReportTargetType.HadoopFileSystemConnection, ReportTargetCardinality.Many)));
