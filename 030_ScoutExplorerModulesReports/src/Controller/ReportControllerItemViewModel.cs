@@ -585,7 +585,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
             {
                 this.ReportId = reportStartResponse.ReportId;
 
-                // Only Processing starts the build timer. A Queued report has no StartTime until
+                // Only Processing starts the build timer. An Enqueued report has no StartTime until
                 // it reaches Processing, and UpdateReportStatus does not set one, so its build
                 // time is shown as zero.
                 if (reportStartResponse.Status == ReportStatus.Enqueued)
@@ -658,7 +658,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
         }
 
         /// <summary>
-        /// Marshals the change to the UI thread. Only the Queued to Processing change updates the
+        /// Marshals the change to the UI thread. Only the Enqueued to Processing change updates the
         /// display, and every other pair just refreshes.
         /// </summary>
         public void UpdateReportStatus(ReportStatus oldStatus, ReportStatus newStatus)
@@ -869,7 +869,7 @@ namespace Scout.Explorer.Modules.Reports.Controller
         }
 
         /// <summary>
-        /// The server text is used only for a Failed response with ProcessingError; every other
+        /// The server text is used only for an Error response with ProcessingError; every other
         /// case gives an empty string, so HasErrorMessage stays false.
         /// </summary>
         private static string GetErrorMessage(ReportResponse startResponse)

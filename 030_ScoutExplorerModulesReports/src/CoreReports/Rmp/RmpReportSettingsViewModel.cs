@@ -86,7 +86,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rmp
             if(!(reportSettings is RmpReportSettings settings))
                 return;
 
-            // Default is shown as the with-date format; a value absent from the list leaves
+            // Unknown is shown as the with-date format; a value absent from the list leaves
             // SelectedTimeFormat null, which GetSettings would then dereference.
             var timeFormat = settings.TimeFormat == TimeFormat.Unknown ? TimeFormat.DaysHoursMinutesSeconds : settings.TimeFormat;
             SelectedTimeFormat = TimeFormats.FirstOrDefault(x => x.TimeFormat == timeFormat);

@@ -210,7 +210,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rmps
             ShiftBeginTime = rmpsRs.ShiftBeginTime;
             ShiftEndTime = rmpsRs.ShiftEndTime;
 
-            // NotSpecified is shown as "with day", the same as the default.
+            // Unknown is shown as "with day", the same as the default.
             var timeFormat = rmpsRs.TimeFormat == TimeFormat.Unknown ? TimeFormat.DaysHoursMinutesSeconds : rmpsRs.TimeFormat;
 
             // If the stored format matches no entry, SelectedTimeFormat becomes null.

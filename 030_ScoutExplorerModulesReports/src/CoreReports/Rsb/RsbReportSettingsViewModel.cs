@@ -224,7 +224,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rsb
             // Kilometres to metres, so 0.5 km is shown as 500.
             MinBreakMileageM = rsbReportSettings.MinBreakMileageKm * 1000;
 
-            // Auto has no entry in the list, so it is shown as the with-day format.
+            // Unknown has no entry in the list, so it is shown as the with-day format.
             var engineHoursFormat = rsbReportSettings.TimeFormat == TimeFormat.Unknown
                 ? TimeFormat.DaysHoursMinutesSeconds
                 : rsbReportSettings.TimeFormat;
