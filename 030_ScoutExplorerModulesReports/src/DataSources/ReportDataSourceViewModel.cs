@@ -12,7 +12,7 @@ namespace Scout.Explorer.Modules.Reports.DataSources
 
         private ImageSource _icon24;
         /// <summary>
-        /// Created lazily on first access and cached; only Computed gets the computed icon, every
+        /// Created lazily on first access and cached; only ComputedData gets the computed icon, every
         /// other kind gets the green one.
         /// </summary>
         public ImageSource Icon24
@@ -46,7 +46,7 @@ namespace Scout.Explorer.Modules.Reports.DataSources
 
 
         /// <summary>
-        /// Title is set only for RawData and Computed; for any other kind it stays null.
+        /// Title is set only for RawData and ComputedData; for any other kind it stays null.
         /// </summary>
         public ReportDataSourceViewModel(ReportDataSourceType dataSourceType)
         {

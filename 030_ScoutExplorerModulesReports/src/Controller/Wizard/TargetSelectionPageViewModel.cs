@@ -48,7 +48,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                 {
                     var reportTarget = value.TargetInfo;
                     var targetCardinality = reportTarget.ReportTargetCardinality;
-                    // Any cardinality other than Single lets the tree check several items.
+                    // Any cardinality other than One lets the tree check several items.
                     if (targetCardinality == ReportTargetCardinality.One)
                     {
                         IsMultiselect = false;

@@ -34,7 +34,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                 if (value != null)
                 {
                     ReportTargetInfo targetInfo = value.TargetInfo;
-                    // Only Single cardinality turns off multiselect; every other cardinality lets
+                    // Only One cardinality turns off multiselect; every other cardinality lets
                     // more than one item be checked.
                     switch (targetInfo.ReportTargetCardinality)
                     {

@@ -49,7 +49,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rfd.Drawing
 
         /// <summary>
         /// Returns one drawer handle per drawn event, in order, skipping events whose type is
-        /// neither Filling nor Draining. Returns null, not an empty list, when the drawer is null
+        /// neither Fueling nor Defueling. Returns null, not an empty list, when the drawer is null
         /// or there are no events.
         /// </summary>
         public static List<object> DrawFuelEvents(IFuelDrawer drawer, FuelMapEvent[] mapMapEvents)

@@ -12,7 +12,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rfd.MapEvents
     {
         private DateTime _dateTime;
         /// <summary>
-        /// Only Filling and Draining are drawn. Other types are kept but skipped when drawing.
+        /// Only Fueling and Defueling are drawn. Other types are kept but skipped when drawing.
         /// </summary>
         private RfdStatisticsFuelEventType _eventType;
         private String _caption;
