@@ -275,7 +275,7 @@ namespace Scout.Explorer.Modules.Reports
 
 			switch (targetType)
 			{
-				// None is not a valid choice here and is rejected the same way as null.
+				// Unknown is not a valid choice here and is rejected the same way as null.
 				case ReportTargetType.Unknown:
 					throw new ArgumentOutOfRangeException();
 				case ReportTargetType.Unit:
@@ -321,8 +321,8 @@ namespace Scout.Explorer.Modules.Reports
 					return new ReportTargetCollection(selectedReportTargetType.TargetInfo, groups);
 				}
 				default:
-					// Unknown target types give an empty None collection instead of throwing,
-					// unlike the explicit None case.
+					// Other target types give an empty Unknown collection instead of throwing,
+					// unlike the explicit Unknown case.
 					return new ReportTargetCollection(new ReportTargetInfo(ReportTargetType.Unknown, ReportTargetCardinality.None), new int[0]);
 			}
 		}

@@ -55,7 +55,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
         {
             // Clear every flag before raising the matching one. Setting a flag to false never
             // writes to the context, so this reset leaves _context.SchedulingPeriod untouched. A
-            // period with no case here (such as None) leaves every flag false.
+            // period with no case here (such as Unknown) leaves every flag false.
             IsNeverTimeSettings =
                 IsOneTimeSettings =
                     IsDailyTimeSettings =
@@ -233,8 +233,8 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
         }
 
         /// <summary>
-        /// None means no period chosen yet. This works only because the flag setters never reset
-        /// the context to None.
+        /// Unknown means no period chosen yet. This works only because the flag setters never reset
+        /// the context to Unknown.
         /// </summary>
         private bool IsAnyTimeSettingsSelected()
         {

@@ -174,7 +174,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
         {
             ReportDataSourceViewModel dataSource = CurrentDataSource;
 
-            // A missing source is saved as Normal; the culture name is passed for two arguments.
+            // A missing source is saved as RawData; the culture name is passed for two arguments.
             return new ScheduledReportSettingsTemplateData(Id, ReportId, _name, _settings,
                 ConvertToScheduledReportColumnDataV3(_reportColumns), dataSource?.DataSourceType ?? ReportDataSourceType.RawData, _cultureName, _cultureName,
                 CustomTimezoneOlsonId);
