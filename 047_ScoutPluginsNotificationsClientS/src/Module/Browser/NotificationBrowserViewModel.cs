@@ -193,8 +193,8 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Browser
         private static int GetMaxNotificationsCount()
         {
             
-            SettingsController.Instance?.GetSettings<StudioNotificationSettings>((tmp) =>
-                _maxNotificationsCount = tmp == null? StudioNotificationSettingDefinitions.DefaultMaxVisibleNotificationCount: tmp.MaxVisibleNotificationCount);
+            SettingsController.Instance?.GetSettings<StudioNotificationSettings>((settings) =>
+                _maxNotificationsCount = settings == null? StudioNotificationSettingDefinitions.DefaultMaxVisibleNotificationCount: settings.MaxVisibleNotificationCount);
 
                     return _maxNotificationsCount;
 
