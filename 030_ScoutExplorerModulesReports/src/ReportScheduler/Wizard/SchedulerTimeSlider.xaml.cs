@@ -717,9 +717,9 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
             measurer.Text = Maximum.ToString(format);
             measurer.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
 
-            var tmpMinimum = Maximum;
-            var tmpMaximum = Minimum;
-            var totalRange = tmpMinimum - tmpMaximum;
+            var maximum = Maximum;
+            var minimum = Minimum;
+            var totalRange = maximum - minimum;
             var tickSize = TickSize;
             // The count includes both ends. Example: range 0 to 86400 with TickSize 3600 gives 25.
             var tickCount = (int)Math.Round(totalRange / tickSize) + 1;
@@ -732,7 +732,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                 if (i == tickCount - 1)
                     continue;
 
-                var value = GetDiscreteValue(i == tickCount - 1 ? tmpMinimum : tmpMaximum + (tickSize * i));
+                var value = GetDiscreteValue(i == tickCount - 1 ? maximum : minimum + (tickSize * i));
                 var capture = CreateTickCapture((int)value);
 
                 var pos = GetPositionByValue(value);
