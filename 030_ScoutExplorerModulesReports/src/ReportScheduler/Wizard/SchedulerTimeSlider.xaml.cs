@@ -711,7 +711,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
             var measurer = new TextBlock();
             // The measuring TextBlock gets a parent for the duration of the measurement and is
             // detached again at the end.
-            var _ = new Border { Child = measurer };
+            var measurerParent = new Border { Child = measurer };
 
             var format = ValueFormat;
             measurer.Text = Maximum.ToString(format);
@@ -757,7 +757,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                 ticks.Add(tick);
             }
 
-            _.Child = null;
+            measurerParent.Child = null;
             // Ticks is a plain property, so the change is raised through INotifyPropertyChanged
             // for the ElementName binding on the ItemsControl.
             Ticks = ticks.ToArray();
