@@ -233,16 +233,16 @@ namespace Scout.Explorer.Modules.Reports
 			if (unitGroupItems == null || unitGroupItems.Length == 0)
 				return null;
 
-			var id = new HashSet<Guid>();
+			var ids = new HashSet<Guid>();
 
 			foreach (var item in unitGroupItems)
 			{
-				var driver = item?.Data as UnitGroupViewModel;
-				if (driver != null && item.IsExpanded)
-					id.Add(driver.Id);
+				var unitGroup = item?.Data as UnitGroupViewModel;
+				if (unitGroup != null && item.IsExpanded)
+					ids.Add(unitGroup.Id);
 			}
 
-			return id.ToArray();
+			return ids.ToArray();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -251,16 +251,16 @@ namespace Scout.Explorer.Modules.Reports
 			if (driverGroupItems == null || driverGroupItems.Length == 0)
 				return null;
 
-			var id = new HashSet<int>();
+			var ids = new HashSet<int>();
 
 			foreach (var item in driverGroupItems)
 			{
-				var driver = item?.Data as DriversGroupViewModel;
-				if (driver != null && item.IsExpanded)
-					id.Add(driver.Id);
+				var driverGroup = item?.Data as DriversGroupViewModel;
+				if (driverGroup != null && item.IsExpanded)
+					ids.Add(driverGroup.Id);
 			}
 
-			return id.ToArray();
+			return ids.ToArray();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
