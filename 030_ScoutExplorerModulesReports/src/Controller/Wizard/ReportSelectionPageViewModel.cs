@@ -366,10 +366,10 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
         {
             this.IsEditingMode = false;
 
-            var currentEditingVM = this.ReportListEditionView as ReportsListEditingView;
-            if (currentEditingVM != null && currentEditingVM.ViewModel != null)
+            var currentEditingView = this.ReportListEditionView as ReportsListEditingView;
+            if (currentEditingView != null && currentEditingView.ViewModel != null)
             {
-                var appearenceItems = currentEditingVM.ViewModel.GetCurrentAppearanceItems();
+                var appearenceItems = currentEditingView.ViewModel.GetCurrentAppearanceItems();
                 var visibleReportIds = this.GetVisibleReportIds(appearenceItems);
                 var allReports = this._context.AllAvailableReports;
                 // Assumes AllAvailableReports is not null when an editing view exists; a null
