@@ -106,12 +106,12 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Breaks
         return defaultCondition;
       if (pattern is CoreNotificationTriggerBreaksCondition)
         return pattern;
-      var mineEventDuration = pattern.Get<CoreNotificationTriggerMinEventDurationCondition>() ?? defaultCondition.MinEventDuration;
+      var minEventDuration = pattern.Get<CoreNotificationTriggerMinEventDurationCondition>() ?? defaultCondition.MinEventDuration;
       var unitFilter = pattern.Get<CoreNotificationTriggerUnitFilterCondition>() ?? defaultCondition.UnitFilter;
       var timeFilter = pattern.Get<CoreNotificationTriggerTimeFilterCondition>() ?? defaultCondition.TimeFilter;
       var geofenceFilter = pattern.Get<CoreNotificationTriggerGeofenceFilterCondition>() ?? defaultCondition.GeofenceFilter;
 
-      return new CoreNotificationTriggerBreaksCondition(mineEventDuration, unitFilter, geofenceFilter, timeFilter);
+      return new CoreNotificationTriggerBreaksCondition(minEventDuration, unitFilter, geofenceFilter, timeFilter);
     }
   }
 }
