@@ -200,8 +200,8 @@ namespace Scout.Explorer.Modules.Reports.Report
                     }
 
                     // Serializes the whole data source object with default Json.NET settings.
-                    var serializeObject = JsonConvert.SerializeObject(dataSource);
-                    File.WriteAllBytes(fileName, Encoding.UTF8.GetBytes(serializeObject));
+                    var json = JsonConvert.SerializeObject(dataSource);
+                    File.WriteAllBytes(fileName, Encoding.UTF8.GetBytes(json));
                     DialogHelper.ShowMessage(Properties.Resources.ReportView_AddCustomButtons_FileSaved);
                 }
             }
