@@ -24,7 +24,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFil
 		private ObservableCollection<CheckableTreeItem> _groupItems;
 		private List<CheckableTreeItem> _groups;
 		private CheckableTreeItem[] _selectedUnitItems;
-		private CheckableTreeItem[] _selectedGrouptems;
+		private CheckableTreeItem[] _selectedGroupItems;
 		private readonly CoreNotificationTriggerUnitFilterCondition _initialCondition;
 		private readonly bool _requiredAtLeastOneSelected;
 
@@ -139,10 +139,10 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFil
 		}
 		public CheckableTreeItem[] SelectedGroupItems
 		{
-			get { return _selectedGrouptems; }
+			get { return _selectedGroupItems; }
 			set
 			{
-				_selectedGrouptems = value;
+				_selectedGroupItems = value;
 				RaisePropertyChanged(nameof(SelectedGroupItems));
 
 				Validate(selectedGroupCount: value?.Length ?? 0);
@@ -320,7 +320,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Common.UnitFil
 			}
 			if (selectedGroupCount == null && ModeIsGroups)
 			{
-				selectedGroupCount = _selectedGrouptems?.Length;
+				selectedGroupCount = _selectedGroupItems?.Length;
 			}
 
 			var selectedCount = 0;
