@@ -58,7 +58,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Editor.Scenario
 
         private FrameworkElement _messageContentView;
 
-        private INotificationMessageViewModel _messsageContentViewModel;
+        private INotificationMessageViewModel _messageContentViewModel;
 
         private bool _isMessageContentVisible;
 
@@ -405,12 +405,12 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Editor.Scenario
         private void OpenMessageContent(NotificationEditorMessageViewModel message)
         {
             MessageContentView = null;
-            INotificationMessageViewModel oldViewModel = _messsageContentViewModel;
+            INotificationMessageViewModel oldViewModel = _messageContentViewModel;
             if (oldViewModel != null)
             {
                 UnsubscribeViewModel(oldViewModel);
             }
-            _messsageContentViewModel = null;
+            _messageContentViewModel = null;
             if (message != null)
             {
                 // The shared addressee editor gets this message's set. If the channel type has no
@@ -423,7 +423,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Editor.Scenario
                 {
                     INotificationMessageViewModel viewModel = viewInfo.ViewModel;
                     SubscribeViewModel(viewModel);
-                    _messsageContentViewModel = viewModel;
+                    _messageContentViewModel = viewModel;
                     MessageContentView = viewInfo.View;
                 }
             }
@@ -450,7 +450,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Editor.Scenario
             {
                 return;
             }
-            INotificationMessageViewModel viewModel = _messsageContentViewModel;
+            INotificationMessageViewModel viewModel = _messageContentViewModel;
             if (viewModel != null)
             {
                 message.Template = viewModel.GetMessageTemplate();
@@ -654,7 +654,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Editor.Scenario
             if (contentMode != null)
             {
                 IsMessageContentVisible = contentMode.IsSelected;
-                INotificationMessageViewModel contentViewModel = _messsageContentViewModel;
+                INotificationMessageViewModel contentViewModel = _messageContentViewModel;
                 if (contentViewModel != null
                     && !contentViewModel.IsValid)
                 {
@@ -874,7 +874,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Editor.Scenario
 
         private void SetDefaultContent()
         {
-            INotificationMessageViewModel viewModel = _messsageContentViewModel;
+            INotificationMessageViewModel viewModel = _messageContentViewModel;
             if (viewModel == null)
             {
                 return;
@@ -1051,7 +1051,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Module.Editor.Scenario
             {
                 return;
             }
-            INotificationMessageViewModel viewModel = _messsageContentViewModel;
+            INotificationMessageViewModel viewModel = _messageContentViewModel;
             if (viewModel == null)
             {
                 return;
