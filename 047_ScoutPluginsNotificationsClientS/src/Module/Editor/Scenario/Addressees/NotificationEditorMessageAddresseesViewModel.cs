@@ -59,7 +59,7 @@ public class NotificationEditorMessageAddresseesViewModel : ViewModelBase
         
     private readonly IReadOnlyList<NotificationAddresseeGroupPreviewDto> _initialAddresseeGroups;
     private readonly IReadOnlyList<DriversGroupViewModel> _initialEmployeeGroups;
-    private readonly IReadOnlyList<NotificationEditorVirtualAddressee> _initialVirtualAdressees;
+    private readonly IReadOnlyList<NotificationEditorVirtualAddressee> _initialVirtualAddressees;
     private readonly NotificationAccountViewModel _currentAccount;
     private readonly IReadOnlyDictionary<int, NotificationAccountViewModel> _initialAccounts;
     private readonly bool _requiredAtLeastOneSelected;
@@ -104,7 +104,7 @@ public class NotificationEditorMessageAddresseesViewModel : ViewModelBase
         }
         // Null inputs become empty lists so Init can read Count without null checks.
         _initialEmployeeGroups = initialEmployeeGroups ?? new ReadOnlyList<DriversGroupViewModel>();
-        _initialVirtualAdressees = initialVirtualAddressees ?? new ReadOnlyList<NotificationEditorVirtualAddressee>();
+        _initialVirtualAddressees = initialVirtualAddressees ?? new ReadOnlyList<NotificationEditorVirtualAddressee>();
         _requiredAtLeastOneSelected = requiredAtLeastOneSelected;
         _addresseeGroupItems = new Dictionary<int, CheckableTreeItem>();
         _employeeItems = new Dictionary<int, CheckableTreeItem>();
@@ -397,7 +397,7 @@ public class NotificationEditorMessageAddresseesViewModel : ViewModelBase
         _virtualAddresseeItems.Clear();
 
         //Virtual addressees
-        var initVirtualAddressees = _initialVirtualAdressees;
+        var initVirtualAddressees = _initialVirtualAddressees;
         if (initVirtualAddressees.Count > 0)
         {
             var virtualAddresseeRoot = new CheckableTreeItem(Resources.NotificationEditor_MessagesPage_VirtualAddresseeRootTitle);
