@@ -20,9 +20,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Channels.Email
             viewModel.ApplyContent(content as EmailNotificationMessageTemplate);
 
             var view = new CoreNotificationEmailMessageContentView { ViewModel = viewModel };
-            var viewInfo = new NotificationMessageViewInfo(view, viewModel);
-
-            return viewInfo;
+            return new NotificationMessageViewInfo(view, viewModel);
         }
     }
 }

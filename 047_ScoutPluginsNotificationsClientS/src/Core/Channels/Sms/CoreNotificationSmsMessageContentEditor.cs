@@ -22,9 +22,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Channels.Sms
             // Assigning the ViewModel property, rather than DataContext, is what subscribes the
             // view to caret updates.
             var view = new CoreNotificationSmsMessageContentView() { ViewModel = viewModel };
-            var viewInfo = new NotificationMessageViewInfo(view, viewModel);
-
-            return viewInfo;
+            return new NotificationMessageViewInfo(view, viewModel);
         }
     }
 }

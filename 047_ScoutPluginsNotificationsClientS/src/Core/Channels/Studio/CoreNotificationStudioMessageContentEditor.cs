@@ -23,9 +23,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Channels.Studio
             viewModel.ApplyContent(content as StudioNotificationMessageTemplate);
 
             var view = new CoreNotificationStudioMessageContentView { ViewModel = viewModel };
-            var viewInfo = new NotificationMessageViewInfo(view, viewModel);
-
-            return viewInfo;
+            return new NotificationMessageViewInfo(view, viewModel);
         }
     }
 }
