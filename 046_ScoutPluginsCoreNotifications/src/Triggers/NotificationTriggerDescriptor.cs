@@ -16,9 +16,9 @@ namespace Scout.Plugins.Core.Notifications.Triggers
         {
             get
             {
-                var t = _title;
+                var title = _title;
                 // The delegate is copied to a local first. A null delegate gives a null title.
-                return t != null ? t() : null;
+                return title != null ? title() : null;
             }
         }
 
@@ -28,8 +28,8 @@ namespace Scout.Plugins.Core.Notifications.Triggers
         {
             get
             {
-                var d = _description;
-                return d != null ? d() : null;
+                var description = _description;
+                return description != null ? description() : null;
             }
         }
 
