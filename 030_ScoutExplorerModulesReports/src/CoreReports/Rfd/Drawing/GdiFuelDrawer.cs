@@ -90,11 +90,11 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rfd.Drawing
                     }
                     else
                     {
-                        var sc = Map.ToScreenCoordinates(location);
+                        var screenCoordinates = Map.ToScreenCoordinates(location);
 
-                        if (sc != null)
+                        if (screenCoordinates != null)
                         {
-                            screenLocation = new PointF((float) sc.Value.X, (float) sc.Value.Y);
+                            screenLocation = new PointF((float) screenCoordinates.Value.X, (float) screenCoordinates.Value.Y);
                         }
                     }
 
