@@ -27,7 +27,7 @@ namespace Scout.Explorer.Modules.Reports
 			if (unitGroups.Length == 0)
 				return new CheckableTreeItem[0];
 
-			var ans = new List<CheckableTreeItem>(unitGroups.Length);
+			var groupItems = new List<CheckableTreeItem>(unitGroups.Length);
 			foreach (var unitGroup in unitGroups)
 			{
 				if (unitGroup?.Units == null)
@@ -55,7 +55,7 @@ namespace Scout.Explorer.Modules.Reports
 					groupItem.Items.Add(item);
 				}
 
-				ans.Add(groupItem);
+				groupItems.Add(groupItem);
 			}
 
 			// Selection runs only after all groups are built, so every copy of a unit in every
@@ -68,7 +68,7 @@ namespace Scout.Explorer.Modules.Reports
 				}
 			}
 
-			return ans.ToArray();
+			return groupItems.ToArray();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -79,7 +79,7 @@ namespace Scout.Explorer.Modules.Reports
 
 			var allCompanies = new Dictionary<int, CheckableTreeItem>();
 
-			var ans = new List<CheckableTreeItem>(driverGroups.Length);
+			var groupItems = new List<CheckableTreeItem>(driverGroups.Length);
 			foreach (var driverGroup in driverGroups)
 			{
 				if (driverGroup?.Drivers == null)
@@ -101,7 +101,7 @@ namespace Scout.Explorer.Modules.Reports
 					groupItem.Items.Add(driverItem);
 				}
 
-				ans.Add(groupItem);
+				groupItems.Add(groupItem);
 			}
 
 			foreach (var id in selection ?? new int[0])
@@ -112,7 +112,7 @@ namespace Scout.Explorer.Modules.Reports
 				}
 			}
 
-			return ans.ToArray();
+			return groupItems.ToArray();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -125,7 +125,7 @@ namespace Scout.Explorer.Modules.Reports
 			if (unitGroups.Length == 0)
 				return new CheckableTreeItem[0];
 
-			var ans = new List<CheckableTreeItem>(unitGroups.Length);
+			var groupItems = new List<CheckableTreeItem>(unitGroups.Length);
 			foreach (var unitGroup in unitGroups)
 			{
 				if (unitGroup?.Units == null)
@@ -150,7 +150,7 @@ namespace Scout.Explorer.Modules.Reports
 					groupItem.Items.Add(unitItem);
 				}
 
-				ans.Add(groupItem);
+				groupItems.Add(groupItem);
 			}
 
 			foreach (var id in selection ?? new int[0])
@@ -171,7 +171,7 @@ namespace Scout.Explorer.Modules.Reports
 				}
 			}
 
-			return ans.ToArray();
+			return groupItems.ToArray();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -183,7 +183,7 @@ namespace Scout.Explorer.Modules.Reports
 			var allDrivers = new Dictionary<int, CheckableTreeItem>();
 			var allDriverGroups = new Dictionary<int, CheckableTreeItem>();
 
-			var ans = new List<CheckableTreeItem>(driverGroups.Length);
+			var groupItems = new List<CheckableTreeItem>(driverGroups.Length);
 			foreach (var driverGroup in driverGroups)
 			{
 				if (driverGroup?.Drivers == null)
@@ -204,7 +204,7 @@ namespace Scout.Explorer.Modules.Reports
 					groupItem.Items.Add(unitItem);
 				}
 
-				ans.Add(groupItem);
+				groupItems.Add(groupItem);
 			}
 
 			foreach (var id in selection ?? new int[0])
@@ -223,7 +223,7 @@ namespace Scout.Explorer.Modules.Reports
 				}
 			}
 
-			return ans.ToArray();
+			return groupItems.ToArray();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
