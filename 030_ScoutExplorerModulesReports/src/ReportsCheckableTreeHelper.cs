@@ -77,7 +77,7 @@ namespace Scout.Explorer.Modules.Reports
 			if (driverGroups == null)
 				return new CheckableTreeItem[0];
 
-			var allCompanies = new Dictionary<int, CheckableTreeItem>();
+			var allDrivers = new Dictionary<int, CheckableTreeItem>();
 
 			var groupItems = new List<CheckableTreeItem>(driverGroups.Length);
 			foreach (var driverGroup in driverGroups)
@@ -92,10 +92,10 @@ namespace Scout.Explorer.Modules.Reports
 				{
 					// A driver in several groups is one shared item instance added to each group,
 					// so checking it in one group shows in all of them.
-					if (!allCompanies.TryGetValue(driver.Id, out var driverItem))
+					if (!allDrivers.TryGetValue(driver.Id, out var driverItem))
 					{
 						driverItem = new CheckableTreeItem(driver.Title, driver, false) { IsChecked = false };
-						allCompanies.Add(driver.Id, driverItem);
+						allDrivers.Add(driver.Id, driverItem);
 					}
 
 					groupItem.Items.Add(driverItem);
@@ -106,9 +106,9 @@ namespace Scout.Explorer.Modules.Reports
 
 			foreach (var id in selection ?? new int[0])
 			{
-				if (allCompanies.TryGetValue(id, out var unitItem) && unitItem != null)
+				if (allDrivers.TryGetValue(id, out var driverItem) && driverItem != null)
 				{
-					unitItem.IsChecked = true;
+					driverItem.IsChecked = true;
 				}
 			}
 
@@ -195,13 +195,13 @@ namespace Scout.Explorer.Modules.Reports
 				allDriverGroups[driverGroup.Id] = groupItem;
 				foreach (var driver in driverGroup.Drivers)
 				{
-					if (!allDrivers.TryGetValue(driver.Id, out var unitItem))
+					if (!allDrivers.TryGetValue(driver.Id, out var driverItem))
 					{
-						unitItem = new CheckableTreeItem(driver.Title, driver, false) { IsChecked = false };
-						allDrivers.Add(driver.Id, unitItem);
+						driverItem = new CheckableTreeItem(driver.Title, driver, false) { IsChecked = false };
+						allDrivers.Add(driver.Id, driverItem);
 					}
 
-					groupItem.Items.Add(unitItem);
+					groupItem.Items.Add(driverItem);
 				}
 
 				groupItems.Add(groupItem);
@@ -209,15 +209,15 @@ namespace Scout.Explorer.Modules.Reports
 
 			foreach (var id in selection ?? new int[0])
 			{
-				if (allDrivers.TryGetValue(id, out var unitItem) && unitItem != null)
+				if (allDrivers.TryGetValue(id, out var driverItem) && driverItem != null)
 				{
-					unitItem.IsChecked = true;
+					driverItem.IsChecked = true;
 				}
 			}
 
-			foreach (var unitGroupId in driverGroupIdsToExpand ?? new int[0])
+			foreach (var driverGroupId in driverGroupIdsToExpand ?? new int[0])
 			{
-				if (allDriverGroups.TryGetValue(unitGroupId, out var groupItem) && groupItem != null)
+				if (allDriverGroups.TryGetValue(driverGroupId, out var groupItem) && groupItem != null)
 				{
 					groupItem.IsExpanded = true;
 				}
