@@ -91,11 +91,11 @@ namespace Scout.Plugins.Core.Notifications.Core.Triggers.Common.Serialization
 		{
 			if (data != null && isTransitionRequired)
 			{
-				var orderedIdsSet = new HashSet<Int32>(data.Ids ?? new ReadOnlySet<Int32>());
+				var idsSet = new HashSet<Int32>(data.Ids ?? new ReadOnlySet<Int32>());
 				// Adds the zero marker so the reader can recover isTransitionRequired. Any real id
 				// 0 would be taken as the marker.
-				orderedIdsSet.Add(IsGeofenceTransitionRequiredMarker);
-				var ids = new ReadOnlySet<Int32>(orderedIdsSet);
+				idsSet.Add(IsGeofenceTransitionRequiredMarker);
+				var ids = new ReadOnlySet<Int32>(idsSet);
 				data = new CoreNotificationTriggerGeofenceFilterCondition(data.Mode, ids);
 			}
 
