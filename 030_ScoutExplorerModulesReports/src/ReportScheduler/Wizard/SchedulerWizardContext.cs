@@ -404,15 +404,15 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
 
             FilteredReportTemplates = FilterReportTemplates(Templates, SelectedReportTargetType);
             // Maps template Id to its tree item. A duplicate Id keeps the item seen last.
-            var recentlyViewModel = new Dictionary<Guid, CheckableTreeItem>();
+            var templateItemsById = new Dictionary<Guid, CheckableTreeItem>();
             foreach (var templates in FilteredReportTemplates)
             {
                 if (templates?.Items != null)
                 {
-                    foreach (var view in templates.Items)
+                    foreach (var templateItem in templates.Items)
                     {
-                        if (view.Data is ScheduledReportTemplateViewModel reportViewModel)
-                            recentlyViewModel[reportViewModel.Id] = view;
+                        if (templateItem.Data is ScheduledReportTemplateViewModel reportViewModel)
+                            templateItemsById[reportViewModel.Id] = templateItem;
                     }
                 }
             }
@@ -428,7 +428,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
 
                     // Stored templates that are not under the filtered tree are dropped silently
                     // and stay unchecked.
-                    if (recentlyViewModel.TryGetValue(template.Id, out var checkableItem))
+                    if (templateItemsById.TryGetValue(template.Id, out var checkableItem))
                     {
                         checkableItem.IsChecked = true;
                         // The stored data source is applied only when the state recorded one.
@@ -480,15 +480,15 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
 
             FilteredReportTemplates = FilterReportTemplates(Templates, SelectedReportTargetType);
 
-            var recentlyViewModel = new Dictionary<Guid, CheckableTreeItem>();
+            var templateItemsById = new Dictionary<Guid, CheckableTreeItem>();
             foreach (var templates in FilteredReportTemplates)
             {
                 if (templates?.Items != null)
                 {
-                    foreach (var view in templates.Items)
+                    foreach (var templateItem in templates.Items)
                     {
-                        if (view.Data is ScheduledReportTemplateViewModel reportViewModel)
-                            recentlyViewModel[reportViewModel.Id] = view;
+                        if (templateItem.Data is ScheduledReportTemplateViewModel reportViewModel)
+                            templateItemsById[reportViewModel.Id] = templateItem;
                     }
                 }
             }
@@ -505,7 +505,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
 
                     // Task templates that are no longer available under the chosen target are left
                     // out of the selection.
-                    if (recentlyViewModel.TryGetValue(template.Id, out var checkableItem))
+                    if (templateItemsById.TryGetValue(template.Id, out var checkableItem))
                     {
                         checkableItem.IsChecked = true;
                         (checkableItem.Data as ScheduledReportTemplateViewModel)?.SetDataSource(template.DataSourceType);
