@@ -304,18 +304,18 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
             // For each report type, a template marked as the quick-build default wins. Otherwise
             // the default template is used. The stored value can be null when neither exists, and
             // every report type gets an entry.
-            foreach (var grp in _allAvailableReports)
+            foreach (var reportType in _allAvailableReports)
             {
-                var templates = grp.Templates;
+                var templates = reportType.Templates;
                 var defaultQuick = templates.FirstOrDefault((template => template.IsQuickBuildDefault));
                 if (defaultQuick != null)
                 {
-                    _quickBuildDefaultTemplates[grp.ReportTypeId] = defaultQuick;
+                    _quickBuildDefaultTemplates[reportType.ReportTypeId] = defaultQuick;
                 }
                 else
                 {
-                    var defaultReport = templates.FirstOrDefault((template => template.IsDefault));
-                    _quickBuildDefaultTemplates[grp.ReportTypeId] = defaultReport;
+                    var defaultTemplate = templates.FirstOrDefault((template => template.IsDefault));
+                    _quickBuildDefaultTemplates[reportType.ReportTypeId] = defaultTemplate;
                 }
             }
 
