@@ -25,10 +25,10 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackSpeed.Serialization.Obso
             TrackSpeedSlicePoint? initialPoint = null;
             if (reader.ReadBoolean())
             {
-                var p = reader.ReadDateTime();
-                var v = reader.ReadDouble();
-                var o = reader.ReadBoolean();
-                initialPoint = new TrackSpeedSlicePoint(p, v, o);
+                var timestampUtc = reader.ReadDateTime();
+                var speedKmh = reader.ReadDouble();
+                var isOpenned = reader.ReadBoolean();
+                initialPoint = new TrackSpeedSlicePoint(timestampUtc, speedKmh, isOpenned);
             }
 
             // The stored length sizes the list up front; the same number of points is then read in
@@ -37,10 +37,10 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackSpeed.Serialization.Obso
             var points = new List<TrackSpeedSlicePoint>(count);
             for (var i = 0; i < count; i++)
             {
-                var p = sliceTimestamp + reader.ReadSliceTimeOffset();
-                var v = reader.ReadDouble();
-                var o = reader.ReadBoolean();
-                var point = new TrackSpeedSlicePoint(p, v, o);
+                var timestampUtc = sliceTimestamp + reader.ReadSliceTimeOffset();
+                var speedKmh = reader.ReadDouble();
+                var isOpenned = reader.ReadBoolean();
+                var point = new TrackSpeedSlicePoint(timestampUtc, speedKmh, isOpenned);
 
                 points.Add(point);
             }
