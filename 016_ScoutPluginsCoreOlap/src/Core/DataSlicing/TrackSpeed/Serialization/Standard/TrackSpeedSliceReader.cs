@@ -58,7 +58,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackSpeed.Serialization.Stan
 			var isFirst = true;
 			// The running total starts at zero rather than at the first point, so the first delta
 			// is an absolute tick count in milliseconds.
-			Int64 tempTimestampMs = 0;
+			Int64 previousTimestampMs = 0;
 			TrackSpeedSlicePoint firstPoint, nextPoint;
 			var timestampMsBounds = new CoreValidationIntegerValueBounds( boundsInfo.TimestampMinChangeMs, boundsInfo.TimestampMaxChangeMs );
 			var speedKmhBounds = new CoreValidationRealValueBounds( boundsInfo.SpeedMinKmh, boundsInfo.SpeedMaxKmh );
@@ -77,7 +77,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackSpeed.Serialization.Stan
 					points.Add( firstPoint );
 					isFirst = false;
 				} else {
-					nextTimestampMs = tempTimestampMs + reader.ReadInt64( timestampMsBounds );
+					nextTimestampMs = previousTimestampMs + reader.ReadInt64( timestampMsBounds );
 					nextSpeedKmh = reader.ReadDouble( speedKmhBounds, CoreValdiationSliceDataBounds.SpeedPlacesCount );
 					if(!boundsInfo.IsOpened.HasValue)
 						nextIsOpened = reader.ReadBoolean();
@@ -87,7 +87,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackSpeed.Serialization.Stan
 					// gives 630,000,000,000,000,000 ticks.
 					nextPoint = new TrackSpeedSlicePoint( new DateTime( nextTimestampMs * TimeSpan.FromMilliseconds( 1 ).Ticks ), nextSpeedKmh, nextIsOpened );
 					points.Add( nextPoint );
-					tempTimestampMs = nextTimestampMs;
+					previousTimestampMs = nextTimestampMs;
 				}
 			}
 			return points;
