@@ -42,10 +42,10 @@ namespace Scout.Plugins.Core.Olap.DataAccess
 
 		public static int GetIntByGuid(Guid unitId)
 		{
-			var b = unitId.ToByteArray();
-			// Guid.ToByteArray stores the first field little-endian, hence b[0] is the lowest
+			var bytes = unitId.ToByteArray();
+			// Guid.ToByteArray stores the first field little-endian, hence bytes[0] is the lowest
 			// byte.
-			return (b[3] << 24) + (b[2] << 16) + (b[1] << 8) + b[0];
+			return (bytes[3] << 24) + (bytes[2] << 16) + (bytes[1] << 8) + bytes[0];
 		}
 	}
 	#endregion

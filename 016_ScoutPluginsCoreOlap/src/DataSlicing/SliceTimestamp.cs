@@ -38,8 +38,8 @@ namespace Scout.Plugins.Core.Olap.DataSlicing
 			Hour = hour;
 			// Unlike the DateTime constructor, this performs no clamping; an hour outside
 			// DateTime's range throws.
-			var b = UtcZero + TimeSpan.FromHours(hour);
-			Range = new DateTimeRange(b, b.AddHours(1));
+			var begin = UtcZero + TimeSpan.FromHours(hour);
+			Range = new DateTimeRange(begin, begin.AddHours(1));
 		}
 
 		public static bool operator ==(SliceTimestamp timestamp1, SliceTimestamp timestamp2)
