@@ -67,13 +67,13 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.GeofenceVisits.Serialization.
 
             foreach (var geofence in slice.Geofences)
             {
-                var g = new GeofenceInfo(geofence.Id, geofence.Name, GeofenceOlapType.Unknown);
+                var geofenceInfo = new GeofenceInfo(geofence.Id, geofence.Name, GeofenceOlapType.Unknown);
 
-                if (reverseGeofenceCollection.ContainsKey(g))
+                if (reverseGeofenceCollection.ContainsKey(geofenceInfo))
                     continue;
 
                 index++;
-                reverseGeofenceCollection.Add(g, index);
+                reverseGeofenceCollection.Add(geofenceInfo, index);
             }
 
             var geofenceCollection = new Dictionary<short, GeofenceInfo>(reverseGeofenceCollection.Count);
