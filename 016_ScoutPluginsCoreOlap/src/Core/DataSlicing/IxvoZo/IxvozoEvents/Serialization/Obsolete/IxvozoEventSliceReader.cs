@@ -99,9 +99,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
                 if(reader.ReadBoolean())
                 {
                     var type = (GeocodingOlapAddressType) reader.ReadByte();
-                    var text = reader.ReadString();
+                    var addressText = reader.ReadString();
                     // Versions below 4 carry no distance, so it is set to 0.
-                    address = new GeocodingOlapAddress(type, text, 0);
+                    address = new GeocodingOlapAddress(type, addressText, 0);
 
                     if(hasGeofences)
                     {
@@ -150,11 +150,11 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
                 if(reader.ReadBoolean())
                 {
                     var type = (GeocodingOlapAddressType) reader.ReadByte();
-                    var text = reader.ReadString();
+                    var addressText = reader.ReadString();
                     // The distance follows the address text directly, in the same order the writer
                     // uses.
                     var distance = reader.ReadDouble();
-                    address = new GeocodingOlapAddress(type, text, distance);
+                    address = new GeocodingOlapAddress(type, addressText, distance);
 
                     if(hasGeofences)
                     {
