@@ -69,8 +69,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoMinMaxVolume.Ser
                 var maxVolume = reader.ReadDouble();
                 maxPoint = new IxvozoMinMaxVolumeSlicePoint(maxTimestamp, maxVolume);
             }
-            var tank = new IxvozoMinMaxVolumeSliceTank(minPoint, maxPoint);
-            return tank;
+            return new IxvozoMinMaxVolumeSliceTank(minPoint, maxPoint);
         }
 
         private static IxvozoMinMaxVolumeSliceBoundsInfo ReadBoundsInfo(OlapReader reader)
