@@ -67,8 +67,7 @@ namespace Scout.Infrastructure.TimeZone
             }
 
             // With duplicate Olson ids, the first entry in system order is returned.
-            var element = zones.FirstOrDefault(zone => zone != null && zone.OlsonId == olsonId);
-            return element;
+            return zones.FirstOrDefault(zone => zone != null && zone.OlsonId == olsonId);
         }
 
         /// <summary>
