@@ -79,13 +79,13 @@ namespace Scout.Infrastructure
         /// не была преобразована.</returns>
         public static bool TryParse(String text, out ScoutVersion version)
         {
-            Version tmp;
-            var result = Version.TryParse(text, out tmp);
+            Version parsedVersion;
+            var result = Version.TryParse(text, out parsedVersion);
             if (result)
             {
                 // Goes through the implicit conversion below, so -1 components of the parsed value
                 // become 0.
-                version = tmp;
+                version = parsedVersion;
                 return result;
             }
 
@@ -112,20 +112,20 @@ namespace Scout.Infrastructure
         /// </summary>
         public int CompareTo(object obj)
         {
-            var val = (ScoutVersion)obj;
-            var result = Major.CompareTo(val.Major);
+            var other = (ScoutVersion)obj;
+            var result = Major.CompareTo(other.Major);
             if (result != 0)
                 return result;
 
-            result = Minor.CompareTo(val.Minor);
+            result = Minor.CompareTo(other.Minor);
             if (result != 0)
                 return result;
 
-            result = Build.CompareTo(val.Build);
+            result = Build.CompareTo(other.Build);
             if (result != 0)
                 return result;
 
-            result = Revision.CompareTo(val.Revision);
+            result = Revision.CompareTo(other.Revision);
             return result;
         }
 
