@@ -784,9 +784,9 @@ namespace Scout.Infrastructure.Serialization
     public bool? ReadNullableBoolean()
     {
       // 0 means null, 1 means true, and any other byte value is treated as false.
-      var val = _reader.ReadByte();
+      var encoded = _reader.ReadByte();
 
-      switch (val)
+      switch (encoded)
       {
         case 0:
           return null;
@@ -810,8 +810,8 @@ namespace Scout.Infrastructure.Serialization
     {
       // The value is read as raw ticks; no DateTimeKind is stored, so the result is Unspecified,
       // and an out-of-range value throws ArgumentOutOfRangeException, which the serializer wraps.
-      var val = _reader.ReadInt64();
-      return new DateTime(val);
+      var ticks = _reader.ReadInt64();
+      return new DateTime(ticks);
     }
 
     /// <summary>
@@ -819,8 +819,8 @@ namespace Scout.Infrastructure.Serialization
     /// </summary>
     public TimeSpan ReadTimeSpan()
     {
-      var val = _reader.ReadInt64();
-      return new TimeSpan(val);
+      var ticks = _reader.ReadInt64();
+      return new TimeSpan(ticks);
     }
 
     /// <summary>

@@ -436,8 +436,8 @@ namespace Scout.Infrastructure.Serialization
 		{
 			// Three-state byte: 0 is null, 1 is true, 2 is false. Write(bool) instead writes 0 for
 			// false.
-			byte tmp = (byte)(value == null ? 0 : (value.Value ? 1 : 2));
-			_writer.Write(tmp);
+			byte encoded = (byte)(value == null ? 0 : (value.Value ? 1 : 2));
+			_writer.Write(encoded);
 		}
 
 		public void Write(sbyte value)
@@ -493,8 +493,8 @@ namespace Scout.Infrastructure.Serialization
 		public void WriteNullableBoolean(bool? value)
 		{
 			// Same encoding as Write(bool?): 0 is null, 1 is true, 2 is false.
-			byte tmp = (byte)(value == null ? 0 : (value.Value ? 1 : 2));
-			_writer.Write(tmp);
+			byte encoded = (byte)(value == null ? 0 : (value.Value ? 1 : 2));
+			_writer.Write(encoded);
 		}
 
 		public void Write(char value)
