@@ -26,8 +26,8 @@ namespace Scout.Infrastructure
 
         public void Clear()
         {
-            T temp;
-            while (TryDequeue(out temp))
+            T item;
+            while (TryDequeue(out item))
             {
             }
         }
@@ -44,19 +44,19 @@ namespace Scout.Infrastructure
 
         public bool TryDequeue(out T data)
         {
-            Tuple<T, long> tempData;
-            if (!_queue.TryDequeue(out tempData))
+            Tuple<T, long> entry;
+            if (!_queue.TryDequeue(out entry))
             {
                 data = default(T);
                 return false;
             }
 
-            data = tempData.Item1;
+            data = entry.Item1;
 
             Interlocked.Decrement(ref _itemsCount);
             // Subtracts exactly what Enqueue added for this item, so SumCount returns to zero once
             // drained.
-            Interlocked.Add(ref _sumCount, -tempData.Item2);
+            Interlocked.Add(ref _sumCount, -entry.Item2);
             return true;
         }
 
@@ -65,13 +65,13 @@ namespace Scout.Infrastructure
         /// </summary>
         public bool TryPeek(out T data)
         {
-            Tuple<T, long> tempData;
-            if (!_queue.TryPeek(out tempData))
+            Tuple<T, long> entry;
+            if (!_queue.TryPeek(out entry))
             {
                 data = default(T);
                 return false;
             }
-            data = tempData.Item1;
+            data = entry.Item1;
             return true;
         }
     }
