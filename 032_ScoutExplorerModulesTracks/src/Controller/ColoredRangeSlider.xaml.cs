@@ -392,14 +392,14 @@ namespace Scout.Explorer.Modules.Tracks.Controller
                 var label = this._valueLabels[i];
                 measurer.Text = label.Text;
                 measurer.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
-                var w = measurer.DesiredSize.Width;
-                var left = trackLeftMargin + offset - w / 2;
+                var labelWidth = measurer.DesiredSize.Width;
+                var left = trackLeftMargin + offset - labelWidth / 2;
                 // The label is first centered on its thumb, then clamped inside the track, then
                 // pushed right of the previous label so labels never overlap. Example: with labels
                 // 20 px wide and thumbs at 100 and 105, the second label moves from 95 to 110.
-                left = Math.Min((trackLeftMargin + trackWidth) - w, Math.Max(trackLeftMargin, left));
+                left = Math.Min((trackLeftMargin + trackWidth) - labelWidth, Math.Max(trackLeftMargin, left));
                 left = Math.Max(prevRight, left);
-                prevRight = left + w;
+                prevRight = left + labelWidth;
                 label.Margin = new Thickness(left, 0, 0, 0);
             }
             con.Child = null;
@@ -426,12 +426,12 @@ namespace Scout.Explorer.Modules.Tracks.Controller
             var format = ValueFormat;
             measurer.Text = Maximum.ToString(format);
             measurer.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
-            var w = measurer.DesiredSize.Width;
+            var maxLabelWidth = measurer.DesiredSize.Width;
 
             // The number of ticks is chosen so that labels as wide as Maximum, plus a 10 px gap,
             // fit along the track. Example: a 300 px track with 20 px labels gives 300 / 30 = 10
             // ticks.
-            var tickCount = (int)Math.Round(trackWidth / (w + 10));
+            var tickCount = (int)Math.Round(trackWidth / (maxLabelWidth + 10));
 
             var max = Maximum;
             var min = Minimum;
@@ -442,19 +442,19 @@ namespace Scout.Explorer.Modules.Tracks.Controller
             {
                 // The last tick uses Maximum itself, so accumulated gap rounding can't leave the
                 // end label short of the scale end. Every tick value is snapped to Step.
-                var v = GetDiscreteValue(i == tickCount - 1 ? max : (min + gap * i));
-                var o = GetPositionByValue(v);
-                measurer.Text = v.ToString(format);
+                var value = GetDiscreteValue(i == tickCount - 1 ? max : (min + gap * i));
+                var offset = GetPositionByValue(value);
+                measurer.Text = value.ToString(format);
                 measurer.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
-                var x = measurer.DesiredSize.Width;
+                var textWidth = measurer.DesiredSize.Width;
 
                 // The tick mark sits exactly at the value's position. Only its text is shifted and
                 // clamped, the same way as the thumb labels.
-                double textLeft = trackLeftMargin + o;
-                double left = trackLeftMargin + o - x / 2;
-                left = Math.Min((trackLeftMargin + trackWidth) - x, Math.Max(trackLeftMargin, left));
+                double textLeft = trackLeftMargin + offset;
+                double left = trackLeftMargin + offset - textWidth / 2;
+                left = Math.Min((trackLeftMargin + trackWidth) - textWidth, Math.Max(trackLeftMargin, left));
                 left = Math.Max(prevRight, left);
-                prevRight = left + x;
+                prevRight = left + textWidth;
 
                 var tick = new RangeSliderTick
                 {
@@ -462,7 +462,7 @@ namespace Scout.Explorer.Modules.Tracks.Controller
                     TickMargin = new Thickness(textLeft, 0, 0, 0),
                     TickWidth = 1,
                     TickHeight = 6,
-                    Value = v.ToString(format)
+                    Value = value.ToString(format)
                 };
                 list.Add(tick);
             }
@@ -511,9 +511,9 @@ namespace Scout.Explorer.Modules.Tracks.Controller
             // Position 0 maps to Minimum and the full track width maps to Maximum, before
             // snapping.
             var positionRatio = position / sliderPixelWidth;
-            var val = valueDelta * positionRatio + this.Minimum;
-            val = GetDiscreteValue(val);
-            return val;
+            var value = valueDelta * positionRatio + this.Minimum;
+            value = GetDiscreteValue(value);
+            return value;
         }
 
         private double GetPositionByValue(double value)
