@@ -101,9 +101,9 @@ namespace Scout.Explorer.Modules.Tracks.Layer
 
 		[MethodImpl(MethodImplOptions.NoInlining)]private Color GetColor(TrackViewModel track, TrackColoringInfo coloringInfo, bool isDark)
 		{
-			var c = isDark ? track.DrawOptions.GetBorderColor(coloringInfo) : track.DrawOptions.GetColor(coloringInfo);
+			var color = isDark ? track.DrawOptions.GetBorderColor(coloringInfo) : track.DrawOptions.GetColor(coloringInfo);
 			// Rebuilds the colour as a GDI+ Color, keeping alpha.
-			return Color.FromArgb(c.A, c.R, c.G, c.B);
+			return Color.FromArgb(color.A, color.R, color.G, color.B);
 		}
 
 
@@ -111,8 +111,8 @@ namespace Scout.Explorer.Modules.Tracks.Layer
 
 		[MethodImpl(MethodImplOptions.NoInlining)]private System.Drawing.Brush GetBrush(TrackViewModel track, TrackColoringInfo coloringInfo, bool isDark)
 		{
-			var c = GetColor(track, coloringInfo, isDark);
-			return GetSolidBrush(c);
+			var color = GetColor(track, coloringInfo, isDark);
+			return GetSolidBrush(color);
 		}
 
 
@@ -120,20 +120,20 @@ namespace Scout.Explorer.Modules.Tracks.Layer
 
 		[MethodImpl(MethodImplOptions.NoInlining)]private System.Drawing.Pen GetPen(TrackViewModel track, BoundLineInfo settings, IDictionary<Color, System.Drawing.Pen> dictionary)
 		{
-			var c = GetColor(track, settings.StrokeColoring, settings.IsDark);
-			if (!dictionary.ContainsKey(c))
+			var color = GetColor(track, settings.StrokeColoring, settings.IsDark);
+			if (!dictionary.ContainsKey(color))
 			{
 				// The thickness is cut to a whole number before it becomes the pen width, so 2.7
 				// gives a 2-pixel pen.
-				var p = new System.Drawing.Pen(c, (float)(int)settings.StrokeThickness);
+				var pen = new System.Drawing.Pen(color, (float)(int)settings.StrokeThickness);
 				if (settings.DashArray != null && settings.DashArray.Length > 0)
-					p.DashPattern = settings.DashArray.Select(d => (float)d).ToArray();
+					pen.DashPattern = settings.DashArray.Select(d => (float)d).ToArray();
 				// Any positive top-left corner radius switches the pen to round joins.
 				if (settings.CornerRadius.TopLeft > 0)
-					p.LineJoin = System.Drawing.Drawing2D.LineJoin.Round;
-				dictionary[c] = p;
+					pen.LineJoin = System.Drawing.Drawing2D.LineJoin.Round;
+				dictionary[color] = pen;
 			}
-			return dictionary[c];
+			return dictionary[color];
 		}
 
 
