@@ -172,8 +172,7 @@ namespace Scout.Explorer.Modules.Tracks.Controller.GeozonesFromTracks
             if (!IsCreatingNewGroup) return SelectedGroup;
 
             // New groups always get a fixed opaque colour and the SharedGlobal role.
-            var newGroup = new GeoZoneGroupViewModel(NewGroupName) { Color = Color.FromArgb(255, 6, 51, 103), Role = PositionRole.SharedGlobal};
-            return newGroup;
+            return new GeoZoneGroupViewModel(NewGroupName) { Color = Color.FromArgb(255, 6, 51, 103), Role = PositionRole.SharedGlobal};
         }
 
         #endregion Properties

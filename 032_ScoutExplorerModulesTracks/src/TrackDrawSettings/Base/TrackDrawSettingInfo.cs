@@ -91,8 +91,7 @@ namespace Scout.Explorer.Modules.Tracks.TrackDrawSettings.Base
         public ISetting GetDefaultSettings()
         {
             // Each call returns a new instance, so callers may change it without affecting others.
-            var theTemplate = new TrackDrawSetting();
-            return theTemplate;
+            return new TrackDrawSetting();
         }
     }
 }
