@@ -31,8 +31,8 @@ internal sealed class ParkingCandidateFilter : IIxvozoFuelFilter
         var offset = 0;
         foreach (IxvozoV5FuelEventCandidate @event in candidates)
         {
-            FuelPoint p = points[@event.OriginalEndIndex];
-            DateTime t = p.Timestamp;
+            FuelPoint endPoint = points[@event.OriginalEndIndex];
+            DateTime endTimestamp = endPoint.Timestamp;
 
             // Looking for available parking.
             for (var i = offset; i < trackPeriods.Count; i++)
@@ -50,20 +50,20 @@ internal sealed class ParkingCandidateFilter : IIxvozoFuelFilter
                     {
                         // Parking starts after the event end, so no later period can hold it
                         // either.
-                        if (range.Begin > t)
+                        if (range.Begin > endTimestamp)
                         {
                             break;
                         }
 
                         // The event end may lie up to LocationCorrectionInterval after the parking
                         // end and still be aligned to it.
-                        if (t >= range.Begin && range.End + IxvozoV5Constants.LocationCorrectionInterval >= t)
+                        if (endTimestamp >= range.Begin && range.End + IxvozoV5Constants.LocationCorrectionInterval >= endTimestamp)
                         {
                             candidate = period;
                         }
 
                         // If the actual period range is bigger then event, there is no more calculation.
-                        if (range.End >= t)
+                        if (range.End >= endTimestamp)
                         {
                             break;
                         }
@@ -71,7 +71,7 @@ internal sealed class ParkingCandidateFilter : IIxvozoFuelFilter
                 }
 
                 // If there is no more available parking, left over parking is ignored.
-                if (candidate != null && period.Period.End >= t)
+                if (candidate != null && period.Period.End >= endTimestamp)
                 {
                     break;
                 }
@@ -83,13 +83,13 @@ internal sealed class ParkingCandidateFilter : IIxvozoFuelFilter
                 DateTimeRange candidateRange = candidate.Value.Period;
                 // An event ending after its parking, inside the correction interval, is pulled
                 // back to the parking end.
-                if (candidateRange.End < t)
+                if (candidateRange.End < endTimestamp)
                 {
                     @event.ParkingAlignedTimestamp = candidateRange.End;
                 }
                 else
                 {
-                    @event.ParkingAlignedTimestamp = p.Timestamp;
+                    @event.ParkingAlignedTimestamp = endPoint.Timestamp;
                 }
             }
             else
