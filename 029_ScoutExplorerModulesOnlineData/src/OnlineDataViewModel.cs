@@ -1644,11 +1644,11 @@ namespace Scout.Explorer.Modules.OnlineData
             string selectedGroupName = SelectedGroup?.Name;
             // Tracking flags are carried over from the old "all" group by UnitId, so a reload
             // keeps the pinned units.
-            var currentGrid = UnitGroups.FirstOrDefault(group => group.Id == UnitGroupInfo.AllGroupId);
+            var oldAllGroup = UnitGroups.FirstOrDefault(group => group.Id == UnitGroupInfo.AllGroupId);
             var unitsMap = new Dictionary<int, UnitViewModel>();
-            if (currentGrid?.Units != null)
+            if (oldAllGroup?.Units != null)
             {
-                foreach (var unit in currentGrid.Units)
+                foreach (var unit in oldAllGroup.Units)
                 {
                     if (unit != null)
                         unitsMap[unit.UnitId] = unit;
@@ -1658,25 +1658,25 @@ namespace Scout.Explorer.Modules.OnlineData
             UnitGroups.Clear();
             // The "all" group is required. Without it the panel stays empty, because UnitGroups
             // was already cleared.
-            var updatingGrid = unitGroups.FirstOrDefault(item => item.Id == UnitGroupInfo.AllGroupId);
-            if (updatingGrid == null)
+            var allGroup = unitGroups.FirstOrDefault(item => item.Id == UnitGroupInfo.AllGroupId);
+            if (allGroup == null)
             {
                 LogManager.ExceptionLog?.Error("ServerGroups is empty!");
                 return;
             }
-            UnitGroupViewModel newGroup = new UnitGroupViewModel(updatingGrid.Name, updatingGrid.Id)
+            UnitGroupViewModel newGroup = new UnitGroupViewModel(allGroup.Name, allGroup.Id)
             {
-                UnitIconSetId = updatingGrid.UnitIconSetId
+                UnitIconSetId = allGroup.UnitIconSetId
             };
-            var hash = new Dictionary<int, UnitViewModel>();
-            for (int i = 0; i < updatingGrid.Units.Count; i++)
+            var allGroupUnits = new Dictionary<int, UnitViewModel>();
+            for (int i = 0; i < allGroup.Units.Count; i++)
             {
-                OnlineDataUnitViewModel unit = new OnlineDataUnitViewModel(updatingGrid.Units[i]);
+                OnlineDataUnitViewModel unit = new OnlineDataUnitViewModel(allGroup.Units[i]);
                 if (unitsMap.TryGetValue((unit.UnitId), out UnitViewModel actualUnit) && actualUnit != null)
                     unit.Tracking = actualUnit.Tracking;
                 unit.PropertyChanged += UnitPropertyChanged;
                 newGroup.Units.Add(unit);
-                hash[unit.UnitId] = unit;
+                allGroupUnits[unit.UnitId] = unit;
             }
             UnitGroups.Add(newGroup);
             // Skip(1) assumes the "all" group is first in the input. Other groups reuse the same
@@ -1692,7 +1692,7 @@ namespace Scout.Explorer.Modules.OnlineData
                 {
                     if (unit != null)
                     {
-                        if (!hash.TryGetValue(unit.UnitId, out var cached))
+                        if (!allGroupUnits.TryGetValue(unit.UnitId, out var cached))
                         {
                             LogManager.ExceptionLog?.Error($"Базовая группа {group.Name} содержит юнита с идентификатором {unit.UnitId} отсутствующим в группе Все");
                             continue;
@@ -1719,21 +1719,21 @@ namespace Scout.Explorer.Modules.OnlineData
 
                     // A group with no stored period gets 10 s for non-admin sessions and
                     // auto-update off (null) for admins.
-                    if (!AutoUpdateSettings.TryGetValue(group.Id, out var point))
-                        point = !isAdmin ? _defaultOnlineDataRequestInterval : (TimeSpan?)null;
+                    if (!AutoUpdateSettings.TryGetValue(group.Id, out var interval))
+                        interval = !isAdmin ? _defaultOnlineDataRequestInterval : (TimeSpan?)null;
 
                     // Groups with more than 1000 units never auto-update, whatever the stored
                     // setting says.
                     if (count > 1000)
-                        point = null;
+                        interval = null;
 
                     // Clamps any stored period below the 10 s minimum up to 10 s. This order
                     // matters: the clamp runs after the size rule, so it never turns a forced null
                     // back into a period.
-                    if (point.HasValue && point.Value < _minOnlineDataRequestInterval)
-                        point = _minOnlineDataRequestInterval;
+                    if (interval.HasValue && interval.Value < _minOnlineDataRequestInterval)
+                        interval = _minOnlineDataRequestInterval;
 
-                    AutoUpdateSettings[group.Id] = point;
+                    AutoUpdateSettings[group.Id] = interval;
                 }
             }
             // Reselects by name first, which survives id changes across reloads, and then by the
@@ -1952,8 +1952,8 @@ namespace Scout.Explorer.Modules.OnlineData
             {
                 if (descriptor is null)
                     continue;
-                var ovm = new OnlineDataButtonViewModel(descriptor.Command, descriptor.TooltipText, descriptor.Icon);
-                list.Add(ovm);
+                var button = new OnlineDataButtonViewModel(descriptor.Command, descriptor.TooltipText, descriptor.Icon);
+                list.Add(button);
             }
 
             ExtensionButtons = list;
