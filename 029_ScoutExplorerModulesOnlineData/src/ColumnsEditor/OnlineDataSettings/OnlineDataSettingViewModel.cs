@@ -204,10 +204,10 @@ namespace Scout.Explorer.Modules.OnlineData.ColumnsEditor.OnlineDataSettings
         {
             get
             {
-                string err = base[columnName];
-                if (!String.IsNullOrEmpty(err))
+                string error = base[columnName];
+                if (!String.IsNullOrEmpty(error))
                 {
-                    return err;
+                    return error;
                 }
 
                 if ("DelayTime" == columnName && !_isDelayTimeValid)
