@@ -751,10 +751,8 @@ namespace Scout.Explorer.Modules.Tracks
 
         private static ClientLimitationMetadataView GetLimitationsSync()
         {
-            var res = CapabilityModel.Instance.GetCapabilitiesAsync(ClientLimitationMetadataView.Key).Result;
-            var limitations = new ClientLimitationMetadataView(res);
-
-            return limitations;
+            var capabilities = CapabilityModel.Instance.GetCapabilitiesAsync(ClientLimitationMetadataView.Key).Result;
+            return new ClientLimitationMetadataView(capabilities);
         }
 
         #endregion
