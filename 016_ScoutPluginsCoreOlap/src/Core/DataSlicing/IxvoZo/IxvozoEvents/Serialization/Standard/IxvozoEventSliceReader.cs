@@ -329,7 +329,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
 
                     // Begin and end volumes are decoded within their bounds to the fixed number of
                     // fuel decimal places. The event volume below is still read as a full double.
-                    double beginFuelVolumeL2 = reader.ReadDouble(beginFuelVolumeLBounds, CoreValdiationSliceDataBounds.FuelPlacesCount);
+                    double eventBeginFuelVolumeL = reader.ReadDouble(beginFuelVolumeLBounds, CoreValdiationSliceDataBounds.FuelPlacesCount);
                     double endFuelVolumeL = reader.ReadDouble(endFuelVolumeLBounds, CoreValdiationSliceDataBounds.FuelPlacesCount);
 
                     double eventVolumeL;
@@ -337,7 +337,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
                     if (hasEventVolumeL)
                         eventVolumeL = reader.ReadDouble();
                     else
-                        eventVolumeL = Math.Abs(endFuelVolumeL - beginFuelVolumeL2);
+                        eventVolumeL = Math.Abs(endFuelVolumeL - eventBeginFuelVolumeL);
 
                     bool hasLocation = reader.ReadBoolean();
 
@@ -382,11 +382,11 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
                         else
                             geofences = new List<IxvozoEventGeofenceInfo>();
 
-                        events[eventIndex] = new IxvozoEventSliceEvent(type, periodBegin, periodEnd, timestamp, beginFuelVolumeL2,
+                        events[eventIndex] = new IxvozoEventSliceEvent(type, periodBegin, periodEnd, timestamp, eventBeginFuelVolumeL,
                             endFuelVolumeL, eventVolumeL, location, geocodingOlapAddress, geofences);
                     }
                     else
-                        events[eventIndex] = new IxvozoEventSliceEvent(type, periodBegin, periodEnd, timestamp, beginFuelVolumeL2,
+                        events[eventIndex] = new IxvozoEventSliceEvent(type, periodBegin, periodEnd, timestamp, eventBeginFuelVolumeL,
                             endFuelVolumeL, eventVolumeL, (Location?)null, (GeocodingOlapAddress?)null, new List<IxvozoEventGeofenceInfo>());
                 }
 
@@ -450,7 +450,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
                     SliceTimeOffset sliceTimeOffset = reader.ReadSliceTimeOffset();
                     DateTime timestamp = sliceTimestamp + sliceTimeOffset;
 
-                    double beginFuelVolumeL2 = reader.ReadDouble(beginFuelVolumeLBounds, CoreValdiationSliceDataBounds.FuelPlacesCount);
+                    double eventBeginFuelVolumeL = reader.ReadDouble(beginFuelVolumeLBounds, CoreValdiationSliceDataBounds.FuelPlacesCount);
                     double endFuelVolumeL = reader.ReadDouble(endFuelVolumeLBounds, CoreValdiationSliceDataBounds.FuelPlacesCount);
 
                     double eventVolumeL;
@@ -458,7 +458,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
                     if (hasEventVolumeL)
                         eventVolumeL = reader.ReadDouble();
                     else
-                        eventVolumeL = Math.Abs(endFuelVolumeL - beginFuelVolumeL2);
+                        eventVolumeL = Math.Abs(endFuelVolumeL - eventBeginFuelVolumeL);
 
                     bool hasLocation = reader.ReadBoolean();
 
@@ -502,11 +502,11 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
                         else
                             geofences = new List<IxvozoEventGeofenceInfo>();
 
-                        events[eventIndex] = new IxvozoEventSliceEvent(type, periodBegin, periodEnd, timestamp, beginFuelVolumeL2,
+                        events[eventIndex] = new IxvozoEventSliceEvent(type, periodBegin, periodEnd, timestamp, eventBeginFuelVolumeL,
                             endFuelVolumeL, eventVolumeL, location, geocodingOlapAddress, geofences);
                     }
                     else
-                        events[eventIndex] = new IxvozoEventSliceEvent(type, periodBegin, periodEnd, timestamp, beginFuelVolumeL2,
+                        events[eventIndex] = new IxvozoEventSliceEvent(type, periodBegin, periodEnd, timestamp, eventBeginFuelVolumeL,
                             endFuelVolumeL, eventVolumeL, (Location?)null, (GeocodingOlapAddress?)null, new List<IxvozoEventGeofenceInfo>());
                 }
 
