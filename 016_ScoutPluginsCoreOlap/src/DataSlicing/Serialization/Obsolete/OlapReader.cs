@@ -58,8 +58,8 @@ namespace Scout.Plugins.Core.Olap.DataSlicing.Serialization.Obsolete
 
 			// Big-endian 24-bit value, so at most 16777215 ms, about 4.66 hours. This is enough
 			// for an offset within a one-hour slice.
-			var tot = ((b1 << 8) + b2 << 8) + b3;
-			return new SliceTimeOffset(tot);
+			var milliseconds = ((b1 << 8) + b2 << 8) + b3;
+			return new SliceTimeOffset(milliseconds);
 		}
 		/// <summary>
 		/// Считать байт
