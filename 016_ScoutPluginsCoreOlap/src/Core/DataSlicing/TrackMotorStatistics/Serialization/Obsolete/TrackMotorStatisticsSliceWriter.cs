@@ -57,11 +57,11 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMotorStatistics.Serializ
             // Durations are stored as deltas from the initial point's total, or from zero when
             // there is none; e.g. initial 10 min and a point at 25 min store 15 min.
             var totalDurationCounter = initialValue.HasValue ? initialValue.Value.TotalDuration : TimeSpan.Zero;
-            foreach (var x in points)
+            foreach (var point in points)
             {
-                writer.WriteSliceTimeOffset(x.TimestampUtc - sliceTimestamp);
-                writer.WriteSliceTimeOffset(new SliceTimeOffset(x.TotalDuration - totalDurationCounter));
-                writer.WriteBoolean(x.IsOpenned);
+                writer.WriteSliceTimeOffset(point.TimestampUtc - sliceTimestamp);
+                writer.WriteSliceTimeOffset(new SliceTimeOffset(point.TotalDuration - totalDurationCounter));
+                writer.WriteBoolean(point.IsOpenned);
             }
         }
     }

@@ -64,9 +64,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumption.Seri
                 var timestampUtc = sliceTimestamp + offset;
                 var totalFuel = reader.ReadDouble();
 
-                var point1 = new IxvozoConsumptionSlicePoint(timestampUtc, totalFuel);
+                var point = new IxvozoConsumptionSlicePoint(timestampUtc, totalFuel);
 
-                points[i] = point1;
+                points[i] = point;
             }
 
             return points;
