@@ -64,14 +64,14 @@ namespace Scout.Infrastructure.TimeZone
             }
 
             var localZone = System.TimeZoneInfo.Local;
-            foreach (var t in _timeZones)
+            foreach (var timeZone in _timeZones)
             {
                 // The standard offset is compared with the offset stored at construction, which
                 // includes daylight saving, so in summer the match can differ or fail. The first
                 // match in system order wins.
-                if (t?.UtcOffset == localZone.BaseUtcOffset)
+                if (timeZone?.UtcOffset == localZone.BaseUtcOffset)
                 {
-                    return t;
+                    return timeZone;
                 }
             }
             return null;
