@@ -129,13 +129,13 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackFuelEstimation.Serializa
                 {
                     // The first point is absolute; time is kept in milliseconds, for example
                     // 10,000 ticks make 1 ms, so sub-millisecond ticks are lost.
-                    lastTimestampMs = reader.ReadDateTime().Ticks/10000;
+                    lastTimestampMs = reader.ReadDateTime().Ticks/System.TimeSpan.TicksPerMillisecond;
                     lastFuel = reader.ReadDouble();
                     // The shared open state is used when present; otherwise each point carries its
                     // own flag.
                     var isOpennend = boundsInfo.IsOpened ?? reader.ReadBoolean();
                     point = new TrackFuelEstimationSlicePoint(
-                        new System.DateTime(lastTimestampMs*10000),
+                        new System.DateTime(lastTimestampMs*System.TimeSpan.TicksPerMillisecond),
                         lastFuel,
                         isOpennend);
                     result[i] = point;
@@ -152,7 +152,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackFuelEstimation.Serializa
                         CoreValdiationSliceDataBounds.FuelPlacesCount);
                     var isOpennend = boundsInfo.IsOpened ?? reader.ReadBoolean();
                     point = new TrackFuelEstimationSlicePoint(
-                        new System.DateTime(currentTimestampMs*10000),
+                        new System.DateTime(currentTimestampMs*System.TimeSpan.TicksPerMillisecond),
                         currentFuel,
                         isOpennend);
                     result[i] = point;

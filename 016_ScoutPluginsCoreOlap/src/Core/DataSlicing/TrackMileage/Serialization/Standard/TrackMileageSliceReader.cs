@@ -116,13 +116,13 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
                 if (firstPoint)
                 {
                     // first
-                    previousTimestampTicks = reader.ReadDateTime().Ticks / 10000;
+                    previousTimestampTicks = reader.ReadDateTime().Ticks / TimeSpan.TicksPerMillisecond;
                     previousTotalMileageKm = reader.ReadDouble();
                     // When the bounds say that all points share one IsOpened value, no per-point
                     // boolean is stored, and the shared value is used.
                     bool isOpenned = boundsInfo.IsOpened != null ? boundsInfo.IsOpened.Value : reader.ReadBoolean();
                     var point = new TrackMileageSlicePoint(
-                        new DateTime(previousTimestampTicks * 10000), previousTotalMileageKm, isOpenned);
+                        new DateTime(previousTimestampTicks * TimeSpan.TicksPerMillisecond), previousTotalMileageKm, isOpenned);
                     points[i] = point;
                     firstPoint = false;
                 }
@@ -136,7 +136,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
                         CoreValdiationSliceDataBounds.MileagePlacesCount);
                     var isOpenned = boundsInfo.IsOpened != null ? boundsInfo.IsOpened.Value : reader.ReadBoolean();
                     var point = new TrackMileageSlicePoint(
-                        new DateTime(timestampTicks * 10000), totalMileageKm, isOpenned);
+                        new DateTime(timestampTicks * TimeSpan.TicksPerMillisecond), totalMileageKm, isOpenned);
                     points[i] = point;
                     previousTimestampTicks = timestampTicks;
                     previousTotalMileageKm = totalMileageKm;

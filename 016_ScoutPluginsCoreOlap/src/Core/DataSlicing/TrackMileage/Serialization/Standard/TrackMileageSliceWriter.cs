@@ -98,7 +98,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
                 else
                 {
                     long timestampChange =
-                        (point.TimestampUtc.Ticks / 10000 - previousTimestampTicks.Value / 10000) * 10000;
+                        (point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond - previousTimestampTicks.Value / TimeSpan.TicksPerMillisecond) * TimeSpan.TicksPerMillisecond;
                     if (timestampMinChange == null || timestampChange < timestampMinChange)
                     {
                         timestampMinChange = timestampChange;
@@ -150,8 +150,8 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
 
             return new TrackMileageSliceBoundsInfo
             {
-                TimestampMinChangeMs = timestampMinChange != null ? timestampMinChange.Value / 10000 : 0,
-                TimestampMaxChangeMs = timestampMaxChange != null ? timestampMaxChange.Value / 10000 : 0,
+                TimestampMinChangeMs = timestampMinChange != null ? timestampMinChange.Value / TimeSpan.TicksPerMillisecond : 0,
+                TimestampMaxChangeMs = timestampMaxChange != null ? timestampMaxChange.Value / TimeSpan.TicksPerMillisecond : 0,
                 TotalMileageMinChangeKm = totalMileageMinChange != null ? totalMileageMinChange.Value : 0,
                 TotalMileageMaxChangeKm = totalMileageMaxChange != null ? totalMileageMaxChange.Value : 0,
                 IsOpened = sameOpened,
@@ -191,7 +191,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
                     writer.WriteDateTime(point.TimestampUtc);
                     // The running time is kept in milliseconds, so each delta is measured between
                     // the truncated times. This matches how the reader adds deltas back up.
-                    previousTimestampTicks = point.TimestampUtc.Ticks / 10000;
+                    previousTimestampTicks = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond;
                     writer.WriteDouble(point.TotalMileageKm);
                     previousTotalMileageKm = point.TotalMileageKm;
                     // The per-point flag is omitted when a shared value was stored in the header.
@@ -204,7 +204,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
                 else
                 {
                     // other
-                    writer.WriteInt64(point.TimestampUtc.Ticks / 10000 - previousTimestampTicks, timestampBounds);
+                    writer.WriteInt64(point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond - previousTimestampTicks, timestampBounds);
                     // The mileage delta is taken from the exact previous total, not from the
                     // rounded value the reader rebuilds, so rounding error can add up across the
                     // points.
@@ -214,7 +214,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
                     {
                         writer.WriteBoolean(point.IsOpenned);
                     }
-                    previousTimestampTicks = point.TimestampUtc.Ticks / 10000;
+                    previousTimestampTicks = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond;
                     previousTotalMileageKm = point.TotalMileageKm;
                 }
             }

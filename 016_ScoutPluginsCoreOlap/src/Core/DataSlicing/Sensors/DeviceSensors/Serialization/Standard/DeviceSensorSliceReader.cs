@@ -84,7 +84,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.DeviceSensors.Seriali
                     var value = reader.ReadValueType(valueType);
                     // Milliseconds times 10000 gives ticks; 1500 ms becomes 15,000,000 ticks. The
                     // DateTime produced has an unspecified kind.
-                    initialPoint = new DeviceSensorSlicePoint(new DateTime(timestampUtc * 10000), valueType, value);
+                    initialPoint = new DeviceSensorSlicePoint(new DateTime(timestampUtc * TimeSpan.TicksPerMillisecond), valueType, value);
                 }
 
                 DeviceSensorSlicePoint? finalPoint = null;
@@ -93,7 +93,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.DeviceSensors.Seriali
                     var timestampUtc = reader.ReadInt64(finalTimestampValidationBounds);
                     var valueType = (ClrType)reader.ReadByte();
                     var value = reader.ReadValueType(valueType);
-                    finalPoint = new DeviceSensorSlicePoint(new DateTime(timestampUtc * 10000), valueType, value);
+                    finalPoint = new DeviceSensorSlicePoint(new DateTime(timestampUtc * TimeSpan.TicksPerMillisecond), valueType, value);
                 }
 
                 var item = new DeviceSensorSliceItem(sensorIdentity, initialPoint, finalPoint);

@@ -105,7 +105,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors.Serial
                 {
                     // Gaps are taken in ticks and in collection order, so unordered points give
                     // negative gaps.
-                    var timestampChange = (point.TimestampUtc.Ticks / 10000 - previousTimestamp.Value / 10000) * 10000;
+                    var timestampChange = (point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond - previousTimestamp.Value / TimeSpan.TicksPerMillisecond) * TimeSpan.TicksPerMillisecond;
 
                     if (timestampMinChange == null || timestampMinChange > timestampChange)
                     {
@@ -162,8 +162,8 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors.Serial
                 // January 1, 0001, and does not include the number of ticks that are 
                 // attributable to leap seconds (see TimeSpan) [$262].
 
-                TimestampMinChangeMs = (timestampMinChange == null ? 0 : timestampMinChange.Value / 10000),
-                TimestampMaxChangeMs = (timestampMaxChange == null ? 0 : timestampMaxChange.Value / 10000),
+                TimestampMinChangeMs = (timestampMinChange == null ? 0 : timestampMinChange.Value / TimeSpan.TicksPerMillisecond),
+                TimestampMaxChangeMs = (timestampMaxChange == null ? 0 : timestampMaxChange.Value / TimeSpan.TicksPerMillisecond),
                 IntegerValueMin = (integerValueMin == null ? 0 : integerValueMin.Value),
                 IntegerValueMax = (integerValueMax == null ? 0 : integerValueMax.Value),
                 RealValueMin = (realValueMin == null ? 0 : realValueMin.Value),
@@ -231,7 +231,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors.Serial
                     writer.WriteDateTime(point.TimestampUtc);
                     // The previous timestamp is held in whole milliseconds so later gaps are
                     // measured on the same scale.
-                    previousTimestamp = point.TimestampUtc.Ticks / 10000;
+                    previousTimestamp = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond;
 
                     if (valueIsInteger)
                     {
@@ -260,7 +260,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors.Serial
                 else
                 {
                     // Example: points at 1000 ms and 1250 ms store a gap of 250.
-                    writer.WriteInt64(point.TimestampUtc.Ticks / 10000 - previousTimestamp, timestampValidationBounds);
+                    writer.WriteInt64(point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond - previousTimestamp, timestampValidationBounds);
 
                     if (valueIsInteger)
                     {
@@ -284,7 +284,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors.Serial
 
                     // The gap chain moves forward one point at a time, so each point depends on
                     // every gap before it.
-                    previousTimestamp = point.TimestampUtc.Ticks / 10000;
+                    previousTimestamp = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond;
                 }
             }
         }
