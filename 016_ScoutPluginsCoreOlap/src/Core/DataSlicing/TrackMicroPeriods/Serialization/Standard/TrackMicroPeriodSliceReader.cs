@@ -90,7 +90,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMicroPeriods.Serializati
             var altitudeBounds = new CoreValidationRealValueBounds(boundsInfo.AltitudeMin, boundsInfo.AltitudeMax);
 
             TrackMicroPeriodSlicePeriod[] periods = new TrackMicroPeriodSlicePeriod[count];
-            long prevBeginTicks = 0;
+            long previousEndMs = 0;
             for (int i = 0; i < periods.Length; ++i)
             {
                 DateTime beginTimeUtc;
@@ -110,10 +110,10 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMicroPeriods.Serializati
                     beginTimeUtc = beginRangeUtc;
                     // Each end time is a delta from the previous end, in milliseconds. For
                     // example, a previous end of 5000 ms plus 300 gives 5300 ms.
-                    endRangeUtc = new DateTime((reader.ReadInt64(timestampBounds) + prevBeginTicks) * TimeSpan.TicksPerMillisecond);
+                    endRangeUtc = new DateTime((reader.ReadInt64(timestampBounds) + previousEndMs) * TimeSpan.TicksPerMillisecond);
                 }
                 // The running end is kept in milliseconds, so sub-millisecond ticks are dropped.
-                prevBeginTicks = endRangeUtc.Ticks / TimeSpan.TicksPerMillisecond;
+                previousEndMs = endRangeUtc.Ticks / TimeSpan.TicksPerMillisecond;
 
                 byte periodType = reader.ReadByte();
                 // Latitude and longitude are absolute values read within the header bounds, not

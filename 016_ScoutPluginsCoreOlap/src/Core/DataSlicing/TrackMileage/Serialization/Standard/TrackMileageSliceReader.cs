@@ -101,7 +101,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
             TrackMileageSlicePoint[] points = new TrackMileageSlicePoint[pointsCount];
 
             var firstPoint = true;
-            long previousTimestampTicks = 0;
+            long previousTimestampMs = 0;
             double previousTotalMileageKm = 0;
 
             var timestampBounds = new CoreValidationIntegerValueBounds(
@@ -116,29 +116,29 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
                 if (firstPoint)
                 {
                     // first
-                    previousTimestampTicks = reader.ReadDateTime().Ticks / TimeSpan.TicksPerMillisecond;
+                    previousTimestampMs = reader.ReadDateTime().Ticks / TimeSpan.TicksPerMillisecond;
                     previousTotalMileageKm = reader.ReadDouble();
                     // When the bounds say that all points share one IsOpened value, no per-point
                     // boolean is stored, and the shared value is used.
                     bool isOpenned = boundsInfo.IsOpened != null ? boundsInfo.IsOpened.Value : reader.ReadBoolean();
                     var point = new TrackMileageSlicePoint(
-                        new DateTime(previousTimestampTicks * TimeSpan.TicksPerMillisecond), previousTotalMileageKm, isOpenned);
+                        new DateTime(previousTimestampMs * TimeSpan.TicksPerMillisecond), previousTotalMileageKm, isOpenned);
                     points[i] = point;
                     firstPoint = false;
                 }
                 else
                 {
                     // other
-                    var timestampTicks = previousTimestampTicks + reader.ReadInt64(timestampBounds);
+                    var timestampMs = previousTimestampMs + reader.ReadInt64(timestampBounds);
                     // The mileage delta is read with MileagePlacesCount decimal places, so the
                     // rebuilt total can drift from the written value by rounding.
                     var totalMileageKm = previousTotalMileageKm + reader.ReadDouble(totalMileageBounds,
                         CoreValdiationSliceDataBounds.MileagePlacesCount);
                     var isOpenned = boundsInfo.IsOpened != null ? boundsInfo.IsOpened.Value : reader.ReadBoolean();
                     var point = new TrackMileageSlicePoint(
-                        new DateTime(timestampTicks * TimeSpan.TicksPerMillisecond), totalMileageKm, isOpenned);
+                        new DateTime(timestampMs * TimeSpan.TicksPerMillisecond), totalMileageKm, isOpenned);
                     points[i] = point;
-                    previousTimestampTicks = timestampTicks;
+                    previousTimestampMs = timestampMs;
                     previousTotalMileageKm = totalMileageKm;
                 }
             }

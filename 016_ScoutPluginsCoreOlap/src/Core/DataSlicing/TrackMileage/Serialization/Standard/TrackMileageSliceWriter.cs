@@ -175,7 +175,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
             IReadOnlyCollection<TrackMileageSlicePoint> points)
         {
             var firstPoint = true;
-            long previousTimestampTicks = 0;
+            long previousTimestampMs = 0;
             double previousTotalMileageKm = 0;
 
             var timestampBounds = new CoreValidationIntegerValueBounds(
@@ -191,7 +191,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
                     writer.WriteDateTime(point.TimestampUtc);
                     // The running time is kept in milliseconds, so each delta is measured between
                     // the truncated times. This matches how the reader adds deltas back up.
-                    previousTimestampTicks = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond;
+                    previousTimestampMs = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond;
                     writer.WriteDouble(point.TotalMileageKm);
                     previousTotalMileageKm = point.TotalMileageKm;
                     // The per-point flag is omitted when a shared value was stored in the header.
@@ -204,7 +204,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
                 else
                 {
                     // other
-                    writer.WriteInt64(point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond - previousTimestampTicks, timestampBounds);
+                    writer.WriteInt64(point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond - previousTimestampMs, timestampBounds);
                     // The mileage delta is taken from the exact previous total, not from the
                     // rounded value the reader rebuilds, so rounding error can add up across the
                     // points.
@@ -214,7 +214,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
                     {
                         writer.WriteBoolean(point.IsOpenned);
                     }
-                    previousTimestampTicks = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond;
+                    previousTimestampMs = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond;
                     previousTotalMileageKm = point.TotalMileageKm;
                 }
             }
