@@ -1184,10 +1184,10 @@ namespace Scout.Explorer.Modules.OnlineData
             }
             unit.NavigationTime = unitInfo.NavigationTime;
             unit.UnitOnlineData = unitInfo;
-            // Reads the power sensor by raw type code as a Value. The state is changed only
+            // Reads the power sensor as a Value. The state is changed only
             // when both the value and the parsed state exist, so a missing reading keeps the
             // previous Power and text.
-            SensorValue? powerValue = unitInfo.GetSensorValue(new SensorDefinition((SensorType)30002, null, SensorValueFormat.Value));
+            SensorValue? powerValue = unitInfo.GetSensorValue(new SensorDefinition(SensorType.Pwr, null, SensorValueFormat.Value));
             if (powerValue != null)
             {
                 PowerState? state = PowerSensor.GetValue(powerValue.Value);
