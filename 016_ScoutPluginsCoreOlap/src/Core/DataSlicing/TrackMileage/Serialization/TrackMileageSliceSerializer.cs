@@ -21,12 +21,12 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization
             var data = sliceData as TrackMileageSlice;
             if (data == null)
                 return null;
-            using (var s = new MemoryStream())
+            using (var stream = new MemoryStream())
             {
                 // The writer is disposed before the buffer is copied out.
-                using (var writer = new OlapWriter(s))
+                using (var writer = new OlapWriter(stream))
                     _writer.Write(writer, sliceTimestamp, data);
-                return s.ToArray();
+                return stream.ToArray();
             }
         }
 
@@ -34,9 +34,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization
         {
             if (data == null)
                 return null;
-            using (var s = new MemoryStream(data))
+            using (var stream = new MemoryStream(data))
             {
-                using (var reader = new OlapReader(s))
+                using (var reader = new OlapReader(stream))
                     return _reader.Read(reader, sliceTimestamp);
             }
         }

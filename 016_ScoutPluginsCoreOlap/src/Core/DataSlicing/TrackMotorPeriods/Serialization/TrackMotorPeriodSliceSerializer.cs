@@ -22,13 +22,13 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMotorPeriods.Serializati
             var data = sliceData as TrackMotorPeriodSlice;
             if (data == null)
                 return null;
-            using (var s = new MemoryStream())
+            using (var stream = new MemoryStream())
             {
                 // The writer is disposed before ToArray so that everything it holds is in the
                 // stream.
-                using (var writer = new OlapWriter(s))
+                using (var writer = new OlapWriter(stream))
                     _writer.Write(writer, sliceTimestamp, data);
-                return s.ToArray();
+                return stream.ToArray();
             }
         }
 
@@ -36,9 +36,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMotorPeriods.Serializati
         {
             if (data == null)
                 return null;
-            using (var s = new MemoryStream(data))
+            using (var stream = new MemoryStream(data))
             {
-                using (var reader = new OlapReader(s))
+                using (var reader = new OlapReader(stream))
                     return _reader.Read(reader, sliceTimestamp);
             }
         }
