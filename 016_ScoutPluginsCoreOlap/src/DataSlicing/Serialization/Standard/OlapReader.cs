@@ -448,9 +448,7 @@ namespace Scout.Plugins.Core.Olap.DataSlicing.Serialization.Standard
 			var latDegrees = ReadDouble();
 			var lonDegrees = ReadDouble();
 
-			var result = new Location(latDegrees, lonDegrees);
-
-			return result;
+			return new Location(latDegrees, lonDegrees);
 		}
 
 
@@ -468,9 +466,7 @@ namespace Scout.Plugins.Core.Olap.DataSlicing.Serialization.Standard
 
 			var loc = new Location(latDegrees, lonDegrees);
 
-			var result = new Location3D(loc, alt);
-
-			return result;
+			return new Location3D(loc, alt);
 		}
 
 

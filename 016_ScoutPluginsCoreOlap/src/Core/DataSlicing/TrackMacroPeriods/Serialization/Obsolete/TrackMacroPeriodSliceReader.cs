@@ -107,9 +107,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMacroPeriods.Serializati
                 periods[i] = period;
             }
 
-            var result = new TrackMacroPeriodSlice(initialPeriod, periods);
-            
-            return result;
+            return new TrackMacroPeriodSlice(initialPeriod, periods);
         }
     }
 }

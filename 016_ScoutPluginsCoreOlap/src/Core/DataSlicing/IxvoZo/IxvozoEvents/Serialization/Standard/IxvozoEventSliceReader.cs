@@ -61,9 +61,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
             else
                 tanks = ReadOrdinary(reader, sliceTimestamp, tankCount, hasEventVolumeL, hasGeofences, dataVersion);
 
-            IxvozoEventSlice result = new IxvozoEventSlice(tanks);
-
-            return result;
+            return new IxvozoEventSlice(tanks);
         }
 
         /// <summary>
