@@ -579,9 +579,7 @@ namespace Scout.Explorer.Modules.Tracks.Layer {
 				DateTimeMargin = new Thickness(BreakSignaturePanelMargin.Left + BreakSignatureDateTimeMarginFromPanel.Left - (!track.DrawOptions.IsDateVisible && track.DrawOptions.IsSecondsVisible ? 3 : 0), BreakSignaturePanelMargin.Top + BreakSignatureDateTimeMarginFromPanel.Top, BreakSignaturePanelMargin.Right + BreakSignatureDateTimeMarginFromPanel.Right, BreakSignaturePanelMargin.Bottom + BreakSignatureDateTimeMarginFromPanel.Bottom)
 			};
 
-			var signatures = drawer.RenderBreakSignature(track, signatureInfo);
-
-			return signatures;
+			return drawer.RenderBreakSignature(track, signatureInfo);
 		}
 
 		private static bool CheckIndexIsValid(int arrayLength, int index) {
