@@ -934,7 +934,7 @@ namespace Scout.Explorer.Modules.Tracks.Layer {
 			double minHeight = drawParts > 2 ? 150 : 100;
 			double minWidth = drawParts > 1 ? 120 : 70;
 
-			var pointsationedSignatures = new List<TrackPoint>();
+			var signatureNodes = new List<TrackPoint>();
 			var positions = new List<Point /*Screen Point*/>();
 			foreach(var point in track.Points ?? new TrackPoint[0]) {
 				if(point == null) {
@@ -950,7 +950,7 @@ namespace Scout.Explorer.Modules.Tracks.Layer {
 				bool isOverlapped = false;
 				// Greedy thinning: a point is kept only if its box does not overlap any label
 				// already kept, so earlier points win.
-				for(int i = pointsationedSignatures.Count - 1; i >= 0; i--) {
+				for(int i = signatureNodes.Count - 1; i >= 0; i--) {
 					var anotherScreenPoint = positions[i];
 					if(Math.Abs(screenPoint.X - anotherScreenPoint.X) < minWidth &&
 						Math.Abs(screenPoint.Y - anotherScreenPoint.Y) < minHeight) {
@@ -963,11 +963,11 @@ namespace Scout.Explorer.Modules.Tracks.Layer {
 					continue;
 				}
 
-				pointsationedSignatures.Add(point);
+				signatureNodes.Add(point);
 				positions.Add(screenPoint);
 			}
 
-			return pointsationedSignatures;
+			return signatureNodes;
 		}
 		#endregion
 	}
