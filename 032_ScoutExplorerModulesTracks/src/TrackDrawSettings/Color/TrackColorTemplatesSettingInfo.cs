@@ -94,13 +94,13 @@ namespace Scout.Explorer.Modules.Tracks.TrackDrawSettings.Color
         {
             // The template's Id is Guid.Empty here, so the default id and the only template's id
             // are both Guid.Empty and still match.
-            var theTemplate = new TrackColorSettingsTemplate();
+            var defaultTemplate = new TrackColorSettingsTemplate();
             var result = new TrackColorTemplatesSetting();
             result.Templates = new[] 
             {
-                theTemplate
+                defaultTemplate
             };
-            result.DefaultTemplateId = theTemplate.Id;
+            result.DefaultTemplateId = defaultTemplate.Id;
             return result;
         }
     }
