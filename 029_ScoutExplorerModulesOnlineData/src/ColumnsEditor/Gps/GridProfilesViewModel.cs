@@ -843,20 +843,20 @@ namespace Scout.Explorer.Modules.OnlineData.ColumnsEditor.Gps
             {
                 var selectedColumns = profile.SelectedColumns ?? new System.Collections.ObjectModel.ObservableCollection<GridColumnOptionsViewModel>();
 
-                var selectedColumnsDicitonary = new Dictionary<string, GridColumnOptionsViewModel>();
+                var selectedColumnsDictionary = new Dictionary<string, GridColumnOptionsViewModel>();
                 foreach (var column in selectedColumns)
                 {
                     if (column != null)
                     {
                         // Matching is by ColumnId. A duplicate id keeps the last column.
-                        selectedColumnsDicitonary[column.ColumnId] = column;
+                        selectedColumnsDictionary[column.ColumnId] = column;
                     }
                 }
 
                 var defaultProfile = GridProfilesDefColsProvider.CreateDefaultProfileColumns();
                 foreach (var column in defaultProfile)
                 {
-                    if (!selectedColumnsDicitonary.ContainsKey(column.ColumnId))
+                    if (!selectedColumnsDictionary.ContainsKey(column.ColumnId))
                     {
                         GridColumnOptionsViewModel columnViewModel = new GridColumnOptionsViewModel(column);
                         availableColumns.Add(columnViewModel);
@@ -865,7 +865,7 @@ namespace Scout.Explorer.Modules.OnlineData.ColumnsEditor.Gps
 
                 foreach (var column in SensorAvailableColumns)
                 {
-                    if (!selectedColumnsDicitonary.ContainsKey(column.ColumnId))
+                    if (!selectedColumnsDictionary.ContainsKey(column.ColumnId))
                     {
                         availableColumns.Add(column);
                     }
