@@ -18,7 +18,7 @@ namespace Scout.Infrastructure
             // Each id and each type may appear only once here, because both this initializer and
             // the reverse loop use Add, which throws on a duplicate key and makes the static
             // constructor fail.
-            var typeGuecClientMapping = new Dictionary<Guid, ClientApplicationType>
+            var clientTypesById = new Dictionary<Guid, ClientApplicationType>
             {
                 {ScoutApplicationId.AppServerId, ClientApplicationType.AppServer},
                 {ScoutApplicationId.StorageServerId, ClientApplicationType.StorageServer},
@@ -54,16 +54,16 @@ namespace Scout.Infrastructure
 
             // The reverse map is built from the forward one, so a new application only needs one
             // entry above.
-            var typeGeucMapping = new Dictionary<ClientApplicationType, Guid>(typeGuecClientMapping.Count);
-            foreach (var item in typeGuecClientMapping)
+            var idsByClientType = new Dictionary<ClientApplicationType, Guid>(clientTypesById.Count);
+            foreach (var item in clientTypesById)
             {
-                typeGeucMapping.Add(item.Value, item.Key);
+                idsByClientType.Add(item.Value, item.Key);
             }
 
             // The wrappers expose read-only views; the local dictionaries are never reachable
             // outside this constructor, so the maps cannot change later.
-            ClientTypeIdMapping = new ReadOnlyDictionary<Guid, ClientApplicationType>(typeGuecClientMapping);
-            ClientTypeGuidMapping = new ReadOnlyDictionary<ClientApplicationType, Guid>(typeGeucMapping);
+            ClientTypeIdMapping = new ReadOnlyDictionary<Guid, ClientApplicationType>(clientTypesById);
+            ClientTypeGuidMapping = new ReadOnlyDictionary<ClientApplicationType, Guid>(idsByClientType);
         }
 
         /// <summary>
