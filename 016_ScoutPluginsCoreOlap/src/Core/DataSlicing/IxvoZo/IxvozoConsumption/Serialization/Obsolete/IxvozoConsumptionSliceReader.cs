@@ -39,16 +39,16 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumption.Seri
 
         private static IxvozoConsumptionSliceTank ReadTank(OlapReader reader, SliceTimestamp sliceTimestamp)
         {
-            var initialConfsumptionpoint = default(IxvozoConsumptionSlicePoint?);
+            var initialConsumptionPoint = default(IxvozoConsumptionSlicePoint?);
             if (reader.ReadBoolean())
             {
                 var timestampUtc = reader.ReadDateTime();
                 var totalFuel = reader.ReadDouble();
-                initialConfsumptionpoint = new IxvozoConsumptionSlicePoint(timestampUtc, totalFuel);
+                initialConsumptionPoint = new IxvozoConsumptionSlicePoint(timestampUtc, totalFuel);
             }
 
             var points = ReadPoints(reader, sliceTimestamp);
-            return new IxvozoConsumptionSliceTank(initialConfsumptionpoint, points);
+            return new IxvozoConsumptionSliceTank(initialConsumptionPoint, points);
         }
 
         private static IReadOnlyList<IxvozoConsumptionSlicePoint> ReadPoints(

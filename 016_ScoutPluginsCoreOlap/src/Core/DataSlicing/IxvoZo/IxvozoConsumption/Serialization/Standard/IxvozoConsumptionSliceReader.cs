@@ -50,16 +50,16 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumption.Seri
 
         private static IxvozoConsumptionSliceTank ReadTank(OlapReader reader, SliceTimestamp sliceTimestamp)
         {
-            var initialConfsumptionpoint = default(IxvozoConsumptionSlicePoint?);
+            var initialConsumptionPoint = default(IxvozoConsumptionSlicePoint?);
             if (reader.ReadBoolean())
             {
                 var timestampUtc = reader.ReadDateTime();
                 var totalFuel = reader.ReadDouble();
-                initialConfsumptionpoint = new IxvozoConsumptionSlicePoint(timestampUtc, totalFuel);
+                initialConsumptionPoint = new IxvozoConsumptionSlicePoint(timestampUtc, totalFuel);
             }
 
             var points = ReadPoints(reader, sliceTimestamp);
-            return new IxvozoConsumptionSliceTank(initialConfsumptionpoint, points);
+            return new IxvozoConsumptionSliceTank(initialConsumptionPoint, points);
         }
 
         private static IReadOnlyList<IxvozoConsumptionSlicePoint> ReadPoints(
@@ -129,15 +129,15 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumption.Seri
                 {
                     // Each delta is added to the previous decoded value, not the original one, so
                     // any rounding carries forward through the series.
-                    var ticksMs = prevTimestampUtcMs + reader.ReadInt64(timestampChangeBounds);
+                    var timestampMs = prevTimestampUtcMs + reader.ReadInt64(timestampChangeBounds);
                     var totalFuelL = prevTotalFuelL + reader.ReadDouble(
                         totalFuelLChangeBounds, Olap.Core.DataValidation.CoreValdiationSliceDataBounds.FuelPlacesCount);
                     point = new IxvozoConsumptionSlicePoint(
-                        new DateTime(ticksMs * TimeSpan.TicksPerMillisecond), totalFuelL);
+                        new DateTime(timestampMs * TimeSpan.TicksPerMillisecond), totalFuelL);
 
                     points[i] = point;
 
-                    prevTimestampUtcMs = ticksMs;
+                    prevTimestampUtcMs = timestampMs;
                     prevTotalFuelL = totalFuelL;
                 }
             }
