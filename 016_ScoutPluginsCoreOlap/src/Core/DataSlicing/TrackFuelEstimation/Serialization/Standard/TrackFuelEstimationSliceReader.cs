@@ -133,11 +133,11 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackFuelEstimation.Serializa
                     lastFuel = reader.ReadDouble();
                     // The shared open state is used when present; otherwise each point carries its
                     // own flag.
-                    var isOpennend = boundsInfo.IsOpened ?? reader.ReadBoolean();
+                    var isOpenned = boundsInfo.IsOpened ?? reader.ReadBoolean();
                     point = new TrackFuelEstimationSlicePoint(
                         new System.DateTime(lastTimestampMs*System.TimeSpan.TicksPerMillisecond),
                         lastFuel,
-                        isOpennend);
+                        isOpenned);
                     result[i] = point;
                     isFirstPointRead = false;
                 }
@@ -150,11 +150,11 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackFuelEstimation.Serializa
                     // may differ slightly from the values before writing.
                     var currentFuel = lastFuel + reader.ReadDouble(fuelBoundsInfo,
                         CoreValdiationSliceDataBounds.FuelPlacesCount);
-                    var isOpennend = boundsInfo.IsOpened ?? reader.ReadBoolean();
+                    var isOpenned = boundsInfo.IsOpened ?? reader.ReadBoolean();
                     point = new TrackFuelEstimationSlicePoint(
                         new System.DateTime(currentTimestampMs*System.TimeSpan.TicksPerMillisecond),
                         currentFuel,
-                        isOpennend);
+                        isOpenned);
                     result[i] = point;
                     lastTimestampMs = currentTimestampMs;
                     lastFuel = currentFuel;
@@ -175,9 +175,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackFuelEstimation.Serializa
                 // double.
                 var timestampUtc = sliceTimestamp + reader.ReadSliceTimeOffset();
                 var fuelL = reader.ReadDouble();
-                var isOpennend = reader.ReadBoolean();
+                var isOpenned = reader.ReadBoolean();
 
-                var point = new TrackFuelEstimationSlicePoint(timestampUtc, fuelL, isOpennend);
+                var point = new TrackFuelEstimationSlicePoint(timestampUtc, fuelL, isOpenned);
 
                 result[i] = point;
             }

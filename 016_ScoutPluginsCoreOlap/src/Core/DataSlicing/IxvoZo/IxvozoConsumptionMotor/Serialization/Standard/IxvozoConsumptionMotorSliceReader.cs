@@ -116,7 +116,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumptionMotor
       IxvozoConsumptionMotorSliceBoundsInfo boundsInfo, int pointsCount)
     {
       var points = new IxvozoConsumptionMotorSlicePoint[pointsCount];
-      var isFirstPonit = true;
+      var isFirstPoint = true;
       var timestampMs = default(long);
       var consumptionL = default(double);
       var timestampMsBounds = new CoreValidationIntegerValueBounds(boundsInfo.TimestampMinChangeMs,
@@ -124,7 +124,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumptionMotor
       var consumptionLBounds = new CoreValidationRealValueBounds(boundsInfo.TotalFuelMinChangeL,
         boundsInfo.TotalFuelMaxChangeL);
       for (var i = 0; i < points.Length; ++i)
-        if (isFirstPonit)
+        if (isFirstPoint)
         {
           //first point read
           timestampMs = reader.ReadDateTime().Ticks/TimeSpan.TicksPerMillisecond;
@@ -132,7 +132,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumptionMotor
           var point = new IxvozoConsumptionMotorSlicePoint(
             new DateTime(timestampMs*TimeSpan.TicksPerMillisecond), consumptionL);
           points[i] = point;
-          isFirstPonit = false;
+          isFirstPoint = false;
         }
         else
         {
