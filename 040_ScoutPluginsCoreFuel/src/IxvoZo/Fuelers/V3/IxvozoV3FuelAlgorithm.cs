@@ -162,7 +162,7 @@ namespace Scout.Plugins.Core.Fuel.IxvoZo.Fuelers.V3
                 var endPointInCandidate = points[candidate.OriginalEndIndex];
 
                 // Время предыдущего подтвержденого события.
-                DateTime? previosVerifiedFuelEventTimeOffset = filteredCandidates.Count > 0 ? points[filteredCandidates[filteredCandidates.Count - 1].OriginalEndIndex].Timestamp + intervalOffsetTimeSpan : ( DateTime? )null;
+                DateTime? previousVerifiedFuelEventTimeOffset = filteredCandidates.Count > 0 ? points[filteredCandidates[filteredCandidates.Count - 1].OriginalEndIndex].Timestamp + intervalOffsetTimeSpan : ( DateTime? )null;
 
                 // Количество совпадений в предшествующих последующих точках относительно потенциального события.
                 int correctedPointsCount = 0;
@@ -177,7 +177,7 @@ namespace Scout.Plugins.Core.Fuel.IxvoZo.Fuelers.V3
                         break;
 
                     // Если смещение до предыдцещего события оказывается больше, чем время в этой точке, закончим проверку.
-                    if( previosVerifiedFuelEventTimeOffset.HasValue && points[i].Timestamp <= previosVerifiedFuelEventTimeOffset.Value )
+                    if( previousVerifiedFuelEventTimeOffset.HasValue && points[i].Timestamp <= previousVerifiedFuelEventTimeOffset.Value )
                         break;
 
                     // Проверяем, есть тот же тип события в точке.

@@ -196,8 +196,8 @@ namespace Scout.Plugins.Core.Fuel.IxvoZo.V5.Algorithm.Filters
                         // the minimum flow drops the event.
                         while (currentRawPoint.Timestamp >= leftBound && currentRawPoint.Timestamp < beginSampled.Timestamp && rawDataIndex >= 0)
                         {
-                            var diffMinues = (endSampled.Timestamp - currentRawPoint.Timestamp).TotalMinutes;
-                            var consumption = diffMinues > double.Epsilon ? Math.Abs(currentRawPoint.VolumeL - endSampled.VolumeL) / diffMinues : 0;
+                            var diffMinutes = (endSampled.Timestamp - currentRawPoint.Timestamp).TotalMinutes;
+                            var consumption = diffMinutes > double.Epsilon ? Math.Abs(currentRawPoint.VolumeL - endSampled.VolumeL) / diffMinutes : 0;
 
                             if (consumption < (currentFuelEvent.EventType == FuelEventType.Defueling ? minDefuelFlow : minRefuelFlow))
                             {
@@ -305,8 +305,8 @@ namespace Scout.Plugins.Core.Fuel.IxvoZo.V5.Algorithm.Filters
                         // false.
                         while (currentRawPoint.Timestamp <= rightBound && rawDataIndex < rawData.Count)
                         {
-                            var diffMinues = (currentRawPoint.Timestamp - beginSampled.Timestamp).TotalMinutes;
-                            var consumption = diffMinues > double.Epsilon ? Math.Abs(currentRawPoint.VolumeL - beginSampled.VolumeL) / diffMinues : 0;
+                            var diffMinutes = (currentRawPoint.Timestamp - beginSampled.Timestamp).TotalMinutes;
+                            var consumption = diffMinutes > double.Epsilon ? Math.Abs(currentRawPoint.VolumeL - beginSampled.VolumeL) / diffMinutes : 0;
 
                             if (consumption < (currentFuelEvent.EventType == FuelEventType.Defueling ? minDefuelFlow : minRefuelFlow))
                             {
