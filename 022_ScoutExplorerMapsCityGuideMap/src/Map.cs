@@ -27,22 +27,22 @@ namespace Scout.Explorer.Maps.CityGuideMap
     {
         private WindowsFormsHost _control;
         private CityGuideControl _core;
-        private bool q;
-        private IMapItem r;
-        private ObservableCollection<IMapItem> t;
+        private bool _mapPreviewEnabled;
+        private IMapItem _selectedMapItem;
+        private ObservableCollection<IMapItem> _availableMapItems;
 
         public bool MapPreviewEnabled
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return this.q;
+                return this._mapPreviewEnabled;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                this.q = value;
+                this._mapPreviewEnabled = value;
             }
         }
 
@@ -347,17 +347,17 @@ namespace Scout.Explorer.Maps.CityGuideMap
         public override IMapItem SelectedMapItem
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return this.r; }
+            get { return this._selectedMapItem; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { this.r = value; }
+            set { this._selectedMapItem = value; }
         }
 
         public override ObservableCollection<IMapItem> AvailableMapItems
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return this.t; }
+            get { return this._availableMapItems; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { this.t = value; }
+            set { this._availableMapItems = value; }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
