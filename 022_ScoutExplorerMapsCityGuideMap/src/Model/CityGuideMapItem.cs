@@ -15,35 +15,35 @@ namespace Scout.Explorer.Maps.CityGuideMap.Model
     [DataContract]
     public class CityGuideMapItem : IMapItem
     {
-        private string u;
-        private Guid v;
-        private string w;
+        private string _fileName;
+        private Guid _id;
+        private string _name;
 
         [DataMember]
         public string FileName
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return this.u; }
+            get { return this._fileName; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { this.u = value; }
+            set { this._fileName = value; }
         }
 
         [DataMember]
         public Guid Id
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return this.v; }
+            get { return this._id; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { this.v = value; }
+            set { this._id = value; }
         }
 
         [DataMember]
         public string Name
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return this.w; }
+            get { return this._name; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { this.w = value; }
+            set { this._name = value; }
         }
 
         /// <summary>
@@ -86,15 +86,15 @@ namespace Scout.Explorer.Maps.CityGuideMap.Model
     [DataContract]
     public class CityGuideMapAtlasItem : CityGuideMapItem
     {
-        private List<string> z;
+        private List<string> _fileNames;
 
         [DataMember]
         public List<string> FileNames
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return z; }
+            get { return _fileNames; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { z = value; }
+            private set { _fileNames = value; }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
