@@ -435,23 +435,23 @@ namespace Scout.Platform.Library
 			}
 
 			// Initial capacity assumes about six characters per number; it only sizes the buffer.
-			var str = new StringBuilder(value.Count * 6);
+			var builder = new StringBuilder(value.Count * 6);
 
-			var first = 0;
+			var index = 0;
 			foreach (var thisValue in value)
 			{
-				str.Append(thisValue.ToString(CultureInfo.InvariantCulture));
+				builder.Append(thisValue.ToString(CultureInfo.InvariantCulture));
 				// The separator goes between items only, so [1, 2, 3] becomes "1;2;3" with no
 				// trailing ';'.
-				if (first < value.Count - 1)
+				if (index < value.Count - 1)
 				{
-					str.Append(';');
+					builder.Append(';');
 				}
 
-				first++;
+				index++;
 			}
 
-			SetString(propertyName, str.ToString());
+			SetString(propertyName, builder.ToString());
 		}
 		/// <summary>
 		/// Чтение массива <see cref="byte"/>
