@@ -126,26 +126,26 @@ namespace Scout.Explorer.Modules.Charts
                     return;
                 // Captured locally so the check and the calls below use the same instance even if
                 // Stop clears the field.
-                var v = _controller;
-                var cr = v?.CurrentRequest;
-                if (cr?.Unit == null || cr.Unit.UnitId != chartRequest.ChartsRequest.Unit.UnitId || cr.RequestId != chartRequest.ChartsRequest.RequestId)
+                var controller = _controller;
+                var currentRequest = controller?.CurrentRequest;
+                if (currentRequest?.Unit == null || currentRequest.Unit.UnitId != chartRequest.ChartsRequest.Unit.UnitId || currentRequest.RequestId != chartRequest.ChartsRequest.RequestId)
                     return;
                 // The panel is closed first, then the charts are unset on the captured instance.
                 CloseController();
-                v.UnsetCharts(chartRequest.ChartsRequest);
+                controller.UnsetCharts(chartRequest.ChartsRequest);
             });
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void OnCurrentTimeChanged(object sender, DateTimeEventArgs e)
         {
-            var c = _controller;
-            if (c == null || e == null)
+            var controller = _controller;
+            if (controller == null || e == null)
                 return;
             // Chart time is pushed to the track with this module as the source;
             // OnTrackPositionChanged ignores events whose source is this module, which stops the
             // two from echoing each other.
-            TracksModel.Instance.ChangeTrackCurrentTime(this, c.CurrentRequest, e.Value);
+            TracksModel.Instance.ChangeTrackCurrentTime(this, controller.CurrentRequest, e.Value);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -155,8 +155,8 @@ namespace Scout.Explorer.Modules.Charts
             if (e == null || e.EventSource == this)
                 return;
 
-            var v = _controller;
-            var request = v?.CurrentRequest;
+            var controller = _controller;
+            var request = controller?.CurrentRequest;
             if (request == null || e.ChartRequest == null)
                 return;
             if (request.Unit == null || e.ChartRequest.Unit == null)
@@ -168,7 +168,7 @@ namespace Scout.Explorer.Modules.Charts
             if (!request.RequestPeriod.Equals(e.ChartRequest.RequestPeriod))
                 return;
 
-            v.ChangeIndicator(e.Position);
+            controller.ChangeIndicator(e.Position);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
