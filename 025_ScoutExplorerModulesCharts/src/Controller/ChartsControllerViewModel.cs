@@ -129,16 +129,16 @@ namespace Scout.Explorer.Modules.Charts.Controller
         {
             get
             {
-                var r = CurrentRequest;
-                var unit = r?.Unit;
-                if (r == null || unit == null) return String.Empty;
-                var str = String.Empty;
-                str += String.Format("{0}", unit.Name);
-                str += String.Format(" [ {0}", r.RequestPeriod.Begin.ToShortDateString());
-                str += String.Format(" {0}", r.RequestPeriod.Begin.ToLongTimeString());
-                str += String.Format("{0}", r.RequestPeriod.End.ToShortDateString());
-                str += String.Format(" {0}", r.RequestPeriod.End.ToLongTimeString());
-                return str;
+                var request = CurrentRequest;
+                var unit = request?.Unit;
+                if (request == null || unit == null) return String.Empty;
+                var title = String.Empty;
+                title += String.Format("{0}", unit.Name);
+                title += String.Format(" [ {0}", request.RequestPeriod.Begin.ToShortDateString());
+                title += String.Format(" {0}", request.RequestPeriod.Begin.ToLongTimeString());
+                title += String.Format("{0}", request.RequestPeriod.End.ToShortDateString());
+                title += String.Format(" {0}", request.RequestPeriod.End.ToLongTimeString());
+                return title;
             }
         }
 
@@ -701,19 +701,18 @@ namespace Scout.Explorer.Modules.Charts.Controller
             {
                 ClearCharts();
                 ErrorText = null;
-                    var r = request;
-                    if (r?.Unit == null) return;
-                    var customCharts = r.CustomCharts;
+                    if (request?.Unit == null) return;
+                    var customCharts = request.CustomCharts;
                     if (customCharts == null)
                     {
                         customCharts = new Dictionary<ChartInfo, bool>();
-                        r.CustomCharts = customCharts;
+                        request.CustomCharts = customCharts;
                     }
-                    var sensorCharts = r.SensorCharts;
+                    var sensorCharts = request.SensorCharts;
                     if (sensorCharts == null)
                     {
                         sensorCharts = new Dictionary<SensorDefinition, ChartInfo>();
-                        r.SensorCharts = sensorCharts;
+                        request.SensorCharts = sensorCharts;
                     }
                     var charts = customCharts.Where(chart => chart.Value).Select(chart => chart.Key).ToList();
                     // The loop iterates over a copy because it writes the computed ChartInfo back
@@ -748,8 +747,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
                     var selChart = Enumerable.LastOrDefault(chartsCollection, chart => chart != null && !chart.IsEmpty);
                     if (selChart != null)
                     {
-                        var scc = CreateSelectorChartControl(selChart.ChartData);
-                        SelectionChart = scc;
+                        SelectionChart = CreateSelectorChartControl(selChart.ChartData);
                     }
                 ((DelegateCommandBase)SelectChartsCommand).RaiseCanExecuteChanged();
                 IsBusy = false;
