@@ -137,10 +137,10 @@ namespace Scout.Plugins.Core.Reports.Stimulsoft
                 }
                 else if (component is StiDataBand)
                 {
-                    var text = component as StiDataBand;
+                    var dataBand = component as StiDataBand;
                     // A data band without a data source throws here, because DataSource.Name is
                     // read without a null check.
-                    statisticId = GetStatisticType(text.DataSource.Name, customStatisticsInfo);
+                    statisticId = GetStatisticType(dataBand.DataSource.Name, customStatisticsInfo);
                 }
                 else if (component is StiChart)
                 {
