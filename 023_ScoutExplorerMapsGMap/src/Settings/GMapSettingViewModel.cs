@@ -54,7 +54,7 @@ namespace Scout.Explorer.Maps.GMap.Settings
 
 					                                    // Items without an id can never be stored as
 					                                    // visible.
-					                                    GMapSetting.VisibleItems = MapItems.Where(item2 => item2.IsVisible && item2.Id.HasValue).Select(item2 => item2.Id.Value).ToArray();
+					                                    GMapSetting.VisibleItems = MapItems.Where(itemViewModel => itemViewModel.IsVisible && itemViewModel.Id.HasValue).Select(itemViewModel => itemViewModel.Id.Value).ToArray();
 				                                    };
 			}
 		}
