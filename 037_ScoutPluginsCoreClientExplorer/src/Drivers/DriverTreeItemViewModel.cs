@@ -117,9 +117,9 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
 
 		protected virtual void OnItemsListChanged()
 		{
-			var t = ItemsListChanged;
-			if (t != null)
-				t(this, EventArgs.Empty);
+			var handler = ItemsListChanged;
+			if (handler != null)
+				handler(this, EventArgs.Empty);
 		}
 
 		public DriverAvailableUnitViewModel AssignedUnit
