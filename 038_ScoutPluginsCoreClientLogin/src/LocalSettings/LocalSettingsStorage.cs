@@ -96,8 +96,7 @@ namespace Scout.Plugins.Core.Client.Login.LocalSettings
                     using (IsolatedStorageFileStream fileStream = store.OpenFile(clientSettingsKeyName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                     {
                         StreamReader reader = new StreamReader(fileStream);
-                        string str = reader.ReadToEnd();
-                        return str;
+                        return reader.ReadToEnd();
                     }
 
                 using (IsolatedStorageFile store =
@@ -106,8 +105,7 @@ namespace Scout.Plugins.Core.Client.Login.LocalSettings
                     using (IsolatedStorageFileStream fileStream = store.OpenFile(clientSettingsKeyName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                     {
                         StreamReader reader = new StreamReader(fileStream);
-                        string str = reader.ReadToEnd();
-                        return str;
+                        return reader.ReadToEnd();
                     }
 
                 // The domain store is only read, never written by Save, so files here are found
@@ -118,8 +116,7 @@ namespace Scout.Plugins.Core.Client.Login.LocalSettings
                         using (IsolatedStorageFileStream fileStream = store.OpenFile(clientSettingsKeyName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                         {
                             StreamReader reader = new StreamReader(fileStream);
-                            string str = reader.ReadToEnd();
-                            return str;
+                            return reader.ReadToEnd();
                         }
 
                     // Falls back to a fixed resource-named file when no file with the given name
@@ -128,8 +125,7 @@ namespace Scout.Plugins.Core.Client.Login.LocalSettings
                         using (IsolatedStorageFileStream fileStream = store.OpenFile(PCL.Get(956), System.IO.FileMode.Open, System.IO.FileAccess.Read))
                         {
                             StreamReader reader = new StreamReader(fileStream);
-                            string str = reader.ReadToEnd();
-                            return str;
+                            return reader.ReadToEnd();
                         }
 
                     // Null here tells the manager no settings exist, not that reading failed.
