@@ -331,8 +331,8 @@ namespace Scout.Plugins.Core.Client.Login {
 					} else if((result.UpdatesInfo != null && result.ClientInfo != null) && result.UpdatesInfo.Status == UpdateStatus.UpdateAvailable) {
 						var updateModel = new UpdateViewModel(result.UpdatesInfo.Version);
 
-						DialogHelper.ShowWindow(new UpdateView { Model = updateModel }, updateModel, result1 => {
-							if(result1.GetValueOrDefault(false) == true) {
+						DialogHelper.ShowWindow(new UpdateView { Model = updateModel }, updateModel, dialogResult => {
+							if(dialogResult.GetValueOrDefault(false) == true) {
 								IsBusy = true;
 								UpdateApplication(new ClientInfo {
 									ClientApplicationId = result.ClientInfo.ClientApplicationId,
@@ -399,28 +399,28 @@ namespace Scout.Plugins.Core.Client.Login {
 				if(location == null)
 					throw new NoNullAllowedException();
 
-				var txt = new StringBuilder();
-				txt.AppendFormat(
+				var script = new StringBuilder();
+				script.AppendFormat(
 				@":Repeat{0}",
 				Environment.NewLine);
-				txt.AppendFormat(
+				script.AppendFormat(
 				@"	rd ""{0}""{1}" +
 				@"	if exist ""{0}"" goto Repeat{1}",
 				Path.Combine(location, "Updater_Obsolete"),
 				Environment.NewLine);
-				txt.AppendFormat(
+				script.AppendFormat(
 				@"""{0}"" {1}{2}",
 				fileName,
 				location,
 				Environment.NewLine);
-				txt.AppendFormat(
+				script.AppendFormat(
 				@"del ""%~0"" /q");
 
 				var cmd = Path.Combine(Environment.CurrentDirectory, "restartUpdater.cmd");
 				if(File.Exists(cmd))
 					File.Delete(cmd);
 
-				File.WriteAllText(cmd, txt.ToString());
+				File.WriteAllText(cmd, script.ToString());
 
 				System.Diagnostics.Process.Start(new ProcessStartInfo() {
 					FileName = "cmd.exe",
