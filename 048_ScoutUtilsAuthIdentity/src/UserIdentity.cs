@@ -67,10 +67,10 @@ namespace Scout.Utils.Auth.Identity
         {
             get
             {
-                var c = FindFirst("id");
-                if (c == null) return null;
-                if (!int.TryParse(c.Value, out var r)) return null;
-                return r;
+                var claim = FindFirst("id");
+                if (claim == null) return null;
+                if (!int.TryParse(claim.Value, out var accountId)) return null;
+                return accountId;
             }
         }
 
@@ -148,8 +148,8 @@ namespace Scout.Utils.Auth.Identity
         {
             get
             {
-                if (!bool.TryParse(FindFirst(UserIdentityClaimTypes.IsAuthorizedKey)?.Value, out var r)) return false;
-                return r;
+                if (!bool.TryParse(FindFirst(UserIdentityClaimTypes.IsAuthorizedKey)?.Value, out var isAuthorized)) return false;
+                return isAuthorized;
             }
         }
 
@@ -174,8 +174,8 @@ namespace Scout.Utils.Auth.Identity
             get
             {
                 if (!bool.TryParse(FindFirst(UserIdentityClaimTypes.IsExtendedFunctionalityModeEnabledKey)?.Value,
-                    out var r)) return false;
-                return r;
+                    out var isEnabled)) return false;
+                return isEnabled;
             }
         }
 
