@@ -285,15 +285,15 @@ namespace Scout.Explorer.Modules.SquareMeasure.Layer
                         return;
                     // Полигон
                     var squareMeasureStyle = geofence.SquareMeasureStyle;
-                    var mg = squareMeasureStyle.FillColor;
+                    var fillColor = squareMeasureStyle.FillColor;
                     // Opacity is mapped from 0..1 to an alpha of 0..255. For example, 0.3 gives
                     // floor(76.5) = 76. Color.FromArgb throws for an alpha outside 0..255, so the
                     // opacity must stay within 0..1.
                     var color = System.Drawing.Color.FromArgb(
                         (int)Math.Floor(255*squareMeasureStyle.FillOpacity), 
-                        mg.R, 
-                        mg.G, 
-                        mg.B);
+                        fillColor.R, 
+                        fillColor.G, 
+                        fillColor.B);
                     brush = new System.Drawing.SolidBrush(color);
                     graphics.FillPolygon(brush, locations);
 
