@@ -315,20 +315,20 @@ namespace Scout.Plugins.Map.Client.Map.Gdi
             {
                 return;
             }
-            var lrs = _layers.Where(layer => (object)layer.DrawingMethod == drawingObject).ToList();
+            var matchingLayers = _layers.Where(layer => (object)layer.DrawingMethod == drawingObject).ToList();
 
-            if (lrs.Count > 0)
+            if (matchingLayers.Count > 0)
             {
-                lrs.ForEach(layer => _layers.Remove(layer));
+                matchingLayers.ForEach(layer => _layers.Remove(layer));
             }
             else
             {
                 lock (_lockerForDrawingAnimated)
                 {
-                    var lra = _animatedLayers.Where(layer => (object)layer.DrawingMethod == drawingObject).ToList();
-                    if (lra.Count >= 0)
+                    var matchingAnimatedLayers = _animatedLayers.Where(layer => (object)layer.DrawingMethod == drawingObject).ToList();
+                    if (matchingAnimatedLayers.Count >= 0)
                     {
-                        lra.ForEach(layer => _animatedLayers.Remove(layer));
+                        matchingAnimatedLayers.ForEach(layer => _animatedLayers.Remove(layer));
                     }
                 }
             }
