@@ -38,11 +38,11 @@ namespace Scout.Explorer.Maps.IngitMap.Settings {
             var iniName = Path.ChangeExtension(fileName, "ini");
             var iniSettings = new IniFile(iniName);
 
-            var ci = Thread.CurrentThread.CurrentUICulture;
+            var culture = Thread.CurrentThread.CurrentUICulture;
 
             var section = "Title";
             // Only the exact pl-PL UI culture selects the Polish section.
-            if (ci.Name == "pl-PL")
+            if (culture.Name == "pl-PL")
                 section = "PL-Title";
 
             var result = iniSettings.IniReadValue(section, "Name");
