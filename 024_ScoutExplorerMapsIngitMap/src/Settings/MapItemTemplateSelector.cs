@@ -15,15 +15,15 @@ namespace Scout.Explorer.Maps.IngitMap.Settings
 
         public override DataTemplate SelectTemplate(object item, DependencyObject container)
         {
-            var mli = item as BaseMapItem;
+            var mapItem = item as BaseMapItem;
             // Items that are not map items get no template, letting the control fall back to its
             // default.
-            if (null == mli)
+            if (null == mapItem)
             {
                 return null;
             }
 
-            if (mli is FileMapItem)
+            if (mapItem is FileMapItem)
             {
                 return FileMapTemplate;
             }
