@@ -427,12 +427,12 @@ namespace Scout.Infrastructure.Client.Settings
 
                 // With no serializer instance, Data becomes null, and a DTO without a payload is
                 // still sent.
-                var so = CustomSerializer.Instance?.Serialize(writer, setting);
+                var serialized = CustomSerializer.Instance?.Serialize(writer, setting);
 
                 return new ClientSettingsDto
                 {
                     SettingsTypeId = setting.SettingId,
-                    Data = so?.ToByteArray(),
+                    Data = serialized?.ToByteArray(),
                 };
             }
             catch (Exception)
@@ -611,7 +611,7 @@ namespace Scout.Infrastructure.Client.Settings
                     // them.
                     var viewInfos = FillSettingsInfoViews(settingCache, settingsParams, infos);
 
-                    var eve = new SettingsInfoEventArgs();
+                    var eventArgs = new SettingsInfoEventArgs();
                     foreach (var settingsInfo in viewInfos)
                     {
                         var info = new SettingInfoParams
@@ -619,9 +619,9 @@ namespace Scout.Infrastructure.Client.Settings
                             Id = settingsInfo.SettingId,
                             SettingViewInfo = settingsInfo,
                         };
-                        eve.SettingInfoParams?.Add(info);
+                        eventArgs.SettingInfoParams?.Add(info);
                     }
-                    ShowSettingsRequested?.Invoke(null, eve);
+                    ShowSettingsRequested?.Invoke(null, eventArgs);
                 });
 
             });
@@ -701,9 +701,9 @@ namespace Scout.Infrastructure.Client.Settings
                 return;
             }
 
-            var so = ConvertToSettingObject(setting);
+            var settingDto = ConvertToSettingObject(setting);
 
-            SettingModel.Instance.SaveSetting(so, result =>
+            SettingModel.Instance.SaveSetting(settingDto, result =>
             {
                 GetCache(settingCache =>
                 {
@@ -775,9 +775,9 @@ namespace Scout.Infrastructure.Client.Settings
 
             try
             {
-                var so = ConvertToSettingObjects(settings);
+                var settingDtos = ConvertToSettingObjects(settings);
 
-                SettingModel.Instance.SaveSettings(so, result =>
+                SettingModel.Instance.SaveSettings(settingDtos, result =>
                 {
                     GetCache(settingCache =>
                     {
@@ -842,9 +842,9 @@ namespace Scout.Infrastructure.Client.Settings
             // The save runs on a pool thread, so the timeout can cut off a save that hangs.
             var task = Task<bool>.Factory.StartNew(() =>
             {
-                var so = ConvertToSettingObject(setting);
+                var settingDto = ConvertToSettingObject(setting);
 
-                return SettingModel.Instance.SaveSettingSynchronous(so);
+                return SettingModel.Instance.SaveSettingSynchronous(settingDto);
             });
 
             // On a timeout this returns false, but the task keeps running and may still save
