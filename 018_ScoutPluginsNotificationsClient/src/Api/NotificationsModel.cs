@@ -119,11 +119,11 @@ namespace Scout.Plugins.Notifications.Client.Api
                                 _clientCache.Remove(request.Id);
                             else
                             {
-                                var ntf = item.Notification;
+                                var cached = item.Notification;
                                 // Returns a new DTO built from the cached fields rather than the
                                 // cached instance itself.
-                                var patch = new NotificationDto(ntf.NotificationId, ntf.Name, ntf.IsEnabled, ntf.Trigger, ntf.Scenario);
-                                return new NotificationResponse(true, patch, null);
+                                var copy = new NotificationDto(cached.NotificationId, cached.Name, cached.IsEnabled, cached.Trigger, cached.Scenario);
+                                return new NotificationResponse(true, copy, null);
                             }
                         }
                     }
