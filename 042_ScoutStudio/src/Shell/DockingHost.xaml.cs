@@ -108,9 +108,9 @@ namespace Scout.Studio.Shell {
         pane.HeaderTemplate = (DataTemplate)Resources["UserCloseableScreenHeader"];
       }
 
-      var pg = GetGroup(place);
-      if (pg != null) {
-        pg.Items.Add(pane);
+      var group = GetGroup(place);
+      if (group != null) {
+        group.Items.Add(pane);
         // The pane is added to its group first so that ProcessFloating can find its parent tool
         // window.
         if (place == DockingPlace.Floating || place == DockingPlace.FloatingCenter) {
