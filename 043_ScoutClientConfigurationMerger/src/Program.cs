@@ -173,10 +173,10 @@ namespace Scout.ClientConfigurationMerger
                             foreach (var bypassAddrs in proxySource.BypassList)
                             {
                                 // Copy over..
-                                var ea = bypassAddrs as BypassElement;
-                                if (null != ea)
+                                var bypassElement = bypassAddrs as BypassElement;
+                                if (null != bypassElement)
                                 {
-                                    defaultProxy.BypassList?.Add(ea);
+                                    defaultProxy.BypassList?.Add(bypassElement);
                                 }
                             }
                         }
