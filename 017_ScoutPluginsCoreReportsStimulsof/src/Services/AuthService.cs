@@ -193,13 +193,13 @@ namespace Scout.Plugins.Core.Reports.Stimulsoft.Services
 	        return typeof(T)
                 .GetProperties().
 	            Where(x => Attribute.IsDefined(x, typeof(JsonPropertyAttribute)))
-	            .ToDictionary(key =>
+	            .ToDictionary(property =>
 	                    {
-	                        var atr = (JsonPropertyAttribute)Attribute.GetCustomAttribute(key,
+	                        var attribute = (JsonPropertyAttribute)Attribute.GetCustomAttribute(property,
 	                            typeof(JsonPropertyAttribute));
-	                        return atr.PropertyName;
+	                        return attribute.PropertyName;
 	                    },
-	                value => value.GetValue(obj, null).ToString());
+	                property => property.GetValue(obj, null).ToString());
 		}
     }
 }
