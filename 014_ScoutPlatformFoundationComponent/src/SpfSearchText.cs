@@ -44,12 +44,12 @@ namespace Scout.Platform.Foundation.Components
 
         static SpfSearchText()
         {
-            for (var ii = 0; ii < MainChars.Length; ii++)
+            for (var i = 0; i < MainChars.Length; i++)
             {
-                var character = MainChars[ii];
+                var character = MainChars[i];
                 // Listed characters get groups 2 and up, so each gets its own bit and never shares
                 // bit 0 or 1 with the other groups.
-                SearchHashArray[character] = ii + 2;
+                SearchHashArray[character] = i + 2;
             }
 
             foreach (var character in EngChars)
