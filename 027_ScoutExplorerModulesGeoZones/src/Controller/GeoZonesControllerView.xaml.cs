@@ -51,18 +51,18 @@ namespace Scout.Explorer.Modules.GeoZones.Controller
                 return;
             }
 
-            var el = mouseButtonEventArgs.OriginalSource as FrameworkElement;
+            var element = mouseButtonEventArgs.OriginalSource as FrameworkElement;
 
-            if (el != null)
+            if (element != null)
             {
                 // A double click is only acted on when it lands inside a cell or row, so clicks on
                 // headers or empty space do nothing.
-                if (el.ParentOfType<GridViewCell>() != null)
+                if (element.ParentOfType<GridViewCell>() != null)
                 {
                     model.FocusCurrentZone();
                     return;
                 }
-                if (el.ParentOfType<GridViewRow>() != null)
+                if (element.ParentOfType<GridViewRow>() != null)
                 {
                     model.FocusCurrentZone();
                 }
