@@ -184,7 +184,7 @@ namespace Scout.Studio
                 mainWindow.TaskbarItemInfo.ProgressState = TaskbarItemProgressState.None;
                 mainWindow.TaskbarItemInfo.ProgressValue = 0;
             }
-            else if (number > 99)
+            else if (number > TaskBarController.MaxNumber)
             {
                 taskbarItemOverlayContent = TaskBarController.MaxNumberString;
 
