@@ -17,8 +17,7 @@ namespace Scout.Plugins.Map.Client.Animation
         {
             // The property is registered with a value-type default, so the cast always yields a
             // value, even when the property was never set.
-            var res = (Location?)obj.GetValue(LocationProperty);
-            return res;
+            return (Location?)obj.GetValue(LocationProperty);
         }
         public static void SetLocation(DependencyObject obj, Location value)
         {
@@ -32,8 +31,7 @@ namespace Scout.Plugins.Map.Client.Animation
         public static readonly DependencyProperty LocationPointProperty = DependencyProperty.RegisterAttached("LocationPoint", typeof(Point), typeof(AnimatedMapObject), new PropertyMetadata(default(Point), OnPointChanged));
         public static Point? GetLocationPoint(DependencyObject obj)
         {
-            var res = (Point?)obj.GetValue(LocationPointProperty);
-            return res;
+            return (Point?)obj.GetValue(LocationPointProperty);
         }
         public static void SetLocationPoint(DependencyObject obj, Point value)
         {
@@ -59,8 +57,7 @@ namespace Scout.Plugins.Map.Client.Animation
         public static readonly DependencyProperty ScreenPointProperty = DependencyProperty.RegisterAttached("ScreenPoint", typeof(Point), typeof(AnimatedMapObject), new PropertyMetadata(default(Point)));
         public static Point? GetScreenPoint(DependencyObject obj)
         {
-            var res = (Point?)obj.GetValue(ScreenPointProperty);
-            return res;
+            return (Point?)obj.GetValue(ScreenPointProperty);
         }
         public static void SetScreenPoint(DependencyObject obj, Point value)
         {
@@ -74,8 +71,7 @@ namespace Scout.Plugins.Map.Client.Animation
         public static event DependencyPropertyChangedEventHandler AngleChanged;
         public static double? GetAngle(DependencyObject obj)
         {
-            var res = (double?)obj.GetValue(AngleProperty);
-            return res;
+            return (double?)obj.GetValue(AngleProperty);
         }
         public static void SetAngle(DependencyObject obj, double value)
         {
@@ -93,8 +89,7 @@ namespace Scout.Plugins.Map.Client.Animation
         public static event DependencyPropertyChangedEventHandler TimeChanged;
         public static DateTime? GetTime(DependencyObject obj)
         {
-            var res = (DateTime?)obj.GetValue(TimeProperty);
-            return res;
+            return (DateTime?)obj.GetValue(TimeProperty);
         }
         public static void SetTime(DependencyObject obj, DateTime value)
         {
@@ -112,8 +107,7 @@ namespace Scout.Plugins.Map.Client.Animation
         public static event DependencyPropertyChangedEventHandler IsMovingChanged;
         public static bool? GetIsMoving(DependencyObject obj)
         {
-            var res = (bool?)obj.GetValue(IsMovingProperty);
-            return res;
+            return (bool?)obj.GetValue(IsMovingProperty);
         }
         public static void SetIsMoving(DependencyObject obj, bool value)
         {
@@ -131,8 +125,7 @@ namespace Scout.Plugins.Map.Client.Animation
 
         public static bool? GetIsAnimated(DependencyObject obj)
         {
-            var res = (bool?)obj.GetValue(IsAnimatedProperty);
-            return res;
+            return (bool?)obj.GetValue(IsAnimatedProperty);
         }
         public static void SetIsAnimated(DependencyObject obj, bool value)
         {
