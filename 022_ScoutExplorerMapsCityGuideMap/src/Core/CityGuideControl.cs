@@ -216,8 +216,7 @@ namespace Scout.Explorer.Maps.CityGuideMap.Core
             }
             
             //Переводим в градусы полученные значения
-            Location loc = new Location(longitude * 180 / Math.PI, latitude * 180 / Math.PI);
-            return loc;
+            return new Location(longitude * 180 / Math.PI, latitude * 180 / Math.PI);
         }
 
         /// <summary>
@@ -229,8 +228,7 @@ namespace Scout.Explorer.Maps.CityGuideMap.Core
             double longitude = 0;
             double latitude = 0;
             _core.ScreenToGeo(x, y, ref longitude, ref latitude);
-            Location loc = new Location(longitude, latitude);
-            return loc;
+            return new Location(longitude, latitude);
         }
 
         public System.Windows.Point GeoToScreen(double lat, double lon)
