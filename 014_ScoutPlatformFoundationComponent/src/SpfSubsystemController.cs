@@ -751,12 +751,12 @@ namespace Scout.Platform.Foundation.Components
         {
             // Returns null when there is no logging subsystem or creation throws, and callers must
             // handle that.
-            var loggingSibsystem = _loggingSubsystem;
-            if(loggingSibsystem != null)
+            var loggingSubsystem = _loggingSubsystem;
+            if(loggingSubsystem != null)
             {
                 try
                 {
-                    var logger = loggingSibsystem.CreateLogger(logName);
+                    var logger = loggingSubsystem.CreateLogger(logName);
                     return logger;
                 }
                 catch(Exception)
