@@ -64,15 +64,15 @@ namespace Scout.Infrastructure.Client.Explorer.OnlineDataExtension
         public IList<OnlineDataButtonDescriptor> GetAllButtons()
         {
             if (_buttons == null) return null;
-            var res = new List<OnlineDataButtonDescriptor>();
+            var buttons = new List<OnlineDataButtonDescriptor>();
             foreach (var item in _buttons)
             {
                 if (item != null)
                 {
-                    res.Add(item);
+                    buttons.Add(item);
                 }
             }
-            return res;
+            return buttons;
         }
     }
 }
