@@ -97,13 +97,13 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
                 }
             }
 
-            var temp = new List<DriverTreeItemViewModel>(driversCollection.Groups.Length);
+            var groupItems = new List<DriverTreeItemViewModel>(driversCollection.Groups.Length);
             foreach (var group in driversCollection.Groups)
             {
                 if (group == null) continue;
-                temp.Add(new DriverTreeItemViewModel(group, units));
+                groupItems.Add(new DriverTreeItemViewModel(group, units));
             }
-            DriversTreeViewModel = new ObservableCollection<DriverTreeItemViewModel>(temp);
+            DriversTreeViewModel = new ObservableCollection<DriverTreeItemViewModel>(groupItems);
         }
 
         private void InitCommands()
