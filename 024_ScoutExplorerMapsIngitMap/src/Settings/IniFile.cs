@@ -31,10 +31,10 @@ namespace Scout.Explorer.Maps.IngitMap.Settings
         public string IniReadValue(string section, string key)
         {
             // Values longer than the 255-character buffer come back truncated.
-            StringBuilder temp = new StringBuilder(255);
+            StringBuilder buffer = new StringBuilder(255);
             // A missing section, key or file yields an empty string rather than an error.
-            GetPrivateProfileString(section, key, "", temp, 255, Path);
-            return temp.ToString();
+            GetPrivateProfileString(section, key, "", buffer, 255, Path);
+            return buffer.ToString();
         }
     }
 }
