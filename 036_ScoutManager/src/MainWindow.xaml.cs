@@ -17,7 +17,7 @@ namespace Scout.Manager
             Loaded += WindowHosting;
         }
 
-        private void WindowHosting(object e, RoutedEventArgs o)
+        private void WindowHosting(object sender, RoutedEventArgs e)
         {
             // In the designer there is no running App instance to call into, so hosting is
             // skipped.
