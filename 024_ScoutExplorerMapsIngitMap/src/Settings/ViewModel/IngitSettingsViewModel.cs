@@ -66,7 +66,7 @@ namespace Scout.Explorer.Maps.IngitMap.Settings.ViewModel
       private void InitCommands()
       {
          CreateIngitAtlas = new DelegateCommand(CreateIngitAtlasExecute);
-         RemoveIngitMap = new DelegateCommand(RemoveIngidMapExecute, RemoveIngitMapCanExecute);
+         RemoveIngitMap = new DelegateCommand(RemoveIngitMapExecute, RemoveIngitMapCanExecute);
          IngitAtlasEditCommand = new DelegateCommand(IngitAtlasEditCommandExecute);
          AddIngitMap = new DelegateCommand(AddIngitMapExecute);
       }
@@ -104,7 +104,7 @@ namespace Scout.Explorer.Maps.IngitMap.Settings.ViewModel
                                                        });
       }
 
-      private void RemoveIngidMapExecute()
+      private void RemoveIngitMapExecute()
       {
          if(SelectedIngitMap == null)
             return;
