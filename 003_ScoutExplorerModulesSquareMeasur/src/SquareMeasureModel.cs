@@ -264,7 +264,7 @@ namespace Scout.Explorer.Modules.SquareMeasure
             var D12 = (A2 * end1.Longitude) + (B2 * end1.Latitude) + C2;
             var D21 = (A1 * start2.Longitude) + (B1 * start2.Latitude) + C1;
             var D22 = (A1 * end2.Longitude) + (B1 * end2.Latitude) + C1;
-            if (((D11 * D12) > ((double)0)) || ((D21 * D22) > ((double)0)))
+            if (((D11 * D12) > 0) || ((D21 * D22) > 0))
             {
                 return null;
             }
