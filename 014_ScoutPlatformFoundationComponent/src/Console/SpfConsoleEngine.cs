@@ -105,9 +105,9 @@ namespace Scout.Platform.Foundation.Components.Console
             var param = new List<string>(commandParams.Length);
             for (int i = 1; i < commandParams.Length; i++)
             {
-                var p = commandParams[i];
-                if (!string.IsNullOrEmpty(p))
-                    param.Add(p.Trim().ToLower());
+                var commandParam = commandParams[i];
+                if (!string.IsNullOrEmpty(commandParam))
+                    param.Add(commandParam.Trim().ToLower());
             }
 
             _diagnostics.LogTrace($"Запуск команды. Модуль {moduleName}, команда: {commandName}, параметры: {string.Join(" ", param)}");
