@@ -488,7 +488,7 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
             // Show providers are added first, so for the same type a title from an edit provider
             // added below overwrites the show title.
             var showViewProviders = CustomDataViewController.Instance.GetShowViewProvidersByDomainObjectType(CoreDomainObject.Driver);
-            var dic = new Dictionary<Guid, string>();
+            var headers = new Dictionary<Guid, string>();
             foreach (var showViewProvider in showViewProviders)
             {
                 if (showViewProvider == null)
@@ -500,7 +500,7 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
                 try
                 {
                     var customDataType = showViewProvider.GetCustomDataType();
-                    dic[customDataType] = showViewProvider.GetTitle();
+                    headers[customDataType] = showViewProvider.GetTitle();
                 }
                 catch (Exception ex)
                 {
@@ -522,7 +522,7 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
                     try
                     {
                         var customDataType = editViewProvider.GetCustomDataType();
-                        dic[customDataType] = editViewProvider.GetTitle();
+                        headers[customDataType] = editViewProvider.GetTitle();
                     }
                     catch (Exception ex)
                     {
@@ -531,7 +531,7 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
                 }
             }
 
-            return dic;
+            return headers;
         }
 
         /// <summary>
