@@ -342,7 +342,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
 
         private bool IsAnyOutputFormatSelected()
         {
-            // None means no format chosen. Any of Pdf, Csv, Xlsx or Json satisfies IsValid.
+            // None means no format chosen. Any other format satisfies IsValid.
             return _context.OutputFormat != ReportRenderFormat.None;
         }
 
