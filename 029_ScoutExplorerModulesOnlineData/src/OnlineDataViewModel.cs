@@ -410,7 +410,7 @@ namespace Scout.Explorer.Modules.OnlineData
             // Writes only when the group has no entry yet or the period actually changed. This
             // avoids resaving when OnSelectedGroupChanged sets SelectedUpdateMode from the stored
             // value.
-            if (autoUpdates != null && (!autoUpdates.TryGetValue(group.Id, out TimeSpan? point) || point != mode.UpdatePeriod))
+            if (autoUpdates != null && (!autoUpdates.TryGetValue(group.Id, out TimeSpan? interval) || interval != mode.UpdatePeriod))
             {
                 autoUpdates[group.Id] = mode.UpdatePeriod;
 
