@@ -314,7 +314,7 @@ namespace Scout.Explorer.Modules.SquareMeasure.Layer
                             squareMeasureStyle.BorderColor.Value.R,
                             squareMeasureStyle.BorderColor.Value.G,
                             squareMeasureStyle.BorderColor.Value.B);
-                        strokePen = new System.Drawing.Pen(strokeColor, (float) squareMeasureStyle.Thickness);
+                        strokePen = new System.Drawing.Pen(strokeColor, squareMeasureStyle.Thickness);
                         if (squareMeasureStyle.StrokeDashArray != null)
                             strokePen.DashPattern = squareMeasureStyle.StrokeDashArray;
                         graphics.DrawPolygon(strokePen, locations);
