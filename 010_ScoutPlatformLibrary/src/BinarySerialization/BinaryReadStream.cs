@@ -817,7 +817,7 @@ namespace Scout.Platform.Library.BinarySerialization
 		/// <returns></returns>
 		public TimeSpan ReadTimeSpan()
 		{
-			return new TimeSpan((long)_reader.ReadInt64());
+			return new TimeSpan(_reader.ReadInt64());
 		}
 
 		/// <summary>
@@ -826,7 +826,7 @@ namespace Scout.Platform.Library.BinarySerialization
 		/// <returns></returns>
 		public TimeSpan? ReadNullableTimeSpan()
 		{
-			return _reader.ReadBoolean() ? new TimeSpan((long)_reader.ReadInt64()) : (TimeSpan?)null;
+			return _reader.ReadBoolean() ? new TimeSpan(_reader.ReadInt64()) : (TimeSpan?)null;
 		}
 
 		/// <summary>
