@@ -11,7 +11,7 @@ namespace Scout.Platform.Metadata.ClientActionPermissions
         {
             // The cast selects the read-only dictionary overload of the editor constructor, so a
             // null default argument still goes to that overload.
-            _editor = new PropertyContainerEditor((IReadOnlyDictionary<string, string>)properties);
+            _editor = new PropertyContainerEditor(properties);
         }
 
         public ClientActionPermissionsMetadataView ToView()

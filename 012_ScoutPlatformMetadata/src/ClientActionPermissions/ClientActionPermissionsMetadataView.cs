@@ -24,7 +24,7 @@ namespace Scout.Platform.Metadata.ClientActionPermissions
         {
             // A null argument is replaced with a new container, so Properties is never null and
             // UnitDeletionIsPermitted needs no null check.
-            Properties = properties ?? new PropertyContainer((IReadOnlyDictionary<string, string>)null);
+            Properties = properties ?? new PropertyContainer(null);
         }
     }
 }

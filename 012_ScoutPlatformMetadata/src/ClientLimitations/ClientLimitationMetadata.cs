@@ -15,7 +15,7 @@ namespace Scout.Platform.Metadata.ClientLimitations
         {
             // The cast selects the dictionary overload of the editor constructor; a null container
             // starts the editor empty.
-            _editor = new PropertyContainerEditor((IReadOnlyDictionary<string, string>)properties);
+            _editor = new PropertyContainerEditor(properties);
         }
 
         /// <summary>
@@ -153,7 +153,7 @@ namespace Scout.Platform.Metadata.ClientLimitations
         public ClientLimitationMetadataView(PropertyContainer properties)
         {
             // A null container becomes an empty one, so every limit reads as null.
-            Properties = properties ?? new PropertyContainer((IReadOnlyDictionary<string, string>)null);
+            Properties = properties ?? new PropertyContainer(null);
         }
 
         public bool? UseClientLimitations { get { return Properties.GetBoolean(UseLimitationsKey); } }

@@ -10,7 +10,7 @@ namespace Scout.Platform.Metadata.ClientTelemetry
     {
         public ClientTelemetryMetadataEditor(PropertyContainer properties = null)
         {
-            _editor = new PropertyContainerEditor((IReadOnlyDictionary<string, string>)properties);
+            _editor = new PropertyContainerEditor(properties);
         }
         /// <summary>
         /// Null leaves the opt-in unset, which is different from an explicit false.
@@ -45,7 +45,7 @@ namespace Scout.Platform.Metadata.ClientTelemetry
         {
             // An empty container replaces null so CollectTelemetry returns null instead of
             // throwing.
-            Properties = properties ?? new PropertyContainer((IReadOnlyDictionary<string, string>)null);
+            Properties = properties ?? new PropertyContainer(null);
         }
 
         public bool? CollectTelemetry { get { return Properties.GetBoolean(CollectTelemetryKey); } }

@@ -12,7 +12,7 @@ namespace Scout.Platform.Metadata.Notifications
         public NotificationMetadataEditor(PropertyContainer properties = null)
         {
             // The cast selects the dictionary overload, which also lets a null container through.
-            _editor = new PropertyContainerEditor((IReadOnlyDictionary<string, string>)properties);
+            _editor = new PropertyContainerEditor(properties);
         }
         /// <summary>
         /// Null means the setting is unset, which callers must tell apart from false.
@@ -55,7 +55,7 @@ namespace Scout.Platform.Metadata.Notifications
         public NotificationMetadataView(PropertyContainer properties)
         {
             // Substitutes an empty container for null so the getters never dereference null.
-            Properties = properties ?? new PropertyContainer((IReadOnlyDictionary<string, string>)null);
+            Properties = properties ?? new PropertyContainer(null);
         }
 
         public bool? OlapNotificationsEnabled { get { return Properties.GetBoolean(OlapNotificationsEnabledKey); } }

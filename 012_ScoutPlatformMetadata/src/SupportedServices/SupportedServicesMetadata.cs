@@ -13,7 +13,7 @@ namespace Scout.Platform.Metadata.SupportedServices
         {
             // The cast picks the dictionary-taking editor constructor, so a null container is
             // passed on as a null dictionary.
-            _editor = new PropertyContainerEditor((IReadOnlyDictionary<string, string>)properties);
+            _editor = new PropertyContainerEditor(properties);
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace Scout.Platform.Metadata.SupportedServices
         {
             // A null container becomes an empty one, so Properties is never null and every getter
             // returns null.
-            Properties = properties ?? new PropertyContainer((IReadOnlyDictionary<string, string>)null);
+            Properties = properties ?? new PropertyContainer(null);
         }
 
         public SupportedServicesMetadataEditor ToEditor() => new SupportedServicesMetadataEditor(Properties);

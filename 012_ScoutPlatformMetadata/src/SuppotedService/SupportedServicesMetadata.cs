@@ -9,7 +9,7 @@ namespace Scout.Platform.Metadata.SuppotedService
 
         public SupportedServicesMetadataEditor(PropertyContainer properties = null)
         {
-            _editor = new PropertyContainerEditor((IReadOnlyDictionary<string, string>)properties);
+            _editor = new PropertyContainerEditor(properties);
         }
         public SupportedServicesMetadataView ToView()
         {
@@ -46,7 +46,7 @@ namespace Scout.Platform.Metadata.SuppotedService
         {
             // A null container is replaced here so Properties is never null and the getter and
             // ToEditor need no null checks.
-            Properties = properties ?? new PropertyContainer((IReadOnlyDictionary<string, string>)null);
+            Properties = properties ?? new PropertyContainer(null);
         }
         public SupportedServicesMetadataEditor ToEditor()
         {
