@@ -162,7 +162,7 @@ namespace Scout.Infrastructure.Net.ScoutHttp
 
             var result = Deserialize<TOut>(data);
             // This cast does nothing, since result already has type TOut.
-            return (TOut)result;
+            return result;
         }
 
         /// <summary>
@@ -193,7 +193,7 @@ namespace Scout.Infrastructure.Net.ScoutHttp
             var data = _requestProcessor.SendData(uri, "POST", requestData, ContentType);
 
             var result = Deserialize<TOut>(data);
-            return (TOut)result;
+            return result;
         }
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace Scout.Infrastructure.Net.ScoutHttp
             var data = _requestProcessor.SendData(uri, "PUT", requestData, ContentType);
 
             var result = Deserialize<TOut>(data);
-            return (TOut)result;
+            return result;
         }
 
         /// <summary>
@@ -260,7 +260,7 @@ namespace Scout.Infrastructure.Net.ScoutHttp
             var data = _requestProcessor.SendData(uri, "PUT", requestData, ContentType, timeout);
 
             var result = Deserialize<TOut>(data);
-            return (TOut)result;
+            return result;
         }
 
         /// <summary>
@@ -295,7 +295,7 @@ namespace Scout.Infrastructure.Net.ScoutHttp
             var data = _requestProcessor.SendData(uri, "DELETE", null, null);
 
             var result = Deserialize<TOut>(data);
-            return (TOut)result;
+            return result;
         }
 
         /// <summary>
@@ -313,7 +313,7 @@ namespace Scout.Infrastructure.Net.ScoutHttp
             var data = _requestProcessor.SendData(uri, "DELETE", requestData, ContentType);
 
             var result = Deserialize<TOut>(data);
-            return (TOut)result;
+            return result;
         }
 
         #endregion

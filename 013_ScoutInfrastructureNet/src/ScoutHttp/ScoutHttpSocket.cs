@@ -286,7 +286,7 @@ namespace Scout.Infrastructure.Net.ScoutHttp
 
                 // No response means the server was never reached; BadGateway is the default and is
                 // refined below for refused connections and timeouts.
-                HttpStatusCode statusCode = (HttpStatusCode?)(response?.StatusCode) ?? HttpStatusCode.BadGateway;
+                HttpStatusCode statusCode = (response?.StatusCode) ?? HttpStatusCode.BadGateway;
 
                 if (response == null && 
                     e.InnerException is SocketException && 
