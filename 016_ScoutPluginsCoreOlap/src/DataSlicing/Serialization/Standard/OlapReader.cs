@@ -319,7 +319,7 @@ namespace Scout.Plugins.Core.Olap.DataSlicing.Serialization.Standard
 			// Fixed-point read: the value is scaled by 10^decimals and bounded. Example: bounds
 			// 0..100 with 2 decimals give 0..10000, which takes 14 bits.
 			var decimals = (byte)decimalPlaces;
-			var multiplier = (int)Math.Round(Math.Pow(10, (int)decimals));
+			var multiplier = (int)Math.Round(Math.Pow(10, decimals));
 
 			// The bounds are rounded before scaling, as OlapWriter does, or a bound such as
 			// 0.1237 gives 123 here against the writer's 124 and every value read is shifted.

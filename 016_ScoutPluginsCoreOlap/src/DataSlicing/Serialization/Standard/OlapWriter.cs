@@ -314,7 +314,7 @@ namespace Scout.Plugins.Core.Olap.DataSlicing.Serialization.Standard
 
 		public void WriteSliceTimeOffset(SliceTimeOffset timeOffset)
 		{
-			WriteInt64((long) timeOffset.TotalMilliseconds);
+			WriteInt64(timeOffset.TotalMilliseconds);
 		}
 
 		public void WriteValueType(ValueType value, ClrType type)

@@ -191,7 +191,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.SafeDriving.Serialization.Obs
             }
             else
             {
-                writer.WriteByte((byte)0);
+                writer.WriteByte(0);
             }
         }
 

@@ -92,9 +92,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackStatistics.Serialization
 				period.MileageKm = reader.ReadDouble();
 				period.AverageSpeedKmh = reader.ReadDouble();
 				period.MaximumSpeedKmh = reader.ReadDouble();
-				period.MotorOnDuration = TimeSpan.FromMilliseconds( (double)reader.ReadSliceTimeOffset().TotalMilliseconds );
-				period.MotorIdleDuration = TimeSpan.FromMilliseconds( (double)reader.ReadSliceTimeOffset().TotalMilliseconds );
-				period.WorkloadDuration = TimeSpan.FromMilliseconds( (double)reader.ReadSliceTimeOffset().TotalMilliseconds );
+				period.MotorOnDuration = TimeSpan.FromMilliseconds(reader.ReadSliceTimeOffset().TotalMilliseconds);
+				period.MotorIdleDuration = TimeSpan.FromMilliseconds(reader.ReadSliceTimeOffset().TotalMilliseconds);
+				period.WorkloadDuration = TimeSpan.FromMilliseconds(reader.ReadSliceTimeOffset().TotalMilliseconds);
 			}
 			if(period.PeriodType == TrackPeriodOlapType.Break) {
 				period.MileageKm = reader.ReadDouble();
@@ -106,9 +106,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackStatistics.Serialization
 				if( hasPeriodMaximumSpeed ) {
 					period.MaximumSpeedKmh = reader.ReadDouble();
 				}
-				period.MotorOnDuration = TimeSpan.FromMilliseconds( (double)reader.ReadSliceTimeOffset().TotalMilliseconds );
-				period.MotorIdleDuration = TimeSpan.FromMilliseconds( (double)reader.ReadSliceTimeOffset().TotalMilliseconds );
-				period.WorkloadDuration = TimeSpan.FromMilliseconds( (double)reader.ReadSliceTimeOffset().TotalMilliseconds );
+				period.MotorOnDuration = TimeSpan.FromMilliseconds(reader.ReadSliceTimeOffset().TotalMilliseconds);
+				period.MotorIdleDuration = TimeSpan.FromMilliseconds(reader.ReadSliceTimeOffset().TotalMilliseconds);
+				period.WorkloadDuration = TimeSpan.FromMilliseconds(reader.ReadSliceTimeOffset().TotalMilliseconds);
 
 				// Address and geofences are stored only when a first location was recorded.
 				if(reader.ReadBoolean()) {
@@ -142,9 +142,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackStatistics.Serialization
 				period.MileageKm = reader.ReadDouble();
 				period.AverageSpeedKmh = reader.ReadDouble();
 				period.MaximumSpeedKmh = reader.ReadDouble();
-				period.MotorOnDuration = TimeSpan.FromMilliseconds( (double)reader.ReadSliceTimeOffset().TotalMilliseconds );
-				period.MotorIdleDuration = TimeSpan.FromMilliseconds( (double)reader.ReadSliceTimeOffset().TotalMilliseconds );
-				period.WorkloadDuration = TimeSpan.FromMilliseconds( (double)reader.ReadSliceTimeOffset().TotalMilliseconds );
+				period.MotorOnDuration = TimeSpan.FromMilliseconds(reader.ReadSliceTimeOffset().TotalMilliseconds);
+				period.MotorIdleDuration = TimeSpan.FromMilliseconds(reader.ReadSliceTimeOffset().TotalMilliseconds);
+				period.WorkloadDuration = TimeSpan.FromMilliseconds(reader.ReadSliceTimeOffset().TotalMilliseconds);
 			}
 			if(period.PeriodType == TrackPeriodOlapType.Break) {
 				period.MileageKm = reader.ReadDouble();
@@ -154,9 +154,9 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackStatistics.Serialization
 				if(hasPeriodMaximumSpeed) {
 					period.MaximumSpeedKmh = reader.ReadDouble();
 				}
-				period.MotorOnDuration = TimeSpan.FromMilliseconds( (double)reader.ReadSliceTimeOffset().TotalMilliseconds );
-				period.MotorIdleDuration = TimeSpan.FromMilliseconds( (double)reader.ReadSliceTimeOffset().TotalMilliseconds );
-				period.WorkloadDuration = TimeSpan.FromMilliseconds( (double)reader.ReadSliceTimeOffset().TotalMilliseconds );
+				period.MotorOnDuration = TimeSpan.FromMilliseconds(reader.ReadSliceTimeOffset().TotalMilliseconds);
+				period.MotorIdleDuration = TimeSpan.FromMilliseconds(reader.ReadSliceTimeOffset().TotalMilliseconds);
+				period.WorkloadDuration = TimeSpan.FromMilliseconds(reader.ReadSliceTimeOffset().TotalMilliseconds);
 
 				if(reader.ReadBoolean()) {
 					var firstLat = reader.ReadDouble();

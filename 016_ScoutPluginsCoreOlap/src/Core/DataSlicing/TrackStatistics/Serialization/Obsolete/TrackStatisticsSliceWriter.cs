@@ -78,7 +78,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackStatistics.Serialization
 						writer.WriteByte( (byte)period.Address.Value.Type );
 						writer.WriteString( period.Address.Value.AddressText );
 						writer.WriteDouble( period.Address.Value.Distance );
-					} else writer.WriteByte( (byte)0 );
+					} else writer.WriteByte(0);
 
 					if(period.Geofences != null) {
 						writer.WriteLength( period.Geofences.Count );

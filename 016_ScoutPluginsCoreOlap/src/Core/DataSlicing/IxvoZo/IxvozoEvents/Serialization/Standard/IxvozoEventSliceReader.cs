@@ -385,7 +385,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
                     }
                     else
                         events[eventIndex] = new IxvozoEventSliceEvent(type, periodBegin, periodEnd, timestamp, eventBeginFuelVolumeL,
-                            endFuelVolumeL, eventVolumeL, (Location?)null, (GeocodingOlapAddress?)null, new List<IxvozoEventGeofenceInfo>());
+                            endFuelVolumeL, eventVolumeL, null, null, new List<IxvozoEventGeofenceInfo>());
                 }
 
                 // The indexer is used, so a repeated tank id replaces the earlier tank. The last
@@ -505,7 +505,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoEvents.Serializa
                     }
                     else
                         events[eventIndex] = new IxvozoEventSliceEvent(type, periodBegin, periodEnd, timestamp, eventBeginFuelVolumeL,
-                            endFuelVolumeL, eventVolumeL, (Location?)null, (GeocodingOlapAddress?)null, new List<IxvozoEventGeofenceInfo>());
+                            endFuelVolumeL, eventVolumeL, null, null, new List<IxvozoEventGeofenceInfo>());
                 }
 
                 tanks[tankId] = new IxvozoEventSliceTank(eventCount, beginFuelVolumeL, refuelEventCount, refuelVolumeL, events);
