@@ -187,8 +187,8 @@ namespace Scout.Explorer.Maps.CityGuideMap
             // The area is built from the top-left and bottom-right client corners. If either
             // corner has no geographic position, there is no area.
             var clientRectangle = this._core.ClientRectangle;
-            var nullable = this.ToGeoCoordinates(clientRectangle.Left, (double) clientRectangle.Top);
-            var nullable2 = this.ToGeoCoordinates(clientRectangle.Right, (double) clientRectangle.Bottom);
+            var nullable = this.ToGeoCoordinates(clientRectangle.Left, clientRectangle.Top);
+            var nullable2 = this.ToGeoCoordinates(clientRectangle.Right, clientRectangle.Bottom);
             if (!nullable.HasValue || !nullable2.HasValue)
             {
                 return null;
