@@ -87,7 +87,7 @@ namespace Scout.Explorer.Maps.GMap
 
 		private void OnSettingChanged(GMapSetting setting)
 		{
-			_map.SetSetting((IMapSetting) setting);
+			_map.SetSetting(setting);
 		}
 	}
 }
