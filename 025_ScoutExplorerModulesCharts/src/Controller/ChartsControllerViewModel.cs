@@ -749,7 +749,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
                     {
                         SelectionChart = CreateSelectorChartControl(selChart.ChartData);
                     }
-                ((DelegateCommandBase)SelectChartsCommand).RaiseCanExecuteChanged();
+                SelectChartsCommand.RaiseCanExecuteChanged();
                 IsBusy = false;
             }).BeginInvokeInUiThread();
         }
@@ -762,7 +762,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
                 ErrorText = ConvertErrorCodeToText(errorCode);
                 SelectionRange = null;
                 SelectionChart = null;
-                ((DelegateCommandBase)SelectChartsCommand).RaiseCanExecuteChanged();
+                SelectChartsCommand.RaiseCanExecuteChanged();
                 IsBusy = false;
             }).BeginInvokeInUiThread();
         }

@@ -28,7 +28,7 @@ namespace Scout.Explorer.Modules.Charts.Controller
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return Chart.IsEmpty ? 0.0 : ((FrameworkElement) Chart).Height; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { ((FrameworkElement) Chart).Height = value; }
+			set { Chart.Height = value; }
 		}
 
 		public bool IsChartAreaVisible
