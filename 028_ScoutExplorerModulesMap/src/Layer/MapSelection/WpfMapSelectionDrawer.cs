@@ -53,8 +53,8 @@ namespace Scout.Explorer.Modules.Map.Layer.MapSelection
             // corner.
             var topLeft = new Location(Math.Max(pointA.Latitude, pointB.Latitude), Math.Min(pointA.Longitude, pointB.Longitude));
             var bottomRight = new Location(Math.Min(pointA.Latitude, pointB.Latitude), Math.Max(pointA.Longitude, pointB.Longitude));
-            var topLeftPoint = ((IMap)map).ToScreenCoordinates(topLeft);
-            var bottomRightPoint = ((IMap)map).ToScreenCoordinates(bottomRight);
+            var topLeftPoint = map.ToScreenCoordinates(topLeft);
+            var bottomRightPoint = map.ToScreenCoordinates(bottomRight);
             // If either corner cannot be projected, the rectangle keeps no size and appears empty.
             if (topLeftPoint != null && bottomRightPoint != null)
             {
