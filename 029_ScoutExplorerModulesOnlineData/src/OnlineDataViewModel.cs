@@ -1163,7 +1163,7 @@ namespace Scout.Explorer.Modules.OnlineData
                 // Speed is rounded to whole km/h unless IsSpeedPrecision is set, in which case it
                 // keeps one decimal, e.g. 42.67 becomes 43 or 42.7.
                 unit.Speed = speed.HasValue ? (!(ViewSettings?.IsSpeedPrecision ?? false) ? Math.Round(speed.Value) : Math.Round(speed.Value, 1)) : new double?();
-                unit.Direction = unitInfo.LastValidNavigation.Value.Angle ?? (short)0;
+                unit.Direction = unitInfo.LastValidNavigation.Value.Angle ?? 0;
                 if (unitInfo.LastValidNavigation.Value.Location != null)
                 {
                     updated = true;
