@@ -455,8 +455,7 @@ namespace Scout.Explorer.Modules.Reports.Controller.Wizard
                 return default;
             }
 
-            var reportParameters = ReportViewController.Instance.GetMetadataProvider(reportType.Value)?.GetReportParameters(null)
-                as ReportMetadataView;
+            var reportParameters = ReportViewController.Instance.GetMetadataProvider(reportType.Value)?.GetReportParameters(null);
 
             var reportDataSourceType = context.SelectedReport.CurrentDataSource;
             var reportDataPerformanceMultiplier = reportDataSourceType == ReportDataSourceType.ComputedData

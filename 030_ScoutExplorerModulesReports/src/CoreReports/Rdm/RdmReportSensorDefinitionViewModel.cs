@@ -76,7 +76,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rdm
 				// Picks the first sensor in the list whose number matches; on no match or a null
 				// list the selection becomes null, so SensorDefinition falls back to
 				// SensorType.Unknown with this number.
-				SelectedSensor = Sensors?.FirstOrDefault(x => (int?) x?.Number == _sensorNumber);
+				SelectedSensor = Sensors?.FirstOrDefault(x => (x?.Number) == _sensorNumber);
 				RaisePropertyChanged(nameof(SensorNumber));
 				RaisePropertyChanged(nameof(SensorDefinition));
 			}

@@ -107,7 +107,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rdm
 					// set selected sensor if found
 					int sensorNumber = sensorDefinition.SensorNumber;
 					SensorType sensorType = sensorDefinition.SensorType;
-					sensorViewModel.SelectedSensor = sensorViewModel.Sensors?.FirstOrDefault(sensor => (int?) sensor?.Number == sensorNumber && sensor.SensorType == sensorType);
+					sensorViewModel.SelectedSensor = sensorViewModel.Sensors?.FirstOrDefault(sensor => (sensor?.Number) == sensorNumber && sensor.SensorType == sensorType);
 				}
 				else
 				{

@@ -19,7 +19,7 @@ namespace Scout.Explorer.Modules.Reports.CoreReports.Rsb
         public RsbReportEditor()
         {
             // Metadata is built once with no container and reused for every call.
-            _parameters = new ReportMetadataEditor((PropertyContainer)null)
+            _parameters = new ReportMetadataEditor(null)
                 {
                     RawDataPerformanceMultiplier = 1,
                     ComputedDataPerformanceMultiplier = 0.1

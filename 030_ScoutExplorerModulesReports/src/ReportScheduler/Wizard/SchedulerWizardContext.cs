@@ -357,7 +357,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
                 return 1;
 
             if (info1.ReportTargetType == info2.ReportTargetType)
-                return (int)(byte)info2.ReportTargetCardinality - (int)(byte)info2.ReportTargetCardinality;
+                return (byte)info2.ReportTargetCardinality - (byte)info2.ReportTargetCardinality;
 
             if (info1.ReportTargetType == ReportTargetType.PlatformOnly)
                 return 1;
