@@ -125,7 +125,7 @@ namespace Scout.Explorer.Modules.Tracks.Layer
 			{
 				// The thickness is cut to a whole number before it becomes the pen width, so 2.7
 				// gives a 2-pixel pen.
-				var pen = new System.Drawing.Pen(color, (float)(int)settings.StrokeThickness);
+				var pen = new System.Drawing.Pen(color, (int)settings.StrokeThickness);
 				if (settings.DashArray != null && settings.DashArray.Length > 0)
 					pen.DashPattern = settings.DashArray.Select(d => (float)d).ToArray();
 				// Any positive top-left corner radius switches the pen to round joins.

@@ -66,7 +66,7 @@ namespace Scout.Explorer.Modules.Tracks.Layer
 			var drawingContainer = new Canvas();
 			drawingContainer.SetBinding(UIElement.VisibilityProperty, GetVisibilityBinding(track, "IsTrackVisible"));
 
-			var visibleArea = ((IMap)Map).GetViewArea();
+			var visibleArea = Map.GetViewArea();
 
 			// создаем плоский список всех фигур 
 			var frameworkElements = new List<FrameworkElement>(trackDrawingObject.ArrowSignatures.Count
@@ -219,7 +219,7 @@ namespace Scout.Explorer.Modules.Tracks.Layer
 				return;
 			}
 
-			var visibleArea = ((IMap)Map).GetViewArea();
+			var visibleArea = Map.GetViewArea();
 
 			// создаем плоский список всех фигур 
 			var frameworkElements = new List<FrameworkElement>(trackDrawingObject.ArrowSignatures.Count

@@ -139,7 +139,7 @@ namespace Scout.Explorer.Modules.Tracks.Controller.GeozonesFromTracks
 
         private DialogFooterSettings CreateFooter()
         {
-            var cancelCommand = new DelegateCommand((Action)OnCancelCommand);
+            var cancelCommand = new DelegateCommand(OnCancelCommand);
             // The OK button's enabled state follows HandleCreateGeozoneCanExecute, which is
             // IsValid.
             var okButton = DialogButton.CreateOkButton(CreateGeozoneCommand, false);
