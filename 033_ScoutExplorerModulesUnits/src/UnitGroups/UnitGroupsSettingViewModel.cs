@@ -388,9 +388,9 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
         {
             _canEdit = canEdit;
 
-            EditGroupCommand = new DelegateCommand((Action)OnEditGroup, (Func<bool>)CanEditOrDeleteGroup);
-            DeleteGroupCommand = new DelegateCommand((Action)OnDeleteGroup, (Func<bool>)CanEditOrDeleteGroup);
-            CreateGroupCommand = new DelegateCommand((Action)OnCreateGroup, (Func<bool>)CanCreateGroup);
+            EditGroupCommand = new DelegateCommand(OnEditGroup, CanEditOrDeleteGroup);
+            DeleteGroupCommand = new DelegateCommand(OnDeleteGroup, CanEditOrDeleteGroup);
+            CreateGroupCommand = new DelegateCommand(OnCreateGroup, CanCreateGroup);
 
             ExportSensorSettingsCommand = new DelegateCommand(ExportSensorsSettings);
             ExportFilterOptionsCommand = new DelegateCommand(ExportFilterOptions);
@@ -402,7 +402,7 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
 
             // Admin and extended-mode flags are read once, when the model is built, and are not
             // refreshed later.
-            var session = ScoutServerConnection.Instance?.CurrentSession as SessionCookie;
+            var session = ScoutServerConnection.Instance?.CurrentSession;
             _isExtendedFunctionalityModeEnabled =
                 ScopesModel.Instance.CurrentAccountInfo?.IsExtendedFunctionalityModeEnabled ?? false;
             _isAdmin = session != null && session.IsAdmin();

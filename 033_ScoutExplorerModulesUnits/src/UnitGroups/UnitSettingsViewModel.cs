@@ -242,7 +242,7 @@ namespace Scout.Explorer.Modules.Units.UnitGroups
 			// valid.
 			if (e.PropertyName == "IsValid")
 			{
-				IsValid = ((ViewModelBase)Unit).IsValid
+				IsValid = Unit.IsValid
 				          && UnitInformation.IsValid
 				          && LogicRules.IsValid
 				          && (AnalogSensors?.IsValid ?? true)

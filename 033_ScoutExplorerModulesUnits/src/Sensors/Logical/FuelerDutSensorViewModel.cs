@@ -62,7 +62,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical
                 _fuelerDutSensor = fuelerDutSensor;
                 // One empty entry is shared by the fuel level and tag reader lists; the setters
                 // detect "nothing chosen" by reference to this exact instance.
-                _emptySensor = new SensorViewModel((Sensor)null, true);
+                _emptySensor = new SensorViewModel(null, true);
                 _emptySensorSect = new SensorSectViewModel(null, true);
 
                 List<SensorViewModel> fuelLevelSensorsLi = new List<SensorViewModel> { _emptySensor };

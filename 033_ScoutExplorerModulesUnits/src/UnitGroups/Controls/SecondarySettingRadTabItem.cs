@@ -58,15 +58,15 @@ namespace Scout.Explorer.Modules.Units.UnitGroups.Controls
         {
             TabBorderThickness= new System.Windows.Thickness(1.0);
             TabCornerRadius= new System.Windows.CornerRadius(0.0);
-            TabNormalBorderBrush= new SolidColorBrush(Color.FromArgb((byte)255, (byte)153, (byte)175, (byte)199));
+            TabNormalBorderBrush= new SolidColorBrush(Color.FromArgb(255, 153, 175, 199));
             // Two stops share offset 0.5, so the gradient breaks sharply at the middle instead of
             // blending across it.
             TabNormalBackground= new LinearGradientBrush(new GradientStopCollection()
             {
-                new GradientStop() {Color = Color.FromArgb((byte) 255, (byte) 255, (byte) 255, (byte) 255), Offset = 0.0},
-                new GradientStop() {Color = Color.FromArgb((byte) 255, (byte) 227, (byte) 237, (byte) 249), Offset = 0.5},
-                new GradientStop() {Color = Color.FromArgb((byte) 255, (byte) 220, (byte) 229, (byte) 244), Offset = 0.5},
-                new GradientStop() {Color = Color.FromArgb((byte) 255, (byte) 220, (byte) 229, (byte) 253), Offset = 1.0}
+                new GradientStop() {Color = Color.FromArgb( 255,  255,  255,  255), Offset = 0.0},
+                new GradientStop() {Color = Color.FromArgb( 255,  227,  237,  249), Offset = 0.5},
+                new GradientStop() {Color = Color.FromArgb( 255,  220,  229,  244), Offset = 0.5},
+                new GradientStop() {Color = Color.FromArgb( 255,  220,  229,  253), Offset = 1.0}
             }, 90.0);
             TabSelectionBorderThickness = new Thickness(1, 1, 1, 0);
         }

@@ -118,7 +118,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.ActiveWork
             Sensor = activeWorkSensor;
             ActiveWorkSensor = (ActiveWorkSensor) activeWorkSensor.Sensor;
 
-            _emptySensor = new SensorViewModel((Sensor) null, true);
+            _emptySensor = new SensorViewModel(null, true);
             _speedSensor = new SensorViewModel(terminalProfile.SensorsSettings.SpeedSensor, true);
 
             var sensorsValue = terminalProfile.SensorsSettings.Sensors.Where(s => s.SensorType == SensorTypeDto.SpecificDriversBehaviorEventSensor).ToList();

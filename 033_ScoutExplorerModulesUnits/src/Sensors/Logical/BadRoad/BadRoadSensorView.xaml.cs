@@ -63,7 +63,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.BadRoad
                 // Null becomes the placeholder. The model's AnalogSensor is read and written
                 // through the AnalogWrapperSensor cast.
                 _selectedSensor = value ?? _emptySensor;
-                ((AnalogWrapperSensor)_badRoadSensor).AnalogSensor = _selectedSensor != _emptySensor
+                _badRoadSensor.AnalogSensor = _selectedSensor != _emptySensor
                     ? _selectedSensor.Sensor as AnalogSensor
                     : null;
                 IsChanged = true;
@@ -87,7 +87,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.BadRoad
             AvailableSensors.Insert(0, _emptySensor);
             // A stored sensor missing from the profile's analog list resolves to the placeholder
             // and clears the model's input.
-            SelectedSensor = ((AnalogWrapperSensor)_badRoadSensor).AnalogSensor != null ? AvailableSensors.FirstOrDefault(item => item != null && item.Sensor != null && item.Sensor.Equals(((AnalogWrapperSensor)_badRoadSensor).AnalogSensor)) : AvailableSensors.FirstOrDefault();
+            SelectedSensor = _badRoadSensor.AnalogSensor != null ? AvailableSensors.FirstOrDefault(item => item != null && item.Sensor != null && item.Sensor.Equals(_badRoadSensor.AnalogSensor)) : AvailableSensors.FirstOrDefault();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

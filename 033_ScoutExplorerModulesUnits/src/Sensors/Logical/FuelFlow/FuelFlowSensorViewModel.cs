@@ -227,7 +227,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelFlow
 
             // One shared empty entry heads both lists, so "no sensor" can be chosen and compared
             // by reference.
-            _emptySensor = new SensorViewModel((Sensor)null, false);
+            _emptySensor = new SensorViewModel(null, false);
 
             var availableSensors = new List<SensorViewModel> { _emptySensor };
             availableSensors.AddRange(terminalProfile.SensorsSettings.GetAnalogSensors().Select(s => new SensorViewModel(s, true)));
@@ -250,7 +250,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelFlow
                 {
                     IsEnabled = false
                 };
-                AddItem(new SensorViewModel((Sensor)null, true), fuelFlowSensorItem);
+                AddItem(new SensorViewModel(null, true), fuelFlowSensorItem);
                 UpdateLinkedSensors();
                 InvalidateButtons();
             }

@@ -102,7 +102,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.Movement
 
             _movementSensor = movementSensor;
             // The empty item has no sensor and is recognised by reference.
-            _emptySensor = new SensorViewModel((Sensor)null, true);
+            _emptySensor = new SensorViewModel(null, true);
 
             AvailableSensors = new ObservableCollection<SensorViewModel>(terminalProfile.SensorsSettings.GetDiscreteSensors().Select(s => new SensorViewModel(s, true)));
             // Inserted first so FirstOrDefault selects it when nothing is linked.

@@ -100,7 +100,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.Odometer
 
             _odometerSensor = odometerSensor;
             // This item has no sensor and is recognised by reference alone.
-            _emptySensor = new SensorViewModel((Sensor)null, true);
+            _emptySensor = new SensorViewModel(null, true);
 
             AvailableSensors = new ObservableCollection<SensorViewModel>(terminalProfile.SensorsSettings.GetAnalogSensors().Select(s => new SensorViewModel(s, true)));
             // At index 0 so that FirstOrDefault below picks it when the odometer is not linked.

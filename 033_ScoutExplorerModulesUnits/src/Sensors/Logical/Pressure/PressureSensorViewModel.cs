@@ -59,7 +59,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.Pressure
 
             // The setter compares against this instance by reference, so this same object must be
             // the one in the list.
-            _emptySensor = new SensorViewModel((Plugins.Core.Sensors.Base.Sensor)null, true);
+            _emptySensor = new SensorViewModel(null, true);
 
             AvailableSensors = new ObservableCollection<SensorViewModel>(terminalProfile.SensorsSettings.GetAnalogSensors().Select(s => new SensorViewModel(s, true)));
 

@@ -17,7 +17,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.Universal
         /// Shared placeholder entry for "no sensor selected". It is compared through HasSameSensor,
         /// and choosing it always makes the selection invalid.
         /// </summary>
-        private static readonly SensorViewModel EmptySensor = new SensorViewModel((Sensor)null, true);
+        private static readonly SensorViewModel EmptySensor = new SensorViewModel(null, true);
         private readonly UniversalSensor _universalSensor;
 
         private string _individualName;
