@@ -15,7 +15,7 @@ namespace Scout.Plugins.Core.Client.Explorer
         {
             // The given number is offset to form a type token. Each public field of that type must
             // itself be of that delegate type.
-            Type type = ManifestModule.ResolveType((int)(33554432 + typemdt));
+            Type type = ManifestModule.ResolveType(33554432 + typemdt);
             foreach (FieldInfo fieldInfo in type.GetFields())
             {
                 // Each method token is derived from the field's own token, so field order and
