@@ -36,7 +36,7 @@ namespace UnitEditing2
             _unitTypes = new ObservableCollection<UnitTypeDto>(unitTypes);
             if (unit != null)
             {
-                this.unit = (UnitDto)unit.Clone(false);
+                this.unit = unit.Clone(false);
                 // A null or unknown UnitTypeId falls back to the entry with id -1; if that entry
                 // is also missing, UnitType ends up null.
                 UnitType = (this.unit.UnitTypeId == null ?
@@ -274,7 +274,7 @@ namespace UnitEditing2
         {
             if (unit != null)
             {
-                this.unit = (UnitDto)unit.Clone(false);
+                this.unit = unit.Clone(false);
                 RaiseAllPropertiesChanged();
             }
             else

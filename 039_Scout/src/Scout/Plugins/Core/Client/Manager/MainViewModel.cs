@@ -47,7 +47,7 @@ namespace Scout.Plugins.Core.Client.Manager
             // The scope context is registered with ManagerContextModel before the tabs are built,
             // and the tabs take its current scope info right away.
             _scopeContext = new ScopeContext(null);
-            ManagerContextModel.Instance.SetScopeContext((IScopeContext)_scopeContext);
+            ManagerContextModel.Instance.SetScopeContext(_scopeContext);
             _scopeTabsViewModel = new ScopeTabsViewModel(scopeTabRepository,
                 _scopeContext.CurrentScopeInfo,
                 GetScopesInHierarchy, GetPositions, GetUnitTypes);

@@ -149,7 +149,7 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            ((DelegateCommandBase) SaveCommand).RaiseCanExecuteChanged();
+            SaveCommand.RaiseCanExecuteChanged();
         }
 
         //2.0.8.1: Бывают непонятные кейсы, когда список не пересоздается, а добавлять элементы/менять их свойства надо.
@@ -160,7 +160,7 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
             // stays in the list across several changes is attached again each time, so its events
             // can fire more than once.
             AttachCollectionItems(e.OldItems);
-            ((DelegateCommandBase) AddTokenCommand).RaiseCanExecuteChanged();
+            AddTokenCommand.RaiseCanExecuteChanged();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -199,7 +199,7 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
         {
             if (e.PropertyName == NotifyTokens.ObjectModelPropertyName<ListEmployeeTokenViewModel>(d => d.Data))
             {
-                ((DelegateCommandBase) AddTokenCommand).RaiseCanExecuteChanged();
+                AddTokenCommand.RaiseCanExecuteChanged();
             }
         }
 
@@ -300,14 +300,14 @@ namespace Scout.Plugins.Core.Client.Manager.Employees
             {
                 // The file dialog callback may come from a background thread, so the photo and
                 // notifications are applied on the UI dispatcher.
-                ThreadExtensions.GetUiDispatcher().BeginInvoke((Action) (() =>
+                ThreadExtensions.GetUiDispatcher().BeginInvoke(() =>
                 {
                     Employee.Photo = bytes;
                     RaisePropertyChanged(
                         NotifyTokens.ObjectModelPropertyName<EditEmployeeViewModel>(
                             m => m.IsDeletePhotoButtonVisible));
                     DeletePhotoCommand.RaiseCanExecuteChanged();
-                }));
+                });
             });
         }
 

@@ -975,7 +975,7 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes
             if (!(IsConnected && Items != null && SelectedItem != null))
                 return false;
 
-            var role = (SelectedItem as CompanyItemViewModel);
+            var role = SelectedItem;
 
             if (role == null)
                 return false;
@@ -1353,7 +1353,7 @@ namespace Scout.Plugins.Core.Client.Manager.Scopes
 
                             var newCustomDatas = GetPositionCustomData(editPositionViewModel, updatedPosition.PositionId);//доп. поля
 
-                            ((Task)SaveCustomData(newCustomDatas, updatedPosition.PositionId)).ContinueWithUi(() =>//доп. поля
+                            SaveCustomData(newCustomDatas, updatedPosition.PositionId).ContinueWithUi(() =>//доп. поля
                                 ScopesModel.Instance.RequestAssignPositionScopes(
                                     new PositionScopesAssignment
                                     {

@@ -1171,7 +1171,7 @@ namespace Scout.Plugins.Core.Client.Manager.Units
                                     // the grid show the new values.
                                     curItem.Unit = unit;
                                     curItem.AssignedScopes = this.MergeScopeIds(curItem.AssignedScopes, scopeAssignment);
-                                    ((ViewModelBase)curItem).RaiseAllPropertiesChanged();
+                                    curItem.RaiseAllPropertiesChanged();
                                     this.coreContext.NotifyChangedUnits(new []{unit});
                                     if(unit.Terminal!=null)
                                     {

@@ -121,7 +121,7 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayPorts
                 // Real (no pending change) and any unlisted status show no icon.
                 var statusUri = Status switch
                 {
-                    GatewayPortStatus.Real => (Uri)null,
+                    GatewayPortStatus.Real => null,
                     GatewayPortStatus.Added => AddedStatusIconUri,
                     GatewayPortStatus.Edited => EditedStatusIconUri,
                     GatewayPortStatus.Deleted => DeletedStatusIconUri,

@@ -68,7 +68,7 @@ namespace Scout.Plugins.Core.Client.Manager.Geofences.MapZones
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                System.Drawing.Color color = System.Drawing.Color.FromArgb((int)value.A, (int)value.R, (int)value.G, (int)value.B);
+                System.Drawing.Color color = System.Drawing.Color.FromArgb(value.A, value.R, value.G, value.B);
                 this.ArgbColor = color.ToArgb();
             }
         }

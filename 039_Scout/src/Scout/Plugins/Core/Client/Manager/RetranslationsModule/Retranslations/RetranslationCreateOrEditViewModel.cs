@@ -548,8 +548,8 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
             // IsValid is set by the terminal ID checks and the tree build, and re-raised from
             // editor changes.
             return IsValid
-                && (_channelEditView?.ViewModel as ViewModelBase)?.IsValid != false
-                && (_protocolEditView?.ViewModel as ViewModelBase)?.IsValid != false;
+                && (_channelEditView?.ViewModel)?.IsValid != false
+                && (_protocolEditView?.ViewModel)?.IsValid != false;
         }
 
         private bool CanExecuteCancelCommand()

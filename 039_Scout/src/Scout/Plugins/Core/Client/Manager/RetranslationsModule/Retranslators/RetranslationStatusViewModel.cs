@@ -18,7 +18,7 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslators
         /// Hex value passed through unchecked because it exceeds int.MaxValue; the shared converter
         /// turns the packed int into the colour.
         /// </summary>
-        private static readonly Color Color_StartedWorking = ColorConverter.IntToColor( unchecked( (int) 0x50_D0_92_FF ) );
+        private static readonly Color Color_StartedWorking = ColorConverter.IntToColor( unchecked(0x50_D0_92_FF) );
         private static readonly Color Color_Stopped = Colors.LightGray;
         private static readonly Color Color_Error = Colors.Red;
         private static readonly Color Color_Warning = Colors.Yellow;

@@ -14,7 +14,7 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslators
     public sealed class RetranslatorViewModel : Scout.Infrastructure.Client.ViewModelBase
     {
         #region Colors
-        private static readonly Color Color_Started = ColorConverter.IntToColor( unchecked( (int) 0x50_D0_92_FF ) );
+        private static readonly Color Color_Started = ColorConverter.IntToColor( unchecked(0x50_D0_92_FF) );
         private static readonly Color Color_Stoped = Colors.LightGray;
         #endregion Colors
 

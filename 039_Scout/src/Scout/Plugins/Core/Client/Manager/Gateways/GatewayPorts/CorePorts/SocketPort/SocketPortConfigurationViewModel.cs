@@ -112,8 +112,8 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways.GatewayPorts.CorePorts.Sock
             // Null fields become zero here, so callers should check IsValid before saving or they
             // get port 0 and zero timeouts.
             result.PortNumber = (uint)(PortNumber ?? 0);
-            result.ConnectionTimeout = TimeSpan.FromMilliseconds((double)(ConnectionTimeoutMilliseconds ?? 0));
-            result.ReceiveTimeout = TimeSpan.FromMilliseconds((double)(ReceiveTimeoutMilliseconds ?? 0));
+            result.ConnectionTimeout = TimeSpan.FromMilliseconds(ConnectionTimeoutMilliseconds ?? 0);
+            result.ReceiveTimeout = TimeSpan.FromMilliseconds(ReceiveTimeoutMilliseconds ?? 0);
             return result;
         }
 
