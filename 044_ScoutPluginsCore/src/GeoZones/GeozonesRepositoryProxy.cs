@@ -79,7 +79,7 @@ namespace Scout.Plugins.Core.GeoZones
         {
             // No parameters are needed here, so null is sent. The cast to string selects the
             // string overload of Send.
-            var daoResult = _communicator.Send(Handler, "GetGeozoneGroups", (string) null);
+            var daoResult = _communicator.Send(Handler, "GetGeozoneGroups", null);
             var result = CustomSerializer.Instance.DeserializeBase64<GeozoneGroupCollection>(_geoZonesReader, daoResult);
             return result;
         }
@@ -103,7 +103,7 @@ namespace Scout.Plugins.Core.GeoZones
         public GeozonesVisibleCountResponse GetVisibleGeozonesCount()
         {
             // Another parameterless call; null is passed as the payload, as in GetGeozoneGroups.
-            var daoResult = _communicator.Send(Handler, "GetVisibleGeozonesCount", (string) null);
+            var daoResult = _communicator.Send(Handler, "GetVisibleGeozonesCount", null);
             var result = CustomSerializer.Instance.DeserializeBase64<GeozonesVisibleCountResponse>(_geoZonesReader, daoResult);
             return result;
         }

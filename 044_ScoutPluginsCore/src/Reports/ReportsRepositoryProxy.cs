@@ -86,13 +86,13 @@ namespace Scout.Plugins.Core.Reports
         {
             // The cast selects the string overload of Send; the payload is null because this
             // operation takes no argument.
-            var result = this._communicator.Send(Handler, "GetServerConfiguration", (string)null);
+            var result = this._communicator.Send(Handler, "GetServerConfiguration", null);
             return CustomSerializer.Instance.DeserializeBase64<ReportServerConfigurationDto>(this._reportReader, result);
         }
 
         public ScheduledReportTaskDtoCollection GetScheduledReportTasks()
         {
-            var result = this._communicator.Send(Handler, "GetScheduledReportTasks", (string)null);
+            var result = this._communicator.Send(Handler, "GetScheduledReportTasks", null);
             // The task collection is decoded with the scheduling reader, which mirrors the
             // scheduling writer on the handler side.
             return CustomSerializer.Instance.DeserializeBase64<ScheduledReportTaskDtoCollection>(this._reportTaskDtoReader, result);
@@ -120,7 +120,7 @@ namespace Scout.Plugins.Core.Reports
         /// </summary>
         public ScheduledReportTaskDtoCollectionV2 GetScheduledReportTasksV2()
         {
-            var result = this._communicator.Send(Handler, "GetScheduledReportTasksV2", (string)null);
+            var result = this._communicator.Send(Handler, "GetScheduledReportTasksV2", null);
             return CustomSerializer.Instance.DeserializeBase64<ScheduledReportTaskDtoCollectionV2>(this._reportTaskDtoReader, result);
         }
 

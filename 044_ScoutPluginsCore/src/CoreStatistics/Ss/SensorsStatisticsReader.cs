@@ -61,7 +61,7 @@ namespace Scout.Plugins.Core.CoreStatistics.Ss
         {
             // Layout: type as UInt16, number as UInt16, then format and value type as one byte
             // each.
-            var sensorType = (ushort)stream.ReadUInt16();
+            var sensorType = stream.ReadUInt16();
             var sensorSerial = stream.ReadUInt16();
             var sensorFormat = (SensorValueFormat)stream.ReadByte();
             var valueType = (ClrType)stream.ReadByte();
@@ -78,7 +78,7 @@ namespace Scout.Plugins.Core.CoreStatistics.Ss
             var timestamp = stream.ReadDateTime();
             var value = ClrTypeHelper.ReadClrType(stream, valueType);
 
-            return new SensorValuePoint(timestamp, (ValueType)value, isVirtual);
+            return new SensorValuePoint(timestamp, value, isVirtual);
         }
 
         IStatistics ICustomReader<IStatistics>.Read(DeserializationStream stream)

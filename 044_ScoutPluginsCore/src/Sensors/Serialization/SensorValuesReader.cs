@@ -18,7 +18,7 @@ namespace Scout.Plugins.Core.Sensors.Serialization {
       var valueType = (ClrType)stream.ReadByte();
       // The value's CLR type is read first because it decides how many bytes ReadObject consumes.
       var value = stream.ReadObject(valueType);
-      return new SensorValue(sensorType, port, format, valueType, (ValueType)value);
+      return new SensorValue(sensorType, port, format, valueType, value);
     }
 
     SensorValue[] ICustomReader<SensorValue[]>.Read(DeserializationStream stream) {

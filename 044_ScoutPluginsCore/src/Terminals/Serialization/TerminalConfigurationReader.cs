@@ -137,7 +137,7 @@ namespace Scout.Plugins.Core.Terminals.Serialization
         {
             var sensor = new DeviceSensorDescriptor
             {
-                DataSourceType = (DeviceSensorDataType?)stream.ReadNullable(ReadDeviceSensorDataType),
+                DataSourceType = stream.ReadNullable(ReadDeviceSensorDataType),
                 SensorPort = stream.ReadNullable(stream.ReadUInt16),
                 Name = stream.ReadString()
             };

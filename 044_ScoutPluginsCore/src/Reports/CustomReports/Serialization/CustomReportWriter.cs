@@ -58,7 +58,7 @@ namespace Scout.Plugins.Core.Reports.CustomReports.Serialization
             stream.Write(data.Begin);
             stream.Write(data.End);
             stream.Write(data.TargetType);
-            stream.WriteNullableArray((ICollection<ICustomReportStatistics>)data.StatisticsData, WriteStatisticsData);
+            stream.WriteNullableArray(data.StatisticsData, WriteStatisticsData);
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace Scout.Plugins.Core.Reports.CustomReports.Serialization
         void WriteCustomReportSettings(SerializationStream stream, CustomReportSettings data)
         {
             stream.Write(data.Test);
-            stream.WriteNullableArray((ICollection<ICustomReportSettings>)data.Settings, WriteSettings);
+            stream.WriteNullableArray(data.Settings, WriteSettings);
         }
 
 

@@ -23,12 +23,12 @@ namespace Scout.Plugins.Core.Reports.Scheduling.Serialization
 		{
 			// V1 requests carry version byte 1, taken from RequestVersion, next to the nullable
 			// marker.
-			stream.WriteNullableClassWithVersion (data, (byte)RequestVersion, WriteCreateReportScheduledTaskRequest);
+			stream.WriteNullableClassWithVersion (data, RequestVersion, WriteCreateReportScheduledTaskRequest);
 		}
 		
 		public void Write (SerializationStream stream, ScheduledReportUpdateTaskRequest data)
 		{
-			stream.WriteNullableClassWithVersion (data, (byte)RequestVersion, WriteUpdateReportScheduledTaskRequest);
+			stream.WriteNullableClassWithVersion (data, RequestVersion, WriteUpdateReportScheduledTaskRequest);
 		}
 		
 		public void Write (SerializationStream stream, ScheduledReportTaskDtoCollection data)
@@ -40,12 +40,12 @@ namespace Scout.Plugins.Core.Reports.Scheduling.Serialization
 
 		public void Write (SerializationStream stream, ScheduledReportCreateTaskRequestV2 data)
 		{
-			stream.WriteNullableClassWithVersion(data, (byte)VersionForV2, WriteCreateReportScheduledTaskRequestV2);
+			stream.WriteNullableClassWithVersion(data, VersionForV2, WriteCreateReportScheduledTaskRequestV2);
 		}
 
 		public void Write (SerializationStream stream, ScheduledReportUpdateTaskRequestV2 data)
 		{
-			stream.WriteNullableClassWithVersion(data, (byte)VersionForV2, WriteUpdateReportScheduledTaskRequestV2);
+			stream.WriteNullableClassWithVersion(data, VersionForV2, WriteUpdateReportScheduledTaskRequestV2);
 		}
 
 		public void Write (SerializationStream stream, ScheduledReportTaskDtoCollectionV2 data)

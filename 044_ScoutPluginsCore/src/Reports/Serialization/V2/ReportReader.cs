@@ -343,7 +343,7 @@ namespace Scout.Plugins.Core.Reports.Serialization.V2 {
 			var targetInfo = new ReportTargetInfoDto(type, cardinality);
 			// The cast picks the Func<int> overload so that the method group resolves to the
 			// element reader.
-			var ids = stream.ReadCollection((Func<int>) stream.ReadInt32);
+			var ids = stream.ReadCollection(stream.ReadInt32);
 
 			return new ReportTargetCollectionDto(targetInfo, ids);
 		}

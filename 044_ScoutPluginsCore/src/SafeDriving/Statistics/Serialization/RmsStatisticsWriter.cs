@@ -27,7 +27,7 @@ namespace Scout.Plugins.Core.SafeDriving.Statistics.Serialization
 
 		private static void WriteStatistics(SerializationStream stream, RmsStatistics data)
 		{
-			stream.Write((byte) Version); //version
+			stream.Write(Version); //version
 			stream.Write(data.HasData);
 			stream.WriteNullableClass(data.Summary, WriteStatisticsProfile);
 			// A null array is written as empty, so null Profiles or SpeedRanges read back as empty
@@ -85,7 +85,7 @@ namespace Scout.Plugins.Core.SafeDriving.Statistics.Serialization
 		{
 			// Settings are always written at the current version and always include the
 			// exclusion-period flag. The flag is last, because version 4 readers stop before it.
-			stream.Write((byte) Version);
+			stream.Write(Version);
 			stream.WriteNullable(data.ReportProfileId, stream.Write);
 			stream.Write(data.DrivingSafetyProfileId);
 			stream.WriteCollection(data.SpeedProfilesIds, stream.Write);

@@ -179,9 +179,9 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.Dvr
                     case DvrSensorType.Status:
                         return (int)(uint)packageResult.Status;
                     case DvrSensorType.ExtCardUsage:
-                        return (int)packageResult.ExtCardUsage;
+                        return packageResult.ExtCardUsage;
                     case DvrSensorType.IntCardUsage:
-                        return (int)packageResult.IntCardUsage;
+                        return packageResult.IntCardUsage;
                     case DvrSensorType.IntCardInstalled:
                         // Internal card presence is bit 0 of Status, so a status of 3 yields 1
                         // here.

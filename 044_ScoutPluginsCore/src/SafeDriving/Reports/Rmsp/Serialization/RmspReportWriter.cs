@@ -71,7 +71,7 @@ namespace Scout.Plugins.Core.SafeDriving.Reports.Rmsp.Serialization
         {
             // The cast picks the ScoutReportHeader writer interface, since the header writer may
             // implement more than one.
-            CustomSerializer.Instance.Serialize((ICustomWriter<ScoutReportHeader>)_reportHeaderWriter, stream, reportHeader);
+            CustomSerializer.Instance.Serialize(_reportHeaderWriter, stream, reportHeader);
         }
 
         private void WriteReportColumns(SerializationStream stream, ReportColumnCollection reportColumns)
@@ -87,7 +87,7 @@ namespace Scout.Plugins.Core.SafeDriving.Reports.Rmsp.Serialization
         {
             // The version goes first so a reader can reject or branch on old layouts before
             // reading anything else.
-            stream.Write((int)ReportVersion);
+            stream.Write(ReportVersion);
             WriteReportHeader(stream, reportDataSource.Header);
             WriteReportColumns(stream, reportDataSource.ReportColumns);
 
@@ -250,7 +250,7 @@ namespace Scout.Plugins.Core.SafeDriving.Reports.Rmsp.Serialization
         /// </summary>
         private static void WriteSettings(SerializationStream stream, RmspReportSettings settings)
         {
-            stream.Write((int)SettingsVersion);
+            stream.Write(SettingsVersion);
             // ReportProfileId is optional, so it is written with a presence marker ahead of its
             // value.
             stream.WriteNullable(settings.ReportProfileId, stream.Write);
