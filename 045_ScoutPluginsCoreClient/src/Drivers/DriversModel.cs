@@ -262,7 +262,7 @@ namespace Scout.Plugins.Core.Client.Drivers
 	    {
 	        if (driversGroups?.Groups == null)
 	        {
-	            return new DriversCollectionViewModel((DriversCollection)null);
+	            return new DriversCollectionViewModel(null);
 	        }
 	        // A driver listed in several groups is fetched once. The same DTO is then wrapped
 	        // separately for each group that lists it.

@@ -1271,7 +1271,7 @@ namespace Scout.Plugins.Core.Client.Reports
 
                     try
                     {
-                        ReportTypeInfo newInfo = (ReportTypeInfo)reportTypeInfo.Clone();
+                        ReportTypeInfo newInfo = reportTypeInfo.Clone();
                         // A duplicate ReportTypeId keeps the last entry.
                         allInfos[newInfo.ReportTypeId] = newInfo;
                     }
@@ -1286,7 +1286,7 @@ namespace Scout.Plugins.Core.Client.Reports
 
                     try
                     {
-                        ReportTypeInfo newInfo = (ReportTypeInfo)reportTypeInfo.Clone();
+                        ReportTypeInfo newInfo = reportTypeInfo.Clone();
                         quickInfos.Add(newInfo);
                     }
                     catch (Exception)
@@ -1310,7 +1310,7 @@ namespace Scout.Plugins.Core.Client.Reports
 
                     try
                     {
-                        ReportTypeInfo newInfo = (ReportTypeInfo)info.Value.Clone();
+                        ReportTypeInfo newInfo = info.Value.Clone();
                         allAvailableReportTypeInfos.Add(newInfo);
                     }
                     catch (Exception)
@@ -1333,7 +1333,7 @@ namespace Scout.Plugins.Core.Client.Reports
 
                     try
                     {
-                        ReportTypeInfo newInfo = (ReportTypeInfo)reportTypeInfo.Clone();
+                        ReportTypeInfo newInfo = reportTypeInfo.Clone();
                         result.Add(newInfo);
                     }
                     catch (Exception)
