@@ -14,7 +14,7 @@ namespace Scout.Plugins.Core.Notifications.Api.v0.Triggers.Serialization
         public const int Version = 1;
 
         public void Write(SerializationStream stream, NotificationTriggerDto data) =>
-            stream.WriteNullableClassWithVersion(data, (byte) Version, WriteNotificationTrigger);
+            stream.WriteNullableClassWithVersion(data, Version, WriteNotificationTrigger);
 
         private static void WriteNotificationTrigger(SerializationStream stream, NotificationTriggerDto trigger)
         {

@@ -63,7 +63,7 @@ namespace Scout.Plugins.Core.Notifications.Core.Channels.Kafka.Serialization
             TimeSpan sendInterval = stream.ReadTimeSpan();
 
             return new KafkaNotificationChannelConfiguration(topicName, sendInterval, null,
-                new PropertyContainer((IReadOnlyDictionary<string, string>) null));
+                new PropertyContainer(null));
         }
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace Scout.Plugins.Core.Notifications.Core.Channels.Kafka.Serialization
                 }
             }
 
-            return new PropertyContainer((IReadOnlyDictionary<string, string>) settingsDictionary);
+            return new PropertyContainer(settingsDictionary);
         }
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace Scout.Plugins.Core.Notifications.Core.Triggers.UniSensor.Serialization
             var activationFilter = new CoreNotificationTriggerActivationFilterCondition(false);
 
             // Version 1 has no sensor type or name, so both load as null.
-            return new CoreNotificationTriggerUniSensorCondition(minEventDuration, unitFilter, geofenceFilter, timeFilter, (SensorType?)null, null, activationFilter);
+            return new CoreNotificationTriggerUniSensorCondition(minEventDuration, unitFilter, geofenceFilter, timeFilter, null, null, activationFilter);
         }
 
         private CoreNotificationTriggerUniSensorCondition ReadConditionV2(DeserializationStream stream)
