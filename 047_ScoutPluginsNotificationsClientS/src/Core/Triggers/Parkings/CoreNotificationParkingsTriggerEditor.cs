@@ -79,7 +79,7 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Triggers.Parkings
             // create pages
             _pages = new ReadOnlyList<NotificationTriggerViewPage>(new[] {
                 _unitFilterPage.Page,
-                new NotificationTriggerViewPage(Resources.CommonTrigger_Parameters_Title, parametersView, (INotificationTriggerViewPage)parametersViewModel),
+                new NotificationTriggerViewPage(Resources.CommonTrigger_Parameters_Title, parametersView, parametersViewModel),
                 _geofenceFilterPage.Page,
                 _timeFilterPage.Page });
         }
