@@ -27,8 +27,9 @@ namespace Scout.Explorer.Modules.DistanceMeasure
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static double GetSquare(List<Location> locations)
         {
-            // A null list is passed to the area helper as a null array.
-            return GisHelper.CalcSquareKm2(locations?.ToArray());
+            // A null list is passed to the area helper as a null array; its km² are scaled to
+            // square metres, as the distance is to metres.
+            return GisHelper.CalcSquareKm2(locations?.ToArray()) * 1000000;
         }
     }
 }

@@ -159,7 +159,7 @@ namespace Scout.Infrastructure.Geo
                 area = area + Math.Sin(points[i]) * (longitudes[(i + 1) % n] - longitudes[(i + n - 1) % n]);
             }
 
-            return Math.Abs(EarthRadiusM * EarthRadiusM * area / 2);
+            return Math.Abs(EarthRadiusM * EarthRadiusM * area / 2) / 1000000;
         }
 
         /// <summary>

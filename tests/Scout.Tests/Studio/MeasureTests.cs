@@ -37,6 +37,14 @@ namespace Scout.Tests.Studio
         }
 
         [Fact]
+        public void GisHelper_GivesThePolygonAreaInSquareKilometres()
+        {
+            var squareKm = GisHelper.CalcSquareKm2(Square.ToArray());
+
+            Assert.InRange(squareKm, AreaSquareMeters / 1e6 * 0.98, AreaSquareMeters / 1e6 * 1.02);
+        }
+
+        [Fact]
         public void SquareMeasure_GivesThePolygonAreaInHectares()
         {
             var hectares = SquareMeasureModel.GetSquareHa(Square);
