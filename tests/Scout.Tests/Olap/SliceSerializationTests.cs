@@ -7,6 +7,7 @@ using Scout.Infrastructure.Geo;
 using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.SafeDriving;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.SafeDriving.Serialization;
+using Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.TrackPeriodStatistics;
@@ -184,6 +185,41 @@ namespace Scout.Tests.Olap
             Assert.Null(read.InitialParkingPoint);
             Assert.Equal(parkings, read.ParkingPoints);
             Assert.Empty(read.BreakPoints);
+        }
+
+        [Fact]
+        public void LogicalSensorSliceKeepsBinaryDataTextAndTheItemAfterItInTheStandardFormat()
+        {
+            const string standard = "Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors.Serialization.Standard.";
+            var assembly = typeof(LogicalSensorSlice).Assembly;
+            var texts = new[] { "0A", "0B", "0C", "0D", "0E" };
+            var slice = new LogicalSensorSlice(new[]
+            {
+                new LogicalSensorSliceItem(1, ClrType.BinaryData, null,
+                    texts.Select((text, i) => new LogicalSensorSlicePoint(At(i), (ScoutString)text)).ToArray()),
+                new LogicalSensorSliceItem(2, ClrType.Boolean, null, new[] { new LogicalSensorSlicePoint(At(7), true) }),
+            });
+            byte[] data;
+            using (var stream = new MemoryStream())
+            {
+                using (var writer = new StandardOlapWriter(stream))
+                {
+                    var sliceWriter = Activator.CreateInstance(assembly.GetType(standard + "LogicalSensorSliceWriter", true));
+                    sliceWriter.GetType().GetMethod("Write").Invoke(sliceWriter, new object[] { writer, Slice, slice });
+                }
+                data = stream.ToArray();
+            }
+
+            LogicalSensorSlice read;
+            using (var reader = new StandardOlapReader(new MemoryStream(data)))
+            {
+                var sliceReader = Activator.CreateInstance(assembly.GetType(standard + "LogicalSensorSliceReader", true));
+                read = (LogicalSensorSlice)sliceReader.GetType().GetMethod("Read").Invoke(sliceReader, new object[] { reader, Slice });
+            }
+
+            Assert.Equal(texts, read.Items[0].Points.Select(p => p.Value?.ToString()));
+            Assert.Equal(2, read.Items[1].SensorNumber);
+            Assert.Equal(true, read.Items[1].Points.Single().Value);
         }
 
         [Fact]

@@ -159,7 +159,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors.Serial
 
 					if (
 						valueType == ClrType.String ||
-						valueType == ClrType.ScoutString)
+						valueType == ClrType.BinaryData)
 					{
 						point.Value = (ScoutString)reader.ReadString();
 					}
@@ -193,7 +193,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors.Serial
 
 					if (
 						valueType == ClrType.String ||
-						valueType == ClrType.ScoutString)
+						valueType == ClrType.BinaryData)
 					{
 						point.Value = (ScoutString)reader.ReadString();
 					}
