@@ -8,6 +8,8 @@ using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.SafeDriving;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.SafeDriving.Serialization;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors;
+using Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMotorPeriods;
+using Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMotorPeriods.Serialization.Standard;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.TrackPeriodStatistics;
@@ -16,6 +18,7 @@ using Scout.Plugins.Core.Olap.Core.DataValidation;
 using Scout.Plugins.Core.Olap.Core.DataValidation.TrackMileage;
 using Scout.Plugins.Core.Olap.Core.Geocoding;
 using Scout.Plugins.Core.Olap.Core.SafeDriving;
+using Scout.Plugins.Core.Olap.Core.Tracks;
 using Scout.Plugins.Core.Olap.DataSlicing;
 using Scout.Plugins.Core.Olap.DataSlicing.Serialization.Standard;
 using Scout.Plugins.Core.Olap.DataValidation;
@@ -185,6 +188,28 @@ namespace Scout.Tests.Olap
             Assert.Null(read.InitialParkingPoint);
             Assert.Equal(parkings, read.ParkingPoints);
             Assert.Empty(read.BreakPoints);
+        }
+
+        [Fact]
+        public void MotorPeriodSliceWithFivePeriodsKeepsItsEndsInTheStandardFormat()
+        {
+            var ends = new[] { 3, 10, 12, 30, 45 }.Select(minutes => At(minutes)).ToArray();
+            var periods = ends.Select((end, i) => new TrackMotorPeriodSlicePeriod(TrackMotorPeriodOlapType.Movement,
+                i == 0 ? At(0) : ends[i - 1], new DateTimeRange(i == 0 ? At(0) : ends[i - 1], end)) { IsMotorOn = true }).ToArray();
+            byte[] data;
+            using (var stream = new MemoryStream())
+            {
+                using (var writer = new StandardOlapWriter(stream))
+                    new TrackMotorPeriodSliceWriter().Write(writer, Slice, new TrackMotorPeriodSlice(null, periods));
+                data = stream.ToArray();
+            }
+
+            TrackMotorPeriodSlice read;
+            using (var reader = new StandardOlapReader(new MemoryStream(data)))
+                read = new TrackMotorPeriodSliceReader().Read(reader, Slice);
+
+            Assert.Equal(ends.Select(end => end.Ticks), read.Periods.Select(p => p.PartRangeUtc.End.Ticks));
+            Assert.All(read.Periods, p => Assert.True(p.IsMotorOn));
         }
 
         [Fact]

@@ -90,12 +90,12 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMotorPeriods.Serializati
         }
 
         /// <summary>
-        /// The bounds are written through WriteDouble and read back through ReadInt64.
+        /// The bounds are written through WriteInt64 and read back through ReadInt64.
         /// </summary>
         private static void WriteBoundsInfo(OlapWriter writer, TrackMotorPeriodSliceBoundsInfo boundsInfo)
         {
-            writer.WriteDouble(boundsInfo.TimestampMinChangeMs);
-            writer.WriteDouble(boundsInfo.TimestampMaxChangeMs);
+            writer.WriteInt64(boundsInfo.TimestampMinChangeMs);
+            writer.WriteInt64(boundsInfo.TimestampMaxChangeMs);
         }
 
         /// <summary>
