@@ -90,8 +90,8 @@ namespace Scout.Plugins.Core.Reports.Stimulsoft.Services
                     {
                         string requestUri = $"{info.EndpointName}?id={requestedStatisticId}";
 
-                        // Polls until OK, NoContent or cancellation. Any other status retries, so
-                        // only the token or an exception ends a service that never gets ready.
+                        // Polls until OK, NoContent, a failure status or cancellation. Any other
+                        // success status means the statistic is still being built and retries.
                         while (true)
                         {
                             // The token is checked only here, between polls. The HTTP calls and
@@ -123,6 +123,10 @@ namespace Scout.Plugins.Core.Reports.Stimulsoft.Services
                                     // NoContent on any statistic discards everything collected so
                                     // far and returns an empty array for the whole request.
                                     return new CustomRmpReportStatistics[0];
+                                }
+                                else if (!response.IsSuccessStatusCode)
+                                {
+                                    return null;
                                 }
                             }
 
