@@ -79,7 +79,7 @@ namespace Scout.Explorer.Maps.GMap.Settings
 			{
 				// Every instance reports this same fixed id; SettingId and GMapSettingInfo use it
 				// to match the setting to its reader and writer.
-				return new Guid("00000000-0000-0000-0000-000000000000");
+				return new Guid("E7618322-EF8F-4F40-84B8-B6F43D92434A");
 			}
 		}
 	}
