@@ -3,6 +3,7 @@ using Scout.Plugins.Core.Devices;
 using Scout.Plugins.Core.Sensors.Base;
 using Scout.Plugins.Core.Terminals.Serialization;
 using Xunit;
+using Configurator = Scout.Plugins.Core.Configurator;
 
 namespace Scout.Tests.PluginsCore
 {
@@ -28,6 +29,19 @@ namespace Scout.Tests.PluginsCore
             Assert.Equal(3, read[0].AnalogSensorPort);
             Assert.Equal(30, read[0].CalibrationTable.GetInterpolatedValue(50));
             Assert.Null(read[1]);
+        }
+
+        [Fact]
+        public void TerminalRequest_ReadsBackItsSessionId()
+        {
+            var request = new Configurator.TerminalRequest { SerialId = "123456", AutoAddCompanyName = "Acme", SessionId = "session-7" };
+
+            var base64 = CustomSerializer.Instance.SerializeBase64<Configurator.TerminalRequest>(new Configurator.Serialization.TerminalConfigurationWriter(), request);
+            var read = CustomSerializer.Instance.DeserializeBase64<Configurator.TerminalRequest>(new Configurator.Serialization.TerminalConfigurationReader(), base64);
+
+            Assert.Equal("123456", read.SerialId);
+            Assert.Equal("Acme", read.AutoAddCompanyName);
+            Assert.Equal("session-7", read.SessionId);
         }
     }
 }

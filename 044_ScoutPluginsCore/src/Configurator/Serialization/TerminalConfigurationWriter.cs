@@ -396,11 +396,10 @@ namespace Scout.Plugins.Core.Configurator.Serialization
 
         private void WriteTerminalRequest(SerializationStream stream, TerminalRequest data)
         {
-            // SerialId is written both before and after AutoAddCompanyName; a reader must consume
-            // three fields in this order.
+            // A reader must consume SerialId, AutoAddCompanyName and SessionId in this order.
             stream.Write(data.SerialId);
             stream.Write(data.AutoAddCompanyName);
-            stream.Write(data.SerialId);
+            stream.Write(data.SessionId);
         }
 
         public void Write(SerializationStream stream, SmsCommandTask[] data)
