@@ -462,6 +462,7 @@ namespace Scout.Plugins.Core.CoreDevices
             DeviceTypeDescriptionController.Instance?.RegisterDescriptor(ScoutMt700, new ScoutMt700DeviceTypeDescriptor());
             DeviceTypeDescriptionController.Instance?.RegisterDescriptor(ScoutMt700_285, new ScoutMt700_285DeviceTypeDescriptor());
             DeviceTypeDescriptionController.Instance?.RegisterDescriptor(ScoutNavigator, new ScoutNavigatorDeviceTypeDescriptor());
+            DeviceTypeDescriptionController.Instance?.RegisterDescriptor(ScoutNavigatorLight, new ScoutNavigatorLightDeviceTypeDescriptor());
             DeviceTypeDescriptionController.Instance?.RegisterDescriptor(ScoutMt700_Dvr, new ScoutMt700_DvrDeviceTypeDescriptor());
             DeviceTypeDescriptionController.Instance?.RegisterDescriptor(ScoutOpen, new ScoutOpenDeviceTypeDescriptor());
             DeviceTypeDescriptionController.Instance?.RegisterDescriptor(GelixLite, new GelixLiteDeviceTypeDescriptor());
