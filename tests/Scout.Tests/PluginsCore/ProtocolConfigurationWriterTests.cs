@@ -10,6 +10,7 @@ using Scout.Plugins.Core.CoreProtocols.ScoutOpen.Serialization;
 using Scout.Plugins.Core.CoreProtocols.TaltetixIPS_2_0.Serialization;
 using Scout.Plugins.Core.CoreProtocols.Teltonika.Serialization;
 using Scout.Plugins.Core.Devices.Protocols;
+using Scout.Plugins.Core.TerminalGateway.Ports;
 using Xunit;
 
 namespace Scout.Tests.PluginsCore
@@ -38,6 +39,15 @@ namespace Scout.Tests.PluginsCore
         public void NullConfiguration_ReadsBackAsNull(IDeviceDataProtocolSerializer serializer)
         {
             var serialized = CustomSerializer.Instance.Serialize(serializer.GetWriter(), null);
+
+            Assert.Null(CustomSerializer.Instance.Deserialize(serializer.GetReader(), serialized));
+        }
+
+        [Theory]
+        [MemberData(nameof(Serializers))]
+        public void ConfigurationOfAnotherProtocol_ReadsBackAsNull(IDeviceDataProtocolSerializer serializer)
+        {
+            var serialized = CustomSerializer.Instance.Serialize(serializer.GetWriter(), new RawProtocolConfiguration { Data = new byte[] { 1 } });
 
             Assert.Null(CustomSerializer.Instance.Deserialize(serializer.GetReader(), serialized));
         }

@@ -13,12 +13,8 @@ namespace Scout.Plugins.Core.CoreProtocols.Adm.Serialization
 
 		public void Write(SerializationStream stream, IDeviceDataProtocolConfiguration data)
 		{
-			// Types other than AdmProtocolConfiguration produce no output.
+			// Types other than AdmProtocolConfiguration are written as a null marker, as null is.
 			var protocolConfiguration = data as AdmProtocolConfiguration;
-			if (protocolConfiguration == null && data != null)
-			{
-				return;
-			}
 			stream.WriteNullableClassWithVersion(protocolConfiguration, WriterVersion, WriteProtocolConfiguration);
 		}
 

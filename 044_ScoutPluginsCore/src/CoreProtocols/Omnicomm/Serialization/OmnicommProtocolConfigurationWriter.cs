@@ -11,9 +11,7 @@ namespace Scout.Plugins.Core.CoreProtocols.Omnicomm.Serialization {
     {
       {
         var omnicommConfiguration = data as OmnicommProtocolConfiguration;
-        // Other configuration types are skipped without writing anything.
-        if (omnicommConfiguration == null && data != null)
-          return;
+        // Null, or a configuration of any other type, is written as a null marker.
         stream.WriteNullableClass(omnicommConfiguration, WriteProtocolConfiguration);
       }
     }

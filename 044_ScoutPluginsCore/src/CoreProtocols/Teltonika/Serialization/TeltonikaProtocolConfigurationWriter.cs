@@ -5,15 +5,12 @@ namespace Scout.Plugins.Core.CoreProtocols.Teltonika.Serialization {
   public class TeltonikaProtocolConfigurationWriter : ICustomWriter<IDeviceDataProtocolConfiguration> {
 
     /// <summary>
-    /// Data of any other configuration type writes nothing to the stream, so the matching read gets
-    /// no bytes.
+    /// Data of any other configuration type is written as a null marker, as null is.
     /// </summary>
     public void Write (SerializationStream stream, IDeviceDataProtocolConfiguration data)
     {
       {
         var teltonikaConfiguration = data as TeltonikaProtocolConfiguration;
-        if (teltonikaConfiguration == null && data != null)
-          return;
         // The nullable wrapper lets ReadNullableClass on the reader side restore the object.
         stream.WriteNullableClass(teltonikaConfiguration, WriteProtocolConfiguration);
       }
