@@ -354,10 +354,8 @@ namespace Scout.Explorer.Modules.GeoZones.GeofencesEditor
 
         void ShowGeofences()
         {
-            // Toggles visibility, which also updates the tooltip and icon. The FloatingLeft change
-            // goes through its setter and therefore counts as a user move.
+            // Toggles visibility, which also updates the tooltip and icon.
             IsGeofencesVisible = !IsGeofencesVisible;
-            FloatingLeft = FloatingLeft + 50;
         }
 
         bool CanShowGeofences()
