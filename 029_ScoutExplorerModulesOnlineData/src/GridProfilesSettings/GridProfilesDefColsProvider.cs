@@ -231,18 +231,12 @@ namespace Scout.Explorer.Modules.OnlineData.GridProfilesSettings
                         },
                 };
 
-            // Order is the index in this list, counting the sensor entries too. With the two
-            // sensor columns at indexes 16 and 17, CustomerDeviceNumber gets Order 18, not 16,
-            // which leaves a gap.
+            // Order is the index in this list, counting the sensor entries too: the two sensor
+            // columns get 16 and 17, and CustomerDeviceNumber gets 18. Moving a column shifts the
+            // Order of every column after it.
             for (int i = 0; i < columns.Count; i++)
             {
-                // Sensor columns are skipped and keep whatever Order the GridColumnOption
-                // constructor gives them. Moving a fixed column shifts the Order of every column
-                // after it.
-                if (!columns[i].IsSensorColumn)
-                {
-                    columns[i].Order = i;
-                }
+                columns[i].Order = i;
             }
 
             // An array goes back so the caller gets a fixed-size set rather than the list that was

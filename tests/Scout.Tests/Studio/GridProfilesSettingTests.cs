@@ -48,5 +48,17 @@ namespace Scout.Tests.Studio
             Assert.Equal(groupId, map.GroupId);
             Assert.Equal(profileId, map.ProfileId);
         }
+
+        [Fact]
+        public void DefaultProfileColumns_OrderFollowsListPosition_IncludingSensorColumns()
+        {
+            var columns = GridProfilesDefColsProvider.CreateDefaultProfileColumns();
+
+            Assert.Contains(columns, c => c.IsSensorColumn);
+            for (int i = 0; i < columns.Length; i++)
+            {
+                Assert.Equal(i, columns[i].Order);
+            }
+        }
     }
 }
