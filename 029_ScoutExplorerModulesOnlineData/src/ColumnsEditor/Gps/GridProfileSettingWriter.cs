@@ -87,6 +87,7 @@ namespace Scout.Explorer.Modules.OnlineData.ColumnsEditor.Gps
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WriteGroupSettings(SerializationStream stream, GridGroupSettings groupSettings)
         {
+            stream.Write(groupSettings.GroupId);
             // The period is nullable; a null is stored as no period for that group.
             stream.WriteNullable(groupSettings.AutoUpdatePeriod, stream.Write);
         }
