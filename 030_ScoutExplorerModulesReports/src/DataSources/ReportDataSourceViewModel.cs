@@ -21,11 +21,11 @@ namespace Scout.Explorer.Modules.Reports.DataSources
             {
                 if (_icon24 != null)
                     return _icon24;
-                // The 24 pixel icon uses a full pack URI while marked relative; the 16 pixel one
-                // uses a short relative path.
+                // The 24 pixel icon uses a full pack URI; the 16 pixel one uses a short relative
+                // path.
                 _icon24 = new BitmapImage(DataSourceType == ReportDataSourceType.ComputedData
-                ? new Uri("pack://application:,,,/Scout.Explorer.Modules;component/Images/bw-daten-computed-24.png", UriKind.Relative)
-                : new Uri("pack://application:,,,/Scout.Explorer.Modules;component/Images/bw-green-daten-24.png", UriKind.Relative));
+                ? new Uri("pack://application:,,,/Scout.Explorer.Modules;component/Images/bw-daten-computed-24.png", UriKind.Absolute)
+                : new Uri("pack://application:,,,/Scout.Explorer.Modules;component/Images/bw-green-daten-24.png", UriKind.Absolute));
                 return _icon24;
             }
         }
