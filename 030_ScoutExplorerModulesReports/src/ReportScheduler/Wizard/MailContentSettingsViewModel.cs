@@ -38,6 +38,7 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
             _context = context;
             _addedTemplates = new List<MailContentTemplateViewModel>();
             _removedTemplates = new List<MailContentTemplateViewModel>();
+            ReportTemplates = new ObservableCollection<MailContentTemplateViewModel>();
             MailBody = context.MailBody;
             UseStandardMailBody = context.UseStandardMailBody;
 
@@ -182,8 +183,8 @@ namespace Scout.Explorer.Modules.Reports.ReportScheduler.Wizard
         /// </summary>
         public override bool ApplyPageChanges()
         {
-            // ReportTemplates is null when the context offered no templates, and this call then
-            // throws on ToArray.
+            // When the context offered no templates, ReportTemplates is still the list made in the
+            // constructor, so an empty or locally saved list is written.
             _context.AvailableReportSchedulerTemplateViewModels = GetTemplateViewModels(ReportTemplates);
             _context.MailBody = MailBody;
             _context.UseStandardMailBody = UseStandardMailBody;
