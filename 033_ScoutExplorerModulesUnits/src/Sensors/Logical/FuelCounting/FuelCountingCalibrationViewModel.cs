@@ -397,14 +397,15 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelCounting
             Unit = unit;
             TerminalProfile = terminalProfile;
 
-            // Assigned before the dates are set, so the initial multiplier passes through the
-            // clamp in ImpulseCountByLitre and marks the model as changed.
-            ImpulseCountByLitre = impulseCountByLiter;
-
             var now = DateTimeHelper.Now;
             // The default range covers the whole current day: 00:00:00 to 23:59:59.
             BeginDate = now.Date;
             EndDate = now.Date.AddDays(1).AddSeconds(-1);
+
+            // Assigned after the dates are set, because setting one date while the other is still
+            // empty clears the multiplier. The initial multiplier passes through the clamp in
+            // ImpulseCountByLitre and marks the model as changed.
+            ImpulseCountByLitre = impulseCountByLiter;
         }
         #endregion
 
