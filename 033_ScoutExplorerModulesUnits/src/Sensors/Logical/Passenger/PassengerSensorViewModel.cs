@@ -94,7 +94,7 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.Passenger
                 // The equality check runs before null is mapped, so null maps to the empty entry
                 // only when a sensor is already selected.
                 _selectedSensor = value ?? _emptySensor;
-                _passengerSensor.PassengerMainSensor = (_selectedSensor != _emptySensor ? _selectedSensor.Sensor as DiscreteSensor : null);
+                _passengerSensor.PassengerMainSensor = (_selectedSensor != _emptySensor ? _selectedSensor.Sensor : null);
                 // The constructor's first assignment also lands here and sets IsChanged, unless no
                 // entry matched.
                 IsChanged = true;
