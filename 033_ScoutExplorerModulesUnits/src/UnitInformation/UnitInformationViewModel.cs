@@ -71,10 +71,9 @@ namespace Scout.Explorer.Modules.Units.UnitInformation
                     Unit.UnitTypeId = null;
                     return;
                 }
-                // This reads UnitTypeId before it is overwritten, so the nested unit receives the
-                // previously selected type, not the new one.
+                // The nested unit receives the newly selected type from UnitTypes.
                 if (Unit.Unit!=null)
-                    Unit.Unit.UnitType = UnitTypes?.FirstOrDefault(ut => ut != null && ut.UnitTypeId == Unit.UnitTypeId);
+                    Unit.Unit.UnitType = UnitTypes?.FirstOrDefault(ut => ut != null && ut.UnitTypeId == value.UnitTypeId);
                 Unit.UnitTypeId = value.UnitTypeId;
                 RaisePropertyChanged("SelectedUnitType");
                 IsChanged = true;
