@@ -65,11 +65,11 @@ namespace Scout.Plugins.Core.Client.Explorer.AddressSearch
 
             GeocodingModel.Instance.RequestAddress(e.Location.Value).ContinueWith(task =>
             {
-                // Reading Result rethrows a faulted request before the try block, so the finally
-                // never runs and the flag stays set.
-                var response = task.Result;
                 try
                 {
+                    // Reading Result rethrows a faulted request inside the try block, so the
+                    // finally still clears the flag.
+                    var response = task.Result;
                     if (response == null || !response.IsSuccessfull || string.IsNullOrEmpty(response.AddressText))
                     {
                         return;
