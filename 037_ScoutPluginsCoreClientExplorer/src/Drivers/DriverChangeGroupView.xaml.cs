@@ -29,11 +29,11 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
     
     /// <summary>
     /// Vetoes selecting a group whose CanAddDriver is false, so the bound SelectedDriverGroup never
-    /// receives it. Any other source passes through unchanged.
+    /// receives it. A change that adds no group passes through unchanged.
     /// </summary>
     private void RadGridView_SelectionChanging(object sender, SelectionChangingEventArgs e)
     {
-      if (!(e.Source is DriversGroupViewModel model))
+      if (e.AddedItems.Count == 0 || !(e.AddedItems[0] is DriversGroupViewModel model))
       {
         return;
       }
