@@ -29,12 +29,12 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Controller
         /// </summary>
         /// <param name="controller">Controller</param>
         public P2GatewaysControllerViewModel(P2GatewaysController controller) {
-            // Commands are created last because the Gateways setter calls InvalidateCommands,
+            // Commands are created first because the Gateways setter calls InvalidateCommands,
             // which needs every command to exist; setting Gateways first would dereference null
             // commands.
             _controller = controller;
-            Gateways = new ObservableCollection<P2GatewayViewModel>();
             InitCommands();
+            Gateways = new ObservableCollection<P2GatewayViewModel>();
         }
 
         private ObservableCollection<P2GatewayViewModel> _gateways;
