@@ -193,13 +193,13 @@ namespace Scout.Plugins.Core.Client.Manager.Terminals.DownloadTerminalsProfilesW
         }
       }
 
-      // Mixed result: both lists are concatenated with no separator between the last success id
-      // and the first failure id.
+      // Mixed result: the success label with its ids, then on a new line the failure label with
+      // its ids.
       Comment = string.Format("{0}{1}{2}{3}{4}",
         Resources.FinishPageViewModel_GetUpdateResult_SuccessResultString,
+        sucessKey,
         Environment.NewLine,
         Resources.FinishPageViewModel_GetUpdateResult_FailureResultString,
-        sucessKey,
         failKeys);
       IsBusy = false;
     }
