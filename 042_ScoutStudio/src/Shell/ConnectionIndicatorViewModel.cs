@@ -40,8 +40,7 @@ namespace Scout.Studio.Shell
 
         /// <summary>
         /// The setter raises change notification on every assignment, even when the value is
-        /// unchanged. ConnectionStateText is never notified, so bindings to it keep their first
-        /// value.
+        /// unchanged, for the state and for the icon and text computed from it.
         /// </summary>
         public ScoutHttpConnectionState ConnectionState
         {
@@ -52,7 +51,7 @@ namespace Scout.Studio.Shell
 
                 RaisePropertyChanged(nameof(ConnectionState));
                 RaisePropertyChanged(nameof(ConnectionStateIcon));
-                RaisePropertyChanged("ConnectionStateFormattedText");
+                RaisePropertyChanged(nameof(ConnectionStateText));
             }
         }
 
