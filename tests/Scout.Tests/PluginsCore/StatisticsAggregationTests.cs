@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Scout.Infrastructure;
 using Scout.Plugins.Core.CoreStatistics;
+using Scout.Plugins.Core.CoreStatistics.Prr;
 using Scout.Plugins.Core.CoreStatistics.Sfce;
 using Scout.Plugins.Core.CoreStatistics.Stp;
 using Scout.Plugins.Core.Statistics;
@@ -74,6 +75,20 @@ namespace Scout.Tests.PluginsCore
             Assert.Equal(4.5, total.TotalConsumptionEstimateL);
             Assert.Null(total.EngineIdleEstimateL);
             Assert.Null(total.EngineActiveWorkDuration);
+        }
+
+        [Fact]
+        public void PrrChunksKeepTheRecordsOfEveryChunk()
+        {
+            var joined = (PrrStatistics)new PrrStatisticsAggregator().Aggregate(new IStatistics[]
+            {
+                new PrrStatistics(new[] { new PrrStatisticOnRoad { RoadName = "M1", Mileage = 10, Cost = 5 } }, new[] { new PrrStatisticOnUnit { UnitId = 7, Mileage = 10 } }, true),
+                new PrrStatistics(new[] { new PrrStatisticOnRoad { RoadName = "M2", Mileage = 20, Cost = 8 } }, new PrrStatisticOnUnit[0], false),
+            });
+
+            Assert.Equal(new[] { "M1", "M2" }, joined.PrrStatisticOnRoad.Select(r => r.RoadName));
+            Assert.Equal(new[] { 7 }, joined.PrrStatisticOnUnit.Select(u => u.UnitId));
+            Assert.True(joined.HasData);
         }
     }
 }

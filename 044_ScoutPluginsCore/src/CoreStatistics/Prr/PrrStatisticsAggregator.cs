@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Scout.Plugins.Core.Statistics;
 using Scout.Plugins.Core.Statistics.Aggregation;
 
@@ -20,13 +21,13 @@ namespace Scout.Plugins.Core.CoreStatistics.Prr
 				return null;
 			}
 
-			PrrStatisticOnRoad aggregatedStat = statisticsChunks[0] as PrrStatisticOnRoad;
+			PrrStatistics aggregatedStat = statisticsChunks[0] as PrrStatistics;
 
 			for (int i = 1; i < statisticsChunks.Count; i++)
 			{
-				// A chunk that is not a PrrStatisticOnRoad becomes null here, and the pairwise
+				// A chunk that is not a PrrStatistics becomes null here, and the pairwise
 				// step then keeps the other side.
-				aggregatedStat = Aggregate(aggregatedStat, statisticsChunks[i] as PrrStatisticOnRoad);
+				aggregatedStat = Aggregate(aggregatedStat, statisticsChunks[i] as PrrStatistics);
 			}
 
 			return Clone(aggregatedStat);
@@ -35,29 +36,31 @@ namespace Scout.Plugins.Core.CoreStatistics.Prr
 
 		/// <summary>
 		/// When one side is null the other side is returned unchanged; when both are present the
-		/// result is a fresh object with default values.
+		/// result holds the records of both, first then second, and has data if either has.
 		/// </summary>
-		private PrrStatisticOnRoad Aggregate(PrrStatisticOnRoad stat1, PrrStatisticOnRoad stat2)
+		private PrrStatistics Aggregate(PrrStatistics stat1, PrrStatistics stat2)
 		{
 			if (stat1 == null || stat2 == null)
 			{
 				return stat1 ?? stat2;
 			}
 
-			return new PrrStatisticOnRoad();
+			return new PrrStatistics((stat1.PrrStatisticOnRoad ?? new PrrStatisticOnRoad[0]).Concat(stat2.PrrStatisticOnRoad ?? new PrrStatisticOnRoad[0]).ToArray(),
+				(stat1.PrrStatisticOnUnit ?? new PrrStatisticOnUnit[0]).Concat(stat2.PrrStatisticOnUnit ?? new PrrStatisticOnUnit[0]).ToArray(),
+				stat1.HasData || stat2.HasData);
 		}
 
 		/// <summary>
 		/// A null input stays null, so an all-null fold yields null.
 		/// </summary>
-		private PrrStatisticOnRoad Clone(PrrStatisticOnRoad stat)
+		private PrrStatistics Clone(PrrStatistics stat)
 		{
 			if (stat == null)
 			{
 				return null;
 			}
 
-			return new PrrStatisticOnRoad();
+			return new PrrStatistics(stat.PrrStatisticOnRoad, stat.PrrStatisticOnUnit, stat.HasData);
 		}
 	}
 }
