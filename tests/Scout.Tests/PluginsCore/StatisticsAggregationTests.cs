@@ -5,6 +5,8 @@ using Scout.Infrastructure;
 using Scout.Plugins.Core.CoreStatistics;
 using Scout.Plugins.Core.CoreStatistics.Prr;
 using Scout.Plugins.Core.CoreStatistics.Sfce;
+using Scout.Plugins.Core.CoreStatistics.Smm;
+using Scout.Plugins.Core.CoreStatistics.Smpm;
 using Scout.Plugins.Core.CoreStatistics.Stp;
 using Scout.Plugins.Core.Statistics;
 using Scout.Plugins.Core.Statistics.Aggregation;
@@ -89,6 +91,22 @@ namespace Scout.Tests.PluginsCore
             Assert.Equal(new[] { "M1", "M2" }, joined.PrrStatisticOnRoad.Select(r => r.RoadName));
             Assert.Equal(new[] { 7 }, joined.PrrStatisticOnUnit.Select(u => u.UnitId));
             Assert.True(joined.HasData);
+        }
+
+        [Fact]
+        public void MotorPeriodMileagesAreNotJoinedAcrossAnEmptyChunk()
+        {
+            var first = new MotorPeriodMileage(MotorPeriodType.Movement, new DateTimeRange(T0, T0.AddHours(1)), 10);
+            var last = new MotorPeriodMileage(MotorPeriodType.Movement, new DateTimeRange(T0.AddHours(2), T0.AddHours(3)), 20);
+
+            var joined = (MotorPeriodsMileageStatistics)new MotorModesMileageAggregator().Aggregate(new IStatistics[]
+            {
+                new MotorPeriodsMileageStatistics(new[] { first }),
+                new MotorPeriodsMileageStatistics(new MotorPeriodMileage[0]),
+                new MotorPeriodsMileageStatistics(new[] { last }),
+            });
+
+            Assert.Equal(new[] { first, last }, joined.MotorPeriods);
         }
     }
 }

@@ -59,7 +59,7 @@ namespace Scout.Plugins.Core.CoreStatistics.Smpm
 					statisticsToAggregate.Add(mileageStatistics);
 
 					// When a chunk's first period has the same type as the last period of the
-					// previous non-empty chunk, the two will be merged into one. For example,
+					// chunk just before it, the two will be merged into one. For example,
 					// chunks [A,B] and [B,C] give 4-1=3 periods.
 					if ((mileageStatistics.MotorPeriods != null) && (mileageStatistics.MotorPeriods.Length > 0))
 					{
@@ -77,9 +77,8 @@ namespace Scout.Plugins.Core.CoreStatistics.Smpm
 					}
 					else
 					{
-						// An empty chunk clears the last period, so no merge is counted across it.
-						// The second pass still merges across it, because it compares with
-						// motorPeriods[index-1]. The count and the fill must follow the same rule.
+						// An empty chunk clears the last period, so no merge is counted across it;
+						// the second pass does not merge across it either.
 						lastMotorPeriodMileage = null;
 					}
 				}
@@ -87,13 +86,14 @@ namespace Scout.Plugins.Core.CoreStatistics.Smpm
 
 			var motorPeriods = new MotorPeriodMileage[motorPeriodsCount];
 			int index = 0;
+			bool previousChunkHasPeriods = false;
 			foreach (var statistics in statisticsToAggregate)
 			{
 				if ((statistics != null) && (statistics.MotorPeriods != null) && (statistics.MotorPeriods.Length > 0))
 				{
-					// index > 0 means an earlier chunk has already supplied periods, so the first
-					// period of this chunk may carry on from the last one.
-					if (index > 0)
+					// When the chunk just before supplied periods, the first period of this chunk may
+					// carry on from the last one.
+					if (previousChunkHasPeriods)
 					{
 						if (motorPeriods[index - 1].PeriodType == statistics.MotorPeriods[0].PeriodType)
 						{
@@ -122,6 +122,8 @@ namespace Scout.Plugins.Core.CoreStatistics.Smpm
 						index += statistics.MotorPeriods.Length;
 					}
 				}
+
+				previousChunkHasPeriods = (statistics != null) && (statistics.MotorPeriods != null) && (statistics.MotorPeriods.Length > 0);
 			}
 
 			return new MotorPeriodsMileageStatistics { MotorPeriods = motorPeriods };
