@@ -1,3 +1,4 @@
+using System.Linq;
 using Scout.Plugins.Core.Reports.CustomReports;
 using Xunit;
 
@@ -32,6 +33,18 @@ namespace Scout.Tests.PluginsCore
 
             Assert.Equal("Analog", clone.SensorType);
             Assert.Equal(3, clone.SensorNumber);
+        }
+
+        [Fact]
+        public void FiltersKeepMoveParkingDurationAndSensorTypeOnARoundTrip()
+        {
+            var converter = new CustomReportTemplateSettingsConverter();
+            var filters = converter.Convert(new ICustomReportSettings[] { new MoveParkingSettingsDto { Duration = 300 }, new SensorValueSettingsDto { SensorType = "Analog" } }).ToList();
+
+            var settings = converter.Convert(filters);
+
+            Assert.Equal(300, ((MoveParkingSettingsDto)settings[0]).Duration);
+            Assert.Equal("Analog", ((SensorValueSettingsDto)settings[1]).SensorType);
         }
     }
 }

@@ -176,6 +176,24 @@ namespace Scout.Plugins.Core.Reports.CustomReports
                     }
                 }
 
+                var moveParkingSettings = settings as MoveParkingSettingsDto;
+                if (moveParkingSettings != null)
+                {
+                    yield return new MoveParkingStatisticsSettings.Duration()
+                    {
+                        FilterValue = moveParkingSettings.Duration
+                    };
+                }
+
+                var sensorValueSettings = settings as SensorValueSettingsDto;
+                if (sensorValueSettings != null)
+                {
+                    yield return new SensorValueStatisticsSettings.SensorType()
+                    {
+                        FilterValue = sensorValueSettings.SensorType
+                    };
+                }
+
                 var summarySettings = settings as MovementAndParkingsSummarySettingsDto;
                 if (summarySettings != null)
                 {
