@@ -129,13 +129,11 @@ namespace Scout.Plugins.Core.Devices
         }
 
         /// <summary>
-        /// Because the flag is set just above, a navigation value is always built here. Fields that
+        /// A navigation value is built only when a navigation setter was called. Fields that
         /// were never set stay null, and the navigation system type keeps its default.
         /// </summary>
         public DeviceMessage ToDataMessage(bool createBinaryData = true)
         {
-            _hasNavigation = true;
-
             Navigation? nav = !_hasNavigation
                 ? (Navigation?)null
                 : new Navigation(_navigationSystemType, _satteliteCount, _location, _altitudeM, _angle, _speedKmh, _hardwareValidation);

@@ -1,3 +1,5 @@
+using System;
+using Scout.Infrastructure.Devices;
 using Scout.Plugins.Core.CoreDevices;
 using Scout.Plugins.Core.Devices;
 using Xunit;
@@ -18,6 +20,18 @@ namespace Scout.Tests.PluginsCore
 
             Assert.NotNull(descriptor);
             Assert.Equal("Scout Navigator Light", descriptor.Name);
+        }
+
+        [Fact]
+        public void BuilderGivesNoNavigationWhenOnlySensorsWereSet()
+        {
+            var builder = new DeviceMessageBuilder(new DeviceId("42", ScoutDevices.ScoutNavigatorLight), new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc));
+            builder.SetSensorValue(true, DeviceSensorDataType.DiscreteState, 1);
+
+            var message = builder.ToDataMessage();
+
+            Assert.Null(message.Navigation);
+            Assert.Single(message.Sensors);
         }
     }
 }
