@@ -13,6 +13,7 @@ using Scout.Plugins.Core.Sensors.LogicalSensors.BarrelRotation;
 using Scout.Plugins.Core.Sensors.LogicalSensors.FuelFlow;
 using Scout.Plugins.Core.Sensors.LogicalSensors.FuelLevel;
 using Scout.Plugins.Core.Sensors.LogicalSensors.Ignition;
+using Scout.Plugins.Core.Sensors.LogicalSensors.Passenger;
 using Xunit;
 
 namespace Scout.Tests.PluginsCore
@@ -105,6 +106,16 @@ namespace Scout.Tests.PluginsCore
 
             Assert.Equal(8, sensor.GetValue(message));
             Assert.Equal(8, sensor.GetRawValue(message));
+        }
+
+        [Fact]
+        public void Passenger_RawValueIsNullWhenTheDiscreteInputHasNoReading()
+        {
+            var sensor = new PassengerSensor { PassengerMainSensor = new DiscreteSensor(DeviceSensorDataType.DiscreteState, 1) };
+            var message = new Message(Input(2, 1));
+
+            Assert.Null(sensor.GetValue(message));
+            Assert.Null(sensor.GetRawValue(message));
         }
 
         [Fact]

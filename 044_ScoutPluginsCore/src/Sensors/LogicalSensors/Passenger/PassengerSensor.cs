@@ -79,9 +79,10 @@ namespace Scout.Plugins.Core.Sensors.LogicalSensors.Passenger
 				var sensor = PassengerMainSensor as DiscreteSensor;
 				var value = sensor.GetValue(data);
 				
-				// Unlike GetValue, a missing discrete value counts as 1 here, since only false
-				// gives 0.
-				return value == false ? 0 : 1;
+				// As in GetValue, a missing discrete value gives null.
+				if (value == null)
+					return null;
+				return value.Value ? 1 : 0;
 			}
 			return null;
 		}
