@@ -237,17 +237,13 @@ namespace Scout.Plugins.Core.TerminalGateway
             return CustomSerializer.Instance.SerializeBase64(_gatewayTaskWriter, response);
         }
 
-        /// <summary>
-        /// This reads an object id request and calls GetGatewayState, returning the gateway state
-        /// through the gateway writer.
-        /// </summary>
         private string StartGatewayTranslation(string argumentStr)
         {
-            var arg = CustomSerializer.Instance.DeserializeBase64<ObjectIdRequest>(_objectRequestReader, argumentStr);
+            var arg = CustomSerializer.Instance.DeserializeBase64<GatewayTranslationIdRequest>(_gatewayReader, argumentStr);
 
-            var response = _terminalGatewaysRepository.GetGatewayState(arg);
+            var response = _terminalGatewaysRepository.StartGatewayTranslation(arg);
 
-            return CustomSerializer.Instance.SerializeBase64(_gatewayWriter, response);
+            return CustomSerializer.Instance.SerializeBase64(_gatewayTaskWriter, response);
         }
 
         private string StopGatewayTranslation(string argumentStr)
