@@ -615,8 +615,8 @@ namespace Scout.Plugins.Core.Client.Drivers
                             //должны залочиваться локером таким как _clientDriverCacheLocker
                             lock (_clientDriverCacheLocker)
                             {
-                                // DeleteDriver also removes the driver's group from the group
-                                // index.
+                                // DeleteDriver removes the driver from the driver index and
+                                // from its group's list; the group stays cached.
                                 _clientDriverCache.DeleteDriver(driverId);
                             }
                             RaiseCacheChanged();
@@ -1383,9 +1383,6 @@ namespace Scout.Plugins.Core.Client.Drivers
                         break;
                     }
                 }   
-                // Removing the driver also drops the group entry from Groups, so TryGetGroupName
-                // for that group fails until the next Update or ChangeGroup.
-                Groups.Remove(oldGroupId);
 	        }
 	    }
 	}

@@ -1,9 +1,11 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Serialization.Json;
 using System.Text;
 using Scout.Infrastructure.Net.ScoutHttp;
 using Scout.Infrastructure.Serialization;
+using Scout.Plugins.Core.Client.Drivers;
 using Scout.Plugins.Core.Drivers;
 using Scout.Plugins.Core.Drivers.Serialization;
 using Xunit;
@@ -39,6 +41,22 @@ namespace Scout.Tests.PluginsCore
                 Assert.Equal(GetSingleDriverErrorCode.MultipleDriversAvailable, response.ErrorCode);
                 Assert.Null(response.Driver);
             }
+        }
+
+        [Fact]
+        public void DriversCache_DeletingADriver_KeepsItsGroupName()
+        {
+            var cacheType = typeof(DriversModel).GetNestedType("ClientDriverCache", BindingFlags.NonPublic);
+            var cache = Activator.CreateInstance(cacheType, true);
+            var group = new DriversGroupDto { Id = 3, Name = "Couriers", DriverIds = new[] { 1, 2 } };
+            cacheType.GetMethod("Update").Invoke(cache, new object[] { new DriversCollectionViewModel(true, new[] {
+                new DriversGroupViewModel(group, new[] { new DriverViewModel(new DriverDto { Id = 1, GroupId = 3 }), new DriverViewModel(new DriverDto { Id = 2, GroupId = 3 }) }) }) });
+
+            cacheType.GetMethod("DeleteDriver").Invoke(cache, new object[] { 1 });
+
+            var args = new object[] { 3, null };
+            Assert.True((bool)cacheType.GetMethod("TryGetGroupName").Invoke(cache, args));
+            Assert.Equal("Couriers", args[1]);
         }
     }
 }
