@@ -180,8 +180,6 @@ namespace Scout.Plugins.Core.Client.Drivers
 
 		                            finishEvent.Set();
 		                        });
-		                        // If RequestDriverGroups throws inside its task before calling the
-		                        // callback, Set is never reached and this wait does not return.
 		                        finishEvent.WaitOne();
 		                    }
 		                }
@@ -236,25 +234,38 @@ namespace Scout.Plugins.Core.Client.Drivers
 		{
 		    Task.Factory.StartNew(() =>
 		    {
-                var driversGroupsResponse = GetRepository().GetAvailableDrivers();
-                // An empty or null response goes straight to the DriversCollectionViewModel
-                // constructor, without the per-id driver fetch.
-                if (driversGroupsResponse == null
-                    || driversGroupsResponse.Groups == null
-                    || driversGroupsResponse.Groups.Length == 0)
-                {
+		        try
+		        {
+                    var driversGroupsResponse = GetRepository().GetAvailableDrivers();
+                    // An empty or null response goes straight to the DriversCollectionViewModel
+                    // constructor, without the per-id driver fetch.
+                    if (driversGroupsResponse == null
+                        || driversGroupsResponse.Groups == null
+                        || driversGroupsResponse.Groups.Length == 0)
+                    {
+                        if (loadedCallback != null)
+                        {
+                            loadedCallback(new DriversCollectionViewModel(driversGroupsResponse));
+                        }
+                        return;
+                    }
+                    var driverGroupsViewModelCollection = CreateDriversGroups(driversGroupsResponse);
+
                     if (loadedCallback != null)
                     {
-                        loadedCallback(new DriversCollectionViewModel(driversGroupsResponse));
+                        loadedCallback(driverGroupsViewModelCollection);
                     }
-                    return;
-                }
-                var driverGroupsViewModelCollection = CreateDriversGroups(driversGroupsResponse);
-
-                if (loadedCallback != null)
-                {
-                    loadedCallback(driverGroupsViewModelCollection);
-                }
+		        }
+		        catch (Exception exception)
+		        {
+		            // A failed load still calls back, with null, so the waiting reload returns and
+		            // the cache stays unfilled.
+		            LogManager.ExceptionLog.Error(exception);
+		            if (loadedCallback != null)
+		            {
+		                loadedCallback(null);
+		            }
+		        }
             });
         }
 

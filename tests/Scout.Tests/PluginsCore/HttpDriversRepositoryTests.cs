@@ -3,7 +3,9 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization.Json;
 using System.Text;
+using System.Threading;
 using Scout.Infrastructure.Net.ScoutHttp;
+using Scout.Infrastructure.Repositories;
 using Scout.Infrastructure.Serialization;
 using Scout.Plugins.Core.Client.Drivers;
 using Scout.Plugins.Core.Drivers;
@@ -57,6 +59,31 @@ namespace Scout.Tests.PluginsCore
             var args = new object[] { 3, null };
             Assert.True((bool)cacheType.GetMethod("TryGetGroupName").Invoke(cache, args));
             Assert.Equal("Couriers", args[1]);
+        }
+
+        [Fact]
+        public void ReloadCache_AvailableDriversRequestFails_LetsTheNextReloadAskAgain()
+        {
+            // The server answers nothing, so the available drivers request throws.
+            using (var server = new PackageServer((path, body) => null, 500))
+            {
+                RepositoryController.Instance.RegisterRepository<IDriversRepository>(new HttpDriversRepository(new ScoutHttpConnection(new Uri(server.Address), false)));
+                try
+                {
+                    DriversModel.Instance.ReloadCache();
+                    DriversModel.Instance.ReloadCache();
+
+                    // The second reload reaches the server only once the first has released the cache.
+                    var deadline = DateTime.UtcNow.AddSeconds(10);
+                    while (server.Requests.Count < 2 && DateTime.UtcNow < deadline)
+                        Thread.Sleep(50);
+                    Assert.Equal(2, server.Requests.Count);
+                }
+                finally
+                {
+                    RepositoryController.Instance.UnRegisterRepository<IDriversRepository>();
+                }
+            }
         }
     }
 }
