@@ -72,10 +72,8 @@ namespace Scout.Plugins.Core.Client.Reports
                 }
             }
 
-            // The assignment also replaces this instance's Templates with the cloned list, so the
-            // source object changes too.
             return new ReportTypeInfo(ReportTypeId, Title, Description, DataSourceType,
-                Templates = clonedTemplates == null ? null : new ReadOnlyList<ReportSettingsTemplateInfo>(clonedTemplates),
+                clonedTemplates == null ? null : new ReadOnlyList<ReportSettingsTemplateInfo>(clonedTemplates),
                 StandardTemplateId, QuickBuildTemplateId);
         }
     }

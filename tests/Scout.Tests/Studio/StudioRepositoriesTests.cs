@@ -540,5 +540,20 @@ namespace Scout.Tests.Studio
                 Assert.Equal(new[] { "POST /V3/report_tasks/W/create/v3 ", "DELETE /V3/report_tasks/W/v3 " }, server.Requests.ToArray());
             }
         }
+
+        [Fact]
+        public void ClonedReportTypeKeepsTheTemplatesOfItsSource()
+        {
+            // ReportsModel hands out clones of the report types it keeps.
+            var typeId = Guid.NewGuid();
+            var template = new Scout.Plugins.Core.Client.Reports.ReportSettingsTemplateInfo(Guid.NewGuid(), typeId, "Fuel", null, null);
+            var source = new Scout.Plugins.Core.Client.Reports.ReportTypeInfo(typeId, "Fuel", "", Scout.Plugins.Core.Client.Reports.DataSources.ClientReportDataSource.RawData, new ReadOnlyList<Scout.Plugins.Core.Client.Reports.ReportSettingsTemplateInfo>(new[] { template }), template.Id, null);
+
+            var clone = source.Clone();
+
+            Assert.Same(template, source.Templates.Single());
+            Assert.NotSame(template, clone.Templates.Single());
+            Assert.Equal("Fuel", clone.Templates.Single().Name);
+        }
     }
 }
