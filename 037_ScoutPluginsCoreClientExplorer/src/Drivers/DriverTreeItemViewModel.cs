@@ -28,11 +28,9 @@ namespace Scout.Plugins.Core.Client.Explorer.Drivers
 			Group = driverGroup;
 			Group.PropertyChanged += OnGroupPropertyChanged;
 
-			// Group.Drivers is read here before the null check below, so a group with a null
-			// Drivers list fails at this line instead of returning.
-			var driverModels = new List<DriverTreeItemViewModel>(Group.Drivers.Count);
             if (driverGroup.Drivers == null)
 				return;
+			var driverModels = new List<DriverTreeItemViewModel>(Group.Drivers.Count);
 
             // Drivers are sorted by name only when the node is built; drivers added later are
             // appended at the end of Items.
