@@ -71,8 +71,8 @@ namespace Scout.Plugins.Notifications.Client.Studio.Core.Channels.Sms
 
         public void ApplyDefaultContent(NotificationMessageDefaultContent defaultContent)
         {
-            // Only the default header is used as the SMS body. Null defaults produce empty text.
-            var template = new SmsNotificationMessageTemplate(defaultContent != null ? defaultContent.Header : string.Empty);
+            // Only the default short text is used as the SMS body. Null defaults produce empty text.
+            var template = new SmsNotificationMessageTemplate(defaultContent != null ? defaultContent.ShortText : string.Empty);
 
             ApplyContent(template);
         }
