@@ -434,9 +434,9 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelCounting
                 new[] {calibrationDefinition})
                 .ContinueWith(task =>
                 {
-                    // task.Result rethrows a failed request inside the continuation. Nothing
-                    // observes that exception, and IsBusy then stays true.
-                    var sensorsStatistics = task.Result;
+                    // A failed or cancelled request is handled as a reply without statistics, so
+                    // IsBusy is cleared and the task's exception is observed.
+                    var sensorsStatistics = task.Exception == null && !task.IsCanceled ? task.Result : null;
                     var statistics = AnalogSensorStatistics.GetSensorValues(sensorsStatistics?.FindSensor(calibrationDefinition));
                     OnStatisticsReceived(statistics);
                 });
