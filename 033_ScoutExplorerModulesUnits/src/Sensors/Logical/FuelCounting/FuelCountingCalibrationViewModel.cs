@@ -454,11 +454,11 @@ namespace Scout.Explorer.Modules.Units.Sensors.Logical.FuelCounting
                 }
                 else
                 {
-                    // A reply with no points gives a pulse sum of 0. With a positive volume this
-                    // yields a multiplier of 0, which lies inside the allowed range.
+                    // A reply with no points has no pulses. The message is shown and the previous
+                    // ImpulseCount is kept unchanged.
                     if (statistics.Points.Length == 0)
                     {
-                        ImpulseCount = 0;
+                        DialogHelper.ShowMessage(Resources.FuelCountingCalibration_ThereAreNoImpulsesMessage);
                         return;
                     }
 
