@@ -5,6 +5,7 @@ using System.Linq;
 using Scout.Infrastructure;
 using Scout.Infrastructure.Geo;
 using Scout.Infrastructure.Serialization;
+using Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoPoints;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.SafeDriving;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.SafeDriving.Serialization;
 using Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors;
@@ -145,6 +146,42 @@ namespace Scout.Tests.Olap
                 Assert.Equal(0.29, reader.ReadDouble(bounds, DecimalPlaces.Two));
                 Assert.Equal(1.5f, Assert.IsType<float>(reader.ReadValueType(ClrType.Single)));
             }
+        }
+
+        [Fact]
+        public void IxvozoPointsWithFinerVolumeStepsKeepEachVolumeToTheLastDecimal()
+        {
+            // Each step of 0.004 l rounds to 0.00 when packed to two decimals; a volume may be off
+            // by half a hundredth, but the error must not grow along the list.
+            const string standard = "Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoPoints.Serialization.Standard.";
+            var assembly = typeof(IxvozoPointSlice).Assembly;
+            var points = Enumerable.Range(0, 20).Select(i => new IxvozoPointSlicePoint(At(i), 100 + i * 0.004)).ToArray();
+            var slice = new IxvozoPointSlice(new Dictionary<ushort, IxvozoPointSliceTank>
+            {
+                { 1, new IxvozoPointSliceTank(null, new IxvozoPointSlicePoint[0], null, points, null) }
+            });
+            byte[] data;
+            using (var stream = new MemoryStream())
+            {
+                using (var writer = new StandardOlapWriter(stream))
+                {
+                    var sliceWriter = Activator.CreateInstance(assembly.GetType(standard + "IxvozoPointSliceWriter", true));
+                    sliceWriter.GetType().GetMethod("Write").Invoke(sliceWriter, new object[] { writer, Slice, slice });
+                }
+                data = stream.ToArray();
+            }
+
+            IxvozoPointSlice read;
+            using (var reader = new StandardOlapReader(new MemoryStream(data)))
+            {
+                var sliceReader = Activator.CreateInstance(assembly.GetType(standard + "IxvozoPointSliceReader", true));
+                read = (IxvozoPointSlice)sliceReader.GetType().GetMethod("Read").Invoke(sliceReader, new object[] { reader, Slice });
+            }
+
+            var readPoints = read.Tanks[1].IxvozoPoints;
+            Assert.Equal(points.Length, readPoints.Count);
+            for (var i = 0; i < points.Length; i++)
+                Assert.InRange(readPoints[i].FuelVolumeL - points[i].FuelVolumeL, -0.0051, 0.0051);
         }
 
         [Fact]

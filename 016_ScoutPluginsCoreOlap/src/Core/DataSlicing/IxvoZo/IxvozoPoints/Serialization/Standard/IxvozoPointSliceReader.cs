@@ -164,8 +164,8 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoPoints.Serializa
                     // Every later point is the previous one plus a delta, so one wrong delta
                     // shifts every point after it.
                     var timestampMs = lastTimestampMs + reader.ReadInt64(timestampBounds);
-                    // The volume delta is read with FuelPlacesCount decimals, so rounding errors
-                    // can accumulate over a long list.
+                    // The volume delta is read with FuelPlacesCount decimals; the writer takes it
+                    // from this rebuilt volume, so rounding errors do not accumulate.
                     var totalFuel = lastTotalFuelL + reader.ReadDouble(totalFuelBounds, CoreValdiationSliceDataBounds.FuelPlacesCount);
 
                     point = new IxvozoPointSlicePoint(

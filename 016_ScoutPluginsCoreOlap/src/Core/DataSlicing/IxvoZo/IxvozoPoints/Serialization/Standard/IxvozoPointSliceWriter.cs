@@ -152,7 +152,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoPoints.Serializa
                         maxTotalFuelChangeL = totalFuelL;
                     }
 
-                    lastTotalFuelL = point.FuelVolumeL;
+                    lastTotalFuelL += Math.Round(totalFuelL, (int)CoreValdiationSliceDataBounds.FuelPlacesCount);
                 }
             }
 
@@ -208,13 +208,13 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoPoints.Serializa
                     continue;
                 }
 
-                // Deltas come from the true previous value, not from a rounded one, so the packed
-                // value must fall within the bounds computed above.
+                // Deltas come from the previous value as the reader rebuilds it from rounded
+                // deltas, as in the bounds above, so rounding errors do not add up.
                 writer.WriteInt64(point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond - lastTimestampMs, timestampBounds);
                 writer.WriteDouble(point.FuelVolumeL - lastTotalFuelL, totalFuelBounds, CoreValdiationSliceDataBounds.FuelPlacesCount);
 
                 lastTimestampMs = point.TimestampUtc.Ticks/TimeSpan.TicksPerMillisecond;
-                lastTotalFuelL = point.FuelVolumeL;
+                lastTotalFuelL += Math.Round(point.FuelVolumeL - lastTotalFuelL, (int)CoreValdiationSliceDataBounds.FuelPlacesCount);
             }
         }
 
