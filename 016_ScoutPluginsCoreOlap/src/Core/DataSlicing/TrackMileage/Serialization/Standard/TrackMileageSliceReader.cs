@@ -131,7 +131,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
                     // other
                     var timestampMs = previousTimestampMs + reader.ReadInt64(timestampBounds);
                     // The mileage delta is read with MileagePlacesCount decimal places, so the
-                    // rebuilt total can drift from the written value by rounding.
+                    // rebuilt total can differ from the written value by rounding.
                     var totalMileageKm = previousTotalMileageKm + reader.ReadDouble(totalMileageBounds,
                         CoreValdiationSliceDataBounds.MileagePlacesCount);
                     var isOpenned = boundsInfo.IsOpened != null ? boundsInfo.IsOpened.Value : reader.ReadBoolean();

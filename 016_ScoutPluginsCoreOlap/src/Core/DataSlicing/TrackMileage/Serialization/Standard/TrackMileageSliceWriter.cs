@@ -125,7 +125,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
                     {
                         totalMileageMaxChange = totalMileageChange;
                     }
-                    previousTotalMileageKm = point.TotalMileageKm;
+                    previousTotalMileageKm += Math.Round(totalMileageChange, (int)CoreValdiationSliceDataBounds.MileagePlacesCount);
                 }
 
                 if (previousIsOpened == null)
@@ -205,9 +205,8 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
                 {
                     // other
                     writer.WriteInt64(point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond - previousTimestampMs, timestampBounds);
-                    // The mileage delta is taken from the exact previous total, not from the
-                    // rounded value the reader rebuilds, so rounding error can add up across the
-                    // points.
+                    // The mileage delta is taken from the total the reader rebuilds, as in the
+                    // bounds, so rounding error does not add up across the points.
                     writer.WriteDouble(point.TotalMileageKm - previousTotalMileageKm, totalMileageBounds,
                         CoreValdiationSliceDataBounds.MileagePlacesCount);
                     if (boundsInfo.IsOpened == null)
@@ -215,7 +214,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackMileage.Serialization.St
                         writer.WriteBoolean(point.IsOpenned);
                     }
                     previousTimestampMs = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond;
-                    previousTotalMileageKm = point.TotalMileageKm;
+                    previousTotalMileageKm += Math.Round(point.TotalMileageKm - previousTotalMileageKm, (int)CoreValdiationSliceDataBounds.MileagePlacesCount);
                 }
             }
         }
