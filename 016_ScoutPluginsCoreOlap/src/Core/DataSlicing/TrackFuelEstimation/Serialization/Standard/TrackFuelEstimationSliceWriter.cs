@@ -139,7 +139,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackFuelEstimation.Serializa
 						totalFuelMaxChange = totalFuelChange;
 					}
 
-					totalFuelPrevValue = point.TotalFuelL;
+					totalFuelPrevValue += Math.Round(totalFuelChange, (int)CoreValdiationSliceDataBounds.FuelPlacesCount);
 				}
 
 				if (isOpenedFirstValue == null)
@@ -226,10 +226,10 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.TrackFuelEstimation.Serializa
 						writer.WriteBoolean(point.IsOpenned);
 					}
 
-					// The previous value is the true point, not a rebuilt one, so rounding errors
-					// on fuel deltas do not pile up across points.
+					// The previous fuel is the one the reader rebuilds, as in the bounds, so
+					// rounding errors on fuel deltas do not pile up across points.
 					timestampPrevMs = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond;
-					totalFuelPrev = point.TotalFuelL;
+					totalFuelPrev += Math.Round(point.TotalFuelL - totalFuelPrev, (int)totalFuelPlaces);
 				}
 			}
 		}
