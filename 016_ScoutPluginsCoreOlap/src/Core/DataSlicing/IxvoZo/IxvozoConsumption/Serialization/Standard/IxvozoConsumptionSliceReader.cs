@@ -127,8 +127,8 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumption.Seri
                 }
                 else
                 {
-                    // Each delta is added to the previous decoded value, not the original one, so
-                    // any rounding carries forward through the series.
+                    // Each delta is added to the previous decoded value, the one the writer took
+                    // it from, so rounding does not carry forward through the series.
                     var timestampMs = prevTimestampUtcMs + reader.ReadInt64(timestampChangeBounds);
                     var totalFuelL = prevTotalFuelL + reader.ReadDouble(
                         totalFuelLChangeBounds, Olap.Core.DataValidation.CoreValdiationSliceDataBounds.FuelPlacesCount);

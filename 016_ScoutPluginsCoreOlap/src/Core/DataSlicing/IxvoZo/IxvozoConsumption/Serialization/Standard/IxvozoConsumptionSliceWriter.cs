@@ -130,7 +130,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumption.Seri
                         maxTotalFuelLChangeBoundL = consumption;
                     }
 
-                    lastTotalFuelL = point.TotalFuelVolumeL;
+                    lastTotalFuelL += Math.Round(consumption, (int)CoreValdiationSliceDataBounds.FuelPlacesCount);
                 }
             }
 
@@ -199,10 +199,10 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumption.Seri
                         totalFuelLChangeBounds,
                         CoreValdiationSliceDataBounds.FuelPlacesCount);
 
-                    // The previous value is taken from the original point, while the reader
-                    // accumulates decoded deltas; fuel rounding can therefore differ.
+                    // The previous fuel is the one the reader rebuilds from decoded deltas, as in
+                    // the bounds, so fuel rounding does not carry forward.
                     prevTimestampUtcMs = point.TimestampUtc.Ticks / TimeSpan.TicksPerMillisecond;
-                    prevTotalFuelL = point.TotalFuelVolumeL;
+                    prevTotalFuelL += Math.Round(point.TotalFuelVolumeL - prevTotalFuelL, (int)CoreValdiationSliceDataBounds.FuelPlacesCount);
                 }
             }
         }
