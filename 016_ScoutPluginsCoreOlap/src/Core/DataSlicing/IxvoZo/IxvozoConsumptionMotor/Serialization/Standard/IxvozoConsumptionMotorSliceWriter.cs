@@ -119,7 +119,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumptionMotor
             totalFuelVolumeMin = diff;
           if ((totalFuelVolumeMax == null) || (totalFuelVolumeMax < diff))
             totalFuelVolumeMax = diff;
-          prevTotalFuelVolume = point.TotalFuelVolumeL;
+          prevTotalFuelVolume += Math.Round(diff, (int)CoreValdiationSliceDataBounds.FuelPlacesCount);
         }
       }
 
@@ -176,7 +176,7 @@ namespace Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoConsumptionMotor
           writer.WriteDouble(point.TotalFuelVolumeL - prevConsumptionL, consumptionLBounds,
             CoreValdiationSliceDataBounds.FuelPlacesCount);
           prevTimestampMs = point.TimestampUtc.Ticks/TimeSpan.TicksPerMillisecond;
-          prevConsumptionL = point.TotalFuelVolumeL;
+          prevConsumptionL += Math.Round(point.TotalFuelVolumeL - prevConsumptionL, (int)CoreValdiationSliceDataBounds.FuelPlacesCount);
         }
     }
 
