@@ -147,11 +147,9 @@ namespace Scout.Platform.Foundation.Components.Diagnostics
         /// Если есть предупреждения, устанавливает их.
         /// </summary>
         /// <param name="components">Агрегируемые контексты.</param>
-        public SpfComponentDiagnosticsContext<TErrorCode> AggregateAndErrorIfAllError(params SpfComponentStatus[] components)
+        public SpfComponentDiagnosticsContext<TErrorCode> AggregateAndErrorIfAllError(params SpfComponentStatus<TErrorCode>[] components)
         {
-            // The cast uses 'as', so an array of non-generic statuses gives null here and the call
-            // below returns at once.
-            return AggregateAndErrorIfAllError((object) components as IReadOnlyList<SpfComponentStatus<TErrorCode>>);
+            return AggregateAndErrorIfAllError((IReadOnlyList<SpfComponentStatus<TErrorCode>>)components);
         }
 
         /// <summary>

@@ -34,6 +34,18 @@ namespace Scout.Tests.Platform
         }
 
         [Fact]
+        public void CodedChildrenThatAllFailPassedOneByOneGiveAnError()
+        {
+            var coded = new SpfComponentDiagnosticsContext<int>();
+            coded.AggregateAndErrorIfAllError(
+                new SpfComponentStatus<int>(SpfComponentState.Started, new SpfError<int>(1, "нет связи")),
+                new SpfComponentStatus<int>(SpfComponentState.Started, new SpfError<int>(2, "нет диска")));
+
+            Assert.True(coded.HasError);
+            Assert.Equal(1, coded.Status.ErrorInfo.ErrorCode);
+        }
+
+        [Fact]
         public void LargeSizesAndCountsPrintTheirScaledValue()
         {
             Assert.Equal(string.Format("{0:n2} Зб", 8m), SpfDiagnosticsFormatHelper.ByteCountToStringWithSuffix(8 * Math.Pow(1024, 7)));
