@@ -63,12 +63,12 @@ namespace Scout.Infrastructure.Geo
                 var longitudeDiff = dlon * Math.PI / 180;
 
                 double distanceKm;
-                // For equal latitudes (within 1e-8°) the arc along the parallel is returned:
-                // cos(lat)·Δlon·R. Example: lat 60°, Δlon 1° gives 0.5 × 0.017453 × 6378.137 ≈
-                // 55.660 km.
+                // For equal latitudes (within 1e-8°) the great-circle arc is taken in its half-angle
+                // form: 2·asin(cos(lat)·sin(Δlon/2))·R. Example: lat 60°, Δlon 1° gives ≈ 55.659 km,
+                // and Δlon 358° the same short arc as 2°.
                 if (Math.Abs(lat1 - lat2) < 0.00000001)
                 {
-                    distanceKm = Math.Cos(uStart) * longitudeDiff * EarthRadiusM / 1000;
+                    distanceKm = 2 * Math.Asin(Math.Cos(uStart) * Math.Sin(longitudeDiff / 2)) * EarthRadiusM / 1000;
                     return Math.Round(distanceKm, accuracyPlacesCount);
                 }
 
@@ -175,7 +175,7 @@ namespace Scout.Infrastructure.Geo
         }
 
         /// <summary>
-        /// Same approach along the parallel. At lat 60°, one degree ≈ 55.660 km, so 10 km ≈
+        /// Same approach along the parallel. At lat 60°, one degree ≈ 55.659 km, so 10 km ≈
         /// 0.1797°. At the poles the measured degree rounds to 0 and double division gives
         /// infinity.
         /// </summary>

@@ -45,6 +45,15 @@ namespace Scout.Tests.Studio
         }
 
         [Fact]
+        public void GisHelper_GivesTheShortArcBetweenPointsOnOneParallelAcrossTheAntimeridian()
+        {
+            // 179.5° and -179.5° at latitude 60° lie one degree apart: about 55.66 km.
+            var distanceKm = GisHelper.CalcPreciseDistance(60, 179.5, 60, -179.5);
+
+            Assert.InRange(distanceKm, 55.6, 55.7);
+        }
+
+        [Fact]
         public void SquareMeasure_GivesThePolygonAreaInHectares()
         {
             var hectares = SquareMeasureModel.GetSquareHa(Square);
