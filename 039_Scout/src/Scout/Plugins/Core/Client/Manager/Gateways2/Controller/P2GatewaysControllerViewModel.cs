@@ -65,17 +65,13 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Controller
                 if (_selectedGateway == value)
                     return;
 
-                // A null selection is ignored, so once a gateway is picked SelectedGateway never
-                // returns to null through this setter. After a delete the removed item can stay
-                // selected, and Delete, Open and the firmware toggle stay enabled for it.
-                if (value == null)
-                    return;
-
                 _selectedGateway = value;
 
                 // The menu header is refreshed before the change notification, so bindings that
-                // react to SelectedGateway already see the matching header.
-                AutoUpdateFirmwareContextMenuUpdate();
+                // react to SelectedGateway already see the matching header. A null selection
+                // keeps the previous header.
+                if (value != null)
+                    AutoUpdateFirmwareContextMenuUpdate();
 
                 RaisePropertyChanged(() => SelectedGateway);
                 InvalidateCommands();
