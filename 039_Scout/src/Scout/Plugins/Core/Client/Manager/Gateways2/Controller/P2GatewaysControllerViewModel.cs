@@ -374,8 +374,8 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Controller
                 if (SelectedGateway != null)
                 {
                     // The flag is flipped locally before the server call, and the new value is
-                    // what gets sent. The menu header is updated only after the await completes
-                    // without throwing.
+                    // what gets sent. The menu header is updated only after the server accepts
+                    // the change; otherwise the flag is flipped back.
                     SelectedGateway.EnableAutoUpdateFirmware = !SelectedGateway.EnableAutoUpdateFirmware;
                     try
                     {
@@ -383,14 +383,19 @@ namespace Scout.Plugins.Core.Client.Manager.Gateways2.Controller
                         var response =
                             await P2GatewaysModel.Instance.UpdateGateway(new P2GatewayUpdateRequest(
                                 SelectedGateway.GatewayId, SelectedGateway.EnableAutoUpdateFirmware));
-
+                        if (response == null || !response.Result) {
+                            SelectedGateway.EnableAutoUpdateFirmware = !SelectedGateway.EnableAutoUpdateFirmware;
+                            IsBusy = false;
+                            return;
+                        }
 
                         AutoUpdateFirmwareContextMenuUpdate();
                     }
                     catch (Exception exc)
                     {
                         // A failed update reports through the refresh error text, and the locally
-                        // flipped flag is not reverted.
+                        // flipped flag is reverted.
+                        SelectedGateway.EnableAutoUpdateFirmware = !SelectedGateway.EnableAutoUpdateFirmware;
                         LogManager.ExceptionLog.ErrorException("Error while refresh", exc);
                         DialogHelper.ShowAlertMessage(
                             Scout.Plugins.Core.Client.Manager.Properties.Resources.P2GatewaysControllerViewModel_RefreshError,
