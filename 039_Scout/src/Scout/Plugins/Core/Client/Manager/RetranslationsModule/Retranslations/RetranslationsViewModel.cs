@@ -308,9 +308,8 @@ namespace Scout.Plugins.Core.Client.Manager.RetranslationsModule.Retranslations
             {
                 DialogHelper.ShowWindow(wndCreator, viewModel, async (dialogResult) =>
                 {
-                    // Unlike creation, only an explicit false result closes the dialog here; a
-                    // null result goes on to build the edited retranslation.
-                    if (dialogResult.HasValue && dialogResult.Value == false)
+                    // As in creation, a null or false dialog result both count as cancel here.
+                    if (!dialogResult.HasValue || !dialogResult.Value)
                     {
                         isEditingEnded = true;
                         IsBusy          = false;
