@@ -64,6 +64,31 @@ namespace Scout.Tests.Olap
                 return new StandardMileageReader().Read(reader, Slice);
         }
 
+        /// <summary>
+        /// Writes the slice with the named internal Standard writer and reads it back with the
+        /// named reader.
+        /// </summary>
+        private static T RoundTripStandard<T>(string writerTypeName, string readerTypeName, T slice)
+        {
+            var assembly = typeof(T).Assembly;
+            byte[] data;
+            using (var stream = new MemoryStream())
+            {
+                using (var writer = new StandardOlapWriter(stream))
+                {
+                    var sliceWriter = Activator.CreateInstance(assembly.GetType(writerTypeName, true));
+                    sliceWriter.GetType().GetMethod("Write").Invoke(sliceWriter, new object[] { writer, Slice, slice });
+                }
+                data = stream.ToArray();
+            }
+
+            using (var reader = new StandardOlapReader(new MemoryStream(data)))
+            {
+                var sliceReader = Activator.CreateInstance(assembly.GetType(readerTypeName, true));
+                return (T)sliceReader.GetType().GetMethod("Read").Invoke(sliceReader, new object[] { reader, Slice });
+            }
+        }
+
         private static void AssertSame(TrackMileageSlice expected, TrackMileageSlice actual, double tolerance)
         {
             Assert.Equal(expected.InitialMovementPoint, actual.InitialMovementPoint);
@@ -154,29 +179,12 @@ namespace Scout.Tests.Olap
             // Each step of 0.004 l rounds to 0.00 when packed to two decimals; a volume may be off
             // by half a hundredth, but the error must not grow along the list.
             const string standard = "Scout.Plugins.Core.Olap.Core.DataSlicing.IxvoZo.IxvozoPoints.Serialization.Standard.";
-            var assembly = typeof(IxvozoPointSlice).Assembly;
             var points = Enumerable.Range(0, 20).Select(i => new IxvozoPointSlicePoint(At(i), 100 + i * 0.004)).ToArray();
             var slice = new IxvozoPointSlice(new Dictionary<ushort, IxvozoPointSliceTank>
             {
                 { 1, new IxvozoPointSliceTank(null, new IxvozoPointSlicePoint[0], null, points, null) }
             });
-            byte[] data;
-            using (var stream = new MemoryStream())
-            {
-                using (var writer = new StandardOlapWriter(stream))
-                {
-                    var sliceWriter = Activator.CreateInstance(assembly.GetType(standard + "IxvozoPointSliceWriter", true));
-                    sliceWriter.GetType().GetMethod("Write").Invoke(sliceWriter, new object[] { writer, Slice, slice });
-                }
-                data = stream.ToArray();
-            }
-
-            IxvozoPointSlice read;
-            using (var reader = new StandardOlapReader(new MemoryStream(data)))
-            {
-                var sliceReader = Activator.CreateInstance(assembly.GetType(standard + "IxvozoPointSliceReader", true));
-                read = (IxvozoPointSlice)sliceReader.GetType().GetMethod("Read").Invoke(sliceReader, new object[] { reader, Slice });
-            }
+            var read = RoundTripStandard(standard + "IxvozoPointSliceWriter", standard + "IxvozoPointSliceReader", slice);
 
             var readPoints = read.Tanks[1].IxvozoPoints;
             Assert.Equal(points.Length, readPoints.Count);
@@ -253,7 +261,6 @@ namespace Scout.Tests.Olap
         public void LogicalSensorSliceKeepsBinaryDataTextAndTheItemAfterItInTheStandardFormat()
         {
             const string standard = "Scout.Plugins.Core.Olap.Core.DataSlicing.Sensors.LogicalSensors.Serialization.Standard.";
-            var assembly = typeof(LogicalSensorSlice).Assembly;
             var texts = new[] { "0A", "0B", "0C", "0D", "0E" };
             var slice = new LogicalSensorSlice(new[]
             {
@@ -261,23 +268,7 @@ namespace Scout.Tests.Olap
                     texts.Select((text, i) => new LogicalSensorSlicePoint(At(i), (ScoutString)text)).ToArray()),
                 new LogicalSensorSliceItem(2, ClrType.Boolean, null, new[] { new LogicalSensorSlicePoint(At(7), true) }),
             });
-            byte[] data;
-            using (var stream = new MemoryStream())
-            {
-                using (var writer = new StandardOlapWriter(stream))
-                {
-                    var sliceWriter = Activator.CreateInstance(assembly.GetType(standard + "LogicalSensorSliceWriter", true));
-                    sliceWriter.GetType().GetMethod("Write").Invoke(sliceWriter, new object[] { writer, Slice, slice });
-                }
-                data = stream.ToArray();
-            }
-
-            LogicalSensorSlice read;
-            using (var reader = new StandardOlapReader(new MemoryStream(data)))
-            {
-                var sliceReader = Activator.CreateInstance(assembly.GetType(standard + "LogicalSensorSliceReader", true));
-                read = (LogicalSensorSlice)sliceReader.GetType().GetMethod("Read").Invoke(sliceReader, new object[] { reader, Slice });
-            }
+            var read = RoundTripStandard(standard + "LogicalSensorSliceWriter", standard + "LogicalSensorSliceReader", slice);
 
             Assert.Equal(texts, read.Items[0].Points.Select(p => p.Value?.ToString()));
             Assert.Equal(2, read.Items[1].SensorNumber);
