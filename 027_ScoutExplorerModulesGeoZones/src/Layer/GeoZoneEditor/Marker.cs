@@ -18,7 +18,7 @@ namespace Scout.Explorer.Modules.GeoZones.Layer.GeoZoneEditor
 
         /// <summary>
         /// Copies every visual and position value; Radius is set before MarkerType, which then
-        /// overwrites it with its preset for Center or Edge markers.
+        /// overwrites it with its preset for Vertex or Edge markers.
         /// </summary>
         public Marker(Marker marker)
         {
@@ -62,7 +62,7 @@ namespace Scout.Explorer.Modules.GeoZones.Layer.GeoZoneEditor
             set
             {
                 _markerType = value;
-                if (_markerType == MarkerType.Center)
+                if (_markerType == MarkerType.Vertex)
                 {
                     Color = Colors.White;
                     BorderColor = Colors.Blue;

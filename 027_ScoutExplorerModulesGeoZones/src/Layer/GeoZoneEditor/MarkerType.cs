@@ -6,7 +6,6 @@ namespace Scout.Explorer.Modules.GeoZones.Layer.GeoZoneEditor
         /// Vertex is pinned to zero, so it is the default value of an unset MarkerType.
         /// </summary>
         Vertex = 0,
-        Edge,
-        Center
+        Edge
     }
 }
